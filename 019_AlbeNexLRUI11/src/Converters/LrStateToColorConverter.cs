@@ -1,0 +1,40 @@
+using Microsoft.UI;
+using Microsoft.UI.Xaml.Data;
+using Microsoft.UI.Xaml.Media;
+using AlbeNex.LR.Comm11.Core;
+using System;
+
+namespace AlbeNex.LR.UI11.Converters;
+
+/// <summary>
+/// Converter from DeviceState to Brush color
+/// </summary>
+public class LrStateToColorConverter : IValueConverter
+{
+  /// <inheritdoc />
+  public object Convert(object value, Type targetType, object parameter, string language)
+  {
+    // Only a Brush target is accepted; any other target type throws.
+    if (!(targetType == typeof(Brush)))
+      throw new ArgumentException("The target must be of type brush");
+
+    // PLCcycling, PLCstaging and PLCsmoothing share blue, and any state not listed falls back to
+    // red like degraded.
+    return (DeviceState)value switch
+    {
+      DeviceState.degraded => new SolidColorBrush(Colors.Red),
+      DeviceState.initializing => new SolidColorBrush(Colors.Orange),
+      DeviceState.operational => new SolidColorBrush(Colors.Green),
+      DeviceState.PLCcycling => new SolidColorBrush(Colors.Blue),
+      DeviceState.PLCstaging => new SolidColorBrush(Colors.Blue),
+      DeviceState.PLCsmoothing => new SolidColorBrush(Colors.Blue),
+      _ => new SolidColorBrush(Colors.Red),
+    };
+  }
+
+  /// <inheritdoc />
+  public object ConvertBack(object value, Type targetType, object parameter, string language)
+  {
+    throw new NotImplementedException();
+  }
+}

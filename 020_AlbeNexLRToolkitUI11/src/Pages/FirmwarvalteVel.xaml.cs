@@ -1,0 +1,35 @@
+using System;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.UI.Xaml.Controls;
+using AlbeNex.LR.Common11;
+using AlbeNex.LR.ToolkitUI11.ViewModels;
+using AlbeNex.LR.UI11.Lib;
+
+namespace AlbeNex.LR.ToolkitUI11.Pages
+{
+    /// <summary>
+    /// FirmwarvalteVelPage.
+    /// </summary>
+    [global::WinRT.WinRTExposedTypeAttribute(typeof(global::WinRT.AlbeNex_LR_ToolkitUI11VtableClasses.AlbeNex_LR_ToolkitUI11_Calibration_Pages_AngleCalInnerViewMeasurementPageWinRTTypeDetails))]
+    [global::WinRT.WinRTRuntimeClassNameAttribute("Microsoft.UI.Xaml.IUIElementOverrides")]
+    internal sealed partial class FirmwarvalteVelPage : Page
+    {
+        /// <summary>
+        /// Resolved once in the constructor so every x:Bind path in the XAML reads the same
+        /// instance; the property is never reassigned.
+        /// </summary>
+        private FirmwarvalteVelPageViewModel ViewModel { get; }
+
+        public FirmwarvalteVelPage()
+        {
+            // A missing registration fails construction here, logged as an error, rather than as a
+            // null reference inside the generated bindings.
+            ViewModel = Host.Services.GetService<FirmwarvalteVelPageViewModel>()
+                ?? throw ExceptionHelper.Log(new Exception("Improper initialization."), null, LogLevel.Error);
+            // Set before InitializeComponent so the view model can marshal property changes to the
+            // UI thread by the time bindings first attach.
+            ViewModel.DispatcherQueue = DispatcherQueue;
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+
+namespace AlbeNex.LR.Comm
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Flags enum. Each bit selects one stream, for example Range | DopplerVelocity is 1 + 128 =
+    /// 129.
+    /// </summary>
+    [Flags]
+    internal enum DopplerAccelerationStreamFlags
+    {
+        Range               = 1 << 0,
+        Azimuth             = 1 << 1,
+        Elevation           = 1 << 2,
+        Quality             = 1 << 3,
+
+        DopplerRange        = 1 << 4,
+        DopplerFrequency    = 1 << 5,
+        DopplerDisplacement = 1 << 6,
+        DopplerVelocity     = 1 << 7,
+        DopplerAcceleration = 1 << 8
+    }
+
+    /// <summary>
+    /// LRMeasureDopplerAcceleration Transactin Dopper Stream data interface for Measure Doppler Acceleration transactions.
+    /// 
+    /// </summary>
+    internal interface ITxnClrDopplerAccelerationStreamData : ITxn
+    {
+        /// <summary>
+        /// Number of samples.
+        /// </summary>
+        int Count { get; }
+
+        /// <summary>
+        /// Set of streams present in this transaction.
+        /// </summary>
+        DopplerAccelerationStreamFlags StreamFlags { get; }
+
+        /// <summary>
+        /// One list of values per stream flag.
+        /// </summary>
+        Dictionary<DopplerAccelerationStreamFlags, List<double>> Streams { get; }
+    }
+}

@@ -1,0 +1,40 @@
+namespace AlbeNex.LR.Comm
+{
+    using System;
+
+    /// <summary>
+    /// Flags enum, so values combine, for example Clr300 | WarmingUp is 32 + 4096 = 4128. Values
+    /// 128 and 256 are not used.
+    /// </summary>
+    [Flags]
+    internal enum HostType
+    {
+        /// <summary>
+        /// Available is zero, so HasFlag(Available) is true for every value. Compare with equality
+        /// instead.
+        /// </summary>
+        Available = 0,
+
+        Unavailable = 1,
+    
+        Emulator = 2,
+    
+        Clr100 = 4,
+    
+        Clr200 = 8,
+    
+        Clr250 = 16,
+    
+        Clr300 = 32,
+    
+        Clr400 = 64,
+
+        Proxy = 512,
+    
+        Undefined = 1024,
+    
+        Initializing = 2048,
+    
+        WarmingUp = 4096
+    }
+}

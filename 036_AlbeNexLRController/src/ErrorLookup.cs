@@ -1,0 +1,22 @@
+using System.Resources;
+using AlbeNex.LR.Core;
+
+namespace AlbeNex.LR.Controller
+{
+	internal class ErrorLookup
+	{
+		private static ResourceManager s_resources;
+
+		public static string ErrorToString ( ClrError err )
+		{
+			// look up the error in the resource file
+			if (s_resources == null)
+				s_resources = new ResourceManager("AlbeNex.LR.Controller.Properties.Resources", typeof(IClrController).Assembly);
+
+			// Keyed by the enum member name, so renaming a member loses its message.
+			var resourceValue = s_resources.GetString(err.ToString());
+			// A missing resource gives null here, so callers get "".
+			return resourceValue ?? "";
+		}
+	}
+}

@@ -1,0 +1,14 @@
+namespace AlbeNex.LR.GaugingEngine
+{
+	internal interface IHasLRName
+	{
+		string LRName {
+			get;
+			set;
+		}
+		System.Guid LRGuid {
+			get;
+			set;
+		}
+	}
+}

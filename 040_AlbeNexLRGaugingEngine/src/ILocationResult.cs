@@ -1,0 +1,8 @@
+namespace AlbeNex.LR.GaugingEngine
+{
+    internal interface ILocationResult
+    {
+        AlbeNex.LR.API.Point3D Location { get; }
+    }
+
+}

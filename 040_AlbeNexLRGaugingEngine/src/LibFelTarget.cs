@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+using AlbeNex.LR.API;
+using Logging = AlbeNex.LR.Logging;
+using MeasureLib = AlbeNex.LR.MeasureLib;
+
+namespace AlbeNex.LR.GaugingEngine
+{
+    /// <summary>
+    /// General target for any LibFelFeature; it has no GEAPITarget name of its own.
+    /// </summary>
+    [MeasuresFeaturesOfType(typeof(LibFelFeature))]
+    [TargetResultType(typeof(LibFelTargetResult))]
+    internal class LibFelTarget : LibFelTargetT<LibFelFeature>
+    {
+        public LibFelTarget() { }
+        public LibFelTarget(LibFelFeature feature) : base(feature) { }
+        public LibFelTarget(LibFelTarget from) : base(from) { }
+
+        /// <summary>
+        /// Exposes the base settings dictionary publicly as read-only; the dictionary itself can
+        /// still be changed.
+        /// </summary>
+        public new Dictionary<string, object> MeasurementSettings { get => base.MeasurementSettings; }
+
+        /// <summary>
+        /// Does nothing except reject calls on a frozen target.
+        /// </summary>
+        protected override void InitFromLibFel() { this.ThrowIfFrozen(); }
+    }
+}

@@ -1,0 +1,11 @@
+namespace AlbeNex.LR.GaugingEngine
+{
+	internal enum ResultLogSeverity
+	{
+		Debug,
+		Info,
+		Warn,
+		Error,
+		Fatal
+	}
+}

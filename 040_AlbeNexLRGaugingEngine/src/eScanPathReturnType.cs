@@ -1,0 +1,8 @@
+namespace AlbeNex.LR.GaugingEngine
+{
+	internal enum eScanPathReturnType
+	{
+		PureJson,
+		Base64Json
+	}
+}
