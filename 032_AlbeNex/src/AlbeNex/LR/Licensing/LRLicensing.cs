@@ -16,6 +16,7 @@ namespace AlbeNex.LR.Licensing
             /// </summary>
             FullLicense = 2802,
             ScanningEngine = 2803,  // Should no longer be needed, but citation of old name will make it compile.
+            AR2_ScanningEngine = 2803,
             GaugingEngineScan = 2803,
             GaugingEngineFeatureExtraction = 2803,
             LRStudioGEAutomation = 2803
