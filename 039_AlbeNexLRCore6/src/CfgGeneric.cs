@@ -35,7 +35,7 @@ namespace AlbeNex.LR.Core6
         internal doubleType DoubleValueType;
         internal bool Hidden;
         internal bool ReadOnly;
-        internal Core.ConfigValueType ConfigValueType;
+        internal AlbeNex.LR.Core.ConfigValueType ConfigValueType;
         internal CfgEntry(string s, string e, string v, string c, int sp)
         {
         Section = s;
@@ -47,7 +47,7 @@ namespace AlbeNex.LR.Core6
         Hidden = false;
         ReadOnly = false;
 
-        ConfigValueType = Core.ConfigValueType.Unknown;
+        ConfigValueType = AlbeNex.LR.Core.ConfigValueType.Unknown;
         // An empty value is treated as a string entry and skips type detection.
         if (v == "")
         {
@@ -94,16 +94,16 @@ namespace AlbeNex.LR.Core6
         {
             if (Typ == typeof(double))
             {
-            if (ConfigValueType == Core.ConfigValueType.Unknown)
+            if (ConfigValueType == AlbeNex.LR.Core.ConfigValueType.Unknown)
                 return this.ConfigStrValue;
-            else if (ConfigValueType == Core.ConfigValueType.Angular)
+            else if (ConfigValueType == AlbeNex.LR.Core.ConfigValueType.Angular)
             {
                 // Stored angular values are in degrees; the standardized value is radians.
                 // Example: 180 becomes 180 * PI / 180 = 3.14159...
                 double temp = double.Parse(this.ConfigStrValue, System.Globalization.CultureInfo.InvariantCulture) * Math.PI / 180;
                 return temp.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
-            else if (ConfigValueType == Core.ConfigValueType.Linear)
+            else if (ConfigValueType == AlbeNex.LR.Core.ConfigValueType.Linear)
             {
                 if (DoubleValueType == doubleType.Linear)
                 {
@@ -138,9 +138,9 @@ namespace AlbeNex.LR.Core6
                 double temp = (double)value;
                 // The setter inverts the getter's scaling, so a round trip returns the original
                 // text up to floating point rounding. Example: pi radians is stored as 180.
-                if (ConfigValueType == Core.ConfigValueType.Angular)
+                if (ConfigValueType == AlbeNex.LR.Core.ConfigValueType.Angular)
                 temp *= 180 / Math.PI;
-                else if (ConfigValueType == Core.ConfigValueType.Linear)
+                else if (ConfigValueType == AlbeNex.LR.Core.ConfigValueType.Linear)
                 {
                 // Keep these factors as exact reciprocals of those in the getter, or each edit in
                 // the grid drifts the stored value.
@@ -279,7 +279,7 @@ namespace AlbeNex.LR.Core6
     private StringBuilder _sbError;
     private int _nCurLine;
     protected StringBuilder _sbOut;
-    private Core.ConfigType _myType = (Core.ConfigType)(-1);
+    private AlbeNex.LR.Core.ConfigType _myType = (AlbeNex.LR.Core.ConfigType)(-1);
     private AlbeNex.LR.Core.FirmwareVersion _version;
     private int _lastSectionId;
     protected string _strCurSec = "";
@@ -292,7 +292,7 @@ namespace AlbeNex.LR.Core6
     #endregion
 
     #region Constructors
-    public CfgGeneric(Core.ConfigType typ, Core.FirmwareVersion ver)
+    public CfgGeneric(AlbeNex.LR.Core.ConfigType typ, AlbeNex.LR.Core.FirmwareVersion ver)
     {
         _myType = typ;
         _version = ver;
@@ -310,11 +310,11 @@ namespace AlbeNex.LR.Core6
 
     #region Properties
     [Browsable(false)]
-    public Core.ConfigType ConfigType
+    public AlbeNex.LR.Core.ConfigType ConfigType
     {
         get { return _myType; }
     }
-    public Core.FirmwareVersion FirmwareVersion
+    public AlbeNex.LR.Core.FirmwareVersion FirmwareVersion
     {
         get { return _version; }
     }
@@ -423,33 +423,33 @@ namespace AlbeNex.LR.Core6
     /// <param name="strSection">The section name of entry.</param>
     /// <param name="strEntry">The entry name.</param>
     /// <returns>Double type</returns>
-    public Core.CfgEntryDoubleType GetEntryDoubleType(string strSection, string strEntry, out Core.ConfigValueType configValueType)
+    public AlbeNex.LR.Core.CfgEntryDoubleType GetEntryDoubleType(string strSection, string strEntry, out AlbeNex.LR.Core.ConfigValueType configValueType)
     {
-        configValueType = Core.ConfigValueType.Unknown; // this should be the normal behavior for non-double
+        configValueType = AlbeNex.LR.Core.ConfigValueType.Unknown; // this should be the normal behavior for non-double
         CfgEntry e = GetEntry(strSection, strEntry);
         if (e == null || GetEntryType(strSection, strEntry) != typeof(double))
-            return Core.CfgEntryDoubleType.Unknown;
+            return AlbeNex.LR.Core.CfgEntryDoubleType.Unknown;
 
         configValueType = e.ConfigValueType;
         switch (e.DoubleValueType)
         {
         case CfgEntry.doubleType.Angular:
-            return Core.CfgEntryDoubleType.Angular;
+            return AlbeNex.LR.Core.CfgEntryDoubleType.Angular;
 
         case CfgEntry.doubleType.Linear:
-            return Core.CfgEntryDoubleType.Linear;
+            return AlbeNex.LR.Core.CfgEntryDoubleType.Linear;
 
         case CfgEntry.doubleType.Time:
-            return Core.CfgEntryDoubleType.Time;
+            return AlbeNex.LR.Core.CfgEntryDoubleType.Time;
 
         case CfgEntry.doubleType.Unknown:
-            return Core.CfgEntryDoubleType.Unknown;
+            return AlbeNex.LR.Core.CfgEntryDoubleType.Unknown;
 
         case CfgEntry.doubleType.UnknownPerLinear:
-            return Core.CfgEntryDoubleType.UnknownPerLinear;
+            return AlbeNex.LR.Core.CfgEntryDoubleType.UnknownPerLinear;
 
         default:
-            return Core.CfgEntryDoubleType.Unknown;
+            return AlbeNex.LR.Core.CfgEntryDoubleType.Unknown;
         }
     }
 
@@ -641,7 +641,7 @@ namespace AlbeNex.LR.Core6
 
     internal void LoadEntity(
         string strSection, string strEntry, string strValue, string strComment, Type type,
-        CfgEntry.doubleType dType, bool hidden, bool readonlytype, Core.ConfigValueType valueType,
+        CfgEntry.doubleType dType, bool hidden, bool readonlytype, AlbeNex.LR.Core.ConfigValueType valueType,
         string formatSpecifier = null, bool editable = false, string editableEntry = "")
     {
         // Entries in the same section share the prefix of the first such entry. A new section gets
@@ -680,6 +680,27 @@ namespace AlbeNex.LR.Core6
         cetemp.ConfigStrValue = strValue;
 
         _listEntries.Add(cetemp);
+    }
+
+    // Short form used by the loaders: the seventh argument is the read-only flag.
+    internal void LoadEntity(string strSection, string strEntry, string strValue, string strComment, Type type,
+        CfgEntry.doubleType dType = CfgEntry.doubleType.Unknown, bool readonlytype = false)
+    {
+        LoadEntity(strSection, strEntry, strValue, strComment, type, dType, false, readonlytype, AlbeNex.LR.Core.ConfigValueType.Unknown);
+    }
+
+    // Named form used by the loaders: wrapped command is the hidden flag, promptable the read-only flag.
+    internal void LoadEntity(string inGroupName, string inName, string inFormat, string inPromptName, Type inType,
+        CfgEntry.doubleType inClass, bool inWrappedCommand, bool inPromptable)
+    {
+        LoadEntity(inGroupName, inName, inFormat, inPromptName, inType, inClass, inWrappedCommand, inPromptable, AlbeNex.LR.Core.ConfigValueType.Unknown);
+    }
+
+    internal void LoadEntity(string inGroupName, string inName, string inFormat, string inPromptName, Type inType,
+        CfgEntry.doubleType inClass, bool inWrappedCommand, bool inPromptable,
+        AlbeNex.LR.Core.ConfigValueType inValueType, string inFormatSpecifier, bool inEditable)
+    {
+        LoadEntity(inGroupName, inName, inFormat, inPromptName, inType, inClass, inWrappedCommand, inPromptable, inValueType, inFormatSpecifier, inEditable, "");
     }
 
     #endregion
@@ -912,7 +933,7 @@ namespace AlbeNex.LR.Core6
             {
             string format = "F";
             double conversion = 1.0;
-            var display = Core.DisplayFormat.TheInstance;
+            var display = AlbeNex.LR.Core.DisplayFormat.TheInstance;
             if (Entry.DoubleValueType == CfgEntry.doubleType.Angular)
             {
                 conversion = display.AngularConversionToUserUnits;
@@ -933,7 +954,7 @@ namespace AlbeNex.LR.Core6
             }
             else
                 format = Entry.FormatSpecifier ?? "F" + display.LinearPrecision;
-            return new Core.DoubleFormatterConverter(format, conversion);
+            return new AlbeNex.LR.Core.DoubleFormatterConverter(format, conversion);
             }
             return base.Converter;
         }

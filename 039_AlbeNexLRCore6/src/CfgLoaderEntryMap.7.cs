@@ -5,7 +5,7 @@
 namespace AlbeNex.LR.Core6 {
     // This class was put in place because the number of load statements, one
     // per configeration entry, is so great as to trigger an internal compiler problem.
-    internal class CfgLoaderEntryMap {
+    internal partial class CfgLoaderEntryMap {
         #region EntryMap
         /// <summary>
         /// Registers every compensation entry on the given configuration, grouped by section and
