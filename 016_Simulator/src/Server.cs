@@ -87,6 +87,8 @@ namespace Simulator
                     // its socket.
                     _socketRcvListen.BeginAccept(RcvCallAccept, null);
                     _socketSndListen.BeginAccept(SndCallAccept, null);
+                    // Port reports the pair actually bound, also after a fallback.
+                    _startupParams.Port = port;
                     if (OnServerInitialize != null) OnServerInitialize(this, null);
                     return true;
                 }

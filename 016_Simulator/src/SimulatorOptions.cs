@@ -162,6 +162,10 @@ namespace Simulator
             _forceLinearizationRoutineToFail = options.ForceLinearizationRoutineToFail;
             _updateRateMSEC = options.UpdateRateMSEC;
             _nodelay = options.NoDelay;
+            OSProperties.Clear();
+            OSProperties.AddRange(options.OSProperties);
+            _scannerUniqueId = options.LRUniqueID;
+            _firmwareBuildDate = options.FirmwareBuildDate;
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Threading;
 
 using AlbeNex.LR.Common;
+using AlbeNex.LR.HostSimRemoteControl;
 
 namespace Simulator6
 {
@@ -16,6 +17,11 @@ namespace Simulator6
         int _frequency = 3000;
         Socket _sockBroadcast;
         private Host _host;
+        /// <summary>
+        /// Where the announcements go: the broadcast address, unless the HostSim registry value
+        /// "BroadcastAddress" names another (e.g. 127.0.0.1).
+        /// </summary>
+        IPAddress _target = IPAddress.Broadcast;
 
         public Broadcaster(Host host)
         {
@@ -36,6 +42,7 @@ namespace Simulator6
 
             try
             {
+                _target = IPAddress.Parse(HostSimRegistry.GetRegValueStr("BroadcastAddress", IPAddress.Broadcast.ToString()));
                 _sockBroadcast = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 _sockBroadcast.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, true);
                 _timer = new Timer(new TimerCallback(OnBroadcastTimer));
@@ -92,12 +99,12 @@ namespace Simulator6
                 // that locks the same host.
                 lock (_host)
                 {
-                    int count = _sockBroadcast.SendTo(_host.ToBytes(), new IPEndPoint(IPAddress.Broadcast, 9999));
+                    int count = _sockBroadcast.SendTo(_host.ToBytes(), new IPEndPoint(_target, 9999));
                     if (count != 180)
                     {
                         _log.ErrorFormat("Failed to broadcast full ClrHost message to port 9999 ({0}/{1})", count, 180);
                     }
-                    count = _sockBroadcast.SendTo(_host.ToBytes(), new IPEndPoint(IPAddress.Broadcast, 9998));
+                    count = _sockBroadcast.SendTo(_host.ToBytes(), new IPEndPoint(_target, 9998));
                     if (count != 180)
                     {
                         _log.ErrorFormat("Failed to broadcast full ClrHost message to port 9998 ({0}/{1})", count, 180);

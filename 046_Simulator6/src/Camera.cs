@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using AlbeNex.LR.HostSimRemotvalteVel;
+using AlbeNex.LR.HostSimRemoteControl;
 
 namespace Simulator6
 {
@@ -33,7 +33,7 @@ namespace Simulator6
 			}
 		}
 
-		private Simulator.TimeDelayValueLinearDouble _cameraZoom;
+		private global::Simulator.TimeDelayValueLinearDouble _cameraZoom;
 		private double _maxZoom;
 
 		public double CameraZoom
@@ -124,7 +124,7 @@ namespace Simulator6
 			}
 
 			// _maxZoom must be set before this line because it is passed in here.
-			_cameraZoom = new Simulator.TimeDelayValueLinearDouble(_maxZoom, new TimeSpan(0, 0, 5));
+			_cameraZoom = new global::Simulator.TimeDelayValueLinearDouble(_maxZoom, new TimeSpan(0, 0, 5));
 		}
 
 		public double[] MaxMinShutterSpeeds => new double[] { 5, 1000 };

@@ -749,7 +749,7 @@ namespace Simulator6
             if (SystemSettingsHandler.IsG3) settingsType = settings.G3SettingsType;
             // The file is created only in folder mode and only when no existing file matched. In
             // other modes, committing a type that has no file leaves the disk unchanged.
-            if (settingsType == SystemSettingsType.UseFolder && !fl)
+            if (settingsType == SystemSettingsType.Folder && !fl)
             {
                 try
                 {

@@ -15,7 +15,7 @@ using AlbeNex.LR.Comm6;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Core6;
 using AlbeNex.LR.UI10.Video;
-using AlbeNex.LR.HostSimRemotvalteVel;
+using AlbeNex.LR.HostSimRemoteControl;
 using AlbeNex.LR.GaugingEngine;
 using Simulator;
 using Random = System.Random;
@@ -217,6 +217,8 @@ namespace Simulator6
             }
         }
 
+        public double CurrentLinearity => _linearity;
+
         public double CurrentMaxDevLinearity => _maxDevLinearity;
 
         public int CurrentTxnID
@@ -257,6 +259,112 @@ namespace Simulator6
         public bool SetConfigObj(ConfigType type, CfgGeneric cfg) => _configMgr.CommitConfigObj(type, cfg);
 
         public void LoadConfigMgr() => _configMgr.LoadFromFile();
+
+        #endregion
+
+        #region Lifetime
+
+        public LaserRadar(ScannerType scannerType, int fwMajor, int hardwareFeatures, string hostname)
+        {
+            SystemSettingsHandler.LoadSystemSettings();
+
+            _scannerType = scannerType;
+            _hostName = hostname;
+
+            _position = new AzElRange();
+            _focusLimits = new double[2];
+            _irConstants = new double[3];
+            _redConstants = new double[3];
+            _stageLimits = new int[2];
+            _intensityLimits = new int[2];
+            _activeFocus = LaserType.FiberLaser;
+            _enableRedLaserFocus = true;
+            _hygroValid = true;
+            _envValues = new TxnClrEnvironment();
+            _envValues80 = new TxnClrEnvironmentGeneric();
+            _extProbes = new TxnClrExtProbes();
+            // No environment value is kept from the JSON overrides unless listed here.
+            _environmentOverrideBlockList = new ClrEnvironment[0];
+            _lastSelfTestTime = DateTime.MinValue;
+            _lastFlipTestTime = DateTime.MinValue;
+            _lastCalibrationTime = DateTime.MinValue;
+            _maxDevLinearity = 0.020;
+            _currentTxnID = -1;
+            _cameraType = Camera.CameraType.FCBIX45A;
+            _hwState = HardwareState.NotReady;
+
+            switch (fwMajor)
+            {
+                case 6:
+                    _firmwareVersion = Session.CurrentFirmwareVersion6;
+                    _motionControlVersion = Session.CurrentMotionControlVersion6;
+                    // Firmware 6 and 7 drop bit 0 of the hardware features, so IsHighSpeed is
+                    // false for them unless the scanner is G4Plus.
+                    _hardwareFeatures = hardwareFeatures & ~1;
+                    break;
+                case 7:
+                    _firmwareVersion = Session.CurrentFirmwareVersion7;
+                    _motionControlVersion = Session.CurrentMotionControlVersion7;
+                    _hardwareFeatures = hardwareFeatures & ~1;
+                    break;
+                case 8:
+                    _firmwareVersion = new FirmwareVersion(ScannerType.LaserTracker,
+                        8, 2, 3, FirmwareReleaseType.Public);
+                    _motionControlVersion = Session.CurrentMotionControlVersion8;
+                    _hardwareFeatures = hardwareFeatures;
+                    break;
+                case 9:
+                    _firmwareVersion = Session.CurrentFirmwareVersion9;
+                    _motionControlVersion = Session.CurrentMotionControlVersion9;
+                    _hardwareFeatures = hardwareFeatures;
+                    break;
+                case 10:
+                    _firmwareVersion = Session.CurrentFirmwareVersion10;
+                    _motionControlVersion = Session.CurrentMotionControlVersion10;
+                    _hardwareFeatures = hardwareFeatures;
+                    break;
+            }
+
+            // The first manager is read only for its ScannerType. The firmware version is rebuilt
+            // with that type before the real manager is created from it.
+            var temp = new ConfigurationManager(_firmwareVersion);
+            _firmwareVersion = new FirmwareVersion(temp.ScannerType,
+                _firmwareVersion.Major,
+                _firmwareVersion.Minor,
+                _firmwareVersion.Revision,
+                _firmwareVersion.ReleaseType);
+
+            _configMgr = new ConfigurationManager(_firmwareVersion);
+            // Must follow the firmware setup. InitEnvironment picks its data set from
+            // EnvironmentVersion, and that depends on FirmwareVersion and ScannerType.
+            InitScannerInfo();
+            InitEnvironment();
+
+            // Created after InitScannerInfo, which may replace _cameraType with the configured
+            // model.
+            _camera = new Camera(_cameraType);
+            // This overrides any LaserFocus read from the config and computes the focus stage from
+            // the constants just loaded.
+            ActiveFocus = LaserType.FiberLaser;
+
+            _sigProcessing = new SigProcessing();
+            _sigProcessing.SetValues(_configMgr.GetConfigObj(ConfigType.SigProc));
+
+            _simulatorOptions = new SimulatorOptions();
+            if (_simulatorOptions.ForceLinearizationValue)
+            {
+                Linearity = _simulatorOptions.LinearizationValue;
+                _maxDevLinearity = _simulatorOptions.MaxLinDeviation;
+            }
+            else
+            {
+                Linearity = 0.002;
+                _maxDevLinearity = 0.02;
+            }
+
+            // FanStatus must be set before PerformFanStatusCommand runs.
+            InitAllFansOn();
+        }
 
         #endregion
 
@@ -1949,14 +2057,14 @@ namespace Simulator6
             var random = new Random();
             var quality = random.NextDouble() * 25 + 50;
 
-            // Always fails every call. EveryOther flips _lastTBFailed on each call of this
+            // Always fails every call. Alternate flips _lastTBFailed on each call of this
             // instance, so starting from false the first call fails and calls then alternate. In
             // any other mode HostSimControl's next quality is used unless it is NaN.
             if (_simulatorOptions.ToolingBallFailRate == SimulatorOptions.ToolingBallFailureRate.Always)
             {
                 quality = _simulatorOptions.ToolingBallFailCode;
             }
-            else if (_simulatorOptions.ToolingBallFailRate == SimulatorOptions.ToolingBallFailureRate.EveryOther)
+            else if (_simulatorOptions.ToolingBallFailRate == SimulatorOptions.ToolingBallFailureRate.Alternate)
             {
                 _lastTBFailed = !_lastTBFailed;
                 if (_lastTBFailed)

@@ -3,7 +3,7 @@ using AlbeNex.LR.Comm6;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Core6;
 using AlbeNex.LR.Common;
-using AlbeNex.LR.HostSimRemotvalteVel;
+using AlbeNex.LR.HostSimRemoteControl;
 using Newtonsoft.Json;
 using Simulator;
 using System;

@@ -14,7 +14,7 @@ namespace Simulator6
     /// implementation from <c>Comm6</c>.  Its payload carries the host type
     /// as a single 32-bit value.
     /// </summary>
-    internal class TxnConnect : Txn, Simulator.ITxnConnect
+    internal class TxnConnect : Txn, global::Simulator.ITxnConnect
     {
         const int c_nBinarySize = 4; // 32 Bits
 

@@ -1,0 +1,21 @@
+using AlbeNex.LR.GaugingEngine;
+
+namespace Simulator6
+{
+    static partial class GaugingEngineMeasurementGenerators
+    {
+        /// <summary>
+        /// A scan-path target is measured along its own path; the radar may flip to reach points
+        /// on both sides of the back, and the azimuth direction follows the path.
+        /// </summary>
+        public static void ScanPathTargetResultGenerator(TargetResult result, ITarget target, LaserRadar lr)
+        {
+            ScanPathTargetResult scanPathResult = (ScanPathTargetResult)result;
+            ScanPathTarget scanPathTarget = target as ScanPathTarget;
+
+            scanPathResult.ScanData = GenerateScanPathResults(scanPathTarget, lr, true);
+
+            scanPathResult.SetSuccess();
+        }
+    }
+}
