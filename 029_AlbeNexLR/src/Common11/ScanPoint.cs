@@ -1,7 +1,8 @@
 using Newtonsoft.Json;
 using AlbeNex.LR.UI11.Geom;
+using AlbeNex.LR.Common11;
 
-namespace AlbeNex.LR.Common11
+namespace AlbeNex.LR.Geom11
 {
     /// <summary>
     /// Type representing a point as acquired in a scan, having a 'quality', an index and a 'velocity'.

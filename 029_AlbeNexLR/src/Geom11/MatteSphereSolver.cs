@@ -158,7 +158,7 @@ namespace AlbeNex.LR.Geom11
         {
             // The steps must run in this order; each one reads state that the previous step wrote,
             // such as SurfacePoint, the tolerances and Model.
-            using (new Utils.ScopedTimer(_logger, LogLevel.Debug, nameof(Fit)))
+            using (new Common11.Utils.ScopedTimer(_logger, LogLevel.Debug, nameof(Fit)))
             {
                 FilterByDistance();
                 UpdateTolerances();

@@ -11,7 +11,7 @@ namespace AlbeNex.LR.Geom11
     /// Class to solve the 2-opt Traveling Salesman Path Problem as a multi-threaded parallel-loop.
     /// </summary>
     /// https://en.wikibooks.org/wiki/Algorithm_Implementation/Miscellaneous/Travelling_Salesman_Problem
-    internal class Tsp2Opt<T>
+    internal partial class Tsp2Opt<T>
     {
         private readonly ILog _log = LogManager.GetLogger("Tsp2Opt");
         private readonly Func<T, T, double> _costFunction;

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AlbeNex.LR.Common11.Geom;
-using AlbeNex.LR.Common11.Geom.Lmv;
 using AlbeNex.LR.Geom11;
-using AlbeNex.LR.Geom11.Modeling;
 #pragma warning disable CS9191
 
 namespace AlbeNex.LR.Common11.Compensation
@@ -72,8 +70,8 @@ namespace AlbeNex.LR.Common11.Compensation
             #region Calculate end on view
 
             var allFbpData = AngleCalibrationDataExtensions.ParseDataToMatrices(fbpFrontViews, fbpBackViews);
-            var onViewData = allFbpData.SelectViews(onViewIdx);
-            var outFbpData = allFbpData.RemoveViews(onViewIdx);
+            var onViewData = allFbpData.SelectViews([onViewIdx]);
+            var outFbpData = allFbpData.RemoveViews([onViewIdx]);
 
             #endregion
 
@@ -94,9 +92,9 @@ namespace AlbeNex.LR.Common11.Compensation
             var backSolver = new BackPolynomialSolver(outFbpData.ConvertData(false), onViewData.ConvertToTruth());
             var angularDistSolver = new AngularDistSolver(insideData.ConvertData(true), AngleCalType.FullAngleCalibration);
             var d2InsideOutsideSolver =
-                new InsideOutsideSolver(insideData.ConvertData(false), outsideData.ConvertToTruth(), d2Row, InsideOutsideSolveType.D2);
+                new InsideOutsideSolver(insideData.ConvertData(false), outsideData.ConvertToTruth(), d2Row, InsideOutsideSolveType.OutOfPlaneOffset);
             var cMinusInsideOutsideSolver = new InsideOutsideSolver(insideData.ConvertData(false),
-                outsideData.ConvertToTruth(), cMinusRow, InsideOutsideSolveType.CMinus);
+                outsideData.ConvertToTruth(), cMinusRow, InsideOutsideSolveType.AngularOffset);
 
 
             var outsideCalibrationList = new CalibrationSolver[]

@@ -10,6 +10,13 @@ internal class InsideFlipSolver : FlipCalibrationSolver
     private readonly List<string> _linearToSolve = ["D_Plus", "D2"];
     private readonly List<string> _angularToSolve = ["A2", "A_Plus", "B_Plus"];
 
+    /// <summary>
+    /// Up to 10% of the sightings, rounded down, may be dropped as outliers, as in the front
+    /// polynomial solver.
+    /// </summary>
+    public InsideFlipSolver(FlipData flipData, AngleCalType angleCalType)
+        : base("InsideFlipSolver", flipData, (int)Math.Floor(0.1 * Matrix.NumRows(flipData.Front))) { }
+
     public override bool Solve(ScannerModel scannerModel, bool removeOutliers)
     {
         var done = true;
