@@ -46,7 +46,8 @@ namespace AlbeNex.LR.MathLib
         {
             // The direction must be unit length for the cross-product length to equal the
             // perpendicular distance.
-            return Vector.Cross(new AsiVector3D(Point, pt)).Length();
+            // The base cross product is taken: AsiUnitVector3D.Cross would unitize the result.
+            return ((AsiVector3D)Vector).Cross(new AsiVector3D(Point, pt)).Length();
         }
 
         public override bool IsValid()

@@ -320,7 +320,7 @@ namespace AlbeNex.LR.MathLib
         /// <param name="vecErrs">Errors for each point.</param>
         /// <returns>Flag indicating success.</returns>
         public bool LeastSquares(AsiPoint3DCollection pts, AsiUnitVector3D firstMoment, 
-            System.Collections.Generic.List<double> weights, AsiStat stats, AsiVectorN vecErrs)
+            System.Collections.Generic.List<double> weights, AsiStat stats, AsiVectorN vecErrs = null)
         {
             var ret = LeastSquares(pts, firstMoment, weights);
             FillLeastSquaresStats(pts, stats, vecErrs);

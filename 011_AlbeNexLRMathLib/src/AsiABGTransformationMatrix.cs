@@ -1,0 +1,164 @@
+using System;
+
+namespace AlbeNex.LR.MathLib
+{
+	/// <summary>
+	/// A frame: an origin and an alpha/beta/gamma rotation. Multiply maps a point p to
+	/// Matrix * p + Origin; InverseMultiply undoes it.
+	/// </summary>
+	[Serializable]
+	internal class AsiABGTransformationMatrix : ICloneable
+	{
+		private AsiPoint3D _origin;
+		private AsiABGRotationMatrix _matrix;
+
+		#region Constructors
+
+		/// <summary>
+		/// Identity transform.
+		/// </summary>
+		public AsiABGTransformationMatrix()
+		{
+			_origin = new AsiPoint3D();
+			_matrix = new AsiABGRotationMatrix();
+		}
+
+		public AsiABGTransformationMatrix(double x, double y, double z, double alpha, double beta, double gamma)
+		{
+			_origin = new AsiPoint3D(x, y, z);
+			_matrix = new AsiABGRotationMatrix(alpha, beta, gamma);
+		}
+
+		/// <summary>
+		/// Frame whose origin is given in Az/El/Range.
+		/// </summary>
+		public AsiABGTransformationMatrix(AzElRange aer, double alpha, double beta, double gamma)
+		{
+			_origin = aer.ToAsiPoint3D();
+			_matrix = new AsiABGRotationMatrix(alpha, beta, gamma);
+		}
+
+		/// <summary>
+		/// Copy constructor (deep copy).
+		/// </summary>
+		public AsiABGTransformationMatrix(AsiABGTransformationMatrix tfm)
+		{
+			_origin = new AsiPoint3D(tfm.Origin);
+			_matrix = new AsiABGRotationMatrix(tfm.Matrix.Alpha, tfm.Matrix.Beta, tfm.Matrix.Gamma);
+		}
+
+		#endregion
+
+		#region Properties
+
+		public AsiPoint3D Origin
+		{
+			get { return _origin; }
+			set { _origin = value; }
+		}
+
+		public AsiABGRotationMatrix Matrix
+		{
+			get { return _matrix; }
+			set { _matrix = value; }
+		}
+
+		#endregion
+
+		#region Methods
+
+		public void SetTransform(double x, double y, double z, double alpha, double beta, double gamma)
+		{
+			_origin = new AsiPoint3D(x, y, z);
+			_matrix.Set(alpha, beta, gamma);
+		}
+
+		/// <summary>
+		/// Sets origin and angles from x, y, z, alpha, beta, gamma.
+		/// </summary>
+		public void SetTransform(double[] arrVals)
+		{
+			SetTransform(arrVals[0], arrVals[1], arrVals[2], arrVals[3], arrVals[4], arrVals[5]);
+		}
+
+		/// <summary>
+		/// Copies origin and angles of another transform.
+		/// </summary>
+		public void SetTransform(AsiABGTransformationMatrix tfm)
+		{
+			SetTransform(tfm.Origin.X, tfm.Origin.Y, tfm.Origin.Z, tfm.Matrix.Alpha, tfm.Matrix.Beta, tfm.Matrix.Gamma);
+		}
+
+		/// <summary>
+		/// Resets to the identity transform.
+		/// </summary>
+		public void Reset()
+		{
+			SetTransform(0, 0, 0, 0, 0, 0);
+		}
+
+		/// <summary>
+		/// Transforms a point: Matrix * pt + Origin.
+		/// </summary>
+		public AsiPoint3D Multiply(AsiPoint3D pt)
+		{
+			return _matrix.Multiply(pt) + _origin;
+		}
+
+		/// <summary>
+		/// Inverse transform of a point: Matrix^T * (pt - Origin).
+		/// </summary>
+		public AsiPoint3D InverseMultiply(AsiPoint3D pt)
+		{
+			return _matrix.Transpose().Multiply(pt - _origin);
+		}
+
+		/// <summary>
+		/// The concatenation this * m (m applied first).
+		/// </summary>
+		public AsiABGTransformationMatrix Multiply(AsiABGTransformationMatrix m)
+		{
+			AsiABGTransformationMatrix tfm = new AsiABGTransformationMatrix();
+			tfm._matrix = _matrix.Multiply(m._matrix);
+			tfm._origin = _matrix.Multiply(m._origin) + _origin;
+			return tfm;
+		}
+
+		/// <summary>
+		/// The inverse transform.
+		/// </summary>
+		public AsiABGTransformationMatrix Transpose()
+		{
+			AsiABGTransformationMatrix tfm = new AsiABGTransformationMatrix();
+			tfm._matrix = _matrix.Transpose();
+			tfm._origin = -tfm._matrix.Multiply(_origin);
+			return tfm;
+		}
+
+		public static AsiPoint3D operator *(AsiABGTransformationMatrix tfm, AsiPoint3D pt)
+		{
+			return tfm.Multiply(pt);
+		}
+
+		public static AsiABGTransformationMatrix operator *(AsiABGTransformationMatrix a, AsiABGTransformationMatrix b)
+		{
+			return a.Multiply(b);
+		}
+
+		public override string ToString()
+		{
+			return string.Format("{0}, {1}", _origin, _matrix);
+		}
+
+		#endregion
+
+		#region ICloneable Members
+
+		public object Clone()
+		{
+			return new AsiABGTransformationMatrix(this);
+		}
+
+		#endregion
+	}
+}
