@@ -90,6 +90,23 @@ namespace AlbeNex.LR.MathLib
 		}
 
 		/// <summary>
+		/// Sets the frame from its origin and its X and Y axis directions (in the outer frame);
+		/// Z is X cross Y. As in AsiTransformationMatrix, the axes become the matrix columns.
+		/// </summary>
+		public void SetTransform(AsiPoint3D ptOrigin, AsiVector3D vecXAxis, AsiVector3D vecYAxis)
+		{
+			AsiUnitVector3D x = new AsiUnitVector3D(vecXAxis);
+			AsiUnitVector3D y = new AsiUnitVector3D(vecYAxis);
+			AsiUnitVector3D z = x.Cross(y);
+
+			_origin = ptOrigin;
+			_matrix.SetColumn(0, x);
+			_matrix.SetColumn(1, y);
+			_matrix.SetColumn(2, z);
+			_matrix.ComputeAngles();
+		}
+
+		/// <summary>
 		/// Resets to the identity transform.
 		/// </summary>
 		public void Reset()
