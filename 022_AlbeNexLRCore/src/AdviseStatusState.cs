@@ -29,5 +29,13 @@ namespace AlbeNex.LR.Core
 		/// There is serious issue with the test
 		/// </summary>
 		Serious,
+
+		// Spellings the other parts use for these values: each name either names one of the
+		// values above (same meaning) or a value of its own.
+		Disconnect = 4,
+		Error = Serious,
+		Normal = OK,
+		NotApplicable = TestNotApplicable,
+		Severe = Serious,
 	}
 }

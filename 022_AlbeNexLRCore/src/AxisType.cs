@@ -26,5 +26,32 @@ namespace AlbeNex.LR.Core
 		/// </summary>
 		[Description("Elevation")]
 		Elevation,
+
+		// Spellings the other parts use for these values: each name either names one of the
+		// values above (same meaning) or a value of its own.
+		ATAxis = 3,
+		AXIS_X = 4,
+		AXIS_Y = 5,
+		AXIS_Z = 6,
+		Az2 = 7,
+		Combined = 8,
+		FasTrack = 9,
+		LaserFocus = 10,
+		PayloadAxis = 11,
+		Pitch = 12,
+		Range = 13,
+		Secondary = 14,
+		Yaw = 15,
+		AZ = Azimuth,
+		Az = Azimuth,
+		AZIMUTH = Azimuth,
+		AzimuthAxis = Azimuth,
+		EL = Elevation,
+		El = Elevation,
+		ElevationAxis = Elevation,
+		Focus = FocusStage,
+		FocusStageAxis = FocusStage,
+		FS = FocusStage,
+		Fs = FocusStage,
 	}
 }

@@ -18,6 +18,12 @@ namespace AlbeNex.LR.Core
 		/// <summary>
 		/// FCBIX45A camera
 		/// </summary>
-		FCBIX45A = 1
+		FCBIX45A = 1,
+
+		// Spellings the other parts use for these values: each name either names one of the
+		// values above (same meaning) or a value of its own.
+		NoCameraInstalled = 2,
+		XD330 = 3,
+		ZCM2 = 4,
 	}
 }

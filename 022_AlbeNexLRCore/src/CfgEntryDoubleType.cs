@@ -31,5 +31,12 @@ namespace AlbeNex.LR.Core
 		/// Value is unknown.
 		/// </summary>
 		Unknown = 4,
+
+		// Spellings the other parts use for these values: each name either names one of the
+		// values above (same meaning) or a value of its own.
+		Number = 5,
+		NumberPerDistance = 6,
+		AngularDistance = Angular,
+		LinearDistance = Linear,
 	}
 }

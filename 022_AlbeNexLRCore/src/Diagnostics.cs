@@ -58,7 +58,14 @@ namespace AlbeNex.LR.Core
         /// <summary>
         /// Indicates the hardware is disconnected.
         /// </summary>
-        Disconnected = 8
+        Disconnected = 8,
+
+        // Spellings the other parts use for these values: each name either names one of the
+        // values above (same meaning) or a value of its own.
+        NotReady = 9,
+        Standby = 10,
+        Status_OK = Ready,
+        TrackerDisconnected = Disconnected,
     };
 
     /// <summary>
@@ -88,6 +95,12 @@ namespace AlbeNex.LR.Core
         HomeErrorElCal1 = 0x00000200,
         HomeErrorElCal2 = 0x00000400,
         HomeErrorElIndex1 = 0x00000800,
-        HomeErrorElIndex2 = 0x00001000
+        HomeErrorElIndex2 = 0x00001000,
+
+        // Spellings the other parts use for these values: each name either names one of the
+        // values above (same meaning) or a value of its own.
+        NotApplicable = 8192,
+        HOME_SUCCEEDED = HomeSuccess,
+        Success = HomeSuccess,
     };
 }

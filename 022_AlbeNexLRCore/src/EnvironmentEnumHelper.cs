@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using AlbeNex.LR.Core.Properties;
-using AlbeNex.LR.Math;
 
 namespace AlbeNex.LR.Core
 {

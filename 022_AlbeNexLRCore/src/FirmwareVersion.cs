@@ -60,7 +60,8 @@ namespace AlbeNex.LR.Core
         /// <param name="minor">minor version</param>
         /// <param name="rev">revision version</param>
         /// <param name="typ">release type</param>
-        public FirmwareVersion(ScannerType scanner, uint major, uint minor, uint rev, FirmwareReleaseType typ)
+        /// <remarks>Callers that name only a major (or major.minor.rev) threshold leave the rest at 0 and Release.</remarks>
+        public FirmwareVersion(ScannerType scanner, uint major, uint minor = 0, uint rev = 0, FirmwareReleaseType typ = FirmwareReleaseType.Release)
         {
             this._scannerType = scanner;
             this._nMajorVer = major;

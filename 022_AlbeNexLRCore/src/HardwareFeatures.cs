@@ -14,6 +14,10 @@ namespace AlbeNex.LR.Core
 		/// <summary>
 		/// Indicates the hardware supports high-speed operation.
 		/// </summary>
-		HighSpeed = 1
+		HighSpeed = 1,
+
+		// Spellings the other parts use for these values: each name either names one of the
+		// values above (same meaning) or a value of its own.
+		HighSpeedTest = 2,
 	}
 }

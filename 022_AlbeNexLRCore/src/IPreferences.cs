@@ -84,6 +84,19 @@ namespace AlbeNex.LR.Core
         /// </summary>
         bool StartVideoOnConnect { get; set; }
 
+        /// <summary>
+        /// A value indicating if a flip test should follow homing.
+        /// </summary>
+        bool DoFlipTestAfterHoming { get; set; }
+        /// <summary>
+        /// A value indicating if a self test should run on connect.
+        /// </summary>
+        bool DoSelfTestOnConnect { get; set; }
+        /// <summary>
+        /// The interval between self tests.
+        /// </summary>
+        int SelfTestInterval { get; set; }
+
         #endregion  // Interface
 
         #region Device Driver
@@ -105,6 +118,10 @@ namespace AlbeNex.LR.Core
         /// Kept as a double under the laser tracker settings. Nothing here fixes its range.
         /// </summary>
         double SNRPWRatio { get; set; }
+        /// <summary>
+        /// The number of bins of the SNR display.
+        /// </summary>
+        int NumSNRBins { get; set; }
 
         #endregion  // Laser Tracker
 
@@ -172,6 +189,23 @@ namespace AlbeNex.LR.Core
         /// The change in temperature between last calibration and current test before an operation is aborted.
         /// </summary>
         double LastCalibrationSevereTempDelta { get; set; }
+
+        /// <summary>
+        /// The amount of time since the last LO separation adjustment before a warning is shown.
+        /// </summary>
+        TimeSpan LastLOSepAdjWarnTimeSpan { get; set; }
+        /// <summary>
+        /// The amount of time since the last LO separation adjustment before an operation is aborted.
+        /// </summary>
+        TimeSpan LastLOSepAdjSevereTimeSpan { get; set; }
+        /// <summary>
+        /// The change in temperature since the last LO separation adjustment before a warning is shown.
+        /// </summary>
+        double LastLOSepAdjWarnTempDelta { get; set; }
+        /// <summary>
+        /// The change in temperature since the last LO separation adjustment before an operation is aborted.
+        /// </summary>
+        double LastLOSepAdjSevereTempDelta { get; set; }
 
         #endregion  // Calibration
 

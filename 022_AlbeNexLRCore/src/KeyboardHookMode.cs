@@ -14,6 +14,11 @@ namespace AlbeNex.LR.Core
         /// <summary>
         /// LR Window
         /// </summary>
-        Global
+        Global,
+
+        // Spellings the other parts use for these values: each name either names one of the
+        // values above (same meaning) or a value of its own.
+        Program = 3,
+        NoHook = Disabled,
     }
 }
