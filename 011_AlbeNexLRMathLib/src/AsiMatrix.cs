@@ -97,14 +97,6 @@ namespace AlbeNex.LR.MathLib
 			return GetColumn(col);
 		}
 
-		public AsiVectorN GetRow(int row)
-		{
-			AsiVectorN v = new AsiVectorN(NbCols);
-			for (int c = 0; c < NbCols; c++)
-				v[c] = _dubs[row, c];
-			return v;
-		}
-
 		public AsiVectorN GetColumn(int col)
 		{
 			AsiVectorN v = new AsiVectorN(NbRows);
@@ -187,16 +179,6 @@ namespace AlbeNex.LR.MathLib
 				for (int c = 0; c < NbCols; c++)
 					ret._dubs[r, c] = _dubs[r, c] * s;
 			return ret;
-		}
-
-		public static AsiMatrix operator *(AsiMatrix a, AsiMatrix b)
-		{
-			return a.Multiply(b);
-		}
-
-		public static AsiVectorN operator *(AsiMatrix a, AsiVectorN v)
-		{
-			return a.Multiply(v);
 		}
 
 		#endregion

@@ -256,11 +256,6 @@ namespace AlbeNex.LR.MathLib
 			return new AsiVector3D(x.I * s, x.J * s, x.K * s);
 		}
 
-		public static AsiVector3D operator *(double s, AsiVector3D x)
-		{
-			return x * s;
-		}
-
 		/// <summary>
 		/// Division by zero gives the zero vector, as point division does.
 		/// </summary>

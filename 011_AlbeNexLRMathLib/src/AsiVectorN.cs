@@ -212,11 +212,6 @@ namespace AlbeNex.LR.MathLib
 			return ret;
 		}
 
-		public static AsiVectorN operator *(double s, AsiVectorN x)
-		{
-			return x * s;
-		}
-
 		public static AsiVectorN operator /(AsiVectorN x, double s)
 		{
 			AsiVectorN ret = new AsiVectorN(x.Dimension);
