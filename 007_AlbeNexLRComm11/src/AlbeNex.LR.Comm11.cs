@@ -106,7 +106,7 @@ namespace AlbeNex.LR.Comm11
 
         public event EventHandler OnPositionChanged;
 
-        public event EventHandler<DataEventArgs<TelemetryData>> OnTelemetryData;
+        public event EventHandler<DataEventArgs<AlbeNex.LR.Grpc.TelemetryData>> OnTelemetryData;
         public event EventHandler<DataEventArgs<PmaValues>> OnPmaChanged;
 
         public event EventHandler<EventArgs> OnVideoStatusChanged;
@@ -416,7 +416,7 @@ namespace AlbeNex.LR.Comm11
         /// Forwards stream telemetry as if it came from the session. Handler exceptions are logged,
         /// not passed back to the stream.
         /// </summary>
-        private void TelemetryStream_OnTelemetryData(object sender, DataEventArgs<TelemetryData> e)
+        private void TelemetryStream_OnTelemetryData(object sender, DataEventArgs<AlbeNex.LR.Grpc.TelemetryData> e)
         {
             try
             {
@@ -1491,7 +1491,7 @@ namespace AlbeNex.LR.Comm11
         {
             try
             {
-                if (VideoSource != VideoSource.Camera)
+                if (VideoSource != VideoSource.LaserRadar)
                 {
                     LogManager.GetLogger().Info($"Video source is {VideoSource}; returning synthetic placeholder frame (not a real camera image).");
                     return Channels.SyntheticVideoFrame.Generate(VideoQuality, raw, format, metadataOnly, VideoSource);

@@ -128,7 +128,7 @@ internal class Controller : IDisposable, ILockable
         remove => _deviceState.DeviceStateChanged -= value;
     }
 
-    public event EventHandler<DataEventArgs<TelemetryData>>? OnTelemetryData
+    public event EventHandler<DataEventArgs<AlbeNex.LR.Grpc.TelemetryData>>? OnTelemetryData
     {
         add => Session.OnTelemetryData += value;
         remove => Session.OnTelemetryData -= value;

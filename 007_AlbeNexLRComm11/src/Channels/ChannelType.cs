@@ -10,4 +10,9 @@ internal enum ChannelType : ushort
     LrControl = 1,
     LrApi = 2,
     VideoControl = 3,
+    // The names the port map uses (ChannelTypeHelper), one for each channel number above.
+    Metrology = LrControl,
+    Environment = LrApi,
+    Safety = VideoControl,
+    GrpcControl = LrApi,
 }

@@ -1,6 +1,6 @@
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Grpc;
-using AlbeNex.LR.Grpc.LrControl;
+using static AlbeNex.LR.Grpc.LrControl;
 
 namespace AlbeNex.LR.Comm11.Channels;
 
@@ -55,8 +55,8 @@ internal partial class CurrentPmaStream(Session session, LrControlClient control
         _lastEl = currentReply.El;
         _lastFs = currentReply.FocusStage;
 
-        _lastAzRad = Angle.CntToRad(Axis.Horizontal, currentReply.Az);
-        _lastElRad = Angle.CntToRad(Axis.Elevation, currentReply.El);
+        _lastAzRad = Angle.CntToRad(Axis.Az, currentReply.Az);
+        _lastElRad = Angle.CntToRad(Axis.El, currentReply.El);
 
         Session.CurrentPmaValues = new PmaValues
         {

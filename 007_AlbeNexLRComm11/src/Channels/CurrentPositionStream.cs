@@ -1,6 +1,6 @@
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Grpc;
-using AlbeNex.LR.Grpc.LrControl;
+using static AlbeNex.LR.Grpc.LrControl;
 
 namespace AlbeNex.LR.Comm11.Channels;
 
@@ -15,9 +15,9 @@ internal partial class CurrentPositionStream(Session session, LrControlClient co
             return;
 
         var aerq = new AzElRangeQuality(
-            Angle.CntToRad(Axis.Horizontal, currentReply.Az),
-            Angle.CntToRad(Axis.Elevation, currentReply.El),
-            Range.FixedToRg(currentReply.Range), currentReply.Quality);
+            Angle.CntToRad(Axis.Az, currentReply.Az),
+            Angle.CntToRad(Axis.El, currentReply.El),
+            Geom11.Range.FixedToRg(currentReply.Range), currentReply.Quality);
 
         // Compensation is applied before publishing, so Session.CurrentPosition only ever holds
         // corrected values.

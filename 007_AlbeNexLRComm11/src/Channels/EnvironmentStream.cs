@@ -2,7 +2,7 @@ using Grpc.Core;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Utils;
 using AlbeNex.LR.Grpc;
-using AlbeNex.LR.Grpc.LrControl;
+using static AlbeNex.LR.Grpc.LrControl;
 
 namespace AlbeNex.LR.Comm11.Channels;
 

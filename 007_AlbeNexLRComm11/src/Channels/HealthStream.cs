@@ -1,6 +1,6 @@
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Grpc;
-using AlbeNex.LR.Grpc.LrControl;
+using static AlbeNex.LR.Grpc.LrControl;
 
 namespace AlbeNex.LR.Comm11.Channels;
 

@@ -222,7 +222,7 @@ internal partial class VideoMonitorStream : IDisposable
 
     public void Start()
     {
-        using var logger = new Utils.ScopedTimer(LogManager.GetLogger());
+        using var logger = new Common11.Utils.ScopedTimer(LogManager.GetLogger());
         using var lck = _lockLifecycle.EnterScope();
         StartNoLock(logger);
     }
@@ -255,7 +255,7 @@ internal partial class VideoMonitorStream : IDisposable
     /// Caller must hold _lockLifecycle. Returns early when already running with the same settings;
     /// otherwise stops, reconfigures if needed and starts a fresh worker thread.
     /// </summary>
-    private void StartNoLock(Utils.ScopedTimer logger = null)
+    private void StartNoLock(Common11.Utils.ScopedTimer logger = null)
     {
         // A dead thread or a leftover token source from a previous run would otherwise make the
         // running check wrong.
@@ -322,7 +322,7 @@ internal partial class VideoMonitorStream : IDisposable
         {
             StatusUpdatePeriodMs = 1000,
             Client = $"{GetBestIpAddress(IpAddress)}:{UdpReceivePort}",
-            Quality = Quality == ProtoVideoQuality.Fourk ? ProtoVideoQuality.Fourk : ProtoVideoQuality.Standard,
+            Quality = Quality == ProtoVideoQuality.Fourk ? ProtoVideoQuality.Fourk : ProtoVideoQuality.Hd,
         };
         LogManager.GetLogger().Info("VideoMonitorStream, subscribing to monitor stream with client IP address " +
                                     request.Client + ".");
@@ -413,7 +413,7 @@ internal partial class VideoMonitorStream : IDisposable
         ExceptionDispatchInfo cleanupFailure = null;
         try
         {
-            using var logger = new Utils.ScopedTimer(LogManager.GetLogger());
+            using var logger = new Common11.Utils.ScopedTimer(LogManager.GetLogger());
 
             using (var lck = _lockLifecycle.EnterScope())
             {
@@ -568,7 +568,7 @@ internal partial class VideoMonitorStream : IDisposable
     {
         var quality = Context.Instance.ApplicationSettings.Video.Quality == "4K"
             ? ProtoVideoQuality.Fourk
-            : ProtoVideoQuality.Standard;
+            : ProtoVideoQuality.Hd;
 
         var ipaddress = IPAddress.None;
         var port = ChannelTypeHelper.GetPort(ChannelType.VideoControl);
@@ -581,7 +581,7 @@ internal partial class VideoMonitorStream : IDisposable
 
         if (connection is { IsConnected: true })
         {
-            if (vs == VideoSource.ProtocolV2)
+            if (vs == VideoSource.LaserRadar)
             {
                 var overiddenIpAddress = _session.DesktopSettings.Root
                     .GetDescendantEntry("DesktopSettings/Video/Video IP Address Override").GetValue<string>();
@@ -623,7 +623,7 @@ internal partial class VideoMonitorStream : IDisposable
             }
 
             // testpattern case can share the below code path
-            if (vs != VideoSource.ProtocolV2 || !Equals(ipaddress, IPAddress.None))
+            if (vs != VideoSource.LaserRadar || !Equals(ipaddress, IPAddress.None))
             {
                 return new Tuple<ProtoVideoQuality, VideoSource, IPAddress, int>(quality, vs, ipaddress, port);
             }
@@ -633,7 +633,7 @@ internal partial class VideoMonitorStream : IDisposable
         }
         else
         {
-            if (vs != VideoSource.ProtocolV2)
+            if (vs != VideoSource.LaserRadar)
             {
                 return new Tuple<ProtoVideoQuality, VideoSource, IPAddress, int>(quality, vs, ipaddress, port);
             }

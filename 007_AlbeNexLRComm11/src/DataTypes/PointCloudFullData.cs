@@ -1,6 +1,5 @@
 using System;
 using System.Net.Sockets;
-using AlbeNex.LR.Comm11.IO;
 using AlbeNex.LR.Comm11.Messaging;
 
 namespace AlbeNex.LR.Comm11.DataTypes;

@@ -5,7 +5,6 @@ using System.Reflection;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Comm11.GE.GeImpl;
 using AlbeNex.LR.Geom11;
-using AlbeNex.LR.Lib;
 
 namespace AlbeNex.LR.Comm11.GE
 {

@@ -35,17 +35,17 @@ ref struct PointCloudData
     /// <summary>
     /// Angles are stored as signed 32-bit counts and converted per axis by Angle.
     /// </summary>
-    public double Azimuth(int index) => Angle.CntToRad(Axis.Azimuth, BinaryPrimitives.ReadInt32LittleEndian(Buffer.Slice(index * PointSize, 4)));
+    public double Azimuth(int index) => Angle.CntToRad(Axis.Az, BinaryPrimitives.ReadInt32LittleEndian(Buffer.Slice(index * PointSize, 4)));
     public void SetAzimuth(int index, double az)
     {
-        Int32 cnt = Angle.RadToCnt(Axis.Azimuth, az);
+        Int32 cnt = Angle.RadToCnt(Axis.Az, az);
         BinaryPrimitives.WriteInt32LittleEndian(Buffer.Slice(index * PointSize, 4), cnt);
     }
 
-    public double Elevation(int index) => Angle.CntToRad(Axis.Elevation, BinaryPrimitives.ReadInt32LittleEndian(Buffer.Slice(index * PointSize + 4, 4)));
+    public double Elevation(int index) => Angle.CntToRad(Axis.El, BinaryPrimitives.ReadInt32LittleEndian(Buffer.Slice(index * PointSize + 4, 4)));
     public void SetElevation(int index, double el)
     {
-        Int32 cnt = Angle.RadToCnt(Axis.Elevation, el);
+        Int32 cnt = Angle.RadToCnt(Axis.El, el);
         BinaryPrimitives.WriteInt32LittleEndian(Buffer.Slice(index * PointSize + 4, 4), cnt);
     }
 

@@ -1,4 +1,3 @@
-using AlbeNex.LR.Comm11.Messaging.Requests;
 using AlbeNex.LR.Common11;
 using System;
 using System.Net.Sockets;

@@ -20,5 +20,17 @@ internal enum StreamType : ushort
     VehicleStateEstimation = 0x08,
     Log = 0x09,
     IMU = 0x0A,
-    DebugFifo = 0x0B
+    DebugFifo = 0x0B,
+    // Backend stream kinds named by the port map (StreamTypeHelper).
+    Live = 0x0C,
+    WorldPtCloud = 0x0D,
+    MeasD = 0x0E,
+    Feature = 0x0F,
+    Track = 0x10,
+    Pose = 0x11,
+    ScanSampling = 0x12,
+    RoiSampling = 0x13,
+    EdgeSampling = 0x14,
+    Sampling = 0x15,
+    PhotoSampling = 0x16,
 }

@@ -3,7 +3,6 @@ using System.Net.Http;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using AlbeNex.LR.Comm11.RestUtilityClient.Controllers;
 
 namespace AlbeNex.LR.Comm11.RestUtilityClient;
 

@@ -1,3 +1,4 @@
+using AlbeNex.LR.Geom11;
 using Newtonsoft.Json.Linq;
 
 namespace AlbeNex.LR.Comm11.GE.GeImpl;

@@ -269,6 +269,17 @@ public static class PathHelper
     #region Manage file names
 
     /// <summary>
+    /// Extension of the LR backup files (see HostFilePath).
+    /// </summary>
+    public const string LRextension = ".lrbkp";
+
+    /// <summary>
+    /// The file name with its extension; a missing leading dot is added to the extension.
+    /// </summary>
+    public static string GetFileName(string filename, string extension) =>
+        filename + (extension.StartsWith(".") ? "" : ".") + extension;
+
+    /// <summary>
     /// Returns the full path and filename, including extension, as a string.
     /// </summary>
     /// <param name="path">The standard LR target path.</param>
