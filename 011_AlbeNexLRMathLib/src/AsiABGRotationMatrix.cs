@@ -131,35 +131,6 @@ namespace AlbeNex.LR.MathLib
 				_dubs[2, 0] * pt.X + _dubs[2, 1] * pt.Y + _dubs[2, 2] * pt.Z);
 		}
 
-		/// <summary>
-		/// Rotates a direction vector.
-		/// </summary>
-		public AsiVector3D Multiply(AsiVector3D v)
-		{
-			return new AsiVector3D(
-				_dubs[0, 0] * v.I + _dubs[0, 1] * v.J + _dubs[0, 2] * v.K,
-				_dubs[1, 0] * v.I + _dubs[1, 1] * v.J + _dubs[1, 2] * v.K,
-				_dubs[2, 0] * v.I + _dubs[2, 1] * v.J + _dubs[2, 2] * v.K);
-		}
-
-		/// <summary>
-		/// The product this * m (m applied first).
-		/// </summary>
-		public AsiABGRotationMatrix Multiply(AsiABGRotationMatrix m)
-		{
-			AsiABGRotationMatrix ret = new AsiABGRotationMatrix();
-			for (int i = 0; i < 3; i++)
-				for (int j = 0; j < 3; j++)
-				{
-					double sum = 0.0;
-					for (int k = 0; k < 3; k++)
-						sum += _dubs[i, k] * m._dubs[k, j];
-					ret._dubs[i, j] = sum;
-				}
-			ret.ComputeAngles();
-			return ret;
-		}
-
 		public override string ToString()
 		{
 			return string.Format("ABG[{0},{1},{2}]", _alpha, _beta, _gamma);

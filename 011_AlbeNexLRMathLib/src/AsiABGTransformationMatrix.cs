@@ -130,38 +130,6 @@ namespace AlbeNex.LR.MathLib
 			return _matrix.Transpose().Multiply(pt - _origin);
 		}
 
-		/// <summary>
-		/// The concatenation this * m (m applied first).
-		/// </summary>
-		public AsiABGTransformationMatrix Multiply(AsiABGTransformationMatrix m)
-		{
-			AsiABGTransformationMatrix tfm = new AsiABGTransformationMatrix();
-			tfm._matrix = _matrix.Multiply(m._matrix);
-			tfm._origin = _matrix.Multiply(m._origin) + _origin;
-			return tfm;
-		}
-
-		/// <summary>
-		/// The inverse transform.
-		/// </summary>
-		public AsiABGTransformationMatrix Transpose()
-		{
-			AsiABGTransformationMatrix tfm = new AsiABGTransformationMatrix();
-			tfm._matrix = _matrix.Transpose();
-			tfm._origin = -tfm._matrix.Multiply(_origin);
-			return tfm;
-		}
-
-		public static AsiPoint3D operator *(AsiABGTransformationMatrix tfm, AsiPoint3D pt)
-		{
-			return tfm.Multiply(pt);
-		}
-
-		public static AsiABGTransformationMatrix operator *(AsiABGTransformationMatrix a, AsiABGTransformationMatrix b)
-		{
-			return a.Multiply(b);
-		}
-
 		public override string ToString()
 		{
 			return string.Format("{0}, {1}", _origin, _matrix);
