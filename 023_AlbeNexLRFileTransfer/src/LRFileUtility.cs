@@ -1162,7 +1162,7 @@ namespace AlbeNex.LR.FileTransfer
 				{
 					string loaderContent = sr.ReadToEnd();
 
-					cfgFile = new CfgGeneric(ConfigType.LoaderB, new FirmwareVersion(ScannerType.Mv200, 6u, 0u, 0u, FirmwareReleaseType.Beta));
+					cfgFile = new CfgGeneric(ConfigType.CFG_DSPPARMS, new FirmwareVersion(ScannerType.MV200, 6u, 0u, 0u, FirmwareReleaseType.Beta));
 					if (!cfgFile.FromString(loaderContent))
 					{
 						MError.Throw("ErrorParsingConfigFile");
@@ -1236,7 +1236,7 @@ namespace AlbeNex.LR.FileTransfer
 				using (StreamReader sr = new StreamReader(tmpPath))
 				{
 					string fileContent = sr.ReadToEnd();
-					cfgFile = new CfgGeneric(ConfigType.Environment, new FirmwareVersion(ScannerType.Mv200, 6u, 0u, 0u, FirmwareReleaseType.Beta));
+					cfgFile = new CfgGeneric(ConfigType.CFG_ENVIRONMENT, new FirmwareVersion(ScannerType.MV200, 6u, 0u, 0u, FirmwareReleaseType.Beta));
 					if (!cfgFile.FromString(fileContent))
 					{
 						MError.Throw("ErrorParsingConfigFile");

@@ -22,7 +22,11 @@ namespace AlbeNex.LR.Comm
         DopplerFrequency    = 1 << 5,
         DopplerDisplacement = 1 << 6,
         DopplerVelocity     = 1 << 7,
-        DopplerAcceleration = 1 << 8
+        DopplerAcceleration = 1 << 8,
+
+        ACCEL_AZ_RAW        = 1 << 9,
+        ACCEL_AZ_FILTERED   = 1 << 10,
+        ACCEL_EL_FILTERED   = 1 << 11
     }
 
     /// <summary>

@@ -17,6 +17,16 @@ namespace AlbeNex.LR.Comm
         /// Bit 0 of the UserLevelFeatures mask stored in the .mcm file. A new flag takes the next
         /// bit, for example 1 &lt;&lt; 1, which is 2.
         /// </summary>
-        AOCRobotFrame = 1 << 0
+        AOCRobotFrame = 1 << 0,
+
+        /// <summary>
+        /// The MCM may not be changed (stored without a robot frame).
+        /// </summary>
+        ReadOnly = 1 << 1,
+
+        /// <summary>
+        /// The MCM was measured as a backsight.
+        /// </summary>
+        Backsight = 1 << 2
     }
 }
