@@ -12,6 +12,11 @@ namespace AlbeNex.LR.CabinetLib
 	/// </summary>
 	internal unsafe partial class CabIn
 	{
+		~CabIn()
+		{
+			Dispose(false);
+		}
+
 		/// <summary>
 		/// The callbacks handed to the native extraction; they call the current instance.
 		/// </summary>

@@ -7,6 +7,11 @@ namespace AlbeNex.LR.CabinetLib
 	/// </summary>
 	internal unsafe partial class CabOut
 	{
+		~CabOut()
+		{
+			Dispose(false);
+		}
+
 		public void Open(string cabFile)
 		{
 			if (!CabNative.Open(m_cabout, cabFile))
