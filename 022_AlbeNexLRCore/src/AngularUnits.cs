@@ -29,6 +29,10 @@ namespace AlbeNex.LR.Core
 		/// Angle requires custom conversion.
 		/// </summary>
 		Custom = 100,
+
+		// Spellings the other parts use for these values: each name either names one of the
+		// values above (same meaning) or a value of its own.
+		MicroRadians = Microradians,
 	}
 
 }

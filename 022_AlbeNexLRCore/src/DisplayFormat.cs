@@ -12,7 +12,7 @@ namespace AlbeNex.LR.Core
   /// factor multiplies an internal value to give user units, and dividing by it goes back. Setters
   /// store a value and notify listeners only when it really changes.
   /// </summary>
-  internal sealed class DisplayFormat : ICloneable
+  internal sealed class DisplayFormat : ICloneable, IDisplayFormat
   {
     /// <summary>
     /// FireEvent raises this for each effective change, and every subscriber gets its own args

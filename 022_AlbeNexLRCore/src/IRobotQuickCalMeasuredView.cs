@@ -8,7 +8,7 @@ namespace AlbeNex.LR.Core
     /// One robot quick-cal view. It keeps the raw and the compensated lists separately, along with
     /// the transform and the environment readings.
     /// </summary>
-    internal interface IRobotQuickCalMeasuredView
+    internal interface IRobotQuickCalMeasuredView : ICloneable
     {
         AsiTransformationMatrix Transform { get; }
         Dictionary<ClrEnvironment, double> Environment { get; }
