@@ -28,7 +28,9 @@ namespace AlbeNex.LR.Comm
 			/// member.
 			/// </summary>
 			Warning = 1,
-			Fatal = 2
+			Fatal = 2,
+			// The most severe level, as the triage checks name it.
+			Highest = Fatal
 		}
 
 		/// <summary>

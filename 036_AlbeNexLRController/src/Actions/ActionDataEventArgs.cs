@@ -95,7 +95,7 @@ namespace AlbeNex.LR.Controller.Actions
         public double J { get { return _cir.Normal.J; } }
         [System.ComponentModel.TypeConverter(typeof(Vector3DConverter))]
         public double K { get { return _cir.Normal.K; } }
-        [System.ComponentModel.TypeConverter(typeof(DoubleFormatterConverter))]
+        [System.ComponentModel.TypeConverter(typeof(Core.DoubleFormatterConverter))]
         public double Quality { get { return _quality; } }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace AlbeNex.LR.Controller.Actions
         public MathLib.AsiVector3D ConverterVector { get { return _cir.Normal; } set { } }
     }
 
-    internal class LoadAngleCalibrationParameterFileActionData : ActionData
+    internal partial class LoadAngleCalibrationParameterFileActionData : ActionData
     {
         internal LoadAngleCalibrationParameterFileActionData(string label, Core.ClrError errorCode, string errorString)
             : base(label, errorCode, errorString)

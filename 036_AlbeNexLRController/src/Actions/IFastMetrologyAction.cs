@@ -6,7 +6,7 @@ namespace AlbeNex.LR.Controller.Actions
   /// <summary>
   /// Contract for a fast scan job: the scan targets, stacking and segment settings it runs with.
   /// </summary>
-  public interface IFastMetrologyAction:IAction
+  internal interface IFastMetrologyAction:IAction
 	{
     //Label
     string Label { get; set; }

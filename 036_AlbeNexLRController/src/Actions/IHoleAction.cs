@@ -4,7 +4,7 @@ namespace AlbeNex.LR.Controller.Actions
   /// The hole job keeps three separate range, azimuth and elevation sets; each number suffix marks
   /// one point.
   /// </summary>
-  public interface IHoleAction:IAction
+  internal interface IHoleAction:IAction
 	{
     string Label { get; set; }
     double Range1 { get; set; }

@@ -6,7 +6,7 @@ namespace AlbeNex.LR.Controller.Actions
     /// <summary>
     /// Result of ExecuteSync; NestBallFrame holds the nest ball location as AzElRange.
     /// </summary>
-    public class LoadAngleCalibrationParameterFileActionData : ActionDataBase
+    internal partial class LoadAngleCalibrationParameterFileActionData : ActionData
     {
         public AzElRange NestBallFrame { get; set; }
     }

@@ -8,7 +8,7 @@ namespace AlbeNex.LR.Controller.Actions
 	/// <summary>
 	/// Interface for section cut / tiepoll action.
 	/// </summary>
-	public interface ISectionCutAction:IAction
+	internal interface ISectionCutAction:IAction
 	{
 		//Label
 		string Label { get; set; }

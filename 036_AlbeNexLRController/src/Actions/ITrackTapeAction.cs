@@ -4,7 +4,7 @@ namespace AlbeNex.LR.Controller.Actions
 	/// <summary>
 	/// Interface for section cut / Track action.
 	/// </summary>
-	public interface ITrackTapeAction:IAction
+	internal interface ITrackTapeAction:IAction
 	{
 		//Label
 		string Label { get; set; }

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.MathLib;
 
 namespace AlbeNex.LR.Controller.Actions

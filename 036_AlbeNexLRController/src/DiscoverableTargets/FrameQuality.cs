@@ -5,7 +5,7 @@ namespace AlbeNex.LR.Controller.DiscoverableTargets
     /// <summary>
     /// A transfer matrix that also contains a quality metric 0-1
     /// </summary>
-    public class FrameQuality : AsiABGTransformationMatrix
+    internal class FrameQuality : AsiABGTransformationMatrix
     {
         /// <summary>
         /// Frame quality should be a value from 0-1
