@@ -32,10 +32,10 @@ internal class TxnVersion : Txn, System.IComparable<TxnVersion>, ITxnVersion
 
 	public TxnVersion()
 	{
-		this.ClrCode = (ClrCode)ClrCodes.Version;
+		this.ClrCode = ClrCode.ClrVersion;
 	}
 	//-------------------------------------------------------------
-	public TxnVersion(uint maj, uint min, uint rev, FirmwareReleaseType typ)
+	public TxnVersion(uint maj, uint min, uint rev, FirmwareReleaseType typ) : this()
 	{
 		MajorVersion = maj;
 		MinorVersion = min;
@@ -44,7 +44,7 @@ internal class TxnVersion : Txn, System.IComparable<TxnVersion>, ITxnVersion
 	}
 
 	//-------------------------------------------------------------
-	public TxnVersion(FirmwareVersion version)
+	public TxnVersion(FirmwareVersion version) : this()
 	{
 		MajorVersion = version.Major;
 		MinorVersion = version.Minor;
