@@ -268,7 +268,7 @@ namespace AlbeNex.LR.Comm11
                     ConnectionStream = new ConnectionKeepAliveStream(ControlClient);
                     // The keep-alive stream must be running before the other streams are built,
                     // because IsConnected depends on it and later steps check IsConnected.
-                    ConnectionStream.StartWithRetry(intervalSeconds: 1, cancellationToken: cancellationToken);
+                    ConnectionStream.StartWithRetry(numRetries: 1, cancellationToken: cancellationToken);
                     CurrentPositionStream = new AlbeNex.LR.Comm11.Channels.CurrentPositionStream(this, ControlClient);
                     CurrentPmaStream = new AlbeNex.LR.Comm11.Channels.CurrentPmaStream(this, ControlClient);
                     EnvironmentStream = new AlbeNex.LR.Comm11.Channels.EnvironmentStream(this, ControlClient);
@@ -1066,21 +1066,21 @@ namespace AlbeNex.LR.Comm11
                         // The point rate is the base rate divided by the multiplier. For example,
                         // a multiplier of 2 gives 2034.5 points per second.
                         ptsRaw.Slice(curRawLogIndex, ptsRaw.Count - curRawLogIndex).AdvancedFilterRobust(
-                            range: trajectory.SegmentAverageRange(curSegIndex),
-                            pointRate: 4069.0 / dataRateMultiplier,
-                            startIndices: interpolationStartIndices,
-                            outputPts: ptsFiltered,
+                            nominalRange: trajectory.SegmentAverageRange(curSegIndex),
+                            dataRate: 4069.0 / dataRateMultiplier,
+                            interpolationStartIndices: interpolationStartIndices,
+                            filteredPoints: ptsFiltered,
                             advanceFilterSettings,
                             true);
                     }
                     else
                     {
                         ptsRaw.Slice(curRawLogIndex, ptsRaw.Count - curRawLogIndex).AdvancedFilter(
-                            range: trajectory.SegmentAverageRange(curSegIndex),
-                            pointRate: 4069.0 / dataRateMultiplier,
+                            nominalRange: trajectory.SegmentAverageRange(curSegIndex),
+                            dataRate: 4069.0 / dataRateMultiplier,
                             pointSpacing * dataRateMultiplier,
-                            startIndices: interpolationStartIndices,
-                            outputPts: ptsFiltered,
+                            interpolationStartIndices: interpolationStartIndices,
+                            filteredPoints: ptsFiltered,
                             advanceFilterSettings);
                     }
                     // Raw points are dropped once filtered. curRawLogIndex then becomes 0 below,

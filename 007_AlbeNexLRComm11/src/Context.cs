@@ -51,7 +51,7 @@ internal class Context : IDisposable
 
         LrBroadcastInfoListener = new LrBroadcastInfoListener();
 
-        CurrentUserLevel = UserLevel.Standard;
+        CurrentUserLevel = UserLevel.Normal;
         AttachLibFelLogging();
     }
 
@@ -64,7 +64,7 @@ internal class Context : IDisposable
     private void Context_OnLogLibFelMessage(object sender, LogMessageEventArgs e)
     {
         // create logger for the specific LibFel module i.e. LibFel.XXXX
-        ILogger libFelLogger = LogManager.GetLogger($"LibFel.{e.LogName}");
+        ILog libFelLogger = LogManager.GetLogger($"LibFel.{e.LogName}");
         // Each native module logs under its own logger name, LibFel followed by the module's
         // LogName.
         libFelLogger.Log(e.Severity.ToLog4NetLevel(), e.Message);
@@ -112,6 +112,11 @@ internal class Context : IDisposable
     /// Gets the LR broadcast info listener for LR status 
     /// </summary>
     public LrBroadcastInfoListener LrBroadcastInfoListener { get; }
+
+    /// <summary>
+    /// Gets the operating-system facts the file paths are built from
+    /// </summary>
+    public OSManager OSManager { get; } = new();
 
     /// <summary>
     /// Gets the CurrentUserLevel control

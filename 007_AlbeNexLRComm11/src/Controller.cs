@@ -704,7 +704,7 @@ internal class Controller : IDisposable, ILockable
                         try
                         {
                             if (trajectoryLog is not null)
-                                await trajectoryLog.WriteTrajectoryPoints(trajectory.Points);
+                                await trajectoryLog.WriteTrajectoryPoints(trajectory.Points, true);
 
                             await ScanPathAsync(trajectory, lck,
                                 new ScanPathAsyncOptions

@@ -7,6 +7,10 @@ namespace AlbeNex.LR.Comm11.Core;
 /// </summary>
 internal enum DeviceState : int
 {
+    /// <summary>
+    /// The tracker's table names this state; no state before the first transition is reached through it.
+    /// </summary>
+    NotInitialized = -1,
     Disconnected = 0,
     Connecting = 1,
     Ready = 2,

@@ -9,6 +9,11 @@ ref struct ReconfigHeader
 {
     public static readonly int Size = 16;
 
+    public ReconfigHeader(Span<byte> buffer)
+    {
+        Buffer = buffer;
+    }
+
     public Span<byte> Buffer { get; set; }
 
     public UInt64 RequestId

@@ -22,5 +22,18 @@ namespace AlbeNex.LR.Comm11.Messaging
         Single  =    8, //!< 32 bit floating point number.
         Double  =    9, //!< 64 point floating-point number.
         Ascii   =   10, //!< Array of ASCII characters.
+
+        // The names TelemetryEntryDataTypeHelper uses for the same codes.
+        TelemetryEntryDataType_UInt8 = UByte,
+        TelemetryEntryDataType_Int8 = SByte,
+        TelemetryEntryDataType_UInt16 = UInt16,
+        TelemetryEntryDataType_Int16 = Int16,
+        TelemetryEntryDataType_UInt32 = UInt32,
+        TelemetryEntryDataType_Int32 = Int32,
+        TelemetryEntryDataType_UInt64 = UInt64,
+        TelemetryEntryDataType_Int64 = Int64,
+        TelemetryEntryDataType_Float32 = Single,
+        TelemetryEntryDataType_Float64 = Double,
+        TelemetryEntryDataType_Bool = 11, //!< 8 bit boolean.
     }
 }

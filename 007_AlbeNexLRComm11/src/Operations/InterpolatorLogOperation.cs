@@ -48,7 +48,7 @@ namespace AlbeNex.LR.Comm11.Operations
         /// Built fresh on every read, so it is read once per run, on the first interpolator packet,
         /// and held in _filename.
         /// </summary>
-        public string NewInterpolatorFileName => PathHelper.LrLogFileNameWithDate("InterpolatorTelemetry", ".csv", PathHelper.LrFilePath.LRDataLogs, ipAddr: Controller.HostName);
+        public string NewInterpolatorFileName => PathHelper.LrLogFileNameWithDate("InterpolatorTelemetry", ".csv", PathHelper.LrFilePath.LRDataLogs, HostName: Controller.HostName);
         
         public async Task ExecuteAsync()
         {

@@ -36,7 +36,7 @@ namespace AlbeNex.LR.Comm11.Operations
         #region Private Fields
 
         private bool _stopRequested = false;
-        private SelfTestStatus _selfTestStatus = null;
+        private SelfTestStatus _selfTestStatus = new();
         /// <summary>
         /// This becomes false after the first failed write of the status snapshot, so one
         /// unwritable diagnostic file does not cause a retry and a warning on every progress

@@ -6,6 +6,7 @@ using AlbeNex.LR.Common11;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Grpc;
 using AlbeNex.LR.LibFel;
+using LogLevel = AlbeNex.LR.Common11.LogLevel;
 
 namespace AlbeNex.LR.Comm11.GE.GeImpl
 {

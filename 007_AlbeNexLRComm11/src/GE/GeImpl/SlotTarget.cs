@@ -9,6 +9,7 @@ using AlbeNex.LR.Common11.Utils;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Grpc;
 using AlbeNex.LR.LibFel;
+using LogLevel = AlbeNex.LR.Common11.LogLevel;
 using AlbeNex.LR.UI11.Geom;
 
 namespace AlbeNex.LR.Comm11.GE.GeImpl

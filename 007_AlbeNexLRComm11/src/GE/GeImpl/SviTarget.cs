@@ -1,3 +1,5 @@
+using AlbeNex.LR.Common11;
+using AlbeNex.LR.Common11.Utils;
 using AlbeNex.LR.Geom11;
 using Newtonsoft.Json.Linq;
 

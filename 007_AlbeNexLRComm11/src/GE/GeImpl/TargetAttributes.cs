@@ -1,3 +1,4 @@
+using AlbeNex.LR.Common11;
 using System;
 
 namespace AlbeNex.LR.Comm11.GE.GeImpl;

@@ -1,3 +1,4 @@
+using AlbeNex.LR.Common11;
 using AlbeNex.LR.Geom11;
 using System.Reflection;
 using Newtonsoft.Json.Linq;

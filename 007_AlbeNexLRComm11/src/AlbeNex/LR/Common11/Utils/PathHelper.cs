@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using AlbeNex.LR.Comm11;
 
 namespace AlbeNex.LR.Common11.Utils;
 
@@ -46,7 +47,27 @@ public static class PathHelper
         /// not reach, but any other member numbered 2 would become an alias.
         /// </summary>
         ExecutableDir = 2,
-        ExecutableCommonFolder
+        ExecutableCommonFolder,
+
+        // Folders the callers name; LrFolder maps each onto the per-host data folders.
+        ApplicationData = 100,
+        ApplicationSettings,
+        Settings,
+        Documents,
+        Measurements,
+        MeasurementResults,
+        MeasurementsLogsFolder,
+        UserCalibration,
+        Logs,
+        Log,
+        UserLogging,
+        LRDataLogs,
+        Diagnostic,
+        IPCAndLambdaRuntimeData,
+        Logbook,
+        CVStats,
+        RealTime,
+        Test,
     }
 
     /// <summary>
@@ -242,8 +263,67 @@ public static class PathHelper
             LrFilePath.ExecutableDir => FileExtensions.FindAssemblyPath(true),
             LrFilePath.Executable => FileExtensions.FindAssemblyPath(false),
             LrFilePath.SystemAppDataFolder => Context.Instance.OSManager.SystemAppDataFolder + @"/AlbeNex",
+
+            LrFilePath.ApplicationData => CreatedFolder(GetDefaultFolder()),
+            LrFilePath.ApplicationSettings or LrFilePath.Settings => CreatedFolder(Settings.ApplicationSettings.SettingsFolder),
+            LrFilePath.Documents => Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments),
+            LrFilePath.Measurements or LrFilePath.MeasurementResults or LrFilePath.MeasurementsLogsFolder =>
+                MeasurementsFolder(Host ?? DefaultHostName),
+            LrFilePath.UserCalibration => UserCalibrationFolder(Host ?? DefaultHostName),
+            LrFilePath.Logs or LrFilePath.Log or LrFilePath.UserLogging => LogFolder(Host ?? DefaultHostName),
+            LrFilePath.LRDataLogs or LrFilePath.Diagnostic or LrFilePath.IPCAndLambdaRuntimeData or LrFilePath.Logbook
+                or LrFilePath.CVStats or LrFilePath.RealTime or LrFilePath.Test =>
+                DataFolder(Host ?? DefaultHostName, $@"{PathKey.ToolkitLogsFolder}\{filePath}"),
             _ => throw new ArgumentException($"Unknown: {filePath}")
         };
+    }
+
+    private static string CreatedFolder(string folder)
+    {
+        if (!Directory.Exists(folder))
+            Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    /// <summary>
+    /// The per-host root of all data folders, made if missing.
+    /// </summary>
+    public static string UserRootFolder(string host) => CreatedFolder($@"{GetDefaultFolder()}\{host}");
+
+    public static string UserMeasurementsFolder(string host) => MeasurementsFolder(host);
+
+    public static string CalibrationFolder(string host) => UserCalibrationFolder(host);
+
+    public static string MotionControlFolder(string host) => DataFolder(host, "MotionControl");
+
+    /// <summary>
+    /// Folder for the dumps written when the application crashes.
+    /// </summary>
+    public static string AppDumpFolder => CreatedFolder($@"{GetDefaultFolder()}\Dumps");
+
+    /// <summary>
+    /// A dated subfolder (name_yyyy-MM-dd_HH-mm-ss_host) of a standard folder, made if missing.
+    /// </summary>
+    public static string LrFolderWithDate(LrFilePath path, string name, string? HostName = null) =>
+        CreatedFolder($@"{LrFolder(path, HostName)}\{NameWithDate(name, Host: HostName)}");
+
+    /// <summary>
+    /// The given path when no such file exists, else the path with " (n)" before the extension for
+    /// the first n that is free.
+    /// </summary>
+    public static string MakeFilenameUnique(string path)
+    {
+        if (!File.Exists(path))
+            return path;
+        var folder = Path.GetDirectoryName(path) ?? string.Empty;
+        var name = Path.GetFileNameWithoutExtension(path);
+        var extension = Path.GetExtension(path);
+        for (var n = 1; ; n++)
+        {
+            var candidate = Path.Combine(folder, $"{name} ({n}){extension}");
+            if (!File.Exists(candidate))
+                return candidate;
+        }
     }
 
     /// <summary>
@@ -255,7 +335,7 @@ public static class PathHelper
     public static string DataFolder(string host, string Key = PathKey.DataMeasurementsFolder)
     {
         // Data path, organized into a subfolder by Machine ID
-        string folder = $@"{Settings.ApplicationSettings.DataFolder}\{host}\{Key}";
+        string folder = $@"{GetDefaultFolder()}\{host}\{Key}";
 
         // Every call may create folders, so even a path query has a file-system side effect.
         if (!Directory.Exists(folder))
@@ -328,12 +408,19 @@ public static class PathHelper
     /// <param name="extension"></param>
     /// <param name="datetime"></param>
     /// <returns></returns>
+    /// <summary>
+    /// filepath\filename.ext in the given standard folder, without a date.
+    /// </summary>
+    public static string LrLogFileName(string filename, string extension,
+        LrFilePath path = LrFilePath.Toolkit_Logs, string? HostName = null) =>
+        $@"{LrFolder(path, HostName)}\{GetFileName(filename, extension)}";
+
     public static string LrLogFileNameWithDate(string filename, string extension,
-        LrFilePath path = LrFilePath.Toolkit_Logs, string? Host = null,
-        bool Datedir = false, DateTime? datetime = null)
+        LrFilePath path = LrFilePath.Toolkit_Logs, string? HostName = null,
+        bool Datedir = false, DateTime? timeStamp = null)
     {
         // filepath\filename_yyyy-mm-dd_HH-mm-ss[.ext]
-        string filepath = PathFilenameWithDate(path, filename, datetime, Host: Host);
+        string filepath = PathFilenameWithDate(path, filename, timeStamp, Host: HostName);
 
         // With Datedir the file goes into a yyyy-MM-dd subfolder of the resolved folder.
         if (Datedir)
@@ -342,7 +429,7 @@ public static class PathHelper
             string pathname = Path.GetDirectoryName(filepath) ?? throw new ArgumentNullException(nameof(filepath));
             // When datetime is null, DateTime.Now is read again here and in NameWithDate, so a
             // call spanning midnight can put a file named for one day in the next day's folder.
-            string datePath = $@"{pathname}\{(datetime ?? DateTime.Now):yyyy-MM-dd}";
+            string datePath = $@"{pathname}\{(timeStamp ?? DateTime.Now):yyyy-MM-dd}";
             {
                 if (!Directory.Exists(datePath))
                     Directory.CreateDirectory(datePath);
