@@ -42,16 +42,27 @@ namespace AlbeNex.LR.Core
 		Range = 13,
 		Secondary = 14,
 		Yaw = 15,
+		[Description("Azimuth")]
 		AZ = Azimuth,
+		[Description("Azimuth")]
 		Az = Azimuth,
+		[Description("Azimuth")]
 		AZIMUTH = Azimuth,
+		[Description("Azimuth")]
 		AzimuthAxis = Azimuth,
+		[Description("Elevation")]
 		EL = Elevation,
+		[Description("Elevation")]
 		El = Elevation,
+		[Description("Elevation")]
 		ElevationAxis = Elevation,
+		[Description("Focus Stage")]
 		Focus = FocusStage,
+		[Description("Focus Stage")]
 		FocusStageAxis = FocusStage,
+		[Description("Focus Stage")]
 		FS = FocusStage,
+		[Description("Focus Stage")]
 		Fs = FocusStage,
 	}
 }

@@ -1921,40 +1921,110 @@ namespace AlbeNex.LR.Core
         WhiteLightSensor_NotST = 439,
         WhiteLightSensor_ST = 440,
         WhiteLightTemperature = 441,
+        [Description("EnvironmentHumidity")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Humidity)]
         AirRelativeHumidity = Humidity,
+        [Description("EnvironmentTemperatureAir")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         AirTemperature = TemperatureAir,
+        [Description("EnvironmentDateTime")]
+        [EnvironmentUnit(ClrEnvironmentUnit.DateTime)]
         dtEnv = DateTime,
+        [Description("EnvironmentDateTimeLinearity")]
+        [EnvironmentUnit(ClrEnvironmentUnit.DateTime)]
         dtLinearity = DateTimeLinearity,
+        [Description("EnvironmentDateTimeProbes")]
+        [EnvironmentUnit(ClrEnvironmentUnit.DateTime)]
         dtProbes = DateTimeProbes,
+        [Description("EnvironmentAirPressure")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Pressure)]
         ENV_BAROMETRIC_PRESSURE = AirPressure,
+        [Description("EnvironmentFiberLaserCurrent")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         ENV_FIBER_CURRENT = FiberLaserCurrent,
+        [Description("EnvironmentFiberLaserPD")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         ENV_FIBER_PD = FiberLaserPD,
+        [Description("EnvironmentHumidity")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Humidity)]
         ENV_HUM_SENSOR = Humidity,
+        [Description("EnvironmentHygroClipConnected")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Boolean)]
         ENV_HYGROCLIP_VALID = HygroClipConnected,
+        [Description("EnvironmentInclinationPitch")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Angle)]
         ENV_INCLINATION_PITCH = InclinationPitch,
+        [Description("EnvironmentInclinationRoll")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Angle)]
         ENV_INCLINATION_ROLL = InclinationRoll,
+        [Description("EnvironmentIRLaserCurrent")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         ENV_IR_CURRENT = IRLaserCurrent,
+        [Description("EnvironmentIRLaserPD")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         ENV_IR_PD = IRLaserPD,
+        [Description("EnvironmentTemperatureOuterOven")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         ENV_OVEN_OUTER_TEMPERATURE = TemperatureOuterOven,
+        [Description("EnvironmentTemperatureAir")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         ENV_TEMPERATURE_AIR = TemperatureAir,
+        [Description("EnvironmentTemperatureHead")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         ENV_TEMPERATURE_HEAD = TemperatureHead,
+        [Description("EnvironmentExternalProbe1")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         EXT1 = ExternalProbe1,
+        [Description("EnvironmentExternalProbe2")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         EXT2 = ExternalProbe2,
+        [Description("EnvironmentExternalProbe3")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         EXT3 = ExternalProbe3,
+        [Description("EnvironmentExternalProbe4")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         EXT4 = ExternalProbe4,
+        [Description("EnvironmentExternalProbe5")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         EXT5 = ExternalProbe5,
+        [Description("EnvironmentExternalProbe6")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         EXT6 = ExternalProbe6,
+        [Description("EnvironmentExternalProbe7")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         EXT7 = ExternalProbe7,
+        [Description("EnvironmentExternalProbe8")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         EXT8 = ExternalProbe8,
+        [Description("EnvironmentFiberLaserPD")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         FiberPD = FiberLaserPD,
+        [Description("EnvironmentTemperatureHead")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Temperature)]
         HeadTemperature = TemperatureHead,
+        [Description("EnvironmentHygroClipConnected")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Boolean)]
         HygroclipConnected = HygroClipConnected,
+        [Description("EnvironmentInnerOvenTEC")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         InnerOvenTec = InnerOvenTEC,
+        [Description("EnvironmentIRLaserCurrent")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         IR_LaserCurrent = IRLaserCurrent,
+        [Description("EnvironmentIRLaserPD")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         IR_PD = IRLaserPD,
+        [Description("EnvironmentIRLaserCurrent")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         IrLaserCurrent = IRLaserCurrent,
+        [Description("EnvironmentIRLaserPD")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         IrLaserPD = IRLaserPD,
+        [Description("EnvironmentIRLaserTEC")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         IrLaserTEC = IRLaserTEC,
+        [Description("EnvironmentOuterOvenTEC")]
+        [EnvironmentUnit(ClrEnvironmentUnit.Voltage)]
         OuterOvenTec = OuterOvenTEC,
     }
 

@@ -535,13 +535,13 @@ namespace AlbeNex.LR.Core
         // values above (same meaning) or a value of its own.
         _Unset = 4,
         Bootloader = 5,
-        LowerLimit = 6,
-        Production = 7,
-        Public = 8,
-        TestVersion = 9,
-        Unknown = 10,
-        F_Release = Release,
-        ftReleased = Release,
+        F_Release = 6,
+        ftReleased = 7,
+        LowerLimit = 8,
+        Production = 9,
+        Public = 10,
+        TestVersion = 11,
+        Unknown = 12,
     }
 
     internal enum LaserType
@@ -620,6 +620,7 @@ namespace AlbeNex.LR.Core
         SPHERE = 4,
         Spot = 5,
         ThreeSixtySixMM = 6,
+        [Description("Shiny Tooling Ball")]
         Tool_Ball = ShinyToolingBall,
     }
 
@@ -848,75 +849,142 @@ namespace AlbeNex.LR.Core
         WyoAizu = 1107,
         XmlPlayerTimeString = 1108,
         ZoomCalc = 1109,
+        [Description("camera")]
         Camera = CFG_CAMERA,
+        [Description("cameracal")]
         CameraCal = CFG_CAMERACAL,
+        [Description("cameracal")]
         CameraCalibration = CFG_CAMERACAL,
+        [Description("compensation")]
         CfgCompensation = CFG_COMPENSATION,
+        [Description("Linearization")]
         CfgLinearization = CFG_LINEARIZATION,
+        [Description("compensation")]
         Compensation = CFG_COMPENSATION,
+        [Description("compensation")]
         CONFIG_TYPE_COMPENSATION = CFG_COMPENSATION,
+        [Description("waveform")]
         CONFIG_TYPE_WAVEFORM = CFG_WAVEFORM,
+        [Description("DdcParms")]
         DdcParms = CFG_DDCPARMS,
+        [Description("diagnostics")]
         Diagnostic = CFG_ENVDIAGNOSTICS,
+        [Description("diagnostics")]
         Diagnostics = CFG_ENVDIAGNOSTICS,
+        [Description("DspParms")]
         DSP_PARMS = CFG_DSPPARMS,
+        [Description("dsphelper")]
         DSPHelper = CFG_DSPHELPER,
+        [Description("dsphelper")]
         DspHelper = CFG_DSPHELPER,
+        [Description("DspParms")]
         DspParameters = CFG_DSPPARMS,
+        [Description("DspParms")]
         DSPParms = CFG_DSPPARMS,
+        [Description("DspParms")]
         DspParms = CFG_DSPPARMS,
+        [Description("edge")]
         Edge = CFG_FIND_EDGE,
+        [Description("edgesearch")]
         EdgeSearch = CFG_EDGE_SEARCH,
+        [Description("environment")]
         Environment = CFG_ENVIRONMENT,
+        [Description("fastmetrology")]
         FastMetrology = CFG_FAST_METROLOGY,
         Focus = CFG_FOCUS,
+        [Description("Gauging Engine")]
         GaugingEngine = CFG_GAUGINGENGINE,
+        [Description("Gauging Engine")]
         gaugingEngine = CFG_GAUGINGENGINE,
+        [Description("hole")]
         Hole = CFG_HOLE,
+        [Description("hole")]
         Holes = CFG_HOLE,
+        [Description("Linearization")]
         LINEARIZATION = CFG_LINEARIZATION,
+        [Description("Linearization")]
         Linearization = CFG_LINEARIZATION,
+        [Description("Metrology")]
         Metrology = CFG_TARGET_METROLOGY,
+        [Description("Mirror")]
         Mirror = CFG_MINUS_90_EL_MIRROR,
+        [Description("netserver")]
         NetServer = CFG_NETSERVER,
+        [Description("OtherLO")]
         OtherLO = CFG_SURFACE_OTHER_LO,
+        [Description("OtherLO")]
         OtherLocalOrigin = CFG_SURFACE_OTHER_LO,
+        [Description("PVI")]
         PlaneVectorIntersection = CFG_PLANE_VECTOR_INTERSECTION,
+        [Description("pseudovision")]
         PseudoVision = CFG_TARGET_PSEUDOVISION,
+        [Description("pseudovision")]
         Pseudovision = CFG_TARGET_PSEUDOVISION,
+        [Description("PVI")]
         PVI = CFG_PLANE_VECTOR_INTERSECTION,
+        [Description("redlaser")]
         RedLaser = CFG_REDLASER_TASK,
+        [Description("Reference")]
         RefArm = CFG_REFERENCE_ARM,
+        [Description("Reference")]
         ReferenceArm = CFG_REFERENCE_ARM,
+        [Description("Retroreflective")]
         RetroReflector = CFG_TARGET_RETROREFLECTOR,
+        [Description("Retroreflective")]
         Retroreflector = CFG_TARGET_RETROREFLECTOR,
+        [Description("Scanlines")]
         ScanLines = CFG_SCANLINES,
         Scanner = CFG_SCANNER,
+        [Description("Section Cut")]
         SectionCut = CFG_SECTION_CUT,
+        [Description("Sphere Fit")]
         SphereFit = CFG_SPHERE_FIT,
+        [Description("Spiral Scan")]
         Spiral = CFG_SPIRAL,
+        [Description("Stare")]
         Stare = CFG_SURFACE_STARE,
+        [Description("Supervisor")]
         Supervisor = CFG_SUPERVISOR,
+        [Description("Surface")]
         Surface = CFG_TARGET_SURFACE,
+        [Description("qsf")]
         SurfaceEnhanced = CFG_SURFACE_ENHANCED,
+        [Description("Surfaceff")]
         SurfaceFF = CFG_SURFACE_FIND_FOCUS,
+        [Description("SurfacepatchTarget")]
         SurfacePatch = CFG_SURFACE_PATCH,
+        [Description("SVI")]
         SVI = CFG_SURFACE_VECTOR_INTERSECTION,
+        [Description("Tape")]
         Tape = CFG_TAPE,
+        [Description("Target Task")]
         Target = CFG_TARGET_TASK,
+        [Description("Toolingball")]
         ToolingBall = CFG_TARGET_TOOLINGBALL,
+        [Description("Tooling Ball (Defocused)")]
         ToolingBallDefocus = CFG_TB_DEFOCUS,
+        [Description("ToolingballFF")]
         TOOLINGBALLFF = CFG_TB_FIND_FOCUS,
+        [Description("ToolingballFF")]
         ToolingBallFF = CFG_TB_FIND_FOCUS,
+        [Description("ToolingballFF")]
         ToolingballFindFocus = CFG_TB_FIND_FOCUS,
+        [Description("Track")]
         Track = CFG_TRACK,
+        [Description("Trihedral")]
         TRIHEDRAL = CFG_TRIHEDRAL_110,
+        [Description("Trihedral")]
         Trihedral = CFG_TRIHEDRAL_110,
         Unknown = CFG_UNKNOWN,
+        [Description("camera_usb")]
         USBCamera = CFG_CAMERAUSB,
+        [Description("waveform")]
         WAVEFORM = CFG_WAVEFORM,
+        [Description("waveform")]
         Waveform = CFG_WAVEFORM,
+        [Description("wscan")]
         WScan = CFG_WSCAN,
+        [Description("wscan")]
         Wscan = CFG_WSCAN,
     }
 
@@ -973,6 +1041,7 @@ namespace AlbeNex.LR.Core
         // Spellings the other parts use for these values: each name either names one of the
         // values above (same meaning) or a value of its own.
         All = SingleIoaCameraFan | SingleColumnFan | SingleIntHeatsinkFan | DualRangeBdFans | DualMceBdFans,
+        [Description("Range Board")]
         RangeBd = DualRangeBdFans,
     }
 }
