@@ -6,7 +6,7 @@ namespace AlbeNex.LR.Common11
     internal static class ExceptionHelper
     {
         public static Exception Log(this Exception ex, string logMessage = null,
-            LogLevel level = LogLevel.Error)
+            LogLevel logLevel = LogLevel.Error)
         {
             var stackTrace = new StackTrace();
 
@@ -23,7 +23,7 @@ namespace AlbeNex.LR.Common11
                 // under that class's logger.
                 ILog log = LogManager.GetLogger(sf.GetMethod()?.DeclaringType);
 
-                switch (level)
+                switch (logLevel)
                 {
                     case LogLevel.Debug:
                         if (log.IsDebugEnabled)
@@ -63,10 +63,10 @@ namespace AlbeNex.LR.Common11
         }
 
         public static void Dismiss(this Exception exception, string msg = "Dismissing Exception",
-            LogLevel level = LogLevel.Error)
+            LogLevel logLevel = LogLevel.Error)
         {
             // Logs and swallows; the exception is not rethrown.
-            exception.Log(msg, level);
+            exception.Log(msg, logLevel);
         }
 
         public static Exception Cascade(this Exception innerException, string msg)

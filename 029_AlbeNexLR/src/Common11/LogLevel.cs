@@ -19,6 +19,7 @@ internal enum LogLevel
     FATAL = Fatal,
     ERROR = Error,
     WARN = Warn,
+    Warning = Warn,
     INFO = Info,
     DEBUG = Debug,
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
@@ -9,12 +8,6 @@ namespace AlbeNex.LR.UI11.Geom;
 /// </summary>
 internal static class IAsArrayExtensions
 {
-    public static string ToCsv(this IAsArray<double> value, string format = "R") =>
-        string.Join(",", value.Values.Select(v => v.ToString(format, CultureInfo.InvariantCulture)));
-
-    /// <summary>
-    /// One line per item.
-    /// </summary>
-    public static string ToCsv<T>(this IEnumerable<T> values, string format = "R") where T : IAsArray<double> =>
-        string.Join(System.Environment.NewLine, values.Select(v => v.ToCsv(format)));
+    public static string ToCsv(this IAsArray<double> value, string format = "R", char delimiter = ',') =>
+        string.Join(delimiter.ToString(), value.Values.Select(v => v.ToString(format, CultureInfo.InvariantCulture)));
 }

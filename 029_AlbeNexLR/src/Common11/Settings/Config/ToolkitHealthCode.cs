@@ -28,5 +28,6 @@ internal enum ToolkitHealthCode : uint
     CalibrationOverdueWarn,
     CalibrationOverdueCritical,
     CalibrationTempDeltaWarn,
-    CalibrationTempDeltaCritical
+    CalibrationTempDeltaCritical,
+    DataRateUnattainable
 }
