@@ -2,7 +2,6 @@ using System;
 
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 
 namespace AlbeNex.LR.Comm6
 {

@@ -5,7 +5,6 @@ using System.Text;
 using System.Reflection;
 using System.Xml;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 
 namespace AlbeNex.LR.Core6
 {

@@ -698,6 +698,13 @@ namespace AlbeNex.LR.Core6
 
     internal void LoadEntity(string inGroupName, string inName, string inFormat, string inPromptName, Type inType,
         CfgEntry.doubleType inClass, bool inWrappedCommand, bool inPromptable,
+        AlbeNex.LR.Core.ConfigValueType inValueType)
+    {
+        LoadEntity(inGroupName, inName, inFormat, inPromptName, inType, inClass, inWrappedCommand, inPromptable, inValueType, null, false, "");
+    }
+
+    internal void LoadEntity(string inGroupName, string inName, string inFormat, string inPromptName, Type inType,
+        CfgEntry.doubleType inClass, bool inWrappedCommand, bool inPromptable,
         AlbeNex.LR.Core.ConfigValueType inValueType, string inFormatSpecifier, bool inEditable)
     {
         LoadEntity(inGroupName, inName, inFormat, inPromptName, inType, inClass, inWrappedCommand, inPromptable, inValueType, inFormatSpecifier, inEditable, "");

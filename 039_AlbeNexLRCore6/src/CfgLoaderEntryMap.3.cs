@@ -1,6 +1,5 @@
 using System;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 
 namespace AlbeNex.LR.Core6
 {

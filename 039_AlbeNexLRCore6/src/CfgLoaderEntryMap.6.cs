@@ -1,5 +1,4 @@
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 using System;
 
 namespace AlbeNex.LR.Core6

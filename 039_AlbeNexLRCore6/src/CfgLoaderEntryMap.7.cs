@@ -1,6 +1,5 @@
  using AlbeNex.LR.Common;
  using AlbeNex.LR.Core;
- using AlbeNex.LR.Math;
 
 namespace AlbeNex.LR.Core6 {
     // This class was put in place because the number of load statements, one
