@@ -577,9 +577,9 @@ internal class Controller : IDisposable, ILockable
         // Unknown modes fall back to the Balanced scan rate.
         var rate = measurementMode switch
         {
-            MeasurementModeType.Fast => app.MeasurementModeFastFeature.ScanRate,
+            MeasurementModeType.FastFeature => app.MeasurementModeFastFeature.ScanRate,
             MeasurementModeType.Balanced => app.MeasurementModeBalanced.ScanRate,
-            MeasurementModeType.Optimized => app.MeasurementModeOptimizedFeature.ScanRate,
+            MeasurementModeType.OptimizedFeature => app.MeasurementModeOptimizedFeature.ScanRate,
             MeasurementModeType.FastScan => app.MeasurementModeFastScan.ScanRate,
             MeasurementModeType.OptimizedScan => app.MeasurementModeOptimizedScan.ScanRate,
             _ => app.MeasurementModeBalanced.ScanRate
@@ -812,8 +812,8 @@ internal class Controller : IDisposable, ILockable
             var settings = Context.Instance.ApplicationSettings.TargetMatteSphere;
             var isBackSight = nominal.IsBackSight;
 
-            var drivePts = TrajectoryRequestBuilder.SphereScan(nominal, radius, settings.ScanPattern == MatteSphereTargetScanPattern.Rectangle,
-                                                               settings.WscanDirection == MatteSphereTargetWscanDirection.Az,
+            var drivePts = TrajectoryRequestBuilder.SphereScan(nominal, radius, settings.ScanPattern == MatteSphereTargetScanPattern.Star,
+                                                               settings.WscanDirection == MatteSphereTargetWscanDirection.Elevation,
                                                                settings.BoxDimensionRatio, settings.NumberOfScanLines,
                                                                settings.PointSpacing);
             // The pattern is built for front sight and flipped as a whole for a backsight nominal;

@@ -46,11 +46,11 @@ internal class ScanPathAsyncOptions
         // which gives a multiplier of 1.0.
         double scanRate = measurementMode switch
         {
-            MeasurementModeType.RapidPointCloud => DataRateMultiplierFor(measurementModeSettings.MeasurementModeFastFeature.ScanRate),
-            MeasurementModeType.RapidFeature => DataRateMultiplierFor(measurementModeSettings.MeasurementModeOptimizedFeature.ScanRate),
-            MeasurementModeType.RapidPoint => DataRateMultiplierFor(measurementModeSettings.MeasurementModeFastScan.ScanRate),
-            MeasurementModeType.RapidScan => DataRateMultiplierFor(measurementModeSettings.MeasurementModeOptimizedScan.ScanRate),
-            MeasurementModeType.Normal => DataRateMultiplierFor(measurementModeSettings.MeasurementModeBalanced.ScanRate),
+            MeasurementModeType.FastFeature => DataRateMultiplierFor(measurementModeSettings.MeasurementModeFastFeature.ScanRate),
+            MeasurementModeType.OptimizedFeature => DataRateMultiplierFor(measurementModeSettings.MeasurementModeOptimizedFeature.ScanRate),
+            MeasurementModeType.FastScan => DataRateMultiplierFor(measurementModeSettings.MeasurementModeFastScan.ScanRate),
+            MeasurementModeType.OptimizedScan => DataRateMultiplierFor(measurementModeSettings.MeasurementModeOptimizedScan.ScanRate),
+            MeasurementModeType.Balanced => DataRateMultiplierFor(measurementModeSettings.MeasurementModeBalanced.ScanRate),
             _ => DataRateMultiplierFor(NativeScanDataRate), // Seems a harmless default to use here to mean "use default"
         };
 

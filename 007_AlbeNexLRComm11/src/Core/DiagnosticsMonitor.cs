@@ -160,14 +160,14 @@ namespace AlbeNex.LR.Comm11.Core
 
                 // Update health codes: report under "Toolkit" when either time
                 // or temp-delta are critical/warn. Remove them otherwise.
-                UpdateHealthCodes(timeAdvisory, ToolkitHealthCode.DIAGNOSTICS_SELF_TEST_TIME_WARN, ToolkitHealthCode.DIAGNOSTICS_SELF_TEST_TIME_CRITICAL);
+                UpdateHealthCodes(timeAdvisory, ToolkitHealthCode.SelfTestOverdueWarn, ToolkitHealthCode.SelfTestOverdueCritical);
                 // Unknown removes both warn and critical codes, so missing thresholds clear any
                 // earlier warning.
-                UpdateHealthCodes(tempDeltaAdvisory, ToolkitHealthCode.DIAGNOSTICS_SELF_TEST_TEMP_DELTA_WARN, ToolkitHealthCode.DIAGNOSTICS_SELF_TEST_TEMP_DELTA_CRITICAL);
-                UpdateHealthCodes(flipTimeAdvisory, ToolkitHealthCode.DIAGNOSTICS_FLIP_TEST_TIME_WARN, ToolkitHealthCode.DIAGNOSTICS_FLIP_TEST_TIME_CRITICAL);
-                UpdateHealthCodes(flipTempAdvisory, ToolkitHealthCode.DIAGNOSTICS_FLIP_TEST_TEMP_DELTA_WARN, ToolkitHealthCode.DIAGNOSTICS_FLIP_TEST_TEMP_DELTA_CRITICAL);
-                UpdateHealthCodes(calTimeAdvisory, ToolkitHealthCode.DIAGNOSTICS_CALIBRATION_TIME_WARN, ToolkitHealthCode.DIAGNOSTICS_CALIBRATION_TIME_CRITICAL);
-                UpdateHealthCodes(calTempAdvisory, ToolkitHealthCode.DIAGNOSTICS_CALIBRATION_TEMP_DELTA_WARN, ToolkitHealthCode.DIAGNOSTICS_CALIBRATION_TEMP_DELTA_CRITICAL);
+                UpdateHealthCodes(tempDeltaAdvisory, ToolkitHealthCode.SelfTestTempDeltaWarn, ToolkitHealthCode.SelfTestTempDeltaCritical);
+                UpdateHealthCodes(flipTimeAdvisory, ToolkitHealthCode.FlipTestOverdueWarn, ToolkitHealthCode.FlipTestOverdueCritical);
+                UpdateHealthCodes(flipTempAdvisory, ToolkitHealthCode.FlipTestTempDeltaWarn, ToolkitHealthCode.FlipTestTempDeltaCritical);
+                UpdateHealthCodes(calTimeAdvisory, ToolkitHealthCode.CalibrationOverdueWarn, ToolkitHealthCode.CalibrationOverdueCritical);
+                UpdateHealthCodes(calTempAdvisory, ToolkitHealthCode.CalibrationTempDeltaWarn, ToolkitHealthCode.CalibrationTempDeltaCritical);
             }
         }
 

@@ -367,7 +367,7 @@ namespace AlbeNex.LR.Comm11.Operations
             {
                 nameof( AzElRangeQualityIndex.Az ),
                 nameof( AzElRangeQualityIndex.El ),
-                nameof( AzElRangeQualityIndex.Rg ),
+                nameof( AzElRangeQualityIndex.Range ),
                 nameof( AzElRangeQualityIndex.Quality ),
                 nameof( AzElRangeQualityIndex.Index ),
             } );
