@@ -320,6 +320,104 @@ namespace AlbeNex.LR.Core6
                 }
             }
         }
+        // Members of IPreferences shared with generation 5 (AlbeNex.LR.Core5.Preferences).
+        public bool DoFlipTestAfterHoming
+        {
+            get { return _bDoFlipTestAfterHoming; }
+            set
+            {
+                if (_bDoFlipTestAfterHoming != value)
+                {
+                    _bDoFlipTestAfterHoming = value;
+                    FireChanged();
+                }
+            }
+        }
+        public bool DoSelfTestOnConnect
+        {
+            get { return _bDoSelfTestOnConnect; }
+            set
+            {
+                if (_bDoSelfTestOnConnect != value)
+                {
+                    _bDoSelfTestOnConnect = value;
+                    FireChanged();
+                }
+            }
+        }
+        public int SelfTestInterval
+        {
+            get { return _nSelfTestInterval; }
+            set
+            {
+                if (_nSelfTestInterval != value)
+                {
+                    _nSelfTestInterval = value;
+                    FireChanged();
+                }
+            }
+        }
+        /// <summary>Number of confidence histogram bins (at least 2).</summary>
+        public int NumSNRBins
+        {
+            get { return _nNumSNRBins; }
+            set
+            {
+                if (_nNumSNRBins != value && value > 1)
+                {
+                    _nNumSNRBins = value;
+                    FireChanged();
+                }
+            }
+        }
+        public TimeSpan LastLOSepAdjWarnTimeSpan
+        {
+            get { return _tsLastLOSepAdjWarn; }
+            set
+            {
+                if (_tsLastLOSepAdjWarn != value)
+                {
+                    _tsLastLOSepAdjWarn = value;
+                    FireChanged();
+                }
+            }
+        }
+        public TimeSpan LastLOSepAdjSevereTimeSpan
+        {
+            get { return _tsLastLOSepAdjSevere; }
+            set
+            {
+                if (_tsLastLOSepAdjSevere != value)
+                {
+                    _tsLastLOSepAdjSevere = value;
+                    FireChanged();
+                }
+            }
+        }
+        public double LastLOSepAdjWarnTempDelta
+        {
+            get { return _rLastLOSepAdjWarnTemp; }
+            set
+            {
+                if (_rLastLOSepAdjWarnTemp != value)
+                {
+                    _rLastLOSepAdjWarnTemp = value;
+                    FireChanged();
+                }
+            }
+        }
+        public double LastLOSepAdjSevereTempDelta
+        {
+            get { return _rLastLOSepAdjSevereTemp; }
+            set
+            {
+                if (_rLastLOSepAdjSevereTemp != value)
+                {
+                    _rLastLOSepAdjSevereTemp = value;
+                    FireChanged();
+                }
+            }
+        }
         public TimeSpan LastSelfTestWarnTimeSpan
         {
             get
@@ -1088,10 +1186,9 @@ namespace AlbeNex.LR.Core6
         private double _rLastFlipTestWarnTemp = 5;
         private double _rLastFlipTestSevereTemp = 10;
 
-        /// <summary>
-        /// These LOSepAdj periods are only loaded and saved. No property here reads or changes
-        /// them.
-        /// </summary>
+        private bool _bDoFlipTestAfterHoming = false;
+        private bool _bDoSelfTestOnConnect = false;
+        private int _nNumSNRBins = 4;
         private TimeSpan _tsLastLOSepAdjWarn = new TimeSpan(2, 0, 0, 0, 0);
         private TimeSpan _tsLastLOSepAdjSevere = new TimeSpan(3, 0, 0, 0, 0);
         private double _rLastLOSepAdjWarnTemp = 5;
@@ -1158,6 +1255,9 @@ namespace AlbeNex.LR.Core6
                 rkLR.SetValue("UseMatteFlipTest", _bUseMatteFlipTest.ToString());
                 rkLR.SetValue("StartVideoOnConnect", _bStartVideoOnConnect.ToString());
                 rkLR.SetValue("SelfTestInterval", _nSelfTestInterval.ToString());
+                rkLR.SetValue("DoFlipTestAfterHoming", _bDoFlipTestAfterHoming.ToString());
+                rkLR.SetValue("DoSelfTestOnConnect", _bDoSelfTestOnConnect.ToString());
+                rkLR.SetValue("NumSNRBins", _nNumSNRBins.ToString());
                 rkLR.SetValue("DefaultCLRSystem", _strDefaultCLRSystem.ToString());
                 rkLR.SetValue("ShowIRPowerSpectrumOnConnect", _bShowIRPowerSpectrumOnConnect.ToString());
                 rkLR.SetValue("BeamSteeringKeyRepeatRate", _nBeamSteeringKeyRepeatRate.ToString());
@@ -1279,6 +1379,9 @@ namespace AlbeNex.LR.Core6
                 _bUseMatteFlipTest = GetRegValueBool(rkLR, "UseMatteFlipTest", false);
                 _bStartVideoOnConnect = GetRegValueBool(rkLR, "StartVideoOnConnect", false);
                 _nSelfTestInterval = GetRegValueInt(rkLR, "SelfTestInterval", (6 * 60) * (60 * 1000));    // every 6 hours
+                _bDoFlipTestAfterHoming = GetRegValueBool(rkLR, "DoFlipTestAfterHoming", false);
+                _bDoSelfTestOnConnect = GetRegValueBool(rkLR, "DoSelfTestOnConnect", false);
+                _nNumSNRBins = GetRegValueInt(rkLR, "NumSNRBins", 4);
                 _strDefaultCLRSystem = GetRegValueStr(rkLR, "DefaultCLRSystem", "");
                 _bShowIRPowerSpectrumOnConnect = GetRegValueBool(rkLR, "ShowIRPowerSpectrumOnConnect", true);
                 _nBeamSteeringKeyRepeatRate = GetRegValueInt(rkLR, "BeamSteeringKeyRepeatRate", 120);
