@@ -26,7 +26,13 @@ namespace AlbeNex.LR.Comm
 
         ACCEL_AZ_RAW        = 1 << 9,
         ACCEL_AZ_FILTERED   = 1 << 10,
-        ACCEL_EL_FILTERED   = 1 << 11
+        ACCEL_EL_FILTERED   = 1 << 11,
+
+        // Streams the generation-6 Doppler acceleration measurement asks for by default
+        // (AlbeNex.LR.Comm6.TxnClrMeasureDopplerAcceleration).
+        MEASURE             = 1 << 12,
+        IPVEL               = 1 << 13,
+        SPEED               = 1 << 14
     }
 
     /// <summary>

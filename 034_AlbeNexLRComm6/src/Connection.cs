@@ -158,7 +158,7 @@ namespace AlbeNex.LR.Comm6
                 {
                     // The same event signals success elsewhere; error is true here, and the
                     // message says why.
-                    _onCancelConnect(this, new ConnectionArgs(error, message));
+                    _onCancelConnect(this, new ConnectionArgs(error ? new Exception(message) : null));
                 }
             }
         }
@@ -291,7 +291,7 @@ namespace AlbeNex.LR.Comm6
                 {
                     // error=false with an empty message reports that both sockets are connected;
                     // initialization completes later in OnParsedTransaction.
-                    _onCancelConnect(this, new ConnectionArgs(false, ""));
+                    _onCancelConnect(this, new ConnectionArgs());
                 }
             }
             catch (Exception x)

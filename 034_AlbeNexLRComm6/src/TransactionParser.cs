@@ -161,8 +161,8 @@ namespace AlbeNex.LR.Comm6
             {
                 _firmwareVersion = new FirmwareVersion(
                     _txnScannerInfo.ScannerType,
-                    (int)_txnVersion.MajorVersion,
-                    (int)_txnVersion.MinorVersion,
+                    _txnVersion.MajorVersion,
+                    _txnVersion.MinorVersion,
                     _txnVersion.Revision,
                     _txnVersion.VerType); //this is VerType!  not BLPType
                 _log.Info("TransactionParser found firmware version to be " + _firmwareVersion.VersionLongString + " from TxnVersion");

@@ -25,7 +25,7 @@ namespace AlbeNex.LR.Comm6
             else
             {
                 // Only the complete form is supported; asking for anything else always throws.
-                throw ExceptionHelper.Log(new System.Exception("There is no CLR_UPDATE_CAMERA_JSON (yet)"), logLevel: LogLevel.Fatal);
+                throw ExceptionHelper.Log(new System.Exception("There is no CLR_UPDATE_CAMERA_JSON (yet)"), level: LogLevel.Fatal);
             }
         }
 
