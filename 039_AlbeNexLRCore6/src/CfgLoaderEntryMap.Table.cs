@@ -16,64 +16,80 @@ namespace AlbeNex.LR.Core6
             new FirmwareVersion(ScannerType.Tracker10, 10, 5, 0, FirmwareReleaseType.Production);
 
         /// <summary>
+        /// Configuration type to loader. Several spellings of ConfigType may share a value; adding
+        /// a spelling twice only sets its entry again.
+        /// </summary>
+        private static readonly System.Collections.Generic.Dictionary<ConfigType, LoadEntryHandler> s_loaders = CreateLoaderTable();
+
+        private static System.Collections.Generic.Dictionary<ConfigType, LoadEntryHandler> CreateLoaderTable()
+        {
+            var t = new System.Collections.Generic.Dictionary<ConfigType, LoadEntryHandler>();
+            t[ConfigType.CFG_TARGET_TASK] = LoadTargetTask;
+            t[ConfigType.CFG_WAVEFORM] = LoadWaveform;
+            t[ConfigType.CFG_REDLASER_TASK] = LoadRedLaser;
+            t[ConfigType.CFG_COMPENSATION] = LoadCompensation;
+            t[ConfigType.CFG_CAMERA] = LoadCamera;
+            t[ConfigType.CFG_SUPERVISOR] = LoadSupervisor;
+            t[ConfigType.CFG_ENVIRONMENT] = LoadEnvironment;
+            t[ConfigType.CFG_ENVDIAGNOSTICS] = LoadEnvDiagnostics;
+            t[ConfigType.CFG_DSPHELPER] = LoadDsphelper;
+            t[ConfigType.CFG_WAVEFORM_DDC] = LoadWaveformDdcParms;
+            t[ConfigType.CFG_LINEARIZATION] = LoadLinearization;
+            t[ConfigType.CFG_SCANPARMS] = LoadScanParms;
+            t[ConfigType.CFG_SCANNER] = LoadScanParms;
+            t[ConfigType.CFG_CAMERACAL] = LoadCameraCal;
+            t[ConfigType.CFG_NETSERVER] = LoadNetserver;
+            t[ConfigType.CFG_DSPPARMS] = LoadDspParms;
+            t[ConfigType.CFG_DDCPARMS] = LoadDdcParms;
+            t[ConfigType.CFG_GAUGINGENGINE] = LoadGaugingEngine;
+            t[ConfigType.CFG_CAMERAUSB] = LoadCameraUsb;
+            t[ConfigType.CFG_TARGET_SURFACE] = LoadTargetSurface;
+            t[ConfigType.CFG_TARGET_TOOLINGBALL] = LoadTargetToolingball;
+            t[ConfigType.CFG_TARGET_RETROREFLECTOR] = LoadTargetRetroreflector;
+            t[ConfigType.CFG_TARGET_METROLOGY] = LoadTargetMetrology;
+            t[ConfigType.CFG_TARGET_PSEUDOVISION] = LoadTargetPseudovision;
+            t[ConfigType.CFG_TRIHEDRAL_110] = LoadTargetTrihedral;
+            t[ConfigType.CFG_MINUS_90_EL_MIRROR] = LoadMirror;
+            t[ConfigType.CFG_REFERENCE_ARM] = LoadReference;
+            t[ConfigType.CFG_SURFACE_OTHER_LO] = LoadOtherLO;
+            t[ConfigType.CFG_SURFACE_PATCH] = LoadSurfacePatch;
+            t[ConfigType.CFG_SURFACE_VECTOR_INTERSECTION] = LoadSurfaceVectorIntersect;
+            t[ConfigType.CFG_FIND_EDGE] = LoadFindEdge;
+            t[ConfigType.CFG_HOLE] = LoadHole;
+            t[ConfigType.CFG_SPIRAL] = LoadTarget;
+            t[ConfigType.CFG_SPIRAL_MOVE] = LoadSpiralMove;
+            t[ConfigType.CFG_SURFACE_FIND_FOCUS] = LoadSurfaceFindFocus;
+            t[ConfigType.CFG_EDGE_SEARCH] = LoadTargetEdgeSearch;
+            t[ConfigType.CFG_TB_FIND_FOCUS] = LoadTargetToolingballFindFocus;
+            t[ConfigType.CFG_TB_DEFOCUS] = LoadTargetToolingBallDefocus;
+            t[ConfigType.CFG_WSCAN] = LoadTargetWScan;
+            t[ConfigType.CFG_TAPE] = LoadTargetTape;
+            t[ConfigType.CFG_TRACK] = LoadTargetTrack;
+            t[ConfigType.CFG_SCANLINES] = LoadScanlines;
+            t[ConfigType.CFG_FAST_METROLOGY] = LoadTargetFastMetrology;
+            t[ConfigType.CFG_PLANE_VECTOR_INTERSECTION] = LoadTargetPlaneVectorIntersect;
+            t[ConfigType.CFG_SPHERE_FIT] = LoadTargetSphereFit;
+            // spellings of their own (HostSim's configuration files)
+            t[ConfigType.WaveformDdcParms] = LoadWaveformDdcParms;
+            t[ConfigType.CameraUsbCal] = LoadCameraUsb;
+            t[ConfigType.Lines] = LoadScanlines;
+            t[ConfigType.SpiralScan] = LoadTarget;
+            t[ConfigType.CFG_SURFACE_ENHANCED] = LoadQsf;
+            t[ConfigType.QSF] = LoadQsf;
+            t[ConfigType.CFG_SURFACE_STARE] = LoadStare;
+            t[ConfigType.CFG_SECTION_CUT] = LoadSectionCut;
+            return t;
+        }
+
+        /// <summary>
         /// Returns the loader that registers the entries of a configuration type, or null when the
         /// type has no definition (CfgGeneric.Init reports that). The loaders themselves read the
         /// firmware version from the configuration, so one loader serves every version.
         /// </summary>
         internal static LoadEntryHandler GetLoaderMethod(ConfigType type, FirmwareVersion version)
         {
-            switch (type)
-            {
-                // device and task files
-                case ConfigType.CFG_TARGET_TASK: return LoadTargetTask;
-                case ConfigType.CFG_WAVEFORM: return LoadWaveform;
-                case ConfigType.CFG_REDLASER_TASK: return LoadRedLaser;
-                case ConfigType.CFG_COMPENSATION: return LoadCompensation;
-                case ConfigType.CFG_CAMERA: return LoadCamera;
-                case ConfigType.CFG_SUPERVISOR: return LoadSupervisor;
-                case ConfigType.CFG_ENVIRONMENT: return LoadEnvironment;
-                case ConfigType.CFG_ENVDIAGNOSTICS: return LoadEnvDiagnostics;
-                case ConfigType.CFG_DSPHELPER: return LoadDsphelper;
-                case ConfigType.CFG_WAVEFORM_DDC: return LoadWaveformDdcParms;
-                case ConfigType.CFG_LINEARIZATION: return LoadLinearization;
-                case ConfigType.CFG_SCANPARMS:
-                case ConfigType.CFG_SCANNER: return LoadScanParms;
-                case ConfigType.CFG_CAMERACAL: return LoadCameraCal;
-                case ConfigType.CFG_NETSERVER: return LoadNetserver;
-                case ConfigType.CFG_DSPPARMS: return LoadDspParms;
-                case ConfigType.CFG_DDCPARMS: return LoadDdcParms;
-                case ConfigType.CFG_GAUGINGENGINE: return LoadGaugingEngine;
-                case ConfigType.CFG_CAMERAUSB: return LoadCameraUsb;
-
-                // target files
-                case ConfigType.CFG_TARGET_SURFACE: return LoadTargetSurface;
-                case ConfigType.CFG_TARGET_TOOLINGBALL: return LoadTargetToolingball;
-                case ConfigType.CFG_TARGET_RETROREFLECTOR: return LoadTargetRetroreflector;
-                case ConfigType.CFG_TARGET_METROLOGY: return LoadTargetMetrology;
-                case ConfigType.CFG_TARGET_PSEUDOVISION: return LoadTargetPseudovision;
-                case ConfigType.CFG_TRIHEDRAL_110: return LoadTargetTrihedral;
-                case ConfigType.CFG_MINUS_90_EL_MIRROR: return LoadMirror;
-                case ConfigType.CFG_REFERENCE_ARM: return LoadReference;
-                case ConfigType.CFG_SURFACE_OTHER_LO: return LoadOtherLO;
-                case ConfigType.CFG_SURFACE_PATCH: return LoadSurfacePatch;
-                case ConfigType.CFG_SURFACE_VECTOR_INTERSECTION: return LoadSurfaceVectorIntersect;
-                case ConfigType.CFG_FIND_EDGE: return LoadFindEdge;
-                case ConfigType.CFG_HOLE: return LoadHole;
-                case ConfigType.CFG_SPIRAL: return LoadTarget;
-                case ConfigType.CFG_SPIRAL_MOVE: return LoadSpiralMove;
-                case ConfigType.CFG_SURFACE_FIND_FOCUS: return LoadSurfaceFindFocus;
-                case ConfigType.CFG_EDGE_SEARCH: return LoadTargetEdgeSearch;
-                case ConfigType.CFG_TB_FIND_FOCUS: return LoadTargetToolingballFindFocus;
-                case ConfigType.CFG_TB_DEFOCUS: return LoadTargetToolingBallDefocus;
-                case ConfigType.CFG_WSCAN: return LoadTargetWScan;
-                case ConfigType.CFG_TAPE: return LoadTargetTape;
-                case ConfigType.CFG_TRACK: return LoadTargetTrack;
-                case ConfigType.CFG_SCANLINES: return LoadScanlines;
-                case ConfigType.CFG_FAST_METROLOGY: return LoadTargetFastMetrology;
-                case ConfigType.CFG_PLANE_VECTOR_INTERSECTION: return LoadTargetPlaneVectorIntersect;
-                case ConfigType.CFG_SPHERE_FIT: return LoadTargetSphereFit;
-            }
-            return null;
+            LoadEntryHandler loader;
+            return s_loaders.TryGetValue(type, out loader) ? loader : null;
         }
 
         /// <summary>
@@ -124,6 +140,51 @@ namespace AlbeNex.LR.Core6
             cfg.LoadEntity("Quality Search", "NumSegments", "", "Number of segments", typeof(int));
             cfg.LoadEntity("Quality Search", "PointsPerSegment", "", "Points per segment", typeof(int));
             cfg.LoadEntity("Quality Search", "Timeout", "", "Timeout (sec)", typeof(double), CfgGeneric.CfgEntry.doubleType.Time);
+        }
+        /// <summary>
+        /// Quick surface fit (qsf) target: the shared groups, its debug switches and the quality search.
+        /// </summary>
+        private static void LoadQsf(CfgGeneric cfg)
+        {
+            cfg.LoadEntity("", "CfgName", "\"qsf\"", "Configuration Type", typeof(string));
+            LoadDspParameters(cfg);
+            LoadScannerParameters(cfg);
+            LoadBasicDebugParameters(cfg);
+            cfg.LoadEntity("Debug", "FullDebugData", "", "Full debug data", typeof(bool));
+            cfg.LoadEntity("Debug", "TimingData", "", "Timing data", typeof(bool));
+            cfg.LoadEntity("Debug", "MaxScannerRetry", "", "Maximum scanner retries", typeof(int));
+            cfg.LoadEntity("Debug", "ReportNominalAngle", "", "Report nominal angle", typeof(bool));
+            LoadQSFParameters(cfg);
+            cfg.LoadEntity("Quality Search", "UsePVI", "", "Use PVI", typeof(bool));
+        }
+
+        /// <summary>
+        /// Stare target: the shared groups and the sweep delay.
+        /// </summary>
+        private static void LoadStare(CfgGeneric cfg)
+        {
+            cfg.LoadEntity("", "CfgName", "\"Stare\"", "Configuration Type", typeof(string));
+            LoadDspParameters(cfg);
+            LoadScannerParameters(cfg);
+            LoadBasicDebugParameters(cfg);
+            cfg.LoadEntity("Scanning", "SweepDelay", "", "Time between calls to get buffered ranges (msec)", typeof(int));
+        }
+
+        /// <summary>
+        /// Section cut target: the shared groups and the section cut debug switches.
+        /// </summary>
+        private static void LoadSectionCut(CfgGeneric cfg)
+        {
+            cfg.LoadEntity("", "CfgName", "\"sectioncut\"", "Configuration Type", typeof(string));
+            LoadDspParameters(cfg);
+            LoadScannerParameters(cfg);
+            LoadBasicDebugParameters(cfg);
+            foreach (string flag in new[] { "WriteSectcutLog", "WriteSectcutDat", "ForceAutoFocus", "PauseAlg1",
+                "NoAlgOneIntWithPlane", "NoSectionCutTracking", "InhibitAResync", "NoNPeakSearch",
+                "UseApiAbortMove", "CodesFor1st2Qual", "WriteSectCutDiag" })
+            {
+                cfg.LoadEntity("Debug", flag, "", flag, typeof(bool));
+            }
         }
     }
 }
