@@ -1,8 +1,9 @@
 namespace AlbeNex.LR.Common11;
 
 /// <summary>
-/// Severity of a log line, from Off (nothing) to Trace (everything). The upper-case names are the
-/// log4net spellings of the same levels.
+/// Severity of a log line, from Off (nothing) to All (everything). The upper-case names are the
+/// log4net spellings of the same levels; the other extra names are the message kinds the UI uses,
+/// logged at the level they stand for.
 /// </summary>
 internal enum LogLevel
 {
@@ -14,12 +15,23 @@ internal enum LogLevel
     Debug,
     Detail,
     Trace,
+    All,
 
     OFF = Off,
     FATAL = Fatal,
     ERROR = Error,
     WARN = Warn,
-    Warning = Warn,
     INFO = Info,
     DEBUG = Debug,
+
+    Critical = Fatal,
+    ErrorException = Error,
+    Warning = Warn,
+    Information = Info,
+    Notification = Info,
+    Event = Info,
+    Display = Info,
+    MSG = Info,
+    Normal = Info,
+    Debug1 = Debug,
 }

@@ -68,7 +68,7 @@ namespace AlbeNex.LR.Geom11
         {
             var d1 = Principal180(a1 - boundary1);
             var d2 = Principal180(a2 - boundary2);
-            return d1 != 0 && d2 != 0 && Math.Sign(d1) != Math.Sign(d2) && Math.Abs(d1) + Math.Abs(d2) < Math.PI;
+            return d1 != 0 && d2 != 0 && (d1 > 0) != (d2 > 0) && Math.Abs(d1) + Math.Abs(d2) < Math.PI;
         }
 
         /// <summary>
