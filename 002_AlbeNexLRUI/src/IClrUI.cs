@@ -9,8 +9,9 @@ namespace AlbeNex.LR.UI
     /// <summary>
     /// The LR user interface bound to one controller: connecting, the modal dialogs, charts and
     /// video. Implemented by the generation's ClrUI (044 UI5.ClrUI); created through
-    /// ClrUIFactory. Members whose types live in the UI generations (keyboard hook, self-test log,
-    /// progress form, range calibration helpers) are not part of this contract yet.
+    /// ClrUIFactory. The keyboard hook, self-test log, progress form and range calibration helpers
+    /// that ClrUI also hands out are not part of this contract yet: their interfaces are declared
+    /// nowhere.
     /// </summary>
     internal interface IClrUI
     {
@@ -57,6 +58,14 @@ namespace AlbeNex.LR.UI
         DialogResult ShowSelfTestModal(bool bAutoStart, bool fromForm, out ISelfTestResults results);
 
         FlipTestResults ShowFlipTestModal(bool bAutoStart);
+
+        FlipTestResults ShowFlipTestModal(bool bAutoStart, double radius, bool isMatte);
+
+        bool ShowVibrationAnalysisModal();
+
+        void ShowMcmDatabaseFormModal();
+
+        void CloseAllForms();
 
         void ShowStareModal();
 

@@ -30,7 +30,7 @@ namespace AlbeNex.LR.Controller.Actions
 
         /// <summary>
         /// Executes the action. If false is returned, an error message should be available in the TMACS Error Management System (EMS)
-        /// (See ActionDataBase). 
+        /// (See ActionData). 
         /// </summary>
         /// <param name="controller">a reference to the controller that will execute the action</param>
         LoadAngleCalibrationParameterFileActionData ExecuteSync(IClrController controller);
