@@ -8,7 +8,7 @@ export DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1
 dotnet build LR.sln -v:q -nologo -clp:ErrorsOnly || exit 1
 XUNIT="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 passed=0; failed=0; status=0
-for proj in tests/*/*.csproj; do
+for proj in $(dotnet sln LR.sln list | grep -E "^tests/.*\.csproj$"); do
   name=$(basename "$proj" .csproj)
   if grep -q '<TargetFramework>net48<' "$proj"; then
     dll="$(dirname "$proj")/bin/Debug/net48/$name.dll"
