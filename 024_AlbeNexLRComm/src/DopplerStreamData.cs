@@ -32,7 +32,19 @@ namespace AlbeNex.LR.Comm
         // (AlbeNex.LR.Comm6.TxnClrMeasureDopplerAcceleration).
         MEASURE             = 1 << 12,
         IPVEL               = 1 << 13,
-        SPEED               = 1 << 14
+        SPEED               = 1 << 14,
+
+        // Streams the gen-6 simulator (046 Simulator6) fills; Az and El name the angle streams above.
+        Az                     = Azimuth,
+        El                     = Elevation,
+        AzFilter               = 1 << 15,
+        ElFilter               = 1 << 16,
+        RangeFilter            = 1 << 17,
+        SignalStrength         = 1 << 18,
+        CombinedSignalStrength = 1 << 19,
+        OFMOutput              = 1 << 20,
+        EFMOutput              = 1 << 21,
+        OFMSquared             = 1 << 22
     }
 
     /// <summary>

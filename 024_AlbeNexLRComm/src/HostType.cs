@@ -35,6 +35,18 @@ namespace AlbeNex.LR.Comm
     
         Initializing = 2048,
     
-        WarmingUp = 4096
+        WarmingUp = 4096,
+
+        // Spellings the simulated host (046 Simulator6) uses: the availability and simulated flags
+        // are the ones above; the others are flags of their own.
+        ACS_FREE = Available,
+        ACS_BUSY = Unavailable,
+        SIMULATED = Emulator,
+        HOST_ALWAYS_ONLY = 128,
+        ACS_SURFACE = 256,
+        Rz100 = 8192,
+        Rz600 = 16384,
+        Rz6600 = 32768,
+        e_Hexapod = 65536
     }
 }

@@ -9,7 +9,7 @@ using FileTransfer = AlbeNex.LR.FileTransfer;
 
 namespace Simulator6
 {
-    using Simulator;
+    using global::Simulator;
 
     internal class ConfigurationManager
     {

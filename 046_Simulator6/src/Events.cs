@@ -152,8 +152,9 @@ namespace Simulator6
 
 	class OnEnvironmentArgs : EventArgs
 	{
-		public ITxnClrEnvironment Txn;
-		internal OnEnvironmentArgs(ITxnClrEnvironment txn)
+		// The classic or the generic environment record (ITxnClrEnvironmentGeneric).
+		public ITxn Txn;
+		internal OnEnvironmentArgs(ITxn txn)
 		{
 			Txn = txn;
 		}

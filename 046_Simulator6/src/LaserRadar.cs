@@ -787,10 +787,10 @@ namespace Simulator6
 
                             MCMHeader activeMCM = null;
 
-                            const MCMDBActivateMcmCommand.FrameMatchAlgorithm frameAlgorithm = MCMDBActivateMcmCommand.FrameMatchAlgorithm.EuclideanDistance;
+                            const MCMDBActivateMcmCommand.FrameMatchAlgorithm frameAlgorithm = MCMDBActivateMcmCommand.FrameMatchAlgorithm.ZAxisOnly;
                             // Parameters are tried in this order: UseIMU, Id, Name, RobotFrame.
                             // With UseIMU any supplied RobotFrame is replaced by the IMU reading,
-                            // and Euclidean-distance matching is always used.
+                            // and only its Z axis (the gravity direction) is matched.
                             if (useIMU)
                             {
                                 var matchThreshold = MCMDBActivateMcmCommand.MatchAngularThreshold(jsonCmd)
@@ -2831,7 +2831,7 @@ namespace Simulator6
                 var imuReading = this.QueryIMU();
                 var (match, matchedMCM, matchError) = MCMDatabase.Instance.FindBestMCM(imuReading, 
                     requireIMU:true, 
-                    frameMatchAlgorithm:MCMDBActivateMcmCommand.FrameMatchAlgorithm.EuclideanDistance,
+                    frameMatchAlgorithm:MCMDBActivateMcmCommand.FrameMatchAlgorithm.ZAxisOnly,
                     MCMDBActivateMcmCommand.DefaultMatchAngularThreshold);
 
                 if (match)

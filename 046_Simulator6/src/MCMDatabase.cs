@@ -94,7 +94,7 @@ namespace Simulator6
             }
             return mcms;
         }
-        public Tuple<bool, MCMHeader, double> FindBestMCM(double[] robotFrame, bool? imuFlag, MCMDBActivateMcmCommand.FrameMatchAlgorithm alg, double angTh)
+        public Tuple<bool, MCMHeader, double> FindBestMCM(double[] robotFrame, bool? requireIMU, MCMDBActivateMcmCommand.FrameMatchAlgorithm frameMatchAlgorithm, double angTh)
         {
             if (!MCMHeader.IsRobotFrameValid(robotFrame))
             {
@@ -103,23 +103,23 @@ namespace Simulator6
 
             // Candidates are the newest record per name, with the highest ID first. The first one
             // within angTh is returned even if a later one is closer.
-            var mcms = FindAllMCMs(distinct: true, imuFlag: imuFlag)
+            var mcms = FindAllMCMs(distinct: true, imuFlag: requireIMU)
                         .OrderByDescending(m => m.Id);
             double minDiff = double.MaxValue;
             MCMHeader bestCandidate = null;
             foreach (MCMHeader mcm in mcms)
             {
                 double diff;
-                switch (alg)
+                switch (frameMatchAlgorithm)
                 {
-                    case MCMDBActivateMcmCommand.FrameMatchAlgorithm.FullRobotFrame:
+                    case MCMDBActivateMcmCommand.FrameMatchAlgorithm.Rotation:
                         diff = mcm.RobotFrameAngularDifference(robotFrame);
                         break;
                     case MCMDBActivateMcmCommand.FrameMatchAlgorithm.ZAxisOnly:
                         diff = mcm.RobotFrameZAxisDifference(robotFrame);
                         break;
                     default:
-                        throw new Exception(string.Format("Unknown frame matching algorithm ({0})", alg));
+                        throw new Exception(string.Format("Unknown frame matching algorithm ({0})", frameMatchAlgorithm));
                 }
 
                 // Diffs within the threshold return at once with true. Otherwise the closest is

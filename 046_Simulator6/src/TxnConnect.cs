@@ -4,7 +4,7 @@ using AlbeNex.LR.Comm.InspectionPlan;
 using AlbeNex.LR.Comm.ResultElements;
 using AlbeNex.LR.Comm6;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
+using AlbeNex.LR.MathLib;
 
 
 namespace Simulator6
