@@ -3,11 +3,15 @@
 // here. It simulates one Aries-driven linear rail: connect by IP, drive enable and kill flags, the
 // P4112/P4360/P4392 status words, and relative moves that take distance/velocity seconds and stop
 // at either end of the rail with a kill-all-motion request (which is how homing finds the end).
+// The carriage carries the interferometer's retroreflector: its position (mm) is written to
+// $TMPDIR/albenex-calibration-rail.pos, where the laser stand-in (stubs/keysight) reads it.
 // Only the members AriesController uses are here.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
+using System.IO;
 
 namespace ComACRServer
 {
@@ -83,6 +87,7 @@ namespace ComACRServer
             {
                 _startPos = _endPos = PositionAt(Now);
                 _startTime = _endTime = Now;
+                PublishCarriage(_endPos);
                 _flags.Clear();
                 _faulted = false;
                 _connected = false;
@@ -162,6 +167,7 @@ namespace ComACRServer
                 _endPos = to;
                 _startTime = now;
                 _endTime = now + Math.Abs(to - from) / velocity;
+                PublishCarriage(to);
                 nMoveCounter++;
                 return true;
             }
@@ -174,6 +180,25 @@ namespace ComACRServer
                 var now = Now;
                 _startPos = _endPos = PositionAt(now);
                 _startTime = _endTime = now;
+                PublishCarriage(_endPos);
+            }
+        }
+
+        /// <summary>
+        /// Where the carriage is going, for the laser stand-in; a failed write is ignored.
+        /// </summary>
+        private static void PublishCarriage(double millimetres)
+        {
+            try
+            {
+                File.WriteAllText(Path.Combine(Path.GetTempPath(), "albenex-calibration-rail.pos"),
+                    millimetres.ToString("R", CultureInfo.InvariantCulture));
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
             }
         }
 

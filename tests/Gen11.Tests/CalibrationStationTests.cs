@@ -5,8 +5,8 @@ using Xunit;
 namespace Gen11.Tests;
 
 /// <summary>
-/// The simulated range-calibration rail and interferometer that Toolkit11 registers in place of
-/// the Aries controller and the Keysight laser.
+/// The range-calibration rail and interferometer: the simulators Toolkit11 registers, and the
+/// real controllers driving the rail and laser stand-ins.
 /// </summary>
 public class CalibrationStationTests
 {
@@ -46,5 +46,26 @@ public class CalibrationStationTests
 
         laser.Disconnect(lck);
         Assert.False(laser.Connected);
+    }
+
+    [Fact]
+    public void LaserReadsTheTravelOfTheRailCarriage()
+    {
+        var rail = new AriesController();
+        var laser = new KeysightController();
+        Assert.False(rail.Connect(""));
+        Assert.True(rail.Connect("127.0.0.1"));
+        Assert.True(laser.Connect(1024));
+
+        using var lck = laser.TryLock();
+        Assert.True(laser.SetHome(0.0, lck));
+        Assert.True(rail.Move(100.0));
+        Assert.Equal(0.100, laser.Measure(double.NaN, false, lck), 9);
+        Assert.True(rail.Move(-40.0));
+        Assert.Equal(0.060, laser.Measure(double.NaN, false, lck), 9);
+
+        laser.Disconnect(lck);
+        Assert.Throws<InvalidOperationException>(() => laser.Measure(double.NaN, false, lck));
+        Assert.True(rail.Disconnect());
     }
 }
