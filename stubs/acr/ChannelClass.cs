@@ -43,6 +43,14 @@ namespace ComACRServer
         /// </summary>
         private const double RailLength = 5000.0;
 
+        /// <summary>
+        /// The simulated rail starts with its carriage at 0.
+        /// </summary>
+        public ChannelClass()
+        {
+            PublishCarriage(0.0);
+        }
+
         public string bstrIP { get; set; } = string.Empty;
         public int nStatusWaitRate { get; set; } = 20;
         public int nMoveProfile { get; set; }
