@@ -6,7 +6,7 @@ namespace AlbeNex.LR.Comm6
 {
     /// <summary>
     /// One scan line from (Range1, Az1, El1) to (Range2, Az2, El2) (ClrScan/ClrSimpleScan). The
-    /// main block fills the 128 bytes: the end points, scan and data rate, point spacing (Freq),
+    /// main block holds the end points, scan rate, point spacing (Freq),
     /// tracking and focus values, then the integer settings. The PVI inputs of a metrology scan
     /// travel as a fixed 24-byte auxiliary block.
     /// </summary>
@@ -40,8 +40,14 @@ namespace AlbeNex.LR.Comm6
         /// <summary>Angular speed along the line (rad/s).</summary>
         public double ScanRate { get; set; }
 
-        /// <summary>Points delivered per second.</summary>
-        public double DataRate { get; set; }
+        /// <summary>
+        /// Points delivered per second: the instrument's 4000 points per second shared by the
+        /// stacked samples, halved with Doppler (the same rate HostSim's scan paths use).
+        /// </summary>
+        public double DataRate
+        {
+            get { return 4000.0 / System.Math.Max(1, Stacking) / (Doppler ? 2.0 : 1.0); }
+        }
 
         /// <summary>Point spacing of a metrology scan, or the noise floor of a reflection-noise-filtered scan.</summary>
         public double Freq { get; set; }
@@ -71,7 +77,6 @@ namespace AlbeNex.LR.Comm6
             bp.PackDouble(Az2);
             bp.PackDouble(El2);
             bp.PackDouble(ScanRate);
-            bp.PackDouble(DataRate);
             bp.PackDouble(Freq);
             bp.PackDouble(TrackingValue);
             bp.PackDouble(FocusValue);
@@ -96,7 +101,6 @@ namespace AlbeNex.LR.Comm6
             Az2 = bu.UnpackDouble();
             El2 = bu.UnpackDouble();
             ScanRate = bu.UnpackDouble();
-            DataRate = bu.UnpackDouble();
             Freq = bu.UnpackDouble();
             TrackingValue = bu.UnpackDouble();
             FocusValue = bu.UnpackDouble();
