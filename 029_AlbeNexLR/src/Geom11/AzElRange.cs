@@ -77,8 +77,6 @@ namespace AlbeNex.LR.Geom11
         public double AngleTo(AzElRange other) =>
             new AzElRange(Az, El, 1.0).ToPoint3D().AngleTo(new AzElRange(other.Az, other.El, 1.0).ToPoint3D());
 
-        public static double Distance(AzElRange a, AzElRange b) => a.DistanceTo(b);
-
         public override string ToString() => $"{Az},{El},{Range}";
 
         public string ToString(string format) =>

@@ -27,8 +27,8 @@ namespace AlbeNex.LR.Geom11
             }
         }
 
-        public int Rows { get; }
-        public int Cols { get; }
+        private int Rows { get; }
+        private int Cols { get; }
 
         /// <summary>
         /// Singular values, largest first.
@@ -39,11 +39,6 @@ namespace AlbeNex.LR.Geom11
         /// Left singular vectors, one per column.
         /// </summary>
         public double[,] U => _u.ToArray();
-
-        /// <summary>
-        /// Right singular vectors, one per column.
-        /// </summary>
-        public double[,] V => _vt.Transpose().ToArray();
 
         /// <summary>
         /// Ratio of the largest to the smallest singular value (infinite for a singular matrix).
@@ -62,7 +57,7 @@ namespace AlbeNex.LR.Geom11
         /// </summary>
         private double Tolerance => Sigma.Length == 0 ? 0.0 : Sigma.Max() * Math.Max(Rows, Cols) * 2.220446049250313e-16;
 
-        public bool IsSingular => Sigma.Length < Math.Min(Rows, Cols) || Sigma.Any(s => s <= Tolerance);
+        private bool IsSingular => Sigma.Length < Math.Min(Rows, Cols) || Sigma.Any(s => s <= Tolerance);
 
         /// <summary>
         /// Solves A·x = b in the least-squares sense: x = V·diag(1/Sigma)·Uᵀ·b. A singular A gives

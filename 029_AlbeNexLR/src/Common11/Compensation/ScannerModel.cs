@@ -355,13 +355,6 @@ internal class ScannerModel
     public double D_Minus { get; set; }
 
     /// <summary>
-    /// Names of all model parameters.
-    /// </summary>
-    public static IReadOnlyCollection<string> ParameterNames => ParamProperties.Keys;
-
-    public bool IsMcmActive => _mcmDelta != null;
-
-    /// <summary>
     /// Copies every parameter and the active MCM delta.
     /// </summary>
     public void CopyFrom(ScannerModel other)
