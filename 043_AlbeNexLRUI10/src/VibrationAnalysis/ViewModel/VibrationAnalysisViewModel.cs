@@ -5,7 +5,6 @@ using AlbeNex.LR.Common;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Controller6;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.UI10.VibrationAnalysis.View;
 using System;
 using System.Collections.Generic;
