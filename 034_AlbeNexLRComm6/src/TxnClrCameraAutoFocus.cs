@@ -14,6 +14,11 @@ namespace AlbeNex.LR.Comm6
             ClrCode = ClrCode.ClrGetAutoFocus;
         }
 
+        public TxnClrCameraAutoFocus(bool enable) : this()
+        {
+            AutoFocusEnabled = enable;
+        }
+
         public bool AutoFocusEnabled { get; set; }
 
         internal override void PackMainData(IBytePacker bp)

@@ -14,6 +14,11 @@ namespace AlbeNex.LR.Comm6
             ClrCode = ClrCode.ClrCameraSetZoomFactor;
         }
 
+        public TxnClrCameraZoomFactor(double factor) : this()
+        {
+            CameraZoomFactor = factor;
+        }
+
         public double CameraZoomFactor { get; set; }
 
         internal override void PackMainData(IBytePacker bp)

@@ -14,6 +14,11 @@ namespace AlbeNex.LR.Comm6
             ClrCode = ClrCode.ClrEnableRedLaserFocus;
         }
 
+        public TxnClrEnableRedLaserFocus(bool enable) : this()
+        {
+            Enable = enable;
+        }
+
         public bool Enable { get; set; }
 
         internal override void PackMainData(IBytePacker bp)
