@@ -37,16 +37,17 @@ namespace AlbeNex.LR.Comm
     
         WarmingUp = 4096,
 
-        // Spellings the simulated host (046 Simulator6) uses: the availability and simulated flags
-        // are the ones above; the others are flags of their own.
+        // Spellings the simulated host (046 Simulator6) uses: availability, simulated and the
+        // scanner classes (G3 scanners Rz100, G4 Rz600, others Rz6600) are the flags above; the
+        // others are flags of their own.
         ACS_FREE = Available,
         ACS_BUSY = Unavailable,
         SIMULATED = Emulator,
+        Rz100 = Clr300,
+        Rz600 = Clr400,
+        Rz6600 = Clr200,
         HOST_ALWAYS_ONLY = 128,
         ACS_SURFACE = 256,
-        Rz100 = 8192,
-        Rz600 = 16384,
-        Rz6600 = 32768,
         e_Hexapod = 65536
     }
 }

@@ -27,7 +27,7 @@ namespace HostSim
 
         /// <summary>
         /// The scanner type is the HostSim registry value "ScannerType"; when it is missing or
-        /// names no simulated type, V12 is used and written back.
+        /// names no scanner type, MV430 is used and written back.
         /// </summary>
         internal static ScannerType ScannerTypeFromRegistry()
         {
@@ -35,8 +35,8 @@ namespace HostSim
             string name = HostSimRegistry.GetRegValueStr("ScannerType", "");
             if (!Enum.TryParse(name, true, out scannerType))
             {
-                scannerType = ScannerType.V12;
-                HostSimRegistry.SetRegValueStr("ScannerType", scannerType.ToString());
+                scannerType = ScannerType.MV430;
+                HostSimRegistry.SetRegValueStr("ScannerType", nameof(ScannerType.MV430));
             }
             return scannerType;
         }

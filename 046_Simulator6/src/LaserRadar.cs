@@ -348,7 +348,7 @@ namespace Simulator6
             ActiveFocus = LaserType.FiberLaser;
 
             _sigProcessing = new SigProcessing();
-            _sigProcessing.SetValues(_configMgr.GetConfigObj(ConfigType.SigProc));
+            _sigProcessing.SetValues(_configMgr.GetConfigObj(ConfigType.DspHelper));
 
             _simulatorOptions = new SimulatorOptions();
             if (_simulatorOptions.ForceLinearizationValue)
@@ -587,7 +587,7 @@ namespace Simulator6
             var maxIterations = 100;
             var iterationsInTol = 5;
 
-            var cfg = _configMgr.GetConfigObj(ConfigType.LinearizationOptions);
+            var cfg = _configMgr.GetConfigObj(ConfigType.Linearization);
             double.TryParse(cfg["Linearization", "ErrorCriterion"], out linErrorCriterion);
 
             if (double.TryParse(cfg["Linearization", "LinValueThreshold"], out maxDevError))
@@ -1312,7 +1312,7 @@ namespace Simulator6
 
         private void InitScannerInfo()
         {
-            var scannerConfigObj = _configMgr.GetConfigObj(ConfigType.ScannerPosition);
+            var scannerConfigObj = _configMgr.GetConfigObj(ConfigType.DspHelper);
 
             // Set default values if the values don't exist in the config
             try
@@ -1338,7 +1338,7 @@ namespace Simulator6
                 _focusLimits[1] = 8;
             }
 
-            scannerConfigObj = _configMgr.GetConfigObj(ConfigType.LrRef);
+            scannerConfigObj = _configMgr.GetConfigObj(ConfigType.Scanner);
             try
             {
                 _stageLimits[0] = int.Parse(scannerConfigObj["Focus", "MinStage"]);
@@ -1368,7 +1368,7 @@ namespace Simulator6
                 _maxEl = 360;
             }
 
-            scannerConfigObj = _configMgr.GetConfigObj(ConfigType.LaserTrackerAlignment);
+            scannerConfigObj = _configMgr.GetConfigObj(ConfigType.RedLaser);
             try
             {
                 _laserIntensity = int.Parse(scannerConfigObj["Infiber Laser", "Intensity"]);
@@ -1382,7 +1382,7 @@ namespace Simulator6
                 _intensityLimits[1] = 255;
             }
 
-            scannerConfigObj = _configMgr.GetConfigObj(ConfigType.CameraMode);
+            scannerConfigObj = _configMgr.GetConfigObj(ConfigType.Camera);
             try
             {
                 // This entry has no section name. On failure _cameraType keeps its prior value.
@@ -1393,7 +1393,7 @@ namespace Simulator6
                 // Suppress exception and keep the default camera type
             }
 
-            scannerConfigObj = _configMgr.GetConfigObj(ConfigType.LaserTrackerAdvise);
+            scannerConfigObj = _configMgr.GetConfigObj(ConfigType.NetServer);
             try
             {
                 // Times are stored as quoted tick counts. This block has no fallback: fields
@@ -1964,7 +1964,7 @@ namespace Simulator6
             LogManager.GetLogger().Info($"LaserRadar.MeasureSVIntersection");
             // The config threshold is in degrees. If the entry does not parse, no threshold check
             // is made. An angle of exactly pi passes regardless.
-            if (Double.TryParse(_configMgr.GetConfigObj(ConfigType.SphereVectors)["Tolerances", "AngleThreshold"], out double cfgAngle))
+            if (Double.TryParse(_configMgr.GetConfigObj(ConfigType.PVI)["Tolerances", "AngleThreshold"], out double cfgAngle))
             {
                 if ((angle > (cfgAngle * Math.PI / 180)) && (angle != Math.PI))
                 {
@@ -2116,7 +2116,7 @@ namespace Simulator6
         public void MeasureUserPatternMetrology(int id, ClrCode code, TxnClrMeasureUserPatternMetrology txn)
         {
             var points = txn.Points;
-            var synCfg = _configMgr.GetConfigObj(ConfigType.XmlPlayerTimeString);
+            var synCfg = _configMgr.GetConfigObj(ConfigType.FastMetrology);
             // Delay per point in ms: PointsPerSegment * Stacking, plus LongSegmentTime (in
             // seconds) * 1000. Example: 10 * 4 plus 0.03 s gives 70 ms, slept as 60.
             var delay = (int)txn.PointsPerSegment * txn.Stacking;
@@ -2220,7 +2220,7 @@ namespace Simulator6
 
                 if (txn.Radius == 0)
                 {
-                    if (Double.TryParse(_configMgr.GetConfigObj(ConfigType.GeometryOptions)["Filtering", "DefaultTBDiameter"], out double def))
+                    if (Double.TryParse(_configMgr.GetConfigObj(ConfigType.SphereFit)["Filtering", "DefaultTBDiameter"], out double def))
                         txn.Radius = def;
                     else
                         txn.Radius = 0.0381;
@@ -2612,7 +2612,7 @@ namespace Simulator6
                 txn.Az1 = Position.Az;
                 txn.El1 = Position.El;
                 // Range1 is the first value of the comma-separated FiberLengths list.
-                var fiberLength = _configMgr.GetConfigObj(ConfigType.RefArmFiberLengths)["Hardware", "FiberLengths"].Split(',')[0];
+                var fiberLength = _configMgr.GetConfigObj(ConfigType.Compensation)["Hardware", "FiberLengths"].Split(',')[0];
                 txn.Range1 = Convert.ToDouble(fiberLength);
                 txn.Quality = 100;
                 txn.LO = txn.TargetType == TargetType.SmrSphere ? 2 : 1;
@@ -2634,7 +2634,7 @@ namespace Simulator6
         /// </summary>
         public void MeasureToolingBallDefocus(int id, ClrCode code, TxnClrMeasureToolingBallDefocus txn)
         {
-            CfgGeneric cfg = _configMgr.GetConfigObj(ConfigType.LegacyXml);
+            CfgGeneric cfg = _configMgr.GetConfigObj(ConfigType.ToolingBallDefocus);
 
             uint idealSampleSize = txn.SampleSize;
             double offset = txn.RangeOffset;

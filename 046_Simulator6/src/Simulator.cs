@@ -115,6 +115,8 @@ namespace Simulator6
           LoadDebugOverrideValues();
         }
 
+        // The watcher needs its folder to exist.
+        Directory.CreateDirectory(Path.GetDirectoryName(_debugOverrideValuesFile));
         _fileSystemWatcher = new FileSystemWatcher
         {
           Path = Path.GetDirectoryName(_debugOverrideValuesFile),

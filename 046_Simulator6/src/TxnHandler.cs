@@ -244,7 +244,7 @@ namespace Simulator6
 						if (!_stopTaskListProcessing)
 						{
 							txnScanner.ScannerType = _laserRadar.FirmwareVersion.ScannerType;
-							ICfgGeneric sa			= _laserRadar.GetConfigObj(ConfigType.SCANNER_ATTRIBUTES);
+							ICfgGeneric sa			= _laserRadar.GetConfigObj(ConfigType.NetServer);
 							// If the configured value does not parse, MceRev stays at its default.
 							int mceRev				= 2;
 							if (int.TryParse(sa["Scanner Information", "MceRev"], out mceRev))
