@@ -67,6 +67,8 @@ namespace AlbeNex.LR.Comm6
                 char[] chDataUnicode = System.Text.Encoding.Unicode.GetChars(data);
                 return new string(chDataUnicode);
             }
+            // Stored as ASCII bytes, the form the getter reads back.
+            set { _data = value == null ? null : System.Text.Encoding.ASCII.GetBytes(value); }
         }
 
         internal override void PackMainData(IBytePacker bp)
