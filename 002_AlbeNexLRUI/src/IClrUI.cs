@@ -9,15 +9,15 @@ namespace AlbeNex.LR.UI
     /// <summary>
     /// The LR user interface bound to one controller: connecting, the modal dialogs, charts and
     /// video. Implemented by the generation's ClrUI (044 UI5.ClrUI); created through
-    /// ClrUIFactory. The keyboard hook, self-test log, progress form and range calibration helpers
-    /// that ClrUI also hands out are not part of this contract yet: their interfaces are declared
-    /// nowhere.
+    /// ClrUIFactory.
     /// </summary>
     internal interface IClrUI
     {
         IClrController Controller { get; }
 
         IWin32Window ParentWindow { get; set; }
+
+        IKeyboardHookClr KeyboardHook { get; }
 
         bool ConnectDlg();
 
@@ -28,6 +28,8 @@ namespace AlbeNex.LR.UI
         void ShowChart(string strName);
 
         void ShowFFTChart();
+
+        void HideChart(string strName);
 
         void HideAllFFTCharts();
 
@@ -78,6 +80,12 @@ namespace AlbeNex.LR.UI
         void ShowChangeUserLevelModal(bool inSitu, UserLevel requestedLevel, bool fromForm);
 
         void ShowAboutModal();
+
+        LOSeparationTestResults ShowLOSeparationTestModal(bool bAutoStart, int region, int numRangeMeasurements);
+
+        void ShowConfigurationCheckerFormModal(IWin32Window parent);
+
+        void ShowScannerLoaderModal();
 
         void ShowCalModal();
 

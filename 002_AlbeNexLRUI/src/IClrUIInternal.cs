@@ -15,6 +15,19 @@ namespace AlbeNex.LR.UI
         /// </summary>
         WindowPositionList WindowPositionList { get; }
 
+        double ShowLinearizationFormModal(bool bAutoStart, bool fromForm, bool initialIterateState);
+
+        ISelfTestLogFile NewSelfTestLogFile();
+
+        IProgressForm NewProgressForm();
+
+        IProgressForm NewProgressForm(bool marquee);
+
+        /// <summary>
+        /// One helper object shared by every UI.
+        /// </summary>
+        IRangeCalHelpers RangeCalHelperObject { get; }
+
         void ShowRangeCalibrationRegionsFormModal(double rRefArmLength, double[] arrLOLengths, double rRefArmFreq, int nNumLOs, int decimation);
     }
 }
