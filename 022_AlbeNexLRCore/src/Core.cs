@@ -894,7 +894,7 @@ namespace AlbeNex.LR.Core
         Environment = CLR_COMPLETE_GET_ENVIRONMENT,
         EnvironmentAsync = CLR_UPDATE_ENVIRONMENT,
         EnvironmentAsyncGeneric = CLR_UPDATE_GENERIC_ENVIRONMENT,
-        EventTest = CLR_COMPLETE_GET_EVENTS,
+        EventTest = CLR_COMPLETE_GETCONFIGIDS,
         ExternalProbes = CLR_COMPLETE_GET_EXTPROBES,
         ExtProbeTemp = CLR_COMPLETE_GET_EXTPROBES,
         FanStatusAsync = CLR_UPDATE_FAN_STATUS,

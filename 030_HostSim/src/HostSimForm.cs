@@ -66,6 +66,8 @@ namespace HostSim
         private void Simulator_OnTransaction(object sender, TransactionEventArgs e)
         {
             string line = string.Format("{0:HH:mm:ss.fff} {1} {2} id {3} {4}", e.TimeStamp, e.Direction, e.Code, e.TransID, e.Success ? "" : "failed");
+            // Transactions before the window exists (or after it is gone) are not listed.
+            if (!IsHandleCreated || IsDisposed) return;
             BeginInvoke((Action)(() =>
             {
                 _lstTransactions.Items.Add(line);
@@ -115,14 +117,15 @@ namespace HostSim
             if (_simulator != null) _simulator.LoadConfigMgr();
         }
 
-        protected override void OnFormClosed(FormClosedEventArgs e)
+        protected override void Dispose(bool disposing)
         {
-            if (_simulator != null)
+            if (disposing && _simulator != null)
             {
                 _simulator.StopBroadcaster();
                 _simulator.Dispose();
+                _simulator = null;
             }
-            base.OnFormClosed(e);
+            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -140,9 +140,8 @@ namespace AlbeNex.LR.Comm6
         {
             IBytePacker bytePacker = new BytePacker(MsgSize);
 
-            // Every outgoing message is marked successful and takes its code and id from the
-            // transaction, whatever was set on this object before.
-            Success = true;
+            // Every outgoing message keeps its success flag (a device reply may report failure)
+            // and takes its code and id from the transaction.
             ClrCode = Transaction.ClrCode;
             TransID = Transaction.Id;
 

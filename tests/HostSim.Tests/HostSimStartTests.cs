@@ -1,0 +1,38 @@
+using System.Net;
+using System.Net.Sockets;
+using AlbeNex.LR.Comm6;
+using AlbeNex.LR.HostSimRemoteControl;
+using Xunit;
+
+namespace HostSim.Tests
+{
+    public class HostSimStartTests
+    {
+        /// <summary>
+        /// The HostSim program's start: it listens, announces itself (here to loopback, through
+        /// the BroadcastAddress setting) and a Comm6 client connects on the announced port.
+        /// </summary>
+        [Fact]
+        public void HostSim_AnnouncesItself_AndAcceptsAComm6Client()
+        {
+            HostSimRegistry.SetRegValueStr("BroadcastAddress", "127.0.0.1");
+            using (var udp = new UdpClient())
+            {
+                udp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+                udp.Client.Bind(new IPEndPoint(IPAddress.Loopback, 9999));
+                udp.Client.ReceiveTimeout = 10000;
+
+                using (var form = new global::HostSim.HostSimForm())
+                {
+                    IPEndPoint from = null;
+                    var host = new ClrHost(udp.Receive(ref from));
+
+                    using (var client = new Comm6Client(host.Port))
+                    {
+                        Assert.NotNull(client.WaitFor(t => true));
+                    }
+                }
+            }
+        }
+    }
+}
