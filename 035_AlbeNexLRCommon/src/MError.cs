@@ -11,6 +11,16 @@ namespace AlbeNex.LR.Common
 
   internal class MError
   {
+    /// <summary>
+    /// Keys of the values an exception carries in its Data (the SDK reads Data["error"] back).
+    /// </summary>
+    public static class Token
+    {
+      public const string error = "error";
+      public const string errorstr = "errorstr";
+      public const string ret = "ret";
+    }
+
     #region Methods
 
 

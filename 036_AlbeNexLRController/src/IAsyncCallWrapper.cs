@@ -25,7 +25,17 @@ namespace AlbeNex.LR.Controller
 		GettingElHomeOffset = 8,
 		SettingElHomeOffset = 9,
 		Finished = 10,
-		Stopping = 11
+		Stopping = 11,
+
+		// The names the generation-6 flip test uses for the same states; Unknown is the state of
+		// results made without one.
+		Unknown = -1,
+		Init = Initializing,
+		MovingToBack = MovingBack,
+		GetElHome = GettingElHomeOffset,
+		SetElHome = SettingElHomeOffset,
+		Success = Finished,
+		Completed = Finished,
 	}
 
 	/// <summary>

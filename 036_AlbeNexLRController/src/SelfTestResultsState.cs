@@ -45,5 +45,20 @@ namespace AlbeNex.LR.Controller
         [Mv200]
         [Mv300]
         Finished,
+
+        // The names the generation-6 self test uses for the same states.
+        Idle = Stopped,
+        GetSelfTestConsts = GettingSelfTestConstants,
+        GetPosition = GettingPosition,
+        GetCompensations = GettingCompensations,
+        SetCompensations = SettingCompensation,
+        Linearize = AutoLinearizing,
+        ReferenceArm = MeasuringRefArm,
+        Mirror = MeasuringMirror,
+        SetSelfTestConsts = ResettingConstants,
+        RestoreCompensations = ResettingCompensations,
+        SetPosition = ResettingPosition,
+        Complete = Finished,
+        Completed = Finished,
     }
 }

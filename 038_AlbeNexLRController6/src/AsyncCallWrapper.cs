@@ -243,7 +243,7 @@ namespace AlbeNex.LR.Controller6
             {
                 _success = e.Success;
                 _error = e.Error == null ? ClrError.AOK : e.Error.ErrorCode;
-                if (_success && e.Code == Comm.TxnCode.RequestConfigOK)
+                if (_success && e.Txn.ClrCode == ClrCode.GET_CONFIGURATION)
                 {
                     _cfg = e.Txn.ConfigData;
                 }
@@ -306,7 +306,7 @@ namespace AlbeNex.LR.Controller6
                 List<Comm.ConfigId> l = new List<Comm.ConfigId>();
                 // Stays empty for a failed reply or any other reply code, so the list is cleared
                 // either way.
-                if (_success && e.Code == Comm.TxnCode.RequestConfigIDsOK)
+                if (_success && e.Txn.ClrCode == ClrCode.GET_CONFIG_IDS)
                 {
                     l = e.Txn.ConfigIds;
                 }
@@ -834,7 +834,7 @@ namespace AlbeNex.LR.Controller6
                 // Explicit cast: a controller that does not implement IClrControllerMV300 throws
                 // InvalidCastException here, before any request is sent.
                 _idActive = ((IClrControllerMV300)_controller).MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El,
-                    boxDimension, stacking, numPoints, qualityThreshold);
+                    boxDimension, stacking, numPoints, qualityThreshold, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("MeasureSurfacePointEnhanced", MError.Token.error, _idActive, MError.Token.errorstr,

@@ -72,7 +72,7 @@ namespace AlbeNex.LR.Controller6
                 if (lck != null)
                     Load(controller, true, lck);
                 else
-                    MError.Throw(MError.ControllerBusy);
+                    MError.Throw("ControllerBusy");
             }
         }
 
@@ -92,7 +92,7 @@ namespace AlbeNex.LR.Controller6
             _bLoaded = false;
             _bFullLoad = fullLoad;
             if (controller == null)
-                MError.Throw(MError.InvalidInput);
+                MError.Throw("InvalidInput");
             ISynchronousCallWrapperInternal callWrapper = controller.SynchronousCallWrapper as ISynchronousCallWrapperInternal;
             try
             {
@@ -157,7 +157,7 @@ namespace AlbeNex.LR.Controller6
                 _cfgToolingballFF = null;
                 _cfgTrihedral = null;
                 _cfgDspParms = null;
-                MError.Cascade(MError.ErrorLoadingChartVisibilityList, ex);
+                MError.Cascade("ErrorLoadingChartVisibilityList", ex);
             }
         }
 
@@ -171,7 +171,7 @@ namespace AlbeNex.LR.Controller6
                 if (lck != null)
                     Save(controller, lck);
                 else
-                    MError.Throw(MError.ControllerBusy);
+                    MError.Throw("ControllerBusy");
             }
         }
 
@@ -182,9 +182,9 @@ namespace AlbeNex.LR.Controller6
         {
             // Save writes into the config objects fetched by Load, so it needs a successful load.
             if (controller == null || _bLoaded == false)
-                MError.Throw(MError.InvalidInput);
+                MError.Throw("InvalidInput");
             if (_bLoaded == false)
-                MError.Throw(MError.CannotSaveVisibilityList_WasNotLoaded);
+                MError.Throw("CannotSaveVisibilityList_WasNotLoaded");
             Boolean fullLoad = _bFullLoad;
             ISynchronousCallWrapperInternal callWrapper = controller.SynchronousCallWrapper as ISynchronousCallWrapperInternal;
             try
@@ -337,7 +337,7 @@ namespace AlbeNex.LR.Controller6
             // Edits only slot 1. Nothing reaches the instrument or the preferences until Save
             // runs.
             if (_bLoaded == false)
-                MError.Throw(MError.VisibilitySetterNotLoaded);
+                MError.Throw("VisibilitySetterNotLoaded");
             otherChartsAffected = null;
             switch (chart)
             {
@@ -581,7 +581,7 @@ namespace AlbeNex.LR.Controller6
         public bool GetVisibility(LRChart chart)
         {
             if (_bLoaded == false)
-                MError.Throw(MError.VisibilitySetterNotLoaded);
+                MError.Throw("VisibilitySetterNotLoaded");
             switch (chart)
             {
                 case LRChart.AllPower_MV330:
@@ -627,7 +627,7 @@ namespace AlbeNex.LR.Controller6
 
                 // Any chart outside GetCharts throws here.
                 default:
-                    MError.Throw(MError.ErrInvalidInput);
+                    MError.Throw("ErrInvalidInput");
                     return false; // to avoid compiler complaints
             }
         }
@@ -670,7 +670,7 @@ namespace AlbeNex.LR.Controller6
         void ClearChartOverrides(IClrController controller, ILRLock lck)
         {
             if (_bLoaded == false)
-                MError.Throw(MError.InvalidInput);
+                MError.Throw("InvalidInput");
             bool bSet = false;
             foreach (LRChart chart in GetCharts())
             {

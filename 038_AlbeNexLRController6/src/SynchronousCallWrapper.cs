@@ -215,7 +215,7 @@ namespace AlbeNex.LR.Controller6
                 // When a reply carries no error object, TxnError is recorded. It is read only when
                 // _success is false.
                 _error = e.Error == null ? ClrError.TxnError : e.Error.ErrorCode;
-                if (_success && e.Code == Comm.ClrReturnCodes.rspConfiguration)
+                if (_success && e.Txn.ClrCode == ClrCode.GET_CONFIGURATION)
                 {
                     _cfg = e.Txn.ConfigData;
                 }
@@ -267,7 +267,7 @@ namespace AlbeNex.LR.Controller6
                 // The list starts empty, so a failed reply leaves _cfgIDs empty rather than
                 // holding ids from an earlier call. Only each ConfigId's Id is copied out.
                 List<ConfigId> l = new List<ConfigId>();
-                if (_success && e.Code == Comm.ClrReturnCodes.rspConfigIds)
+                if (_success && e.Txn.ClrCode == ClrCode.GET_CONFIG_IDS)
                 {
                     l = e.Txn.ConfigIds;
                 }
@@ -769,7 +769,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 _done.Reset();
-                _idActive = _controller.MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El, boxDimension, stacking, numPoints, qualityThreshold);
+                _idActive = _controller.MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El, boxDimension, stacking, numPoints, qualityThreshold, lockLR);
                 if (_idActive < 0) MError.Throw("MeasureSurfacePointEnhanced", "error", _idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {

@@ -20,7 +20,12 @@ namespace AlbeNex.LR.Controller.Actions
         /// <summary>
         /// Returns the surface as a point cloud based on a proximity point filter
         /// </summary>
-        ProximityFilter
+        ProximityFilter,
+
+        // The names the generation-6 scan path action uses for the same methods.
+        None = Disabled,
+        EmbeddedIndex = ScanLineIndex,
+        ProximityIndex = ProximityFilter,
     }
 
     /// <summary>

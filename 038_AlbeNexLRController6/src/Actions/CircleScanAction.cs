@@ -13,7 +13,7 @@ using AlbeNex.LR.Core6;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Core;
 using Math = System.Math;
-using BooleanConverter = AlbeNex.LR.Controller.BooleanConverter;
+using BooleanConverter = System.ComponentModel.BooleanConverter;
 
 
 namespace AlbeNex.LR.Controller6.Actions
@@ -476,7 +476,7 @@ namespace AlbeNex.LR.Controller6.Actions
                     for (int index = 0; index < lines.Count; index++)
                     {
                         _actionPoints[index] = new MList<AzElRangeQuality>();
-                        IClrUserScanLine clrline = lines[index].ConvertTo(false);
+                        ITxnClrScan clrline = lines[index].ConvertTo(false);
                         // A failed line stops queuing further lines, but EndGroup is still called
                         // so the group is closed.
                         _tid = _controller.ScanLine(clrline);

@@ -114,7 +114,7 @@ namespace AlbeNex.LR.Controller6.Actions
             set { _nDecimation = value; }
         }
 
-        [TypeConverter(typeof(AlbeNex.LR.Controller.BooleanConverter)), Category("Parameters"), Description("Whether or not to use doppler during the scan")]
+        [TypeConverter(typeof(System.ComponentModel.BooleanConverter)), Category("Parameters"), Description("Whether or not to use doppler during the scan")]
         public bool Doppler
         {
             get { return _bDoppler; }

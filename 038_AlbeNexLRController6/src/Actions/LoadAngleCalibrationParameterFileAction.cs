@@ -35,6 +35,17 @@ namespace AlbeNex.LR.Controller6.Actions
         }
 
         /// <summary>
+        /// Field 1 is the parameter file, and at least 2 fields are required.
+        /// </summary>
+        public override bool SetParameters(string[] substrs)
+        {
+            if (substrs == null || substrs.Length < 2)
+                return false;
+            ParameterFile = substrs[1];
+            return true;
+        }
+
+        /// <summary>
         /// Passing no lock makes the worker acquire its own lock and release it again.
         /// </summary>
         public override void Execute(IClrController controller)

@@ -9,15 +9,9 @@ using AlbeNex.LR;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
-using AlbeNex.LR.Motion.Base;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Controller.Actions;
-using AlbeNex.LR.Controller.Scanning;
 using AlbeNex.LR.Comm;
-using AlbeNex.LR.Comm.Call;
-using AlbeNex.LR.Comm.LineTracker;
-using AlbeNex.LR.Math;
-using AlbeNex.LR.Cabinet.MotionControl;
 using System.Windows.Forms;
 using AlbeNex.LR.Core6;
 using AlbeNex.LR.Controller6.Actions;
@@ -317,7 +311,7 @@ namespace AlbeNex.LR.Controller6.Actions
             set { _nDecimation = value; }
         }
 
-        [System.ComponentModel.TypeConverter(typeof(BooleanConverter)),
+        [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.BooleanConverter)),
         System.ComponentModel.Category("Parameters"),
         System.ComponentModel.Description("Whether or not to use doppler during the scan")]
         public bool Doppler
@@ -326,7 +320,7 @@ namespace AlbeNex.LR.Controller6.Actions
             set { _bDoppler = value; }
         }
 
-        [System.ComponentModel.TypeConverter(typeof(BooleanConverter)),
+        [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.BooleanConverter)),
         System.ComponentModel.Category("Parameters"),
         System.ComponentModel.Description("Whether or not to measure the plane to determine the nominal normal vector of hole")]
         public bool MeasurePlane
@@ -335,7 +329,7 @@ namespace AlbeNex.LR.Controller6.Actions
             set { _bMeasurePlane = value; }
         }
 
-        [System.ComponentModel.TypeConverter(typeof(BooleanConverter)),
+        [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.BooleanConverter)),
         System.ComponentModel.Category("Parameters"),
         System.ComponentModel.Description("Whether or not to perform the shifting filter")]
         public bool EnableShiftFilter
@@ -409,7 +403,7 @@ namespace AlbeNex.LR.Controller6.Actions
         /// </summary>
         public override void Execute(IClrController controller)
         {
-            if (LRRegistry.GetRegValueBool("RobustHoleActionUniqueLogFiles"))
+            if (LRRegistry.GetRegValueBool("RobustHoleActionUniqueLogFiles", false))
             {
                 DateTime now = DateTime.Now;
                 // The suffix holds the current year, month, day, hour, minute, second and
@@ -942,7 +936,7 @@ namespace AlbeNex.LR.Controller6.Actions
             // later by the fit's threshold.
             _ssa.RequiredQuality = 0.0;
             LRRegistry.DeleteRegValue("RobustHoleActionUseScanningEngine");
-            _ssa.UseScanningEngine = LRRegistry.GetRegValueBool("RobustHoleActionDisableScanningEngine") == false;
+            _ssa.UseScanningEngine = LRRegistry.GetRegValueBool("RobustHoleActionDisableScanningEngine", false) == false;
 
             // Clearing here means a measured-plane run scans with a fresh set of lines.
             _scanData.Clear();
@@ -1098,7 +1092,7 @@ namespace AlbeNex.LR.Controller6.Actions
 		/// </summary>
 		private void ssa_OnActionProgress(object sender, ActionDataEventArgs e)
 		{
-            if ((_controller.Session.Host.Status & HostStatus.HostSim) == HostStatus.HostSim || _hostSim)
+            if ((_controller.Session.Host.Status & HostType.Emulator) == HostType.Emulator || _hostSim)
             {
                 ScanActionData data = e.Data as ScanActionData;
                 if (data != null && data.ErrorCode == ClrError.DATA_COLLECTED)
@@ -1816,7 +1810,7 @@ namespace AlbeNex.LR.Controller6.Actions
         {
             try
             {
-                if (!LRRegistry.GetRegValueBool("RobustHoleActionPrefilterLines"))
+                if (!LRRegistry.GetRegValueBool("RobustHoleActionPrefilterLines", false))
                 {
                     return true; // prefiltering is not enabled
                 }

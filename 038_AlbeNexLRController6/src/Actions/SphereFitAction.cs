@@ -86,6 +86,17 @@ namespace AlbeNex.LR.Controller6.Actions
             set { _sLabel = value; }
         }
 
+        /// <summary>
+        /// Only field 1, the label, is read, and at least 2 fields are required (as for the surface action).
+        /// </summary>
+        public override bool SetParameters(string[] substrs)
+        {
+            if (substrs == null || substrs.Length < 2)
+                return false;
+            _sLabel = substrs[1];
+            return true;
+        }
+
 	    /// <summary>
 		/// Executes the specified controller.
 		/// </summary>

@@ -89,7 +89,7 @@ namespace AlbeNex.LR.Controller6.Actions
             set { _nStacking = value; }
         }
 
-        [TypeConverter(typeof(AlbeNex.LR.Controller.BooleanConverter))]
+        [TypeConverter(typeof(System.ComponentModel.BooleanConverter))]
         [Category("Parameters"), Description("Whether or not to use doppler during the scan")]
         public bool Doppler
         {

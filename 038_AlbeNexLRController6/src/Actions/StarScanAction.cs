@@ -148,7 +148,7 @@ namespace AlbeNex.LR.Controller6.Actions
             set { _nDecimation = value; }
         }
 
-        [TypeConverter(typeof(AlbeNex.LR.Controller.BooleanConverter))]
+        [TypeConverter(typeof(System.ComponentModel.BooleanConverter))]
         [Category("Parameters"), Description("Whether or not to use doppler during the scan")]
         public bool Doppler
         {
@@ -156,7 +156,7 @@ namespace AlbeNex.LR.Controller6.Actions
             set { _bDoppler = value; }
         }
 
-        [TypeConverter(typeof(AlbeNex.LR.Controller.BooleanConverter))]
+        [TypeConverter(typeof(System.ComponentModel.BooleanConverter))]
         [Category("Parameters"), Description("Whether or not to use the scanning engine (ScanPath) to perform the scan")]
         public bool UseScanningEngine
         {

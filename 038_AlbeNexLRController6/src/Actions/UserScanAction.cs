@@ -6,7 +6,6 @@ using System.ComponentModel.Design;
 
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 
@@ -766,7 +765,7 @@ namespace AlbeNex.LR.Controller6.Actions
         /// <summary>
         /// Gets or sets Doppler
         /// </summary>
-        [System.ComponentModel.TypeConverter(typeof(Controller.BooleanConverter)),
+        [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.BooleanConverter)),
         System.ComponentModel.Category("Parameters"),
         System.ComponentModel.Description("Whether or not to use doppler during the scan")]
         public bool Doppler

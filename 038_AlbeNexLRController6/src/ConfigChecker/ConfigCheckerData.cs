@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using myController = AlbeNex.LR.Controller6.Controller;
-using Devices = AlbeNex.LR.Core.Controller.Devices;
 
 namespace AlbeNex.LR.Controller6.ConfigChecker
 {

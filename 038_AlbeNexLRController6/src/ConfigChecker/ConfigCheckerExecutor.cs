@@ -242,7 +242,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
                     // uploaded over file transfer.
                     if (_args.Controller.Session.Connection.Connected)
                     {
-                        _args.Controller.SynchronousCallWrapper.SetConfig(_context.
+                        ((ISynchronousCallWrapperInternal)_args.Controller.SynchronousCallWrapper).SetConfig(_context.
                                                                 LRConfigs[cfgType]);
                         updated = true;
                     }
@@ -359,7 +359,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
             ConfigCheckerRulesParser rulesParser = new ConfigCheckerRulesParser();
             List<ConfigType> knownConfigIds = null;
             if (_args?.Controller != null && _args.Controller.Session != null && _args.Controller.Session.Connection.Connected)
-                knownConfigIds = _args.Controller.SynchronousCallWrapper.GetConfigIDs();
+                knownConfigIds = ((ISynchronousCallWrapperInternal)_args.Controller.SynchronousCallWrapper).GetConfigIDs();
 
             string error;
             // The parser fills _context.Rules directly. knownConfigIds is null when there is no
@@ -635,8 +635,8 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
             // collected type is kept.
             if (_args?.Controller != null && _args.Controller.Session != null && _args.Controller.Session.Connection.Connected)
             {
-                List<ConfigType> knownConfigIds = _args.Controller.
-                                   SynchronousCallWrapper.
+                List<ConfigType> knownConfigIds = ((ISynchronousCallWrapperInternal)_args.Controller.
+                                   SynchronousCallWrapper).
                                    GetConfigIDs();
 
                 foreach (ConfigType type in dictCfgTypes.Keys)
@@ -671,9 +671,9 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
                     {
                         if (_args.Controller.Session.Connection.Connected)
                         {
-                            ICfgGeneric lrCfg = _args.
+                            ICfgGeneric lrCfg = ((ISynchronousCallWrapperInternal)_args.
                                                 Controller.
-                                                SynchronousCallWrapper.
+                                                SynchronousCallWrapper).
                                                 GetConfig(cfgType);
 
                             _context.LRConfigs[cfgType] = lrCfg;

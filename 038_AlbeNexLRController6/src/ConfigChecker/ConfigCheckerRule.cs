@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.Common;
 using System.Globalization;
 using AlbeNex.LR.Core6;

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.IO;
 using AlbeNex.LR.Controller.DiscoverableTargets;
 using AlbeNex.LR.Common;
-using AlbeNex.LR.Math.Geometry;
 using System.Text.RegularExpressions;
 
 namespace AlbeNex.LR.Controller6.DiscoverableTargets
