@@ -11,6 +11,8 @@ using System.ComponentModel;
 
 using AlbeNex.LR.Core;
 
+using AxisType = AlbeNex.LR.Core.AxisType;
+
 namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
 {
     /// <summary>

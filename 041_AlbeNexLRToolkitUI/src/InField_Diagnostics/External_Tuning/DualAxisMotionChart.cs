@@ -8,6 +8,8 @@ using AlbeNex.LR.Core;
 using AlbeNex.LR.ToolkitUI.Properties;
 using AlbeNex.LR.UI;
 
+using AxisType = AlbeNex.LR.Core.AxisType;
+
 namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
 {
     internal partial class DualAxisMotionChart : CLRFormBase, IMotionChart

@@ -1,6 +1,5 @@
 using AlbeNex.LR.CabinetLib;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 
 namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
 {

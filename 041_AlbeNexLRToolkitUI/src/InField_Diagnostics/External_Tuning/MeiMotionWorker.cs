@@ -66,7 +66,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
       if (VersionChecker.IsAPDIS(_controller))
         _motionSettings.HgFsSettleBand = 25;
 
-      ICfgGeneric cfg = _controller.SynchronousCallWrapper.GetConfig(ConfigType.SoftwareModuleConfig, TimeSpan.FromMilliseconds(5000), null);
+      ICfgGeneric cfg = ((ISynchronousCallWrapperInternal)_controller.SynchronousCallWrapper).GetConfig(ConfigType.SoftwareModuleConfig, TimeSpan.FromMilliseconds(5000), null);
       double azHome = double.Parse(cfg["Position", "AzHome"], CultureInfo.InvariantCulture);
       double elHome = double.Parse(cfg["Position", "ElHome"], CultureInfo.InvariantCulture);
       _motionSettings.SetHomeOffsets(azHome, elHome);

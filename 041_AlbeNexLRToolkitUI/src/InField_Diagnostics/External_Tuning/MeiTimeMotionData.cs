@@ -6,7 +6,6 @@ using AlbeNex.LR.Common;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.FileTransfer;
 using AlbeNex.LR.Controller;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.UI;
 using AlbeNex.LR.CabinetLib;
 

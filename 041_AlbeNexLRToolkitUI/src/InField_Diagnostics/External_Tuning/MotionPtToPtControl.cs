@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using AlbeNex.LR.Common.Diagnostics;
-using AlbeNex.LR.ControllerClient;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.UI;
 using AlbeNex.LR.ToolkitUI.Properties;
@@ -130,8 +129,8 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
                         }
                     }
 
-                    EnableCtrlNamed(Name);
-                    EnableCtrlNamed(labelTitle.Name);
+                    EnableCtrlNamed(Name, true);
+                    EnableCtrlNamed(labelTitle.Name, true);
 
                 }
                 catch (Common.MException ex)
@@ -171,10 +170,10 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
                 // only when streaming has been turned off.
                 _worker.SetStreamingMode(_streaming);
                 EnableAllControls(!_streaming);
-                EnableCtrlNamed(Name);
-                EnableCtrlNamed(labelTitle.Name);
+                EnableCtrlNamed(Name, true);
+                EnableCtrlNamed(labelTitle.Name, true);
                 // The Stream button stays enabled so the same button can stop streaming.
-                EnableCtrlNamed(buttonStream.Name);
+                EnableCtrlNamed(buttonStream.Name, true);
                 buttonRepeat.Enabled = false;
                 buttonStream.Text = _streaming ? Properties.Resources.Stop : Properties.Resources.Stream;
             }

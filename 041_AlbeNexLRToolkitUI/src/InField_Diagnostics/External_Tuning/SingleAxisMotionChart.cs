@@ -10,22 +10,6 @@ using AlbeNex.LR.UI;
 
 namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
 {
-    /// <summary>
-    /// Lets callers move, size, show and close the chart window without depending on the form type.
-    /// </summary>
-    interface IMotionChart
-    {
-        event FormClosedEventHandler FormClosed;
-
-        void Show();
-
-        Point Location { get; set; }
-
-        Size Size { get; set; }
-
-        void Close();
-    }
-
     internal partial class SingleAxisMotionChart : CLRFormBase, IMotionChart
     {
         /// <summary>

@@ -8,6 +8,8 @@ using AlbeNex.LR.ToolkitUI.Properties;
 using AlbeNex.LR.Core;
 using System.Windows.Forms.DataVisualization.Charting;
 
+using AxisType = AlbeNex.LR.Core.AxisType;
+
 namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
 {
     /// <summary>
