@@ -695,7 +695,7 @@ namespace AlbeNex.LR.FileTransfer
 
 		private List<string> GetQnxPathFileList(string file)
 		{
-			return file.Split(System.IO.Path.AltDirectorySeparatorChar).ToList();
+			return file.Split('/').ToList();
 		}
 
 		public void BackupHostsFile(string destinationFileName)
