@@ -1,8 +1,8 @@
+using System.Text;
 using System;
 using AlbeNex.LR.Common;
 using System.Runtime.InteropServices;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 
 namespace AlbeNex.LR.Core5
 {
@@ -74,6 +74,21 @@ namespace AlbeNex.LR.Core5
             {
                 if (str != null && (i < str.Length) && i < maxlen - 1)
                     _pByteArr[_nCur++] = (byte)str[i];
+                else
+                    _pByteArr[_nCur++] = 0;
+            }
+        }
+
+        public unsafe void PackUTF8String(String str, int maxlen)
+        {
+            // As PackString, but the text is UTF-8 encoded and cut by byte count.
+            byte[] bytes = str == null ? new byte[0] : Encoding.UTF8.GetBytes(str);
+            if (_nCur + maxlen > _nLen)
+                throw new IndexOutOfRangeException();
+            for (int i = 0; i < maxlen; ++i)
+            {
+                if (i < bytes.Length && i < maxlen - 1)
+                    _pByteArr[_nCur++] = bytes[i];
                 else
                     _pByteArr[_nCur++] = 0;
             }

@@ -3,7 +3,6 @@ using System.Text;
 using AlbeNex.LR.Common;
 using System.Runtime.InteropServices;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 
 namespace AlbeNex.LR.Core5
 {
@@ -63,6 +62,27 @@ namespace AlbeNex.LR.Core5
             // Always consumes maxlen bytes, decoded as ASCII. With nullterm, the text is cut at
             // the first zero, matching PackString's zero padding.
             String s = new String((sbyte*)_pByteArr, _nCur, maxlen, Encoding.ASCII);
+            if (nullterm)
+            {
+                int i = s.IndexOf('\0');
+                if (i >= 0)
+                    s = s.Substring(0, i);
+            }
+            _nCur += maxlen;
+            CloseIfDone();
+            return s;
+        }
+
+        public String UnpackUTF8String(int maxlen)
+        {
+            return UnpackUTF8String(maxlen, true);
+        }
+
+        public unsafe String UnpackUTF8String(int maxlen, bool nullterm)
+        {
+            if (_nCur + maxlen > _nLen)
+                throw new IndexOutOfRangeException();
+            String s = new String((sbyte*)_pByteArr, _nCur, maxlen, Encoding.UTF8);
             if (nullterm)
             {
                 int i = s.IndexOf('\0');

@@ -221,7 +221,7 @@ namespace AlbeNex.LR.Core5
         private void ParseUnits(string[] strs)
         {
             if (strs.Length != 2)
-                throw new Exception(string.Format(Core.Properties.Resources.DriveFileErrorUnits, _nLineNum));
+                throw new Exception(string.Format(AlbeNex.LR.Core.Properties.Resources.DriveFileErrorUnits, _nLineNum));
 
             switch (strs[1].ToLower())
             {
@@ -230,19 +230,19 @@ namespace AlbeNex.LR.Core5
                     // whose display constant is 100 per metre, file values are multiplied by 0.01.
                     // It applies only to measurement lines after this one, since earlier lines
                     // were already converted.
-                    _rConversion = 1 / Core.DisplayFormat.CONVERSION_METERS;
+                    _rConversion = 1 / AlbeNex.LR.Core.DisplayFormat.CONVERSION_METERS;
                     break;
                 case "centimeters":
-                    _rConversion = 1 / Core.DisplayFormat.CONVERSION_CENTIMETERS;
+                    _rConversion = 1 / AlbeNex.LR.Core.DisplayFormat.CONVERSION_CENTIMETERS;
                     break;
                 case "inches":
-                    _rConversion = 1 / Core.DisplayFormat.CONVERSION_INCHES;
+                    _rConversion = 1 / AlbeNex.LR.Core.DisplayFormat.CONVERSION_INCHES;
                     break;
                 case "feet":
-                    _rConversion = 1 / Core.DisplayFormat.CONVERSION_FEET;
+                    _rConversion = 1 / AlbeNex.LR.Core.DisplayFormat.CONVERSION_FEET;
                     break;
                 default:
-                    throw new Exception(string.Format(Core.Properties.Resources.DriveFileErrorUnitsUnknown, _nLineNum, strs[1]));
+                    throw new Exception(string.Format(AlbeNex.LR.Core.Properties.Resources.DriveFileErrorUnitsUnknown, _nLineNum, strs[1]));
             }
         }
 
@@ -252,7 +252,7 @@ namespace AlbeNex.LR.Core5
             // FormatException that carries no line number.
             if (strs.Length < 7)
             {
-                throw new Exception(string.Format(Core.Properties.Resources.DriveFileErrorTransform, _nLineNum));
+                throw new Exception(string.Format(AlbeNex.LR.Core.Properties.Resources.DriveFileErrorTransform, _nLineNum));
             }
 
             double[] arrTransform = new double[6];
@@ -294,7 +294,7 @@ namespace AlbeNex.LR.Core5
             // target name containing a space splits into extra fields and is rejected here.
             if (strs.Length != 13)
             {
-                throw new Exception(string.Format(Core.Properties.Resources.DriveFileErrorMeasurement, _nLineNum));
+                throw new Exception(string.Format(AlbeNex.LR.Core.Properties.Resources.DriveFileErrorMeasurement, _nLineNum));
             }
 
             try
@@ -303,7 +303,7 @@ namespace AlbeNex.LR.Core5
             }
             catch (Exception)
             {
-                throw new Exception(string.Format(Core.Properties.Resources.DriveFileErrorMeasurement, _nLineNum));
+                throw new Exception(string.Format(AlbeNex.LR.Core.Properties.Resources.DriveFileErrorMeasurement, _nLineNum));
             }
         }
 

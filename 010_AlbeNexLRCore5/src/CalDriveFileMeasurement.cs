@@ -393,15 +393,19 @@ namespace AlbeNex.LR.Core5
 		{
 			int nTargetNum;
 			double rX, rY, rZ, rSE, rMPE;
+			double rAz, rEl, rRange;
 
 			if (strs.Length != (extendedInfo ? 27 : 12))
 				return false;
-			if (!Double.TryParse(strs[3], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out AER.Az))
+			if (!Double.TryParse(strs[3], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out rAz))
 				return false;
-			if (!Double.TryParse(strs[4], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out AER.El))
+			if (!Double.TryParse(strs[4], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out rEl))
 				return false;
-			if (!Double.TryParse(strs[5], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out AER.Range))
+			if (!Double.TryParse(strs[5], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out rRange))
 				return false;
+			AER.Az = rAz;
+			AER.El = rEl;
+			AER.Range = rRange;
 			if (!Double.TryParse(strs[6], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out rSE))
 				return false;
 			if (!Double.TryParse(strs[7], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out rX))

@@ -400,6 +400,10 @@ namespace AlbeNex.LR.Core5 {
 			}
 		}
 
+		public bool HasEntry(string strSection, string strEntry) {
+			return _dictEntries.ContainsKey(strSection + "\n" + strEntry);
+		}
+
 		internal CfgEntry GetEntry(string strSection, string strEntry) {
 			string strKey = strSection + "\n" + strEntry;
 			if (_dictEntries.ContainsKey(strKey))
@@ -535,6 +539,17 @@ namespace AlbeNex.LR.Core5 {
 		/// The first entry of a new section gets the next section number, and later entries of that
 		/// section reuse it. A duplicate section and entry pair makes Dictionary.Add throw.
 		/// </summary>
+		// Short forms used by the loaders: the trailing flags default to visible and writable.
+		internal void LoadEntity(string strSection, string strEntry, string strValue, string strComment, Type type,
+			CfgEntry.doubleType dType = CfgEntry.doubleType.Unknown, bool hidden = false, bool readonlytype = false) {
+			LoadEntity(strSection, strEntry, strValue, strComment, type, dType, hidden, readonlytype, ConfigValueType.Unknown);
+		}
+
+		internal void LoadEntity(string strSection, string strEntry, string strValue, string strComment, Type type,
+			CfgEntry.doubleType dType, ConfigValueType valueType) {
+			LoadEntity(strSection, strEntry, strValue, strComment, type, dType, false, false, valueType);
+		}
+
 		internal void LoadEntity(string strSection, string strEntry, string strValue, string strComment, Type type, CfgEntry.doubleType dType, bool hidden, bool readonlytype, ConfigValueType valueType) {
 			int sectionPrefix = 0;
 			foreach (CfgEntry ent in _listEntries) {

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Core.Log;
 using System.Runtime.CompilerServices;
-using AlbeNex.LR.Core.Config;
 
 namespace AlbeNex.LR.Core5
 {

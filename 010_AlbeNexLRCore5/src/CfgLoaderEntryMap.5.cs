@@ -1,6 +1,5 @@
 using System;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Core.ExtensionMethods;
 
 namespace AlbeNex.LR.Core5 {
 	internal partial class CfgLoaderEntryMap {

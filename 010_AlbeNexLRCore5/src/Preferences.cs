@@ -21,6 +21,56 @@ namespace AlbeNex.LR.Core5
         /// </summary>
         public event EventHandler OnPreferencesChanged;
         public event EventHandler OnPreferencesInvertedSystenChanged;
+        public event EventHandler OnPreferencesDisplayMCMChanged;
+
+        // Members of IPreferences shared with generation 6 (same registry names as AlbeNex.LR.Core6.Preferences).
+        private bool _displayMCM = false;
+        private double _dSNRProbeWidthRatio = 0.16666666666666666;
+        private bool _measParameterCheck = true;
+
+        /// <summary>
+        /// Raises only OnPreferencesDisplayMCMChanged; the value is written on the next SaveToReg.
+        /// </summary>
+        public bool DisplayMCMName
+        {
+            get { return _displayMCM; }
+            set
+            {
+                if (_displayMCM != value)
+                {
+                    _displayMCM = value;
+                    if (OnPreferencesDisplayMCMChanged != null)
+                        OnPreferencesDisplayMCMChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        /// <summary>SNR probe-width ratio; zero and negative values are ignored.</summary>
+        public double SNRPWRatio
+        {
+            get { return _dSNRProbeWidthRatio; }
+            set
+            {
+                if (_dSNRProbeWidthRatio != value && value > 0)
+                {
+                    _dSNRProbeWidthRatio = value;
+                    FireChanged();
+                }
+            }
+        }
+
+        public bool MeasurementParameterCheck
+        {
+            get { return _measParameterCheck; }
+            set
+            {
+                if (_measParameterCheck != value)
+                {
+                    _measParameterCheck = value;
+                    FireChanged();
+                }
+            }
+        }
         void _relativeMCMSolveList_OnListCleared()
         {
             FireChanged();
@@ -1335,6 +1385,8 @@ namespace AlbeNex.LR.Core5
                 rk.SetValue("DefaultToolingBallRadius", _rDefaultToolingBallRadius.ToString("R", CultureInfo.InvariantCulture));
                 rk.SetValue("DoFlipTestAfterHoming", _bDoFlipTestAfterHoming.ToString());
                 rk.SetValue("AutoConnect", _bAutoConnect.ToString());
+                rk.SetValue("DisplayMCMOverlay", _displayMCM.ToString());
+                rk.SetValue("SNRPWRatio", _dSNRProbeWidthRatio.ToString("R", CultureInfo.InvariantCulture));
                 rk.SetValue("AutoConnectTimeout", _nAutoConnectTimeout.ToString());
                 rk.SetValue("FlipVideoImageHorizontal", _bFlipVideoImageHorizontal.ToString());
                 rk.SetValue("InvertedSystem", _invertedSystem.ToString());
@@ -1459,6 +1511,8 @@ namespace AlbeNex.LR.Core5
                 _nDefaultStacking = GetRegValueInt(rk, "DefaultStacking", 4);
                 _bDoFlipTestAfterHoming = GetRegValueBool(rk, "DoFlipTestAfterHoming", false);
                 _bAutoConnect = GetRegValueBool(rk, "AutoConnect", false);
+                _displayMCM = GetRegValueBool(rk, "DisplayMCMOverlay", false);
+                _dSNRProbeWidthRatio = GetRegValueDouble(rk, "SNRPWRatio", 0.16666666666666666);
                 // 15000 ms is 15 seconds.
                 _nAutoConnectTimeout = GetRegValueInt(rk, "AutoConnectTimeout", 15000);
                 _bFlipVideoImageHorizontal = GetRegValueBool(rk, "FlipVideoImageHorizontal", true);

@@ -1,0 +1,126 @@
+using AlbeNex.LR.Core;
+
+namespace AlbeNex.LR.Core5
+{
+    /// <summary>
+    /// The configuration-type to loader table and the entry groups that the target loaders share.
+    /// </summary>
+    internal partial class CfgLoaderEntryMap
+    {
+        /// <summary>
+        /// Configuration type to loader. Several spellings of ConfigType may share a value; adding
+        /// a spelling twice only sets its entry again.
+        /// </summary>
+        private static readonly System.Collections.Generic.Dictionary<ConfigType, LoadEntryHandler> s_loaders = CreateLoaderTable();
+
+        private static System.Collections.Generic.Dictionary<ConfigType, LoadEntryHandler> CreateLoaderTable()
+        {
+            var t = new System.Collections.Generic.Dictionary<ConfigType, LoadEntryHandler>();
+            t[ConfigType.CFG_TARGET_TASK] = LoadTargetTask;
+            t[ConfigType.CFG_WAVEFORM] = LoadWaveform;
+            t[ConfigType.CFG_REDLASER_TASK] = LoadRedLaser;
+            t[ConfigType.CFG_COMPENSATION] = LoadCompensation;
+            t[ConfigType.CFG_CAMERA] = LoadCamera;
+            t[ConfigType.CFG_SUPERVISOR] = LoadSupervisor;
+            t[ConfigType.CFG_ENVIRONMENT] = LoadEnvironment;
+            t[ConfigType.CFG_ENVDIAGNOSTICS] = LoadEnvDiagnostics;
+            t[ConfigType.CFG_DSPHELPER] = LoadDsphelper;
+            t[ConfigType.CFG_WAVEFORM_DDC] = LoadWaveformDdcParms;
+            t[ConfigType.CFG_LINEARIZATION] = LoadLinearization;
+            t[ConfigType.CFG_SCANPARMS] = LoadScanParms;
+            t[ConfigType.CFG_SCANNER] = LoadScanParms;
+            t[ConfigType.CFG_CAMERACAL] = LoadCameraCal;
+            t[ConfigType.CFG_NETSERVER] = LoadNetserver;
+            t[ConfigType.CFG_DSPPARMS] = LoadDspParms;
+            t[ConfigType.CFG_DDCPARMS] = LoadDdcParms;
+            t[ConfigType.CFG_TARGET_SURFACE] = LoadTargetSurface;
+            t[ConfigType.CFG_TARGET_TOOLINGBALL] = LoadTargetToolingball;
+            t[ConfigType.CFG_TARGET_RETROREFLECTOR] = LoadTargetRetroreflector;
+            t[ConfigType.CFG_TARGET_METROLOGY] = LoadTargetMetrology;
+            t[ConfigType.CFG_TARGET_PSEUDOVISION] = LoadTargetPseudovision;
+            t[ConfigType.CFG_TRIHEDRAL_110] = LoadTargetTrihedral;
+            t[ConfigType.CFG_MINUS_90_EL_MIRROR] = LoadMirror;
+            t[ConfigType.CFG_REFERENCE_ARM] = LoadReference;
+            t[ConfigType.CFG_SURFACE_OTHER_LO] = LoadOtherLO;
+            t[ConfigType.CFG_SURFACE_PATCH] = LoadSurfacePatch;
+            t[ConfigType.CFG_SURFACE_VECTOR_INTERSECTION] = LoadSurfaceVectorIntersect;
+            t[ConfigType.CFG_FIND_EDGE] = LoadFindEdge;
+            t[ConfigType.CFG_SPIRAL] = LoadTarget;
+            t[ConfigType.CFG_SPIRAL_MOVE] = LoadSpiralMove;
+            t[ConfigType.CFG_SURFACE_FIND_FOCUS] = LoadSurfaceFindFocus;
+            t[ConfigType.CFG_EDGE_SEARCH] = LoadTargetEdgeSearch;
+            t[ConfigType.CFG_TB_FIND_FOCUS] = LoadTargetToolingballFindFocus;
+            t[ConfigType.CFG_WSCAN] = LoadTargetWScan;
+            t[ConfigType.CFG_TAPE] = LoadTargetTape;
+            t[ConfigType.CFG_TRACK] = LoadTargetTrack;
+            t[ConfigType.CFG_SCANLINES] = LoadScanlines;
+            t[ConfigType.CFG_FAST_METROLOGY] = LoadTargetFastMetrology;
+            t[ConfigType.CFG_PLANE_VECTOR_INTERSECTION] = LoadTargetPlaneVectorIntersect;
+            t[ConfigType.WaveformDdcParms] = LoadWaveformDdcParms;
+            t[ConfigType.Lines] = LoadScanlines;
+            t[ConfigType.SpiralScan] = LoadTarget;
+            return t;
+        }
+
+        /// <summary>
+        /// Returns the loader that registers the entries of a configuration type, or null when the
+        /// type has no definition (CfgGeneric.Init reports that). The loaders themselves read the
+        /// firmware version from the configuration, so one loader serves every version.
+        /// </summary>
+        internal static LoadEntryHandler GetLoaderMethod(ConfigType type, FirmwareVersion version)
+        {
+            LoadEntryHandler loader;
+            return s_loaders.TryGetValue(type, out loader) ? loader : null;
+        }
+
+        /// <summary>
+        /// "DSP Parameters": the signal-processing block every target file starts with.
+        /// </summary>
+        private static void LoadDspParameters(CfgGeneric cfg)
+        {
+            cfg.LoadEntity("DSP Parameters", "Decimation", "", "Decimation", typeof(int));
+            cfg.LoadEntity("DSP Parameters", "FilterLength", "", "Filter length", typeof(int));
+            cfg.LoadEntity("DSP Parameters", "StackNum", "", "Number of stacked measurements", typeof(int));
+            cfg.LoadEntity("DSP Parameters", "OperatingParameters", "", "Operating parameters (bit mask)", typeof(int));
+            cfg.LoadEntity("DSP Parameters", "PhaseEstimation", "", "Phase estimation start, length", typeof(string));
+            cfg.LoadEntity("DSP Parameters", "PhaseLength", "", "Phase lengths", typeof(string));
+            cfg.LoadEntity("DSP Parameters", "Debug", "", "DSP debug flags", typeof(int));
+            cfg.LoadEntity("DSP Parameters", "QualityIsMeanPower", "", "Quality is mean power", typeof(bool));
+            cfg.LoadEntity("DSP Parameters", "VLOMode", "", "VLO mode (bit mask)", typeof(int));
+            cfg.LoadEntity("DSP Parameters", "WindowType", "", "FFT window type", typeof(int));
+            cfg.LoadEntity("DSP Parameters", "Interpolation", "", "Peak interpolation", typeof(int));
+            cfg.LoadEntity("DSP Parameters", "DopplerCorrection", "", "Doppler correction", typeof(int));
+        }
+
+        /// <summary>
+        /// "Scanner Parameters": pointing tolerance and settle time shared by the target files.
+        /// </summary>
+        private static void LoadScannerParameters(CfgGeneric cfg)
+        {
+            cfg.LoadEntity("Scanner Parameters", "AngleTolerance", "", "Angle tolerance (angle)", typeof(double), CfgGeneric.CfgEntry.doubleType.Angular);
+            cfg.LoadEntity("Scanner Parameters", "SettleTime", "", "Settle time (sec)", typeof(double), CfgGeneric.CfgEntry.doubleType.Time);
+        }
+
+        /// <summary>
+        /// "Debug": the basic debug switches shared by the target files.
+        /// </summary>
+        private static void LoadBasicDebugParameters(CfgGeneric cfg)
+        {
+            cfg.LoadEntity("Debug", "DebugFilesFlag", "", "Write debug files", typeof(bool));
+            cfg.LoadEntity("Debug", "CaptureOutput", "", "Capture output", typeof(bool));
+            cfg.LoadEntity("Debug", "PrintToScreen", "", "Print to screen", typeof(bool));
+        }
+
+        /// <summary>
+        /// "Quality Search": the quick surface fit (QSF) search used by the SVI and surface patch targets.
+        /// </summary>
+        private static void LoadQSFParameters(CfgGeneric cfg)
+        {
+            cfg.LoadEntity("Quality Search", "MaxSearchIterations", "", "Maximum search iterations", typeof(int));
+            cfg.LoadEntity("Quality Search", "ClusterBound", "", "Cluster bound (angle)", typeof(double), CfgGeneric.CfgEntry.doubleType.Angular);
+            cfg.LoadEntity("Quality Search", "NumSegments", "", "Number of segments", typeof(int));
+            cfg.LoadEntity("Quality Search", "PointsPerSegment", "", "Points per segment", typeof(int));
+            cfg.LoadEntity("Quality Search", "Timeout", "", "Timeout (sec)", typeof(double), CfgGeneric.CfgEntry.doubleType.Time);
+        }
+    }
+}
