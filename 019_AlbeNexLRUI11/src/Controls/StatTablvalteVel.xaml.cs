@@ -7,7 +7,6 @@ namespace AlbeNex.LR.UI11.Controls
     using Microsoft.UI.Xaml.Controls;
     using Microsoft.UI.Xaml.Markup;
     using Windows.ApplicationModel.DataTransfer;
-    using AlbeNex.LR.Common11.Resources;
     using AlbeNex.LR.UI11.ViewModels;
 
     /// <summary>

@@ -8,10 +8,7 @@ using Microsoft.UI.Xaml.Media;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Comm11;
 using AlbeNex.LR.UI11.Services.KeyHooks;
-using AlbeNex.LR.Common11.Data;
 using AlbeNex.LR.Common11.Settings.Config;
-using AlbeNex.LR.UI11.Services.Theming;
-using AlbeNex.LR.Common11.Services.Theming;
 using AlbeNex.LR.UI11.Helpers;
 
 namespace AlbeNex.LR.UI11.Core

@@ -20,7 +20,6 @@ using AlbeNex.LR.Common11;
 using AlbeNex.LR.Comm11;
 using AlbeNex.LR.UI11.ViewModels;
 
-using nmRect = AlbeNex.LR.Common11.Rect;
 using SysColor = System.Drawing.Color;
 using SysPoint = System.Drawing.Point;
 using SysRect = System.Drawing.Rectangle;

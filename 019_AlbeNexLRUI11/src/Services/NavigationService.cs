@@ -1,4 +1,3 @@
-using CommunityToolkit.WinUI.Animations;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Navigation;
 using AlbeNex.LR.UI11.Contracts.Services;

@@ -17,7 +17,6 @@ using System.Threading.Tasks;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Comm11;
 using AlbeNex.LR.Comm11.Messaging;
-using AlbeNex.LR.UI11.Views.Controller;
 
 namespace AlbeNex.LR.UI11.ViewModels
 {

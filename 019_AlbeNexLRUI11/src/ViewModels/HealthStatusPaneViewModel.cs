@@ -14,7 +14,6 @@ using AlbeNex.LR.Comm11.Core;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
-using AlbeNex.LR.UI11.Views;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Windows.ApplicationModel.Resources;

@@ -9,7 +9,6 @@ using AlbeNex.LR.Comm11.Core;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Settings;
 using AlbeNex.LR.Common11.Settings.Config;
-using AlbeNex.LR.UI11.ViewModels.Dialogs;
 
 namespace AlbeNex.LR.UI11.ViewModels
 {

@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
+using AlbeNex.LR.Comm11.Core;
 
 namespace AlbeNex.LR.UI11.ViewModels;
 

@@ -7,7 +7,6 @@ using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Compensation;
 using AlbeNex.LR.Comm11.Utils;
 using AlbeNex.LR.Common11.Utils;
-using AlbeNex.LR.UI11.Contracts.Navigator;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 

@@ -11,7 +11,6 @@ using AlbeNex.LR.UI11.Models;
 using AlbeNex.LR.UI11.Utils;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using AlbeNex.LR.Common11.Units;
 using AlbeNex.LR.Common11.Utils;
 
 namespace AlbeNex.LR.UI11.ViewModels;

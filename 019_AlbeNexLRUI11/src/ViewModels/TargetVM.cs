@@ -30,15 +30,12 @@
       private const double QualityThreshold = 30;
 
       [ObservableProperty]
-      [property: ExcludeFromCodeCoverage]
       private string name = string.Empty;
 
       [ObservableProperty]
-      [property: ExcludeFromCodeCoverage]
       private AzElRangeQuality azElRangeQuality = AzElRangeQuality.Invalid;
 
       [ObservableProperty]
-      [property: ExcludeFromCodeCoverage]
       private bool measuredNotNullable;
 
       public double Az

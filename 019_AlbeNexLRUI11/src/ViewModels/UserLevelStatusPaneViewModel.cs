@@ -14,6 +14,7 @@ using AlbeNex.LR.UI11.Utils;
 using System.Collections.Generic;
 using Windows.System;
 using Windows.UI.Core;
+using DispatcherQueue = Microsoft.UI.Dispatching.DispatcherQueue;
 
 namespace AlbeNex.LR.UI11.ViewModels
 {

@@ -84,7 +84,7 @@ internal sealed partial class DrawVideoApp
     private double _zoom = 1.0;
     private double _rotation;
     private double _azimuthOffset = Math.PI / 2;
-    private AlbeNex.LR.Comm11.Channels.VideoCalibrationCoefficients _calibrationCoefficients;
+    private VideoCalibrationCoefficients _calibrationCoefficients;
     private Matrix4x4 _transform = Matrix4x4.Identity;
     private string? _poisonedReason;
     private int _playbackActive;
@@ -151,7 +151,7 @@ internal sealed partial class DrawVideoApp
         }
     }
 
-    public AlbeNex.LR.Comm11.Channels.VideoCalibrationCoefficients CrosshairCalibrationCoefficients
+    public VideoCalibrationCoefficients CrosshairCalibrationCoefficients
     {
         set
         {

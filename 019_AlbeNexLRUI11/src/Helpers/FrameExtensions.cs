@@ -1,0 +1,11 @@
+using Microsoft.UI.Xaml.Controls;
+
+namespace AlbeNex.LR.Toolkit11.Helpers;
+
+/// <summary>Frame helpers of the navigation service.</summary>
+internal static class FrameExtensions
+{
+    /// <summary>The ViewModel property of the page the frame shows, or null.</summary>
+    public static object? GetPageViewModel(this Frame frame) =>
+        frame?.Content?.GetType().GetProperty("ViewModel")?.GetValue(frame.Content, null);
+}

@@ -1,0 +1,19 @@
+// Stand-in for the WinUI XAML compiler output of Controls/EnumComboBox.xaml (written by stubs/xaml-parts/gen_xaml_parts.py;
+// the compiler cannot run on the build machine). Named fields and InitializeComponent only.
+namespace AlbeNex.LR.UI11.Controls
+{
+    partial class EnumComboBox : global::Microsoft.UI.Xaml.Controls.UserControl
+    {
+        private bool _contentLoaded;
+        private global::Microsoft.UI.Xaml.Controls.ComboBox _comboBox;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///AlbeNex.LR.UI11/Controls/EnumComboBox.xaml"), global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+            _comboBox = (global::Microsoft.UI.Xaml.Controls.ComboBox)this.FindName("_comboBox");
+        }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the WinUI XAML compiler output of Controls/StatusMessagesControl.xaml (written by stubs/xaml-parts/gen_xaml_parts.py;
+// the compiler cannot run on the build machine). Named fields and InitializeComponent only.
+namespace AlbeNex.LR.UI11.Controls
+{
+    partial class StatusMessagesControl : global::Microsoft.UI.Xaml.Controls.UserControl
+    {
+        private bool _contentLoaded;
+        private global::Microsoft.UI.Xaml.Controls.ListBox LogListBox;
+        private global::Microsoft.UI.Xaml.Controls.Primitives.ToggleButton ButtonAutoscroll;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///AlbeNex.LR.UI11/Controls/StatusMessagesControl.xaml"), global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+            LogListBox = (global::Microsoft.UI.Xaml.Controls.ListBox)this.FindName("LogListBox");
+            ButtonAutoscroll = (global::Microsoft.UI.Xaml.Controls.Primitives.ToggleButton)this.FindName("ButtonAutoscroll");
+        }
+    }
+}
