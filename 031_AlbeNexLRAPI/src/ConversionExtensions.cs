@@ -44,6 +44,16 @@ namespace AlbeNex.LR.API
             return new FrameQuality(fq.Az, fq.El, fq.Range, fq.Alpha, fq.Beta, fq.Gamma, fq.Quality);
         }
 
+        /// <summary>
+        /// A discoverable target's frame: its origin (where the transform takes the zero point) as
+        /// az/el/range, its rotation angles and its quality.
+        /// </summary>
+        public static FrameQuality ToApiFrameQuality(this AlbeNex.LR.Controller.DiscoverableTargets.FrameQuality fq)
+        {
+            var origin = new AlbeNex.LR.MathLib.AzElRange(fq.Multiply(new AsiPoint3D(0, 0, 0)));
+            return new FrameQuality(origin.Az, origin.El, origin.Range, fq.Matrix.Alpha, fq.Matrix.Beta, fq.Matrix.Gamma, fq.Quality);
+        }
+
         public static IEnumerable<AzElRangeQuality> ToApiAERQ(this IEnumerable<AAzElRangeQuality> aerq)
         {
             return aerq.Select(pt => new AzElRangeQuality(pt.Az, pt.El, pt.Range, pt.Quality));

@@ -58,6 +58,23 @@ namespace AlbeNex.LR.API
         /// MV-450 model scanner.
         /// </summary>
         MV450 = 8,
+
+        // The further names the SDK spells: MV300 and NONE have the core's values (the two enums
+        // convert by value); the others are scanners the core does not name.
+        MV300 = 86,
+        NONE = Unknown,
+        TESTSCANNER = 136,
+        MV330Y35 = 137,
+        VANTAGE = 138,
+        VANTAGE_LASER = 139,
+        SIXD = 140,
+        T20 = 141,
+        T30 = 142,
+        T50 = 143,
+        LUT30 = 144,
+        LUT50 = 145,
+        AB1 = 146,
+        LUT130 = 147,
     }
 
     /// <summary>
@@ -135,7 +152,13 @@ namespace AlbeNex.LR.API
         /// <summary>
         /// Automation, minimum information.
         /// </summary>
-        Automation = 1
+        Automation = 1,
+
+        // The core's further modes (same values), and the name the connect logic uses for Operator.
+        DeviceManager = 2,
+        FeatureManager = 3,
+        TargetManager = 4,
+        None = Operator,
     }
 
     /// <summary>
@@ -223,7 +246,14 @@ namespace AlbeNex.LR.API
         /// <summary>
         /// GE partial scan requires HCP5.16.3 and we can check that hardware has it. 
         /// </summary>
-        GEPartialScanProgress = 0x0200
+        GEPartialScanProgress = 0x0200,
+
+        // The names LRHardwareInfo gives these capabilities.
+        HighSpeedScanning = HighSpeedMV3XXScanner,
+        ScanningSVI = ScanningEngineLicense,
+        GaugingSVI = GaugingEngine,
+        Accelerometer = InternalAccelerometerPresent,
+        G4PlusEnhanced = 0x0400,
     }
 
     /// <summary>
@@ -816,6 +846,26 @@ namespace AlbeNex.LR.API
         /// Keeps track of linearity of Fiber Lasers based on range collection quality.
         /// </summary>
         LaserMaxLinearity = 204,
+
+        // The names LREnvironmentData groups by their time stamp: the first two name sensors above,
+        // the others are sensors of the probes, vibration and linearity groups the core does not name.
+        AirTemperature = TemperatureAir,
+        RelativeHumidity = Humidity,
+        ReflectorTemperature = 10000,
+        ProbeAirTemperature = 10001,
+        AirTurbulence = 10002,
+        ProbeAirPressure = 10003,
+        ProbeRelativeHumdity = 10004,
+        VibrationMagnitude = 10005,
+        VibrationMaximum = 10006,
+        VibrationFrequency = 10007,
+        VibrationStandardDeviation = 10008,
+        VibrationTracking = 10009,
+        VibrationMaxypr = 10010,
+        VibrationMaxx = 10011,
+        VibrationMaxy = 10012,
+        RangeOffset = 10013,
+        RangeSlope = 10014,
     }
 
     /// <summary>

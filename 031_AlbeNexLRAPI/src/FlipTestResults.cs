@@ -47,7 +47,7 @@ namespace AlbeNex.LR.API
         /// assigned last and overrides the null set by the chained constructor.
         /// </summary>
         internal FlipTestResults(UI.FlipTestResults from)
-            : this(null)
+            : this((string)null)
         {
             if (null != from.FrontMeasurement)
             {
@@ -68,7 +68,7 @@ namespace AlbeNex.LR.API
         /// Same mapping as the UI overload, but taking results from the controller.
         /// </summary>
         internal FlipTestResults(Controller.IFlipTestResults from)
-            : this(null)
+            : this((string)null)
         {
             if (null != from.FrontMeasurement)
             {

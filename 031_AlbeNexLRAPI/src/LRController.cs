@@ -4,6 +4,7 @@ using AlbeNex.LR.Controller;
 using AlbeNex.LR.Controller.Actions;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Selector;
+using AlbeNex.LR.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -404,7 +405,7 @@ namespace AlbeNex.LR.API
             }
         }
 
-        private void IController_OnSNRUpdate(object sender, SNREventArgs e)
+        private void IController_OnSNRUpdate(object sender, Controller.SNREventArgs e)
         {
             var temp = OnSNRUpdate;
             if (temp != null)
@@ -577,7 +578,7 @@ namespace AlbeNex.LR.API
 
                 if (ModalFormOpen) throw new LRDeviceBusyException();
 
-                await IController.AsyncCallWrapper.SetActiveFocusAsync(laserType, timeout, null);
+                await IController.AsyncCallWrapper.SetActiveFocusAsync(laserType.ToInternal(), timeout, null);
             }
             catch (Exception ex)
             {
@@ -1718,7 +1719,7 @@ namespace AlbeNex.LR.API
         /// <returns>The text description for the given error code</returns>
         public static String ErrorLookup(LRError errorCode)
         {
-            return AlbeNex.LR.Controller.ErrorLookup.ErrorToString(errorCode);
+            return AlbeNex.LR.Controller.ErrorLookup.ErrorToString(errorCode.ToInternal());
         }
 
         /// <summary>
@@ -2295,7 +2296,7 @@ namespace AlbeNex.LR.API
 
                 if( IController != null )
                     return IController.MeasurePVI(nominal.Point.Range, nominal.Point.Az, nominal.Point.El,
-                        nominal.Point2.Range, nominal.Point2.Az, nominal.Point2.El, boxDimension, stacking, numScanPoints, qualityThreshold);
+                        nominal.Point2.Range, nominal.Point2.Az, nominal.Point2.El, boxDimension, stacking, numScanPoints, qualityThreshold, null);
                 else
                     return IController.MeasurePVI(nominal.Point.Range, nominal.Point.Az, nominal.Point.El,
                         nominal.Point2.Range, nominal.Point2.Az, nominal.Point2.El, boxDimension, stacking, numScanPoints);
@@ -2450,7 +2451,7 @@ namespace AlbeNex.LR.API
                 Int32 tid = 0;
                 if( IController != null )
                     tid = IController.MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El,
-                        boxDimension, stacking, numPoints, qualityThreshold);
+                        boxDimension, stacking, numPoints, qualityThreshold, null);
                 else
                     tid = IController.MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El,
                         boxDimension, stacking, numPoints);

@@ -79,7 +79,7 @@ namespace AlbeNex.LR.API
             Success = success;
             Error = error;
             // The text follows the error code even when success is true.
-            ErrorString = ErrorLookup.ErrorToString(error);
+            ErrorString = ErrorLookup.ErrorToString(error.ToInternal());
         }
 
         /// <summary>

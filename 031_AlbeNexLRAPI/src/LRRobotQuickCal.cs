@@ -56,7 +56,7 @@ namespace AlbeNex.LR.API
                 // throws here, and the catch below turns that into an API exception.
                 _context = new RobotQuickCal.RobotQuickCalContext((Controller6.ClrController)_controller.IController,
                                                                   ConversionExtensions.ToApiPointCollection(points),
-                                                                  settings.TargetType, radius, true);
+                                                                  (RobotQuickCal.RobotQuickCalTargetType)settings.TargetType, radius, true);
                 // Handlers are attached to each new context and detached in Dispose. Calling this
                 // method a second time replaces _context without detaching or disposing the
                 // earlier one.

@@ -57,8 +57,8 @@ namespace AlbeNex.LR.API
         /// </summary>
         public KeyboardHookFlags KeyboardHook
         {
-            get => IUI.KeyboardHook.HookMask;
-            set => IUI.KeyboardHook.HookMask = value;
+            get => (KeyboardHookFlags)IUI.KeyboardHook.HookMask;
+            set => IUI.KeyboardHook.HookMask = (AlbeNex.LR.UI.KeyboardHookFlags)value;
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace AlbeNex.LR.API
                 // If the prefs are set to AutoConnect to the controller, we already
                 // tried above. Failing to connect puts us in Automation Mode.
                 if (Controller.Session is ISessionMV300 session &&
-                    session.UserInteractionMode != UserInteractionMode.None)
+                    session.UserInteractionMode.ToAPI() != UserInteractionMode.None)
                     return;
 
                 // no prefs, not forcing try, but still not connected
@@ -438,7 +438,7 @@ namespace AlbeNex.LR.API
         /// </summary>
         public static UserInteractionMode UserInteractionMode
         {
-            get => CommGlobals.AutomationMode;
+            get => CommGlobals.AutomationMode.ToAPI();
             set
             {
                 // Rejects values that are not defined members of the enum before touching the
@@ -447,8 +447,8 @@ namespace AlbeNex.LR.API
 
                 // The global is written only when the value changes, so setting the current mode
                 // has no effect.
-                if (value != CommGlobals.AutomationMode)
-                    CommGlobals.AutomationMode = value;
+                if (value.ToInternal() != CommGlobals.AutomationMode)
+                    CommGlobals.AutomationMode = value.ToInternal();
             }
         }
     }

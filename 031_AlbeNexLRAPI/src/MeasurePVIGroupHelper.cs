@@ -97,7 +97,7 @@ namespace AlbeNex.LR.API
 
             // The upper range limit depends on the connected scanner type. Range must be strictly
             // positive.
-            ScannerType scannerType = IController.Session.ScannerType;
+            ScannerType scannerType = IController.Session.ScannerType.ToAPI();
 
             switch (scannerType)
             {

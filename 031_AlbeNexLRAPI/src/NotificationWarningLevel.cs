@@ -3,25 +3,6 @@ using System.Linq;
 
 namespace AlbeNex.LR.API
 {
-    /// <summary>
-    /// Enumerates notification level values.
-    /// </summary>
-    public enum NotificationWarningLevel
-    {
-        /// <summary>
-        /// Used when a notification is urgent and should interrupt program flow.
-        /// </summary>
-        Error,
-        /// <summary>
-        /// Used for an event that should be logged/displayed and acknowledged at a convenient
-        /// interval.
-        /// </summary>
-        Warning,
-        /// <summary>
-        /// Used to display an operation not yet completed.
-        /// </summary>
-        Notice
-    }
 
     /// <summary>
     /// Event data related to notification events from the LaserTracker

@@ -10,7 +10,6 @@ namespace AlbeNex.LR.API
     using AlbeNex.LR.Controller;
     using AlbeNex.LR.Controller.Actions;
     using AlbeNex.LR.Core;
-    using AlbeNex.LR.Math;
     using AlbeNex.LR.MathLib;
 
     /// <summary>
@@ -185,7 +184,7 @@ namespace AlbeNex.LR.API
             try
             {
                 this._log.InfoLogThisMethod(laserType);
-                this.IController.SynchronousCallWrapper.SetActiveFocus(laserType);
+                this.IController.SynchronousCallWrapper.SetActiveFocus(laserType.ToInternal());
             }
             catch (Exception ex)
             {
@@ -1187,7 +1186,7 @@ namespace AlbeNex.LR.API
                     var results = activateAngleOnlyCalAction.ExecuteSync(this.IController);
                     // Any code other than Success is reported as Internal, with the device's error
                     // string as the message.
-                    if (results.ErrorCode != Comm.LRError.Success)
+                    if (results.ErrorCode != ClrError.Success)
                     {
                         throw new LRErrorException(LRError.Internal, results.ErrorString);
                     }

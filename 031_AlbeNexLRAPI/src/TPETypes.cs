@@ -183,6 +183,10 @@ namespace AlbeNex.LR.API
             // including an undefined integer, falls back to Tracker.
             switch (val)
             {
+                case UserInteractionMode.Operator:
+                    return Core.UserInteractionMode.Operator;
+                case UserInteractionMode.Automation:
+                    return Core.UserInteractionMode.Automation;
                 case UserInteractionMode.DeviceManager:
                     return Core.UserInteractionMode.DeviceManager;
                 case UserInteractionMode.FeatureManager:

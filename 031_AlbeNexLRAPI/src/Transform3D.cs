@@ -54,7 +54,7 @@ namespace AlbeNex.LR.API
       // Only the top 3x4 block is read; the bottom row of m is ignored.
       if (m == null || m.GetLength(0) != 4 || m.GetLength(1) != 4)
       {
-        throw ExceptionHelper.Log(new ArgumentException("m must be a 4x4 array"), null, LogLevel.E);
+        throw ExceptionHelper.Log(new ArgumentException("m must be a 4x4 array"), null, LogLevel.Error);
       }
       this._m11 = m[0, 0];
       this._m12 = m[0, 1];
@@ -79,7 +79,7 @@ namespace AlbeNex.LR.API
       // accepted and its last row is ignored.
       if (d == null || d.Length < 12)
       {
-        throw ExceptionHelper.Log(new ArgumentException("d.Length must be >= 12"), null, LogLevel.E);
+        throw ExceptionHelper.Log(new ArgumentException("d.Length must be >= 12"), null, LogLevel.Error);
       }
       this._m11 = d[0];
       this._m12 = d[1];

@@ -1,7 +1,6 @@
 using System;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 using CT = AlbeNex.LR.Controller.DiscoverableTargets;
 
 namespace AlbeNex.LR.API.DiscoverableTargets

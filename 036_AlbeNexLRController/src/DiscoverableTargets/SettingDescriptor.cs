@@ -17,7 +17,12 @@ namespace AlbeNex.LR.Controller.DiscoverableTargets
 			Length, 
 			Angle,
 			Temperature,
-			Pressure
+			Pressure,
+
+			// The names the SDK's target adapters use for the same units.
+			Unitless = None,
+			Linear = Length,
+			Angular = Angle,
 		};
 
 		string _strName = "";

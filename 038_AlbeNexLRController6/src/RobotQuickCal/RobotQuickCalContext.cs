@@ -53,7 +53,7 @@ namespace AlbeNex.LR.Controller6.RobotQuickCal
     /// several robot views, from the front and the back sight; the solver fits the scanner's angle
     /// compensation to those views, and the fit can be written to the scanner.
     /// </summary>
-    internal class RobotQuickCalContext
+    internal class RobotQuickCalContext : IDisposable
     {
         private readonly ClrController _controller;
         private readonly List<AsiPoint3D> _nominals;
@@ -158,6 +158,17 @@ namespace AlbeNex.LR.Controller6.RobotQuickCal
         {
             if (_solved == null) GetRobotQuickCalConfidenceValue();
             ((SynchronousCallWrapper)_controller.SynchronousCallWrapper).SetConfig(_solved, null, lockLR);
+        }
+
+        /// <summary>
+        /// Drops the measured views and the solution, and detaches every listener.
+        /// </summary>
+        public void Dispose()
+        {
+            _views.Clear();
+            _solved = null;
+            OnProgress = null;
+            OnViewComplete = null;
         }
 
         /// <summary>
