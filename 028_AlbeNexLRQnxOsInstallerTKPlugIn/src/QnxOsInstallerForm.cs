@@ -7,6 +7,7 @@ using System.Net;
 using System.Windows.Forms;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Common;
+using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Core6;
 using AlbeNex.LR.QnxOsInstallerTKPlugIn.Properties;
@@ -67,7 +68,7 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
             // Each link is tested before use, so a missing session, connection or end point leaves
             // the form in manual-address mode instead of throwing.
             _validContext = _context != default(QnxOsInstallerContext) && _context.Controller != default(IClrController) &&
-                            _context.Controller.Session != default(ClrSession) && _context.Controller.Session.Connection != default(IConnection) &&
+                            _context.Controller.Session != default(ISession) && _context.Controller.Session.Connection != default(IConnection) &&
                             _context.Controller.Session.Connection.ConnectedEndPoint != default(EndPoint);
 
             // With a live controller connection the address is fixed and the connect starts at
@@ -320,7 +321,7 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
             // GetDescription yields the Description text of the enum value, for example "7.0.0"
             // for Qnx70.
             AddLogMessage("Starting the installation process of " +
-                          _qnxOsInstallerHelper.OsTypeInstall.GetDescription());
+                          EnumHelper.GetDescription(_qnxOsInstallerHelper.OsTypeInstall));
             worker.RunWorkerAsync();
         }
 

@@ -1,7 +1,7 @@
 using AlbeNex.LR.Common;
 using System;
 using System.Linq;
-using AlbeNex.LR.Cab;
+using AlbeNex.LR.CabinetLib;
 
 namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
 {
@@ -11,15 +11,15 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
     /// </summary>
     internal enum OsType
     {
-        [Core.Description("6.6.0")]
+        [System.ComponentModel.Description("6.6.0")]
         Qnx66,
-        [Core.Description("7.0.0")]
+        [System.ComponentModel.Description("7.0.0")]
         Qnx70,
-        [Core.Description("Unknown")]
+        [System.ComponentModel.Description("Unknown")]
         Unknown,
-        [Core.Description("4.2.5")]
+        [System.ComponentModel.Description("4.2.5")]
         Qnx425,
-        [Core.Description("6.5.0")]
+        [System.ComponentModel.Description("6.5.0")]
         Qnx65,
     }
 
