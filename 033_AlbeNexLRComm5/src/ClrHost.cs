@@ -57,7 +57,7 @@ namespace AlbeNex.LR.Comm5
                     _ip = ipv4list[0];
                 else
                     _ip = IPAddress.Loopback;
-                _nStatus = HostType.DotNetEnabled;            
+                _nStatus = HostType.Available;            
             }
         }
 

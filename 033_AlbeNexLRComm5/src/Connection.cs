@@ -157,7 +157,7 @@ namespace AlbeNex.LR.Comm5
                 {
                     // The same event signals success elsewhere; error is true here, and the
                     // message says why.
-                    _onCancelConnect(this, new ConnectionArgs(error, message));
+                    _onCancelConnect(this, new ConnectionArgs(error ? new Exception(message) : null));
                 }
             }
         }
@@ -290,7 +290,7 @@ namespace AlbeNex.LR.Comm5
                 {
                     // error=false with an empty message reports that both sockets are connected;
                     // initialization completes later in OnParsedTransaction.
-                    _onCancelConnect(this, new ConnectionArgs(false, ""));
+                    _onCancelConnect(this, new ConnectionArgs());
                 }
             }
             catch (Exception x)
@@ -328,6 +328,11 @@ namespace AlbeNex.LR.Comm5
         }
 
         //========================================
+        public void ForceDisconnect()
+        {
+            Disconnect();
+        }
+
         public void Disconnect()
         {
             // OnDisconnect fires only when an endpoint was set, so repeat calls raise it at most

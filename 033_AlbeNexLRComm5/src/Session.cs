@@ -14,7 +14,6 @@ using AlbeNex.LR.Common;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.FileTransfer;
-using AlbeNex.LR.Math;
 
 using AlbeNex.LR.Comm5;
 using AlbeNex.LR.Core5;
@@ -39,6 +38,8 @@ namespace AlbeNex.LR.Comm5
         public event EventHandler OnBusy;
         public event EventHandler OnAvailable;
         public event EventHandler OnHomed;
+        public event EventHandler OnMCMNameChanged;
+        public event EventHandler<TriageParameterErrorEventArgs> OnMeasurementParamCheckError;
         #endregion
         private UserLevel _userLevel;
         private bool _isFullBallFlagEnabled;
@@ -76,6 +77,9 @@ namespace AlbeNex.LR.Comm5
         private DateTime _timeLastLOSepAdjustment = DateTime.MinValue;
 
         private ITxnClrEnvironment _envMostRecentEnvironment;
+        private int _nMostRecentRedLaserIntensity;
+        private bool _systemHomed;
+        private string _currentMCM = string.Empty;
         private ITxnClrExtProbes _envMostRecentExtProbes;
 
         #region Initialization
@@ -110,8 +114,8 @@ namespace AlbeNex.LR.Comm5
             _connection.OnDisconnect += new EventHandler(OnConnect); //call Connect handler on disconnect
             _connection.OnInternalConnect += new EventHandler(_connection_OnInternalConnect);
 
-            _lockManager.OnLockAcquired += new EventHandler(_lockManager_OnLockAcquired);
-            _lockManager.OnLockReleased += new EventHandler(_lockManager_OnLockReleased);
+            _lockManager.OnLockAcquired += _lockManager_OnLockAcquired;
+            _lockManager.OnLockReleased += _lockManager_OnLockReleased;
         }
 
         /// <summary>
@@ -176,7 +180,7 @@ namespace AlbeNex.LR.Comm5
                 // The reset, scanner info, version and finalize sequence must complete before the
                 // compatibility check. The check reads the _txnVersion and _txnScannerInfo filled
                 // in by the replies.
-                using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(1), LRLock.LRLockType.LockGroup))
+                using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(1), LRLock.LRLockType.ManualRelease))
                 {
                     TxnUnknown txn1 = new TxnUnknown(ClrCode.SessionReset);
                     SendTxn(txn1);
@@ -208,7 +212,7 @@ namespace AlbeNex.LR.Comm5
                 #endregion
 
                 #region Retrieve scanner state
-                using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(5), LRLock.LRLockType.LockGroup))
+                using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(5), LRLock.LRLockType.ManualRelease))
                 {
                     // Unlike the first block, a null lock is handled here. A 5 s wait with no lock
                     // aborts the connection.
@@ -297,7 +301,7 @@ namespace AlbeNex.LR.Comm5
                 #region force laser types so events get thru
                 // IR and then Red are each set active in their own lock, so events for both laser
                 // types are delivered. Red is sent last, so it ends as the active type.
-                using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(5), LRLock.LRLockType.LockGroup))
+                using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(5), LRLock.LRLockType.ManualRelease))
                 {
                     TxnClrFocusStage ts = new TxnClrFocusStage(ClrCode.LaserScanner);
                     ts.LaserType = LaserType.IR;
@@ -317,7 +321,7 @@ namespace AlbeNex.LR.Comm5
                     }
                 }
 
-                using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(5), LRLock.LRLockType.LockGroup))
+                using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(5), LRLock.LRLockType.ManualRelease))
                 {
                     TxnClrFocusStage ts2 = new TxnClrFocusStage(ClrCode.LaserScanner);
                     ts2.LaserType = LaserType.Red;
@@ -494,7 +498,7 @@ namespace AlbeNex.LR.Comm5
         {
             get
             {
-                ILRLock lk = _lockManager.CurrentLock;
+                ILRLockInternal lk = _lockManager.CurrentLock;
                 if (lk != null)
                     return lk.IsInGroup;
                 else
@@ -533,6 +537,44 @@ namespace AlbeNex.LR.Comm5
         public DateTime TimeMostRecentLinearity
         {
             get { return _timeMostRecentLinearity; }
+        }
+
+        public int MostRecentRedLaserIntensity
+        {
+            get { return _nMostRecentRedLaserIntensity; }
+        }
+
+        public bool SystemHomed
+        {
+            get { return _systemHomed; }
+        }
+
+        /// <summary>
+        /// The hygroclip counts as connected when the latest environment says so.
+        /// </summary>
+        public bool IsHygroClipConnected
+        {
+            get
+            {
+                ITxnClrEnvironmentMV300 env = _envMostRecentEnvironment as ITxnClrEnvironmentMV300;
+                return env != null && env.HygroClipValid == true;
+            }
+        }
+
+        public bool SuppressCheckerDialog { get; set; }
+
+        public string CurrentMCM
+        {
+            get { return _currentMCM; }
+            set
+            {
+                string newName = value ?? string.Empty;
+                if (newName == _currentMCM)
+                    return;
+                _currentMCM = newName;
+                if (OnMCMNameChanged != null)
+                    OnMCMNameChanged(this, EventArgs.Empty);
+            }
         }
 
         public ITxnClrEnvironment MostRecentEnvironment
@@ -685,7 +727,7 @@ namespace AlbeNex.LR.Comm5
                 if (Connection.Connected)
                     return new ClrHost(Connection.ConnectedEndPoint.Address,
                                     Connection.ConnectedEndPoint.Port,
-                                    Connection.GetConnectedHostName(true), HostType.NetCLR);
+                                    Connection.GetConnectedHostName(true), HostType.Available);
                 else
                     return null;
             }
@@ -846,7 +888,7 @@ namespace AlbeNex.LR.Comm5
                     // the caller.
                     if (!IsLockOKForTxn(lck, txn))
                     {
-                        lck = _lockManager.AcquireLock(_defaultLockTimeout, LRLock.LRLockType.SingleTransaction) as ILRLockInternal;
+                        lck = _lockManager.AcquireLock(_defaultLockTimeout, LRLock.LRLockType.AutoRelease) as ILRLockInternal;
                         if (lck == null)
                         {
                             LogBusyState(txn);
@@ -948,7 +990,7 @@ namespace AlbeNex.LR.Comm5
                         int[] ids = lck.ActiveTransIDs;
                         if (lck != null && ids == null || ids.Length == 0)
                         {
-                            if (lck.LockType == LRLock.LRLockType.SingleTransaction)
+                            if (lck.LockType == LRLock.LRLockType.AutoRelease)
                             {
                                 lck.Release();
                             }
@@ -1025,6 +1067,8 @@ namespace AlbeNex.LR.Comm5
                 CheckForCameraAutofocusMsg(txn);
                 CheckForLinearizationMsg(txn);
                 CheckForEnvironmentMsg(txn);
+                CheckForPositionMsg(txn);
+                CheckForLaserIntensityMsg(txn);
                 CheckForDiskFullMsg(txn);
                 CheckForTextLogMsg(txn);
 
@@ -1084,6 +1128,25 @@ namespace AlbeNex.LR.Comm5
                 ITxnClrCameraAutoFocus txnCamNew = txn as ITxnClrCameraAutoFocus;
                 _isCameraAutofocusEnabled = txnCamNew.AutoFocusEnabled;
             }
+        }
+
+        private void CheckForPositionMsg(ITxn txn)
+        {
+            ITxnClrPosition pos = txn as ITxnClrPosition;
+            if (pos == null || !pos.Success)
+                return;
+
+            bool wasHomed = _systemHomed;
+            _systemHomed = pos.IsHomed;
+            if (_systemHomed && !wasHomed && OnHomed != null)
+                OnHomed(this, EventArgs.Empty);
+        }
+
+        private void CheckForLaserIntensityMsg(ITxn txn)
+        {
+            ITxnLaserIntensity li = txn as ITxnLaserIntensity;
+            if (li != null && li.Success)
+                _nMostRecentRedLaserIntensity = li.Intensity;
         }
 
         private void CheckForLinearizationMsg(ITxn txn)
@@ -1156,7 +1219,7 @@ namespace AlbeNex.LR.Comm5
             if (txn.TextData == null)
                 return;
 
-            if (txn.Action == TxnClrTextLogAction.OpenForWindow)
+            if (txn.Action == TxnClrTextLogAction.LogToWindow)
             {
                 //  Not implemented
                 _log.InfoFormat("Log Text arrived from LR meant for Window. Not implemented. {0} bytes discarded.", txn.TextData.Length);
@@ -1167,7 +1230,7 @@ namespace AlbeNex.LR.Comm5
                 path = LRLogFiles.MeasurementsLogFolder(HostName);
                 bool append = false;
                 // OpenForAppend adds to an existing file. Any other action overwrites the file.
-                if (txn.Action == TxnClrTextLogAction.OpenForAppend)
+                if (txn.Action == TxnClrTextLogAction.AppendToFile)
                     append = true;
                 using (StreamWriter sw = new StreamWriter(ResolveLogFilePath(path, txn.Filename), append))
                 {
@@ -1220,6 +1283,7 @@ namespace AlbeNex.LR.Comm5
                     _txnVersion = null;
                     _txnScannerInfo = null;
                     _txnMotionControlVersion = null;
+                    _systemHomed = false;
 
                     if (_envLog != null)
                         _envLog.Reset();

@@ -1,0 +1,29 @@
+using AlbeNex.LR.Comm;
+using AlbeNex.LR.Core;
+using AlbeNex.LR.Core5;
+
+namespace AlbeNex.LR.Comm5
+{
+    /// <summary>
+    /// Free disk space on the instrument's embedded computer, in percent.
+    /// </summary>
+    internal class TxnClrEmbeddedDiskSpace : Txn, ITxnClrEmbeddedDiskSpace
+    {
+        public TxnClrEmbeddedDiskSpace()
+        {
+            ClrCode = ClrCode.ClrEmbeddedDiskSpace;
+        }
+
+        public double PercentDiskSpaceRemaining { get; set; }
+
+        internal override void PackMainData(IBytePacker bp)
+        {
+            bp.PackDouble(PercentDiskSpaceRemaining);
+        }
+
+        internal override void UnpackMainData(IByteUnpacker bu)
+        {
+            PercentDiskSpaceRemaining = bu.UnpackDouble();
+        }
+    }
+}
