@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing.Printing;
 
-using AlbeNex.LR.Math;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Comm;

@@ -10,7 +10,6 @@ using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.FileTransfer;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.ToolkitUI6.Properties;
 using AlbeNex.LR.UI;
 using AlbeNex.LR.UI6;

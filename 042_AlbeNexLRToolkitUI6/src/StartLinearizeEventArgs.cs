@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Threading;
 
-using AlbeNex.LR.Math;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Comm6;

@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing.Printing;
 
-using AlbeNex.LR.Math;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Controller.Actions;
-using AlbeNex.LR.Controller.Configurations;
 using AlbeNex.LR.Controller.DiscoverableTargets;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.FileTransfer;

@@ -349,6 +349,13 @@ namespace AlbeNex.LR.ToolkitUI6
         }
 
         /// <summary>
+        /// Robot quick calibration belongs to generation 10 (ToolkitUI10); there is none here.
+        /// </summary>
+        public virtual void ShowRobotQuickCalWindow()
+        {
+        }
+
+        /// <summary>
         /// Shows the Diagnostic Tool (DMC, GM, FT, Bus 1 & Bus 2)
         /// </summary>
         public void ShowDiagnosticToolForm()

@@ -13,7 +13,6 @@ using AlbeNex.LR.Comm6;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Core6;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.UI;
 using AlbeNex.LR.ToolkitUI6.Lab_Tools.Auto_Range_Collection;

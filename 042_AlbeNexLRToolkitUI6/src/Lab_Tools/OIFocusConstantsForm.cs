@@ -16,7 +16,6 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
     using AlbeNex.LR.UI;
     using AlbeNex.LR.UI6;
     using AlbeNex.LR.Common;
-    using AlbeNex.LR.Math;
     using AlbeNex.LR.Core;
     using AlbeNex.LR.Core6;
     using AlbeNex.LR.Controller;

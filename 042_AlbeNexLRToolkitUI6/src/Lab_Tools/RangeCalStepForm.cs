@@ -11,7 +11,6 @@ using Comm = AlbeNex.LR.Comm;
 using Comm6 = AlbeNex.LR.Comm6;
 using UI = AlbeNex.LR.UI;
 using Core = AlbeNex.LR.Core;
-using Math = AlbeNex.LR.Math;
 
 namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 {
