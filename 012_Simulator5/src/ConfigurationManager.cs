@@ -412,7 +412,7 @@ namespace Simulator5
 				}
 			}
 
-			if ( settings.G2SettingsType == SystemSettingsType.G2SettingsFolder && !foundFile )
+			if ( settings.G2SettingsType == SystemSettingsType.Folder && !foundFile )
 			{
 				try
 				{

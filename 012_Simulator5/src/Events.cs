@@ -9,7 +9,7 @@ namespace Simulator5
     /// <summary>
     /// Carries the transaction id and result code for a finished instrument command.
     /// </summary>
-    public class OnCompleteArgs : EventArgs
+    internal class OnCompleteArgs : EventArgs
     {
         public int Id;
         public ClrCode Code;
@@ -25,7 +25,7 @@ namespace Simulator5
     /// Reports the progress of one linearization iteration together with its deviation and
     /// in-tolerance figures.
     /// </summary>
-    public class OnLinearizationArgs : EventArgs
+    internal class OnLinearizationArgs : EventArgs
     {
         public int Id;
         public ClrCode Code;
@@ -48,7 +48,7 @@ namespace Simulator5
         }
     }
 
-    public class OnScanUpdateArgs : EventArgs
+    internal class OnScanUpdateArgs : EventArgs
     {
         /// <summary>
         /// The array reference is kept as given, so later changes by the sender show through to
@@ -62,7 +62,7 @@ namespace Simulator5
         }
     }
 
-    public class OnScanCompleteArgs : EventArgs
+    internal class OnScanCompleteArgs : EventArgs
     {
         public int Id;
         public ClrCode Code;
@@ -79,7 +79,7 @@ namespace Simulator5
         }
     }
 
-    public class OnUserScanCompleteArgs : EventArgs
+    internal class OnUserScanCompleteArgs : EventArgs
     {
         public int Id;
         public ClrCode Code;
@@ -93,7 +93,7 @@ namespace Simulator5
         }
     }
 
-    public class OnSectionCutCompleteArgs : EventArgs
+    internal class OnSectionCutCompleteArgs : EventArgs
     {
         public int Id;
         public ClrCode Code;
@@ -107,7 +107,7 @@ namespace Simulator5
         }
     }
 
-    public class OnMeasureCompleteArgs : EventArgs
+    internal class OnMeasureCompleteArgs : EventArgs
     {
         public int Id;
         public ClrCode Code;

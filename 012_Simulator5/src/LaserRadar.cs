@@ -1,3 +1,4 @@
+using Random = System.Random;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -1120,7 +1121,7 @@ namespace Simulator5
         public void MeasureToolingBall(int id, ClrCode code, TxnClrMeasure txn)
         {
             // calculate if we are going to fail
-            if (_simulatorOptions.ToolingBallFailRate == SimulatorOptions.ToolingBallFailureRate.AlternateGoodBad)
+            if (_simulatorOptions.ToolingBallFailRate == SimulatorOptions.ToolingBallFailureRate.Alternate)
             {
                 // In alternate mode the flag flips on every call, so calls fail, succeed, fail and
                 // so on, starting with a failure. The other modes reset it so only AlwaysFailure
@@ -1133,7 +1134,7 @@ namespace Simulator5
             }
 
             // decide if we are going to always fail, or if it failed last time
-            if (_simulatorOptions.ToolingBallFailRate == SimulatorOptions.ToolingBallFailureRate.AlwaysFailure || _lastTBFailed)
+            if (_simulatorOptions.ToolingBallFailRate == SimulatorOptions.ToolingBallFailureRate.Always || _lastTBFailed)
             {
                 txn.Az1 = Position.Az;
                 txn.El1 = Position.El;

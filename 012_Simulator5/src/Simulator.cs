@@ -13,7 +13,7 @@ namespace Simulator5
 	// -----------------------------------------------------------------------
 	// --- class Simulator
 	// -----------------------------------------------------------------------
-	public class Simulator : SimComm.ISimulator, IDisposable
+	internal class Simulator : SimComm.ISimulator, IDisposable
 	{   
 		// --- ctor
 		public Simulator(SimComm.Server server)
@@ -24,7 +24,7 @@ namespace Simulator5
 
 			_broadcaster = new Broadcaster(_host);
 
-			_txnBuffer = new byte[AlbeNex.LR.Comm5.ClrTransaction.TxnSize];
+			_txnBuffer = new byte[AlbeNex.LR.Comm5.ClrTransaction.c_nBinarySize];
 
 			_laserRadar = new LaserRadar();
 			_laserRadar.OnUpdatePosition += _laserRadar_OnUpdatePosition;
@@ -116,7 +116,7 @@ namespace Simulator5
 			txn.CurDeviation = (float)e.CurrentLin;
 			txn.CurInTol = e.InTolCount;
 			txn.CurIteration = e.Iteration;
-			txn.Status = (AlbeNex.LR.Core.AMSStatus)e.Status;
+			txn.Status = e.Status;
 			ClrTransaction clrTxn = new ClrTransaction(txn);
 			
 			bool sent = _server.Send(clrTxn.ToBytes());
@@ -131,7 +131,7 @@ namespace Simulator5
 			txn.CurDeviation = (float)e.CurrentLin;
 			txn.CurInTol = e.InTolCount;
 			txn.CurIteration = e.Iteration;
-			txn.Status = (AlbeNex.LR.Core.AMSStatus)e.Status;
+			txn.Status = e.Status;
 			ClrTransaction clrTxn = new ClrTransaction(txn);
 			
 			bool sent = _server.Send(clrTxn.ToBytes());
@@ -161,7 +161,7 @@ namespace Simulator5
 		private void _server_OnServerConnect(object sender, SimComm.ServerConnectArgs e)
 		{
 			_disconnectCallback = e.DisconnectCallback;
-			e.SocketRcvWorker.BeginReceive(_txnBuffer, 0, ClrTransaction.TxnSize, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), e.SocketRcvWorker);
+			e.SocketRcvWorker.BeginReceive(_txnBuffer, 0, ClrTransaction.c_nBinarySize, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), e.SocketRcvWorker);
 
 			// Send connection response
 			TxnConnect connectTxn = new TxnConnect();
@@ -201,7 +201,7 @@ namespace Simulator5
 					_bufferPos += SocketRcvWorker.EndReceive(ar);
 
 					// When 144 bytes are read the state can change to reading aux data or the transaction is processed and waits for the next
-					if (_bufferPos == ClrTransaction.TxnSize)
+					if (_bufferPos == ClrTransaction.c_nBinarySize)
 					{
 						_bp.Set(_txnBuffer);
 						// bad txn or a txn with aux data
@@ -210,20 +210,20 @@ namespace Simulator5
 						{
 							PreProcessTransaction();
 							_bufferPos = 0;
-							SocketRcvWorker.BeginReceive(_txnBuffer, 0, ClrTransaction.TxnSize, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), SocketRcvWorker);
+							SocketRcvWorker.BeginReceive(_txnBuffer, 0, ClrTransaction.c_nBinarySize, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), SocketRcvWorker);
 						}
 						else
 						{
-							if (_txnBuffer.Length < _auxByteCount + ClrTransaction.TxnSize)
+							if (_txnBuffer.Length < _auxByteCount + ClrTransaction.c_nBinarySize)
 							{
-								byte[] tempBuffer = new byte[_auxByteCount + ClrTransaction.TxnSize];
-								Array.Copy(_txnBuffer, tempBuffer, ClrTransaction.TxnSize);
+								byte[] tempBuffer = new byte[_auxByteCount + ClrTransaction.c_nBinarySize];
+								Array.Copy(_txnBuffer, tempBuffer, ClrTransaction.c_nBinarySize);
 								
 								_txnBuffer = tempBuffer;
 							}
 				
 							_state = State.ReadingAux;
-							SocketRcvWorker.BeginReceive(_txnBuffer, _bufferPos, _auxByteCount + ClrTransaction.TxnSize - _bufferPos, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), SocketRcvWorker);
+							SocketRcvWorker.BeginReceive(_txnBuffer, _bufferPos, _auxByteCount + ClrTransaction.c_nBinarySize - _bufferPos, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), SocketRcvWorker);
 						}
 					}
 
@@ -244,7 +244,7 @@ namespace Simulator5
 					// Not enough bytes received to complete the transaction, wait for more
 					else
 					{
-						SocketRcvWorker.BeginReceive(_txnBuffer, _bufferPos, ClrTransaction.TxnSize - _bufferPos, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), SocketRcvWorker);
+						SocketRcvWorker.BeginReceive(_txnBuffer, _bufferPos, ClrTransaction.c_nBinarySize - _bufferPos, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), SocketRcvWorker);
 					}
 				}
 
@@ -254,16 +254,16 @@ namespace Simulator5
 					_bufferPos += SocketRcvWorker.EndReceive(ar);
 
 					// When the byte count is read, state can change to reading aux data or the transaction is processed and waits for the next
-					if (_bufferPos == ClrTransaction.TxnSize + _auxByteCount)
+					if (_bufferPos == ClrTransaction.c_nBinarySize + _auxByteCount)
 					{
 						PreProcessTransaction();
 						_bufferPos = 0;
 						_auxByteCount = 0;
 						_state = State.ReadingTxn;
-						SocketRcvWorker.BeginReceive(_txnBuffer, 0, ClrTransaction.TxnSize, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), SocketRcvWorker);
+						SocketRcvWorker.BeginReceive(_txnBuffer, 0, ClrTransaction.c_nBinarySize, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), SocketRcvWorker);
 					}
 					else
-						SocketRcvWorker.BeginReceive(_txnBuffer, _bufferPos, _auxByteCount + ClrTransaction.TxnSize - _bufferPos, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), SocketRcvWorker);
+						SocketRcvWorker.BeginReceive(_txnBuffer, _bufferPos, _auxByteCount + ClrTransaction.c_nBinarySize - _bufferPos, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), SocketRcvWorker);
 				}
 			}
 			catch
@@ -528,7 +528,7 @@ namespace Simulator5
 				return _hostType;
 			}
 		}
-		HostType _hostType = HostType.Standard;
+		HostType _hostType = HostType.Available;
 
 		/// <summary>
 		/// 
