@@ -212,7 +212,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         {
             AgentParameters param = new AgentParameters(new OctetString("SNMP_COMMUNITY_PLACEHOLDER"));
             param.Version = SnmpVersion.Ver1;
-            IpAddress ip = new IpAddress("192.168.0.3");
+            // The relay's address comes from the RailPowerRelayAddress setting where one is given.
+            IpAddress ip = new IpAddress(System.Configuration.ConfigurationManager.AppSettings["RailPowerRelayAddress"] ?? "192.168.0.3");
             // Port 161 with a 2000 ms timeout and 1 retry.
             UdpTarget target = new UdpTarget((System.Net.IPAddress)ip, 161, 2000, 1);
 

@@ -14,7 +14,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         AutoMeasureMode _mode = AutoMeasureMode.Engineering;
 
         #region Fields
-        string _ariesIPAddr = "192.168.0.1";
+        string _ariesIPAddr = System.Configuration.ConfigurationManager.AppSettings["AriesIPAddress"] ?? "192.168.0.1";
         double _errorThreshold = 5.0;
         double _rangeStdThreshold = 0.0001;
 
@@ -245,7 +245,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
             if (rk != null)
             {
-                _ariesIPAddr = GetRegValueStr(rk,"AriesIPAddress", "192.168.0.1");
+                _ariesIPAddr = GetRegValueStr(rk,"AriesIPAddress", _ariesIPAddr);
                 _errorThreshold = GetRegValueDouble(rk, "ErrorThreshold", 5.0);
                 _rangeStdThreshold = GetRegValueDouble(rk, "RangeStdThreshold", 0.0001);
                 _maxDistance = GetRegValueDouble(rk, "AriesMaxDistance", 4.0);
