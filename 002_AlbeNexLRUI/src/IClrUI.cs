@@ -69,6 +69,11 @@ namespace AlbeNex.LR.UI
 
         void CloseAllForms();
 
+        /// <summary>
+        /// Shows the dialog on the parent window's thread, from any thread.
+        /// </summary>
+        void ShowUIThreadSafe(FormToShowOnUIThread form);
+
         void ShowStareModal();
 
         void ShowEnvironmentModal();

@@ -44,7 +44,12 @@ namespace AlbeNex.LR.Comm
         CombinedSignalStrength = 1 << 19,
         OFMOutput              = 1 << 20,
         EFMOutput              = 1 << 21,
-        OFMSquared             = 1 << 22
+        OFMSquared             = 1 << 22,
+
+        // Spellings the gen-10 vibration analysis (043 UI10) uses for the Doppler streams.
+        Displacement           = DopplerDisplacement,
+        Velocity               = DopplerVelocity,
+        Acceleration           = DopplerAcceleration
     }
 
     /// <summary>

@@ -203,11 +203,11 @@ namespace AlbeNex.LR.UI10.Stare.ViewModel
     {
       get
       {
-        return Controller.SynchronousCallWrapper.GetSigProc();
+        return ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetSigProc();
       }
       set
       {
-        Controller.SynchronousCallWrapper.SetSigProc(value);
+        ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetSigProc(value);
       }
     }
 
