@@ -913,6 +913,44 @@ namespace Simulator6
 						break;
 					}
 
+					// Requests the laser radar answers itself (through its events).
+					case ClrCode.GET_FAN_STATUS:
+					case ClrCode.SET_FAN_STATUS:
+					{
+						ITxn tx				= new TxnClrFanStatus(ccodeClr);
+						new ClrTransaction(tx, txnBuffer);
+						_laserRadar.PerformFanStatusCommand(id, tx as TxnClrFanStatus);
+						return;
+					}
+					case ClrCode.CLR_COMPLETE_JSON:
+					{
+						ITxn tx				= new TxnClrJson(ccodeClr);
+						new ClrTransaction(tx, txnBuffer);
+						_laserRadar.MeasureJson(id, ccodeClr, tx as TxnClrJson);
+						return;
+					}
+					case ClrCode.CLR_COMPLETE_MCMDB:
+					{
+						ITxn tx				= new TxnClrJson(ccodeClr);
+						new ClrTransaction(tx, txnBuffer);
+						_laserRadar.PerformMCMDbCommand(id, ccodeClr, tx as TxnClrJson);
+						return;
+					}
+					case ClrCode.CLR_COMPLETE_CAMERA_JSON:
+					{
+						ITxn tx				= new TxnClrJson(ccodeClr);
+						new ClrTransaction(tx, txnBuffer);
+						_laserRadar.PerformCameraJsonCommand(id, ccodeClr, tx as TxnClrJson);
+						return;
+					}
+					case ClrCode.CLR_MEASURE_DOPPLER_ACCELERATION:
+					{
+						ITxn tx				= new TxnClrMeasureDopplerAcceleration();
+						new ClrTransaction(tx, txnBuffer);
+						_laserRadar.MeasureDopplerAcc(id, ccodeClr, tx as TxnClrMeasureDopplerAcceleration);
+						return;
+					}
+
 					default:
 						break;
 				}
