@@ -1,0 +1,63 @@
+using System.IO;
+using AlbeNex.LR.Comm;
+using AlbeNex.LR.Comm6;
+using AlbeNex.LR.Common;
+using AlbeNex.LR.Core;
+using AlbeNex.LR.Core6;
+using Xunit;
+
+namespace Sdk.Tests
+{
+    /// <summary>
+    /// Generation-6 configuration files and transaction framing (039 Core6, 034 Comm6).
+    /// </summary>
+    public class Gen6CoreCommTests
+    {
+        private static readonly FirmwareVersion Fw10 = new FirmwareVersion(ScannerType.MV430, 10, 5, 3, FirmwareReleaseType.Release);
+
+        [Fact]
+        public void TargetFileLoadsThroughTheLoaderTable()
+        {
+            var cfg = new CfgGeneric(ConfigType.Surface, Fw10);
+            cfg.FromString("CfgName \"Surface\"\n[DSP Parameters]\nDecimation 132\n[Scanner Parameters]\nAngleTolerance 1.745e-006\n[Other]\nStray 1\n");
+
+            Assert.Equal("132", cfg["DSP Parameters", "Decimation"]);
+            Assert.Equal("1.745e-006", cfg["Scanner Parameters", "AngleTolerance"]);
+            // Entries the loader does not define are dropped.
+            Assert.False(cfg.HasEntry("Other", "Stray"));
+        }
+
+        [Fact]
+        public void ConfigTypeWithoutDefinitionIsRefused()
+        {
+            Assert.Throws<MException>(() => new CfgGeneric(ConfigType.ZoomCalc, Fw10));
+        }
+
+        [Fact]
+        public void ScannerInfoXmlDecidesTheFirmwareVersion()
+        {
+            var info = new TxnClrScannerInfo
+            {
+                ScannerType = ScannerType.MV430,
+                FeaturesXml = "<ScannerInfo><FirmwareVersion><Major type=\"Int32\">8</Major><Minor type=\"Int32\">2</Minor>" +
+                              "<Revision type=\"Int32\">1</Revision></FirmwareVersion></ScannerInfo>"
+            };
+            var version = new TxnVersion(6, 0, 0, FirmwareReleaseType.Release);
+
+            var stream = new MemoryStream();
+            foreach (ITxn txn in new ITxn[] { info, version })
+            {
+                byte[] bytes = new ClrTransaction(txn).ToBytes();
+                stream.Write(bytes, 0, bytes.Length);
+            }
+            stream.Position = 0;
+            var parser = new TransactionParser(new FirmwareVersion());
+            parser.Stream = stream;
+            while (stream.Position < stream.Length)
+                parser.DataAvailable();
+
+            Assert.Equal(8u, parser.FirmwareVersion.Major);
+            Assert.Equal(2u, parser.FirmwareVersion.Minor);
+        }
+    }
+}
