@@ -121,3 +121,20 @@ namespace CommunityToolkit.WinUI.UI.Controls
         }
     }
 }
+
+namespace CommunityToolkit.WinUI.Animations
+{
+    /// <summary>Connected-animation helpers of a navigation frame.</summary>
+    public static class ConnectedAnimationHelper
+    {
+        /// <summary>The list item the next connected animation of a frame starts from.</summary>
+        public static readonly DependencyProperty ListDataItemForNextConnectedAnimationProperty =
+            DependencyProperty.RegisterAttached("ListDataItemForNextConnectedAnimation", typeof(object), typeof(ConnectedAnimationHelper), new PropertyMetadata(null));
+
+        public static void SetListDataItemForNextConnectedAnimation(this Frame frame, object item) =>
+            frame.SetValue(ListDataItemForNextConnectedAnimationProperty, item);
+
+        public static object? GetListDataItemForNextConnectedAnimation(this Frame frame) =>
+            frame.GetValue(ListDataItemForNextConnectedAnimationProperty);
+    }
+}

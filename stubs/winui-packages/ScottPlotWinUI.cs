@@ -11,7 +11,7 @@ namespace ScottPlot.WinUI
 {
     public class WinUIPlot : UserControl
     {
-        private readonly Image _image = new() { Stretch = Microsoft.UI.Xaml.Media.Stretch.None };
+        private readonly Microsoft.UI.Xaml.Controls.Image _image = new() { Stretch = Microsoft.UI.Xaml.Media.Stretch.None };
 
         public WinUIPlot()
         {

@@ -62,7 +62,7 @@ def main(project, assembly, out):
         base = f"global::{NS_OF.get(rlocal, CONTROLS) if ruri == PRESENTATION else ruri[len('using:'):]}.{rlocal}"
         if rlocal == 'Window' and ruri == PRESENTATION:
             base = 'global::Microsoft.UI.Xaml.Window'
-        finder = '(global::Microsoft.UI.Xaml.FrameworkElement)this.Content' if is_window else 'this'
+        finder = '((global::Microsoft.UI.Xaml.FrameworkElement)this.Content)' if is_window else 'this'
         lines = [
             '// Stand-in for the WinUI XAML compiler output of ' + rel + ' (written by stubs/xaml-parts/gen_xaml_parts.py;',
             '// the compiler cannot run on the build machine). Named fields and InitializeComponent only.',

@@ -94,7 +94,7 @@ public sealed partial class AutofocusChartControl : UserControl, IRecipient<Unit
         // Called only with at least one point; a negative Write or NaN Range in the result means
         // no focus point was found.
         var best = Comm11.Operations.AutofocusOperation.AnalyzePoints(Points, 5, 0.25);
-        msg = best.Write < 0 || double.IsNaN(best.Range) ? " - No valid range could be determined" : $" - Focused Range = {UnitsHelper.LinearToUserStr(best.Range)}";
+        msg = best.ptIndex < 0 || double.IsNaN(best.range) ? " - No valid range could be determined" : $" - Focused Range = {UnitsHelper.LinearToUserStr(best.range)}";
 
         // Quality goes on the left axis and range on the right, so each signal is bound to its own
         // Y axis.
@@ -103,11 +103,11 @@ public sealed partial class AutofocusChartControl : UserControl, IRecipient<Unit
         var rangeSignal = Plot.Add.Signal([.. UnitsHelper.LinearToUser(points.Select(p => p.Range))]);
         rangeSignal.Axes.YAxis = Plot.Axes.Right;
         rangeSignal.LineWidth = 5;
-        if (best.Write >= 0 && !double.IsNaN(best.Range))
+        if (best.ptIndex >= 0 && !double.IsNaN(best.range))
         {
           // The marker is placed on the right axis because its Y value is a range converted to
           // user units.
-          var marker = Plot.Add.Marker(best.Write, UnitsHelper.LinearToUser(best.Range), MarkerShape.FilledTriangleUp, 20, ScottPlot.NamedColors.WebColors.Red);
+          var marker = Plot.Add.Marker(best.ptIndex, UnitsHelper.LinearToUser(best.range), MarkerShape.FilledTriangleUp, 20, ScottPlot.NamedColors.WebColors.Red);
           marker.Axes.YAxis = Plot.Axes.Right;
         }
         // Axis labels are coloured like their signals so the two Y scales can be told apart.
@@ -130,7 +130,7 @@ public sealed partial class AutofocusChartControl : UserControl, IRecipient<Unit
   public void Receive(UnitsChangedMessage message)
   {
     // Only linear unit changes affect this chart, since only range values are converted.
-    if (message.Unit != Config.UnitType.Linear) return;
+    if (message.Unit != Common11.Settings.Config.UnitType.Linear) return;
 
     Update();
   }

@@ -128,7 +128,7 @@ public sealed partial class ChartControl : UserControl
       if (Chart.ActualHeight <= 0) ratio = 16.0 / 9;
       height = (int)(width / ratio);
     }
-    Plot.Save(filename, width, height, imageFormat: format);
+    Plot.Save(filename, width, height, format: format);
     LogManager.GetLogger().InfoFormat($"Saved chart to file {filename}");
   }
 

@@ -23,7 +23,7 @@ public sealed partial class DoubleTextBlock : UserControl, IRecipient<UnitsChang
     }
 
     public static readonly DependencyProperty UnitTypeProperty =
-    DependencyProperty.Register(nameof(UnitType), typeof(UnitType), typeof(DoubleTextBlock), new PropertyMetadata(UnitType.Millimetres, OnUnitTypeChangedCallback));
+    DependencyProperty.Register(nameof(UnitType), typeof(UnitType), typeof(DoubleTextBlock), new PropertyMetadata(UnitType.Linear, OnUnitTypeChangedCallback));
 
     public UnitType UnitType
     {

@@ -22,7 +22,7 @@ public sealed partial class DoubleValidatingTextBox : UserControl, IRecipient<Un
 
     public static readonly DependencyProperty UnitTypeProperty =
         DependencyProperty.Register(nameof(UnitType), typeof(UnitType), typeof(DoubleValidatingTextBox),
-            new PropertyMetadata(UnitType.Metric, OnUnitTypeChangedCallback));
+            new PropertyMetadata(UnitType.Linear, OnUnitTypeChangedCallback));
 
     public static readonly DependencyProperty IsReadOnlyProperty =
         DependencyProperty.Register(nameof(IsReadOnly), typeof(bool), typeof(DoubleValidatingTextBox),

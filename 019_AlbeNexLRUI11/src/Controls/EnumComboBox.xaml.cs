@@ -192,7 +192,7 @@ public sealed partial class EnumComboBox
         // Choices come from the seventh group of the limits match (Groups includes the whole match
         // at index 0), with braces stripped and split on "|". For example "{A|B|C}" yields A, B
         // and C.
-        foreach(var item in match.Groups.Skip(6).Take(1).ToList()[0].Value
+        foreach(var item in match.Groups.Skip<Group>(6).Take(1).ToList()[0].Value
                     .Replace("{", "")
                     .Replace("}", "")
                     .Split("|")

@@ -306,9 +306,8 @@ internal sealed partial class FrequencySpectrumChartControl
             var value = Math.Round((idxLimits[spectrumId,1] * MetersPerBin - MirrorOffset) * 100) / 100 * UnitsHelper.LinearToUserFactor;
             var format = Context.Instance.ApplicationSettings.Units.LinearUnits switch
             {
-                Common11.Settings.Config.LinearUnit.Micrometer => "F2",
+                Common11.Settings.Config.LinearUnit.Micron => "F2",
                 Common11.Settings.Config.LinearUnit.Inch => "F1",
-                Common11.Settings.Config.LinearUnit.Feet or Common11.Settings.Config.LinearUnit.FeetAndInches => "F0",
                 _ => "F0"
             };
             xValue = $"~{value.ToString(format)} {UnitsHelper.LinearAbbrev}";

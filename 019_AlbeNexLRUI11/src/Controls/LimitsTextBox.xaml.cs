@@ -103,7 +103,7 @@ public sealed partial class LimitsTextBox : UserControl, IRecipient<UnitsChanged
 
     public static readonly DependencyProperty UnitTypeProperty =
         DependencyProperty.Register(nameof(UnitType), typeof(UnitType), typeof(LimitsTextBox),
-            new PropertyMetadata(UnitType.Millimeter, OnUnitTypeChangedCallback));
+            new PropertyMetadata(UnitType.Linear, OnUnitTypeChangedCallback));
 
     public static readonly DependencyProperty IsReadOnlyProperty =
         DependencyProperty.Register(nameof(IsReadOnly), typeof(bool), typeof(LimitsTextBox),

@@ -20,17 +20,17 @@ internal static class UnitsHelper
     ///<summary>Dictionary of units to their abbreviations</summary>
     private static readonly Dictionary<system.LinearUnit, string> LinearToAbb = new()
     {
-        {system.LinearUnit.Meters, "m"},
-        {system.LinearUnit.Millimeters, "mm"},
-        {system.LinearUnit.Micrometers, "μm"},
-        {system.LinearUnit.Inches, "in"}
+        {system.LinearUnit.Meter, "m"},
+        {system.LinearUnit.Millimeter, "mm"},
+        {system.LinearUnit.Micron, "μm"},
+        {system.LinearUnit.Inch, "in"}
     };
 
     ///<summary>Dictionary of units to their abbreviations</summary>
     private static readonly Dictionary<system.AngularUnit, string> AngularToAbb = new()
     {
-        {system.AngularUnit.Deg, "deg"},
-        {system.AngularUnit.Rad, "rad"},
+        {system.AngularUnit.Degrees, "deg"},
+        {system.AngularUnit.Radians, "rad"},
     };
 
     ///<summary>Dictionary of units to their abbreviations</summary>
@@ -43,12 +43,12 @@ internal static class UnitsHelper
     ///<summary>Dictionary of units to their abbreviations</summary>
     private static readonly Dictionary<system.PressureUnit, string> PressureToAbb = new()
     {
-        {system.PressureUnit.Mbar, "mbar"},
-        {system.PressureUnit.Pa, "Pa"},
-        {system.PressureUnit.Kpa, "kPa"},
-        {system.PressureUnit.Mmhg, "mmHg"},
-        {system.PressureUnit.Inhg, "inHg"},
-        {system.PressureUnit.Psi, "psi"}
+        {system.PressureUnit.mbar, "mbar"},
+        {system.PressureUnit.Pascal, "Pa"},
+        {system.PressureUnit.Kilopascal, "kPa"},
+        {system.PressureUnit.mmHg, "mmHg"},
+        {system.PressureUnit.inHg, "inHg"},
+        {system.PressureUnit.psi, "psi"}
     };
 
     ///<summary>Dictionary of units to their abbreviations</summary>
@@ -62,14 +62,14 @@ internal static class UnitsHelper
     ///<summary>Dictionary of units to their abbreviations</summary>
     private static readonly Dictionary<system.LinearAccelerationUnit, string> LinearAccelerationToAbb = new()
     {
-        {system.LinearAccelerationUnit.Mss, "m·s⁻²"},
-        {system.LinearAccelerationUnit.G, "g"},
+        {system.LinearAccelerationUnit.MeterPerSecondSquared, "m·s⁻²"},
+        {system.LinearAccelerationUnit.g, "g"},
     };
     ///<summary>Dictionary of units to their abbreviations</summary>
     private static readonly Dictionary<system.AngularVelocityUnit, string> AngularVelocityToAbb = new()
     {
-        {system.AngularVelocityUnit.Rads, "rad·s⁻¹"},
-        {system.AngularVelocityUnit.Degs, "deg·s⁻¹"},
+        {system.AngularVelocityUnit.RadPerSecond, "rad·s⁻¹"},
+        {system.AngularVelocityUnit.DegreePerSecond, "deg·s⁻¹"},
     };
 
 #pragma warning restore SA1008
@@ -84,11 +84,11 @@ internal static class UnitsHelper
         system.UnitType.Pressure => Context.Instance.ApplicationSettings.Units.PressurePrecision,
         system.UnitType.Frequency => Context.Instance.ApplicationSettings.Units.FrequencyPrecision,
         system.UnitType.Humidity => Context.Instance.ApplicationSettings.Units.HumidityPrecision,
-        system.UnitType.Decibels => 1, // Decibels are not set through the settings so set manually to 1
-        system.UnitType.Volts => Context.Instance.ApplicationSettings.Units.VoltagePrecision,
+        system.UnitType.Decibel => 1, // Decibels are not set through the settings so set manually to 1
+        system.UnitType.Voltage => Context.Instance.ApplicationSettings.Units.VoltagePrecision,
         system.UnitType.LinearAcceleration => Context.Instance.ApplicationSettings.Units.LinearAccelerationPrecision,
         system.UnitType.AngularVelocity => Context.Instance.ApplicationSettings.Units.AngularVelocityPrecision,
-        system.UnitType.Unitless => Context.Instance.ApplicationSettings.Units.UnitlessPrecision,
+        system.UnitType.None => Context.Instance.ApplicationSettings.Units.UnitlessPrecision,
         _ => throw new ArgumentException("Unexpected unit type")
     });
 
@@ -109,11 +109,11 @@ internal static class UnitsHelper
             system.UnitType.Pressure => Context.Instance.ApplicationSettings.Units.PressurePrecision,
             system.UnitType.Frequency => Context.Instance.ApplicationSettings.Units.FrequencyPrecision,
             system.UnitType.Humidity => Context.Instance.ApplicationSettings.Units.HumidityPrecision,
-            system.UnitType.Decibels => Context.Instance.ApplicationSettings.Units.DecibelPrecision,
-            system.UnitType.Volts => Context.Instance.ApplicationSettings.Units.VoltagePrecision,
+            system.UnitType.Decibel => Context.Instance.ApplicationSettings.Units.DecibelPrecision,
+            system.UnitType.Voltage => Context.Instance.ApplicationSettings.Units.VoltagePrecision,
             system.UnitType.LinearAcceleration => Context.Instance.ApplicationSettings.Units.LinearAccelerationPrecision,
             system.UnitType.AngularVelocity => Context.Instance.ApplicationSettings.Units.AngularVelocityPrecision,
-            system.UnitType.Unitless => Context.Instance.ApplicationSettings.Units.UnitlessPrecision,
+            system.UnitType.None => Context.Instance.ApplicationSettings.Units.UnitlessPrecision,
             _ => throw new ArgumentException("Unexpected unit type")
         }) + "}";
 
@@ -150,7 +150,7 @@ internal static class UnitsHelper
 
         // Unitless and humidity limits are returned unchanged. This check comes after
         // FormatSpecifier, so an unrecognized unit type has already thrown by this point.
-        if (inputType is system.UnitType.Unitless or system.UnitType.Humidity)
+        if (inputType is system.UnitType.None or system.UnitType.Humidity)
         {
             return limits; // should not do innap power formatting
         }
@@ -211,7 +211,7 @@ internal static class UnitsHelper
 
         // Unitless and humidity limits are returned unchanged. An unrecognized unit type has
         // already thrown in FormatSpecifier above.
-        if (inputType is system.UnitType.Unitless or system.UnitType.Humidity)
+        if (inputType is system.UnitType.None or system.UnitType.Humidity)
         {
             return limits; // should not do innap power formatting
         }
@@ -244,8 +244,8 @@ internal static class UnitsHelper
             system.UnitType.Pressure => PressureToAbbrev(Context.Instance.ApplicationSettings.Units.PressureUnits),
             system.UnitType.Frequency => FrequencyToAbbrev(Context.Instance.ApplicationSettings.Units.FrequencyUnits),
             system.UnitType.Humidity => "%",
-            system.UnitType.Decibels => "dB",
-            system.UnitType.Volts => "V",
+            system.UnitType.Decibel => "dB",
+            system.UnitType.Voltage => "V",
             system.UnitType.LinearAcceleration => LinearAccelerationToAbbrev(Context.Instance.ApplicationSettings.Units.LinearAccelerationUnits),
             system.UnitType.AngularVelocity => AngularVelocityToAbbrev(Context.Instance.ApplicationSettings.Units.AngularVelocityUnits),
             _ => string.Empty
@@ -270,11 +270,11 @@ internal static class UnitsHelper
             system.UnitType.Pressure => PressureToSystem(value),
             system.UnitType.Frequency => FrequencyToSystem(value),
             system.UnitType.Humidity => value,
-            system.UnitType.Decibels => value,
-            system.UnitType.Volts => value,
+            system.UnitType.Decibel => value,
+            system.UnitType.Voltage => value,
             system.UnitType.LinearAcceleration => LinearAccelerationToSystem(value),
             system.UnitType.AngularVelocity => AngularVelocityToSystem(value),
-            system.UnitType.Unitless => value,
+            system.UnitType.None => value,
             _ => throw new ArgumentException("Unexpected unit type")
         };
     }
@@ -297,11 +297,11 @@ internal static class UnitsHelper
             system.UnitType.Pressure => PressureToUser(value),
             system.UnitType.Frequency => FrequencyToUser(value),
             system.UnitType.Humidity => value,
-            system.UnitType.Decibels => value,
-            system.UnitType.Volts => value,
+            system.UnitType.Decibel => value,
+            system.UnitType.Voltage => value,
             system.UnitType.LinearAcceleration => LinearAccelerationToUser(value),
             system.UnitType.AngularVelocity => AngularVelocityToUser(value),
-            system.UnitType.Unitless => value,
+            system.UnitType.None => value,
             _ => throw new ArgumentException("Unexpected unit type")
         };
     }
@@ -325,11 +325,11 @@ internal static class UnitsHelper
             system.UnitType.Pressure => PressureToUserStr(value),
             system.UnitType.Frequency => FrequencyToUserStr(value),
             system.UnitType.Humidity => $"{value.ToString(FormatSpecifier(system.UnitType.Humidity))}%",
-            system.UnitType.Decibels => $"{value.ToString(FormatSpecifier(system.UnitType.Decibels))} dB",
-            system.UnitType.Volts => $"{value.ToString(FormatSpecifier(system.UnitType.Volts))} V",
+            system.UnitType.Decibel => $"{value.ToString(FormatSpecifier(system.UnitType.Decibel))} dB",
+            system.UnitType.Voltage => $"{value.ToString(FormatSpecifier(system.UnitType.Voltage))} V",
             system.UnitType.LinearAcceleration => LinearAccelerationToUserStr(value),
             system.UnitType.AngularVelocity => AngularVelocityToUserStr(value),
-            system.UnitType.Unitless => value.ToString(FormatSpecifier(system.UnitType.Unitless)),
+            system.UnitType.None => value.ToString(FormatSpecifier(system.UnitType.None)),
             _ => throw new ArgumentException("Unexpected unit type")
         };
     }
@@ -349,10 +349,10 @@ internal static class UnitsHelper
     public static double LinearToUserFactor =>
         (Context.Instance.ApplicationSettings.Units.LinearUnits switch
         {
-            system.LinearUnit.Inches => 1 / 0.0254,
-            system.LinearUnit.Meters => 1,
-            system.LinearUnit.Millimeters => 1e3,
-            system.LinearUnit.Micrometers => 1e6,
+            system.LinearUnit.Inch => 1 / 0.0254,
+            system.LinearUnit.Meter => 1,
+            system.LinearUnit.Millimeter => 1e3,
+            system.LinearUnit.Micron => 1e6,
             _ => throw new ArgumentException("Unexpected linear unit")
         });
 
@@ -397,8 +397,8 @@ internal static class UnitsHelper
     public static double AngularToUserFactor =>
         Context.Instance.ApplicationSettings.Units.AngularUnits switch
         {
-            system.AngularUnit.Rad => 1,
-            system.AngularUnit.Deg => 180 / Math.PI,
+            system.AngularUnit.Radians => 1,
+            system.AngularUnit.Degrees => 180 / Math.PI,
             _ => throw new ArgumentException("Unexpected angular unit")
         };
 
@@ -493,12 +493,12 @@ internal static class UnitsHelper
     ///<summary>Converts a number in the settings base adjustment to system units</summary>
     private static double PressureToSystem(double value) => Context.Instance.ApplicationSettings.Units.PressureUnits switch
     {
-        system.PressureUnit.Mbar => value * 100,
-        system.PressureUnit.Pa => value,
-        system.PressureUnit.Kpa => value * Math.Pow(10, 3),
-        system.PressureUnit.Mmhg => value * 133.3223684,
-        system.PressureUnit.Inhg => value * 3386.389,
-        system.PressureUnit.Psi => value * 6894.76,
+        system.PressureUnit.mbar => value * 100,
+        system.PressureUnit.Pascal => value,
+        system.PressureUnit.Kilopascal => value * Math.Pow(10, 3),
+        system.PressureUnit.mmHg => value * 133.3223684,
+        system.PressureUnit.inHg => value * 3386.389,
+        system.PressureUnit.psi => value * 6894.76,
         _ => throw new ArgumentException("Unexpected pressure unit")
     };
 
@@ -510,12 +510,12 @@ internal static class UnitsHelper
     ///<returns>A number converted to the settings value</returns>
     private static double PressureToUser(double value) => Context.Instance.ApplicationSettings.Units.PressureUnits switch
     {
-        system.PressureUnit.Mbar => value / 100,
-        system.PressureUnit.Pa => value,
-        system.PressureUnit.Kpa => value / Math.Pow(10, 3),
-        system.PressureUnit.Mmhg => value / 133.3223684,
-        system.PressureUnit.Inhg => value / 3386.389,
-        system.PressureUnit.Psi => value / 6894.76,
+        system.PressureUnit.mbar => value / 100,
+        system.PressureUnit.Pascal => value,
+        system.PressureUnit.Kilopascal => value / Math.Pow(10, 3),
+        system.PressureUnit.mmHg => value / 133.3223684,
+        system.PressureUnit.inHg => value / 3386.389,
+        system.PressureUnit.psi => value / 6894.76,
         _ => throw new ArgumentException("Unexpected pressure unit")
     };
 
@@ -574,9 +574,9 @@ internal static class UnitsHelper
     ///<param name="value">Value to convert from user settings</param>
     private static double LinearAccelerationToSystem(double value) => Context.Instance.ApplicationSettings.Units.LinearAccelerationUnits switch
     {
-        system.LinearAccelerationUnit.Mss => value,
+        system.LinearAccelerationUnit.MeterPerSecondSquared => value,
         // Standard Gravity
-        system.LinearAccelerationUnit.G => value * 9.80665,
+        system.LinearAccelerationUnit.g => value * 9.80665,
         _ => throw new ArgumentException("Unexpected linear acceleration unit")
     };
 
@@ -590,9 +590,9 @@ internal static class UnitsHelper
     ///<returns>Converted value in settings units</returns>
     private static double LinearAccelerationToUser(double value) => Context.Instance.ApplicationSettings.Units.LinearAccelerationUnits switch
     {
-        system.LinearAccelerationUnit.Mss => value,
+        system.LinearAccelerationUnit.MeterPerSecondSquared => value,
         // Standard Gravity
-        system.LinearAccelerationUnit.G => value / 9.80665,
+        system.LinearAccelerationUnit.g => value / 9.80665,
         _ => throw new ArgumentException("Unexpected linear acceleration unit")
     };
 
@@ -611,8 +611,8 @@ internal static class UnitsHelper
     ///<summary>Gets the factor to convert to user settings using inputs in rads</summary>
     private static double AngularVelocityToUserFactor => Context.Instance.ApplicationSettings.Units.AngularVelocityUnits switch
     {
-        system.AngularVelocityUnit.Rads => 1,
-        system.AngularVelocityUnit.Degs => 180 / Math.PI,
+        system.AngularVelocityUnit.RadPerSecond => 1,
+        system.AngularVelocityUnit.DegreePerSecond => 180 / Math.PI,
         _ => throw new ArgumentException("Unexpected angular velocity unit")
     };
 

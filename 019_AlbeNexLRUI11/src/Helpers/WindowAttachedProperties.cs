@@ -7,7 +7,7 @@ namespace AlbeNex.LR.UI11.Helpers
 {
     public static class WindowAttachedProperties
     {
-        public static void SetAssociatedWindow(FrameworkElement element, Window value)
+        public static void SetAssociatedWindow(this FrameworkElement element, Window value)
         {
             ArgumentNullException.ThrowIfNull(element);
             element.SetValue(AssociatedWindowProperty, value);
@@ -20,7 +20,7 @@ namespace AlbeNex.LR.UI11.Helpers
         // Using a DependencyProperty as the backing store for AssociatedWindow.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty AssociatedWindowProperty =
             DependencyProperty.RegisterAttached("AssociatedWindow", typeof(Window), typeof(WindowAttachedProperties), new PropertyMetadata(null));
-        public static Window? GetWindowFromElement(FrameworkElement element)
+        public static Window? GetWindowFromElement(this FrameworkElement element)
         {
             ArgumentNullException.ThrowIfNull(element);
             var currentElement = element as DependencyObject;

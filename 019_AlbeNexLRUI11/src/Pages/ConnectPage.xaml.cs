@@ -24,7 +24,7 @@ namespace AlbeNex.LR.UI11.Pages
             // Resolved from the service container rather than constructed here; a missing
             // registration is logged and thrown so the page never runs without a view model.
             ViewModel = Lib.CurrentServices.GetService<ConnectPageViewModel>() ??
-                throw Log(new Exception("Improper initialization."));
+                throw ExceptionHelper.Log(new Exception("Improper initialization."));
             ViewModel.CloseRequested += ViewModel_CloseRequested;
             // The view model must exist before InitializeComponent, because the x:Bind expressions
             // read ViewModel.

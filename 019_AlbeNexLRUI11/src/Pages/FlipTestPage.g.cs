@@ -8,7 +8,7 @@ namespace AlbeNex.LR.UI11.Pages
         }
         public FlipTestPage()
         {
-            this.ViewModel = global::Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetService<AlbeNex.LR.UI11.ViewModels.FlipTestPageViewModel>(global::Lib.CurrentServices) ?? throw global::AlbeNex.LR.Common11.ExceptionHelper.Log(new global::System.Exception("Improper initialization."));
+            this.ViewModel = global::Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetService<AlbeNex.LR.UI11.ViewModels.FlipTestPageViewModel>(global::AlbeNex.LR.UI11.Lib.CurrentServices) ?? throw global::AlbeNex.LR.Common11.ExceptionHelper.Log(new global::System.Exception("Improper initialization."));
             this.ViewModel.DispatcherQueue = this.DispatcherQueue;
             InitializeComponent();
             DataContext = ViewModel;

@@ -21,7 +21,7 @@ internal sealed partial class McmPage : Page
     // The page cannot work without its view model, so a missing registration is logged as critical
     // and stops construction.
     this.ViewModel = Lib.CurrentServices.GetService<McmPageViewModel>()
-                     ?? throw ExceptionHelper.Log(new Exception("Improper initialization."), category: LogLevel.Critical);
+                     ?? throw ExceptionHelper.Log(new Exception("Improper initialization."), logLevel: LogLevel.Critical);
     // Set before InitializeComponent so the view model has a dispatcher before the bindings first
     // read it.
     this.ViewModel.DispatcherQueue = this.DispatcherQueue;

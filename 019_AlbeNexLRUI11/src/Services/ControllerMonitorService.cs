@@ -136,13 +136,13 @@ internal class ControllerMonitorService : IControllerMonitorService, IDisposable
         lock (_lock)
         {
             // Announce connections reached from Connecting or Idle, and every transition to Idle.
-            if (!(e.NewValue == DeviceState.Connected
-                  && e.OldValue is DeviceState.Connecting or DeviceState.Idle)
-                && e.NewValue != DeviceState.Idle)
+            if (!(e.NewValue == DeviceState.Ready
+                  && e.OldValue is DeviceState.Connecting or DeviceState.Disconnected)
+                && e.NewValue != DeviceState.Disconnected)
                 return;
             // Only Controller instances subscribe to this handler, so a null sender means misuse.
             controller = sender as Controller ?? throw new Exception("Programming Logic error");
-            connected = e.NewValue != DeviceState.Idle;
+            connected = e.NewValue != DeviceState.Disconnected;
             hostname = controller.HostName;
 
             // Broadcast outside the lock to avoid lock-order inversions with receivers.

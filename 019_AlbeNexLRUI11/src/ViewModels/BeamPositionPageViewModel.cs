@@ -92,7 +92,7 @@ internal partial class BeamPositionPageViewModel : ControllerViewModel, INavigat
 
         // Uses a strict greater-than, whereas OnUserLevelChanged uses greater-or-equal, so an
         // Advanced user sees the button only after a level change.
-        BacksightButtonVisible = (Context.Instance.CurrentUserLevel > UserLevel.Advanced);
+        BacksightButtonVisible = (Context.Instance.CurrentUserLevel > UserLevel.Service);
     }
 
     #endregion
@@ -205,7 +205,7 @@ internal partial class BeamPositionPageViewModel : ControllerViewModel, INavigat
 
     private void OnUserLevelChanged(object? sender, ValueChangedEventArgs<UserLevel> e)
     {
-        BacksightButtonVisible = (e.NewValue >= UserLevel.Advanced);
+        BacksightButtonVisible = (e.NewValue >= UserLevel.Service);
     }
 
 

@@ -12,7 +12,7 @@ namespace AlbeNex.LR.UI11.ViewModels
 	{
 		public double TestValue = 9.2;
 
-		public UnitType Units = UnitType.MM;
+		public UnitType Units = UnitType.Linear;
 
 		public int TestWidth = 300;
 
@@ -27,8 +27,8 @@ namespace AlbeNex.LR.UI11.ViewModels
 		{
 			// Dictionary.Add throws on a duplicate key, so each label must be unique.
 			Dictionary<string, UnitType> unitTypes = new Dictionary<string, UnitType>();
-			unitTypes.Add("Test", UnitType.UM);
-			unitTypes.Add("Test2", UnitType.MM);
+			unitTypes.Add("Test", UnitType.Linear);
+			unitTypes.Add("Test2", UnitType.Linear);
 			StatTablvalteVel = new StatTablvalteVelViewModel(unitTypes);
 
 			CycleTriStateGlyphCommand = new RelayCommand(CycleTriStateGlyph);

@@ -1,6 +1,7 @@
 using System;
 
 using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.WinUI;
 
 using Microsoft.Extensions.DependencyInjection;
@@ -61,7 +62,7 @@ internal class ControllerViewModel : ObservableObject
 
 	public bool IsConnecting => Controller.State is DeviceState.Connecting;
 
-	public bool IsAvailable => Controller.State is DeviceState.Starting;
+	public bool IsAvailable => Controller.State is DeviceState.Ready;
 
 	public bool IsBusy => Controller.State is DeviceState.Busy;
 

@@ -313,7 +313,7 @@ namespace AlbeNex.LR.UI11.ViewModels
         {
             // When the instrument goes inactive, a running test is asked to stop; the enabled
             // states are refreshed on every state change.
-            if (newState == DeviceState.Inactive)
+            if (newState == DeviceState.Disconnected)
             {
                 _flipTestOperation.StopRequested = true;
             }

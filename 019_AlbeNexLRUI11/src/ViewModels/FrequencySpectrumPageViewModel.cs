@@ -165,7 +165,7 @@ internal partial class FrequencySpectrumPageViewModel : ControllerViewModel, INa
 
     protected override void OnControllerStateChanged(DeviceState oldState, DeviceState newState)
     {
-        if (oldState == DeviceState.Connecting && newState == DeviceState.Connected)
+        if (oldState == DeviceState.Connecting && newState == DeviceState.Ready)
         {
             // Subscribes again on reconnect without unsubscribing first.
             Controller.OnTelemetryData += Controller_OnTelemetryData;

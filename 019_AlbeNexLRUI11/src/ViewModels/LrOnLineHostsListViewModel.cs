@@ -52,13 +52,13 @@ namespace AlbeNex.LR.UI11.ViewModels
                 var status = _info.Status;
                 var result = status switch
                 {
-                    _ when status.HasFlag(LrStatus.Mv100) => "Mv100",
-                    _ when status.HasFlag(LrStatus.Mv250) => "Mv250",
-                    _ when status.HasFlag(LrStatus.Mv200) => "Mv200",
-                    _ when status.HasFlag(LrStatus.Mv300) => "Mv300",
-                    _ when status.HasFlag(LrStatus.ApDis) => "APDIS",
-                    _ when status.HasFlag(LrStatus.Mv5x) => "MV5X",
-                    _ when status.HasFlag(LrStatus.Unknown) => "???",
+                    _ when status.HasFlag(LrStatus.Clr100) => "Mv100",
+                    _ when status.HasFlag(LrStatus.Clr250) => "Mv250",
+                    _ when status.HasFlag(LrStatus.Clr200) => "Mv200",
+                    _ when status.HasFlag(LrStatus.Clr300) => "Mv300",
+                    _ when status.HasFlag(LrStatus.Clr400) => "APDIS",
+                    _ when status.HasFlag(LrStatus.Clr500) => "MV5X",
+                    _ when status.HasFlag(LrStatus.Undefined) => "???",
                     _ => string.Empty,
                 };
 
@@ -70,7 +70,7 @@ namespace AlbeNex.LR.UI11.ViewModels
             }
         }
 
-        public bool IsAvailable => !_info.Status.HasFlag(LrStatus.InUse);
+        public bool IsAvailable => !_info.Status.HasFlag(LrStatus.Unavailable);
 
         public string IsAvailableStr => IsAvailable ? "Available" : string.Empty;
 
@@ -98,7 +98,7 @@ namespace AlbeNex.LR.UI11.ViewModels
             {
                 // Only MV5X devices get a status colour; all other types are grey whatever their
                 // state, matching CanConnectTo which allows only MV5X.
-                if (!_info.Status.HasFlag(LrStatus.Mv5x))
+                if (!_info.Status.HasFlag(LrStatus.Clr500))
                     return new SolidColorBrush(Colors.DarkGray);
                 // Initializing outranks warming up, and both outrank in-use, so a device that is
                 // both initializing and in use shows gold.
@@ -116,14 +116,14 @@ namespace AlbeNex.LR.UI11.ViewModels
         /// Connecting requires an MV5X that is not in use and not initializing; warming up does not
         /// block it.
         /// </summary>
-        public bool CanConnectTo => _info.Status.HasFlag(LrStatus.Mv5x) && IsAvailable && !IsInitializing;
+        public bool CanConnectTo => _info.Status.HasFlag(LrStatus.Clr500) && IsAvailable && !IsInitializing;
 
         public static int GenerationCompare(LrOnlineHostViewModel a, LrOnlineHostViewModel b)
         {
             // Masks the status down to the type flags and compares them as numbers, so a higher
             // flag value sorts first and devices of the same type compare equal.
-            var genA = a._info.Status & (LrStatus.Mv100 | LrStatus.Mv250 | LrStatus.Mv200 | LrStatus.Mv300 | LrStatus.ApDis | LrStatus.Mv5x);
-            var genB = b._info.Status & (LrStatus.Mv100 | LrStatus.Mv250 | LrStatus.Mv200 | LrStatus.Mv300 | LrStatus.ApDis | LrStatus.Mv5x);
+            var genA = a._info.Status & (LrStatus.Clr100 | LrStatus.Clr250 | LrStatus.Clr200 | LrStatus.Clr300 | LrStatus.Clr400 | LrStatus.Clr500);
+            var genB = b._info.Status & (LrStatus.Clr100 | LrStatus.Clr250 | LrStatus.Clr200 | LrStatus.Clr300 | LrStatus.Clr400 | LrStatus.Clr500);
             if (genA > genB)
                 return -1;
             if (genA < genB)

@@ -3,6 +3,8 @@ using System.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.Comm11.Core;
+using AlbeNex.LR.Comm11.Messaging;
+using AlbeNex.LR.Common11;
 
 namespace AlbeNex.LR.UI11.ViewModels;
 
@@ -98,7 +100,7 @@ internal partial class LrSettingsViewModel : ControllerViewModel, INavigationAwa
         get
         {
             return SelectedNode is not null
-                ? (SelectedNode.Entries.Any(static entry => entry.ValueState != ConfigEntryVM.EntryState.NotChanged) &&
+                ? (SelectedNode.Entries.Any(static entry => entry.ValueState != ConfigEntryVM.EntryState.Unchanged) &&
                    (Controller.IsConnected ||
                     SelectedNode.Entries.Any(static entry => entry.Path.Contains("Application"))))
                 : false;
@@ -398,7 +400,7 @@ internal partial class LrSettingsViewModel : ControllerViewModel, INavigationAwa
         {
             foreach (var entry in SelectedNode.Entries)
             {
-                if (entry.ValueState != ConfigEntryVM.EntryState.NotChanged)
+                if (entry.ValueState != ConfigEntryVM.EntryState.Unchanged)
                 {
                     entry.DiscardChanges();
                 }

@@ -165,7 +165,7 @@ internal partial class SelfTestPageViewModel : ControllerViewModel, INavigationA
 
     protected override void OnControllerStateChanged(DeviceState oldState, DeviceState newState)
     {
-        if (newState == DeviceState.Emergency)
+        if (newState == DeviceState.Error)
         {
             // In an emergency, only the stop flag is set here. Stopping the controller itself is
             // left to the device state change.
@@ -175,7 +175,7 @@ internal partial class SelfTestPageViewModel : ControllerViewModel, INavigationA
         RaiseEnabledPropertyChanges();
 
         // Update thresholds on change to connected state
-        if (oldState == DeviceState.Initial && newState == DeviceState.Connected)
+        if (oldState == DeviceState.Connecting && newState == DeviceState.Ready)
             InitializeThresholds();
     }
 

@@ -30,8 +30,8 @@ internal partial class SystemStatusControlViewModel: ControllerViewModel, INavig
     {
         // The shown set depends on the device type read at construction; later type changes
         // rebuild from these same lists.
-        DeviceEntryList = SystemType == DeviceType.Lri ? "Range|Intensity" : "Azimuth|Elevation|Range|Intensity";
-        EnvEntryList = SystemType == DeviceType.Lri ? "LRM Module Temp|LRM Driver Board Temp" : "Air Temp|Head Temp";
+        DeviceEntryList = SystemType == DeviceType.DepthProbe ? "Range|Intensity" : "Azimuth|Elevation|Range|Intensity";
+        EnvEntryList = SystemType == DeviceType.DepthProbe ? "LRM Module Temp|LRM Driver Board Temp" : "Air Temp|Head Temp";
     }
 
     private DeviceType SystemType => Controller.FirmwareSettings.Properties.DeviceType;
@@ -65,10 +65,10 @@ internal partial class SystemStatusControlViewModel: ControllerViewModel, INavig
             {
                 case "Azimuth":
                 case "Elevation":
-                    entries.Add(new SystemStatusEntryViewModel(entry, UnitType.Angle, double.NaN));
+                    entries.Add(new SystemStatusEntryViewModel(entry, UnitType.Angular, double.NaN));
                     break;
                 case "Range":
-                    entries.Add(new SystemStatusEntryViewModel(entry, UnitType.Distance, double.NaN));
+                    entries.Add(new SystemStatusEntryViewModel(entry, UnitType.Linear, double.NaN));
                     break;
                 case "Intensity":
                 case "Focus Stage":

@@ -158,7 +158,7 @@
             // The sphere is searched around where the instrument currently points, not around the
             // stored Az/El/Range, so MoveTo is expected to run first; the radius passed is half
             // the target diameter.
-            var (measurement, error) = await Controller.MeasureMatteSphereAsync((AzElRange)Controller.CurrentPosition, Diameter / 2, controllerLock, Compensations.AllCompensations);
+            var (measurement, error) = await Controller.MeasureMatteSphereAsync((AzElRange)Controller.CurrentPosition, Diameter / 2, controllerLock, Compensations.All);
             if (error != string.Empty)
             {
               ViewModel.AddLog($"Error measuring TB: {error}", LogLevel.Error);

@@ -113,10 +113,10 @@ namespace AlbeNex.LR.UI11.ViewModels
         /// Populates <paramref name="menu"/> with a single-check list of levels:
         /// <list type="bullet">
         /// <item><description>
-        /// <see cref="UserLevel.None"/> and <see cref="UserLevel.Manager"/> are always offered.
+        /// <see cref="UserLevel.None"/> and <see cref="UserLevel.Service"/> are always offered.
         /// </description></item>
         /// <item><description>
-        /// <see cref="UserLevel.Administrator"/> is offered when the user holds
+        /// <see cref="UserLevel.Production"/> is offered when the user holds
         /// Control <i>or</i> is currently at Administrator or Developer level.
         /// </description></item>
         /// <item><description>
@@ -131,14 +131,14 @@ namespace AlbeNex.LR.UI11.ViewModels
             bool controlDown = IsKeyDown(VirtualKey.Control);
             bool altDown = IsKeyDown(VirtualKey.Menu);
 
-            List<UserLevel> target = new List<UserLevel> { UserLevel.None, UserLevel.Manager };
+            List<UserLevel> target = new List<UserLevel> { UserLevel.None, UserLevel.Service };
             // Once at Administrator or Developer, the entry stays visible without the modifier so
             // the current level is always shown checked.
             bool adminUnlocked = controlDown
-                || current is UserLevel.Administrator or UserLevel.Developer;
+                || current is UserLevel.Production or UserLevel.Developer;
             if (adminUnlocked)
             {
-                target.Add(UserLevel.Administrator);
+                target.Add(UserLevel.Production);
             }
             // The non-short-circuit & is equivalent here; both flags are already computed plain
             // bools.

@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -167,14 +168,14 @@ internal sealed partial class DrawVideoApp
         }
     }
 
-    public double VideoWidth { get; private set; } = NativeVideoModeCatalog.AvailableVideoModes[VideoQuality.Apollo].Width;
+    public double VideoWidth { get; private set; } = NativeVideoModeCatalog.AvailableVideoModes[VideoQuality.Hd].Width;
 
     public DrawVideoApp(SwapChainPanel panel)
     {
         _panel = panel;
         _instanceId = Interlocked.Increment(ref s_nextInstanceId);
         var iid = typeof(VorticeWinUI.ISwapChainPanelNative).GUID;
-        ((WinRT.IWinRTObject)_panel).NativeObject.TryAs(iid, out var abi).CheckError();
+        Marshal.ThrowExceptionForHR(((WinRT.IWinRTObject)_panel).NativeObject.TryAs(iid, out var abi));
         _panelNative = new VorticeWinUI.ISwapChainPanelNative(abi);
         // The renderer is created on the UI thread and given its first metrics and transform
         // before the render thread exists. After that, it is used only from RenderLoop.
@@ -619,6 +620,18 @@ internal sealed partial class DrawVideoApp
         while (Volatile.Read(ref _renderThreadExited) == 0);
 
         throw new InvalidOperationException("Unable to " + operationName + " because the native UI11 video render thread has exited.");
+    }
+
+    /// <summary>
+    /// Poisons the renderer when a native tick has been running longer than <see cref="TickTimeout"/>.
+    /// </summary>
+    private void OnTickWatchdog(object? state)
+    {
+        if (Volatile.Read(ref _tickInFlight) == 0)
+            return;
+        var started = Volatile.Read(ref _tickStartedTimestamp);
+        if (started != 0 && StopwatchElapsed(started) > TickTimeout)
+            MarkPoisoned($"The native UI11 video render tick did not finish within {TickTimeout.TotalSeconds:0} s.", reportError: true);
     }
 
     private static TimeSpan StopwatchElapsed(long started)

@@ -15,12 +15,12 @@ internal static class NativeVideoModeCatalog
     public static readonly IReadOnlyDictionary<VideoQuality, NativeVideoModeInfo> AvailableVideoModes =
         new Dictionary<VideoQuality, NativeVideoModeInfo>
         {
-            [VideoQuality.High] = new()
+            [VideoQuality.Hd] = new()
             {
                 Width = 1080,
                 Pipelines = new Dictionary<VideoSource, string>
                 {
-                    [VideoSource.Pylon] =
+                    [VideoSource.LaserRadar] =
                         "udpsrc port={udpPort} buffer-size=2097152 ! application/x-rtp,media=video,clock-rate=90000,encoding-name=H264,payload=96,sprop-parameter-sets=\"Z0JAKpZUAiARPLKg,aM48gA==\" ! rtph264depay ! h264parse ! d3d11h264dec name=video_decoder ! d3d11convert name=video_converter ! video/x-raw(memory:D3D11Memory),format=BGRA ! appsink name=video_sink sync=false async=false max-buffers=1 drop=true",
                     [VideoSource.TestPattern] =
                         "videotestsrc ! video/x-raw,format=NV12,width=1080,height=1080,framerate=30/1 ! d3d11upload name=video_decoder ! d3d11convert name=video_converter ! video/x-raw(memory:D3D11Memory),format=BGRA ! appsink name=video_sink emit-signals=false sync=false max-buffers=2 drop=true",
@@ -29,12 +29,12 @@ internal static class NativeVideoModeCatalog
                 },
                 JetsonPipeline = string.Empty,
             },
-            [VideoQuality.High4K] = new()
+            [VideoQuality.Fourk] = new()
             {
                 Width = 3120,
                 Pipelines = new Dictionary<VideoSource, string>
                 {
-                    [VideoSource.Pylon] =
+                    [VideoSource.LaserRadar] =
                         "udpsrc port={udpPort} buffer-size=2097152 ! application/x-rtp,media=video,clock-rate=90000,encoding-name=H264,payload=96,sprop-parameter-sets=\"Z0JANJZUAYYDDyA=,aM48gA==\" ! rtph264depay ! h264parse ! d3d11h264dec name=video_decoder ! d3d11convert name=video_converter ! video/x-raw(memory:D3D11Memory),format=BGRA ! appsink name=video_sink sync=false async=false max-buffers=1 drop=true",
                     [VideoSource.TestPattern] =
                         "videotestsrc ! video/x-raw,format=NV12,width=3120,height=3120,framerate=30/1 ! d3d11upload name=video_decoder ! d3d11convert name=video_converter ! video/x-raw(memory:D3D11Memory),format=BGRA ! appsink name=video_sink emit-signals=false sync=false max-buffers=2 drop=true",

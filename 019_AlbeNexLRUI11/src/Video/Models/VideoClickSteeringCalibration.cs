@@ -13,7 +13,7 @@ internal static class VideoClickSteeringCalibration
         // there is no controller or the setting is null.
         return quality switch
         {
-            VideoQuality.High4K => controller?.DesktopSettings.Properties.FourkRadiansPerPixel ?? 0.000052,
+            VideoQuality.Fourk => controller?.DesktopSettings.Properties.FourkRadiansPerPixel ?? 0.000052,
             _ => controller?.DesktopSettings.Properties.HdRadiansPerPixel ?? 0.000116,
         };
     }

@@ -9,6 +9,8 @@ internal interface IVideoControls
 {
     void Start(VideoQuality resolution, VideoSource source, IPAddress sourceAddress, int udpPort);
 
+    void Restart(VideoQuality resolution, VideoSource source, IPAddress sourceAddress, int udpPort);
+
     void Stop();
 
     void Shutdown();

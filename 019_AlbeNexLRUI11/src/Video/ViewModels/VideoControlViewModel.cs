@@ -239,9 +239,9 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
         {
             // Only two transitions act here: Connecting to Operational, which reconnects, and any
             // change to Off, which disconnects. All other state changes leave the video as it is.
-            if (!(oldState == DeviceState.Connecting && newState == DeviceState.Operational) && newState != DeviceState.Off)
+            if (!(oldState == DeviceState.Connecting && newState == DeviceState.Ready) && newState != DeviceState.Disconnected)
                 return;
-            var connected = newState != DeviceState.Off;
+            var connected = newState != DeviceState.Disconnected;
 
             void OnUiThread()
             {
@@ -376,17 +376,17 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
             }
             // Any selected video source other than None is treated as a healthy stream, and the
             // monitor status below is not checked.
-            if (Controller != null && Controller.VideoSource != Comm11.Channels.VideoSource.None)
+            if (Controller != null && Controller.VideoSource != Comm11.Channels.VideoSource.LaserRadar)
             {
                 VideoMonitorStreamOk = true;
                 VideoMonitorStreamStatusMsg = "";
                 return;
             }
             // A null controller is reported the same way as an inactive monitor.
-            var (status, videoInfo) = Controller?.VideoStatus ?? (VideoMonitorStatus.VideoMonitorInactive, null);
+            var (status, videoInfo) = Controller?.VideoStatus ?? (VideoMonitorStatus.NotConnected, null);
             switch (status)
             {
-                case VideoMonitorStatus.VideoMonitorStreaming:
+                case VideoMonitorStatus.Connected:
                     if (videoInfo == null)
                     {
                         VideoMonitorStreamOk = false;
@@ -404,12 +404,12 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
                     VideoMonitorStreamStatusMsg = string.Empty;
                     break;
 
-                case VideoMonitorStatus.VideoMonitorInactive:
+                case VideoMonitorStatus.NotConnected:
                     VideoMonitorStreamOk = false;
                     VideoMonitorStreamStatusMsg = "No network connection to video device.";
                     break;
 
-                case VideoMonitorStatus.VideoMonitorActivating:
+                case VideoMonitorStatus.TryingToConnect:
                     VideoMonitorStreamOk = false;
                     VideoMonitorStreamStatusMsg = "Unable to establish network connection to video device. Retrying...";
                     break;
@@ -431,8 +431,8 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
             {
                 var position = Controller?.CurrentPosition;
                 CurrentElevation = position?.El ?? double.NaN;
-                CurrentAzimuthDisplay = FormatOverlayValue(UnitType.Angle, position?.Az ?? double.NaN);
-                CurrentElevationDisplay = FormatOverlayValue(UnitType.Angle, position?.El ?? double.NaN);
+                CurrentAzimuthDisplay = FormatOverlayValue(UnitType.Angular, position?.Az ?? double.NaN);
+                CurrentElevationDisplay = FormatOverlayValue(UnitType.Angular, position?.El ?? double.NaN);
                 // Without a controller, NaN angles and focus stage -1 are passed, so the PMA
                 // fields read as unknown and the range display shows "N/A".
                 UpdatePmaValuesCore(Controller?.CurrentPmaValues ?? new PmaValues { Az = double.NaN, El = double.NaN, FocusStage = -1 });
@@ -453,7 +453,7 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
             CurrentPmaAz = pmaValues.Az;
             CurrentPmaEl = pmaValues.El;
             CurrentFocusedRange = Controller?.CurrentFocusedRange ?? double.NaN;
-            CurrentRangeDisplay = FormatOverlayValue(UnitType.Length, CurrentFocusedRange);
+            CurrentRangeDisplay = FormatOverlayValue(UnitType.Linear, CurrentFocusedRange);
         }
 
         private void UpdateBeamPositionQuality()
@@ -465,7 +465,7 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
 
             DispatcherQueue.TryRunOrEnqueue(() =>
             {
-                var quality = Controller?.CurrentPosition?.Quality;
+                var quality = Controller?.CurrentPosition.Quality;
                 // A null quality makes the comparison false, so the background stays transparent.
                 // It turns green only when the quality is strictly above the threshold, so 30
                 // against a threshold of 30 stays transparent.
@@ -499,7 +499,7 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
             var displayValue = UnitsHelper.SystemToUserUnits(unitType, value);
             var unitLabel = UnitsHelper.UnitsToAbbreviation(unitType);
             // Angles in degrees use the degree sign instead of the "deg" abbreviation.
-            if (unitType == UnitType.Angle && unitLabel == "deg")
+            if (unitType == UnitType.Angular && unitLabel == "deg")
             {
                 unitLabel = "°";
             }
@@ -777,10 +777,10 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
             {
                 var clientHwnd = _windowManagerService.TryGetClientHwnd("Video", Controller);
                 _windowManagerService.ShowModeless(
-                    contentType: typeof(BeamPositionPageViewModel),
+                    viewModelType: typeof(BeamPositionPageViewModel),
                     title: "Beam Position",
                     controller: Controller,
-                    parent: clientHwnd);
+                    clientHwnd: clientHwnd);
             }
             catch (Exception ex)
             {
@@ -801,10 +801,10 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
             {
                 var clientHwnd = _windowManagerService.TryGetClientHwnd("Video", Controller);
                 _windowManagerService.ShowModeless(
-                    contentType: typeof(EnvironmentPageViewModel),
+                    viewModelType: typeof(EnvironmentPageViewModel),
                     title: "Environment",
                     controller: Controller,
-                    parent: clientHwnd);
+                    clientHwnd: clientHwnd);
             }
             catch (Exception ex)
             {

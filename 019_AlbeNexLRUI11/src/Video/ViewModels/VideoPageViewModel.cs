@@ -88,7 +88,7 @@ internal partial class VideoPageViewModel : ControllerViewModel, INavigationAwar
             if (snapshot == null || snapshot.Length == 0)
                 throw new Exception($"Capture {snapshotDescription} video snapshot failed.");
 
-            var saveFileName = await _uiService.SaveFile(new()
+            var saveFileName = await _uiService.SaveFile(new PickerConfig()
             {
                 PreferredLocation = PickerLocationId.PicturesLibrary,
                 FileName = PathHelper.NameWithDate(filePrefix, ".jpg"),

@@ -11,6 +11,26 @@ namespace AlbeNex.LR.Common11.Utils;
 internal static class ValidationHelper
 {
     /// <summary>
+    /// A limits string: group 1 a range "[a,b]" / "(a,b)" (groups 2-5: opening delimiter, start, end, closing
+    /// delimiter; "pi"/"-pi" allowed as bounds), or group 6 a choice list "{A|B|C}".
+    /// </summary>
+    public static readonly System.Text.RegularExpressions.Regex LimitsRegex = new(
+        @"^\s*(?:((\[|\()\s*(-?pi|[-+]?[0-9]*\.?[0-9]+(?:[eE][-+]?[0-9]+)?)\s*,\s*(-?pi|[-+]?[0-9]*\.?[0-9]+(?:[eE][-+]?[0-9]+)?)\s*(\]|\)))|(\{[^}]*\}))\s*$");
+
+    /// <summary>A range as two operator/value pairs, e.g. "[0,100]" gives "≥", "0", "≤", "100"; none for other limits.</summary>
+    public static string[] FormatReadableLimits(string limits)
+    {
+        var match = LimitsRegex.Match(limits ?? string.Empty);
+        if (!match.Success || !match.Groups[1].Success)
+            return [];
+        return
+        [
+            match.Groups[2].Value == "[" ? "≥" : ">", match.Groups[3].Value,
+            match.Groups[5].Value == "]" ? "≤" : "<", match.Groups[4].Value,
+        ];
+    }
+
+    /// <summary>
     /// Throws ArgumentException when the value is outside the limits.
     /// </summary>
     public static void ValidateValue<T>(this T value, string limits, bool isInteger = false)

@@ -13,7 +13,7 @@ namespace AlbeNex.LR.UI11.Pages
                 return;
             _contentLoaded = true;
             global::Microsoft.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///AlbeNex.LR.UI11/Pages/ModalWindow.xaml"), global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
-            ModalFrame = (global::Microsoft.UI.Xaml.Controls.Frame)(global::Microsoft.UI.Xaml.FrameworkElement)this.Content.FindName("ModalFrame");
+            ModalFrame = (global::Microsoft.UI.Xaml.Controls.Frame)((global::Microsoft.UI.Xaml.FrameworkElement)this.Content).FindName("ModalFrame");
         }
     }
 }

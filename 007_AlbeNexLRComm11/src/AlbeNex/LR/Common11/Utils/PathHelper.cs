@@ -290,6 +290,8 @@ public static class PathHelper
     /// </summary>
     public static string UserRootFolder(string host) => CreatedFolder($@"{GetDefaultFolder()}\{host}");
 
+    public static string UserRootFolder() => CreatedFolder(GetDefaultFolder());
+
     public static string UserMeasurementsFolder(string host) => MeasurementsFolder(host);
 
     public static string CalibrationFolder(string host) => UserCalibrationFolder(host);
