@@ -7,6 +7,6 @@ namespace AlbeNex.LR.ToolkitUI6
     /// <summary>
     /// The first member of each result enum is the valid case and is also the default value.
     /// </summary>
-    internal enum ValidateHostsFileResult { HostsFileValid, MultipleAddressInHostsFile, AddressNotInHostsFile }
-    internal enum ValidateNetCfgFileResult { NetCfgFileValid, DhcpAddressInNetCfgFile, AddressNotInNetCfgFile }
+    internal enum ValidateHostsFileResult { HostsFileValid, MultipleAddressInHostsFile, AddressNotInHostsFile, Valid = HostsFileValid }
+    internal enum ValidateNetCfgFileResult { NetCfgFileValid, DhcpAddressInNetCfgFile, AddressNotInNetCfgFile, NoError = NetCfgFileValid }
 }

@@ -5,7 +5,7 @@
 // at either end of the rail with a kill-all-motion request (which is how homing finds the end).
 // The carriage carries the interferometer's retroreflector: its position (mm) is written to
 // $TMPDIR/albenex-calibration-rail.pos, where the laser stand-in (stubs/keysight) reads it.
-// Only the members AriesController uses are here.
+// Only the members the AriesControllers (014, and 042 through ComACRServerLib.Channel) use are here.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -139,6 +139,19 @@ namespace ComACRServer
                         break;
                     case "P4392":
                         if (_faulted) word |= 1 << DriveFaultBit;
+                        break;
+                    case "P4096":
+                        // Limit sensors: bit 0 positive, bit 1 negative, set while closed; the
+                        // sensor at an end of the rail is open while the carriage is there.
+                        word = 3;
+                        if (PositionAt(now) >= RailLength) word &= ~1;
+                        if (PositionAt(now) <= 0.0) word &= ~2;
+                        break;
+                    case "P4272":
+                    case "P8208":
+                    case "P12288":
+                    case "P12295":
+                        // Further master/axis status words with nothing to report here.
                         break;
                     default:
                         throw new ArgumentException($"ACR channel: unknown parameter {parameter}");
