@@ -663,7 +663,7 @@ namespace AlbeNex.LR.Core
         CLR_MEASURE_DOPPLER_ACCELERATION = 4663,
         ClrAlign = 4664,
         ClrCameraSetZoomFactor = 4665,
-        ClrDopplerAccelerationStreamData = 4666,
+        ClrDopplerAccelerationStreamData = CLR_UPDATE_DOPPLER_ACC_STREAM,
         ClrEmbeddedDiskSpace = 4667,
         ClrEnableRedLaserFocus = 4668,
         ClrEnvironmentSensors = 4669,
