@@ -149,7 +149,7 @@ class LrAgentImpl : LrAgent.LrAgentBase
             var basePeriod = TimeSpan.FromMilliseconds(250);
 
             notificationHandler = (_, e) =>
-                notificationQueue.Enqueue(new NotificationItem { Level = e.Level, Message = e.Message });
+                notificationQueue.Enqueue(new NotificationItem { Level = (AlbeNex.LR.Api.Grpc.NotificationLevel)e.Level, Message = e.Message });
 
             ConnectStreamEnvironment.SubscribeNotifications(connection, notificationHandler);
 
@@ -905,14 +905,14 @@ class LrAgentImpl : LrAgent.LrAgentBase
     private static DiagnosticsStatusLevel MapDiagnosticsLevel(
         DiagnosticsAdvisoryLevel timeLevel, DiagnosticsAdvisoryLevel tempLevel)
     {
-        // The worse of the two advisory levels wins, for example Good and Old give Old, which maps
+        // The worse of the two advisory levels wins, for example Normal and Critical give Critical, which maps
         // to Serious. This relies on the enum values being ordered by severity.
         var combined = (DiagnosticsAdvisoryLevel)Math.Max((int)timeLevel, (int)tempLevel);
         return combined switch
         {
-            DiagnosticsAdvisoryLevel.Good          => DiagnosticsStatusLevel.Ok,
-            DiagnosticsAdvisoryLevel.Oldish        => DiagnosticsStatusLevel.Warning,
-            DiagnosticsAdvisoryLevel.Old           => DiagnosticsStatusLevel.Serious,
+            DiagnosticsAdvisoryLevel.Normal        => DiagnosticsStatusLevel.Ok,
+            DiagnosticsAdvisoryLevel.Warn          => DiagnosticsStatusLevel.Warning,
+            DiagnosticsAdvisoryLevel.Critical      => DiagnosticsStatusLevel.Serious,
             _                                      => DiagnosticsStatusLevel.Unknown,
         };
     }

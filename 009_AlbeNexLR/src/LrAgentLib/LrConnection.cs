@@ -912,9 +912,9 @@ namespace AlbeNex.LR.LrAgentLib
                 SendCommandReceivedMessage($"MeasureGeTargets({targets.Count} target{s})");
                 Controller.MeasureGeTargetsAsync(
                     targets: targets,
-                    defaultMode: mode,
+                    measurementMode: mode,
                     captureSnapshotPerTarget: capture,
-                    progressCallback: args => IProgress_OnProgress(null, args)).GetAwaiter().GetResult();
+                    onProgress: args => IProgress_OnProgress(null, args)).GetAwaiter().GetResult();
                 SendCommandResponseMessage(
                     $"Success: Finished measuring {targets.Count} target{s} ({sw.Elapsed.TotalMilliseconds:F3}ms )");
             }
@@ -1166,7 +1166,7 @@ namespace AlbeNex.LR.LrAgentLib
             return format switch
             {
                 VideoFrameFormat.Jpg => AlbeNex.LR.Mv5Video.ImageFormat.Jpg,
-                VideoFrameFormat.Bgr24 => AlbeNex.LR.Mv5Video.ImageFormat.Bgr24,
+                VideoFrameFormat.Bgr24 => AlbeNex.LR.Mv5Video.ImageFormat.Bgr,
                 _ => throw new NotSupportedException($"Unsupported video frame format '{format}'.")
             };
         }
@@ -1175,7 +1175,7 @@ namespace AlbeNex.LR.LrAgentLib
         {
             return format switch
             {
-                AlbeNex.LR.Mv5Video.ImageFormat.Bgr24 => VideoFrameFormat.Bgr24,
+                AlbeNex.LR.Mv5Video.ImageFormat.Bgr => VideoFrameFormat.Bgr24,
                 AlbeNex.LR.Mv5Video.ImageFormat.Jpg => VideoFrameFormat.Jpg,
                 _ => throw new NotSupportedException($"Unsupported snapshot image format '{format}'.")
             };
@@ -1598,8 +1598,8 @@ namespace AlbeNex.LR.LrAgentLib
                 // The factor is units per radian; 57.29577951308232 is 180/π for degrees.
                 AngularUnit? angularUnit = request.AngularConversion switch
                 {
-                    _ when Math.Abs(request.AngularConversion - 1.0)              < 1e-9 => AngularUnit.Radian,
-                    _ when Math.Abs(request.AngularConversion - 57.29577951308232) < 1e-6 => AngularUnit.Degree,
+                    _ when Math.Abs(request.AngularConversion - 1.0)              < 1e-9 => AngularUnit.Radians,
+                    _ when Math.Abs(request.AngularConversion - 57.29577951308232) < 1e-6 => AngularUnit.Degrees,
                     _ => null
                 };
 

@@ -21,24 +21,24 @@ internal interface IWindowManagerService
     Window? FindPageWindow(Page page, Controller controller);
 
     Task ShowModalPageAsync<T>(Page parentPage, string? title = null, ModalDialogOptions? options = null) where T : Page;
-    Task ShowModalPageAsync<T>(Window parentWindow, string? title = null, ModalDialogOptions? options = null, Controller? controller = null) where T : Page;
+    Task ShowModalPageAsync<T>(Window parent, string? headerText = null, ModalDialogOptions? options = null, Controller? controller = null) where T : Page;
     Task<TResult?> ShowModalPageAsync<TPage, TResult>(Page parentPage, string? title = null, ModalDialogOptions? options = null) where TPage : Page;
-    Task<TResult?> ShowModalPageAsync<TPage, TResult>(Window parentWindow, string? title = null, ModalDialogOptions? options = null, Controller? controller = null) where TPage : Page;
+    Task<TResult?> ShowModalPageAsync<TPage, TResult>(Window parent, string? headerText = null, ModalDialogOptions? options = null, Controller? controller = null) where TPage : Page;
 }
 
 /// <summary>Raised when a modeless window of a title and controller opens or closes.</summary>
 internal class ModelessWindowEventArgs : EventArgs
 {
-    public ModelessWindowEventArgs(string title, Controller controller, bool isVisible)
+    public ModelessWindowEventArgs(string title, Controller controller, bool isOpen)
     {
         Title = title;
         Controller = controller;
-        IsVisible = isVisible;
+        IsOpen = isOpen;
     }
 
     public string Title { get; }
     public Controller Controller { get; }
-    public bool IsVisible { get; }
+    public bool IsOpen { get; }
 }
 
 /// <summary>Raised when a window that belongs to a controller is activated.</summary>
