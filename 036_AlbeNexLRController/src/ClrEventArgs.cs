@@ -43,5 +43,13 @@ namespace AlbeNex.LR.Controller
         /// the controller attaches; null otherwise.
         /// </summary>
         public ITxnError Error { get; set; }
+
+        /// <summary>
+        /// The message code of the reply's transaction.
+        /// </summary>
+        public AlbeNex.LR.Core.ClrCode Code
+        {
+            get { return _txn != null ? _txn.ClrCode : default(AlbeNex.LR.Core.ClrCode); }
+        }
     }
 }

@@ -120,7 +120,7 @@ namespace AlbeNex.LR.ToolkitUI6
         BeginInvoke(new EventHandler<ClrEventArgsTxn<ITxnClrConfiguration>> (Controller_OnConfiguration), new object[] {sender, e});
         return;
       }
-      if (e.Code == ClrRetCode.Success)
+      if (e.Code == ClrCode.Success)
       {
         if (e.Txn.ConfigData is CfgLinearization)
         {

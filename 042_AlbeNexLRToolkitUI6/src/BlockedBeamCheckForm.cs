@@ -137,15 +137,15 @@ namespace AlbeNex.LR.ToolkitUI6
                 {
                     // Save Off Current Stacking
                     Invoke(new stringDelegate(FireStatusUpdate), "Setting Blocked Beam Check Settings");
-                    TxnClrSigProc sigproc = Controller.SynchronousCallWrapper.GetSigProc() as TxnClrSigProc;
+                    TxnClrSigProc sigproc = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetSigProc() as TxnClrSigProc;
                     uint stacking = sigproc.Stacking;
 
                     // Change settings for test
                     sigproc.Stacking = (uint)_settings.Stacking;
-                    Controller.SynchronousCallWrapper.SetSigProc(sigproc);
+                    ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetSigProc(sigproc);
 
                     // Disable AFC if no APDIS
-                    ICfgGeneric cfg = Controller.SynchronousCallWrapper.GetConfig(ConfigType.conf_apollo);
+                    ICfgGeneric cfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.conf_apollo);
                     bool afcEnable = false;
                     if (!IsAPDIS)
                     {
@@ -154,7 +154,7 @@ namespace AlbeNex.LR.ToolkitUI6
                         // only when it was read.
                         afcEnable = bool.Parse(cfg["AutoCameraFocus", "Enable"]);
                         cfg["AutoCameraFocus", "Enable"] = false.ToString(CultureInfo.InvariantCulture);
-                        Controller.SynchronousCallWrapper.SetConfig(cfg);
+                        ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig(cfg);
                     }
 
                     // Save off current focus, and then expand focus limits temporarily
@@ -188,12 +188,12 @@ namespace AlbeNex.LR.ToolkitUI6
                     // reports.
                     Controller.SynchronousCallWrapper.SetFocusLimits(lastLimits[0], lastLimits[1]);
                     sigproc.Stacking = stacking;
-                    Controller.SynchronousCallWrapper.SetSigProc(sigproc);
+                    ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetSigProc(sigproc);
 
                     if (!IsAPDIS)
                     {
                         cfg["AutoCameraFocus", "Enable"] = afcEnable.ToString(CultureInfo.InvariantCulture);
-                        Controller.SynchronousCallWrapper.SetConfig(cfg);
+                        ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig(cfg);
                     }
                     #endregion
 
@@ -401,7 +401,7 @@ namespace AlbeNex.LR.ToolkitUI6
         {
             if (IsClrControllerConnected)
             {
-                TxnClrSigProc sigproc = Controller.SynchronousCallWrapper.GetSigProc() as TxnClrSigProc;
+                TxnClrSigProc sigproc = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetSigProc() as TxnClrSigProc;
                 // The mixing frequency is read after the autofocus completes. It is 0 when the
                 // controller is not connected.
                 return sigproc.Sig1MixingFreq;

@@ -84,7 +84,7 @@ namespace AlbeNex.LR.ToolkitUI6
 			catch (Exception ex)
 			{
 				MError.Dismiss(ex);
-				MessageBox.Show(this, Resources.ExceptionInHostsFile + Environment.NewLine + ex.GetFullMessage(), Resources.Error, MessageBoxButtons.OK,
+				MessageBox.Show(this, Resources.ExceptionInHostsFile + Environment.NewLine + MError.GetFullMessage(ex), Resources.Error, MessageBoxButtons.OK,
 								MessageBoxIcon.Error);
 				DisableForm(-1, false, false, false);
 			}
@@ -104,7 +104,7 @@ namespace AlbeNex.LR.ToolkitUI6
 				catch (Exception ex)
 				{
 					MError.Dismiss(ex);
-					MessageBox.Show(this, Resources.ActualNetMaskRequestError + Environment.NewLine + ex.GetFullMessage(),
+					MessageBox.Show(this, Resources.ActualNetMaskRequestError + Environment.NewLine + MError.GetFullMessage(ex),
 									Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					// After a mask read failure, the node number stays visible while the mask and
 					// the date/time box are hidden.

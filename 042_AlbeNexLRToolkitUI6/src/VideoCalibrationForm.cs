@@ -148,7 +148,7 @@ namespace AlbeNex.LR.ToolkitUI6
             }
 
             // Only GetCameraZoom replies update the set-point control.
-            if (e.Code == ClrEventCode.GetCameraZoom)
+            if (e.Code == ClrCode.GetCameraZoom)
             {
                 _zoom = e.Txn.CameraZoom;
                 numericUpDownSet.Value = Convert.ToDecimal(_zoom);

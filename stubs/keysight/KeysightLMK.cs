@@ -25,12 +25,23 @@ namespace Keysight
         private readonly double _quality;
         private readonly LaserStatus _status;
 
-        public MeasureData(double distance, double qualityPercent, LaserStatus status)
+        private readonly double _airTemp;
+        private readonly double _airPressure;
+
+        public MeasureData(double distance, double qualityPercent, LaserStatus status, double airTemp = 20.0, double airPressure = 760.0)
         {
             _distance = distance;
             _quality = qualityPercent;
             _status = status;
+            _airTemp = airTemp;
+            _airPressure = airPressure;
         }
+
+        /// <summary>Air temperature at the laser's weather sensor, °C.</summary>
+        public double getAirTemp() => _airTemp;
+
+        /// <summary>Air pressure at the laser's weather sensor, mmHg.</summary>
+        public double getAirPressure() => _airPressure;
 
         public double getDistance() => _distance;
 
@@ -78,7 +89,17 @@ namespace Keysight
         {
             if (!_connected)
                 return null;
-            return new MeasureData(_preset + (Carriage() - _carriageAtReset), 100.0, MeasureData.LaserStatus.LASER_STATUS_OK);
+            return new MeasureData(_preset + (Carriage() - _carriageAtReset), 100.0, MeasureData.LaserStatus.LASER_STATUS_OK,
+                LabAir(0, 20.0), LabAir(1, 760.0));
+        }
+
+        /// <summary>
+        /// The lab air the weather sensor reads: ALBENEX_LAB_AIR="°C,mmHg", else 20 °C and 760 mmHg.
+        /// </summary>
+        private static double LabAir(int index, double standard)
+        {
+            var parts = (Environment.GetEnvironmentVariable("ALBENEX_LAB_AIR") ?? string.Empty).Split(',');
+            return parts.Length == 2 && double.TryParse(parts[index], NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : standard;
         }
 
         /// <summary>

@@ -206,6 +206,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public MarkerStyle MarkerStyle { get; set; }
         public int MarkerSize { get; set; } = 5;
         public Color MarkerColor { get; set; } = Color.Empty;
+        public Color MarkerBorderColor { get; set; } = Color.Empty;
         public string ToolTip { get; set; }
         public bool IsValueShownAsLabel { get; set; }
         public DataPointCollection Points { get; }
@@ -271,6 +272,19 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public bool IsDockedInsideChartArea { get; set; } = true;
         public bool Enabled { get; set; } = true;
         public Font Font { get; set; }
+        public Color BorderColor { get; set; } = Color.Empty;
+        public int TextWrapThreshold { get; set; } = 25;
+        public ElementPosition Position { get; } = new ElementPosition();
+    }
+
+    /// <summary>Placement of a chart element in percent of the chart; Auto lets the chart place it.</summary>
+    public class ElementPosition
+    {
+        public bool Auto { get; set; } = true;
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
     }
 
     public class Title : ChartNamedElement

@@ -88,7 +88,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                 catch (Exception ex)
                 {
                     LogManager.GetLogger().ErrorFormat("Error reading focus constants data file '{0}', Line {1}. Exception: {2}",
-                        filename, lineno, ex.GetFullMessage());
+                        filename, lineno, MError.GetFullMessage(ex));
                 }
             }
         }

@@ -118,7 +118,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                     catch (Exception ex)
                     {
                         _log.ErrorFormat("Error reading integrationfocus constants data file '{0}', Line {1}. Exception: {2}",
-                            filename, lineno, ex.GetFullMessage());
+                            filename, lineno, MError.GetFullMessage(ex));
                     }
                     line = sr.ReadLine();
                 }

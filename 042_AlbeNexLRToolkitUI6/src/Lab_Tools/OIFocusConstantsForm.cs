@@ -73,10 +73,10 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             {
                 //Make sure it's not busy
                 while (Controller != null && Controller.Session != null && Controller.Session.IsBusy) ;
-                _sigProcTxn = Controller.SynchronousCallWrapper.GetSigProc(null);
+                _sigProcTxn = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetSigProc(null);
 
                 while (Controller != null && Controller.Session != null && Controller.Session.IsBusy) ;
-                _waveformCfg = Controller.SynchronousCallWrapper.GetConfig(ConfigType.Sys, null);
+                _waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys, null);
             }
             catch (Exception ex)
             {
@@ -168,8 +168,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 				// back after SetConfig because the device may refuse the change, and the
 				// comparison then throws.
 				_waveformCfg["Waveform Board","WaveformSource"] = "0";
-				Controller.SynchronousCallWrapper.SetConfig((ICfgGeneric)_waveformCfg, null);
-				_waveformCfg = Controller.SynchronousCallWrapper.GetConfig(ConfigType.Sys,null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 				if(_waveformCfg["Waveform Board","WaveformSource"] != "0") MError.Throw("Failed to set waveform settings");
 				
 				UpdateDisplay();
@@ -189,8 +189,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 				// did. Only the read-back after SetConfig shows the device state.
 				_waveformCfg["Waveform Board","WaveformSource"] = "1";
 				if(_waveformCfg["Waveform Board","WaveformSource"] != "1") MError.Throw("Failed to set waveform settings");
-				Controller.SynchronousCallWrapper.SetConfig((ICfgGeneric)_waveformCfg, null);
-				_waveformCfg = Controller.SynchronousCallWrapper.GetConfig(ConfigType.Sys,null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 				
 				UpdateDisplay();
 			}
@@ -545,8 +545,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
 			try
 			{
-				Controller.SynchronousCallWrapper.SetConfig((ICfgGeneric)_waveformCfg, null);
-				_waveformCfg = Controller.SynchronousCallWrapper.GetConfig(ConfigType.Sys,null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 			}
 			catch(Exception ex)
 			{
@@ -564,8 +564,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
 			try
 			{
-				Controller.SynchronousCallWrapper.SetConfig((ICfgGeneric)_waveformCfg, null);
-				_waveformCfg = Controller.SynchronousCallWrapper.GetConfig(ConfigType.Sys,null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 			}
 			catch(Exception ex)
 			{
@@ -580,8 +580,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			{
                 //Make sure it's not busy
                 while (Controller != null && Controller.Session != null && Controller.Session.IsBusy) ;
-                _sigProcTxn = Controller.SynchronousCallWrapper.GetSigProc(null);
-				_waveformCfg = Controller.SynchronousCallWrapper.GetConfig(ConfigType.Sys,null);
+                _sigProcTxn = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetSigProc(null);
+				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 				// These are the test settings: source "1" and a DC level of 0. They are sent only
 				// after the sig-proc change below succeeds. If that change throws, the config
 				// edits stay in the local object and never reach the device.
@@ -598,11 +598,11 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 				// to check the Disabled item. The compound "|=" also changes sp.Debug before the
 				// assignment, so the outer assignment adds nothing.
 				sp.Debug = sp.Debug |= (1 << 7);//Turn off AF
-				ITxnClrSigProc txnSigProc = _controller.SynchronousCallWrapper.SetSigProc(sp, null);
+				ITxnClrSigProc txnSigProc = ((ISynchronousCallWrapperInternal)_controller.SynchronousCallWrapper).SetSigProc(sp, null);
 				_sigProcTxn = txnSigProc.Clone() as ITxnClrSigProc;
 			
-				Controller.SynchronousCallWrapper.SetConfig((ICfgGeneric)_waveformCfg, null);
-				_waveformCfg = Controller.SynchronousCallWrapper.GetConfig(ConfigType.Sys,null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 				
 				_initialized = true;
 				UpdateDisplay();
@@ -628,11 +628,11 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 				// Clearing bit 7 turns autofocus back on. The mask is built from an unsigned
 				// literal, and the check further down treats a still-set bit as a failure.
 				sp.Debug = sp.Debug &= ~(1u << 7);//Turn ON AF
-				ITxnClrSigProc txnSigProc = _controller.SynchronousCallWrapper.SetSigProc(sp, null);
+				ITxnClrSigProc txnSigProc = ((ISynchronousCallWrapperInternal)_controller.SynchronousCallWrapper).SetSigProc(sp, null);
 				_sigProcTxn = txnSigProc.Clone() as ITxnClrSigProc;
 			
-				Controller.SynchronousCallWrapper.SetConfig((ICfgGeneric)_waveformCfg, null);
-				_waveformCfg = Controller.SynchronousCallWrapper.GetConfig(ConfigType.Sys,null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 				if(_waveformCfg["Waveform Board","WaveformSource"] != "0") MError.Throw("Failed to set waveform settings");
 				// The settings are read back from the device rather than trusted from the request.
 				// Restore only counts as done when the source reads "0", Stacking reads 4 and the

@@ -601,7 +601,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
 
       _success = e.Success;
       // A missing error object is recorded as UnknownError, so a failure always carries a code.
-      _error = e.Error == null ? (ClrError)ClrErrors.UnknownError : e.Error.ErrorCode;
+      _error = e.Error == null ? ClrError.ERR_UNKNOWN : e.Error.ErrorCode;
 
       _eventBlocker.Set();
     }
@@ -614,7 +614,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
       }
 
       _success = e.Success;
-      _error = e.Error == null ? (ClrError)ClrErrors.UnknownError : e.Error.ErrorCode;
+      _error = e.Error == null ? ClrError.ERR_UNKNOWN : e.Error.ErrorCode;
 
       _eventBlocker.Set();
     }
@@ -650,7 +650,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
     /// </summary>
     private AutoResetEvent _eventBlocker = new AutoResetEvent(false);
 
-    private ClrError _error = (ClrError)ClrErrors.UnknownError;
+    private ClrError _error = ClrError.ERR_UNKNOWN;
 
     private bool _success = false;
 

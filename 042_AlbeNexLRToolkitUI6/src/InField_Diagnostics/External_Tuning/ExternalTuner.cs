@@ -387,7 +387,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
             if (ofd.ShowDialog() == DialogResult.OK)
             {
                 // Any result other than Success is reported along with the chosen file name.
-                if (_motionWorker.ImportData(ofd.FileName) != CommErrorCodes.Success)
+                if (_motionWorker.ImportData(ofd.FileName) != ClrError.ERR_SUCCESS)
                 {
                     MessageBox.Show("UnableToImport" + ofd.FileName,
                                     "Error",
