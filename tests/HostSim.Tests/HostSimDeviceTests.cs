@@ -10,6 +10,7 @@ namespace HostSim.Tests
     /// One request and its answer per message family, sent by a Comm6 client to Simulator6
     /// through the HostSim Server on loopback.
     /// </summary>
+    [Collection("HostSim registry")]
     public class HostSimDeviceTests : IClassFixture<SimulatorFixture>
     {
         private readonly Comm6Client _client;

@@ -1,11 +1,11 @@
 using System.Net;
 using System.Net.Sockets;
 using AlbeNex.LR.Comm6;
-using AlbeNex.LR.HostSimRemoteControl;
 using Xunit;
 
 namespace HostSim.Tests
 {
+    [Collection("HostSim registry")]
     public class HostSimStartTests
     {
         /// <summary>
@@ -15,7 +15,8 @@ namespace HostSim.Tests
         [Fact]
         public void HostSim_AnnouncesItself_AndAcceptsAComm6Client()
         {
-            HostSimRegistry.SetRegValueStr("BroadcastAddress", "127.0.0.1");
+            using (new HostSimSetting("ScannerType", "MV430"))
+            using (new HostSimSetting("BroadcastAddress", "127.0.0.1"))
             using (var udp = new UdpClient())
             {
                 udp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);

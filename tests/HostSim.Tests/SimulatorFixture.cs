@@ -14,6 +14,7 @@ namespace HostSim.Tests
         internal Server Server { get; }
         internal ISimulator Simulator { get; }
         internal Comm6Client Client { get; }
+        private readonly HostSimSetting _scannerType = new HostSimSetting("ScannerType", "MV430");
 
         public SimulatorFixture()
         {
@@ -29,6 +30,7 @@ namespace HostSim.Tests
         {
             Client.Dispose();
             Simulator.Dispose();
+            _scannerType.Dispose();
         }
     }
 }
