@@ -13,8 +13,6 @@ using AlbeNex.LR.Comm;
 using AlbeNex.LR.FileTransfer;
 using AlbeNex.LR.Core6;
 using AlbeNex.LR.UI6.Properties;
-using AlbeNex.LR.Controller6.FileProcess;
-using AlbeNex.LR.Cabinet;
 using AlbeNex.LR.UI;
 
 namespace AlbeNex.LR.UI6

@@ -8,7 +8,6 @@ using AlbeNex.LR.UI6.Properties;
 using System.Windows.Forms;
 using System.Xml;
 using System.IO;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.Common;
 
 namespace AlbeNex.LR.UI6

@@ -6,7 +6,6 @@ using AlbeNex.LR.Core;
 using AlbeNex.LR.Controller;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using AlbeNex.LR.Math;
 using System.Diagnostics;
 using System.Globalization;
 

@@ -13,7 +13,6 @@ using AlbeNex.LR.UI6.Properties;
 using AlbeNex.LR.FileTransfer;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.UI;
-using AlbeNex.LR.Math;
 
 namespace AlbeNex.LR.UI6
 {

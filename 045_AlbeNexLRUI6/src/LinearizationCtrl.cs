@@ -10,6 +10,7 @@ using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Common;
 using System.Threading;
 using System.Windows.Forms.DataVisualization.Charting;
+using AlbeNex.LR.UI;
 using System.Collections.Generic;
 
 namespace AlbeNex.LR.UI6

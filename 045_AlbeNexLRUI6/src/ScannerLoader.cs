@@ -7,7 +7,6 @@ using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Core6;
 using AlbeNex.LR.Controller;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.UI;
 
 

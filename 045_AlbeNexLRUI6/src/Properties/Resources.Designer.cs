@@ -3006,6 +3006,18 @@ namespace AlbeNex.LR.UI6.Properties {
             }
         }
         
+        internal static string ManualReboot {
+            get {
+                return ResourceManager.GetString("ManualReboot", resourceCulture);
+            }
+        }
+        
+        internal static string RebootRequired {
+            get {
+                return ResourceManager.GetString("RebootRequired", resourceCulture);
+            }
+        }
+        
         internal static string XAxis {
             get {
                 return ResourceManager.GetString("XAxis", resourceCulture);

@@ -9,8 +9,6 @@ using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Core6;
-using AlbeNex.LR.Core6.CommandHelpers;
-using AlbeNex.LR.Diagnostics;
 using AlbeNex.LR.UI;
 
 namespace AlbeNex.LR.UI6.ViewModel

@@ -7,12 +7,11 @@ using System.Windows.Forms;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Core5;
 using Microsoft.Win32;
+using AlbeNex.LR.Core6;
 using System.IO;
-using AlbeNex.LR.Math;
 
-namespace AlbeNex.LR.UI5
+namespace AlbeNex.LR.UI6
 {
     internal class CalSettingsCtrl : CalCtrl
     {

@@ -13,12 +13,12 @@ using AlbeNex.LR.Controller;
 using System.Threading;
 using System.Net;
 using System.Runtime.InteropServices;
-using AlbeNex.LR.Math;
-using AlbeNex.LR.Core5;
 
-namespace AlbeNex.LR.UI5
+namespace AlbeNex.LR.UI6
 {
-	internal class ClrUI : IClrUIInternal, IClrUI, IDisposable
+    using FlipTestResults = AlbeNex.LR.UI.FlipTestResults;
+
+	internal partial class ClrUI : IClrUIInternal, IClrUI, IDisposable
 	{
 		public ClrUI(IClrController controller)
             : base()
@@ -140,7 +140,7 @@ namespace AlbeNex.LR.UI5
         {
             if (s_resources == null)
             {
-                s_resources = new ResourceManager("AlbeNex.LR.UI5.Properties.Resources", typeof(ClrUI).Assembly);
+                s_resources = new ResourceManager("AlbeNex.LR.UI6.Properties.Resources", typeof(ClrUI).Assembly);
             }
             string str = s_resources.GetString(strID);
             if (str != null)
@@ -157,7 +157,7 @@ namespace AlbeNex.LR.UI5
         {
             if (s_resources == null)
             {
-                s_resources = new ResourceManager("AlbeNex.LR.UI5.Properties.Resources", typeof(ClrUI).Assembly);
+                s_resources = new ResourceManager("AlbeNex.LR.UI6.Properties.Resources", typeof(ClrUI).Assembly);
             }
             strLocal = s_resources.GetString(strID);
             if (strLocal != null)
@@ -187,8 +187,8 @@ namespace AlbeNex.LR.UI5
                 Thread conWaitThread = new Thread(new ThreadStart(ShowConnectWaitForm));
                 conWaitThread.Start();
 
-                string strTimeout = Comm5.Properties.Resources.Timeout;
-                string strUserCancel = Comm5.Properties.Resources.UserCancel;
+                string strTimeout = Comm6.Properties.Resources.Timeout;
+                string strUserCancel = Comm6.Properties.Resources.UserCancel;
                 bool bIsConnected = false;
                 try
                 {
@@ -216,7 +216,7 @@ namespace AlbeNex.LR.UI5
                                 // Every exit path sets _closeConnectWaitForm, and that flag is the
                                 // only thing that ends the wait form thread's loop.
                                 _closeConnectWaitForm = true;
-                                MessageBox.Show(string.Format("{0}\n{1}", AlbeNex.LR.UI5.Properties.Resources.ConnectFailed, _connectionError.Message));
+                                MessageBox.Show(string.Format("{0}\n{1}", AlbeNex.LR.UI6.Properties.Resources.ConnectFailed, _connectionError.Message));
                                 return false;
                             }
                             else
@@ -236,7 +236,7 @@ namespace AlbeNex.LR.UI5
                                 else
                                 {
                                     _closeConnectWaitForm = true;
-                                    MessageBox.Show(string.Format("{0}\n{1}", AlbeNex.LR.UI5.Properties.Resources.ConnectFailed, AlbeNex.LR.UI5.Properties.Resources.INTERNAL));
+                                    MessageBox.Show(string.Format("{0}\n{1}", AlbeNex.LR.UI6.Properties.Resources.ConnectFailed, AlbeNex.LR.UI6.Properties.Resources.INTERNAL));
                                     return false;
                                 }
                                 // The loop pauses one second between attempts.
@@ -248,7 +248,7 @@ namespace AlbeNex.LR.UI5
                 catch (Exception ex)
                 {
                     _closeConnectWaitForm = true;
-                    MessageBox.Show(string.Format("{0}\n{1}", AlbeNex.LR.UI5.Properties.Resources.ConnectFailed, ex.Message));
+                    MessageBox.Show(string.Format("{0}\n{1}", AlbeNex.LR.UI6.Properties.Resources.ConnectFailed, ex.Message));
                     return false;
                 }
                 _closeConnectWaitForm = true;
@@ -368,19 +368,19 @@ namespace AlbeNex.LR.UI5
                             _eventWaitHandle.WaitOne();
                             if (_connectionError.ErrorOccurred)
                             {
-                                _log.ErrorFormat("{0}: {1}", AlbeNex.LR.UI5.Properties.Resources.ConnectFailed, _connectionError.Message);
+                                _log.ErrorFormat("{0}: {1}", AlbeNex.LR.UI6.Properties.Resources.ConnectFailed, _connectionError.Message);
                                 return false;
                             }
                         }
                         else
                         {
-                            _log.ErrorFormat("{0}: {1}", AlbeNex.LR.UI5.Properties.Resources.ConnectFailed, AlbeNex.LR.UI5.Properties.Resources.InvalidHost);
+                            _log.ErrorFormat("{0}: {1}", AlbeNex.LR.UI6.Properties.Resources.ConnectFailed, AlbeNex.LR.UI6.Properties.Resources.InvalidHost);
                             return false;
                         }
                     }
                     catch (Exception ex)
                     {
-                        _log.ErrorFormat("{0}: {1}", AlbeNex.LR.UI5.Properties.Resources.ConnectFailed, ex.Message);
+                        _log.ErrorFormat("{0}: {1}", AlbeNex.LR.UI6.Properties.Resources.ConnectFailed, ex.Message);
                         return false;
                     }
                     // True only when the completed attempt reported no error.
@@ -469,14 +469,14 @@ namespace AlbeNex.LR.UI5
                         }
 
                         // These auto unhides in RBx and LRx for some reason so lets do it in the UI.
-                        LR.Controller5.ChartVisibilitySetter chartVisibility = new LR.Controller5.ChartVisibilitySetter();
+                        LR.Controller6.ChartVisibilitySetter chartVisibility = new LR.Controller6.ChartVisibilitySetter();
                         chartVisibility.Load(_controller);
                         // XY_Signal is made visible only when it is hidden, so the settings are
                         // saved only when something changed.
-                        if (!chartVisibility.GetVisibility(Controller5.LRChart.XY_Signal))
+                        if (!chartVisibility.GetVisibility(Controller6.LRChart.XY_Signal))
                         {
-                            Controller5.LRChart[] newlyVisibleChart;
-                            chartVisibility.SetVisibility(Controller5.LRChart.XY_Signal, true, out newlyVisibleChart);
+                            Controller6.LRChart[] newlyVisibleChart;
+                            chartVisibility.SetVisibility(Controller6.LRChart.XY_Signal, true, out newlyVisibleChart);
                             chartVisibility.Save(_controller);
                         }
                     }
@@ -491,8 +491,8 @@ namespace AlbeNex.LR.UI5
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(AlbeNex.LR.UI5.Properties.Resources.ErrorChartVisibilitySettings + "\n\n" + MError.GetFullMessage(ex),
-                        AlbeNex.LR.UI5.Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(AlbeNex.LR.UI6.Properties.Resources.ErrorChartVisibilitySettings + "\n\n" + MError.GetFullMessage(ex),
+                        AlbeNex.LR.UI6.Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     MError.Dismiss(ex);
                 }
             }
@@ -1023,7 +1023,7 @@ namespace AlbeNex.LR.UI5
 			if ( callLog.IsInfoEnabled ) { callLog.InfoFormat( "ClrUI.GetAdviseStatus {0}", tst ); }
 			if ( !_controller.Session.Connection.Connected )
 			{
-				strStatusTip = AlbeNex.LR.UI5.Properties.Resources.UnknownStr;
+				strStatusTip = AlbeNex.LR.UI6.Properties.Resources.UnknownStr;
 				return AdviseStatusState.Unknown;
 			}
 			DateTime dtLast = DateTime.MinValue;
@@ -1064,7 +1064,7 @@ namespace AlbeNex.LR.UI5
                     // reports this test as not applicable.
                     if (_controller.Session.FirmwareVersion.ScannerType >= ScannerType.RBE2)
                     {
-                        strStatusTip = AlbeNex.LR.UI5.Properties.Resources.LOSepTestNotApplicable;
+                        strStatusTip = AlbeNex.LR.UI6.Properties.Resources.LOSepTestNotApplicable;
                         return AdviseStatusState.NotApplicable;
                     }
                     else
@@ -1094,14 +1094,14 @@ namespace AlbeNex.LR.UI5
 					// Advanced users get linearity times 1000 with three decimals, e.g. 0.0123
 					// gives "12.300 kHz". Other levels get an empty tooltip. The state depends
 					// only on LinearityInThreshold.
-					strStatusTip = ( ( _controller.Session.CurrentUserLevel == UserLevel.advanced ) ? ( string.Format( "{0:F3} {1}", 1000.0 * _controller.Session.MostRecentLinearity, AlbeNex.LR.UI5.Properties.Resources.kHz ) ) : ( string.Empty ) );
+					strStatusTip = ( ( _controller.Session.CurrentUserLevel == UserLevel.advanced ) ? ( string.Format( "{0:F3} {1}", 1000.0 * _controller.Session.MostRecentLinearity, AlbeNex.LR.UI6.Properties.Resources.kHz ) ) : ( string.Empty ) );
 					if ( !_controller.Session.LinearityInThreshold )
 					{
 						return AdviseStatusState.Severe;
 					}
 					return AdviseStatusState.Normal;
 				default:
-					strStatusTip = AlbeNex.LR.UI5.Properties.Resources.UnknownStr;
+					strStatusTip = AlbeNex.LR.UI6.Properties.Resources.UnknownStr;
 					return AdviseStatusState.Unknown;
 			}
 			TimeSpan tsElapsed = DateTime.Now - dtLast;
@@ -1812,16 +1812,16 @@ namespace AlbeNex.LR.UI5
             // _messageBoxArgs is the only channel to the UI thread, so it must be assigned before
             // every WM_ShowDialog send. Argument {0} is "Major.Minor" of the required version,
             // e.g. 5.2, {1} is the firmware's version and {2} the full required version.
-            _messageBoxArgs = new MessageBoxEventArgs(string.Format(AlbeNex.LR.UI5.Properties.Resources.InstallFWPromptNonCompatible, string.Format("{0}.{1}", e.VersionRequired.Major, e.VersionRequired.Minor), e.VersionFW.VersionOnlyString, e.VersionRequired.VersionOnlyString),
-                AlbeNex.LR.UI5.Properties.Resources.VersionIncompatibility, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+            _messageBoxArgs = new MessageBoxEventArgs(string.Format(AlbeNex.LR.UI6.Properties.Resources.InstallFWPromptNonCompatible, string.Format("{0}.{1}", e.VersionRequired.Major, e.VersionRequired.Minor), e.VersionFW.VersionOnlyString, e.VersionRequired.VersionOnlyString),
+                AlbeNex.LR.UI6.Properties.Resources.VersionIncompatibility, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
             // SendMessage blocks this thread until the parent window's thread has shown the box in
             // ShowUIOnParentWindowMessageLoop, which returns the DialogResult cast to an integer.
             // So 7 is DialogResult.No: the user declined the upgrade, and a second prompt asks
             // whether to go on with the incompatible firmware.
             if (7 == (int)SendMessage(_parentWindowHandle, WM_ShowDialog, new IntPtr((int)FormToShowOnUIThread.MsgBox), IntPtr.Zero))
             {
-                _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI5.Properties.Resources.DoNotInstall,
-                AlbeNex.LR.UI5.Properties.Resources.VersionIncompatibility, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI6.Properties.Resources.DoNotInstall,
+                AlbeNex.LR.UI6.Properties.Resources.VersionIncompatibility, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                 // Yes on the do-not-install prompt keeps the connection with the current firmware
                 // (Ignore). Any other answer gives Abort.
                 DialogResult DNIresult = (DialogResult)(int)SendMessage(_parentWindowHandle, WM_ShowDialog, new IntPtr((int)FormToShowOnUIThread.MsgBox), IntPtr.Zero);
@@ -1844,14 +1844,14 @@ namespace AlbeNex.LR.UI5
             // finished backup. Anything else, including None (0), goes to the backup error prompt.
             if (1 != (int)SendMessage(_parentWindowHandle, WM_ShowDialog, new IntPtr((int)FormToShowOnUIThread.BackupProgress), IntPtr.Zero))
             {
-                _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI5.Properties.Resources.BackupErrorMsg,
-                    AlbeNex.LR.UI5.Properties.Resources.BackupError, MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI6.Properties.Resources.BackupErrorMsg,
+                    AlbeNex.LR.UI6.Properties.Resources.BackupError, MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 // Yes on the backup error prompt falls through and installs without a backup. No
                 // leads to the same do-not-install choice as the first prompt.
                 if (7 == (int)SendMessage(_parentWindowHandle, WM_ShowDialog, new IntPtr((int)FormToShowOnUIThread.MsgBox), IntPtr.Zero))
                 {
-                    _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI5.Properties.Resources.DoNotInstall,
-                        AlbeNex.LR.UI5.Properties.Resources.VersionIncompatibility, MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                    _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI6.Properties.Resources.DoNotInstall,
+                        AlbeNex.LR.UI6.Properties.Resources.VersionIncompatibility, MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                     DialogResult DNIresult = (DialogResult)(int)SendMessage(_parentWindowHandle, WM_ShowDialog, new IntPtr((int)FormToShowOnUIThread.MsgBox), IntPtr.Zero);
                     if (DNIresult == DialogResult.Yes)
                     {
@@ -1880,8 +1880,8 @@ namespace AlbeNex.LR.UI5
             // the user chooses between Ignore (Yes) and Abort.
             if (1 != (int)SendMessage(_parentWindowHandle, WM_ShowDialog, new IntPtr((int)FormToShowOnUIThread.InstallProgress), IntPtr.Zero))
             {
-                _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI5.Properties.Resources.InstallErrorMsg,
-                    AlbeNex.LR.UI5.Properties.Resources.InstallError, MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI6.Properties.Resources.InstallErrorMsg,
+                    AlbeNex.LR.UI6.Properties.Resources.InstallError, MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 DialogResult INSresult = (DialogResult)(int)SendMessage(_parentWindowHandle, WM_ShowDialog, new IntPtr((int)FormToShowOnUIThread.MsgBox), IntPtr.Zero);
                 // The temp file is deleted on both the failed and the successful install path. It
                 // is removed only after the error prompt has been answered.
@@ -1902,8 +1902,8 @@ namespace AlbeNex.LR.UI5
 
             // These message box arguments are assigned here, but no WM_ShowDialog is sent for them
             // after this point.
-            _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI5.Properties.Resources.ManualReboot,
-                AlbeNex.LR.UI5.Properties.Resources.RebootRequired, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
+            _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI6.Properties.Resources.ManualReboot,
+                AlbeNex.LR.UI6.Properties.Resources.RebootRequired, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 
             // After an install the result is always Abort, so the caller does not go on with the
             // current connection.
@@ -1946,7 +1946,7 @@ namespace AlbeNex.LR.UI5
                         return (IntPtr)(int)result;
                     }
                 default:
-                    break;
+                    return ShowToolDialog(frm);
             }
             // An unknown selector returns 0, which is DialogResult.None.
             return (IntPtr)0;
@@ -2006,16 +2006,6 @@ namespace AlbeNex.LR.UI5
                 base.WndProc(ref m);
             }
             private ClrUI _ui;
-        }
-        /// <summary>
-        /// These values travel in WParam of WM_ShowDialog: MsgBox = 0, BackupProgress = 1,
-        /// InstallProgress = 2.
-        /// </summary>
-        private enum FormToShowOnUIThread : int
-        {
-            MsgBox,
-            BackupProgress,
-            InstallProgress,
         }
 
         private IClrControllerInternal _controller;

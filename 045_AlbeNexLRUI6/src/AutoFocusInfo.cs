@@ -1,4 +1,4 @@
-namespace AlbeNex.LR.UI5
+namespace AlbeNex.LR.UI6
 {
     /// <summary>
     /// an internal class to hold the AutoFocus table. 
