@@ -44,7 +44,7 @@ namespace AlbeNex.LR.Core5
         /// its beginning value; the configuration is only read. The measurements are the ones the
         /// solver's control points are built from (CalibrationSolverRelativeMCM).
         /// </summary>
-        public CalibrationRelativeMCMParameters(TMapper cfg, List<ICalDriveFile> measurements)
+        public CalibrationRelativeMCMParameters(TMapper cfg, List<CalDriveFile> measurements)
         {
             _originalConfig = cfg;
             _modifiedConfig = new TMapper(cfg);

@@ -90,8 +90,8 @@ namespace AlbeNex.LR.Controller5
 
             try
             {
-                controller.SynchronousCallWrapper.Timeout = 5000;
-                _cfgDspParms = sCall.GetConfig(ConfigType.DEBUG, lck);
+                controller.SynchronousCallWrapper.Timeout = TimeSpan.FromMilliseconds(5000);
+                _cfgDspParms = sCall.GetConfig(ConfigType.DEBUG, lockLR: lck);
 
                 // The "Debug" value can be read with or without a "0x" prefix; it is parsed as
                 // hex, so "0x00000040" and "40" give the same value.
@@ -118,10 +118,10 @@ namespace AlbeNex.LR.Controller5
 
                 if (fullLoad)
                 {
-                    _cfgLin = sCall.GetConfig(ConfigType.LINEARIZATION, lck) as CfgLinearization;
-                    _cfgToolingballFF = sCall.GetConfig(ConfigType.TOOLINGBALLFF, lck);
-                    _cfgTrihedral = sCall.GetConfig(ConfigType.TRIHEDRAL, lck);
-                    _cfgWaveform = sCall.GetConfig(ConfigType.WAVEFORM, lck);
+                    _cfgLin = sCall.GetConfig(ConfigType.LINEARIZATION, lockLR: lck) as CfgLinearization;
+                    _cfgToolingballFF = sCall.GetConfig(ConfigType.TOOLINGBALLFF, lockLR: lck);
+                    _cfgTrihedral = sCall.GetConfig(ConfigType.TRIHEDRAL, lockLR: lck);
+                    _cfgWaveform = sCall.GetConfig(ConfigType.WAVEFORM, lockLR: lck);
 
                     _bTbShowPlots[0] = _bTbShowPlots[1] = Boolean.Parse(_cfgToolingballFF["Diagnostics", "ShowPlots"]);
                     _bTriShowPlots[0] = _bTriShowPlots[1] = Boolean.Parse(_cfgTrihedral["Debug", "ShowPlots"]);
@@ -218,7 +218,7 @@ namespace AlbeNex.LR.Controller5
                     // Every changed DSP key is written in a single SetConfig call, and the [0]
                     // copies are synced only after that call returns. If it throws, the object
                     // stays dirty and a retry writes the same keys again.
-                    sCall.SetConfig(_cfgDspParms, lck);
+                    sCall.SetConfig(_cfgDspParms, lockLR: lck);
 
                     // All six DSP values are synced together here, including any that did not
                     // change, which is harmless.
@@ -237,7 +237,7 @@ namespace AlbeNex.LR.Controller5
                     if (_bTbShowPlots[0] != _bTbShowPlots[1])
                     {
                         _cfgToolingballFF["Diagnostics", "ShowPlots"] = _bTbShowPlots[1].ToString();
-                        sCall.SetConfig(_cfgToolingballFF, lck);
+                        sCall.SetConfig(_cfgToolingballFF, lockLR: lck);
 
                         _bTbShowPlots[0] = _bTbShowPlots[1];
                     }
@@ -245,7 +245,7 @@ namespace AlbeNex.LR.Controller5
                     if (_bTriShowPlots[0] != _bTriShowPlots[1])
                     {
                         _cfgTrihedral["Debug", "ShowPlots"] = _bTriShowPlots[1].ToString();
-                        sCall.SetConfig(_cfgTrihedral, lck);
+                        sCall.SetConfig(_cfgTrihedral, lockLR: lck);
                         _bTriShowPlots[0] = _bTriShowPlots[1];
                     }
 
@@ -267,7 +267,7 @@ namespace AlbeNex.LR.Controller5
                     }
                     if (bLinChanged)
                     {
-                        sCall.SetConfig(_cfgLin, lck);
+                        sCall.SetConfig(_cfgLin, lockLR: lck);
                         _bPlotStep[0] = _bPlotStep[1];
                         _bPlotWaveform[0] = _bPlotWaveform[1];
                         _bPlotIFMLin[0] = _bPlotIFMLin[1];
@@ -286,7 +286,7 @@ namespace AlbeNex.LR.Controller5
                     }
                     if (bWaveChanged)
                     {
-                        sCall.SetConfig(_cfgWaveform, lck);
+                        sCall.SetConfig(_cfgWaveform, lockLR: lck);
                         _bChartSweeps[0] = _bChartSweeps[1];
                         _bPlotIFMWave[0] = _bPlotIFMWave[1];
                     }

@@ -7,7 +7,6 @@ namespace AlbeNex.LR.Controller5
     using AlbeNex.LR.Controller;
     using AlbeNex.LR.Core;
     using AlbeNex.LR.Core5;
-    using AlbeNex.LR.Math;
 
     internal partial class ClrController : IClrControllerInternal, IClrController
     {

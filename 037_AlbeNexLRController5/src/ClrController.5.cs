@@ -1,7 +1,6 @@
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.Controller;
 
 namespace AlbeNex.LR.Controller5

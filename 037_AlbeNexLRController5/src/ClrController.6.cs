@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Comm;
-using AlbeNex.LR.Comm.LRLock;
+using static AlbeNex.LR.Comm.LRLock;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Controller.Actions;

@@ -3,7 +3,6 @@ using AlbeNex.LR.Common;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.CabinetLib;
 using AlbeNex.LR.Core5;
 

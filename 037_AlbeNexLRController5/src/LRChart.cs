@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.CabinetLib.Lasers;
 using AlbeNex.LR.Core5;
 
 namespace AlbeNex.LR.Controller5

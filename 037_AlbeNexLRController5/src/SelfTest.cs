@@ -178,19 +178,19 @@ namespace AlbeNex.LR.Controller5
             // Maps each state to its step. NotStarted maps to null and is never entered, because
             // the worker starts from GetSelfTestConstants.
             Dictionary<SelfTestResultsState, BoolFunc> procedureCalls = new Dictionary<SelfTestResultsState, BoolFunc>();
-            procedureCalls.Add(SelfTestResultsState.NotStarted, null);
-            procedureCalls.Add(SelfTestResultsState.GetSelfTestConstants, GetSelfTestConstants);
+            procedureCalls.Add(SelfTestResultsState.Stopped, null);
+            procedureCalls.Add(SelfTestResultsState.GettingSelfTestConstants, GetSelfTestConstants);
             procedureCalls.Add(SelfTestResultsState.GetPosition, GetPosition);
             procedureCalls.Add(SelfTestResultsState.GetCompensations, GetCompensations);
             procedureCalls.Add(SelfTestResultsState.SetCompensations, SetCompensations);
-            procedureCalls.Add(SelfTestResultsState.MeasureReferenceArm, MeasureReferenceArm);
-            procedureCalls.Add(SelfTestResultsState.MeasureMirror, MeasureMirror);
-            procedureCalls.Add(SelfTestResultsState.SetConstants, SetConstants);
-            procedureCalls.Add(SelfTestResultsState.ResetCompensations, ResetCompensations);
+            procedureCalls.Add(SelfTestResultsState.MeasuringRefArm, MeasureReferenceArm);
+            procedureCalls.Add(SelfTestResultsState.MeasuringMirror, MeasureMirror);
+            procedureCalls.Add(SelfTestResultsState.ResettingConstants, SetConstants);
+            procedureCalls.Add(SelfTestResultsState.ResettingCompensations, ResetCompensations);
             procedureCalls.Add(SelfTestResultsState.SetPosition, SetPosition);
             // All per-run fields are reset here so that results from an earlier run never reach
             // the status reports or PassedOverall.
-            _state = SelfTestResultsState.GetSelfTestConstants;
+            _state = SelfTestResultsState.GettingSelfTestConstants;
             _bContinue = true;
             _bTimedOut = false;
             _bUserCancel = false;
@@ -221,7 +221,7 @@ namespace AlbeNex.LR.Controller5
                             // signals in time, the run stops as timed out.
                             _bTimedOut = !_eventProceed.WaitOne(_controller.Session.Prefs.GeneralTimeout, true);
                         }
-                    } while (_bContinue && !_bTimedOut && !_bUserCancel && _state!=SelfTestResultsState.Done);
+                    } while (_bContinue && !_bTimedOut && !_bUserCancel && _state!=SelfTestResultsState.Finished);
 
                     // Restores the user's compensations even when the run stopped early, for
                     // example by timeout, cancel or error, before the ResetCompensations step was
@@ -286,14 +286,14 @@ namespace AlbeNex.LR.Controller5
                     // If the response is a success but the state does not match, or the data is
                     // not a CfgCompensation, the state is left unchanged, and the worker then asks
                     // for the same step again.
-                    if (_state == SelfTestResultsState.GetSelfTestConstants && e.Txn.ConfigData is CfgCompensation)
+                    if (_state == SelfTestResultsState.GettingSelfTestConstants && e.Txn.ConfigData is CfgCompensation)
                     {
                         _cfgComp = (CfgCompensation)e.Txn.ConfigData;
                         _constants = _cfgComp.SelfTestConstants;
                         SelfTestResultsStateHelper.IncrementSelfTestResultState(ref _state, _controller.Session.ScannerType);
                         FireStatus(Properties.Resources.ReceivedSelfTestConstants);
                     }
-                    else if (_state == SelfTestResultsState.SetConstants)
+                    else if (_state == SelfTestResultsState.ResettingConstants)
                     {
                         SelfTestResultsStateHelper.IncrementSelfTestResultState(ref _state, _controller.Session.ScannerType);
                         FireStatus(Properties.Resources.SetUpdatedConstants);
@@ -301,12 +301,12 @@ namespace AlbeNex.LR.Controller5
                 }
                 else
                 {
-                    if (_state == SelfTestResultsState.GetSelfTestConstants)
+                    if (_state == SelfTestResultsState.GettingSelfTestConstants)
                     {
                         _errorMessage = string.Format(Properties.Resources.SelfTestErrorRetrievingSelfTestConstants, ErrorLookup.ErrorToString(e.Error.ErrorCode));
                     }
 
-                    if (_state == SelfTestResultsState.SetConstants)
+                    if (_state == SelfTestResultsState.ResettingConstants)
                     {
                         _errorMessage = string.Format(Properties.Resources.SelfTestErrorSettingSelfTestConstants, ErrorLookup.ErrorToString(e.Error.ErrorCode));
                     }
@@ -440,8 +440,8 @@ namespace AlbeNex.LR.Controller5
                     // are skipped, but compensations and position are still restored.
                     if (_rRefArmQuality < _constants.RefArmQualityThreshold)
                     {
-                        _state = SelfTestResultsState.ResetCompensations;
-                        _err = (ClrError)StmErrors.CancelledByOperator;
+                        _state = SelfTestResultsState.ResettingCompensations;
+                        _err = ClrError.UserCancel;
                         _errorMessage = Properties.Resources.SelfTestErrorLowRefArmQuality;
                         FireStatus(_errorMessage);
                     }
@@ -580,7 +580,7 @@ namespace AlbeNex.LR.Controller5
 
         private void EndSelfTest()
         {
-            _state = SelfTestResultsState.Done;
+            _state = SelfTestResultsState.Finished;
             // all done... cleanup
             switch (PassedOverall)
             {

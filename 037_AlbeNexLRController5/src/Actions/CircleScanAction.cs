@@ -9,7 +9,6 @@ using AlbeNex.LR.Controller.Actions;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Common;
-using CabinetLib;
 
 namespace AlbeNex.LR.Controller5.Actions
 {
@@ -273,7 +272,7 @@ namespace AlbeNex.LR.Controller5.Actions
 		}
 
 		[Category("Parameters"),
-			TypeConverter(typeof(AlbeNex.LR.Controller.BooleanConverter)),
+			TypeConverter(typeof(System.ComponentModel.BooleanConverter)),
 			Description("Whether or not to use doppler during the scan")]
 		public bool Doppler
 		{
@@ -318,7 +317,7 @@ namespace AlbeNex.LR.Controller5.Actions
 		}
 
 		[Category("Parameters"),
-			TypeConverter(typeof(AlbeNex.LR.Controller.BooleanConverter)),
+			TypeConverter(typeof(System.ComponentModel.BooleanConverter)),
 			Description("Whether or not to search for the hole before scanning")]
 		public bool HoleSearch
 		{

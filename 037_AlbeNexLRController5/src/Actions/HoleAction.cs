@@ -161,14 +161,14 @@ namespace AlbeNex.LR.Controller5.Actions
             set { _nScanlines = value; }
         }
 
-        [ComponentModel::Category("Parameters"), ComponentModel::Description("Whether or not to search for the hole before scanning"), ComponentModel::TypeConverter(typeof(BooleanConverter))]
+        [ComponentModel::Category("Parameters"), ComponentModel::Description("Whether or not to search for the hole before scanning"), ComponentModel::TypeConverter(typeof(ComponentModel::BooleanConverter))]
         public bool HoleSearch
         {
             get { return _bHoleSearch; }
             set { _bHoleSearch = value; }
         }
 
-        [ComponentModel::Category("Parameters"), ComponentModel::Description("Whether or not to scan to find the center of the hole"), ComponentModel::TypeConverter(typeof(BooleanConverter))]
+        [ComponentModel::Category("Parameters"), ComponentModel::Description("Whether or not to scan to find the center of the hole"), ComponentModel::TypeConverter(typeof(ComponentModel::BooleanConverter))]
         public bool RefinedSearch
         {
             get { return _bRefinedSearch; }

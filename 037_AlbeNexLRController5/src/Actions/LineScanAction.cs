@@ -148,7 +148,7 @@ namespace AlbeNex.LR.Controller5.Actions
 		/// </summary>
 		[Category("Parameters")]
 		[Description("Whether or not to use doppler during the scan")]
-		[TypeConverter(typeof(AlbeNex.LR.Controller.BooleanConverter))]
+		[TypeConverter(typeof(System.ComponentModel.BooleanConverter))]
 		public bool Doppler
 		{
 			get { return _bDoppler; }

@@ -10,8 +10,6 @@ using AlbeNex.LR.Controller.Actions;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Core5;
 using AlbeNex.LR.Comm;
-using AlbeNex.LR.Comm.Drivers;
-using AlbeNex.LR.Comm.Drivers.ATRDriver;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Controller5.Properties;
 
@@ -532,6 +530,49 @@ namespace AlbeNex.LR.Controller5.Actions
             else
             {
                 calibrationParameters = null;
+            }
+            return bRes;
+        }
+
+        /// <summary>
+        /// As above, and also hands back the MCM delta: the solved compensation minus the original
+        /// one, angular terms converted from degrees to radians (null when the evaluation fails).
+        /// </summary>
+        public bool EvaluateMCM(ISession session, ITMapper tmOriginal, List<ICalDriveFile> UnCompMeasurements,
+            List<AsiTransformationMatrix> origins, ICfgGeneric finalCompensation, out List<ICalibrationControlPt> controlPts,
+            out ICalibrationParameters calibrationParameters, out double confidence, string outputParameterFile, string originalParameterFile,
+            out MCMDelta outDelta)
+        {
+            outDelta = null;
+            bool bRes = EvaluateMCM(session, tmOriginal, UnCompMeasurements, origins, finalCompensation, out controlPts,
+                out calibrationParameters, out confidence, outputParameterFile, originalParameterFile);
+            CfgCompensation final = finalCompensation as CfgCompensation;
+            TMapper original = tmOriginal as TMapper;
+            if (bRes && final != null && original != null)
+            {
+                const double D2R = System.Math.PI / 180.0;
+                TMapper solved = new TMapper();
+                solved.FromCfgCompensation(final);
+                outDelta = new MCMDelta()
+                {
+                    A1 = (solved.dA1 - original.dA1) * D2R,
+                    A2 = (solved.dA2 - original.dA2) * D2R,
+                    A3 = (solved.dA3 - original.dA3) * D2R,
+                    D1 = (solved.dD1 - original.dD1),
+                    Ax = (solved.dAx - original.dAx) * D2R,
+                    Ay = (solved.dAy - original.dAy) * D2R,
+                    X0 = (solved.dX0 - original.dX0),
+                    Y0 = (solved.dY0 - original.dY0),
+                    Az_AzC = (solved.dAz_AzC - original.dAz_AzC) * D2R,
+                    Az_AzS = (solved.dAz_AzS - original.dAz_AzS) * D2R,
+                    Az_2AzC = (solved.dAz_2AzC - original.dAz_2AzC) * D2R,
+                    Az_2AzS = (solved.dAz_2AzS - original.dAz_2AzS) * D2R,
+                    El_ElS = (solved.dEl_ElS - original.dEl_ElS) * D2R,
+                    El_ElC = (solved.dEl_ElC - original.dEl_ElC) * D2R,
+                    El_2AzC = (solved.dEl_2AzC - original.dEl_2AzC) * D2R,
+                    El_2AzS = (solved.dEl_2AzS - original.dEl_2AzS) * D2R,
+                    C_Minus = (solved.dC_minus - original.dC_minus) * D2R
+                };
             }
             return bRes;
         }

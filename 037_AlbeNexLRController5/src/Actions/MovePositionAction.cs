@@ -5,7 +5,6 @@ using AlbeNex.LR.Core;
 using System.ComponentModel;
 using AlbeNex.LR.Controller;
 
-using ControllerLcl = AlbeNex.LR.Controller.Controller;
 using AlbeNex.LR.Comm;
 
 namespace AlbeNex.LR.Controller5.Actions

@@ -17,9 +17,9 @@ using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Core5;
 using AlbeNex.LR.Comm5;
-using AlbeNex.LR.Comm.Device;
 
 using AlbeNex.LR.MathLib;
+using AlbeNex.LR.Controller5.Properties;
 
 #endregion
 

@@ -456,7 +456,7 @@ namespace AlbeNex.LR.Controller5.Actions
         /// Whether or not to use doppler during the scan
         /// </summary>
         [Description("Whether or not to use doppler during the scan"), Category("Parameters")]
-        [TypeConverter(typeof(AlbeNex.LR.Controller.BooleanConverter))]
+        [TypeConverter(typeof(System.ComponentModel.BooleanConverter))]
         public bool Doppler
         {
             get
@@ -475,7 +475,7 @@ namespace AlbeNex.LR.Controller5.Actions
         /// </summary>
         [Description("Whether or not to measure the plane to determine the nominal normal vector of hole")]
         [Category("Parameters")]
-        [TypeConverter(typeof(AlbeNex.LR.Controller.BooleanConverter))]
+        [TypeConverter(typeof(System.ComponentModel.BooleanConverter))]
         public bool MeasurePlane
         {
             get
@@ -495,7 +495,7 @@ namespace AlbeNex.LR.Controller5.Actions
         /// </summary>
         [Description("Whether or not to perform the shifting filter")]
         [Category("Parameters")]
-        [TypeConverter(typeof(AlbeNex.LR.Controller.BooleanConverter))]
+        [TypeConverter(typeof(System.ComponentModel.BooleanConverter))]
         public bool EnableShiftFilter
         {
             get

@@ -123,7 +123,7 @@ namespace AlbeNex.LR.Controller5.Actions
         /// </summary>
         [CategoryAttribute("Parameters"),
         DescriptionAttribute("Whether or not to use doppler during the scan"),
-        TypeConverterAttribute(typeof(AlbeNex.LR.Controller.BooleanConverter))]
+        TypeConverterAttribute(typeof(System.ComponentModel.BooleanConverter))]
         public bool Doppler
         {
             get { return _bDoppler; }
