@@ -5,15 +5,15 @@ namespace Simulator6
     static partial class GaugingEngineMeasurementGenerators
     {
         /// <summary>
-        /// A scan-path target is measured along its own path; the radar may flip to reach points
-        /// on both sides of the back, and the azimuth direction follows the path.
+        /// A scan-path target is measured along its own path; with no feature location, the
+        /// azimuth direction follows the path.
         /// </summary>
         public static void ScanPathTargetResultGenerator(TargetResult result, ITarget target, LaserRadar lr)
         {
             ScanPathTargetResult scanPathResult = (ScanPathTargetResult)result;
             ScanPathTarget scanPathTarget = target as ScanPathTarget;
 
-            scanPathResult.ScanData = GenerateScanPathResults(scanPathTarget, lr, true);
+            scanPathResult.ScanData = GenerateScanPathResults(scanPathTarget, lr);
 
             scanPathResult.SetSuccess();
         }
