@@ -1,7 +1,9 @@
+using System.IO;
 using System.Linq;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Comm6;
 using AlbeNex.LR.Core;
+using Simulator;
 using Xunit;
 
 namespace HostSim.Tests
@@ -13,10 +15,12 @@ namespace HostSim.Tests
     [Collection("HostSim registry")]
     public class HostSimDeviceTests : IClassFixture<SimulatorFixture>
     {
+        private readonly SimulatorFixture _fixture;
         private readonly Comm6Client _client;
 
         public HostSimDeviceTests(SimulatorFixture fixture)
         {
+            _fixture = fixture;
             _client = fixture.Client;
         }
 
@@ -102,6 +106,33 @@ namespace HostSim.Tests
             Assert.Contains(ids.ConfigIds, c => c.Id == ConfigType.DspParms);
             Assert.NotNull(cfg);
             Assert.Contains("DSP Settings", cfg.ConfigData.ToString());
+        }
+
+        [Fact]
+        public void SettingsFromAFolder_AreServedAfterLoading()
+        {
+            var request = new TxnClrConfiguration(ConfigType.DspParms) { ClrCode = ClrCode.GET_CONFIGURATION };
+            string dsp = (_client.Request(request) as ITxnClrConfiguration).ConfigData.ToString();
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "dspparms.cfg"), dsp.Replace("132", "77"));
+            SystemSettings saved = SystemSettingsHandler.LoadSystemSettings();
+            SystemSettings settings = SystemSettingsHandler.LoadSystemSettings();
+            settings.SettingsLocation = folder;
+            settings.G4SettingsType = SystemSettingsType.Folder;
+            try
+            {
+                SystemSettingsHandler.SaveSystemSettings(settings);
+                _fixture.Simulator.LoadConfigMgr();
+            }
+            finally
+            {
+                SystemSettingsHandler.SaveSystemSettings(saved);
+                Directory.Delete(folder, true);
+            }
+
+            var loaded = _client.Request(new TxnClrConfiguration(ConfigType.DspParms) { ClrCode = ClrCode.GET_CONFIGURATION }) as ITxnClrConfiguration;
+            Assert.Matches(@"Decimation\s+77\s", loaded.ConfigData.ToString());
         }
 
         [Fact]
