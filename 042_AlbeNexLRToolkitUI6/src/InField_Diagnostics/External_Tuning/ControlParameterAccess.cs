@@ -10,6 +10,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
   using AlbeNex.LR.Controller;
   using AlbeNex.LR.Core;
   using AlbeNex.LR.FileTransfer;
+  using AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning;
 
   /// <summary>
   /// Reads, sends, restores and commits servo loop parameters for the azimuth, elevation and
@@ -33,12 +34,6 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
 
 
     #region Nested Types
-
-    public enum MotionControllerType
-    {
-      Unknown = -1,
-      MCE = 0,
-    }
 
     #endregion
 

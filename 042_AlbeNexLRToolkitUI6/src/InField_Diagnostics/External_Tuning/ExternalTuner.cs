@@ -176,7 +176,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
                 {
                     // Point-to-point-only controllers open on Step, and the Point To Point item is
                     // hidden.
-                    case MotionControlType.Point2PointOnly:
+                    case MotionControllerType.Mei:
                         mcPointToPointToolStripMenuItem.Visible = false;
                         mcStepToolStripMenuItem.Tag = MotionType.Step;
                         mcJitterToolStripMenuItem.Tag = MotionType.Jitter;
@@ -187,26 +187,26 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
                         SetupMotionCommandControl(MotionType.Step);
                         break;
 
-                    case MotionControlType.Point2PointPlus:
-                        mcPointToPointToolStripMenuItem.Tag = MotionType.Point2Point;
+                    case MotionControllerType.NM:
+                        mcPointToPointToolStripMenuItem.Tag = MotionType.PointToPoint;
                         mcStepToolStripMenuItem.Visible = false;
                         mcJitterToolStripMenuItem.Visible = false;
                         mcSpiralToolStripMenuItem.Visible = true;
                         mcWScanToolStripMenuItem.Visible = false;
                         mcStreamToolStripMenuItem.Tag = MotionType.Stream;
                         mcPointToPointToolStripMenuItem.Checked = true;
-                        SetupMotionCommandControl(MotionType.Point2Point);
+                        SetupMotionCommandControl(MotionType.PointToPoint);
                         break;
 
                     default:
-                        mcPointToPointToolStripMenuItem.Tag = MotionType.Point2Point;
+                        mcPointToPointToolStripMenuItem.Tag = MotionType.PointToPoint;
                         mcStepToolStripMenuItem.Visible = false;
                         mcJitterToolStripMenuItem.Visible = false; 
                         mcSpiralToolStripMenuItem.Visible = true; 
                         mcWScanToolStripMenuItem.Visible = false; 
                         mcStreamToolStripMenuItem.Tag = MotionType.Stream;  
                         mcPointToPointToolStripMenuItem.Checked = true;
-                        SetupMotionCommandControl(MotionType.Point2Point);
+                        SetupMotionCommandControl(MotionType.PointToPoint);
                         break;
                 }
 
@@ -283,7 +283,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
 
             switch (type)
             {
-                case MotionType.Point2Point:
+                case MotionType.PointToPoint:
                     _motionCommandCtrl = new MotionPtToPtControl(_motionWorker);
                     break;
                 case MotionType.Step:
@@ -321,7 +321,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
             mcSpiralToolStripMenuItem.Checked = false;
             mcStreamToolStripMenuItem.Checked = false;
 
-            SetupMotionCommandControl(MotionType.Point2Point);
+            SetupMotionCommandControl(MotionType.PointToPoint);
         }
 
         private void mcStepToolStripMenuItem_Click(object sender, EventArgs e)
