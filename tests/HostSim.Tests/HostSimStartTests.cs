@@ -1,6 +1,8 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using AlbeNex.LR.Comm6;
+using AlbeNex.LR.Core;
 using Xunit;
 
 namespace HostSim.Tests
@@ -10,10 +12,11 @@ namespace HostSim.Tests
     {
         /// <summary>
         /// The HostSim program's start: it listens, announces itself (here to loopback, through
-        /// the BroadcastAddress setting) and a Comm6 client connects on the announced port.
+        /// the BroadcastAddress setting), and Comm6's Session connects on the announced port and
+        /// completes its connect sequence (scanner info, version, state).
         /// </summary>
         [Fact]
-        public void HostSim_AnnouncesItself_AndAcceptsAComm6Client()
+        public void HostSim_AnnouncesItself_AndAComm6SessionConnects()
         {
             using (new HostSimSetting("ScannerType", "MV430"))
             using (new HostSimSetting("BroadcastAddress", "127.0.0.1"))
@@ -28,9 +31,19 @@ namespace HostSim.Tests
                     IPEndPoint from = null;
                     var host = new ClrHost(udp.Receive(ref from));
 
-                    using (var client = new Comm6Client(host.Port))
+                    var session = new Session();
+                    var connected = new ManualResetEvent(false);
+                    session.Connection.OnConnect += (s, e) => connected.Set();
+                    ((Connection)session.Connection).BeginConnect(new IPEndPoint(IPAddress.Loopback, host.Port), "localhost", 10000);
+                    try
                     {
-                        Assert.NotNull(client.WaitFor(t => true));
+                        Assert.True(connected.WaitOne(20000));
+                        Assert.Equal(6, (int)session.FirmwareVersion.Major);
+                        Assert.Equal(ScannerType.MV430, session.ScannerType);
+                    }
+                    finally
+                    {
+                        session.Connection.Disconnect();
                     }
                 }
             }
