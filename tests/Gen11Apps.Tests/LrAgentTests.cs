@@ -1,0 +1,191 @@
+using Grpc.Core;
+using Grpc.Core.Testing;
+using AlbeNex.LR.Api.Grpc;
+using AlbeNex.LR.Comm11;
+using AlbeNex.LR.Comm11.Core;
+using AlbeNex.LR.Common11.Settings.Config;
+using AlbeNex.LR.LrAgentLib;
+using AlbeNex.LR.UI11.Contracts.Services;
+using Xunit;
+
+namespace Gen11Apps.Tests;
+
+/// <summary>
+/// The LrAgent rpcs that need no window, called on LrAgentImpl as the gRPC server would: connect and
+/// disconnect bookkeeping in the ConnectionManager, and application settings get/set.
+/// </summary>
+public class LrAgentTests
+{
+    static LrAgentTests()
+    {
+        // Settings live under the user's application-data folder: point it at a scratch folder
+        // before the Comm11 context first loads them.
+        var folder = Path.Combine(Path.GetTempPath(), "gen11apps-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+    }
+
+    /// <summary>A connection whose device side is simulated: connecting succeeds and disconnects are counted.</summary>
+    private sealed class SimulatedConnection : LrConnection
+    {
+        private static int _serial;
+
+        public SimulatedConnection(string address, string client, LrConnectionType type)
+            : base(address, client, type, lrHandle: 0)
+        {
+            SerialNumber = "SIM" + Interlocked.Increment(ref _serial);
+        }
+
+        public string SerialNumber { get; }
+        public bool Connected { get; private set; }
+        public bool Disposed { get; private set; }
+        /// <summary>Set when the simulated device drops off the network.</summary>
+        public bool DeviceGone { get; set; }
+
+        public override void Connect(CancellationToken cancellationToken = default) => Connected = true;
+
+        public override void Disconnect() => Connected = false;
+
+        public override void Dispose()
+        {
+            Connected = false;
+            Disposed = true;
+            base.Dispose();
+        }
+
+        public override LrStatus Status => Connected && !DeviceGone ? LrStatus.Ready : LrStatus.Disconnected;
+        public override string DeviceSerialNumber => SerialNumber;
+        public override string HostName => "sim-" + Address;
+        public override string FirmwareVersion => "1.0";
+        public override DiagnosticsReport QueryDiagnostics() => default;
+    }
+
+    private sealed class SimulatedFactory : ILrConnectionFactory
+    {
+        public List<SimulatedConnection> Created { get; } = [];
+
+        public LrConnection Create(string address, string client, LrConnectionType connectionType)
+        {
+            var connection = new SimulatedConnection(address, client, connectionType);
+            Created.Add(connection);
+            return connection;
+        }
+    }
+
+    /// <summary>A connect stream with no UI: no window manager, no notifications, an empty target catalog.</summary>
+    private sealed class HeadlessStreamEnvironment : IConnectStreamEnvironment
+    {
+        public IWindowManagerService WindowManager => null!;
+        public event EventHandler<ConfigEntryChangedEventArgs>? TargetSettingsChanged { add { } remove { } }
+        public void SubscribeNotifications(LrConnection connection, EventHandler<NotificationEventArgs> handler) { }
+        public void UnsubscribeNotifications(LrConnection connection, EventHandler<NotificationEventArgs> handler) { }
+        public void InitializeGeTargetCatalog() { }
+        public string GeTargetCatalogJson => "[]";
+    }
+
+    private sealed class Collector<T> : IServerStreamWriter<T>
+    {
+        public List<T> Written { get; } = [];
+        public WriteOptions? WriteOptions { get; set; }
+        public Action? AfterWrite { get; set; }
+
+        public Task WriteAsync(T message)
+        {
+            // The agent reuses its response object, so each write is copied.
+            Written.Add(message is Google.Protobuf.IDeepCloneable<T> c ? c.Clone() : message);
+            AfterWrite?.Invoke();
+            return Task.CompletedTask;
+        }
+    }
+
+    private static ConnectionManager NewManager(SimulatedFactory factory) =>
+        new(factory, activateKeyboardHook: () => { }, deactivateKeyboardHook: () => { }, stopAcceptingKeyboardInput: () => { },
+            invokeOnUiThread: action => action());
+
+    private static ServerCallContext Call(string peer = "ipv4:127.0.0.1:50000", CancellationToken token = default) =>
+        TestServerCallContext.Create("rpc", null, DateTime.UtcNow.AddMinutes(1), new Metadata(), token, peer, null, null,
+            _ => Task.CompletedTask, () => new WriteOptions(), _ => { });
+
+    [Fact]
+    public async Task ConnectStreamsUntilTheDeviceIsGoneThenReleasesTheConnection()
+    {
+        var factory = new SimulatedFactory();
+        var manager = NewManager(factory);
+        var agent = new LrAgentImpl(manager, new HeadlessStreamEnvironment());
+        var stream = new Collector<ConnectResponse>();
+
+        // The simulated device answers the first tick, then drops off the network.
+        stream.AfterWrite = () => factory.Created.Single().DeviceGone = true;
+        await agent.Connect(new ConnectRequest { IpAddress = "127.0.0.1", ConnectionType = LrConnectionType.Controller }, stream, Call())
+            .WaitAsync(TimeSpan.FromSeconds(20));
+
+        var first = Assert.Single(stream.Written);
+        Assert.NotEqual(0UL, first.LrHandle);
+        Assert.Equal(LrStatus.Ready, first.Status);
+        Assert.Equal("sim-127.0.0.1", first.ConnectionData.HostName);
+        Assert.Equal("127.0.0.1", first.ConnectionData.IpAddress);
+        Assert.Equal("[]", first.GeTargetCatalog);
+        // The stream ended by itself and released the connection: gone from the manager, disposed.
+        Assert.Empty(manager.Connections);
+        Assert.Null(manager.TryGetConnection(first.LrHandle));
+        Assert.True(factory.Created.Single().Disposed);
+    }
+
+    [Fact]
+    public async Task DisconnectRpcReleasesOnlyThatConnection()
+    {
+        var factory = new SimulatedFactory();
+        var manager = NewManager(factory);
+        var agent = new LrAgentImpl(manager, new HeadlessStreamEnvironment());
+        var first = manager.Connect("10.0.0.1", "clientA", LrConnectionType.Controller);
+        var second = manager.Connect("10.0.0.2", "clientA", LrConnectionType.Controller);
+        Assert.NotEqual(first, second);
+
+        var response = await agent.Disconnect(new DisconnectRequest { LrHandle = first }, Call());
+
+        Assert.Equal(LrErrorCode.Success, response.ErrorCode);
+        Assert.Equal(first, response.LrHandle);
+        Assert.Null(manager.TryGetConnection(first));
+        Assert.Same(factory.Created[1], manager.GetConnection(second));
+        Assert.True(factory.Created[0].Disposed);
+        Assert.False(factory.Created[1].Disposed);
+    }
+
+    [Fact]
+    public async Task SettingsSetThenGetRoundTripsTypedValues()
+    {
+        var agent = new LrAgentImpl(NewManager(new SimulatedFactory()), new HeadlessStreamEnvironment());
+        const string precision = "Application/User Preferences/Units/Linear Precision";
+        var original = (await agent.GetSettings(new GetSettingsRequest { Names = { precision } }, Call())).Settings.Single().Value.Int32Value;
+
+        var set = await agent.SetSettings(new SetSettingsRequest
+        {
+            Settings = { new Setting { Name = precision, Value = new SettingValue { Int32Value = original + 1 } } }
+        }, Call());
+        var got = await agent.GetSettings(new GetSettingsRequest { Names = { precision } }, Call());
+
+        Assert.Equal(LrErrorCode.Success, set.ErrorCode);
+        Assert.Equal(LrErrorCode.Success, got.ErrorCode);
+        Assert.Equal(SettingValue.ValueOneofCase.Int32Value, got.Settings.Single().Value.ValueCase);
+        Assert.Equal(original + 1, got.Settings.Single().Value.Int32Value);
+        Assert.Equal(original + 1, Context.Instance.ApplicationSettings.Units.LinearPrecision);
+    }
+
+    [Fact]
+    public async Task SettingsRefuseUnknownNamesAndMismatchedTypes()
+    {
+        var agent = new LrAgentImpl(NewManager(new SimulatedFactory()), new HeadlessStreamEnvironment());
+        const string precision = "Application/User Preferences/Units/Linear Precision";
+        var before = Context.Instance.ApplicationSettings.Units.LinearPrecision;
+
+        var unknown = await agent.GetSettings(new GetSettingsRequest { Names = { precision, "Application/No Such Setting" } }, Call());
+        var mismatched = await agent.SetSettings(new SetSettingsRequest
+        {
+            Settings = { new Setting { Name = precision, Value = new SettingValue { DoubleValue = 7.0 } } }
+        }, Call());
+
+        Assert.Equal(LrErrorCode.UnknownParameter, unknown.ErrorCode);
+        Assert.Equal(LrErrorCode.UnknownParameter, mismatched.ErrorCode);
+        Assert.Equal(before, Context.Instance.ApplicationSettings.Units.LinearPrecision);
+    }
+}
