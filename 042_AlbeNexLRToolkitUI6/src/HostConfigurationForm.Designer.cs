@@ -112,7 +112,7 @@ namespace AlbeNex.LR.ToolkitUI6
             // nacIPAddress
             // 
             this.nacIPAddress.Address = "";
-            this.nacIPAddress.AddressType = UI.AddressType.IPAddress;
+            this.nacIPAddress.AddressType = AlbeNex.LR.UI.AddressType.IPAddress;
             this.nacIPAddress.Location = new System.Drawing.Point(91, 32);
             this.nacIPAddress.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
             this.nacIPAddress.Name = "nacIPAddress";
@@ -122,7 +122,7 @@ namespace AlbeNex.LR.ToolkitUI6
             // nacSubnetMask
             // 
             this.nacSubnetMask.Address = "";
-            this.nacSubnetMask.AddressType = UI.AddressType.SubnetMask;
+            this.nacSubnetMask.AddressType = AlbeNex.LR.UI.AddressType.SubnetMask;
             this.nacSubnetMask.Location = new System.Drawing.Point(91, 54);
             this.nacSubnetMask.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
             this.nacSubnetMask.Name = "nacSubnetMask";

@@ -122,7 +122,7 @@ namespace AlbeNex.LR.ToolkitUI6
             }
 
             // Only Message and YesNo set Result. Any other type leaves Result unchanged.
-            if (e.UIType == HostConfigurationUIType.Message)
+            if (e.UIType == HostConfigurationUIType.Notify)
             {
                 e.Result = MessageBox.Show(this, e.Message, e.Title, MessageBoxButtons.OK);
             }

@@ -221,7 +221,7 @@ namespace AlbeNex.LR.ToolkitUI6
 		{
 			_log.DebugFormat(@"MeasureSurface: Going to measure surface");
 
-			int displayFormat = _controller.Session.Prefs.DisplayFormat;
+			var displayFormat = _controller.Session.Prefs.DisplayFormat;
 
 			switch (_sTargetType)
 			{

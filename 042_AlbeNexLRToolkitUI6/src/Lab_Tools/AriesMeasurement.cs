@@ -603,7 +603,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                                         }
                                         else
                                         {
-                                            if (arController.sensorsOpen() != AriesController.HardLimitsState.HardLimitsOpen)
+                                            if (arController.sensorsOpen() != AriesController.Sensor.None)
                                             {
                                                 StatusLabelChanged?.Invoke("Hard limit sensor hit! Reseting for next iteration...");
                                             }

@@ -305,7 +305,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                 syncCall.SetFocusLimits(minFocus, maxFocus);
 
                 // now autofocus
-                progressForm.Show(this, Properties.Resources.Autofocus, Properties.Resources.WaitForAutofocus, showCancel: false);
+                progressForm.Show(this, Properties.Resources.Autofocus, Properties.Resources.WaitForAutofocus, false);
                 syncCall.AutoFocus();
                 // Hidden before the measurement loop. The catch also hides it in case autofocus
                 // throws.
