@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.UI.Charting;
 using AlbeNex.LR.Common;
 using DisplayFormat = AlbeNex.LR.Core.DisplayFormat;
 

@@ -1,9 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using AlbeNex.LR.An;
-using AlbeNex.LR.Cameras;
-using AlbeNex.LR.ControllerLib;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.ToolkitUI;
 using AlbeNex.LR.UI;

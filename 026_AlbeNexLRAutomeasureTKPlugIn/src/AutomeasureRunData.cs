@@ -5,6 +5,7 @@ using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
 using System;
+using Random = System.Random;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Xml;

@@ -1,9 +1,6 @@
 using System;
 using System.Xml;
 
-using AlbeNex.LR.ControllerLib;
-using AlbeNex.LR.An;
-using AlbeNex.LR.Cameras;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.MathLib;
 

@@ -17,6 +17,8 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn {
         Mirror,
 
         [LocalizedDescription("TargetTypeSurfacePointDescription", UnitPropertyType.None)]
-        SurfacePoint
+        SurfacePoint,
+
+        NestCenteredTarget
     }
 }

@@ -6,6 +6,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
     using System.Xml;
     using AlbeNex.LR.Core;
     using AlbeNex.LR.MathLib;
+    using AlbeNex.LR.Core6;
     using Math = System.Math;
 
     /// <summary>This class represents a measurement taken on a Cal Drive File.</summary>

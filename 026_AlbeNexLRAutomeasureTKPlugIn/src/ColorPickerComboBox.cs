@@ -36,9 +36,9 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
       DrawItem     += OnDrawItem;
     }
 
-    protected override void OnCreatvalteVel()
+    protected override void OnCreateControl()
     {
-      base.OnCreatvalteVel();
+      base.OnCreateControl();
       Items.Clear();
       // OnDrawItem looks up Colors[e.Index], so the items must stay in the same order as
       // ColorUtil.NamedColors. Clearing first means a second handle creation does not duplicate

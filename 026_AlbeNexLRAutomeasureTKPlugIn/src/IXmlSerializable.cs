@@ -1,5 +1,4 @@
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Comm.ObjectBus;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.AutomeasureTKPlugIn.Properties;
 

@@ -15,14 +15,11 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
 
     #region LR Directives
 
-    using AlbeNex.LR;
     using AlbeNex.LR.AutomeasureTKPlugIn.Properties;
-    using AlbeNex.LR.AutomeasureTKPlugIn.UI;
     using AlbeNex.LR.Common;
     using AlbeNex.LR.MathLib;
     using AlbeNex.LR.ToolkitUI;
     using AlbeNex.LR.UI;
-    using AlbeNex.LR.UI.PlugInRegistry;
 
     #endregion LR Directives
 
@@ -225,7 +222,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn.Util
     /// <summary>
     /// A class derived from EventArgs which can be used to send additional information.
     /// </summary>
-    internal class TEventArgs<T> : EventArgs
+    internal class TEventArgs<T> : System.EventArgs
     {
         #region Construction
         public TEventArgs(T data)

@@ -259,7 +259,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
                 newDataRow["Number"] =  (i) + 1;
                 newDataRow["Target"] = target.Nominal.Name;
                 // The default target type shows as "TB". Any other value shows as "MS".
-                newDataRow["TargetType"] = (target.Nominal.TargetType == default(NmTargetType)) ? "TB" : "MS"; 
+                newDataRow["TargetType"] = (target.Nominal.TargetType == default(AutomeasureTargetType)) ? "TB" : "MS"; 
                 newDataRow["Range"] = df.LinearUnitsToUserUnits(((AzElRange)target.AERQ).Range);
                 newDataRow["Az"] = df.AngularUnitsToUserUnits(((AzElRange)target.AERQ).Az);
                 newDataRow["El"] = df.AngularUnitsToUserUnits(((AzElRange)target.AERQ).El);

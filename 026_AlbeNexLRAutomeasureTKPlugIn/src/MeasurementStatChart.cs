@@ -1,4 +1,5 @@
 using System;
+using AxisType = System.Windows.Forms.DataVisualization.Charting.AxisType;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;

@@ -115,7 +115,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
 
     private void _settings_OnPropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-      if (e.PropertyName == nameof(MeasurementStatChartSettings.DisplayFormat) ||
+      if (e.PropertyName == "DisplayFormat" ||
           e.PropertyName == nameof(MeasurementStatChartSettings.IsGlobalDisplayFormat))
       {
         _unitsCtrl.DisplayFormat = Settings.ActiveDisplayFormat;

@@ -1,5 +1,6 @@
 #region Using Directives
 using System;
+using Random = System.Random;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

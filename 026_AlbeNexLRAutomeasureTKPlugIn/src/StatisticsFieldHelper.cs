@@ -12,7 +12,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
         /// The four listed fields are tables, images and scale bar views. Every other field,
         /// including any added later, is treated as a per-measurement value.
         /// </summary>
-        public static bool IsRawDataField(StatisticsField sf)
+        public static bool IsRawDataField(this StatisticsField sf)
         {
             switch (sf)
             {

@@ -209,6 +209,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public Color MarkerBorderColor { get; set; } = Color.Empty;
         public string ToolTip { get; set; }
         public bool IsValueShownAsLabel { get; set; }
+        public bool IsXValueIndexed { get; set; }
         public DataPointCollection Points { get; }
         public string this[string customProperty] { get => null; set { } }
     }
@@ -248,6 +249,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public Grid MajorGrid { get; set; } = new Grid();
         public Grid MinorGrid { get; set; } = new Grid { Enabled = false };
         public Color LineColor { get; set; } = Color.Black;
+        public Color InterlacedColor { get; set; } = Color.Empty;
     }
 
     public class ChartArea : ChartNamedElement
@@ -261,6 +263,68 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public Color BackColor { get; set; } = Color.White;
         public bool Visible { get; set; } = true;
         public string AlignWithChartArea { get; set; } = string.Empty;
+
+        /// <summary>Axes are scaled to the points at every drawing, so there is nothing to keep.</summary>
+        public void RecalculateAxesScale() { }
+    }
+
+    /// <summary>
+    /// Saves a chart to a stream and loads it into another chart (used to draw a copy at another
+    /// size): the stream holds a key under which the saved chart is kept; loading copies its areas,
+    /// series with their points, titles and legends.
+    /// </summary>
+    public class ChartSerializer
+    {
+        private static readonly Dictionary<Guid, WeakReference> Saved = new Dictionary<Guid, WeakReference>();
+        private readonly Chart _chart;
+
+        internal ChartSerializer(Chart chart) { _chart = chart; }
+
+        public void Save(IO.Stream stream)
+        {
+            var key = Guid.NewGuid();
+            lock (Saved) Saved[key] = new WeakReference(_chart);
+            var bytes = key.ToByteArray();
+            stream.Write(bytes, 0, bytes.Length);
+        }
+
+        public void Load(IO.Stream stream)
+        {
+            if (stream.CanSeek) stream.Position = 0;
+            var bytes = new byte[16];
+            if (stream.Read(bytes, 0, bytes.Length) != bytes.Length) throw new IO.InvalidDataException("No saved chart in the stream");
+            Chart source;
+            lock (Saved)
+            {
+                WeakReference reference;
+                var key = new Guid(bytes);
+                source = Saved.TryGetValue(key, out reference) ? reference.Target as Chart : null;
+                Saved.Remove(key);
+            }
+            if (source == null) throw new IO.InvalidDataException("The saved chart is gone");
+            _chart.Series.Clear(); _chart.ChartAreas.Clear(); _chart.Titles.Clear(); _chart.Legends.Clear();
+            foreach (var a in source.ChartAreas)
+                _chart.ChartAreas.Add(new ChartArea(a.Name) { AxisX = a.AxisX, AxisY = a.AxisY, AxisX2 = a.AxisX2, AxisY2 = a.AxisY2, BackColor = a.BackColor, Visible = a.Visible, AlignWithChartArea = a.AlignWithChartArea });
+            foreach (var s in source.Series)
+            {
+                var copy = new Series(s.Name)
+                {
+                    ChartArea = s.ChartArea, ChartType = s.ChartType, Color = s.Color, Legend = s.Legend, LegendText = s.LegendText,
+                    IsVisibleInLegend = s.IsVisibleInLegend, Enabled = s.Enabled, YAxisType = s.YAxisType, XAxisType = s.XAxisType,
+                    XValueType = s.XValueType, YValueType = s.YValueType, YValuesPerPoint = s.YValuesPerPoint, BorderWidth = s.BorderWidth,
+                    BorderDashStyle = s.BorderDashStyle, MarkerStyle = s.MarkerStyle, MarkerSize = s.MarkerSize, MarkerColor = s.MarkerColor,
+                    MarkerBorderColor = s.MarkerBorderColor, IsXValueIndexed = s.IsXValueIndexed,
+                };
+                foreach (var p in s.Points)
+                    copy.Points.Add(new DataPoint(p.XValue, (double[])p.YValues.Clone()) { Color = p.Color, MarkerStyle = p.MarkerStyle, Label = p.Label });
+                _chart.Series.Add(copy);
+            }
+            foreach (var t in source.Titles)
+                _chart.Titles.Add(new Title(t.Text) { Name = t.Name, Font = t.Font, Docking = t.Docking, ForeColor = t.ForeColor, DockedToChartArea = t.DockedToChartArea, IsDockedInsideChartArea = t.IsDockedInsideChartArea, Visible = t.Visible });
+            foreach (var l in source.Legends)
+                _chart.Legends.Add(new Legend(l.Name) { Docking = l.Docking, DockedToChartArea = l.DockedToChartArea, IsDockedInsideChartArea = l.IsDockedInsideChartArea, Enabled = l.Enabled, Font = l.Font, BorderColor = l.BorderColor, TextWrapThreshold = l.TextWrapThreshold });
+            _chart.Invalidate();
+        }
     }
 
     public class Legend : ChartNamedElement
@@ -317,6 +381,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public ChartAreaCollection ChartAreas { get; }
         public LegendCollection Legends { get; }
         public TitleCollection Titles { get; }
+        public ChartSerializer Serializer => new ChartSerializer(this);
         public Color BorderlineColor { get; set; }
         public ChartDashStyle BorderlineDashStyle { get; set; }
         public int BorderlineWidth { get; set; } = 1;
