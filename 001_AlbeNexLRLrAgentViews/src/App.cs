@@ -8,6 +8,10 @@ using AlbeNex.LR.LrAgent.ViewModels;
 using AlbeNex.LR.LrAgent.Views;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Converters;
+using AlbeNex.LR.UI11.Video;
+using AlbeNex.LR.UI11.Messages;
+using AlbeNex.LR.UI11.Services;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace AlbeNex.LR.LrAgent;
 
@@ -46,12 +50,20 @@ internal sealed class App : Application
         Resources["Bool2Vis"] = new BooleanToVisibilityConverter();
         Resources["InvBool"] = new InverseBooleanConverter();
 
+        // The video pages' GStreamer pipelines need the runtime on the DLL search path before any starts.
+        GStreamerEnvironment.Configure();
+
         _mainWindow = new MainWindow();
         Host.Services.GetRequiredService<IWindowManagerService>().AppMainWindow = _mainWindow;
+        Host.Services.GetRequiredService<UnitsWatcherService>().Start(_mainWindow.DispatcherQueue);
         _mainWindow.Closed += (_, _) =>
         {
+            // Pop-out windows close themselves on this message.
+            Host.Services.GetRequiredService<IMessenger>().Send(new UiShutdownMessage());
             LrAgentLib.Lib.ConnectionManager.DisconnectAll();
             LrAgentLib.Lib.StopServices();
+            // Ends the Comm11 context's background threads.
+            AlbeNex.LR.Comm11.Context.Instance.Dispose();
         };
         _mainWindow.Activate();
         LrAgentLib.Lib.StartServices();
