@@ -46,7 +46,12 @@ namespace AlbeNex.LR.UI
         ActiveFocus = 0x04,
         AutoFocus = 0x08,
         VersionInfo = 0x10,
-        All = 0x1F
+        All = 0x1F,
+
+        // Spellings the gen-6 keyboard hook (045 KeyboardHookClr) uses.
+        MoveIncrement = BeamSteering,
+        Focus = ActiveFocus,
+        About = VersionInfo
     }
 
     /// <summary>

@@ -59,6 +59,7 @@ namespace AlbeNex.LR.Controller
         RestoreCompensations = ResettingCompensations,
         SetPosition = ResettingPosition,
         Complete = Finished,
+        Final = Finished,
         Completed = Finished,
     }
 }

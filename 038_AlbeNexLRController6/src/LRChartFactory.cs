@@ -61,8 +61,11 @@ namespace AlbeNex.LR.Controller6
         #endregion
 
         #region IRPowerPUSig1_MV330
-        IRPowerPUSig1_MV330
+        IRPowerPUSig1_MV330,
         #endregion
+
+        // The XY signal chart ClrUI unhides with the FFT charts of RBE1/RBE1A/LRx scanners.
+        XY_Signal
     }
 
     /// <summary>

@@ -55,5 +55,21 @@ namespace AlbeNex.LR.UI6
         }
 
         public List<ICalDriveFileMeasurement> RefLenMeasurements { get; private set; }
+
+        /// <summary>
+        /// Writes the reference length and the reference-length measurements, one per line, to
+        /// the raw data log.
+        /// </summary>
+        public void WriteRawDataLog(string fileName)
+        {
+            using (var w = new System.IO.StreamWriter(fileName, true))
+            {
+                w.WriteLine("B89 reference length: " + ReferenceLength.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+                foreach (ICalDriveFileMeasurement m in RefLenMeasurements)
+                {
+                    w.WriteLine(m.ToString());
+                }
+            }
+        }
     }
 }

@@ -93,7 +93,7 @@ namespace AlbeNex.LR.UI6
             // Disconnected set _nIDWaiting to -1, so position events arriving then are ignored.
             if (_nIDWaiting == e.TransID)
             {
-                if (CurrentState == State.Initializing && e.Code == ClrSuccessCode.CS_POSInfoComplete)
+                if (CurrentState == State.Initializing && e.Txn.ClrCode == ClrSuccessCode.CS_POSInfoComplete)
                 {
                     // initialize the edit fields to the current position
                     var format = _session.Prefs.DisplayFormat;
@@ -113,8 +113,8 @@ namespace AlbeNex.LR.UI6
                     {
                         // Both a move-complete and a motion-status reply end the wait, for a
                         // normal finish and for a stop alike.
-                        if (e.Code == ClrSuccessCode.CS_MOVEComplete ||
-                            e.Code == ClrSuccessCode.CS_POSMotionStatus)
+                        if (e.Txn.ClrCode == ClrSuccessCode.CS_MOVEComplete ||
+                            e.Txn.ClrCode == ClrSuccessCode.CS_POSMotionStatus)
                         {
                             CurrentState = State.Idle;
                         }

@@ -123,6 +123,16 @@ namespace AlbeNex.LR.UI6
         }
 
 
+        /// <summary>
+        /// Sends the calculated compensation to the LR: the results go into the compensation
+        /// configuration, which is written to the device. Returns the transaction id of the write.
+        /// </summary>
+        int AcceptConfig()
+        {
+            CalcData.SetCfgValues();
+            return Controller.SetConfig(CalcData.ParentData.Measurements.CompensationCfg);
+        }
+
         void OnConfiguration(object sender, ClrEventArgsTxn<Comm.ITxnClrConfiguration> e)
         {
             // Configuration replies can arrive off the UI thread. The handler touches controls and

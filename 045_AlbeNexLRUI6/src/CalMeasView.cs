@@ -21,6 +21,7 @@ namespace AlbeNex.LR.UI6
         internal enum B89TestType
         {
             NotB89,
+            NotB89Test = NotB89,
             B89Distance,
             B89TwoFace
         }

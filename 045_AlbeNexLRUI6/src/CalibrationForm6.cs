@@ -922,7 +922,7 @@ namespace AlbeNex.LR.UI6
 
         private void exportToRawDataFileToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
+            System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
             saveFileDialog.Title = "Data File";
             saveFileDialog.Filter = "Data File (*.txt)|*.txt";
             if (DialogResult.OK == saveFileDialog.ShowDialog())

@@ -37,6 +37,50 @@ namespace AlbeNex.LR.UI6
             }
         }
 
+        private readonly System.Collections.Generic.Dictionary<string, bool> _suppressOverrides = new System.Collections.Generic.Dictionary<string, bool>();
+
+        /// <summary>
+        /// Whether the named chart's form is kept from opening (false when never set).
+        /// </summary>
+        public bool GetOverrideSuppressChartForm(string chartName)
+        {
+            lock (_suppressOverrides)
+            {
+                bool suppress;
+                return _suppressOverrides.TryGetValue(chartName, out suppress) && suppress;
+            }
+        }
+
+        public void SetOverrideSuppressChartForm(string chartName, bool bSuppress)
+        {
+            lock (_suppressOverrides)
+            {
+                _suppressOverrides[chartName] = bSuppress;
+            }
+        }
+
+        /// <summary>
+        /// The charts whose forms are kept from opening now.
+        /// </summary>
+        public string[] OverrideSuppressChartForms
+        {
+            get
+            {
+                lock (_suppressOverrides)
+                {
+                    var names = new System.Collections.Generic.List<string>();
+                    foreach (var pair in _suppressOverrides)
+                    {
+                        if (pair.Value)
+                        {
+                            names.Add(pair.Key);
+                        }
+                    }
+                    return names.ToArray();
+                }
+            }
+        }
+
         public void Connect()
         {
             _connected = true;

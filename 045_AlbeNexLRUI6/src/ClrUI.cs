@@ -10,6 +10,7 @@ using AlbeNex.LR.UI;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
+using AlbeNex.LR.Core6;
 using System.Threading;
 using System.Net;
 using System.Runtime.InteropServices;
@@ -125,7 +126,7 @@ namespace AlbeNex.LR.UI6
                 {
                     return _windowParent;
                 }
-                return _formTracker.ParentForm;
+                return _formTracker.ParentForm as IWin32Window;
             }
             set
             {
@@ -1144,7 +1145,7 @@ namespace AlbeNex.LR.UI6
 				_mouseListener.Initialize( videoWindowHandle, _video );
 			}
 			flipHorizontal = _controller.Session.Prefs.FlipVideoImageHorizontal;
-			if ( !_video.StartVideoStream( _controller, videoWindowHandle,
+			if ( ClrError.ErrNone != _video.StartVideoStream( _controller, this, videoWindowHandle,
 				flipHorizontal,
 				invertedScanner,
 				deviceName ) )
@@ -2030,7 +2031,7 @@ namespace AlbeNex.LR.UI6
         /// <summary>
         /// Starts as "no error". Each attempt overwrites it in Connection_OnBeginConnectComplete.
         /// </summary>
-        private ConnectionArgs _connectionError = new ConnectionArgs(false, "");
+        private ConnectionArgs _connectionError = new ConnectionArgs();
         private MessageBoxEventArgs _messageBoxArgs;
         private BackupArgs _backupArgs;
         private InstallArgs _installArgs;

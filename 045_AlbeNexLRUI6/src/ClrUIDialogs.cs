@@ -33,21 +33,15 @@ namespace AlbeNex.LR.UI6
             return null;
         }
 
+        /// <summary>
+        /// The MCM database window (WPF MCMSelectionWindow) is left out of this build: the
+        /// database commands of its view model exist nowhere. The user is told so.
+        /// </summary>
         public void ShowMcmDatabaseFormModal()
         {
-            if (!_formTracker.ModalFormOpen)
-            {
-                if (callLog.IsInfoEnabled) { callLog.InfoFormat("ClrUI.ShowMcmDatabaseFormModal"); }
-                var window = new MCMSelectionWindow();
-                window.DataContext = new ViewModel.MCMSelectionWindowVM(this);
-                _formTracker.Add(window, true);
-                window.ShowDialog();
-                _formTracker.Remove(window);
-            }
-            else
-            {
-                _formTracker.Focus();
-            }
+            if (callLog.IsInfoEnabled) { callLog.InfoFormat("ClrUI.ShowMcmDatabaseFormModal"); }
+            MessageBox.Show(ParentWindow, "The MCM database window is not available in this build.", "MCM Database",
+                MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>
@@ -97,6 +91,25 @@ namespace AlbeNex.LR.UI6
             {
                 ShowUIOnParentWindowMessageLoop(form);
             }
+        }
+
+        /// <summary>
+        /// A stored crosshair colour: a signed ARGB integer or a known colour name; red when the
+        /// name is unknown.
+        /// </summary>
+        internal static System.Drawing.Color StrToColor(string strColor)
+        {
+            int argb;
+            if (int.TryParse(strColor, out argb))
+            {
+                return System.Drawing.Color.FromArgb(argb);
+            }
+            System.Drawing.Color color = System.Drawing.Color.FromName(strColor ?? string.Empty);
+            if (color.A == 0 && color.R == 0 && color.G == 0 && color.B == 0)
+            {
+                color = System.Drawing.Color.Red;
+            }
+            return color;
         }
 
         /// <summary>

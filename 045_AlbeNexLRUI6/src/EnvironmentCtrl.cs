@@ -377,7 +377,7 @@ namespace AlbeNex.LR.UI6
             {
                 // Because of the >= comparison, every level at or above Level also sees the
                 // sensor.
-                return controller.UserLevel >= Level;
+                return controller.Session.CurrentUserLevel >= Level;
             }
 
             public UserLevel Level { get; set; }
@@ -390,7 +390,7 @@ namespace AlbeNex.LR.UI6
             {
                 // NaN means the reading carries no value for this sensor, so the row is hidden
                 // even for privileged users.
-                return !double.IsNaN(value) && controller.UserLevel >= Level;
+                return !double.IsNaN(value) && controller.Session.CurrentUserLevel >= Level;
             }
 
             public UserLevel Level { get; set; }

@@ -156,7 +156,7 @@ namespace AlbeNex.LR.UI6
                             {
                                 try
                                 {
-                                    ICfgGeneric cfg = _controller.SynchronousCallWrapper.GetConfig(ConfigType.PH2FEATURE, null, lockLR);
+                                    ICfgGeneric cfg = ((ISynchronousCallWrapperInternal)_controller.SynchronousCallWrapper).GetConfig(ConfigType.PH2FEATURE, null, lockLR);
                                     // A missing or unparsable value counts as camera focus off.
                                     if (!bool.TryParse(cfg["AutoCameraFocus", "Enable"], out _useCameraFocus))
                                     {
@@ -531,7 +531,7 @@ namespace AlbeNex.LR.UI6
                 {
                     // This code arrives under a transaction ID this form was not waiting for. It
                     // refreshes the baseline and the display but leaves the state as it is.
-                    if ((int)e.Code == 0x110D)  //CLR_AF_PH2_RESTORED_DEFAULT_LIMITS
+                    if ((int)e.Txn.ClrCode == 0x110D)  //CLR_AF_PH2_RESTORED_DEFAULT_LIMITS
                     {
                         _rReceivedMin = df.LinearUnitsToUserUnits(e.Txn.MinLimit);
                         _rReceivedMax = df.LinearUnitsToUserUnits(e.Txn.MaxLimit);
@@ -749,11 +749,11 @@ namespace AlbeNex.LR.UI6
                                 ICfgGeneric cfg = null;
                                 try
                                 {
-                                    cfg = _controller.SynchronousCallWrapper.GetConfig(ConfigType.PH2FEATURE, null, lockLR);
+                                    cfg = ((ISynchronousCallWrapperInternal)_controller.SynchronousCallWrapper).GetConfig(ConfigType.PH2FEATURE, null, lockLR);
                                     // InvariantCulture yields "True" or "False", which bool.Parse
                                     // accepts when the value is read back.
                                     cfg["AutoCameraFocus", "Enable"] = this.chkUseCameraFocus.Checked.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                                    this._controller.SynchronousCallWrapper.SetConfig(cfg, null, lockLR);
+                                    ((ISynchronousCallWrapperInternal)this._controller.SynchronousCallWrapper).SetConfig(cfg, null, lockLR);
                                 }
                                 catch (Exception ex)
                                 {
@@ -777,7 +777,7 @@ namespace AlbeNex.LR.UI6
                                     // Read the setting back so _useCameraFocus holds what the
                                     // controller kept rather than what was sent. A failed read
                                     // counts as false.
-                                    cfg = _controller.SynchronousCallWrapper.GetConfig(ConfigType.PH2FEATURE, null, lockLR);
+                                    cfg = ((ISynchronousCallWrapperInternal)_controller.SynchronousCallWrapper).GetConfig(ConfigType.PH2FEATURE, null, lockLR);
                                     this._useCameraFocus = bool.Parse(cfg["AutoCameraFocus", "Enable"]);
                                 }
                                 catch (Exception ex)

@@ -29,5 +29,6 @@ namespace AlbeNex.LR.UI6
         B89Verifiction,
         B89LiteVerification,
         MCM,
+        VariationDrift,
     }
 }

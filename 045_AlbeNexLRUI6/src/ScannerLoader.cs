@@ -57,8 +57,9 @@ namespace AlbeNex.LR.UI6
 		//     Object to enable formal inheritance
 		//
 		public ScannerLoader(ISession session)
-			: base(session)
+			: base()
 		{
+			Session = session;
 			InitializeComponent();
 
 			// The list stays hidden until the first compensation configuration arrives and

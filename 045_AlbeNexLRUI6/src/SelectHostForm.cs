@@ -184,7 +184,7 @@ namespace AlbeNex.LR.UI6
                     _selectedHost = hostsCtrl.SelectedHost;
                     // Only InUse is checked here, because Selected and Invalid hosts already had
                     // the button disabled.
-                    if ((_selectedHost.Status & ClrHost.HostStatus.InUse) == ClrHost.HostStatus.InUse)
+                    if ((HostsListViewCtrl.StatusOf(_selectedHost) & ClrHost.HostStatus.InUse) == ClrHost.HostStatus.InUse)
                     {
                         MessageBox.Show(Resources.SelectedHostUnavailable, Resources.HostUnavailable,
                             MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

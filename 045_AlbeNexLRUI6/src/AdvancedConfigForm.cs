@@ -8,7 +8,7 @@ using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.UI;
 
-namespace AlbeNex.LR.UI5
+namespace AlbeNex.LR.UI6
 {
     internal class AdvancedConfigForm : CLRFormBase
     {
@@ -100,7 +100,7 @@ namespace AlbeNex.LR.UI5
         /// </summary>
         public override System.Resources.ResourceManager GetResources()
         {
-            return new System.Resources.ResourceManager("AlbeNex.LR.UI5.Properties.Resources", typeof(ClrUI).Assembly);
+            return new System.Resources.ResourceManager("AlbeNex.LR.UI6.Properties.Resources", typeof(ClrUI).Assembly);
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace AlbeNex.LR.UI5
                             Cursor = Cursors.AppStarting;
                             EnableAllControls(false);
                             tsStatus.Text = Properties.Resources.CancellingCurrentCommand;
-                            ((AlbeNex.LR.Comm5.Session)_session).StopAll();
+                            ((AlbeNex.LR.Comm6.Session)_session).StopAll();
                         }
                         break;
                 }

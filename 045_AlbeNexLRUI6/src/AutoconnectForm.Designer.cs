@@ -1,4 +1,4 @@
-namespace AlbeNex.LR.UI5
+namespace AlbeNex.LR.UI6
 {
     partial class AutoconnectForm
     {

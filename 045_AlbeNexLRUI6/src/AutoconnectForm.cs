@@ -5,10 +5,10 @@ using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using System.Net;
 using AlbeNex.LR.UI;
-using AlbeNex.LR.UI5.Properties;
+using AlbeNex.LR.UI6.Properties;
 using System.Resources;
 
-namespace AlbeNex.LR.UI5
+namespace AlbeNex.LR.UI6
 {
     internal partial class AutoconnectForm : CLRFormBase
     {
@@ -33,7 +33,7 @@ namespace AlbeNex.LR.UI5
 
         public override ResourceManager GetResources()
         {
-            return new ResourceManager("AlbeNex.LR.UI5.Properties.Resources", typeof(ClrUI).Assembly);
+            return new ResourceManager("AlbeNex.LR.UI6.Properties.Resources", typeof(ClrUI).Assembly);
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
