@@ -152,6 +152,29 @@ public class LrAgentTests
     }
 
     [Fact]
+    public async Task AnAddressInUseIsRefusedToAnotherClientUntilReleased()
+    {
+        var factory = new SimulatedFactory();
+        var manager = NewManager(factory);
+        var agent = new LrAgentImpl(manager, new HeadlessStreamEnvironment());
+        var held = manager.Connect("10.0.0.5", "clientA", LrConnectionType.Controller);
+
+        var refused = new Collector<ConnectResponse>();
+        await agent.Connect(new ConnectRequest { IpAddress = "10.0.0.5", ConnectionType = LrConnectionType.Controller }, refused,
+            Call(peer: "ipv4:127.0.0.1:50001")).WaitAsync(TimeSpan.FromSeconds(20));
+
+        var answer = Assert.Single(refused.Written);
+        Assert.Equal(LrErrorCode.WrongConnectionType, answer.ErrorCode);
+        Assert.Equal(0UL, answer.LrHandle);
+        Assert.Equal(LrStatus.Disconnected, answer.Status);
+        // The refusal leaves the holder's connection alone; once it is released the address is free.
+        Assert.Same(factory.Created.Single(), manager.GetConnection(held));
+        await agent.Disconnect(new DisconnectRequest { LrHandle = held }, Call());
+        var again = manager.Connect("10.0.0.5", "ipv4:127.0.0.1:50001", LrConnectionType.Controller);
+        Assert.Same(factory.Created[1], manager.GetConnection(again));
+    }
+
+    [Fact]
     public async Task SettingsSetThenGetRoundTripsTypedValues()
     {
         var agent = new LrAgentImpl(NewManager(new SimulatedFactory()), new HeadlessStreamEnvironment());
