@@ -217,7 +217,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             try
             {
                 ITxnClrMeasure m = await _controller.AsyncCallWrapper.MeasureMirrorAsync();
-                return Tuple.Create(ClrError.Success, new AzElRangeQuality(m.Az1, m.El1, m.Range1, m.Quality));
+                return Tuple.Create(ClrError.Success, new AzElRangeQuality(m.Range1, m.Az1, m.El1, m.Quality));
             }
             catch (Exception ex)
             {
@@ -468,7 +468,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
                     case AutomeasureTargetType.Mirror:
                         scw.SetPosition(nominal);
                         ITxnClrMeasure m = scw.MeasureMirror();
-                        aerq = new AzElRangeQuality(m.Az1, m.El1, m.Range1, m.Quality);
+                        aerq = new AzElRangeQuality(m.Range1, m.Az1, m.El1, m.Quality);
                         break;
                     case AutomeasureTargetType.SurfacePoint:
                         scw.SetPosition(nominal);
