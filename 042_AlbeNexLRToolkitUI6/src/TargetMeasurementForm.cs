@@ -493,7 +493,7 @@ namespace AlbeNex.LR.ToolkitUI6
                     }
                 case "Retroreflector":
                     {
-                        result = UI.Controller.MeasureRetroReflector();
+                        result = UI.Controller.MeasureRetroReflector(UI.Controller.Session.Prefs.DefaultToolingBallRadius, true);
 
                         break;
                     }

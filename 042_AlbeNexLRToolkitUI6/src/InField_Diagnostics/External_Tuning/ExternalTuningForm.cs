@@ -1056,7 +1056,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
 
             // Only replies to position requests update the boxes. _az and _el keep the raw angular
             // values.
-            if (e.Code == ClrError.CMD_RCTLDATARQ || e.Code == ClrError.CMD_SCALED_RCTLDATARQ || e.Code == ClrError.CMD_ABS_RCTLDATARQ)
+            if (e.Code == ClrCode.GetPosition)
             {
                 DisplayFormat displayFormat = base.Session.Prefs.DisplayFormat;
 
@@ -1089,7 +1089,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
                 return;
             }
 
-            if (e.Code == ClrError.CMD_RD_FSDATARQ)
+            if (e.Code == ClrCode.GetFocusStage)
             {
                 this.txtFs.Text = e.Txn.CurrentFocus.ToString();
                 // The scanner's own limits replace the defaults used when checking focus input.
