@@ -21,6 +21,7 @@ NS_OF = {
     'TranslateTransform': 'Microsoft.UI.Xaml.Media', 'RotateTransform': 'Microsoft.UI.Xaml.Media',
     'ScaleTransform': 'Microsoft.UI.Xaml.Media', 'CompositeTransform': 'Microsoft.UI.Xaml.Media',
     'VisualState': 'Microsoft.UI.Xaml', 'VisualStateGroup': 'Microsoft.UI.Xaml',
+    'Application': 'Microsoft.UI.Xaml', 'ResourceDictionary': 'Microsoft.UI.Xaml', 'Window': 'Microsoft.UI.Xaml',
 }
 PRESENTATION = 'http://schemas.microsoft.com/winfx/2006/xaml/presentation'
 
@@ -40,11 +41,8 @@ def main(project, assembly, out):
         fields = []
         for tag, attrs in re.findall(r'<([\w:]+)\b([^>]*)>', body, re.S):
             nm = re.search(r'\bx:Name="(\w+)"', attrs)
-            if not nm or tag == root and nm:
-                if nm and tag == root:
-                    pass
-                else:
-                    continue
+            if not nm:
+                continue
             prefix, _, local = tag.rpartition(':')
             uri = xmlns.get(prefix, '')
             if uri == PRESENTATION:
