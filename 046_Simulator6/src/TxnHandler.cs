@@ -225,6 +225,10 @@ namespace Simulator6
 					}
 
 					case ClrCode.SHUTDOWN:
+					// A group's begin and end are answered like a ping, so the host learns when
+					// the group has run.
+					case ClrCode.START_GROUP:
+					case ClrCode.END_GROUP:
 					case ClrCode.PING:
 					case ClrCode.PING_COMP:
 					case ClrCode.START_DEBUG:
