@@ -19,7 +19,7 @@ namespace Simulator5
 		#region Data members
 
 		private FirmwareVersion _ver;
-		private ScannerType _scannerType = ScannerType.Laser;
+		private ScannerType _scannerType = ScannerType.LaserScanner;
 		private List<ConfigObject> _cfgList = new List<ConfigObject>();
 		private string _fileLocation = String.Empty;
 		private ConfigType _commitType = ConfigType.Unknown;
@@ -39,8 +39,8 @@ namespace Simulator5
 		{
 			// Get the scanner type that this server emulates (read from netserver.cfg file).
 			LoadScannerType();
-			if ( _scannerType != ScannerType.Laser && _scannerType != ScannerType.Speed )
-				_scannerType = ScannerType.Laser; // Default.
+			if ( _scannerType != ScannerType.LaserScanner && _scannerType != ScannerType.Speed )
+				_scannerType = ScannerType.LaserScanner; // Default.
 												  // Get the firmware version in the right format. The firmware version contains both the version of the
 												  // firmware as well as the scanner type.
 			if ( ver.ScannerType != _scannerType )

@@ -535,7 +535,7 @@ namespace Simulator5
 		/// </summary>
 		public TxnConnect()
 		{
-			ClrCode = ClrCode.ConnectResp;
+			ClrCode = ClrCode.UpdateConnected;
 		}
 
 		/// <summary>

@@ -56,6 +56,7 @@ namespace Simulator5
         /// because another method may have pointed it at a different buffer.
         /// </summary>
         private BytePeeker _bp = new BytePeeker( null );
+        private readonly object _processLock = new object();
 
         private List<byte[]> _taskList = new List<byte[]>();
         
@@ -70,10 +71,10 @@ namespace Simulator5
         /// </summary>
         public void AddTaskToList( byte[] task )
         {
-            _bp.Set( task );
             // The first four bytes hold an HRESULT-style value that encodes the command code. Here
-            // it is decoded only for logging.
-            ClrCode code = ClrTransaction.ClrCodeFromHresult( _bp.PeekInt( 0 ) );
+            // it is decoded only for logging, with a peeker of its own: this runs on the receive
+            // thread while a worker may be reading the shared one.
+            ClrCode code = ClrTransaction.ClrCodeFromHresult( new BytePeeker( task ).PeekInt( 0 ) );
             _log.InfoFormat( "AddTaskToList( code: {0} )", code );
 
             lock ( _taskListLock )
@@ -104,7 +105,12 @@ namespace Simulator5
                     _bp.Set( txnBuffer );
                 }
 
-                ProcessTransaction( txnBuffer );
+                // Workers started by earlier calls may still run; they take turns, since the
+                // transaction is read through the shared peeker.
+                lock ( _processLock )
+                {
+                    ProcessTransaction( txnBuffer );
+                }
             }
         }
 
@@ -657,9 +663,11 @@ namespace Simulator5
                         response = new ClrTransaction( txnFocusStageResponse );
                         break;
                     
-                    // Unknown codes still get a reply: the default-constructed transaction created
-                    // before the switch.
+                    // Unknown codes still get a reply: the code and ID passed back.
                     default:
+                        TxnUnknown txnDefault = new TxnUnknown( code );
+                        txnDefault.Id = id;
+                        response = new ClrTransaction( txnDefault );
                         break;
                 }
 
@@ -702,8 +710,7 @@ namespace Simulator5
             {
                 foreach ( byte[] task in _taskList )
                 {
-                    _bp.Set( task );
-                    id = _bp.PeekInt( 4 );
+                    id = new BytePeeker( task ).PeekInt( 4 );
                     if ( id == ID )
                     {
                         // The return right after Remove ends the enumeration, which must not

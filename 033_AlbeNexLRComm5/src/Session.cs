@@ -152,6 +152,8 @@ namespace AlbeNex.LR.Comm5
         private void _connection_OnInternalConnect(object sender, EventArgs e)
         {
             _log.DebugFormat("_connection_OnInternalConnect {0}", _connection.Connected);
+            // Locks can be had from here on (the lock manager refuses them while disconnected).
+            _lockManager.SetConnected(true);
             // Setup blocks while waiting for replies, so it is moved off the connection's event
             // thread.
             ThreadPool.QueueUserWorkItem(new WaitCallback(OnInternalConnectWorker));
@@ -1043,7 +1045,7 @@ namespace AlbeNex.LR.Comm5
                             _txnVersion.MajorVersion, _txnVersion.MinorVersion, _txnVersion.Revision, _txnVersion.VerType);
                     }
                 }
-                else if (txn.ClrCode == ClrCode.ScannerType)
+                else if (txn.ClrCode == ClrCode.ClrScannerInfo)
                 {
                     _txnScannerInfo = txn as ITxnClrScannerInfo;
                 }
@@ -1284,6 +1286,7 @@ namespace AlbeNex.LR.Comm5
                     _txnScannerInfo = null;
                     _txnMotionControlVersion = null;
                     _systemHomed = false;
+                    _lockManager.SetConnected(false);
 
                     if (_envLog != null)
                         _envLog.Reset();

@@ -1,0 +1,47 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Threading;
+using AlbeNex.LR.Comm;
+using AlbeNex.LR.Comm5;
+using AlbeNex.LR.Core;
+using Simulator;
+using Xunit;
+
+namespace Gen5.Tests
+{
+    /// <summary>
+    /// A generation-5 client session (Comm5) connecting to the generation-5 device stand-in
+    /// (Simulator5 on the HostSim Server) over loopback: the connect hand-shake and the session's
+    /// start-up exchange (reset, scanner info, version, laser types) must complete.
+    /// </summary>
+    public class Gen5ConnectTests
+    {
+        [Fact]
+        public void SessionConnectsToSimulator5AndFinishesStartup()
+        {
+            Server server = new Server(new ServerStartupParameters());
+            Assert.True(server.InitializeServer());
+            using (Simulator5.Simulator sim = new Simulator5.Simulator(server))
+            {
+                sim.Options = new SimulatorOptions { NoDelay = true };
+                Session session = new Session();
+                string message = null;
+                ManualResetEvent started = new ManualResetEvent(false);
+                session.OnMessageBoxEvent += (s, e) => message = e.Message;
+                session.Connection.OnConnect += (s, e) => started.Set();
+                ((Connection)session.Connection).BeginConnect(new IPEndPoint(IPAddress.Loopback, server.Port), "localhost", 10000);
+
+                Stopwatch sw = Stopwatch.StartNew();
+                while (!started.WaitOne(50) && message == null && sw.ElapsedMilliseconds < 30000)
+                {
+                }
+
+                Assert.Null(message);
+                Assert.True(started.WaitOne(0));
+                Assert.True(session.Connection.Initialized);
+                session.Connection.Disconnect();
+            }
+        }
+    }
+}
