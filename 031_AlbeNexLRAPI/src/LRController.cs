@@ -1663,8 +1663,8 @@ namespace AlbeNex.LR.API
                 // The default wait is 30 s. The value goes through ToTimeoutValue and then to
                 // whole milliseconds for the UI layer.
                 TimeSpan ts = timeout ?? TimeSpan.FromMilliseconds(30000);
-                IUI.Connect(ipaddressOrDnsHostname, port, (int)ts.ToTimeoutValue().TotalMilliseconds);
-                return LRError.None;
+                // The UI layer answers false when the connection did not come up.
+                return IUI.Connect(ipaddressOrDnsHostname, port, (int)ts.ToTimeoutValue().TotalMilliseconds) ? LRError.None : LRError.NoConnection;
             }
             catch (System.Exception ex)
             {
@@ -1686,8 +1686,7 @@ namespace AlbeNex.LR.API
             try
             {
                 TimeSpan ts = timeout ?? TimeSpan.FromMilliseconds(30000);
-                IUI.Connect(ipaddress.ToString(), port, (int)ts.ToTimeoutValue().TotalMilliseconds);
-                return LRError.None;
+                return IUI.Connect(ipaddress.ToString(), port, (int)ts.ToTimeoutValue().TotalMilliseconds) ? LRError.None : LRError.NoConnection;
             }
             catch (System.Exception ex)
             {

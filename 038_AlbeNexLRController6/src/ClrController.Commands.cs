@@ -638,7 +638,13 @@ namespace AlbeNex.LR.Controller6
             AzElRange at = ((ISessionMV300)_sess).MostRecentPosition;
             if (at != null) { txn.Range1 = at.Range; txn.Az1 = at.Az; txn.El1 = at.El; }
             txn.Compensation = _sess.Prefs.Compensations;
-            return Send(txn, lockLR);
+            // Its reply is a surface measurement whatever target type it was asked with.
+            lock (_surfaceTxnIds)
+            {
+                int id = Send(txn, lockLR);
+                if (id > 0) _surfaceTxnIds.Add(id);
+                return id;
+            }
         }
 
         public int MeasureSectionCut(ITxnClrSectionCut sectCut)
@@ -872,7 +878,8 @@ namespace AlbeNex.LR.Controller6
 
         public int AutoLinearize()
         {
-            return Linearize(null);
+            // It takes no lock of its own: it runs under whatever lock is current (the self test's).
+            return Linearize(((ILockManagerInternal)LockManager).CurrentLock);
         }
 
         public int MeasurePVI(double rR, double rAz, double rEl, double rR1, double rAz1, double rEl1, double rBoxDimension, int nStacking, int nNumScanPts, double rQualityThreshold, ILRLock lockLR)

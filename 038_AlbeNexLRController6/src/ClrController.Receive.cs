@@ -144,6 +144,16 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         private void RouteMeasurement(ITxnClrMeasure m)
         {
+            bool surface;
+            lock (_surfaceTxnIds)
+            {
+                surface = _surfaceTxnIds.Remove(m.Id);
+            }
+            if (surface)
+            {
+                Raise(OnMeasuredSurface, m);
+                return;
+            }
             switch (m.TargetType)
             {
                 case TargetType.TOOLING_BALL:

@@ -31,6 +31,11 @@ namespace AlbeNex.LR.Controller6
         private enum PVIRouting { PVI, SVI, SurfacePointEnhanced }
         private PVIRouting _pviRouting;
 
+        /// <summary>
+        /// Ids of the measurements sent by MeasureSurfaceEx; their replies go to OnMeasuredSurface.
+        /// </summary>
+        private readonly System.Collections.Generic.HashSet<int> _surfaceTxnIds = new System.Collections.Generic.HashSet<int>();
+
         public ClrController()
         {
             _sess = new Session();

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using AlbeNex.LR.API;
+using Xunit;
+
+namespace Sdk.Tests
+{
+    /// <summary>
+    /// One test per job of the SDK, each through LRController as an outside caller uses it, against
+    /// HostSim's server and generation-6 simulator on loopback.
+    /// </summary>
+    public class SdkJobTests : IClassFixture<HostSimDevice>
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+        private readonly HostSimDevice _device;
+
+        public SdkJobTests(HostSimDevice device)
+        {
+            _device = device;
+        }
+
+        [Fact]
+        public void Discovery_hears_the_simulator_announce_its_port()
+        {
+            var listener = new AlbeNex.LR.Comm6.HostBroadcastListener();
+            _device.Simulator.StartBroadcaster();
+            try
+            {
+                listener.Start();
+                DateTime until = DateTime.Now.AddSeconds(15);
+                while (DateTime.Now < until && !listener.ActiveHosts.Cast<AlbeNex.LR.Comm6.ClrHostEntry>().Any(h => h.Port == _device.Port))
+                    Thread.Sleep(200);
+                Assert.Contains(listener.ActiveHosts.Cast<AlbeNex.LR.Comm6.ClrHostEntry>(), h => h.Port == _device.Port);
+            }
+            finally
+            {
+                listener.Stop();
+                _device.Simulator.StopBroadcaster();
+            }
+        }
+
+        [Fact]
+        public void Connect_then_disconnect_and_a_port_nobody_listens_on_is_an_error()
+        {
+            using (LRController lr = _device.Connect())
+            {
+                Assert.True(lr.IsConnected);
+                lr.Disconnect();
+                Assert.False(lr.IsConnected);
+            }
+            using (LRController lr = LRControllerFactory.Create(ScannerType.MV430))
+            {
+                Assert.NotEqual(LRError.None, lr.Connect("127.0.0.1", _device.Port + 40, TimeSpan.FromSeconds(5)));
+                Assert.False(lr.IsConnected);
+            }
+        }
+
+        [Fact]
+        public async Task Motion_moves_to_the_position_the_device_then_reports()
+        {
+            using (LRController lr = _device.Connect())
+            {
+                var target = new AzElRange(0.25, -0.1, 4.0);
+                await lr.MovePositionAsync(target, Timeout);
+                AzElRange at = await lr.GetPositionAsync(Timeout);
+                Assert.Equal(target.Az, at.Az, 6);
+                Assert.Equal(target.El, at.El, 6);
+            }
+        }
+
+        [Fact]
+        public async Task Point_measurement_of_a_tooling_ball_is_where_the_scanner_points()
+        {
+            using (LRController lr = _device.Connect())
+            {
+                var target = new AzElRange(-0.2, 0.05, 3.0);
+                await lr.MovePositionAsync(target, Timeout);
+                AzElRangeQuality tb = await lr.MeasureToolingBallAsync(0.0127, Timeout);
+                Assert.Equal(target.Az, tb.Az, 3);
+                Assert.Equal(target.El, tb.El, 3);
+                Assert.True(tb.Quality >= 50);
+            }
+        }
+
+        [Fact]
+        public async Task Scan_measurement_returns_points_along_the_line()
+        {
+            using (LRController lr = _device.Connect())
+            {
+                var segment = new MetrologyScanSegment(new AzElRange(0.0, 0.0, 3.0), new AzElRange(0.01, 0.0, 3.0), 0.001);
+                IEnumerable<AzElRangeVectorQualityIndex> points = await lr.MeasureMetrologyScanAsync(new[] { segment }, Timeout);
+                Assert.NotEmpty(points);
+            }
+        }
+
+        [Fact]
+        public void Target_catalog_lists_the_built_in_targets()
+        {
+            using (LRController lr = LRControllerFactory.Create(ScannerType.MV430))
+            {
+                var names = lr.TargetCatalog.GetTargetDescriptors().Select(d => d.Name).ToList();
+                Assert.NotEmpty(names);
+                var target = lr.TargetCatalog.GetTargetDescriptors().First().CreateNewTargetInstance();
+                Assert.NotNull(target);
+            }
+        }
+
+        [Fact]
+        public async Task Environment_and_configuration_come_from_the_device()
+        {
+            using (LRController lr = _device.Connect())
+            {
+                var got = new TaskCompletionSource<LREnvironmentData>();
+                lr.OnEnvironment += (s, e) => got.TrySetResult(e.EnvironmentData);
+                Assert.True(lr.GetEnvironmentData() > 0);
+                LREnvironmentData env = await WithTimeout(got.Task);
+                Assert.NotEmpty(env.Sensors);
+                Assert.False(double.IsNaN(env.GetSensorValue(EnvironmentSensor.TemperatureAir)));
+
+                var ids = ((AlbeNex.LR.Controller.ISynchronousCallWrapperInternal)lr.IController.SynchronousCallWrapper).GetConfigIDs();
+                Assert.NotEmpty(ids);
+            }
+        }
+
+        [Fact]
+        public async Task Self_test_flip_test_and_config_checker_run_to_their_end()
+        {
+            using (LRController lr = _device.Connect())
+            {
+                var self = await lr.SelfTestAsync(TimeSpan.FromSeconds(120));
+                Assert.NotNull(self);
+
+                await lr.MovePositionAsync(new AzElRange(0.1, 0.1, 3.0), Timeout);
+                var flip = await lr.FlipTestAsync(new AzElRange(0.1, 0.1, 3.0), 0.0127, false, TimeSpan.FromSeconds(120));
+                Assert.True(flip.Success, flip.ErrorMessage);
+
+                string log;
+                var progress = new List<int>();
+                lr.ConfigChecker.OnProgress += (s, e) => progress.Add(e.PercentComplete);
+                lr.ConfigChecker.RunConfigCheckTest(null, out log);
+                Assert.Contains(100, progress);
+            }
+        }
+
+        [Fact]
+        public void Synchronous_calls_move_and_measure()
+        {
+            using (LRController lr = _device.Connect())
+            {
+                var target = new AzElRange(0.3, 0.2, 5.0);
+                lr.Synchronous.MovePosition(target);
+                AzElRange at = lr.Synchronous.GetPosition();
+                Assert.Equal(target.Az, at.Az, 6);
+                AzElRangeQuality surface = lr.Synchronous.MeasureSurfacePoint();
+                Assert.Equal(target.El, surface.El, 3);
+            }
+        }
+
+        [Fact]
+        public async Task Robot_quick_calibration_solves_from_measured_views()
+        {
+            using (LRController lr = _device.Connect())
+            {
+                var points = new[] { new Point3D(2.0, 0.3, 0.1), new Point3D(2.5, -0.4, 0.2), new Point3D(3.0, 0.1, -0.3), new Point3D(2.2, 0.5, 0.4) };
+                lr.RobotQuickCal.InitializeRobotQuickCal(null, points, 0.0127);
+                await lr.RobotQuickCal.MeasureRobotQuickCalAsync(null);
+                await lr.RobotQuickCal.MeasureRobotQuickCalAsync(new Transform3D(new Point3D(0.1, 0, 0), new Vector3D(1, 0, 0), new Vector3D(0, 1, 0)));
+                double confidence = lr.RobotQuickCal.GetRobotQuickCalConfidenceValue();
+                Assert.False(double.IsNaN(confidence));
+            }
+        }
+
+        private static async Task<T> WithTimeout<T>(Task<T> task)
+        {
+            if (await Task.WhenAny(task, Task.Delay(Timeout)) != task)
+                throw new TimeoutException();
+            return await task;
+        }
+    }
+}
