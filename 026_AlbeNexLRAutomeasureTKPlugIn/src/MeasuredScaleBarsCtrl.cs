@@ -339,6 +339,13 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
       _dataTable.Columns.Add(new DataColumn("Tb2Guid", typeof(string)) { ReadOnly = true });
 
       // hide the columns used to support feature selection
+      // Mono's grid does not follow columns added to the table it is bound to: bind again.
+      if (dataGridView.Columns["ScaleBarGuid"] == null)
+      {
+          dataGridView.DataSource = null;
+          dataGridView.DataSource = _dataTable;
+      }
+
       dataGridView.Columns["ScaleBarGuid"].Visible = false;
       dataGridView.Columns["Tb1Guid"].Visible = false;
       dataGridView.Columns["Tb2Guid"].Visible = false;

@@ -295,6 +295,13 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
 
             // not shown.  Used to exclude from stats
             _dataTable.Columns.Add(new DataColumn("TargetGuid", typeof(string)));
+            // Mono's grid does not follow columns added to the table it is bound to: bind again.
+            if (dataGridView.Columns["TargetGuid"] == null)
+            {
+                dataGridView.DataSource = null;
+                dataGridView.DataSource = _dataTable;
+            }
+
             dataGridView.Columns["TargetGuid"].Visible = false;
 
             SetColumnAlignment("Number", DataGridViewContentAlignment.MiddleCenter, DataGridViewContentAlignment.MiddleCenter);

@@ -374,6 +374,13 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             _dataTable.Columns.Add(column);
 
             // Format the datagrid view
+            // Mono's grid does not follow columns added to the table it is bound to: bind again.
+            if (dataGridView.Columns["Target"] == null)
+            {
+                dataGridView.DataSource = null;
+                dataGridView.DataSource = _dataTable;
+            }
+
             dataGridView.Columns["Target"].DefaultCellStyle.Alignment
                 = DataGridViewContentAlignment.MiddleLeft;
 

@@ -52,6 +52,8 @@ namespace PlugIns.Tests
                 Assert.Contains("<html", text);
                 Assert.Contains("T2", text);
                 Assert.Contains("Stop after 3 iteration(s)", text);
+                Assert.Contains("<h2>Statistics", text);
+                Assert.Contains("data:image/png;base64,", text);
             }
         }
 
