@@ -38,8 +38,9 @@ namespace AlbeNex.LR.Toolkit
             file.DropDownItems.Add(Item("Exit", Close, false));
 
             var userLevel = new ToolStripMenuItem("User Level") { Name = "userLevelToolStripMenuItem" };
-            foreach (var level in new[] { UserLevel.Normal, UserLevel.Advanced, UserLevel.Service })
-                userLevel.DropDownItems.Add(Item(level.ToString(), () => SetUserLevel(level)));
+            userLevel.DropDownItems.Add(Item("Normal", () => SetUserLevel(UserLevel.Normal)));
+            userLevel.DropDownItems.Add(Item("Advanced", () => SetUserLevel(UserLevel.Advanced)));
+            userLevel.DropDownItems.Add(Item("Service", () => SetUserLevel(UserLevel.Service)));
             _settingsMenu.DropDownItems.Add(userLevel);
 
             var tools = new ToolStripMenuItem("Tools") { Name = "toolsToolStripMenuItem" };
