@@ -374,11 +374,11 @@ namespace AlbeNex.LR.LicenseTKPlugIn.ViewModels
 
                 switch (status)
                 {
-                    case LRLicensing.MaintenanceContractStatus.NoLicenseFound:
+                    case LRLicensing.MaintenanceContractStatus.NoLicense:
                         // nothing embedded on this key
                         MaintenanceEndString = "No license found";
                         break;
-                    case LRLicensing.MaintenanceContractStatus.ValidContractFound:
+                    case LRLicensing.MaintenanceContractStatus.LicenseOK:
                         // maintenance contract found and not close to expiring
                         int days = LRLicensing.GetDaysUntilMaintenanceExpires();
 
@@ -393,16 +393,16 @@ namespace AlbeNex.LR.LicenseTKPlugIn.ViewModels
                         }
 
                         break;
-                    case LRLicensing.MaintenanceContractStatus.CloseToExpiring:
+                    case LRLicensing.MaintenanceContractStatus.LicenseAboutToExpire:
                         // maintenance contract about to expire
                         int until_expire = LRLicensing.GetDaysUntilMaintenanceExpires();
                         DateTime expire = DateTime.Now + TimeSpan.FromDays(until_expire);
                         MaintenanceEndString = expire.ToLongDateString() + " (About to expire!)";
                         break;
-                    case LRLicensing.MaintenanceContractStatus.Expired:
+                    case LRLicensing.MaintenanceContractStatus.LicenseExpired:
                         MaintenanceEndString = "Expired. Contact AlbeNex to renew.";
                         break;
-                    case LRLicensing.MaintenanceContractStatus.NoMaintenanceContractFound:
+                    case LRLicensing.MaintenanceContractStatus.LicenseDoesNotCoverThisSoftware:
                         // license was present but not for laser radar      
                         MaintenanceEndString = "No maintenance contract exists on this key for Laser Radar.";
                         break;
