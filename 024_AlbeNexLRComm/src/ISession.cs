@@ -97,6 +97,13 @@ namespace AlbeNex.LR.Comm
 
         double LastSelfTestTemp { get; }
 
+        /// <summary>
+        /// Last LO / separation adjustment and the temperature at that time.
+        /// </summary>
+        DateTime LastLOSepAdjustmentTime { get; }
+
+        double LastLOSepAdjustmentTemp { get; }
+
         IClrHost Host { get; }
 
         string HostName { get; }

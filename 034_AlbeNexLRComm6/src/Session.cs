@@ -568,6 +568,21 @@ namespace AlbeNex.LR.Comm6
             get { return RegCLRGetDouble("LastSelfTestTemp"); }
         }
 
+        public DateTime LastLOSepAdjustmentTime
+        {
+            get { return RegCLRGetTime("LastLOSepAdjTime"); }
+            set
+            {
+                RegCLRStoreTime("LastLOSepAdjTime", DateTime.Now);
+                RegCLRStoreDouble("LastLOSepAdjTemp", CurrentAirTemperature);
+            }
+        }
+
+        public double LastLOSepAdjustmentTemp
+        {
+            get { return RegCLRGetDouble("LastLOSepAdjTemp"); }
+        }
+
         private double CurrentAirTemperature
         {
             get { return MostRecentEnvironment == null ? 0 : MostRecentEnvironment.TemperatureAir; }
