@@ -180,7 +180,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
     /// The output of one statistics field: its chart above, its per-target statistics table below.
     /// The report gets both.
     /// </summary>
-    internal class MeasurementOutputCtrl : UserControl, IXmlReportSerializable
+    internal class MeasurementOutputCtrl : UserControl, IHasMeasurementStatChartSettings, IXmlReportSerializable
     {
         private readonly MeasurementStatChart _chart;
         private readonly MeasurementStatTableCtrl _table;
@@ -197,6 +197,24 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             Controls.Add(split);
             Size = new Size(600, 500);
             split.SplitterDistance = 320;
+        }
+
+        /// <summary>
+        /// The settings of chart and table (the settings window edits them).
+        /// </summary>
+        public MeasurementStatChartSettings Settings
+        {
+            get { return _chart.Settings; }
+            set
+            {
+                _chart.Settings = value;
+                _table.Settings = value;
+            }
+        }
+
+        public System.Windows.Forms.DataVisualization.Charting.Chart Chart
+        {
+            get { return _chart.Controls.OfType<System.Windows.Forms.DataVisualization.Charting.Chart>().FirstOrDefault(); }
         }
 
         public int XmlSerializeVersion { get { return 1; } }

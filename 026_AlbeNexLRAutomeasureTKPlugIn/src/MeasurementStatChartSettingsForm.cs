@@ -53,7 +53,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
         comboBoxXAxis.Items.Add(binding.Item2);
 
       // initialize y secondary axis combobox
-      foreach (var env in Enum.GetValues(typeof(ClrEnvironment)).Cast<ClrEnvironment>())
+      foreach (var env in Enum.GetValues(typeof(ClrEnvironment)).Cast<ClrEnvironment>().Distinct())
       {
         // Items.Add returns the new item's index, so both maps stay in step with the list. Every
         // defined ClrEnvironment value gets an entry, and the lookup in UpdateSecondaryAxisUI
