@@ -6,7 +6,7 @@ using AlbeNex.LR.Common11.Geom;
 using AlbeNex.LR.Common11.Settings;
 using AlbeNex.LR.ToolkitUI11.ViewModels;
 using AlbeNex.LR.UI11.Helpers;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.Messages;
 using ScottPlot;
 using System;

@@ -1,5 +1,6 @@
 using System;
 using AlbeNex.LR.Comm11;
+using RestUtilityClient = AlbeNex.LR.Comm11.RestUtilityClient;
 
 namespace AlbeNex.LR.ToolkitUI11.Models;
 

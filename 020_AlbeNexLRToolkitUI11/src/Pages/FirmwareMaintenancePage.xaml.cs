@@ -13,7 +13,7 @@ using AlbeNex.LR.Comm11;
 using AlbeNex.LR.ToolkitUI11.Controls;
 using AlbeNex.LR.ToolkitUI11.Firmware;
 using AlbeNex.LR.ToolkitUI11.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using Windows.Foundation;
 using Windows.Foundation.Collections;
 

@@ -3,15 +3,13 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml.Controls;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.ToolkitUI11.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 
 namespace AlbeNex.LR.ToolkitUI11.Pages
 {
     /// <summary>
     /// FirmwarvalteVelPage.
     /// </summary>
-    [global::WinRT.WinRTExposedTypeAttribute(typeof(global::WinRT.AlbeNex_LR_ToolkitUI11VtableClasses.AlbeNex_LR_ToolkitUI11_Calibration_Pages_AngleCalInnerViewMeasurementPageWinRTTypeDetails))]
-    [global::WinRT.WinRTRuntimeClassNameAttribute("Microsoft.UI.Xaml.IUIElementOverrides")]
     internal sealed partial class FirmwarvalteVelPage : Page
     {
         /// <summary>

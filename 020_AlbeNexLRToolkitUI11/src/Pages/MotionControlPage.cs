@@ -4,7 +4,7 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using AlbeNex.LR.ToolkitUI11.Controls;
 using AlbeNex.LR.ToolkitUI11.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 
 namespace AlbeNex.LR.ToolkitUI11.Pages;
 

@@ -5,7 +5,7 @@ using Microsoft.UI.Xaml.Controls;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.ToolkitUI11.Controls;
 using AlbeNex.LR.ToolkitUI11.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 
 namespace AlbeNex.LR.ToolkitUI11.Pages;
 
@@ -24,7 +24,7 @@ internal sealed partial class NetworkConfigPage : Page, INetworkConfigDialogServ
         InitializeComponent();
     }
 
-    public async Task<(string IpAddress, string SubnetMask, string Gateway, bool LinkSpeed)?> PromptForNewNetworkConfiguration(string ipAddress, string subnetMask, string gateway, bool linkSpeed)
+    public async Task<(string ipAddress, string subnetMask, string gateway, bool linkSpeed)?> PromptForNewNetworkConfiguration(string ipAddress, string subnetMask, string gateway, bool linkSpeed)
     {
         var dialog = new NetworkConfigDialog(ipAddress, subnetMask, gateway, linkSpeed);
         // ContentDialog must share the page's XamlRoot to be shown in WinUI 3.

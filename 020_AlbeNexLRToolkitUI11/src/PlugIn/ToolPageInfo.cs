@@ -1,7 +1,6 @@
 namespace AlbeNex.LR.ToolkitUI11.PlugIn;
 
 using System;
-using AlbeNex.LR.UI11.PlugIn;
 
 /// <summary>
 /// ViewModelInterface is optional and may be null. ViewModelIsSingleton defaults to false.

@@ -33,7 +33,7 @@ internal class MultiPointReport : BaseLrReport
     /// Sections are added in page order. Any exception is returned as (false, message) and does not
     /// reach the caller.
     /// </summary>
-    public override (bool, string info) GenerateReport(string pdfFilename)
+    public override (bool Success, string ErrorMessage) GenerateReport(string pdfFilename)
     {
         try
         {
@@ -42,10 +42,10 @@ internal class MultiPointReport : BaseLrReport
             // A snapshot array is taken, so the rows match the entry count fixed here.
             AddJitterTable(_jitterVm.ResultsEntries.Select(e => e).ToArray());
 
-            AddSpace(MigraDoc.DocumentObjectModel.Unit.FromInch(0.125));
+            AddSpace(MigraDocCore.DocumentObjectModel.Unit.FromInch(0.125));
             AddMultiPointTable(_resultsVm.ResultsEntries.Select(e => e).ToArray());
 
-            AddSpace(MigraDoc.DocumentObjectModel.Unit.FromInch(0.125));
+            AddSpace(MigraDocCore.DocumentObjectModel.Unit.FromInch(0.125));
             AddScannerInfoTable(_controller);
 
             AddDisclaimerText(null);
@@ -67,7 +67,7 @@ internal class MultiPointReport : BaseLrReport
     {
         // Columns match the four headers below. Only the Result cell, column 3, gets a color.
         var data = new string[entries.Length, 4];
-        var colors = new System.Collections.Generic.Dictionary<Tuple<int, int>, MigraDoc.DocumentObjectModel.Color>();
+        var colors = new System.Collections.Generic.Dictionary<Tuple<int, int>, MigraDocCore.DocumentObjectModel.Color>();
 
         // Add the data
         var rowIdx = 0;
@@ -95,7 +95,7 @@ internal class MultiPointReport : BaseLrReport
     {
         // Six columns. The color key (row, 5) must follow the Result column if columns move.
         var data = new string[entries.Length, 6];
-        var colors = new System.Collections.Generic.Dictionary<Tuple<int, int>, MigraDoc.DocumentObjectModel.Color>();
+        var colors = new System.Collections.Generic.Dictionary<Tuple<int, int>, MigraDocCore.DocumentObjectModel.Color>();
 
         // Add the data
         var rowIdx = 0;

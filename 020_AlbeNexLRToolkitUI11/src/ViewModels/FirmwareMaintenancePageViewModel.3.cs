@@ -11,10 +11,8 @@ using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using AlbeNex.LR.Comm11;
-using AlbeNex.LR.ToolkitUI11.Resources;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.ViewModels;
-using PI_Controller;
 using Renci.SshNet;
 
 namespace AlbeNex.LR.ToolkitUI11.ViewModels;
@@ -48,7 +46,7 @@ internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, I
     #region ControllerViewModel overrides
 
     /// <inheritdoc />
-    protected override async Task UpdateCurrentStatusAsync()
+    protected virtual async Task UpdateCurrentStatusAsync()
     {
         ActionDescription = Strings.FirmwareMaintenance_NoFileSelected;
     }

@@ -8,13 +8,14 @@ using System.Threading.Tasks;
 using AlbeNex.LR.Comm11.RestUtilityClient;
 using AlbeNex.LR.ToolkitUI11.Helpers;
 using AlbeNex.LR.ToolkitUI11.Models;
+using AlbeNex.LR.ToolkitUI11.Firmware;
 using AlbeNex.LR.UI11.ViewModels;
 
 namespace AlbeNex.LR.ToolkitUI11.ViewModels;
 
 internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, UI11.Contracts.ViewModels.INavigationAware
 {
-    private async Task<(bool Success, string Message)> InstallPackageAsync(string packageFile, PackageManifest manifest, IReadOnlySet<string> selected)
+    private async Task<(bool Success, string Message)> InstallPackageAsync(string packageFile, FirmwareManifest manifest, IReadOnlySet<string> selected)
     {
         if (Controller.Address == null)
             throw new InvalidOperationException("expecting a valid connection");

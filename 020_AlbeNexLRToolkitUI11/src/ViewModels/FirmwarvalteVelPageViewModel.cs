@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.Input;
 using Microsoft.UI.Xaml.Media;
 using AlbeNex.LR.Comm11;
 using AlbeNex.LR.Comm11.RestUtilityClient;
-using AlbeNex.LR.Comm11.Settings;
 using AlbeNex.LR.Comm11.Utils;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Utils;

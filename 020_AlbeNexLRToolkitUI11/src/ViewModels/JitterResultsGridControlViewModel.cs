@@ -24,13 +24,13 @@ internal static class JitterResultExtensions
         };
     }
 
-    internal static MigraDoc.DocumentObjectModel.Color AsReportColor(this JitterResult result)
+    internal static MigraDocCore.DocumentObjectModel.Color AsReportColor(this JitterResult result)
     {
         return result switch
         {
-            JitterResult.Pass => MigraDoc.DocumentObjectModel.Colors.LimeGreen,
-            JitterResult.Warn => MigraDoc.DocumentObjectModel.Colors.LightYellow,
-            JitterResult.Fail => MigraDoc.DocumentObjectModel.Colors.LightSalmon,
+            JitterResult.Pass => MigraDocCore.DocumentObjectModel.Colors.LimeGreen,
+            JitterResult.Warn => MigraDocCore.DocumentObjectModel.Colors.LightYellow,
+            JitterResult.Fail => MigraDocCore.DocumentObjectModel.Colors.LightSalmon,
             _ => throw new ArgumentException("Invalid result for color conversion.")
         };
     }

@@ -25,17 +25,3 @@ internal interface IMotionScanViewModel
   bool ReturnToCenter { get; }
 }
 
-internal enum JitterResult
-{
-  Pass,
-  Warn,
-  Fail
-}
-
-internal enum MultiPointResult
-{
-  Excellent,
-  Good,
-  OK,
-  Fail
-}

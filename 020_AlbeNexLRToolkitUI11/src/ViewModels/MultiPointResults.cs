@@ -1,6 +1,6 @@
 using System;
 using CommunityToolkit.Mvvm.ComponentModel;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using winui = Windows.UI;
 using Axis = AlbeNex.LR.Geom11.Axis;
 

@@ -9,7 +9,6 @@ using AlbeNex.LR.Comm11.Core;
 using AlbeNex.LR.Comm11.Operations;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Utils;
-using AlbeNex.LR.ToolkitUI11.Utils;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.ViewModels;
 

@@ -31,7 +31,7 @@ namespace AlbeNex.LR.ToolkitUI11.ViewModels
         [ObservableProperty]
         private UnitType _unitType;
 
-        public StareStatsEntry(string name = "Unnamed", UnitType unitType = UnitType.Deg)
+        public StareStatsEntry(string name = "Unnamed", UnitType unitType = UnitType.Angular)
         {
             _seriesName = name;
             _unitType = unitType;

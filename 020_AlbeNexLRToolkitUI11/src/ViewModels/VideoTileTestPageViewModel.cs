@@ -39,18 +39,14 @@ internal partial class VideoTileTestPageViewModel : ControllerViewModel, INaviga
 	
 
 	[ObservableProperty]
-	[property: ExcludeFromCodeCoverage]
 	private int _numRows = 3;
 
 	[ObservableProperty]
-	[property: ExcludeFromCodeCoverage]
 	private int _numColumns = 3;
 
 	[ObservableProperty]
-	[property: ExcludeFromCodeCoverage]
 	private double _elSpacing = ComputeSpacingForPanorama(VideoQuality.kVQ_Preview, null);
 	[ObservableProperty]
-	[property: ExcludeFromCodeCoverage]
 	private double _azSpacing = ComputeSpacingForPanorama(VideoQuality.kVQ_Preview, null);
 
 	public ObservableCollection<ImageSource> CapturedImages { get; } = new();

@@ -4,7 +4,7 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.ToolkitUI11.AutoMeasure.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 
 namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.Pages
 {

@@ -15,7 +15,7 @@ using AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto;
 using AlbeNex.LR.UI11;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.Messages;
 using AlbeNex.LR.UI11.Utils;
 using AlbeNex.LR.UI11.ViewModels;
@@ -117,7 +117,6 @@ internal partial class AutoMeasurePageViewModel
     [NotifyPropertyChangedFor(nameof(CanStart))]
     [NotifyPropertyChangedFor(nameof(CanMeasureTransform))]
     [NotifyPropertyChangedFor(nameof(CanClearTransform))]
-    [property: ExcludeFromCodeCoverage]
     private bool isExecuting;
 
     partial void OnIsExecutingChanged(bool value) => Plan.OnStateChanged(value, Controller);
@@ -141,19 +140,19 @@ internal partial class AutoMeasurePageViewModel
     public bool CanStop => IsExecuting;
     public bool CanClearData => !IsExecuting;
 
-    [ObservableProperty][property: ExcludeFromCodeCoverage]
+    [ObservableProperty]
     private int measuredTargetCount;
 
-    [ObservableProperty][property: ExcludeFromCodeCoverage]
+    [ObservableProperty]
     private TimeSpan previousTime;
 
-    [ObservableProperty][property: ExcludeFromCodeCoverage]
+    [ObservableProperty]
     private DateTime startTime = DateTime.Now;
 
     public bool CanMeasureTransform => Plan.IsTrihedralTransformAvailable && !IsExecuting && IsConnected;
     public bool CanClearTransform => !Plan.IsActiveTransformIdentity && !IsExecuting;
 
-    [ObservableProperty][property: ExcludeFromCodeCoverage]
+    [ObservableProperty]
     private string transformStatusStr = "There is not an active transform.";
 
     private double LastTrihedralQuality { get; set; } = double.NaN;
@@ -167,7 +166,7 @@ internal partial class AutoMeasurePageViewModel
     public double CurrentLrmModuleTemp => Controller.Environment.GetCurrentSensorValue("iCSM_module_temp_c");
     public double CurrentLrmTecBaseTemp => Controller.Environment.GetCurrentSensorValue("LRM TEC Base");
 
-    [ObservableProperty][property: ExcludeFromCodeCoverage]
+    [ObservableProperty]
     private int tbDiameterIndex = 0;
 
     partial void OnTbDiameterIndexChanged(int value)
@@ -175,7 +174,7 @@ internal partial class AutoMeasurePageViewModel
         OnPropertyChanged(nameof(IsTbCustom));
     }
 
-    [ObservableProperty][property: ExcludeFromCodeCoverage]
+    [ObservableProperty]
     private int ftTbDiameterIndex = 0;
 
     partial void OnFtTbDiameterIndexChanged(int value)
@@ -183,10 +182,10 @@ internal partial class AutoMeasurePageViewModel
         OnPropertyChanged(nameof(IsFtCustom));
     }
 
-    [ObservableProperty][property: ExcludeFromCodeCoverage]
+    [ObservableProperty]
     private double tbCustomDiameter = 12.7 / 1000;
 
-    [ObservableProperty][property: ExcludeFromCodeCoverage]
+    [ObservableProperty]
     private double ftCustomDiameter = 12.7 / 1000;
 
     /// <summary>

@@ -13,7 +13,6 @@ using AlbeNex.LR.Common11;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
-using AlbeNex.LR.UI11.Geom.ViewModels;
 using AlbeNex.LR.UI11.Helpers;
 
 // ReSharper disable CommentTypo

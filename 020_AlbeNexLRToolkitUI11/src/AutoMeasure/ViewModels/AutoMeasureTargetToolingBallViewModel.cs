@@ -10,6 +10,8 @@ using AlbeNex.LR.Comm11.Core;
 using AlbeNex.LR.Comm11.Utils;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto;
+using AzElRange = AlbeNex.LR.Geom11.AzElRange;
+using AzElRangeQuality = AlbeNex.LR.Geom11.AzElRangeQuality;
 using AlbeNex.LR.Common11.Geom;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.UI11.Helpers;

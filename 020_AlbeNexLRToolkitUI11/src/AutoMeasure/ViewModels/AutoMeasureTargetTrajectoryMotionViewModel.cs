@@ -13,12 +13,10 @@ using AlbeNex.LR.Comm11.DataTypes;
 using AlbeNex.LR.Comm11.Utils;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Utils;
-using AlbeNex.LR.Common11.XamlControls;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Grpc;
 using AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto;
 using AlbeNex.LR.UI11;
-using AlbeNex.LR.UI11.Extensions;
 using Colors = Microsoft.UI.Colors;
 using AzElRangeSpacing = AlbeNex.LR.Geom11.AzElRangeSpacing;
 

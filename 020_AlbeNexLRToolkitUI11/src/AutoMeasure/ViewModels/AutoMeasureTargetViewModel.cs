@@ -5,6 +5,8 @@ using AlbeNex.LR.Comm11.Utils;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto;
+using AzElRange = AlbeNex.LR.Geom11.AzElRange;
+using AzElRangeQuality = AlbeNex.LR.Geom11.AzElRangeQuality;
 using AlbeNex.LR.UI11.Utils;
 using System;
 using System.ComponentModel;
@@ -13,7 +15,7 @@ using System.Numerics;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.ViewModels; internal class AutoMeasureTargetViewModel : ObservableObject
+namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.ViewModels; internal partial class AutoMeasureTargetViewModel : ObservableObject
 {
 
     #region Initalization ///////////////////////////////////////////////////////////////////////

@@ -5,7 +5,6 @@ using AlbeNex.LR.Common11;
 using AlbeNex.LR.ToolkitUI11.B89.Models;
 using AlbeNex.LR.ToolkitUI11.B89.ViewModels;
 using AlbeNex.LR.ToolkitUI11.B89.Pages;
-using AlbeNex.LR.ToolkitUI11.B89.Messages;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;

@@ -6,7 +6,7 @@ using AlbeNex.LR.Common11.Settings.Config;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.UI.Xaml;
 using AlbeNex.LR.UI11;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.Messages;
 using AlbeNex.LR.UI11.Helpers;
 using ScottPlot;

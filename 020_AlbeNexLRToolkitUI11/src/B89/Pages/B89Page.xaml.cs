@@ -5,13 +5,10 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using AlbeNex.LR.Common11;
-using AlbeNex.LR.Icons;
 using AlbeNex.LR.ToolkitUI11.B89.ViewModels;
-using AlbeNex.LR.ToolkitUI11.Views;
 using System;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.ViewModels;
-using AlbeNex.LR.UI11.Views;
 
 namespace AlbeNex.LR.ToolkitUI11.B89.Pages;
 

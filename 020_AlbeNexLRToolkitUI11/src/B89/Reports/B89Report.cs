@@ -1,5 +1,5 @@
 using System.Globalization;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using AlbeNex.LR.Comm11;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.ToolkitUI11.B89.Models;
@@ -7,7 +7,7 @@ using AlbeNex.LR.ToolkitUI11.B89.ViewModels;
 using AlbeNex.LR.ToolkitUI11.Helpers;
 using AlbeNex.LR.UI11.Helpers;
 using ScottPlot;
-using Color = MigraDoc.DocumentObjectModel.Color;
+using Color = MigraDocCore.DocumentObjectModel.Color;
 
 namespace AlbeNex.LR.ToolkitUI11.B89.Reports;
 
@@ -28,7 +28,7 @@ internal class B89Report : BaseLrReport
     private string Operator => _data.OperatorName.IsValueNullOrEmpty() ? "UNKNOWN" : _data.OperatorName;
     private string LrName => _controller.IsConnected ? _controller.HostName : "UNKNOWN";
 
-    public override (bool success, string fileName) GenerateReport(string pdfFilename)
+    public override (bool Success, string ErrorMessage) GenerateReport(string pdfFilename)
     {
         try
         {

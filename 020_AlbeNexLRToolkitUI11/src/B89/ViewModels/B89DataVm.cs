@@ -5,7 +5,6 @@ using AlbeNex.LR.Comm11;
 using AlbeNex.LR.Comm11.Core;
 using AlbeNex.LR.Comm11.Utils;
 using AlbeNex.LR.Common11;
-using AlbeNex.LR.Common11.Component.Math;
 using AlbeNex.LR.Common11.Geom;
 using AlbeNex.LR.Common11.Utils;
 using AlbeNex.LR.Geom11;

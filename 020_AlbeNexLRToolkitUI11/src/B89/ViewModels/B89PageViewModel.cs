@@ -11,7 +11,6 @@ using AlbeNex.LR.ToolkitUI11.B89.Reports;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.ViewModels;
-using AlbeNex.LR.UI11.Views;
 
 using Windows.Storage.Pickers;
 

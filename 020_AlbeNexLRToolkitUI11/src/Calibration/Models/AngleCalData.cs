@@ -2,7 +2,6 @@ using AlbeNex.LR.Comm11.Core;
 using AlbeNex.LR.Comm11.Operations;
 using AlbeNex.LR.Comm11.Utils;
 using AlbeNex.LR.Common11.Compensation;
-using AlbeNex.LR.Common11.Simulator;
 using AlbeNex.LR.Geom11;
 
 namespace AlbeNex.LR.ToolkitUI11.Calibration.Models;

@@ -5,7 +5,7 @@ using Microsoft.UI.Xaml.Controls;
 
 using Microsoft.Extensions.DependencyInjection;
 using AlbeNex.LR.UI11.Contracts.Services;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.Common11.Utils;
 
 namespace AlbeNex.LR.ToolkitUI11.Calibration.Pages;

@@ -11,7 +11,7 @@ namespace AlbeNex.LR.ToolkitUI11.Calibration.Pages
     /// AngleCalibrationCalculationPage.
     /// </summary>
     public sealed partial class AngleCalibrationCalculationPage : global::Microsoft.UI.Xaml.Controls.Page
-                                      , global::AlbeNex.LR.UI11.Common.IGetPlotImageBytes
+                                      , IGetPlotImageBytes
     {
         internal global::AlbeNex.LR.ToolkitUI11.Calibration.ViewModels.AngleCalCalcPageViewModel ViewModel { get; }
         private ScottPlot.Plot PlotPoseError3d => ChartPoseError3d.Plot;

@@ -9,7 +9,7 @@ using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Compensation;
 using AlbeNex.LR.ToolkitUI11.Calibration.ViewModels;
 using AlbeNex.LR.UI11;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 
 namespace AlbeNex.LR.ToolkitUI11.Calibration.Pages;
 

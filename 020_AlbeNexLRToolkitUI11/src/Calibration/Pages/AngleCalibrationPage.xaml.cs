@@ -3,7 +3,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media.Animation;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.ToolkitUI11.Calibration.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using WinRT;
 
 namespace AlbeNex.LR.ToolkitUI11.Calibration.Pages;

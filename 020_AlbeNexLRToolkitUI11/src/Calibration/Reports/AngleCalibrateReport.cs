@@ -1,12 +1,11 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Compensation;
 using AlbeNex.LR.Common11.Utils;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.ToolkitUI11.Calibration.Pages;
 using AlbeNex.LR.ToolkitUI11.Calibration.ViewModels;
-using AlbeNex.LR.ToolkitUI11.Dialogs.ViewModels;
 using AlbeNex.LR.ToolkitUI11.Helpers;
 using System;
 using System.Collections.Generic;
@@ -33,7 +32,7 @@ namespace AlbeNex.LR.ToolkitUI11.Calibration.Reports
 
         private string Operator => cdv.Operator;
 
-        public override (bool Success, string Message) GenerateReport(string pdfFilename)
+        public override (bool Success, string ErrorMessage) GenerateReport(string pdfFilename)
         {
             try
             {

@@ -13,7 +13,7 @@ using AlbeNex.LR.Common11.Utils;
 using AlbeNex.LR.ToolkitUI11.Calibration.Pages;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.ViewModels;
 
 #nullable enable

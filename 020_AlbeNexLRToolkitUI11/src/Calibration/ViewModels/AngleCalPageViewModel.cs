@@ -3,7 +3,7 @@ using Microsoft.Extensions.DependencyInjection;
 using AlbeNex.LR.ToolkitUI11.Calibration.Pages;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.Models;
 using AlbeNex.LR.UI11.Services;
 using AlbeNex.LR.UI11.ViewModels;

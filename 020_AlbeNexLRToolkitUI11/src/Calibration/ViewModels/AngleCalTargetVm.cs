@@ -1,8 +1,5 @@
 using CommunityToolkit.Mvvm.Input;
-using AlbeNex.LR.Comm11.Planes;
-using AlbeNex.LR.Comm11.Serialization.Algori;
 using AlbeNex.LR.Comm11.Utils;
-using AlbeNex.LR.Common11.Services;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.ToolkitUI11.Calibration.Models;
 using System;

@@ -23,7 +23,7 @@ namespace AlbeNex.LR.ToolkitUI11.Calibration.ViewModels;
 /// <summary>
 /// Angle Cal View-VM for LR calibration page
 /// </summary>
-internal class AngleCalViewVm: ObservableObject
+internal partial class AngleCalViewVm: ObservableObject
 {
     #region Member Variables
 

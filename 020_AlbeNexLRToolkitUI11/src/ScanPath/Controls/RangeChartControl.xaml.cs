@@ -9,7 +9,7 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Settings;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.Controls;
 using AlbeNex.LR.UI11.Helpers;
 using AlbeNex.LR.UI11.Messages;

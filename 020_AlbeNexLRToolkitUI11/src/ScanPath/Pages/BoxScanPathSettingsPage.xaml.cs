@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Navigation;
-using AlbeNex.LR.Common11.Models.Measurement.ScanPath;
 using AlbeNex.LR.ToolkitUI11.ScanPath.ViewModels;
 
 namespace AlbeNex.LR.ToolkitUI11.ScanPath.Pages

@@ -1,5 +1,4 @@
 using System;
-using CommunityToolkit.WinUI.Controls;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
@@ -7,7 +6,7 @@ using Microsoft.UI.Xaml.Navigation;
 using AlbeNex.LR.Common11.Utils;
 using AlbeNex.LR.ToolkitUI11.ScanPath.ViewModels;
 using AlbeNex.LR.UI11.Contracts.Services;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 
 namespace AlbeNex.LR.ToolkitUI11.ScanPath.Pages
 {

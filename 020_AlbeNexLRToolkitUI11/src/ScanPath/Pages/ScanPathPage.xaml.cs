@@ -7,7 +7,7 @@ using Microsoft.UI.Xaml.Markup;
 using Microsoft.UI.Xaml.Navigation;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.ToolkitUI11.ScanPath.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using System;
 namespace AlbeNex.LR.ToolkitUI11.ScanPath.Pages;
 public sealed partial class ScanPathPage : Page

@@ -9,8 +9,6 @@ using AlbeNex.LR.Common11.Settings;
 using AlbeNex.LR.Common11.Utils;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Grpc;
-using AlbeNex.LR.ToolkitUI11.Mpauto.collect.pages;
-using AlbeNex.LR.ToolkitUI11.Probing.Views;
 using AlbeNex.LR.ToolkitUI11.ScanPath.Pages;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.Geom;

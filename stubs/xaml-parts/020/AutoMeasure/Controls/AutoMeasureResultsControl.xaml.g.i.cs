@@ -1,0 +1,19 @@
+// Stand-in for the WinUI XAML compiler output of AutoMeasure/Controls/AutoMeasureResultsControl.xaml (written by stubs/xaml-parts/gen_xaml_parts.py;
+// the compiler cannot run on the build machine). Named fields and InitializeComponent only.
+namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.Controls
+{
+    partial class AutoMeasureResultsControl : global::Microsoft.UI.Xaml.Controls.UserControl
+    {
+        private bool _contentLoaded;
+        private global::Microsoft.UI.Xaml.Controls.Frame ResultsContentFrame;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///AlbeNex.LR.ToolkitUI11/AutoMeasure/Controls/AutoMeasureResultsControl.xaml"), global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+            ResultsContentFrame = (global::Microsoft.UI.Xaml.Controls.Frame)this.FindName("ResultsContentFrame");
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the WinUI XAML compiler output of Calibration/Controls/AngleCalViewListControl.xaml (written by stubs/xaml-parts/gen_xaml_parts.py;
+// the compiler cannot run on the build machine). Named fields and InitializeComponent only.
+namespace AlbeNex.LR.ToolkitUI11.Calibration.Controls
+{
+    partial class AngleCalViewListControl : global::Microsoft.UI.Xaml.Controls.UserControl
+    {
+        private bool _contentLoaded;
+        private global::Microsoft.UI.Xaml.Controls.ListView ListViewViews;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///AlbeNex.LR.ToolkitUI11/Calibration/Controls/AngleCalViewListControl.xaml"), global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+            ListViewViews = (global::Microsoft.UI.Xaml.Controls.ListView)this.FindName("ListViewViews");
+        }
+    }
+}

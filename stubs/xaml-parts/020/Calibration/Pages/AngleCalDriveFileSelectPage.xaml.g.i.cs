@@ -1,0 +1,21 @@
+// Stand-in for the WinUI XAML compiler output of Calibration/Pages/AngleCalDriveFileSelectPage.xaml (written by stubs/xaml-parts/gen_xaml_parts.py;
+// the compiler cannot run on the build machine). Named fields and InitializeComponent only.
+namespace AlbeNex.LR.ToolkitUI11.Calibration.Pages
+{
+    partial class AngleCalDriveFileSelectPage : global::Microsoft.UI.Xaml.Controls.Page
+    {
+        private bool _contentLoaded;
+        private global::Microsoft.UI.Xaml.Controls.TextBox TextBoxInnerView;
+        private global::Microsoft.UI.Xaml.Controls.TextBox TextBoxFbp;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///AlbeNex.LR.ToolkitUI11/Calibration/Pages/AngleCalDriveFileSelectPage.xaml"), global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+            TextBoxInnerView = (global::Microsoft.UI.Xaml.Controls.TextBox)this.FindName("TextBoxInnerView");
+            TextBoxFbp = (global::Microsoft.UI.Xaml.Controls.TextBox)this.FindName("TextBoxFbp");
+        }
+    }
+}

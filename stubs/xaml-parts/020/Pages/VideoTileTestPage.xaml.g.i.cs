@@ -1,0 +1,21 @@
+// Stand-in for the WinUI XAML compiler output of Pages/VideoTileTestPage.xaml (written by stubs/xaml-parts/gen_xaml_parts.py;
+// the compiler cannot run on the build machine). Named fields and InitializeComponent only.
+namespace AlbeNex.LR.ToolkitUI11.Pages
+{
+    partial class VideoTileTestPage : global::Microsoft.UI.Xaml.Controls.Page
+    {
+        private bool _contentLoaded;
+        private global::Microsoft.UI.Xaml.Controls.ScrollViewer ImageScrollViewer;
+        private global::Microsoft.UI.Xaml.Controls.ItemsControl ImageItemsControl;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///AlbeNex.LR.ToolkitUI11/Pages/VideoTileTestPage.xaml"), global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+            ImageScrollViewer = (global::Microsoft.UI.Xaml.Controls.ScrollViewer)this.FindName("ImageScrollViewer");
+            ImageItemsControl = (global::Microsoft.UI.Xaml.Controls.ItemsControl)this.FindName("ImageItemsControl");
+        }
+    }
+}
