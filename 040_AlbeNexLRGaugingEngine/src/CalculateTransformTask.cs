@@ -39,7 +39,7 @@ namespace AlbeNex.LR.GaugingEngine
                 // nominal locations. 
                 var targets = PoseResult.AlignmentTargetResults
                     .Where(atr => atr.Success == true)
-                    .Join(PoseResult.Pose.Ref.AlignmentTargets, atr => atr.Target.Guid, tr => tr.Guid, (atr, tr) => new CandidateMeasurement(atr, atr.Location, tr.Location))
+                    .Join(PoseResult.Pose.Ref.AlignmentTargets, atr => atr.Target.Guid, tr => tr.Guid, (atr, tr) => new CandidateMeasurement(atr, ((ILocationResult)atr).Location, tr.Location))
                     .ToList();
 
                 double maxError = PoseResult.Pose.Ref.MaxAllowableTargetDeviation;

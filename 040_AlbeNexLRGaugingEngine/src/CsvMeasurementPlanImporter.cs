@@ -178,7 +178,7 @@ namespace AlbeNex.LR.GaugingEngine
             // "Unnamed Hole Target".
             libfelTypeInstance.Name = GetAttribute(entry, "Name", "Unnamed " + featureType + " Target");
             // Absent IsAlignmentFeature means a measurement target.
-            var isAlignment = GetAttribute(entry, "IsAlignmentFeature", false);
+            var isAlignment = GetAttribute(entry, "IsAlignmentFeature", defaultVal: false);
             
             // set special case attributes
             if (_rescanCases.ContainsKey(libfelType))

@@ -9,6 +9,7 @@ using AlbeNex.LR.Controller.Actions;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
+using AzElRange = AlbeNex.LR.API.AzElRange;
 
 namespace AlbeNex.LR.GaugingEngine
 {
@@ -171,7 +172,7 @@ namespace AlbeNex.LR.GaugingEngine
                     throw new TimeoutException();
                 }
 
-                if (_measureLegacyAnswer.ErrorCode == ReturnCode.NoError)
+                if (_measureLegacyAnswer.ErrorCode == ClrError.NoError)
                 {
                     res.SetSuccess();
                 }

@@ -6,7 +6,8 @@ using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
-using Newtonsoft.Json.Schema;
+using NJsonSchema;
+using NJsonSchema.Validation;
 using AlbeNex.LR.Common;
 
 namespace AlbeNex.LR.GaugingEngine
@@ -20,7 +21,7 @@ namespace AlbeNex.LR.GaugingEngine
         /// <summary>
         /// Schema for validating serialized data
         /// </summary>
-        private static JSchema s_schema;
+        private static JsonSchema s_schema;
 
         /// <summary>
         /// Serialize to Json string
@@ -252,7 +253,8 @@ namespace AlbeNex.LR.GaugingEngine
                 var jobj = JObject.Parse(json);
                 // The text must be a JSON object; an array or scalar root makes Parse throw, which
                 // is reported through the catch as invalid.
-                bool isValid = jobj.IsValid(GaugingEngineSchema, out errs);
+                errs = GaugingEngineSchema.Validate(jobj).ToList();
+                bool isValid = errs.Count == 0;
 
                 // Error stays null on success, so callers can test it for null.
                 error = !isValid ? ExpandValidationError(errs) : null;
@@ -295,13 +297,14 @@ namespace AlbeNex.LR.GaugingEngine
         private StringBuilder ExpandValidationError(StringBuilder errStr, ValidationError err, int indentLevel = 0)
         {
             errStr.Append(new string(' ', indentLevel));
-            errStr.Append(err.Message);
+            errStr.Append(err.ToString());
+            // Errors found inside a sub-schema (oneOf/anyOf/allOf, $ref) are the child errors.
+            var childErrors = err is ChildSchemaValidationError child ? child.Errors.Values.SelectMany(e => e).ToList() : new List<ValidationError>();
             // A newline is written only before child errors; sibling errors are separated by
             // AppendLine in the caller.
-            if (err.ChildErrors != null && err.ChildErrors.Count > 0)
+            if (childErrors.Count > 0)
                 errStr.Append("\n");
-            // ChildErrors is assumed non-null here, though the check above allows for null.
-            foreach (var chldErr in err.ChildErrors)
+            foreach (var chldErr in childErrors)
                 ExpandValidationError(errStr, chldErr, indentLevel + 1);
             return errStr;
         }
@@ -472,9 +475,9 @@ namespace AlbeNex.LR.GaugingEngine
         }
 
         /// <summary>
-        /// GaugingEngine JSchema (singleton)
+        /// GaugingEngine JSON schema (singleton)
         /// </summary>
-        private static JSchema GaugingEngineSchema
+        private static JsonSchema GaugingEngineSchema
         {
             get
             {
@@ -486,7 +489,7 @@ namespace AlbeNex.LR.GaugingEngine
                     // moving the file breaks this lookup and fs becomes null.
                     var fs = typeof(JsonHelper).Assembly.GetManifestResourceStream("AlbeNex.LR.GaugingEngine.JsonSchemas.GESchema.json");
                     var r = new StreamReader(fs);
-                    s_schema = JSchema.Parse(r.ReadToEnd());
+                    s_schema = JsonSchema.FromJsonAsync(r.ReadToEnd()).GetAwaiter().GetResult();
                 }
 
                 return s_schema;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using AlbeNex.LR.API.GaugingEngineAPI;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.LibFel;
 

@@ -22,7 +22,7 @@ namespace AlbeNex.LR.GaugingEngine
             this.AddJProperty(obj, j.Poses, nameof(j.Poses), serializer);
         }
 
-        public JsonMeasurementPlanConverter() : base(toJObject: false) { }
+        public JsonMeasurementPlanConverter() : base(convertDerivedTypes: false) { }
 
     }
 }

@@ -10,7 +10,7 @@ namespace AlbeNex.LR.GaugingEngine
     /// </summary>
     class JsonPartConverter : JsonGEObjectConverter<Part>
     {
-        public JsonPartConverter() : base(toJObject: false) { }
+        public JsonPartConverter() : base(convertDerivedTypes: false) { }
 
         public override void ReadFromJObject(object ret, JObject jObj, JsonSerializer serializer)
         {

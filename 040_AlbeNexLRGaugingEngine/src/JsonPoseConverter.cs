@@ -56,6 +56,6 @@ namespace AlbeNex.LR.GaugingEngine
             this.AddJProperty(obj, p.LRGuid, nameof(Pose.LRGuid), serializer);
         }
 
-        public JsonPoseConverter() : base(toJObject: false) { }
+        public JsonPoseConverter() : base(convertDerivedTypes: false) { }
     }
 }

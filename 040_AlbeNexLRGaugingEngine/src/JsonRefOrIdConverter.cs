@@ -12,7 +12,7 @@ namespace AlbeNex.LR.GaugingEngine
     class JsonRefOrIdConverter<T> : JsonGEObjectConverter<RefOrId<T>>
     where T : class, IHasGuid
     {
-        public JsonRefOrIdConverter() : base(toJObject: false) { }
+        public JsonRefOrIdConverter() : base(convertDerivedTypes: false) { }
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
             JToken t = JToken.Load(reader);
@@ -76,7 +76,7 @@ namespace AlbeNex.LR.GaugingEngine
                 JObject j = new JObject();
                 // An object already written is emitted only as $ref with its guid, so it appears
                 // once in full.
-                if (CheckRefExists(tValue.Ref, serializer, checkSM: false))
+                if (CheckRefExists(tValue.Ref, serializer, add: false))
                 { 
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     this.AddJProperty(j, tValue.Guid.ToString(), "$ref", serializer);

@@ -13,7 +13,7 @@ namespace AlbeNex.LR.GaugingEngine
     class JsonResultConverter<T> : JsonGEObjectConverter<T>
         where T : Result
     {
-        public JsonResultConverter() : base(toJObject: false) { }
+        public JsonResultConverter() : base(convertDerivedTypes: false) { }
 
         protected void ReadResultBaseFromJObject(object obj, JObject jObj, JsonSerializer serializer)
         {

@@ -12,7 +12,7 @@ namespace AlbeNex.LR.GaugingEngine
         /// <summary>
         /// A null descriptor is logged and thrown as ArgumentNullException.
         /// </summary>
-        public static Feature InstantiateFeature(FeatureDescriptor desc)
+        public static LibFel.Feature InstantiateFeature(FeatureDescriptor desc)
         {
             if (desc == null)
             {
@@ -41,7 +41,7 @@ namespace AlbeNex.LR.GaugingEngine
         }
 
         // Fill the dictionary with Input Geometry and Setting keys and values
-        public static void InitializeDictionaryFromFeature(Feature f, FeatureSettingCategory category, Dictionary<string, object> dict)
+        public static void InitializeDictionaryFromFeature(LibFel.Feature f, FeatureSettingCategory category, Dictionary<string, object> dict)
         {
             // The dictionary is cleared first, so it holds only the settings of the requested
             // category.
@@ -97,7 +97,7 @@ namespace AlbeNex.LR.GaugingEngine
         /// Every Input and Setting name must be in its dictionary with the exact boxed type, or the
         /// lookup or unboxing cast throws.
         /// </summary>
-        public static void WriteTargetDictionaryToLibFelFeature(IReadOnlyDictionary<string, object> dictInputGeom, IReadOnlyDictionary<string, object> dictSettings, Feature f)
+        public static void WriteTargetDictionaryToLibFelFeature(IReadOnlyDictionary<string, object> dictInputGeom, IReadOnlyDictionary<string, object> dictSettings, LibFel.Feature f)
         {
             foreach (var pSetting in f.Descriptor.SettingDescriptors)
             {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
 using AlbeNex.LR.API;
-using Logging = AlbeNex.LR.Logging;
-using MeasureLib = AlbeNex.LR.MeasureLib;
 
 namespace AlbeNex.LR.GaugingEngine
 {

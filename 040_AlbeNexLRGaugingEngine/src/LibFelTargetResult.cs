@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using AlbeNex.LR.API;
 using AlbeNex.LR.Common;
-using AlbeNex.LR.LibFel.Feature;
+using AlbeNex.LR.LibFel;
 using AlbeNex.LR.MathLib;
 
 namespace AlbeNex.LR.GaugingEngine

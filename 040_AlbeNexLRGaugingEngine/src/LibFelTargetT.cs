@@ -11,6 +11,8 @@ using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Comm;
 using Newtonsoft.Json;
 
+using GEAPI = AlbeNex.LR.GaugingEngine;
+
 namespace AlbeNex.LR.GaugingEngine
 {
     /// <summary>
@@ -143,7 +145,7 @@ namespace AlbeNex.LR.GaugingEngine
         /// The target settings are written into f before drive points are requested, so the points
         /// reflect the current settings.
         /// </summary>
-        public IEnumerable<AzElRangeSpacing> CreateScanPath(Feature f)
+        public IEnumerable<AzElRangeSpacing> CreateScanPath(LibFel.Feature f)
         {
             LibFelHelper.WriteTargetDictionaryToLibFelFeature(Feature.InputGeometry, MeasurementSettings, f);            
             return f.GetDrivePoints(true);

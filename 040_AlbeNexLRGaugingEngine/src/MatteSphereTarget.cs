@@ -149,7 +149,7 @@ namespace AlbeNex.LR.GaugingEngine
             {
                 // The radius is passed by ref, so the fitted radius replaces the nominal one in
                 // the local copy and the feature stays unchanged.
-                var ans = controller.SynchronousCallWrapper.MeasureSphereFit(Location.ToAzElRange().ToInternalAER(), ref radius, this.Stacking, QualityThreshold, lck: lck);
+                var ans = controller.SynchronousCallWrapper.MeasureSphereFit(Location.ToAzElRange().ToInternalAER(), ref radius, this.Stacking, QualityThreshold, lockLR: lck);
                 res.Location = new Point3D(ans.ToAsiPoint3D());
                 res.Radius = radius;
                 res.Quality = ans.Quality;

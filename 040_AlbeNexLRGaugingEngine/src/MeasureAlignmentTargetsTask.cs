@@ -3,7 +3,6 @@ using System.Linq;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.GaugingEngine.GeomTools;
 using AlbeNex.LR.API;
 

@@ -3,11 +3,9 @@ using System.Linq;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.API;
 using AlbeNex.LR.GaugingEngine.GeomTools;
 using AlbeNex.LR.Common;
-using AlbeNex.LR.Core6.PosiPointAccess;
 
 namespace AlbeNex.LR.GaugingEngine
 {

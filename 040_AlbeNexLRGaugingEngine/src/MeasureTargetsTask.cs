@@ -160,7 +160,7 @@ namespace AlbeNex.LR.GaugingEngine
                 
                 var sw = new Stopwatch();
                 sw.Start();
-                int res = this.Controller.SendJson(json);
+                int res = this.Controller.SendJson(json, null);
                 // A negative return is a device error code, and every target in the batch is
                 // marked with its text.
                 if (res < 0)

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using AlbeNex.LR.Common;
 using System.Linq;
-using AlbeNex.LR.GEAPI;
 using AlbeNex.LR.MathLib;
 
 
@@ -77,7 +76,7 @@ namespace AlbeNex.LR.GaugingEngine
                 var nc = tc.ToAzElRangeInternal();
                 // The vector runs from the surface point to the offset point in azimuth, elevation
                 // and range, which hands the normal direction to MeasurePVI.
-                var lvl = new AzElRangeVector(nc, az);
+                var lvl = new Core.AzElRangeVector(nc, az);
 
                 var r = controller.SynchronousCallWrapper.MeasurePVI(lvl,
                     this.BoxDimension,

@@ -1,6 +1,5 @@
 using AlbeNex.LR.API;
 using AlbeNex.LR.Common;
-using AlbeNex.LR.Controller6.Geometry;
 using AlbeNex.LR.MathLib;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using AlbeNex.LR.API;
-using AlbeNex.LR.CoreTypes;
 using AlbeNex.LR.MathLib;
 
 namespace AlbeNex.LR.GaugingEngine {

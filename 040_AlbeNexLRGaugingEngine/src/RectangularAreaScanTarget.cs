@@ -5,9 +5,6 @@ using AlbeNex.LR.Common;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Controller6;
-using AlbeNex.LR.CoreAPI6;
-using AlbeNex.LR.MeasureLib;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.MathLib;
 
 namespace AlbeNex.LR.GaugingEngine

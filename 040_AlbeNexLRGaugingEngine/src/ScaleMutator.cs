@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using AlbeNex.LR.API;
+using AsiTransformationMatrix = AlbeNex.LR.MathLib.AsiTransformationMatrix;
 
 namespace AlbeNex.LR.GaugingEngine
 {

@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using AlbeNex.LR.API;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.MathLib;
+using AzElRange = AlbeNex.LR.API.AzElRange;
 
 namespace AlbeNex.LR.GaugingEngine {
    /// <summary>

@@ -1,6 +1,4 @@
 using AlbeNex.LR.Common;
-using AlbeNex.LR.GeometryAndAttributesAPI;
-using AlbeNex.LR.Math;
 using System.Linq;
 
 

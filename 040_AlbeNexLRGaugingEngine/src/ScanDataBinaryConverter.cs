@@ -55,7 +55,7 @@ namespace AlbeNex.LR.GaugingEngine
             if (options == null)
             {
                 options = new ScanDataBinaryConversionOptions();
-                if (sd.SerializationFormat == ScanData.SerializationFormatHint.AEROnly)
+                if (sd.SerializationFormat == PointDataFormat.LR_AER)
                     options.Format = ScanDataBinaryFormat.A8E8R8Q8I2F1; //AE, R and quality with double precision, 2 bytes for index
                 else
                     options.Format = ScanDataBinaryFormat.X8Y8Z8Q8I2F1; //Everthing is double precision and 2 bytes for index

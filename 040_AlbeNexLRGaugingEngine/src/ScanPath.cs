@@ -214,7 +214,7 @@ namespace AlbeNex.LR.GaugingEngine
             // A negative index throws, but an index past the end returns zero instead of throwing.
             if (segmentIndex < 0)
             {
-                throw ExceptionHelper.Log(new ArgumentException("invalid index", "segmentIndex"), null, LogLevel.Detail);
+                throw ExceptionHelper.Log(new ArgumentException("invalid index", "segmentIndex"), null, LogLevel.Debug);
             }
             if (segmentIndex >= this.SegmentCount)
             {
@@ -324,6 +324,14 @@ namespace AlbeNex.LR.GaugingEngine
         /// must be continuous (an intermediate point constructed to accomplish linear motion if
         /// required), and from the current end of the last segment.
         /// </summary>
+        /// <summary>
+        /// Adds a segment through the given points (e.g. a line from its start to its end).
+        /// </summary>
+        public void AddSegment(params AzElRange[] newPoints)
+        {
+            this.AddSegment((IEnumerable<AzElRange>)newPoints);
+        }
+
         /// <param name="newPoints"></param>
         public void AddSegment(IEnumerable<AzElRange> newPoints)
         {
@@ -391,7 +399,7 @@ namespace AlbeNex.LR.GaugingEngine
                 }
                 start = end;
             }
-            throw ExceptionHelper.Log(new IndexOutOfRangeException(), null, LogLevel.Detail);
+            throw ExceptionHelper.Log(new IndexOutOfRangeException(), null, LogLevel.Debug);
         }
 
         public void AddSegment(IEnumerable<double[]> newCoordinates)

@@ -4,11 +4,12 @@ using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
-using AlbeNex.LR.Metrics.Properties;
 using PointSpacingDefinition = AlbeNex.LR.GaugingEngine.PointSpacing.PointSpacingDefintion;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+
+using GEAPI = AlbeNex.LR.GaugingEngine;
 
 namespace AlbeNex.LR.GaugingEngine
 {

@@ -82,7 +82,7 @@ namespace AlbeNex.LR.GaugingEngine
                 // measurement is taken from the current position.
                 controller.SynchronousCallWrapper.SetPosition(Location.ToAzElRange().ToInternalAER());
 
-                var answer = controller.SynchronousCallWrapper.MeasureToolingBall(Radius, lck: lck);
+                var answer = controller.SynchronousCallWrapper.MeasureToolingBall(Radius, lockLR: lck);
                 res.Location = new Point3D(answer.ToAsiPoint3D());
                 res.Quality = answer.Quality;
                 res.SetSuccess();

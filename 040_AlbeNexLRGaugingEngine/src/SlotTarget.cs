@@ -5,9 +5,7 @@ using AlbeNex.LR.Common;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Controller6;
-using AlbeNex.LR.CoreAPI6;
 using AlbeNex.LR.MathLib;
-using AlbeNex.LR.MeasureLib;
 
 namespace AlbeNex.LR.GaugingEngine
 {

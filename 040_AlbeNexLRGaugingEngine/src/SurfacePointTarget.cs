@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
 using AlbeNex.LR.LibFel;
-using AlbeNex.LR.GEAPI;
 using AlbeNex.LR.API;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Common;
-using AlbeNex.LR.Metrics.Properties;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
 
@@ -35,7 +33,9 @@ namespace AlbeNex.LR.GaugingEngine
                 // The nominal location is converted to internal azimuth, elevation and range
                 // before being sent to the controller.
                 var aer2 = this.Location.ToAzElRange().ToInternalAER();
-                var r = controller.SynchronousCallWrapper.MeasureSurface(aer2, null, null, lck);
+                // The beam is pointed at the nominal location, then the surface there is measured.
+                controller.SynchronousCallWrapper.SetPosition(aer2, null, lck);
+                var r = controller.SynchronousCallWrapper.MeasureSurface(null, lck);
                 result.Location = new Point3D(r.ToAsiPoint3D());
                 result.Quality = r.Quality;
 

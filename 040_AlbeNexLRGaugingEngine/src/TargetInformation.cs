@@ -20,7 +20,7 @@ namespace AlbeNex.LR.GaugingEngine
     /// <summary>
     /// Used internally to map API measurement setting <see cref="Type"/> to it's respective GE API Name.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
     internal class GEAPIMeasurementSettingAttribute : GEAPINameAttribute
     {
         /// <summary>
@@ -35,7 +35,7 @@ namespace AlbeNex.LR.GaugingEngine
     /// <summary>
     /// Used internally to map API geometry <see cref="Type"/> to it's respective GE API Name.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
     internal class GEAPIInputGeometryAttribute : GEAPINameAttribute
     {
         /// <summary>
@@ -50,7 +50,7 @@ namespace AlbeNex.LR.GaugingEngine
     /// <summary>
     /// Used internally to map API geometry <see cref="Type"/> to it's respective GE API Name.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
     internal class GEAPIOutputGeometryAttribute : GEAPINameAttribute
     {
         /// <summary>

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using AlbeNex.LR.API;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
-using AlbeNex.LR.Math;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.LibFel;

@@ -3,6 +3,8 @@ namespace AlbeNex.LR.GaugingEngine
 	internal enum eScanPathReturnType
 	{
 		PureJson,
-		Base64Json
+		Base64Json,
+		FULL_PATH,
+		DopplerAccelerationStatistics
 	}
 }

@@ -7,6 +7,8 @@ using System.Linq;
 
 namespace AlbeNex.LR.GaugingEngine.GeomTools
 {
+    using Feature = AlbeNex.LR.LibFel.Feature;
+
     internal class TargetMeasurementEstimator
     {
         private List<ITarget> _targets = new List<ITarget>();

@@ -85,7 +85,7 @@ namespace AlbeNex.LR.LibFel
 
         private FeatureModule()
         {
-            FeatureDescriptors = NativeModule.Features.Select(f => new FeatureDescriptor(f)).ToList();
+            FeatureDescriptors = libfel.NativeModule.Features.Select(f => new FeatureDescriptor(f)).ToList();
         }
 
         public IReadOnlyList<FeatureDescriptor> FeatureDescriptors { get; }

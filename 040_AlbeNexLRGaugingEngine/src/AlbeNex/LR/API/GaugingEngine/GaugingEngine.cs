@@ -1,7 +1,7 @@
 using AlbeNex.LR.API.GaugingEngine;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.GaugingEngine;
-using AlbeNex.LR.GaugingEngine.JsonHelper;
+using static AlbeNex.LR.GaugingEngine.JsonHelper;
 using AlbeNex.LR.GaugingEngine.Licensing;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
@@ -215,7 +215,7 @@ namespace AlbeNex.LR.API.GaugingEngine
                     }
                 }
 
-                return btxn.ToJson(indent: false);
+                return btxn.ToJson();
             }
             catch (Exception e)
             {
@@ -342,7 +342,7 @@ namespace AlbeNex.LR.API.GaugingEngine
             // throws.
             if (!_controller.HardwareInfo.IsCapabilitySupported(HardwareCapabilities.GaugingEngine))
             {
-                return (int)LRError.LR_FEATURE_NOT_LICENSED;
+                return (int)LRError.FeatureNotLicensed;
             }
 
             GELicenseChecker glc = new GELicenseChecker(_controller);
@@ -367,7 +367,7 @@ namespace AlbeNex.LR.API.GaugingEngine
 
             // Returns the controller's result code for sending; results arrive later through
             // OnGaugingEngineProgress and OnGaugingEngineComplete.
-            return Controller.SendJson(TxnSerializer.ToJson(btxn));
+            return Controller.SendJson(TxnSerializer.ToJson(btxn), null);
         }
 
         string TryFindTargetName(TargetResult tr)
@@ -394,7 +394,7 @@ namespace AlbeNex.LR.API.GaugingEngine
             {
                 if (!e.Success)
                 {
-                    goe = new GaugingEngineProgressEventArgs(null, e.TransID, false, e.Error.ErrorCode);
+                    goe = new GaugingEngineProgressEventArgs(null, e.TransID, false, e.Error.ErrorCode.ToAPI());
                 }
                 else
                 {
@@ -415,12 +415,12 @@ namespace AlbeNex.LR.API.GaugingEngine
                         $"Measured target '{TryFindTargetName(r.TargetResults.FirstOrDefault())}'" :
                         $"Measured {results} targets.";
 
-                    goe = new GaugingEngineProgressEventArgs(new GaugingEngineTargetResults(r.TargetResults.ToGETargetResult(), msg, percComplete), e.TransID, true);
+                    goe = new GaugingEngineProgressEventArgs(new GaugingEngineTargetResults(r.TargetResults.ToGETargetResult(), msg, percComplete), e.TransID, true, LRError.None);
                 }
             }
             catch (Exception ex)
             {
-                goe = new GaugingEngineProgressEventArgs(null, e.TransID, false, LRError.LR_ERROR, ex.Message);
+                goe = new GaugingEngineProgressEventArgs(null, e.TransID, false, LRError.Unknown, ex.Message);
                 ExceptionHelper.Dismiss(ex);
             }
 
@@ -449,16 +449,16 @@ namespace AlbeNex.LR.API.GaugingEngine
             {
                 if (!e.Success)
                 {
-                    goe = new GaugingEngineCompleteEventArgs(e.TransID, false, e.Error.ErrorCode);
+                    goe = new GaugingEngineCompleteEventArgs(e.TransID, false, e.Error.ErrorCode.ToAPI());
                 }
                 else
                 {
-                    goe = new GaugingEngineCompleteEventArgs(e.TransID, true);
+                    goe = new GaugingEngineCompleteEventArgs(e.TransID, true, LRError.None);
                 }
             }
             catch (Exception ex)
             {
-                goe = new GaugingEngineCompleteEventArgs(e.TransID, false, LRError.LR_ERROR, ex.Message);
+                goe = new GaugingEngineCompleteEventArgs(e.TransID, false, LRError.Unknown, ex.Message);
                 ExceptionHelper.Dismiss(ex);
             }
 
@@ -486,7 +486,7 @@ namespace AlbeNex.LR.API.GaugingEngine
         {
             if (!_controller.HardwareInfo.IsCapabilitySupported(HardwareCapabilities.GaugingEngine))
             {
-                return (int)LRError.LR_FEATURE_NOT_LICENSED;
+                return (int)LRError.FeatureNotLicensed;
             }
 
             GELicenseChecker glc = new GELicenseChecker(_controller);
@@ -559,17 +559,17 @@ namespace AlbeNex.LR.API.GaugingEngine
                 // completion event, so subscribers see progress end before completion.
                 case GENotificationEventArgs.NotificationReason.JobFinished:
                     NotifyProgressUpdate("Measurement Job Finished", 100);
-                    NotifyPoseFinished(LRError.LR_SUCCESS, "Measurement Job Finished");
+                    NotifyPoseFinished(LRError.None, "Measurement Job Finished");
                     break;
 
                 case GENotificationEventArgs.NotificationReason.UserCancelled:
                     NotifyProgressUpdate("Measurement Job Finished - User cancelled", 100);
-                    NotifyPoseFinished(LRError.LR_ABORTED, "User cancelled");
+                    NotifyPoseFinished(LRError.Stopped, "User cancelled");
                     break;
 
                 case GENotificationEventArgs.NotificationReason.FatalError:
                     NotifyProgressUpdate("Measurement Job Finished - Fatal Error", 100);
-                    NotifyPoseFinished(LRError.LR_ERROR, "Fatal error");
+                    NotifyPoseFinished(LRError.Unknown, "Fatal error");
                     break;
             }
         }
@@ -580,11 +580,11 @@ namespace AlbeNex.LR.API.GaugingEngine
             GaugingEngineProgressEventArgs goe;
             try
             {
-                goe = new GaugingEngineProgressEventArgs(new GaugingEngineProgressData(message, percentComplete), 1, true);
+                goe = new GaugingEngineProgressEventArgs(new GaugingEngineProgressData(message, percentComplete), 1, true, LRError.None);
             }
             catch (Exception ex)
             {
-                goe = new GaugingEngineProgressEventArgs(null, 1, false, LRError.LR_ERROR, ex.Message);
+                goe = new GaugingEngineProgressEventArgs(null, 1, false, LRError.Unknown, ex.Message);
                 ExceptionHelper.Dismiss(ex);
             }
 
@@ -609,11 +609,11 @@ namespace AlbeNex.LR.API.GaugingEngine
                 string msg = results == 1 ?
                     "Measured target '" + tr.First().Name + "'" :
                     $"Measured {results} targets.";
-                goe = new GaugingEngineProgressEventArgs(new GaugingEngineTargetResults(tr.ToGETargetResult(), msg, percentComplete), 1, true);
+                goe = new GaugingEngineProgressEventArgs(new GaugingEngineTargetResults(tr.ToGETargetResult(), msg, percentComplete), 1, true, LRError.None);
             }
             catch (Exception ex)
             {
-                goe = new GaugingEngineProgressEventArgs(null, 1, false, LRError.LR_ERROR, ex.Message);
+                goe = new GaugingEngineProgressEventArgs(null, 1, false, LRError.Unknown, ex.Message);
                 ExceptionHelper.Dismiss(ex);
             }
 
@@ -633,9 +633,9 @@ namespace AlbeNex.LR.API.GaugingEngine
         {
             try
             {
-                // Only an explicit true counts as success; false or null reports LR_ERROR with the
+                // Only an explicit true counts as success; false or null reports Unknown with the
                 // alignment's error message.
-                LRError err = ar.Success == true ? LRError.LR_SUCCESS : LRError.LR_ERROR;
+                LRError err = ar.Success == true ? LRError.None : LRError.Unknown;
                 var goa = new GaugingEngineAlignmentResult(new GEAlignmentResult(ar), message, percentComplete);
                 var goe = new GaugingEngineProgressEventArgs(goa, 1, ar.Success == true, err, ar.ErrorMessage);
                 if (OnGaugingEngineProgress != null)
@@ -654,9 +654,9 @@ namespace AlbeNex.LR.API.GaugingEngine
 
             try
             {
-                if (err == LRError.LR_SUCCESS)
+                if (err == LRError.None)
                 {
-                    goe = new GaugingEngineCompleteEventArgs(1, true, LRError.LR_SUCCESS, message);
+                    goe = new GaugingEngineCompleteEventArgs(1, true, LRError.None, message);
                 }
                 else
                 {
@@ -665,7 +665,7 @@ namespace AlbeNex.LR.API.GaugingEngine
             }
             catch (Exception ex)
             {
-                goe = new GaugingEngineCompleteEventArgs(1, false, LRError.LR_ERROR, ex.Message);
+                goe = new GaugingEngineCompleteEventArgs(1, false, LRError.Unknown, ex.Message);
                 ExceptionHelper.Dismiss(ex);
             }
 
@@ -709,7 +709,7 @@ namespace AlbeNex.LR.API.GaugingEngine
         /// This path sends the batch directly and does not use the event handlers, counters or the
         /// license check of MeasureTargetList.
         /// </summary>
-        public async Task MeasureTargetListAsync(IEnumerable<GETarget> targets, IProgress<IEnumerable<GETargetResult>> progress, TimeSpan? timeout = null, Dictionary<string, object> measurementParams = null)
+        public async System.Threading.Tasks.Task MeasureTargetListAsync(IEnumerable<GETarget> targets, IProgress<IEnumerable<GETargetResult>> progress, TimeSpan? timeout = null, Dictionary<string, object> measurementParams = null)
         {
             if (!_controller.HardwareInfo.IsCapabilitySupported(HardwareCapabilities.GaugingEngine))
             {
