@@ -6,7 +6,6 @@ using System.Threading;
 using AlbeNex.LR.CabinetLib;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Core6;
-using AlbeNex.LR.Core6.Features;
 using AlbeNex.LR.GaugingEngine;
 using AlbeNex.LR.MathLib;
 using API = AlbeNex.LR.API;
@@ -119,7 +118,7 @@ namespace Simulator6
 
             ScanPathTarget sp = new ScanPathTarget();
             sp.Feature.Path.Append(studTarget.CreateScanPath().Item1);
-            sp.PointSpacingType = PointSpacing.PointSpacingDefintion.uniform;
+            sp.PointSpacingType = PointSpacing.PointSpacingDefintion.Uniform;
             sp.UniformPointSpacing = 0.0001;
             // The sign of the feature's azimuth fixes which way wrapped points are moved. An
             // azimuth of exactly 0 gives 0, which lets the path's mean azimuth decide.
@@ -143,7 +142,7 @@ namespace Simulator6
 
             ScanPathTarget sp = new ScanPathTarget();
             sp.Feature.Path.Append(slotTarget.CreateScanPath().Item1);
-            sp.PointSpacingType = PointSpacing.PointSpacingDefintion.uniform;
+            sp.PointSpacingType = PointSpacing.PointSpacingDefintion.Uniform;
             sp.UniformPointSpacing = 0.0001;
             slotResult.ScanData = GenerateScanPathResults(sp, lr, false, Math.Sign(slotTarget.Feature.Location.ToAzElRange().Az));
 
@@ -163,7 +162,7 @@ namespace Simulator6
 
             ScanPathTarget sp = new ScanPathTarget();
             sp.Feature.Path.Append(holeTarget.CreateScanPath().Item1);
-            sp.PointSpacingType = PointSpacing.PointSpacingDefintion.uniform;
+            sp.PointSpacingType = PointSpacing.PointSpacingDefintion.Uniform;
             sp.UniformPointSpacing = 0.0001;
             holeResult.ScanData = GenerateScanPathResults(sp, lr, false, Math.Sign(holeTarget.Feature.Location.ToAzElRange().Az));
 
@@ -200,7 +199,7 @@ namespace Simulator6
             Tuple<ScanPath, PointSpacing> scanPath = pviTarget.CreateScanPath();
             sp.Feature.Path.Append(scanPath.Item1);
             // set ScanPathTarget.PointSpacingType to 'Uniform'
-            sp.PointSpacingType = PointSpacing.PointSpacingDefintion.uniform;
+            sp.PointSpacingType = PointSpacing.PointSpacingDefintion.Uniform;
             // set ScanPathTarget.UniformPointSpacing to 'UniformPointSpacing' of point spacing returned
             sp.UniformPointSpacing = scanPath.Item2.UniformPointSpacing;
             // --- end of create scan path for PVI target
@@ -359,7 +358,7 @@ namespace Simulator6
 
             ScanPathTarget sp = new ScanPathTarget();
             sp.Feature.Path.Append(threadedHoleTarget.CreateScanPath().Item1);
-            sp.PointSpacingType = PointSpacing.PointSpacingDefintion.uniform;
+            sp.PointSpacingType = PointSpacing.PointSpacingDefintion.Uniform;
             sp.UniformPointSpacing = 0.0001;
             threadedHoleResult.ScanData = GenerateScanPathResults(sp, lr, false, Math.Sign(threadedHoleTarget.Feature.Location.ToAzElRange().Az));
 
@@ -444,7 +443,7 @@ namespace Simulator6
                 else
                 {
                     // measure a line from previous point to first point (which is in the Current place)
-                    IEnumerable<AzElRangeQuality> line = lr.ScanPath_ScanLine(previousPoint, currentPoint, Math.PI / 2, dataRate);
+                    IEnumerable<AzElRangeQuality> line = lr.ScanPath_ScanLine(previousPoint, currentPoint, Math.PI / 2, dataRate, groupIndex);
                     result.AddScanData(line.Select(pt => new API.AzElRangeQuality(pt.Az, pt.El, pt.Range, pt.Quality)), groupIndex++);
                 }
 
