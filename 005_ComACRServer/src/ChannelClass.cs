@@ -15,7 +15,7 @@ namespace ComACRServer
 	[ComSourceInterfaces("ComACRServer._IChannelEvents\0ComACRServer._ITagEvents\0\0")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ComConversionLoss]
-	public class ChannelClass : IChannel, Channel, _IChannelEvents_Event, IStatus, ITerminal, IContrl, IUtility, ITag, _ITagEvents_Event
+	public partial class ChannelClass : IChannel, Channel, _IChannelEvents_Event, IStatus, ITerminal, IContrl, IUtility, ITag, _ITagEvents_Event
 	{
 		/// <summary>
 		/// The DispId values below are the dispatch numbers the COM object uses for late-bound
