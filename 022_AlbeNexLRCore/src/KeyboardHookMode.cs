@@ -16,9 +16,9 @@ namespace AlbeNex.LR.Core
         /// </summary>
         Global,
 
-        // Spellings the other parts use for these values: each name either names one of the
-        // values above (same meaning) or a value of its own.
-        Program = 3,
+        // Spellings the other parts use for these values: each name names one of the values
+        // above (Program, the gen-6 default, hooks keys while the program is active: Local).
+        Program = Local,
         NoHook = Disabled,
     }
 }

@@ -1205,6 +1205,7 @@ namespace AlbeNex.LR.Comm6
             else
                 _envLog = new EnvironmentLogNonHermeticOven(HostName);
             _envLog.Initialize();
+            Prefs.EnvironmentLog = _envLog.EnvLogName;
         }
 
         public void StartEnvLogTimer()

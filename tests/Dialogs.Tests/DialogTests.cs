@@ -1,0 +1,148 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using AlbeNex.LR.Core;
+using AlbeNex.LR.UI;
+using AlbeNex.LR.UI6;
+using Xunit;
+
+namespace Dialogs.Tests
+{
+    /// <summary>
+    /// The SDK's dialogs, opened through ClrUI on a UI connected to HostSim.
+    /// </summary>
+    public class DialogTests : IClassFixture<DeviceFixture>
+    {
+        private readonly DeviceFixture _dev;
+
+        public DialogTests(DeviceFixture dev)
+        {
+            _dev = dev;
+            Assert.True(dev.Connected, "ClrUI.Connect to HostSim");
+        }
+
+        [Fact]
+        public void SelectHostDialogConnectsToTheTypedHost()
+        {
+            var controller = new AlbeNex.LR.Controller6.ClrController();
+            using (var ui = new ClrUI(controller))
+            {
+                bool connected = false;
+                Dialog.Inspect<SelectHostForm>(() => connected = ui.ConnectDlg(), f =>
+                {
+                    Dialog.Find<RadioButton>(f, "radioBtnByHostIP").Checked = true;
+                    Dialog.Find<NetworkAddressCtrl>(f, "nacIPAddress").Address = "127.0.0.1";
+                    Dialog.Find<TextBox>(f, "txtHostPort").Text = _dev.Server.Port.ToString();
+                    return true;
+                }, f => Dialog.Find<Button>(f, "btnConnect").PerformClick());
+                Assert.True(connected);
+                Assert.True(controller.Session.Connection.Connected);
+                controller.Session.Connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void EnvironmentDialogShowsTheDeviceSensors()
+        {
+            ListView list = null;
+            bool shown = Dialog.Inspect<EnvironmentForm>(() => _dev.UI.ShowEnvironmentModal(), f =>
+            {
+                list = Dialog.Find<ListView>(f, "listViewEnv");
+                return list != null && list.Items.Count > 0 && list.Items.Cast<ListViewItem>().Any(i => i.SubItems.Count > 1 && i.SubItems[1].Text.Length > 0);
+            });
+            Assert.True(shown);
+        }
+
+        [Fact]
+        public void FocusLimitsDialogShowsTheDeviceLimits()
+        {
+            double min = double.NaN, max = double.NaN;
+            bool shown = Dialog.Inspect<FocusLimitsForm>(() => _dev.UI.ShowFocusLimitsFormModal(), f =>
+                double.TryParse(Dialog.Find<TextBox>(f, "txtMin").Text, out min) & double.TryParse(Dialog.Find<TextBox>(f, "txtMax").Text, out max));
+            Assert.True(shown);
+            Assert.True(max > min);
+        }
+
+        [Fact]
+        public void PreferencesDialogShowsTheSessionPreferences()
+        {
+            bool shown = Dialog.Inspect<PreferencesForm>(() => _dev.UI.ShowPreferencesModal(), f =>
+            {
+                var combo = Dialog.Find<ComboBox>(f, "comboBoxTargetType");
+                return combo != null && Equals(combo.SelectedValue, _dev.Controller.Session.Prefs.McmTargetType);
+            });
+            Assert.True(shown);
+        }
+
+        [Fact]
+        public void UserLevelDialogRefusesAWrongPassword()
+        {
+            UserLevel before = _dev.Controller.Session.CurrentUserLevel;
+            Dialog.Inspect<UserLevelForm>(() => _dev.UI.ShowChangeUserLevelModal(), f =>
+            {
+                Dialog.Find<RadioButton>(f, "radioAdvanced").Checked = true;
+                Dialog.Find<TextBox>(f, "txtPwdAdvanced").Text = "not the password";
+                Dialog.Find<Button>(f, "btnChange").PerformClick();
+                return true;
+            });
+            Assert.Equal(before, _dev.Controller.Session.CurrentUserLevel);
+            Assert.NotEqual(UserLevel.Advanced, _dev.Controller.Session.CurrentUserLevel);
+        }
+
+        [Fact]
+        public void SelfTestDialogRunsTheSelfTest()
+        {
+            AlbeNex.LR.Controller.ISelfTestResults r;
+            _dev.UI.ShowSelfTestModal(true, false, out r);
+            Assert.NotNull(r);
+            Assert.Equal(AlbeNex.LR.Controller.SelfTestResultsState.Final, r.CurrentState);
+        }
+
+        [Fact]
+        public void ShowChartOpensTheChartOnTheHostWindow()
+        {
+            _dev.UI.ShowChart("Linearity");
+            Application.DoEvents();
+            Form chart = _dev.UI.FindChartNamed("Linearity");
+            Assert.NotNull(chart);
+            Assert.True(chart.Visible);
+            _dev.UI.HideChart("Linearity");
+            Assert.Null(_dev.UI.FindChartNamed("Linearity"));
+        }
+
+        [Fact]
+        public void CalibrationWizardStepsThroughItsPages()
+        {
+            _dev.UI.ShowCalModal();
+            CalibrationForm form = Application.OpenForms.OfType<CalibrationForm>().Single();
+            try
+            {
+                TreeView tree = Dialog.Find<TreeView>(form, "treeViewCal");
+                Panel panel = Dialog.Find<Panel>(form, "panelCtrl");
+                var pages = new System.Collections.Generic.List<Type>();
+                foreach (TreeNode node in Flatten(tree.Nodes))
+                {
+                    tree.SelectedNode = node;
+                    Application.DoEvents();
+                    Control page = panel.Controls.Cast<Control>().FirstOrDefault(c => c.Visible);
+                    if (page != null) pages.Add(page.GetType());
+                }
+                Assert.Equal(new[] { typeof(CalSettingsCtrl), typeof(CalLinearizationCtrl), typeof(CalSelfTestCtrl), typeof(CalEnvironmentCtrl), typeof(CalMeasurementCtrl), typeof(CalEnvironmentCtrl), typeof(CalCalculationCtrl) },
+                    pages.Distinct().Count() == pages.Count ? pages.ToArray() : pages.Where((t, i) => i == 0 || t != pages[i - 1]).ToArray());
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<TreeNode> Flatten(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode n in nodes)
+            {
+                yield return n;
+                foreach (TreeNode c in Flatten(n.Nodes)) yield return c;
+            }
+        }
+    }
+}
