@@ -1,3 +1,5 @@
+using AlbeNex.LR.UI6;
+
 namespace AlbeNex.LR.UI5
 {
     partial class BeamPositionForm

@@ -9,6 +9,8 @@ using System.Resources;
 using AlbeNex.LR.UI5.Properties;
 
 
+using AlbeNex.LR.UI6;
+
 namespace AlbeNex.LR.UI5
 {
     internal partial class BeamPositionForm : CLRFormBase

@@ -9,6 +9,8 @@ using AlbeNex.LR.Common;
 using System.Globalization;
 using System.IO;
 
+using AlbeNex.LR.UI6;
+
 namespace AlbeNex.LR.UI5
 {
     internal class CalCalculationData : CalData

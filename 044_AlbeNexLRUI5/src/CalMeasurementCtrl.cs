@@ -12,6 +12,8 @@ using AlbeNex.LR.Core5;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.UI;
 
+using AlbeNex.LR.UI6;
+
 namespace AlbeNex.LR.UI5
 {
     internal class CalMeasurementCtrl : CalCtrl

@@ -9,6 +9,8 @@ using AlbeNex.LR.UI5;
 using AlbeNex.LR.Controller5;
 using AlbeNex.LR.Common;
 
+using AlbeNex.LR.UI6;
+
 namespace AlbeNex.LR.UI5
 {
     /// <summary>

@@ -3,6 +3,8 @@ using System.Windows.Forms;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.UI;
 
+using AlbeNex.LR.UI6;
+
 namespace AlbeNex.LR.UI5
 {
     internal class KeyboardHookClr : KeyboardHook, IKeyboardHookClr

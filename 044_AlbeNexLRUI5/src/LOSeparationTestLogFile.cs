@@ -9,6 +9,8 @@ using AlbeNex.LR.Core5;
 using AlbeNex.LR.UI5;
 using System.IO;
 
+using AlbeNex.LR.UI6;
+
 namespace AlbeNex.LR.UI5
 {
     /// <summary>

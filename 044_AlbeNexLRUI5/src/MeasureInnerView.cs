@@ -9,6 +9,8 @@ using AlbeNex.LR.Core5;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.UI5.Properties;
 
+using AlbeNex.LR.UI6;
+
 namespace AlbeNex.LR.UI5
 {
     #region MeasureInnerView

@@ -11,6 +11,8 @@ using AlbeNex.LR.Core;
 using AlbeNex.LR.Comm;
 using System.Diagnostics;
 
+using AlbeNex.LR.UI6;
+
 namespace AlbeNex.LR.UI5
 {
     /// <summary>
