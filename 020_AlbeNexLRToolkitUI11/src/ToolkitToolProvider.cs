@@ -195,7 +195,7 @@ namespace AlbeNex.LR.ToolkitUI11
                     SymbolName = "Video Tile Test",
                     ViewModelType = typeof(VideoTileTestPageViewModel),
                     Description = "Capture a grid of video snapshots across a range of pointing positions",
-                    UserLevel = Common11.Settings.Config.UserLevel.Factory
+                    UserLevel = Common11.Settings.Config.UserLevel.Production
                 }
             };
         }

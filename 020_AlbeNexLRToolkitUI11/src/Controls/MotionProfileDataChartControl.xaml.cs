@@ -334,7 +334,7 @@ public sealed partial class MotionProfileDataChartControl : UserControl,
     public void Receive(UnitsChangedMessage message)
     {
         // Only angle-unit changes alter what is shown, because only angular series are converted.
-        if (message.Unit != UnitType.Radians && message.Unit != UnitType.Degrees)
+        if (message.Unit != UnitType.Angular)
             return;
         this.Update();
     }

@@ -9,6 +9,9 @@ using MigraDocCore.DocumentObjectModel.Shapes;
 using MigraDocCore.DocumentObjectModel.Tables;
 using MigraDocCore.Rendering;
 using PdfSharpCore.Fonts;
+using PdfSharpCore.Utils;
+using SixLabors.ImageSharp.PixelFormats;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
 using PdfSharpCore.Pdf;
 using AlbeNex.LR.ToolkitUI11.Properties;
 using AlbeNex.LR.Geom11;
@@ -26,10 +29,7 @@ namespace AlbeNex.LR.ToolkitUI11.Helpers;
 /// </summary>
 internal abstract class BaseReport
 {
-    private readonly Document _doc = new()
-    {
-        Culture = CultureInfo.GetCultureInfo("En-us"), // specify different culture to avoid two digit dates (this varies between computers)
-    };
+    private readonly Document _doc = new();
 
     private readonly Text _headerTitleText;
     private readonly Text _titleText;
@@ -47,9 +47,8 @@ internal abstract class BaseReport
 
     protected BaseReport()
     {
-        // Lets PDFsharp resolve fonts such as Courier New and Times New Roman from the Windows
-        // font folder.
-        GlobalFontSettings.UseWindowsFontsUnderWindows = true;
+        // Images are decoded through ImageSharp (PdfSharpCore's image source).
+        ImageSource.ImageSourceImpl ??= new ImageSharpImageSource<Rgba32>();
 
         // Begin
         var section = _doc.AddSection();
@@ -142,7 +141,7 @@ internal abstract class BaseReport
         // Add title text
         var title = section.AddParagraph();
         // The logo resource is embedded inline as a base64 image.
-        title.AddImage("base64:" + Convert.ToBase64String(new MemoryStream(Resources.Bellerio).ToArray()));
+        title.AddImage(ImageSource.FromBinary("Bellerio", () => new MemoryStream(Resources.Bellerio).ToArray()));
         title.AddSpace(5);
         _titleText = title.AddText("Untitled");
 
@@ -289,7 +288,7 @@ internal abstract class BaseReport
     // Image used when the dimensions are important. Adds the image to the MigraDoc object resized for a pdf
     protected Image AddImage(int width, int height, byte[] bytes)
     {
-        var image = _doc.LastSection.AddImage("base64:" + Convert.ToBase64String(bytes));
+        var image = _doc.LastSection.AddImage(ImageSource.FromBinary(Guid.NewGuid().ToString("N"), () => bytes));
 
         // The pdf is rendered at 300 dpi so this must remain the default
         // This way height and width is still defined in terms of 300 dpi pixels

@@ -184,10 +184,10 @@ internal partial class FirmwarvalteVelPageViewModel : ControllerViewModel, INavi
 
     protected override void OnControllerStateChanged(AlbeNex.LR.Comm11.Core.DeviceState oldState, AlbeNex.LR.Comm11.Core.DeviceState newState)
     {
-        // Reacts only to the Disconnected-to-Connected transition, so the target follows a newly
+        // Reacts only to the Connecting-to-Ready transition, so the target follows a newly
         // connected controller.
-        if (oldState == AlbeNex.LR.Comm11.Core.DeviceState.Disconnected &&
-            newState == AlbeNex.LR.Comm11.Core.DeviceState.Connected)
+        if (oldState == AlbeNex.LR.Comm11.Core.DeviceState.Connecting &&
+            newState == AlbeNex.LR.Comm11.Core.DeviceState.Ready)
         {
             if (!TryUseConnectedControllerAddress())
             {

@@ -38,9 +38,9 @@ internal partial class FocusStagePageViewModel : ControllerViewModel, INavigatio
 
     protected override void OnControllerStateChanged(DeviceState oldState, DeviceState newState)
     {
-        // Runs only on the Ready-to-Connected transition, so the position and limits are read once
+        // Runs only on the Connecting-to-Ready transition, so the position and limits are read once
         // per new connection rather than on every state change.
-        if (newState == DeviceState.Connected && oldState == DeviceState.Ready)
+        if (newState == DeviceState.Ready && oldState == DeviceState.Connecting)
         {
             SetFocusStageValue();
 

@@ -111,7 +111,7 @@ internal partial class MotionControlPageViewModel : ControllerViewModel, INaviga
         _settlingTime = [TimeSpan.MaxValue, TimeSpan.MaxValue, TimeSpan.MaxValue];
         _uiService = uiService;
         PositionsVm = new PositionGridControlViewModel(this);
-        SettingsVm = new LrSettingsViewModel(NamedConfigNode.MotionProfile);
+        SettingsVm = new LrSettingsViewModel(NamedConfigNode.Tuning);
         MotionProfileDataVm = new MotionProfileDataViewModel();
         SelectedScanType = ScanTypes[0];
 

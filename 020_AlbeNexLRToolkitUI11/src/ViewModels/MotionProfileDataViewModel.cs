@@ -492,7 +492,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
                 {
                     switch (mode)
                     {
-                        case DebugFifoMode.Default:
+                        case DebugFifoMode.Triplet:
                             {
                                 for (var i = 0; i < dataSize; i += 12)
                                 {
@@ -513,7 +513,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
                                 }
                                 break;
                             }
-                        case DebugFifoMode.AxisSloppyJerk:
+                        case DebugFifoMode.Raw:
                             {
                                 // <cmdX, cmdY, cmdZ, cmdC1, cmdC2, cmdC3, cmdC4, cmdC5, cmdC6, cmdC7, cmdM, cmdAz, cmdEl, cmdFs, <EncoderAz, EncoderEl, EncoderFs>>
                                 for (var i = 0; i < dataSize; i += 24)
@@ -537,7 +537,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
                                 }
                                 break;
                             }
-                        case DebugFifoMode.FreqResponse:
+                        case DebugFifoMode.FreqResp:
                         default:
                             {
                                 // Frequency response data and unknown modes are rejected here. The
@@ -548,7 +548,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
 
                     // Blip filtering runs on the segment just appended, which is the last
                     // dataPointCount entries of each series.
-                    if (mode == DebugFifoMode.Default)
+                    if (mode == DebugFifoMode.Triplet)
                     {
                         // Filter zero velocity blips BEFORE the axis are converted to radians. Otherwise we need to
                         // deal with the special case of commands that will end up being counts apart but really zero
@@ -806,9 +806,9 @@ internal partial class MotionProfileDataViewModel : ObservableObject
         // An axis counts as shown if any of its eight series is selected on either chart.
         return ax switch
         {
-            Axis.ax_az => Axis1Az || Axis2Az || Axis1AzErr || Axis2AzErr || Axis1AzDrive || Axis2AzDrive || Axis1AzVel || Axis2AzVel,
-            Axis.ax_el => Axis1El || Axis2El || Axis1ElErr || Axis2ElErr || Axis1ElDrive || Axis2ElDrive || Axis1ElVel || Axis2ElVel,
-            Axis.ax_fs => Axis1Fs || Axis2Fs || Axis1FsErr || Axis2FsErr || Axis1FsDrive || Axis2FsDrive || Axis1FsVel || Axis2FsVel,
+            Axis.Az => Axis1Az || Axis2Az || Axis1AzErr || Axis2AzErr || Axis1AzDrive || Axis2AzDrive || Axis1AzVel || Axis2AzVel,
+            Axis.El => Axis1El || Axis2El || Axis1ElErr || Axis2ElErr || Axis1ElDrive || Axis2ElDrive || Axis1ElVel || Axis2ElVel,
+            Axis.Fs => Axis1Fs || Axis2Fs || Axis1FsErr || Axis2FsErr || Axis1FsDrive || Axis2FsDrive || Axis1FsVel || Axis2FsVel,
             _ => throw new ArgumentOutOfRangeException(nameof(ax), ax, null),
         };
     }
@@ -836,9 +836,9 @@ internal partial class MotionProfileDataViewModel : ObservableObject
         // These defaults are compared against Err, which holds counts.
         Dictionary<Axis, double> axisDefaultThreshold = new()
         {
-            {Axis.ax_az, 14},
-            {Axis.ax_el, 7},
-            {Axis.ax_fs, 25},
+            {Axis.Az, 14},
+            {Axis.El, 7},
+            {Axis.Fs, 25},
         };
         // Sometimes we need to calibrate using data that has a notorious settling time for a given axis. Check for an override in the settings.
         double settingErrThreshold = controller.DesktopSettings.Root.GetValue("DesktopSettings/Motion Control Tuning" + $"/{axisName} Settling Time Error Threshold", 0);

@@ -18,7 +18,7 @@ internal partial class MotionStarScanViewModel : ObservableObject, IMotionScanVi
     /// <summary>
     /// Labels share the box scan's option table, so a label index always matches a spacing index.
     /// </summary>
-    public string[] PointSpacingLabels => Array.ConvertAll(MotionBoxScanViewModel.PointSpacingOptions, o => o.Spacing);
+    public string[] PointSpacingLabels => Array.ConvertAll(MotionBoxScanViewModel.PointSpacingOptions, o => o.Label);
 
     [ObservableProperty]
     private int selectedPointSpacingIndex = 3;

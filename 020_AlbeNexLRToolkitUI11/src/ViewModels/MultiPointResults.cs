@@ -61,7 +61,7 @@ internal partial class MultiPointResultsEntry(int id, Axis axis, double start, d
     /// <summary>
     /// Focus moves use tighter bands than other axes.
     /// </summary>
-    public MultiPointResult MultiPointResult => Axis == Axis.Focus ? SetFocusResultFromTime(Time) : SetResultFromTime(Time);
+    public MultiPointResult MultiPointResult => Axis == Axis.Fs ? SetFocusResultFromTime(Time) : SetResultFromTime(Time);
 
     /// <summary>
     /// Bands in milliseconds: 49.9 is Excellent, 150 is OK, 200 or more is Fail.

@@ -164,7 +164,7 @@ internal partial class NetworkConfigPageViewModel : ControllerViewModel, UI11.Co
     {
         // This reacts only to a switch from Offline to Online, and not while an edit is being
         // applied, since that edit disconnects on purpose.
-        if (IsEditing || oldState != DeviceState.Offline || newState != DeviceState.Online)
+        if (IsEditing || oldState != DeviceState.Disconnected || newState != DeviceState.Connecting)
             return;
 
         if (TryUseConnectedControllerAddress())

@@ -24,10 +24,10 @@ internal partial class StarePageViewModel :
     {
         Stats = new ObservableCollection<StareStatsEntry>
         {
-            new StareStatsEntry("Window Range", AlbeNex.LR.Common11.Settings.Config.UnitType.LengthShortDistance),
-            new StareStatsEntry("Window Quality", AlbeNex.LR.Common11.Settings.Config.UnitType.Quality),
-            new StareStatsEntry("Total Range", AlbeNex.LR.Common11.Settings.Config.UnitType.LengthShortDistance),
-            new StareStatsEntry("Total Quality", AlbeNex.LR.Common11.Settings.Config.UnitType.Quality)
+            new StareStatsEntry("Window Range", AlbeNex.LR.Common11.Settings.Config.UnitType.Linear),
+            new StareStatsEntry("Window Quality", AlbeNex.LR.Common11.Settings.Config.UnitType.None),
+            new StareStatsEntry("Total Range", AlbeNex.LR.Common11.Settings.Config.UnitType.Linear),
+            new StareStatsEntry("Total Quality", AlbeNex.LR.Common11.Settings.Config.UnitType.None)
         };
 
         _timer = new DispatcherTimer
@@ -289,7 +289,7 @@ internal partial class StarePageViewModel :
 
         // Recording cannot continue once the device is offline or locked, so it is stopped and the
         // timer is halted.
-        if (newState == DeviceState.Offline || newState == DeviceState.Locked)
+        if (newState == DeviceState.Disconnected || newState == DeviceState.Error)
         {
             StopRecording();
         }

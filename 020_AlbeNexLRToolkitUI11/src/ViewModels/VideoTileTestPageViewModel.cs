@@ -45,9 +45,9 @@ internal partial class VideoTileTestPageViewModel : ControllerViewModel, INaviga
 	private int _numColumns = 3;
 
 	[ObservableProperty]
-	private double _elSpacing = ComputeSpacingForPanorama(VideoQuality.kVQ_Preview, null);
+	private double _elSpacing = ComputeSpacingForPanorama(VideoQuality.Hd, null);
 	[ObservableProperty]
-	private double _azSpacing = ComputeSpacingForPanorama(VideoQuality.kVQ_Preview, null);
+	private double _azSpacing = ComputeSpacingForPanorama(VideoQuality.Hd, null);
 
 	public ObservableCollection<ImageSource> CapturedImages { get; } = new();
 
@@ -82,7 +82,7 @@ internal partial class VideoTileTestPageViewModel : ControllerViewModel, INaviga
 			// The builder's own snapshot is off; each tile gets its picture from the explicit
 			// TakeSnapshot step after the settle pause.
 			var builder = new TrajectoryRequestBuilder()
-				.SetSnapshotSettings(takeImage: false, imageGain: 1.0f, imageFormat: SnapshotImageFormat.SnapshotRgbImage);
+				.SetSnapshotSettings(takeImage: false, imageGain: 1.0f, imageFormat: SnapshotImageFormat.Rgb);
 			for (int row = 0; row < rows; row++) {
 				for (int col = 0; col < cols; col++) {
 					// Rows run top to bottom, so row 0 sits highest; the offset centers the grid
@@ -141,7 +141,7 @@ internal partial class VideoTileTestPageViewModel : ControllerViewModel, INaviga
 			return null;
 		}
 		byte[] imageBytes = data.ImageData.ToByteArray();
-		if (data.ImageFormat == SnapshotImageFormat.SnapshotJpegImage) {
+		if (data.ImageFormat == SnapshotImageFormat.Jpg) {
 			var jpegImage = new BitmapImage();
 			using var stream = new MemoryStream(imageBytes);
 			await jpegImage.SetSourceAsync(stream.AsRandomAccessStream());
@@ -161,7 +161,7 @@ internal partial class VideoTileTestPageViewModel : ControllerViewModel, INaviga
 
 					// The output is laid out for Bgra8, so BGR input is copied in order and RGB
 					// input has its red and blue swapped.
-					if (data.ImageFormat == AlbeNex.LR.Grpc.SnapshotImageFormat.SnapshotBgrImage) { 
+					if (data.ImageFormat == AlbeNex.LR.Grpc.SnapshotImageFormat.Bgr) { 
 						rgbaData[destIndex + 0] = imageBytes[sourceIndex + 2];     // B ? R
 						rgbaData[destIndex + 1] = imageBytes[sourceIndex + 1];     // G ? G
 						rgbaData[destIndex + 2] = imageBytes[sourceIndex + 0];     // R ? B
@@ -186,7 +186,7 @@ internal partial class VideoTileTestPageViewModel : ControllerViewModel, INaviga
 		OnActivated();
 		// Spacing is recomputed from the connected camera's quality and calibration each time the
 		// page opens, replacing any edited value.
-		double spacing = ComputeSpacingForPanorama(Controller?.VideoQuality ?? VideoQuality.kVQ_Preview, Controller);
+		double spacing = ComputeSpacingForPanorama(Controller?.VideoQuality ?? VideoQuality.Hd, Controller);
 		ElSpacing = spacing;
 		AzSpacing = spacing;
 	}
@@ -215,7 +215,7 @@ internal partial class VideoTileTestPageViewModel : ControllerViewModel, INaviga
 			Comm11.Controller? controller, double overlap = 0.45) { 
 		// Dividing by the square root of two takes about 71 percent of the tile width, e.g. 1080 /
 		// 1.414 is about 764 pixels.
-		double pixelSpan = quality == VideoQuality.kVQ_Snapshot
+		double pixelSpan = quality == VideoQuality.Fourk
 			? 3120.0 / Math.Sqrt(2)
 			: 1080.0 / Math.Sqrt(2);
 		double fullSpan = pixelSpan * VideoClickSteeringCalibration.GetRadiansPerPixel(quality, controller);

@@ -119,7 +119,7 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.Models
 
         public Transform3D TrihedralTransform
         {
-            get => Plan.TrihedralTransform;
+            get => Plan.TrihedralTransform.ToGeomTransform3D();
             // The value is copied into the existing proto transform instead of replacing the
             // object. This keeps the reference that Plan holds.
             set => Plan.TrihedralTransform.SetFromGeomTransform3D(value);
@@ -127,7 +127,7 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.Models
 
         public Transform3D ActiveTransform
         {
-            get => Plan.ActiveTransform;
+            get => Plan.ActiveTransform.ToGeomTransform3D();
             set => Plan.ActiveTransform.SetFromGeomTransform3D(value);
         }
 
@@ -248,7 +248,7 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.Models
             var result = new AutoMeasurePlan() { Name = j["Name"]?.Value<string>() ?? String.Empty,
                                                  TrihedralTransform = JTokenToProtoTransform(j["TrihedralTransform"]),
                                                  ActiveTransform = JTokenToProtoTransform(j["ActiveTransform"]),
-                                                 Preferences = DisplayPreferences.Parse(j["DisplayPreferences"]),
+                                                 Preferences = DisplayPreferencesJson.Parse(j["DisplayPreferences"]),
                                                  StopCondition = ParseStopConditionJToken(j["StopCondition"]) };
 
             var index = 0;

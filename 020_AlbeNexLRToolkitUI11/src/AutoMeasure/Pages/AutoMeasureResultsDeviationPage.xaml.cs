@@ -129,7 +129,7 @@ public sealed partial class AutoMeasureResultsDeviationPage : Page,
         AutoMeasureResultsDeviationType.FlipTestCartesian => UnitType.Linear,
         AutoMeasureResultsDeviationType.ScaleBar => UnitType.Linear,
         AutoMeasureResultsDeviationType.SelfTestMirrorOffset => UnitType.Linear,
-        AutoMeasureResultsDeviationType.TrajectoryMotion => UnitType.Time,
+        AutoMeasureResultsDeviationType.TrajectoryMotion => UnitType.None,
         _ => throw new ArgumentOutOfRangeException()
     };
 
@@ -137,7 +137,7 @@ public sealed partial class AutoMeasureResultsDeviationPage : Page,
     {
         UnitType.Angular => $"Deviation ({UnitsHelper.AngularAbbrev})",
         UnitType.Linear => $"Deviation ({UnitsHelper.LinearAbbrev})",
-        UnitType.Time => "Time (seconds)",
+        UnitType.None => "Time (seconds)",
         _ => throw new ArgumentOutOfRangeException()
     };
 
@@ -491,7 +491,7 @@ public sealed partial class AutoMeasureResultsDeviationPage : Page,
         {
             // Only the Range field of this baseline is used. The az and el values do not affect
             // the plot.
-            s.FirstPoint = new AzElRangeQuality(0, -Math.PI/2,  result.MirrorOffset);
+            s.FirstPoint = new AzElRangeQuality(0, -Math.PI/2,  result.MirrorOffset, double.NaN);
         }
 
         s.Times.Add(result.Time.ToDateTime().ToLocalTime());
@@ -555,7 +555,7 @@ public sealed partial class AutoMeasureResultsDeviationPage : Page,
 
         if (!s.FirstPoint.IsValid())
         {
-            s.FirstPoint = new AzElRangeQuality(0, 0, result.Distance);
+            s.FirstPoint = new AzElRangeQuality(0, 0, result.Distance, double.NaN);
         }
 
         // An absolute scale bar is plotted as the error against its nominal length. Otherwise it

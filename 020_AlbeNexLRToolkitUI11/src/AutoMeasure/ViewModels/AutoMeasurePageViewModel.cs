@@ -224,7 +224,7 @@ internal partial class AutoMeasurePageViewModel
         }
     }
 
-    public bool ShowStopConditionProgress => Plan.StopCondition.Mode != StopConditionMode.StopOnNext;
+    public bool ShowStopConditionProgress => Plan.StopCondition.Mode != StopConditionMode.UserStop;
 
     public string StopConditionProgressStr
     {
@@ -239,7 +239,7 @@ internal partial class AutoMeasurePageViewModel
                     var iterationsDone = IsExecuting ? CurrentIteration - _iterationsAtStart : 0;
                     return $"Iteration {iterationsDone} of {Plan.StopCondition.IterationCount}";
                 }
-                case StopConditionMode.DurationElapsed:
+                case StopConditionMode.Duration:
                 {
                     // StartTime is reset on every Start, so the duration limit applies per run,
                     // not to the total elapsed time.
@@ -250,7 +250,7 @@ internal partial class AutoMeasurePageViewModel
                     if (remaining < TimeSpan.Zero) remaining = TimeSpan.Zero;
                     return remaining.FormatHms() + " remaining";
                 }
-                case StopConditionMode.StopOnNext:
+                case StopConditionMode.UserStop:
                 default:
                     return string.Empty;
             }
@@ -313,7 +313,7 @@ internal partial class AutoMeasurePageViewModel
             // the count. Later runs append to the same CSV and .am files.
             if (MeasuredTargetCount == 0)
             {
-                CsvLogFileName = "AutoMeasure-$$TARGET_TYPE$$".LrLogFileNameWithDate(".csv",
+                CsvLogFileName = PathHelper.LrLogFileNameWithDate("AutoMeasure-$$TARGET_TYPE$$", ".csv",
                     PathHelper.LrFilePath.Measurements, Controller.HostName);
             }
 
@@ -480,13 +480,13 @@ internal partial class AutoMeasurePageViewModel
     {
         switch (Plan.StopCondition.Mode)
         {
-            case StopConditionMode.StopOnNext:
+            case StopConditionMode.UserStop:
                 return false;
             case StopConditionMode.IterationCount:
                 // Unsigned subtraction is safe because CurrentIteration only grows during a run
                 // from _iterationsAtStart.
                 return CurrentIteration - _iterationsAtStart >= Plan.StopCondition.IterationCount;
-            case StopConditionMode.DurationElapsed:
+            case StopConditionMode.Duration:
                 return DateTime.Now - StartTime >= Plan.StopCondition.Duration;
             default:
                 return false;
@@ -498,7 +498,7 @@ internal partial class AutoMeasurePageViewModel
         var msg = Plan.StopCondition.Mode switch
         {
             StopConditionMode.IterationCount => $"Stopping: reached {Plan.StopCondition.IterationCount} iteration(s).",
-            StopConditionMode.DurationElapsed => $"Stopping: reached duration {Plan.StopCondition.Duration.FormatHms()}.",
+            StopConditionMode.Duration => $"Stopping: reached duration {Plan.StopCondition.Duration.FormatHms()}.",
             _ => "Stopping.",
         };
 

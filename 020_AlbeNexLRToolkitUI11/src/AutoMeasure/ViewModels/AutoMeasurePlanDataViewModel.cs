@@ -132,19 +132,19 @@ internal class AutoMeasurePlanDataViewModel : ObservableObject
             // detail set falls through unchanged.
             switch (t.Model.DetailCase)
             {
-                case Target.DetailOneofCase.ToolingBall:
+                case Target.DetailOneofCase.Tb:
                     t.Model.Tb.Results.Clear();
                     break;
-                case Target.DetailOneofCase.FlipTest:
+                case Target.DetailOneofCase.Ft:
                     t.Model.Ft.Results.Clear();
                     break;
-                case Target.DetailOneofCase.SelfTest:
+                case Target.DetailOneofCase.St:
                     t.Model.St.Results.Clear();
                     break;
-                case Target.DetailOneofCase.TrajectoryMotion:
+                case Target.DetailOneofCase.Tm:
                     t.Model.Tm.Results.Clear();
                     break;
-                case Target.DetailOneofCase.ScaleBar:
+                case Target.DetailOneofCase.Sb:
                     t.Model.Sb.Results.Clear();
                     break;
 

@@ -12,6 +12,7 @@ using AlbeNex.LR.Comm11.Utils;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto;
+using AzElRange = AlbeNex.LR.Geom11.AzElRange;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.Helpers;
 
@@ -32,7 +33,7 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.ViewModels
 
         public AutoMeasureTargetScaleBarViewModel(AutoMeasurePlanViewModel plan, Target model, AutoMeasureTargetToolingBallViewModel? tb1 = null, AutoMeasureTargetToolingBallViewModel? tb2 = null) : base(plan, model)
         {
-            if (model.DetailCase != Target.DetailOneofCase.ScaleBar)
+            if (model.DetailCase != Target.DetailOneofCase.Sb)
             {
                 throw new ArgumentException("Target must be ScaleBar to use this constructor").Log();
             }

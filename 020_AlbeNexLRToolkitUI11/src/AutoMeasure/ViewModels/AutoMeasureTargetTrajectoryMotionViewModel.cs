@@ -16,6 +16,7 @@ using AlbeNex.LR.Common11.Utils;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Grpc;
 using AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto;
+using AzElRange = AlbeNex.LR.Geom11.AzElRange;
 using AlbeNex.LR.UI11;
 using Colors = Microsoft.UI.Colors;
 using AzElRangeSpacing = AlbeNex.LR.Geom11.AzElRangeSpacing;

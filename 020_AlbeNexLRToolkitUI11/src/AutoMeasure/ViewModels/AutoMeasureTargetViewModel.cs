@@ -179,8 +179,8 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.ViewModels; internal partial class 
         // notifications.
         get => Model.DetailCase switch
         {
-            Target.DetailOneofCase.Tb => Model.Tb.Location,
-            Target.DetailOneofCase.Ft => Model.Ft.Location,
+            Target.DetailOneofCase.Tb => (AzElRangeQuality)Model.Tb.Location,
+            Target.DetailOneofCase.Ft => (AzElRangeQuality)Model.Ft.Location,
             _ => AzElRangeQuality.Invalid,
         };
         set

@@ -17,7 +17,13 @@ internal class B89View
 	{
 		Initial,
 		Full,
-		Lite
+		Lite,
+		SingleBall,
+		SinglePass,
+		RepeatPass,
+		BoreVector,
+		Vx,
+		Cylindricity
 	}
 
 	public DateTime StartTime { get; init; } = DateTime.MinValue;

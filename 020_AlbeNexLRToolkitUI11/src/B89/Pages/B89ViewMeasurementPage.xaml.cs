@@ -58,7 +58,7 @@ namespace AlbeNex.LR.ToolkitUI11.B89.Pages
             try
             {
                 ((DataGrid)GridTb).SelectedItem = item;
-                ((DataGrid)GridTb).ScrollIntoView(item, null);
+                ((DataGrid)GridTb).ScrollIntoView(item);
             }
             catch (Exception ex)
             {

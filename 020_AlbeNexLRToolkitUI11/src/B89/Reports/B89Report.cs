@@ -25,7 +25,7 @@ internal class B89Report : BaseLrReport
         _data = data;
     }
 
-    private string Operator => _data.OperatorName.IsValueNullOrEmpty() ? "UNKNOWN" : _data.OperatorName;
+    private string Operator => string.IsNullOrEmpty(_data.OperatorName) ? "UNKNOWN" : _data.OperatorName;
     private string LrName => _controller.IsConnected ? _controller.HostName : "UNKNOWN";
 
     public override (bool Success, string ErrorMessage) GenerateReport(string pdfFilename)
@@ -305,8 +305,8 @@ internal class B89Report : BaseLrReport
         if (_data.Views.FirstOrDefault(v => v.ViewType == B89View.B89ViewType.Initial) == null) return;
         string[,] data =
         {
-            { "Mean distance:", _data.IntraBallDistance.LinearToUserStr() },
-            { "Standard deviation:", _data.IntraBallDistanceStdDev.LinearToUserStr() },
+            { "Mean distance:", UnitsHelper.LinearToUserStr(_data.IntraBallDistance) },
+            { "Standard deviation:", UnitsHelper.LinearToUserStr(_data.IntraBallDistanceStdDev) },
             { "# of measurements:", _data.IntraBallN.ToString() },
         };
         AddTable([2, 3], null, data, true);

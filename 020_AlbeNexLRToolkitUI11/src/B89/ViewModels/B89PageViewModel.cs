@@ -292,7 +292,7 @@ internal partial class B89PageViewModel : ControllerViewModel, INavigationAware
 
             // Update status message collection
             // Ignore dialog results because OK to dismiss the message
-            _ = this.StatusMessagvalteVel.Add(new StatusMessage(message, category, level));
+            this.StatusMessagvalteVel.Add(new StatusMessage(message, category, level));
           }
 
         // Additional info goes only to the log, never to the status list.

@@ -405,7 +405,7 @@ internal partial class B89ViewVm : ObservableObject
             AzElRange tri = TrihedralMeasurement.Translation.ToAzElRange();
             // When the next view uses a different instrument rotation, azimuth is shifted by 90°
             // and wrapped to ±180° so the beam points at where the trihedral will appear.
-            double az = LrRotation != _b89Data.Views[viewIdxNext].LrRotation ? (tri.Az - Math.PI / 2.0).Principal180() : tri.Az;
+            double az = LrRotation != _b89Data.Views[viewIdxNext].LrRotation ? Angle.Principal180(tri.Az - Math.PI / 2.0) : tri.Az;
             await _b89Data.Controller.SetPositionAsync(az, tri.El, tri.Range);
             AddStatusMessage("Pointing the LR at the location for Trihedral in " + _b89Data.Views[viewIdxNext].Name);
             _b89Data.SelectedView = _b89Data.Views[viewIdxNext];

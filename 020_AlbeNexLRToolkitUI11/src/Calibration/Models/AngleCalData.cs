@@ -329,6 +329,7 @@ internal class AngleCalData
     /// <remarks>
     /// If driveFbp is null, the FBP control won't be visible; in that case the 'End-On' view will not be present.
     /// </remarks>
+    [System.Diagnostics.CodeAnalysis.SetsRequiredMembers]
     public AngleCalData(AngleCalType angleCalType, (int numInnerPts, bool hasOuterView, bool hasFbp) angleCalInfo,
         DriveFile drive, DriveFile driveFbp, ScannerModel parameters, Dictionary<string, string> systemInfo)
     {

@@ -57,7 +57,7 @@ internal sealed partial class AngleCalFbpViewMeasurementPage : Page, Controls.IS
             GridTb.SelectedItem = item;
             // Selecting alone does not bring an off-screen row into view, hence the scroll after
             // it.
-            GridTb.ScrollIntoView(item, null);
+            GridTb.ScrollIntoView(item);
         } catch (Exception ex) {
             LogManager.GetLogger().Warn($"Error selecting target in UI: {ex.Message}");
         }

@@ -63,7 +63,7 @@ namespace AlbeNex.LR.ToolkitUI11.Calibration.Pages
             {
                 GridTb.SelectedItem = item;
                 // Passing null as the column scrolls only the row into view.
-                GridTb.ScrollIntoView(item, null);
+                GridTb.ScrollIntoView(item);
             }
             catch (Exception ex)
             {

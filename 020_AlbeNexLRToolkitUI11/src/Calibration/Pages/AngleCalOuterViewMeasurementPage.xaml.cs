@@ -63,7 +63,7 @@ namespace AlbeNex.LR.ToolkitUI11.Calibration.Pages
             try
             {
                 this.GridTb.SelectedItem = item;
-                this.GridTb.ScrollIntoView(item, null);
+                this.GridTb.ScrollIntoView(item);
             }
             catch (Exception ex)
             {

@@ -52,7 +52,7 @@ internal partial class AngleCalCollectionPageViewModel : ControllerViewModel, IN
     private bool isService = (int)Context.Instance.CurrentUserLevel >= (int)UserLevel.Service;
 
     [ObservableProperty]
-    private bool isDeveloper = (int)Context.Instance.CurrentUserLevel >= (int)UserLevel.Diagnostic;
+    private bool isDeveloper = (int)Context.Instance.CurrentUserLevel >= (int)UserLevel.Developer;
 
     public IPopup? PopupInterface { get; set; }
 
@@ -63,7 +63,7 @@ internal partial class AngleCalCollectionPageViewModel : ControllerViewModel, IN
         // Both flags are recomputed from the current level rather than the event arguments, so
         // they match the initializers above.
         IsService = (int)Context.Instance.CurrentUserLevel >= (int)UserLevel.Service;
-        IsDeveloper = (int)Context.Instance.CurrentUserLevel >= (int)UserLevel.Diagnostic;
+        IsDeveloper = (int)Context.Instance.CurrentUserLevel >= (int)UserLevel.Developer;
     }
 
     [RelayCommand]

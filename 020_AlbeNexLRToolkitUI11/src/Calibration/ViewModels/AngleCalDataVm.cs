@@ -298,7 +298,7 @@ namespace AlbeNex.LR.ToolkitUI11.Calibration.ViewModels {
             SelectedView?.RefreshUiStatus();
             // The cache is dropped when the device stops or starts moving. While it is null, this
             // reads as false until a position arrives.
-            if (newState is DeviceState.Rest or DeviceState.Moving)
+            if (newState is DeviceState.Ready or DeviceState.Busy or DeviceState.Scanning)
                 _isCurrentPosBacksight = null;
         }
 

@@ -709,7 +709,7 @@ internal partial class AngleCalViewVm: ObservableObject
 
             AddStatusMessage("Measuring " + target.Name + " at current beam position");
             var (newAer, failureReason) = await AngleCalData.Controller
-                .MeasureMatteSphereAsync(nominal, target.Radius, compensations: CommonCompensationsFlags.Required);
+                .MeasureMatteSphereAsync(nominal, target.Radius, compensations: Compensations.All);
             if (failureReason == string.Empty)
             {
                 target.MeasuredValue = newAer;
@@ -829,7 +829,7 @@ internal partial class AngleCalViewVm: ObservableObject
 
             // Move to that position and measure
             var (newAer, failureReason) = await AngleCalData.Controller
-                .MeasureMatteSphereAsync(nominal, target.Radius, lck, CommonCompensationsFlags.Required);
+                .MeasureMatteSphereAsync(nominal, target.Radius, lck, Compensations.All);
             if (failureReason == string.Empty)
             {
                 bool captureImage = Context.Instance.ApplicationSettings.ToolkitCalibration.CaptureVideoSnapshots &&

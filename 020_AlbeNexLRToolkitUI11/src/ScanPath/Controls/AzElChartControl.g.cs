@@ -133,8 +133,8 @@ namespace AlbeNex.LR.ToolkitUI11.ScanPath.Controls
                 }
 
                 Plot.Title($"Last Scan - Azimuth and Elevation ({azValues.Length} Points)");
-                Plot.XLabel($"Az ({global::AlbeNex.LR.UI11.Helpers.UnitsHelper.AngularAbbrev})");
-                Plot.YLabel($"El ({global::AlbeNex.LR.UI11.Helpers.UnitsHelper.AngularAbbrev})");
+                Plot.XLabel($"Az ({AlbeNex.LR.UI11.Helpers.UnitsHelper.AngularAbbrev})");
+                Plot.YLabel($"El ({AlbeNex.LR.UI11.Helpers.UnitsHelper.AngularAbbrev})");
                 if (azValues.Length > 0)
                 {
                     Plot.Add.Scatter(azValues, elValues);

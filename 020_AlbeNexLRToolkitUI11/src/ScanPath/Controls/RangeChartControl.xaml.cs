@@ -152,8 +152,8 @@ public sealed partial class RangeChartControl : UserControl, IRecipient<UnitsCha
 
     public void Receive(UnitsChangedMessage message)
     {
-        // Redraws only when the message carries English units.
-        if (message.Unit == Config.UnitType.English)
+        // Redraws only when the message carries linear (range) units.
+        if (message.Unit == AlbeNex.LR.Common11.Settings.Config.UnitType.Linear)
         {
             Update();
         }

@@ -207,7 +207,7 @@ namespace AlbeNex.LR.ToolkitUI11.ScanPath.ViewModels
                     var geTarget = new ScanPathTarget { ScanPathArray = test };
                     // Progress callbacks may arrive on another thread, which is why Report takes
                     // DataLock.
-                    await Task.Run(() => Controller.MeasureGeTargetsAsync([geTarget], MeasurementMode, progressCallback: e => Report(e.Result.ScanData)));
+                    await Task.Run(() => Controller.MeasureGeTargetsAsync([geTarget], MeasurementMode, onProgress: e => Report(e.Result.ScanData)));
                 }
 
                 // Get that sweet sweet xyz data
