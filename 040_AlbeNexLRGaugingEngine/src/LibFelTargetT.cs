@@ -20,7 +20,7 @@ namespace AlbeNex.LR.GaugingEngine
     /// descriptor; T must have a public parameterless constructor for the default constructor.
     /// </summary>
     class LibFelTargetT<T> : 
-        Target<T>, ILibFelTarget 
+        Target<T>, ILibFelTarget, IMeasurementTarget
         where T : LibFelFeatureBase, new()
     {
         public LibFelTargetT() : this(new T()) { }

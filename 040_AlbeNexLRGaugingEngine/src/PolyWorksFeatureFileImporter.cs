@@ -254,7 +254,7 @@ namespace AlbeNex.LR.GaugingEngine
             string pwname = name.ToLower();
             IFeature stub = null;
             if (pwname.Contains("polygon") || pwname.Contains("rectangle"))
-                stub = new ScanPathTarget() as IFeature;
+                stub = new ScanPathFeature();
             else if (pwname.Contains("tooling ball") || pwname.Contains("sphere"))
                 stub = new MatteSphereFeature();
             else if (pwname.Contains("circle"))

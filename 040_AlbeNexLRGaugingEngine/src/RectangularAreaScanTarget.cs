@@ -16,7 +16,7 @@ namespace AlbeNex.LR.GaugingEngine
     [GEAPITarget("BoxScan")]
     [MeasuresFeaturesOfType(typeof(RectangularAreaFeature))]
     [TargetResultType(typeof(ScanPathTargetResult))]
-    internal class RectangularAreaScanTarget : Target<RectangularAreaFeature>
+    internal class RectangularAreaScanTarget : Target<RectangularAreaFeature>, IMeasurementTarget
     {
         public RectangularAreaScanTarget()
             : this(new RectangularAreaFeature())

@@ -16,7 +16,7 @@ namespace AlbeNex.LR.GaugingEngine
     [TargetResultType(typeof(ScanPathTargetResult))]
     [MeasuresFeaturesOfType(typeof(ScanPathFeature))]
     [GEAPI.GEAPITarget("ScanPath")]
-    class ScanPathTarget : Target<ScanPathFeature>
+    class ScanPathTarget : Target<ScanPathFeature>, IMeasurementTarget
     {
         public ScanPathTarget() : this(new ScanPathFeature()) { }
 

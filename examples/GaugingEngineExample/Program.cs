@@ -1,0 +1,87 @@
+// Gauging Engine example: imports a CSV measurement plan and a PolyWorks feature file, writes both
+// back out (CSV and schema-validated JSON), optimizes the target order and asks an LR (HostSim) to
+// measure the targets, which the GE licence check refuses without a licence.
+// Usage: GaugingEngineExample [host] [port]   (default 127.0.0.1 8000)
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using AlbeNex.LR.API;
+using AlbeNex.LR.API.GaugingEngine;
+using AlbeNex.LR.GaugingEngine;
+using GE = AlbeNex.LR.API.GaugingEngine.GaugingEngine;
+
+namespace GaugingEngineExample
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            string host = args.Length > 0 ? args[0] : "127.0.0.1";
+            int port = args.Length > 1 ? int.Parse(args[1]) : 8000;
+            string dataDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+            string outDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "out");
+            Directory.CreateDirectory(outDir);
+
+            // 1. CSV measurement plan
+            MeasurementPlan plan = new CsvMeasurementPlanImporter().LoadMeasurementPlan(Path.Combine(dataDir, "plan.csv"));
+            var planTargets = plan.Poses.SelectMany(p => p.MeasurementTargets).Cast<ITarget>().ToList();
+            Console.WriteLine("Plan '{0}': {1} pose(s), {2} measurement target(s)", plan.Name, plan.Poses.Count, planTargets.Count);
+            foreach (var t in planTargets)
+                Console.WriteLine("  {0} {1}", t.GetType().Name, t.Name);
+
+            // 2. PolyWorks feature file
+            var features = new PolyWorksFeatureFileImporter().LoadFeatureFile(Path.Combine(dataDir, "features.csv")).ToList();
+            var pwTargets = TargetFactory.Generate(features).ToList();
+            Console.WriteLine("PolyWorks features: {0}", features.Count);
+            foreach (var t in pwTargets)
+                Console.WriteLine("  {0} {1}", t.GetType().Name, t.Name);
+
+            // 3. Written back out: CSV and JSON (validated by the GE schema)
+            var exporter = new CsvMeasurementPlanExporter();
+            exporter.ExportMeasurementPlan(plan, Path.Combine(outDir, "plan_out.csv"));
+            exporter.ExportTargetList(pwTargets.OfType<IAlignmentTarget>(), pwTargets.Where(t => !(t is IAlignmentTarget)), Path.Combine(outDir, "features_out.csv"));
+            string json = JsonHelper.FileSerializer.ToJson(plan);
+            File.WriteAllText(Path.Combine(outDir, "plan.json"), json);
+            string error;
+            bool valid = JsonHelper.FileSerializer.Validate(json, out error);
+            Console.WriteLine("Wrote out/plan_out.csv, out/features_out.csv, out/plan.json (schema valid: {0})", valid);
+            var reread = JsonHelper.FileSerializer.FromJson<MeasurementPlan>(File.ReadAllText(Path.Combine(outDir, "plan.json")));
+            Console.WriteLine("Plan read back from JSON: {0} target(s)", reread.Poses.Sum(p => p.MeasurementTargets.Count));
+
+            // An invalid plan is rejected by the schema
+            string invalid = File.ReadAllText(Path.Combine(dataDir, "invalid_plan.json"));
+            bool invalidOk = JsonHelper.FileSerializer.Validate(invalid, out error);
+            Console.WriteLine("invalid_plan.json schema valid: {0}\n{1}", invalidOk, error);
+
+            // 4. Target order optimized for travel from the LR origin
+            IEnumerable<GETarget> geTargets = planTargets.Select(t => new GETarget(t)).ToList();
+            var optimized = geTargets.Optimize(Point3D.Origin).ToList();
+            Console.WriteLine("Optimized order: {0}", string.Join(", ", optimized.Select(t => t.Name)));
+
+            // 5. Measure on the LR: refused by the GE licence check
+            using (LRController lr = LRControllerFactory.Create(ScannerType.MV430))
+            {
+                LRError err = lr.Connect(host, port, TimeSpan.FromSeconds(20));
+                Console.WriteLine("Connect {0}:{1} -> {2}", host, port, err);
+                if (err != LRError.None)
+                    return 2;
+                using (var ge = new GE(lr))
+                {
+                    string licence;
+                    Console.WriteLine("GE licensed: {0} ({1})", ge.CheckLicense(out licence), licence);
+                    try
+                    {
+                        int rc = ge.MeasureTargetList(optimized);
+                        Console.WriteLine("MeasureTargetList -> {0}", rc == (int)LRError.FeatureNotLicensed ? "FeatureNotLicensed (no GE on this LR)" : rc.ToString());
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("MeasureTargetList refused: {0}", ex.Message);
+                    }
+                }
+            }
+            return 0;
+        }
+    }
+}
