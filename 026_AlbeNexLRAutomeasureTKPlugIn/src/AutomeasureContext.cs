@@ -161,81 +161,81 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
 
         public ClrError SetPosition(AzElRange aer)
         {
-            try
-            {
-                _controller.SynchronousCallWrapper.SetPosition(aer);
-                return ClrError.Success;
-            }
-            catch (Exception ex)
-            {
-                return ErrorOf(ex);
-            }
+            if (!LRConnected) return ClrError.ClrMeasurementFailure;
+            return LRRequest.SetPosition(_controller, aer);
         }
 
-        public async Task<Tuple<ClrError, AzElRangeQuality>> MeasureToolingBallCurrentLocation(double radius)
+        public Task<Tuple<ClrError, AzElRangeQuality>> MeasureToolingBallCurrentLocation(double radius)
         {
-            try
+            return Task.Run(() =>
             {
-                AzElRangeQuality aerq = await _controller.AsyncCallWrapper.MeasureToolingBallAsync(radius);
-                return Tuple.Create(ClrError.Success, aerq);
-            }
-            catch (Exception ex)
-            {
-                return Tuple.Create(ErrorOf(ex), (AzElRangeQuality)null);
-            }
+                ClrError rc;
+                AzElRangeQuality aerq = LRConnected ? LRRequest.MeasureToolingBall(_controller, radius, out rc) : Failed(out rc);
+                return Tuple.Create(rc, aerq);
+            });
         }
 
-        public async Task<Tuple<ClrError, AzElRangeQuality, double>> MeasureMatteSphereCurrentLocation(double radius, int stacking, double qualityThreshold)
+        public Task<Tuple<ClrError, AzElRangeQuality, double>> MeasureMatteSphereCurrentLocation(double radius, int stacking, double qualityThreshold)
         {
-            try
+            return Task.Run(() =>
             {
-                AzElRange here = await _controller.AsyncCallWrapper.GetPositionAsync();
-                var fit = await _controller.AsyncCallWrapper.MeasureSphereFitAsync(here, radius, stacking, qualityThreshold);
-                return Tuple.Create(ClrError.Success, fit.Item1, fit.Item2);
-            }
-            catch (Exception ex)
-            {
-                return Tuple.Create(ErrorOf(ex), (AzElRangeQuality)null, radius);
-            }
+                ClrError rc;
+                double r = radius;
+                AzElRangeQuality aerq = null;
+                if (!LRConnected)
+                {
+                    Failed(out rc);
+                }
+                else
+                {
+                    try
+                    {
+                        AzElRange here = _controller.SynchronousCallWrapper.GetPosition(LRRequest.Timeout);
+                        aerq = LRRequest.MeasureSphereFit(_controller, here, ref r, stacking, qualityThreshold, out rc);
+                    }
+                    catch (Exception ex)
+                    {
+                        rc = ErrorOf(ex);
+                    }
+                }
+                return Tuple.Create(rc, aerq, r);
+            });
         }
 
-        public async Task<Tuple<ClrError, AzElRangeQuality>> MeasureReferenceArmAsync()
+        public Task<Tuple<ClrError, AzElRangeQuality>> MeasureReferenceArmAsync()
         {
-            try
+            return Task.Run(() =>
             {
-                AzElRangeQuality aerq = await _controller.AsyncCallWrapper.MeasureReferenceArmAsync();
-                return Tuple.Create(ClrError.Success, aerq);
-            }
-            catch (Exception ex)
-            {
-                return Tuple.Create(ErrorOf(ex), (AzElRangeQuality)null);
-            }
+                ClrError rc;
+                AzElRangeQuality aerq = LRConnected ? LRRequest.MeasureReferenceArm(_controller, out rc) : Failed(out rc);
+                return Tuple.Create(rc, aerq);
+            });
         }
 
-        public async Task<Tuple<ClrError, AzElRangeQuality>> MeasureMirrorAsync()
+        public Task<Tuple<ClrError, AzElRangeQuality>> MeasureMirrorAsync()
         {
-            try
+            return Task.Run(() =>
             {
-                ITxnClrMeasure m = await _controller.AsyncCallWrapper.MeasureMirrorAsync();
-                return Tuple.Create(ClrError.Success, new AzElRangeQuality(m.Range1, m.Az1, m.El1, m.Quality));
-            }
-            catch (Exception ex)
-            {
-                return Tuple.Create(ErrorOf(ex), (AzElRangeQuality)null);
-            }
+                ClrError rc;
+                AzElRangeQuality aerq = LRConnected ? LRRequest.MeasureMirror(_controller, out rc) : Failed(out rc);
+                return Tuple.Create(rc, aerq);
+            });
         }
 
-        public async Task<Tuple<ClrError, AzElRangeQuality>> MeasureSurfacePointCurrentLocation()
+        public Task<Tuple<ClrError, AzElRangeQuality>> MeasureSurfacePointCurrentLocation()
         {
-            try
+            return Task.Run(() =>
             {
-                AzElRangeQuality aerq = await _controller.AsyncCallWrapper.MeasureSurfaceAsync();
-                return Tuple.Create(ClrError.Success, aerq);
-            }
-            catch (Exception ex)
-            {
-                return Tuple.Create(ErrorOf(ex), (AzElRangeQuality)null);
-            }
+                ClrError rc;
+                AzElRangeQuality aerq = LRConnected ? LRRequest.MeasureSurface(_controller, out rc) : Failed(out rc);
+                return Tuple.Create(rc, aerq);
+            });
+        }
+
+        private static AzElRangeQuality Failed(out ClrError rc)
+        {
+            rc = ClrError.ClrMeasurementFailure;
+            return null;
         }
 
         /// <summary>
@@ -243,7 +243,8 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
         /// </summary>
         public ITxnClrEnvironmentGeneric GetEnvironment()
         {
-            ITxnClrEnvironment env = _controller.SynchronousCallWrapper.GetEnvironment();
+            ClrError rc;
+            ITxnClrEnvironment env = LRRequest.GetEnvironment(_controller, out rc);
             var generic = env as ITxnClrEnvironmentGeneric;
             if (generic != null || env == null) return generic;
             return new AlbeNex.LR.Comm6.TxnClrEnvironmentGeneric(env, _controller.Session.MostRecentExtProbes, null);
@@ -446,43 +447,33 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             aerq = null;
             IClrController controller = _context.Controller;
             if (controller == null || !_context.LRConnected) return ClrError.ClrMeasurementFailure;
-            try
+            ClrError rc;
+            switch (target.TargetType)
             {
-                var scw = controller.SynchronousCallWrapper;
-                switch (target.TargetType)
-                {
-                    case AutomeasureTargetType.ToolingBall:
-                    case AutomeasureTargetType.NestCenteredTarget:
-                        scw.SetPosition(nominal);
-                        aerq = scw.MeasureToolingBall(radius);
-                        break;
-                    case AutomeasureTargetType.MatteSphere:
-                        var fit = controller.AsyncCallWrapper.MeasureSphereFitAsync(nominal, radius, target.Stacking, target.QualityThreshold).Result;
-                        aerq = fit.Item1;
-                        radius = fit.Item2;
-                        break;
-                    case AutomeasureTargetType.ReferenceArm:
-                        scw.SetPosition(nominal);
-                        aerq = scw.MeasureReferenceArm();
-                        break;
-                    case AutomeasureTargetType.Mirror:
-                        scw.SetPosition(nominal);
-                        ITxnClrMeasure m = scw.MeasureMirror();
-                        aerq = new AzElRangeQuality(m.Range1, m.Az1, m.El1, m.Quality);
-                        break;
-                    case AutomeasureTargetType.SurfacePoint:
-                        scw.SetPosition(nominal);
-                        aerq = scw.MeasureSurface();
-                        break;
-                    default:
-                        return ClrError.OperationNotPermitted;
-                }
-                return aerq != null ? ClrError.Success : ClrError.ClrMeasurementFailure;
+                case AutomeasureTargetType.ToolingBall:
+                case AutomeasureTargetType.NestCenteredTarget:
+                    rc = LRRequest.SetPosition(controller, nominal);
+                    if (rc == ClrError.Success) aerq = LRRequest.MeasureToolingBall(controller, radius, out rc);
+                    break;
+                case AutomeasureTargetType.MatteSphere:
+                    aerq = LRRequest.MeasureSphereFit(controller, nominal, ref radius, target.Stacking, target.QualityThreshold, out rc);
+                    break;
+                case AutomeasureTargetType.ReferenceArm:
+                    rc = LRRequest.SetPosition(controller, nominal);
+                    if (rc == ClrError.Success) aerq = LRRequest.MeasureReferenceArm(controller, out rc);
+                    break;
+                case AutomeasureTargetType.Mirror:
+                    rc = LRRequest.SetPosition(controller, nominal);
+                    if (rc == ClrError.Success) aerq = LRRequest.MeasureMirror(controller, out rc);
+                    break;
+                case AutomeasureTargetType.SurfacePoint:
+                    rc = LRRequest.SetPosition(controller, nominal);
+                    if (rc == ClrError.Success) aerq = LRRequest.MeasureSurface(controller, out rc);
+                    break;
+                default:
+                    return ClrError.OperationNotPermitted;
             }
-            catch (Exception ex)
-            {
-                return AutomeasureContext.ErrorOf(ex);
-            }
+            return rc == ClrError.Success && aerq == null ? ClrError.ClrMeasurementFailure : rc;
         }
     }
 }
