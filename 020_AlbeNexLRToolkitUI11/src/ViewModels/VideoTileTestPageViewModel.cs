@@ -82,7 +82,7 @@ internal partial class VideoTileTestPageViewModel : ControllerViewModel, INaviga
 			// The builder's own snapshot is off; each tile gets its picture from the explicit
 			// TakeSnapshot step after the settle pause.
 			var builder = new TrajectoryRequestBuilder()
-				.SetSnapshotSettings(takeImage: false, imageGain: 1.0f, imageFormat: SnapshotImageFormat.Rgb);
+				.SetSnapshotSettings(raw: false, cropFactor: 1.0f, imageFormat: SnapshotImageFormat.Rgb);
 			for (int row = 0; row < rows; row++) {
 				for (int col = 0; col < cols; col++) {
 					// Rows run top to bottom, so row 0 sits highest; the offset centers the grid

@@ -1,4 +1,5 @@
 using System.Linq;
+using AlbeNex.LR.UI11.Geom;
 using AlbeNex.LR.Geom11;
 using ProtoAzElRange = AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto.AzElRange;
 using ProtoAzElRangeQuality = AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto.AzElRangeQuality;
@@ -79,4 +80,23 @@ internal static class DisplayPreferencesJson
     /// <summary>Missing keys fall back to the defaults.</summary>
     public static DisplayPreferences Parse(Newtonsoft.Json.Linq.JToken? j) =>
         new() { XAxisIsTime = j?["XAxisIsTime"]?.ToObject<bool>() ?? false };
+}
+
+/// <summary>
+/// CSV cells of the AutoMeasure log files.
+/// </summary>
+internal static class AutoMeasureCsvExtensions
+{
+    /// <summary>The values joined by the delimiter, each formatted with the format and provider.</summary>
+    public static string ToCsv(this IAsArray<double> value, string format, string delimiter, IFormatProvider? provider) =>
+        string.Join(delimiter, value.Values.Select(v => v.ToString(format, provider ?? System.Globalization.CultureInfo.InvariantCulture)));
+
+    /// <summary>The environment readings in field order: head, air, pressure, humidity, fiber, IOA bottom, LRM module, LRM TEC base.</summary>
+    public static string ToCsv(this Proto.Environment env)
+    {
+        if (env is null)
+            return string.Join(",", Enumerable.Repeat(string.Empty, 8));
+        double[] values = [env.HeadTemp, env.AirTemp, env.AirPressure, env.Humidity, env.FiberTemp, env.IoaBottomTemp, env.LrmModuleTemp, env.LrmTecBaseTemp];
+        return string.Join(",", values.Select(v => v.ToString("R", System.Globalization.CultureInfo.InvariantCulture)));
+    }
 }

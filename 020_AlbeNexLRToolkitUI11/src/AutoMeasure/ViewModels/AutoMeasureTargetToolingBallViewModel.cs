@@ -38,7 +38,7 @@ using WinRT;
             get
             {
                 // The sight label comes from the stored location before any transform is applied.
-                string bsfs = ((AzElRange) Location).IsFrontSight ? "FS" : "BS";
+                string bsfs = !((AzElRange) Location).IsBackSight ? "FS" : "BS";
                 return $"{UnitsHelper.AerToUserStr((AzElRange)Location)} ({bsfs}), D={UnitsHelper.LinearToUserStr(Model.Tb.Diameter)}" + FrequencyDescriptionSuffix;
             }
         }
@@ -415,7 +415,7 @@ using WinRT;
             // The back-sight point is converted to front-sight form so both readings share one
             // convention before subtracting. Each delta is FS minus converted BS, and delta3D is
             // the straight-line distance between the two points.
-            AzElRange ptBsAsFs = ((AzElRange)pt.MeasuredLocationBs).ToFrontSight(flip: true);
+            AzElRange ptBsAsFs = ((AzElRange)pt.MeasuredLocationBs).ToFrontSight(true);
             // Deltas are computed only for a successful result. Otherwise the CSV gets the invalid
             // marker and NaN, so the column count never changes.
             if (pt.Success)

@@ -47,7 +47,7 @@ internal sealed partial class B89ResultsControl : UserControl
 		{
 			return;
 		}
-		SelectorBarResults.SelectedItem = newView.ViewType == B89View.B89ViewType.Initial
+		SelectorBarResults.SelectedItem = newView.ViewType == Models.B89View.B89ViewType.Initial
 			? SelectorBarResults.Items[1]
 			: SelectorBarResults.Items[0];
 	}
