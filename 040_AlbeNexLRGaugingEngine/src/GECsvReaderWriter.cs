@@ -52,6 +52,11 @@ namespace AlbeNex.LR.GaugingEngine
                 {
                     return this[0];
                 }
+                else if (t.IsEnum)
+                {
+                    // The exporter writes enum settings (e.g. IDCMethod) by name.
+                    return Enum.Parse(t, this[0]);
+                }
                 else if(t == typeof(API.Point3D))
                 {
                     return new API.Point3D(this.Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray());

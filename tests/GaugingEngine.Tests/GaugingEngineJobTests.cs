@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using AlbeNex.LR.API;
+using AlbeNex.LR.API.GaugingEngine;
+using AlbeNex.LR.GaugingEngine;
+using AlbeNex.LR.GaugingEngine.Licensing;
+using Xunit;
+
+namespace GaugingEngine.Tests
+{
+    public class GaugingEngineJobTests
+    {
+        private const string PlanCsv =
+            "Entry,MeasurementPlan\nName,Test plan\n\n" +
+            "Entry,Pose\nName,Pose 1\nNominalAlignment,1,0,0,0,0,1,0,0,0,0,1,0,0,0,0,1\n\n" +
+            "Entry,Feature\nName,Hole far\nFeatureType,Hole\nLocation,3,1.2,0.1\nNormal,-1,0,0\nRadius,0.005\nIsAlignmentFeature,False\n\n" +
+            "Entry,Feature\nName,Hole near\nFeatureType,Hole\nLocation,3,0.1,0.1\nNormal,-1,0,0\nRadius,0.004\nIsAlignmentFeature,False\n\n" +
+            "Entry,Feature\nName,Ball\nFeatureType,MatteSphere\nLocation,2.5,-0.3,0\nRadius,0.0127\nIsAlignmentFeature,True\n";
+
+        private static MeasurementPlan Import(string csv)
+        {
+            return new CsvMeasurementPlanImporter().LoadMeasurementPlan(new MemoryStream(Encoding.ASCII.GetBytes(csv)));
+        }
+
+        private static string Export(MeasurementPlan plan)
+        {
+            var ms = new MemoryStream();
+            new CsvMeasurementPlanExporter().ExportMeasurementPlan(plan, ms);
+            return Encoding.ASCII.GetString(ms.ToArray());
+        }
+
+        private static HoleTarget Hole(string name, double x, double y, double z)
+        {
+            var h = new HoleTarget();
+            h.Name = name;
+            h.Feature.Location = new Point3D(x, y, z);
+            h.Feature.Normal = new Vector3D(-1, 0, 0);
+            h.Feature.Radius = 0.005;
+            return h;
+        }
+
+        [Fact]
+        public void CsvPlan_ImportExportImport_KeepsTargets()
+        {
+            MeasurementPlan plan = Import(PlanCsv);
+            Pose pose = Assert.Single(plan.Poses);
+            Assert.Equal(new[] { "Hole far", "Hole near" }, pose.MeasurementTargets.Select(t => t.Name));
+            Assert.IsType<MatteSphereTarget>(Assert.Single(pose.AlignmentTargets));
+
+            MeasurementPlan again = Import(Export(plan));
+            var hole = (HoleTarget)again.Poses[0].MeasurementTargets[1];
+            Assert.Equal("Test plan", again.Name);
+            Assert.Equal(0.1, hole.Feature.Location.Y, 9);
+            Assert.Equal(0.004, hole.Feature.Radius, 9);
+            Assert.Equal(-1, hole.Feature.Normal.I, 9);
+            Assert.Equal(2.5, again.Poses[0].AlignmentTargets[0].Location.X, 9);
+        }
+
+        [Fact]
+        public void PolyWorksFeatureFile_ImportsFeaturesInMetres_AndExportsAsTargets()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllLines(file, new[]
+                {
+                    "circle 1,X,2500,0", "circle 1,Y,400,0", "circle 1,Z,50,0",
+                    "circle 1,I,-1000,0", "circle 1,J,0,0", "circle 1,K,0,0", "circle 1,Diameter,12,0",
+                    "tooling ball 1,X,2400,0", "tooling ball 1,Y,-300,0", "tooling ball 1,Z,0,0", "tooling ball 1,Diameter,25.4,0",
+                });
+                var features = new PolyWorksFeatureFileImporter().LoadFeatureFile(file).ToList();
+                var hole = Assert.IsType<HoleFeature>(features[0]);
+                Assert.Equal(2.5, hole.Location.X, 9);
+                Assert.Equal(0.006, hole.Radius, 9);
+                Assert.Equal(-1, hole.Normal.I, 9);
+                Assert.Equal(0.0127, Assert.IsType<MatteSphereFeature>(features[1]).Radius, 9);
+
+                var targets = TargetFactory.Generate(features).ToList();
+                var pose = new Pose("Pose 1", targets.OfType<IAlignmentTarget>(), targets.Where(t => !(t is IAlignmentTarget)).Cast<IMeasurementTarget>(), null);
+                MeasurementPlan back = Import(Export(new MeasurementPlan("PolyWorks", new[] { pose })));
+                var holeTarget = Assert.IsType<HoleTarget>(Assert.Single(back.Poses[0].MeasurementTargets));
+                Assert.Equal("circle 1", holeTarget.Name);
+                Assert.Equal(0.4, holeTarget.Feature.Location.Y, 9);
+                Assert.Equal(-0.3, Assert.Single(back.Poses[0].AlignmentTargets).Location.Y, 9);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void PlanJson_IsValidBySchema_AndReadsBack()
+        {
+            MeasurementPlan plan = Import(PlanCsv);
+            string json = JsonHelper.FileSerializer.ToJson(plan);
+            string error;
+            Assert.True(JsonHelper.FileSerializer.Validate(json, out error), error);
+            Assert.Null(error);
+
+            var back = JsonHelper.FileSerializer.FromJson<MeasurementPlan>(json);
+            Assert.Equal(new[] { "Hole far", "Hole near" }, back.Poses[0].MeasurementTargets.Select(t => t.Name));
+            Assert.Equal(1.2, ((HoleTarget)back.Poses[0].MeasurementTargets[0]).Feature.Location.Y, 9);
+        }
+
+        [Fact]
+        public void InvalidPlanJson_IsRejectedBySchema()
+        {
+            string error;
+            Assert.False(JsonHelper.FileSerializer.Validate("{ \"$type\": \"MeasurementPlan\", \"Name\": \"x\", \"Poses\": \"Pose 1\" }", out error));
+            Assert.Contains("Poses", error);
+            Assert.False(JsonHelper.FileSerializer.Validate("not json", out error));
+        }
+
+        [Fact]
+        public void TargetList_IsOptimized_FromTheStartingLocation()
+        {
+            var targets = new[] { Hole("middle", 3, 0.6, 0.1), Hole("near", 3, 0.1, 0.1), Hole("far", 3, 1.2, 0.1) }
+                .Select(t => new GETarget(t));
+            var order = targets.Optimize(new Point3D(3, 1.3, 0.1)).Select(t => t.Name).ToList();
+            Assert.Equal(new[] { "far", "middle", "near" }, order);
+        }
+
+        [Fact]
+        public void LicenceCheck_Refuses_WithoutALicence()
+        {
+            var checker = new GELicenseChecker((AlbeNex.LR.Controller6.ClrController)null);
+            GELicenseCheckStatus status = checker.Check();
+            Assert.False(status.IsSuccess());
+            Assert.False(checker.CheckForGEFeature());
+            Assert.False(checker.CanExecute(new ITarget[] { Hole("h", 3, 0, 0) }));
+            Assert.Contains("integrity", new GELicenseFailureException(status).Message);
+        }
+    }
+}
