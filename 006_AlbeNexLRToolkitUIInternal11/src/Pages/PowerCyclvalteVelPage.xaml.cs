@@ -6,8 +6,6 @@ using CommunityToolkit.WinUI.UI.Controls;
 using AlbeNex.LR.UI11;
 using AlbeNex.LR.UI11.Controls;
 using Microsoft.UI.Xaml.Media;
-using SerialUtility;
-using Tekon.AriesApi;
 using System.Collections.Concurrent;
 using System.Collections.Immutable;
 

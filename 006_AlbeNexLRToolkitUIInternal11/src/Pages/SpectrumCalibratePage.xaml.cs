@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml.Controls;
 using AlbeNex.LR.Common11.Geom;
-using AlbeNex.LR.ToolkitUI11.Interfaces;
 using AlbeNex.LR.ToolkitUIInternal11.ViewModels;
 using AlbeNex.LR.UI11.Helpers;
 using ScottPlot;

@@ -14,7 +14,7 @@ using System.IO;
 using System.Linq;
 using ImageFormat = ScottPlot.ImageFormat;
 using Proto = AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto;
-using Unit = MigraDoc.DocumentObjectModel.Unit;
+using Unit = MigraDocCore.DocumentObjectModel.Unit;
 
 namespace AlbeNex.LR.ToolkitUIInternal11.Reports;
 
@@ -69,7 +69,7 @@ internal partial class RobotTestReport(
   private readonly        double[] vd = certifiedDistancesMeters;
   private readonly        string ve = certifiedDistancesImportInfo;
 
-  public override (bool success, string errorMsg) GenerateReport(string pdfFilename)
+  public override (bool Success, string ErrorMessage) GenerateReport(string pdfFilename)
   {
     try
     {
@@ -592,7 +592,7 @@ internal partial class RobotTestReport(
 
     var content = new string[NumSegments, NumBalls];
 
-    var fillColors = new Dictionary<Tuple<int, int>, MigraDoc.DocumentObjectModel.Color>();
+    var fillColors = new Dictionary<Tuple<int, int>, MigraDocCore.DocumentObjectModel.Color>();
 
     for (int iStart = 0; iStart < NumSegments; iStart++)
     {

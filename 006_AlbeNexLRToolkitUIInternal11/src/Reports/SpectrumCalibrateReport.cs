@@ -24,7 +24,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.Reports
         /// Any exception is dismissed and returned as (false, message), and nothing is rethrown.
         /// Success returns (true, empty string).
         /// </summary>
-        public override (bool, string) GenerateReport(string pdfFilename)
+        public override (bool Success, string ErrorMessage) GenerateReport(string pdfFilename)
         {
             try
             {
@@ -36,7 +36,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.Reports
                 else
                     AddDspControlValuesTable(results.InitialDspControlValues);
 
-                AddSpace(MigraDoc.DocumentObjectModel.Unit.FromInch(0.125));
+                AddSpace(MigraDocCore.DocumentObjectModel.Unit.FromInch(0.125));
 
                 // The final values section appears only when initial values were read. Otherwise
                 // the "unable to read" text above already explains the gap.
@@ -49,7 +49,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.Reports
                         AddHeading2("Final DSP Control Values");
                         AddDspControlValuesTable(results.FinalDspControlValues);
 
-                        AddSpace(MigraDoc.DocumentObjectModel.Unit.FromInch(0.125));
+                        AddSpace(MigraDocCore.DocumentObjectModel.Unit.FromInch(0.125));
                     }
                     else
                         AddText("No dsp control value changes were required.");
@@ -109,7 +109,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.Reports
             if (results.SpectrumBeforeImage.Length > 0)
             {
                 AddImage(600, 400, results.SpectrumBeforeImage);
-                AddSpace(MigraDoc.DocumentObjectModel.Unit.FromInch(0.125));
+                AddSpace(MigraDocCore.DocumentObjectModel.Unit.FromInch(0.125));
             }
 
             if (results.SpectrumAfterImage.Length > 0)

@@ -16,7 +16,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.Reports
             this.data = data;
         }
 
-        public override (bool, string) GenerateReport(string pdfFilename)
+        public override (bool Success, string ErrorMessage) GenerateReport(string pdfFilename)
         {
             try
             {
@@ -59,7 +59,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.Reports
             };
             AddTable(new[] {2.0, 3.0}, null, sensorData, true);
 
-            AddSpace(MigraDoc.DocumentObjectModel.Unit.FromInch(0.125));
+            AddSpace(MigraDocCore.DocumentObjectModel.Unit.FromInch(0.125));
         }
 
         private void AddResults()
@@ -87,7 +87,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.Reports
             AddHeading2("Temperature Model Verification Results");
             AddTable(new[] {3.0, 1.0}, null, resultData, true);
 
-            AddSpace(MigraDoc.DocumentObjectModel.Unit.FromInch(0.125));
+            AddSpace(MigraDocCore.DocumentObjectModel.Unit.FromInch(0.125));
         }
 
         private void AddDeltaVsTempPlots()

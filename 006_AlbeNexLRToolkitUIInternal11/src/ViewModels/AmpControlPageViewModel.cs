@@ -15,15 +15,12 @@ internal partial class AmpControlPageViewModel : ControllerViewModel, INavigatio
     private readonly INavigationService _navigationService;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool azimuthEnabled;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool elevationEnabled;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool rangeEnabled;
 
     public AmpControlPageViewModel(INavigationService navigationService)

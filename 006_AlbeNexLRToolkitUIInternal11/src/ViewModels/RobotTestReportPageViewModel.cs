@@ -8,7 +8,6 @@ using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Settings;
 using AlbeNex.LR.Common11.Utils;
 using AlbeNex.LR.Comm11;
-using AlbeNex.LR.ToolkitUIInternal11.Contracts.Services;
 using AlbeNex.LR.ToolkitUIInternal11.Reports;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;

@@ -25,6 +25,7 @@ using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.ViewModels;
 using Renci.SshNet;
 using Renci.SshNet.Sftp;
+using TelemetryData = AlbeNex.LR.Grpc.TelemetryData;
 
 namespace AlbeNex.LR.ToolkitUIInternal11.ViewModels;
 

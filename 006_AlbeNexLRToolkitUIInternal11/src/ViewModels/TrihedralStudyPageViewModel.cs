@@ -86,8 +86,8 @@ internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavig
     private int _failureCount;
     private bool _stopRequested;
 
-    [ObservableProperty][property: ExcludeFromCodeCoverage] private int trihedralPercentComplete;
-    [ObservableProperty][property: ExcludeFromCodeCoverage] private string trihedralLogFolder;
+    [ObservableProperty] private int trihedralPercentComplete;
+    [ObservableProperty] private string trihedralLogFolder;
 
     [RelayCommand]
     private void TrihedralRepeat()

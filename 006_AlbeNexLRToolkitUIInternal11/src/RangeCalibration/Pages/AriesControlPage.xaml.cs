@@ -1,4 +1,3 @@
-using AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Utilities;
 using AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;

@@ -4,7 +4,6 @@ using Microsoft.UI.Xaml;
 using AlbeNex.LR.Comm11;
 using AlbeNex.LR.ToolkitUI11.Controls;
 using Microsoft.UI.Xaml.Navigation;
-using AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Services;
 using AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels;
 
 namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Pages;

@@ -12,7 +12,7 @@ using AlbeNex.LR.UI11;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Helpers;
 using AlbeNex.LR.UI11.Messages;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 
 namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Pages
 {

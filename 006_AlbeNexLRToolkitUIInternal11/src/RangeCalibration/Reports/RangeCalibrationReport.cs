@@ -1,5 +1,5 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using AlbeNex.LR.Comm11;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Geom;
@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using static MigraDoc.DocumentObjectModel.NrtExtensions;
 
 namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Reports;
 

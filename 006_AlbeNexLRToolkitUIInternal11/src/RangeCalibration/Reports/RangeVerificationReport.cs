@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using AlbeNex.LR.Comm11;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Geom;
 using AlbeNex.LR.ToolkitUI11.Helpers;
 using AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels;
-using NrtExt = MigraDoc.DocumentObjectModel.NrtExtensions;
 using AlbeNex.LR.ToolkitUIInternal11.RangeCal.Proto;
 using System.Runtime.InteropServices;
 using ScottPlot;
@@ -54,7 +53,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Reports
             plot.SavePng(mpeFilename, 1024, 768);
         }
 
-        public override (bool, string) GenerateReport(string pdfFilename)
+        public override (bool Success, string ErrorMessage) GenerateReport(string pdfFilename)
         {
             try
             {
@@ -316,7 +315,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Reports
             // The keys are (row, column) into values, and column 1 is the "Measured" cell. The ppm
             // check uses the absolute value, so errors of either sign are judged against the same
             // 2.5 limit.
-            var cellColors = new Dictionary<Tuple<int, int>, MigraDoc.DocumentObjectModel.Color>()
+            var cellColors = new Dictionary<Tuple<int, int>, MigraDocCore.DocumentObjectModel.Color>()
             {
                 { new Tuple<int, int>(0, 1), Math.Abs(ppm) <= 2.5 ? CellColorGood : CellColorBad },
                 { new Tuple<int, int>(1, 1), rms <= 5.0 ? CellColorGood : CellColorBad },

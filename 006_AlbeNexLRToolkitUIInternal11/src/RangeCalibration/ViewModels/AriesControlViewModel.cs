@@ -6,7 +6,6 @@ using Microsoft.UI.Xaml;
 using AlbeNex.LR.AriesClient.Core;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Comm11.Utils;
-using AlbeNex.LR.ToolkitUI11.DataManager;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.ViewModels;
 

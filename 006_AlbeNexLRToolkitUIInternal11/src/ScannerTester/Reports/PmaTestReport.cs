@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using AlbeNex.LR.Comm11;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Utils;
@@ -40,7 +40,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
 
         #region Generate
 
-        public override (bool success, string message) GenerateReport(string pdfFilename) {
+        public override (bool Success, string ErrorMessage) GenerateReport(string pdfFilename) {
             try {
                 SetTitle($"PMA Test Suite Report — {_session.SerialNumber}");
 
@@ -258,10 +258,10 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
                  "After fitting and removing a 9th-harmonic Fourier model of periodic scan error, the remaining residual's max and standard deviation. Lower harmonic orders (4, 6) are reported for informational/diagnostic purposes only, with no spec."),
             };
             foreach ((string term, string definition) in entries) {
-                MigraDoc.DocumentObjectModel.Paragraph p = AddHeading3(term);
+                MigraDocCore.DocumentObjectModel.Paragraph p = AddHeading3(term);
                 p.Format.LeftIndent = Unit.FromInch(0.2);
                 p.Format.SpaceAfter = Unit.FromPoint(2);
-                MigraDoc.DocumentObjectModel.Paragraph d = AddText(definition);
+                MigraDocCore.DocumentObjectModel.Paragraph d = AddText(definition);
                 d.Format.LeftIndent = Unit.FromInch(0.2);
                 d.Format.SpaceAfter = Unit.FromPoint(6);
             }

@@ -9,7 +9,7 @@ using AlbeNex.LR.Geom11;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models.Autocollimator;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Services;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.ViewModels;
 using AlbeNex.LR.UI11.Services;
 using AlbeNex.LR.UI11.Contracts.Services;

@@ -7,7 +7,7 @@ using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models.Autocollimator;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Services;
 using AlbeNex.LR.UI11.Contracts.Services;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.Services;
 using AlbeNex.LR.UI11.ViewModels;
 using System;
@@ -45,71 +45,54 @@ internal partial class Alpha3TestsPageViewModel : ControllerViewModel, INavigati
     // ==================== Observable Properties ====================
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private TestStatus _status = TestStatus.NotExecuted;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private double _stepSizeDeg = 30;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool _isTestSetUp;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool _isFlipAndRotateRunning;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool _isCenteringRunning;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool _hasPendingResult;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool _isComplete;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private double _flipRotateProgress;
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private string _azPositionDisplay = "—";
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private string _deltaAzDisplay = "—";
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private string _deltaElDisplay = "—";
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private string _alpha3Display = "—";
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private string _azSpreadDisplay = "—";
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private string _elSpreadDisplay = "—";
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private string _azAbsMaxDisplay = "—";
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private string _progressDisplay = "—";
 
     [ObservableProperty]
-    [property: ExcludeFromCodeCoverage]
     private bool _hasMovedToNext;
 
     // ==================== Measurements ====================

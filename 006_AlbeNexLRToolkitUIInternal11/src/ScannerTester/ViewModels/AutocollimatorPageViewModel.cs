@@ -10,7 +10,7 @@ using Microsoft.UI.Dispatching;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.ViewModels;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models.Autocollimator;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Services;

@@ -16,7 +16,7 @@ using AlbeNex.LR.ToolkitUI11.Helpers;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Services;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.ViewModels;
 
 internal partial class MainPageViewModel :

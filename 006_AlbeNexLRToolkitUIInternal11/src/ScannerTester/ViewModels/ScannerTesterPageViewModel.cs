@@ -11,7 +11,7 @@ using AlbeNex.LR.Common11;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Services;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
-using AlbeNex.LR.UI11.Lib;
+using static AlbeNex.LR.UI11.Lib;
 using AlbeNex.LR.UI11.ViewModels;
 using System.Collections.Concurrent;
 

@@ -1,0 +1,19 @@
+// Stand-in for the WinUI XAML compiler output of Pages/RobotTestReportPage.xaml (written by stubs/xaml-parts/gen_xaml_parts.py;
+// the compiler cannot run on the build machine). Named fields and InitializeComponent only.
+namespace AlbeNex.LR.ToolkitUIInternal11.Pages
+{
+    partial class RobotTestReportPage : global::Microsoft.UI.Xaml.Controls.Page
+    {
+        private bool _contentLoaded;
+        private global::Microsoft.UI.Xaml.Controls.Page RootPage;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///AlbeNex.LR.ToolkitUIInternal11/Pages/RobotTestReportPage.xaml"), global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+            RootPage = (global::Microsoft.UI.Xaml.Controls.Page)this.FindName("RootPage");
+        }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the WinUI XAML compiler output of Pages/SpectrumCalibratePage.xaml (written by stubs/xaml-parts/gen_xaml_parts.py;
+// the compiler cannot run on the build machine). Named fields and InitializeComponent only.
+namespace AlbeNex.LR.ToolkitUIInternal11.Pages
+{
+    partial class SpectrumCalibratePage : global::Microsoft.UI.Xaml.Controls.Page
+    {
+        private bool _contentLoaded;
+        private global::AlbeNex.LR.UI11.Controls.ChartControl ChartBefore;
+        private global::AlbeNex.LR.UI11.Controls.ChartControl ChartAfter;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///AlbeNex.LR.ToolkitUIInternal11/Pages/SpectrumCalibratePage.xaml"), global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+            ChartBefore = (global::AlbeNex.LR.UI11.Controls.ChartControl)this.FindName("ChartBefore");
+            ChartAfter = (global::AlbeNex.LR.UI11.Controls.ChartControl)this.FindName("ChartAfter");
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the WinUI XAML compiler output of ScannerTester/Pages/BacklashTestsPage.xaml (written by stubs/xaml-parts/gen_xaml_parts.py;
+// the compiler cannot run on the build machine). Named fields and InitializeComponent only.
+namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Pages
+{
+    partial class BacklashTestsPage : global::Microsoft.UI.Xaml.Controls.Page
+    {
+        private bool _contentLoaded;
+        private global::Microsoft.UI.Xaml.Controls.ItemsControl TestItemsControl;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+            global::Microsoft.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///AlbeNex.LR.ToolkitUIInternal11/ScannerTester/Pages/BacklashTestsPage.xaml"), global::Microsoft.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Nested);
+            TestItemsControl = (global::Microsoft.UI.Xaml.Controls.ItemsControl)this.FindName("TestItemsControl");
+        }
+    }
+}
