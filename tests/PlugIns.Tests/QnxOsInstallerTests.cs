@@ -48,7 +48,7 @@ namespace PlugIns.Tests
             var entry = service.DropDownItems.Cast<ToolStripItem>().Single();
             Assert.Equal("QNX OS Installer...", entry.Text);
             service.Open();
-            Assert.False(entry.Visible);
+            Assert.False(entry.Available);
         }
 
         /// <summary>
