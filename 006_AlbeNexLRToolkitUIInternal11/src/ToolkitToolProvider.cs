@@ -96,7 +96,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
         // Every ViewModelType here must also appear in GetPageDefinitions with a page type, or its
         // button would have no page to open. All tools listed here have a page there. The Home
         // Axes entry sets no UserLevel, so it takes whatever default ToolDefinition gives, unlike
-        // the others, which set Expert, Service or Debug explicitly.
+        // the others, which set Production, Service or Developer explicitly.
         var list = new List<ToolDefinition>
         {
             // nav pages
@@ -111,7 +111,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 SymbolName = "Range Cal",
                 ViewModelType = typeof(RangeCalibrationPageViewModel),
                 Description = "Perform Range Calibration of the Laser Radar",
-                UserLevel = UserLevel.Expert
+                UserLevel = UserLevel.Production
             },
 
             new() // Spectrum Calibrate
@@ -121,7 +121,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 SymbolName = "Spectrum Calibrate",
                 ViewModelType = typeof(SpectrumCalibratePageViewModel),
                 Description = "Calibrate spectrum with beam blocked to lower noise level.",
-                UserLevel = UserLevel.Expert
+                UserLevel = UserLevel.Production
             },
 
             new() // Scanner Tester
@@ -131,7 +131,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 SymbolName = "Scanner Tester",
                 ViewModelType = typeof(ScannerTesterPageViewModel),
                 Description = "PMA-related test suite",
-                UserLevel = UserLevel.Expert
+                UserLevel = UserLevel.Production
             },
 
             new() // Autocollimator
@@ -141,7 +141,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 SymbolName = "Autocollimator",
                 ViewModelType = typeof(AutocollimatorPageViewModel),
                 Description = "Connect to and monitor an Elcomat3000 or simulated autocollimator.",
-                UserLevel = UserLevel.Expert
+                UserLevel = UserLevel.Production
             },
 
             new() // Turn Amps On and Off Tool
@@ -161,7 +161,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 SymbolName = "Power Cycle Control",
                 ViewModelType = typeof(PowerCyclvalteVelPageViewModel),
                 Description = "Control power cycle tool.",
-                UserLevel = UserLevel.Expert
+                UserLevel = UserLevel.Production
             },
 
             new() // Home Tool
@@ -180,7 +180,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 SymbolName = "Tooling Ball",
                 ViewModelType = typeof(ToolingBallStudyPageViewModel),
                 Description = "Various low level tooling ball tests",
-                UserLevel = UserLevel.Debug
+                UserLevel = UserLevel.Developer
             },
             new() // Trihedral Tool
             {
@@ -189,7 +189,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 SymbolName = "Trihedral",
                 ViewModelType = typeof(TrihedralStudyPageViewModel),
                 Description = "Various low level trihedral tests",
-                UserLevel = UserLevel.Debug
+                UserLevel = UserLevel.Developer
             },
 
             new() // Axis Exercise Tool
@@ -199,7 +199,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 SymbolName = "Axis Exercise",
                 ViewModelType = typeof(AxisExercisePageViewModel),
                 Description = "Move Axis through a prescribed list of locations, on repeat",
-                UserLevel = UserLevel.Debug
+                UserLevel = UserLevel.Developer
             },
 
 
@@ -210,7 +210,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 SymbolName = "TMV Analysis",
                 ViewModelType = typeof(TmvAnalysisPageViewModel),
                 Description = "Temperature Model Analysis Analysis tool.",
-                UserLevel = UserLevel.Expert
+                UserLevel = UserLevel.Production
             },
 
             new() // Robot Test Report
@@ -220,7 +220,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 SymbolName = "Robot Test Report",
                 ViewModelType = typeof(RobotTestReportPageViewModel),
                 Description = "Generate a Robot Test Report from 3 Automeasure logs, comparing measured tooling ball distances against certified nominal values.",
-                UserLevel = UserLevel.Expert
+                UserLevel = UserLevel.Production
             },
         };
 

@@ -33,16 +33,16 @@ internal partial class AmpControlPageViewModel : ControllerViewModel, INavigatio
         switch (newState)
         {
             // While offline, the page shows every drive as off.
-            case DeviceState.OFFLINE:
+            case DeviceState.Disconnected:
                 AzimuthEnabled = false;
                 ElevationEnabled = false;
                 RangeEnabled = false;
                 break;
 
-            case DeviceState.ONLINE:
-                // Only a return from LOCAL triggers a re-read. Other moves to ONLINE leave the
+            case DeviceState.Ready:
+                // Only a return from Busy triggers a re-read. Other moves to Ready leave the
                 // flags as they were.
-                if (oldState == DeviceState.LOCAL)
+                if (oldState == DeviceState.Busy)
                 {
                     this.GetAmpPropertiesAsync();
                 }

@@ -121,7 +121,7 @@ internal partial class AxisExercisePageViewModel : ControllerViewModel, INavigat
                 // The list is cleared before parsing, so a file that fails part way leaves only
                 // the rows read before the error.
                 PointList.Clear();
-                CsvReader reader = new(filename);
+                CsvReader reader = new(filename, headerRow: false);
                 for (int n = 0; n < reader.Count; n++)
                 {
                     PointList.Add(new AzElRange(
@@ -306,7 +306,7 @@ internal partial class AxisExercisePageViewModel : ControllerViewModel, INavigat
         // n starts at 1, so the first iteration uses the second point and the order wraps around.
         // With 3 points, n=1,2,3,4 uses points 1,2,0,1.
         AzElRange item = PointList[n % PointList.Count];
-        var s = item.ToString(["F6", "F6", "F0"]);
+        var s = $"{item.Az:F6}, {item.El:F6}, {item.Range:F0}";
 
         LogEntry($"Moving to [{s}] at Iteration {n}: Success.", true, false);
 

@@ -90,7 +90,7 @@ internal class HomePageViewModel : ControllerViewModel, INavigationAware
             UpdateStatus("Homing Azimuth axis ...");
             // ConfigureAwait(true) resumes on the UI context, so the status update after it
             // normally runs without being re-posted.
-            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.HomeAxis1)).ConfigureAwait(true);
+            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.HomeAz)).ConfigureAwait(true);
             UpdateStatus(rsp.Success ? "Azimuth homed successfully." : "Azimuth did not home properly, check health codes for further information.");
         }
         catch (OperationCanceledException)
@@ -108,7 +108,7 @@ internal class HomePageViewModel : ControllerViewModel, INavigationAware
         try
         {
             UpdateStatus("Homing Elevation axis ...");
-            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.HomeAxis2)).ConfigureAwait(true);
+            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.HomeEl)).ConfigureAwait(true);
             UpdateStatus(rsp.Success ? "Elevation homed successfully." : "Elevation did not home properly, check health codes for further information.");
         }
         catch (OperationCanceledException)
@@ -126,7 +126,7 @@ internal class HomePageViewModel : ControllerViewModel, INavigationAware
         try
         {
             UpdateStatus("Homing Focus Stage axis ...");
-            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.HomeAxis3)).ConfigureAwait(true);
+            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.HomeFs)).ConfigureAwait(true);
             UpdateStatus(rsp.Success ? "Focus Stage homed successfully." : "Focus Stage did not home properly, check health codes for further information.");
         }
         catch (OperationCanceledException)
@@ -144,7 +144,7 @@ internal class HomePageViewModel : ControllerViewModel, INavigationAware
         try
         {
             UpdateStatus("Homing all axes ...");
-            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.HomeBothAll)).ConfigureAwait(true);
+            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.HomeAll)).ConfigureAwait(true);
             UpdateStatus(rsp.Success ? "All axes homed successfully." : "At least one axis did not home properly, check health codes for further information.");
         }
         catch (OperationCanceledException)
@@ -162,7 +162,7 @@ internal class HomePageViewModel : ControllerViewModel, INavigationAware
         try
         {
             UpdateStatus("Measuring Azimuth read head separation ...");
-            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.SeparationMeasurement1)).ConfigureAwait(true);
+            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.AzSeparation)).ConfigureAwait(true);
             // Separation is multiplied by 180/π, so it is treated as radians; for example 0.5
             // gives about 28.65 deg.
             UpdateStatus(rsp.Success ? $"Azimuth read head separation is {rsp.Separation * 180d / Math.PI} deg." : "Unable to measure the Azimuth read head separation.");
@@ -182,7 +182,7 @@ internal class HomePageViewModel : ControllerViewModel, INavigationAware
         try
         {
             UpdateStatus("Measuring Elevation read head separation ...");
-            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.SeparationMeasurement2)).ConfigureAwait(true);
+            var rsp = await Controller!.HomeAsync(new HomeRequest(HomeCommand.ElSeparation)).ConfigureAwait(true);
             UpdateStatus(rsp.Success ? $"Elevation read head separation is {rsp.Separation * 180d / Math.PI} deg." : "Unable to measure the Elevation read head separation.");
         }
         catch (OperationCanceledException)

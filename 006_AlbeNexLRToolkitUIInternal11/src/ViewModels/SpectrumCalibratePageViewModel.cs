@@ -25,6 +25,7 @@ using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.ViewModels;
 using Renci.SshNet;
 using Renci.SshNet.Sftp;
+using Environment = System.Environment;
 using TelemetryData = AlbeNex.LR.Grpc.TelemetryData;
 
 namespace AlbeNex.LR.ToolkitUIInternal11.ViewModels;
@@ -111,7 +112,7 @@ internal partial class SpectrumCalibratePageViewModel : ControllerViewModel, INa
 
     protected override void OnControllerStateChanged(DeviceState oldState, DeviceState newState)
     {
-        if (oldState == DeviceState.Offline && newState == DeviceState.Online)
+        if (oldState == DeviceState.Disconnected && newState == DeviceState.Connecting)
         {
             if (this._lastHostName != base.Controller.HostName)
             {

@@ -514,7 +514,7 @@ internal partial class TmvAnalysisPageViewModel : ControllerViewModel, INavigati
         {
             return await Task.Run(() =>
             {
-                var flip = new CsvReader(FlipFile);
+                var flip = new CsvReader(FlipFile, true);
                 var timestamps = flip.StringCol("Time").Select(DateTime.Parse).ToArray();
                 var names = flip.StringCol("Name").ToArray();
                 var front = new double[flip.Count, 3];
@@ -549,7 +549,7 @@ internal partial class TmvAnalysisPageViewModel : ControllerViewModel, INavigati
     {
         // ReSharper disable once StringLiteralTypo
         string[] dateFormats = ["dd/MM/yyyy HH:mm:ss", "MM/dd/yyyy HH:mm:ss"];
-        var flip = new CsvReader(FlipFile);
+        var flip = new CsvReader(FlipFile, true);
         var timestamps = flip.StringCol("Time").Select(DateTime.Parse).ToArray();
         var fields = line.Trim().Split($@"""{delimiter}""");
         var europeanParsed = DateTime.TryParseExact(fields[0].Replace("_", " ").Replace("\"", "").Replace("'", ":").Trim(),

@@ -43,10 +43,10 @@ internal partial class ToolingBallStudyPageViewModel : ControllerViewModel, INav
     public ToolingBallStudyPageViewModel() {
         StatusMessagvalteVel = new StatusMessagvalteVelViewModel();
         StatTablvalteVel = new StatTablvalteVelViewModel(new Dictionary<string, UnitType>() {
-            { "Azimuth", UnitType.Angle },
-            { "Elevation", UnitType.Angle },
-            { "Range", UnitType.Length },
-            { "Quality", UnitType.Other }
+            { "Azimuth", UnitType.Angular },
+            { "Elevation", UnitType.Angular },
+            { "Range", UnitType.Linear },
+            { "Quality", UnitType.None }
         });
 
         matteTbRepeatCount = 10;

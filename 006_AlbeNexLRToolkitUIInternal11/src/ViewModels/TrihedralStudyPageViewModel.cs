@@ -30,13 +30,13 @@ internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavig
 
     public StatTablvalteVelViewModel StatTablvalteVel { get; } = new StatTablvalteVelViewModel(new Dictionary<string, UnitType>
     {
-        { "Tx", UnitType.Distance },
-        { "Ty", UnitType.Distance },
-        { "Tz", UnitType.Distance },
-        { "Rx", UnitType.Distance },
-        { "Ry", UnitType.Distance },
-        { "Rz", UnitType.Distance },
-        { "Quality", UnitType.Quality },
+        { "Tx", UnitType.Linear },
+        { "Ty", UnitType.Linear },
+        { "Tz", UnitType.Linear },
+        { "Rx", UnitType.Linear },
+        { "Ry", UnitType.Linear },
+        { "Rz", UnitType.Linear },
+        { "Quality", UnitType.None },
     });
 
     public TrihedralStudyPageViewModel()

@@ -23,8 +23,8 @@ class RangeCalibrationReport(Controller controller, RangeCalibrationStatus calib
     /// A null or empty name is shown as "UNKNOWN" so that the header and title cells are never
     /// blank.
     /// </summary>
-    public string Operator => _calibrationData.DataSet.OperatorName.IsValueNullOrEmpty() ? "UNKNOWN" : _calibrationData.DataSet.OperatorName;
-    public string LrName => _calibrationData.LrName.IsValueNullOrEmpty() ? "UNKNOWN" : _calibrationData.LrName;
+    public string Operator => string.IsNullOrEmpty(_calibrationData.DataSet.OperatorName) ? "UNKNOWN" : _calibrationData.DataSet.OperatorName;
+    public string LrName => string.IsNullOrEmpty(_calibrationData.LrName) ? "UNKNOWN" : _calibrationData.LrName;
 
     /// <summary>
     /// The steps run in this order so that sections appear in the PDF in this order. Any exception

@@ -38,9 +38,9 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Reports
         /// <summary>
         /// Falls back to "UNKNOWN" so the header and summary rows are never blank.
         /// </summary>
-        public string? Operator => _verificationData.DataSet.OperatorName.IsValueNullOrEmpty() == false ? _verificationData.DataSet.OperatorName : "UNKNOWN";
+        public string? Operator => !string.IsNullOrEmpty(_verificationData.DataSet.OperatorName) ? _verificationData.DataSet.OperatorName : "UNKNOWN";
 
-        public string? LrName => _verificationData.LrName.IsValueNullOrEmpty() == false ? _verificationData.LrName : "UNKNOWN";
+        public string? LrName => !string.IsNullOrEmpty(_verificationData.LrName) ? _verificationData.LrName : "UNKNOWN";
 
         /// <summary>
         /// Renders the same MPE chart as the report and saves it as a separate 1024×768 PNG for the

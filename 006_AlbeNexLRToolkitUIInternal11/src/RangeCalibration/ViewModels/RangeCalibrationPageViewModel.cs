@@ -298,7 +298,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels
         protected override void OnControllerStateChanged(DeviceState oldState, DeviceState newState)
         {
             base.OnControllerStateChanged(oldState, newState);
-            if(newState == DeviceState.Available)
+            if(newState == DeviceState.Ready)
             {
                 // The offset is read only while it is unset, non-finite or non-positive. A stored
                 // value of zero or less is re-read every time the controller becomes available.

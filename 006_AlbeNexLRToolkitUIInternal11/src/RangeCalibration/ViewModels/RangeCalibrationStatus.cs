@@ -498,7 +498,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels
 
                 var folderName = Path.GetDirectoryName(fileName) ?? "";
 
-                var summary = new CsvReader(fileName);
+                var summary = new CsvReader(fileName, true);
                 for (int i = 0; i < summary.Count; ++i)
                 {
                     DataSet.RailLocations.Add(summary.DoubleCol("NominalRange")[i]);
@@ -554,7 +554,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels
                     var rangeFile = Path.Combine(folderName, $"Measurement_{(measurement.NominalRange * 1000):F1}mm_{direction}.csv");
                     if (File.Exists(rangeFile)) 
                     {
-                        var ranges = new CsvReader(rangeFile);
+                        var ranges = new CsvReader(rangeFile, true);
                         for (int r = 0; r < ranges.Count; ++r)
                         {
                             // Only rows whose Index column equals 2 are imported; all other rows

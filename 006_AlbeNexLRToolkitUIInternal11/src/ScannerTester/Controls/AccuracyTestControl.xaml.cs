@@ -6,6 +6,7 @@ using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.ViewModels;
 using AlbeNex.LR.UI11.Controls;
 using AlbeNex.LR.UI11.Helpers;
 using ScottPlot;
+using Angle = AlbeNex.LR.Geom11.Angle;
 using ScottPlot.Plottables;
 
 namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Controls

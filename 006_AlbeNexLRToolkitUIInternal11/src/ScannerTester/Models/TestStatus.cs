@@ -11,4 +11,12 @@ internal enum TestStatus
     Partial,
     Stopped,
     Error,
+    Cancelled,
+    CompletedNoResults,
+    Pass,
+    Warning,
+    Fail,
+    NotRun,
+    TestError,
+    MaxError,
 }

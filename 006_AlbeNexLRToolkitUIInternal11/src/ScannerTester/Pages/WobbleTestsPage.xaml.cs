@@ -11,6 +11,7 @@ using AlbeNex.LR.Geom11;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.ViewModels;
 using ScottPlot.Plottables;
 using ScottPlot;
+using Angle = AlbeNex.LR.Geom11.Angle;
 
 
 namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Pages

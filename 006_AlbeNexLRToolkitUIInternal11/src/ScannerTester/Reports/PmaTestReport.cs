@@ -883,8 +883,8 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
         private byte[]? GenerateWobbleResidualPlot(string csvPath, WobbleSubTestResults w) {
             // Labels must match the direction text written in the CSV's second column for rows to
             // be split correctly.
-            string initial = w.InitialDirection == WobbleDirection.CW ? "CW" : "CCW";
-            string reversed = w.InitialDirection == WobbleDirection.CW ? "CCW" : "CW";
+            string initial = w.InitialDirection == WobbleInitialDirection.Clockwise ? "CW" : "CCW";
+            string reversed = w.InitialDirection == WobbleInitialDirection.Clockwise ? "CCW" : "CW";
             var initialPositionRad = new List<double>();
             var reversedPositionRad = new List<double>();
             var initialRss = new List<double>();
@@ -927,10 +927,10 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
             // An Order 9 fit is only tried with at least 19 samples, which matches 2·9+1 Fourier
             // terms. It is also skipped for a direction with no results or whose travel was out of
             // tolerance, the same rule the tables and the summary use.
-            if (initialShifted.Count >= 19 && (w.InitialDirection == WobbleDirection.CW ? w.Cw : w.Ccw) is WobbleDirectionResults initialDir && !initialDir.TravelOutOfTolerance) {
+            if (initialShifted.Count >= 19 && (w.InitialDirection == WobbleInitialDirection.Clockwise ? w.Cw : w.Ccw) is WobbleDirectionResults initialDir && !initialDir.TravelOutOfTolerance) {
                 initialOrder9 = FourierFit.Residuals(initialShifted, initialRss, 9);
             }
-            if (reversedShifted.Count >= 19 && (w.InitialDirection == WobbleDirection.CW ? w.Ccw : w.Cw) is WobbleDirectionResults reversedDir && !reversedDir.TravelOutOfTolerance) {
+            if (reversedShifted.Count >= 19 && (w.InitialDirection == WobbleInitialDirection.Clockwise ? w.Ccw : w.Cw) is WobbleDirectionResults reversedDir && !reversedDir.TravelOutOfTolerance) {
                 reversedOrder9 = FourierFit.Residuals(reversedShifted, reversedRss, 9);
             }
             // When neither direction could be fitted, no image is returned.

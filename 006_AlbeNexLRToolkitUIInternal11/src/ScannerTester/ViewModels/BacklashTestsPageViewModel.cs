@@ -11,6 +11,7 @@ using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models.Autocollimator;
 using AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Services;
 using AlbeNex.LR.UI11.Contracts.Services;
 using static AlbeNex.LR.UI11.Lib;
+using AlbeNex.LR.UI11;
 using AlbeNex.LR.UI11.Services;
 using AlbeNex.LR.UI11.ViewModels;
 using System.Runtime.InteropServices;

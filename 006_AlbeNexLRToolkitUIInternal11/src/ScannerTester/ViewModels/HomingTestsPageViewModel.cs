@@ -114,7 +114,7 @@ internal partial class HomingTestsPageViewModel : ControllerViewModel, INavigati
             await base.Controller.SetConfigAsync(
                 new SetConfigRequest(AzHomeOffsetPath, 0));
             await base.Controller.HomeAsync(
-                new HomeRequest(HomeCommand.Az));
+                new HomeRequest(HomeCommand.HomeAz));
 
             // The offset was set to zero and the axis re-homed, so the index now sits at zero
             // counts. The offset is marked as not set, which keeps the overall status from
@@ -144,7 +144,7 @@ internal partial class HomingTestsPageViewModel : ControllerViewModel, INavigati
             int offsetCounts = Angle.RadToCnt(Axis.Az, azRad);
             await base.Controller.SetConfigAsync(
                 new SetConfigRequest(AzHomeOffsetPath, offsetCounts));
-            await base.Controller.HomeAsync(new HomeRequest(HomeCommand.Az));
+            await base.Controller.HomeAsync(new HomeRequest(HomeCommand.HomeAz));
 
             AzInternalOffset = offsetCounts.ToString();
             _homingResults.AzHomeOffsetSet = true;
@@ -165,7 +165,7 @@ internal partial class HomingTestsPageViewModel : ControllerViewModel, INavigati
         try
         {
             Logger.AddStatusMessage("Homing Azimuth...", "Homing", Common11.LogLevel.Info);
-            await base.Controller.HomeAsync(new HomeRequest(HomeCommand.Az));
+            await base.Controller.HomeAsync(new HomeRequest(HomeCommand.HomeAz));
             Logger.AddStatusMessage("Home Az complete", "Homing", Common11.LogLevel.Info);
         }
         catch (Exception ex)
@@ -183,7 +183,7 @@ internal partial class HomingTestsPageViewModel : ControllerViewModel, INavigati
             await base.Controller.SetConfigAsync(
                 new SetConfigRequest(ElHomeOffsetPath, 0));
             await base.Controller.HomeAsync(
-                new HomeRequest(HomeCommand.El));
+                new HomeRequest(HomeCommand.HomeEl));
 
             ElInternalOffset = "0";
             _homingResults.ElHomeIndexCounts = 0;
@@ -210,7 +210,7 @@ internal partial class HomingTestsPageViewModel : ControllerViewModel, INavigati
             int offsetCounts = Angle.RadToCnt(Axis.El, elRad);
             await base.Controller.SetConfigAsync(
                 new SetConfigRequest(ElHomeOffsetPath, offsetCounts));
-            await base.Controller.HomeAsync(new HomeRequest(HomeCommand.El));
+            await base.Controller.HomeAsync(new HomeRequest(HomeCommand.HomeEl));
 
             ElInternalOffset = offsetCounts.ToString();
             _homingResults.ElHomeOffsetSet = true;
@@ -231,7 +231,7 @@ internal partial class HomingTestsPageViewModel : ControllerViewModel, INavigati
         try
         {
             Logger.AddStatusMessage("Homing Elevation...", "Homing", Common11.LogLevel.Info);
-            await base.Controller.HomeAsync(new HomeRequest(HomeCommand.El));
+            await base.Controller.HomeAsync(new HomeRequest(HomeCommand.HomeEl));
             Logger.AddStatusMessage("Home El complete", "Homing", Common11.LogLevel.Info);
         }
         catch (Exception ex)
@@ -512,7 +512,7 @@ internal partial class HomingTestsPageViewModel : ControllerViewModel, INavigati
         {
             Logger.AddStatusMessage("Measuring Az Read Head Separation...", "Homing", Common11.LogLevel.Info);
             HomeResponse response = await base.Controller.HomeAsync(
-                new HomeRequest(HomeCommand.MeasureAzReadHeadSeparation));
+                new HomeRequest(HomeCommand.AzSeparation));
             double sepDeg = response.Separation * (180.0 / Math.PI);
             AzReadHeadSepDeg = $"{sepDeg:F4}";
             _homingResults.AzReadHeadSepDeg = sepDeg;
@@ -532,7 +532,7 @@ internal partial class HomingTestsPageViewModel : ControllerViewModel, INavigati
         {
             Logger.AddStatusMessage("Measuring El Read Head Separation...", "Homing", Common11.LogLevel.Info);
             HomeResponse response = await base.Controller.HomeAsync(
-                new HomeRequest(HomeCommand.MeasureElReadHeadSeparation));
+                new HomeRequest(HomeCommand.ElSeparation));
             double sepDeg = response.Separation * (180.0 / Math.PI);
             ElReadHeadSepDeg = $"{sepDeg:F4}";
             _homingResults.ElReadHeadSepDeg = sepDeg;

@@ -510,9 +510,9 @@ internal partial class RepeatabilityTestsPageViewModel : ControllerViewModel, IN
                 // Each axis draws uniformly in [min, max) when its motion type includes it,
                 // otherwise the offset is 0. The offset is relative to the start pose, not
                 // absolute.
-                double randAz = (RandomMotionType == RepeatMotionType.RandomAzOnly || RandomMotionType == RepeatMotionType.Dual)
+                double randAz = (RandomMotionType == RepeatMotionType.Az || RandomMotionType == RepeatMotionType.Dual)
                     ? (rand.NextDouble() * (RandomMaxAzRad - RandomMinAzRad) + RandomMinAzRad) : 0;
-                double randEl = (RandomMotionType == RepeatMotionType.RandomElOnly || RandomMotionType == RepeatMotionType.Dual)
+                double randEl = (RandomMotionType == RepeatMotionType.El || RandomMotionType == RepeatMotionType.Dual)
                     ? (rand.NextDouble() * (RandomMaxElRad - RandomMinElRad) + RandomMinElRad) : 0;
 
                 StatusText = $"Random Repeat: iteration {i + 1}/{RandomIterations} — moving to random pos";

@@ -45,7 +45,7 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
     public IList<WobbleInitialDirection> WobbleDirections { get; } =
         Enum.GetValues(typeof(WobbleInitialDirection)).Cast<WobbleInitialDirection>().ToList();
 
-    [ObservableProperty] private WobbleInitialDirection _initialDirection = WobbleInitialDirection.Cw;
+    [ObservableProperty] private WobbleInitialDirection _initialDirection = WobbleInitialDirection.Clockwise;
 
     [ObservableProperty]
     private int _measurementCount = TravelDeg;
@@ -167,7 +167,7 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
 
         var stepRad = 2 * PI / MeasurementCount;
 
-        int sign = InitialDirection == WobbleInitialDirection.Cw ? 1 : -1;
+        int sign = InitialDirection == WobbleInitialDirection.Clockwise ? 1 : -1;
 
         // Target azimuth for step i of the first pass. With 360 measurements and CW (sign 1), step
         // 0 is -π and step 359 is π - π/180, so the head never commands the same angle twice. CCW
@@ -197,8 +197,8 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
             double dwellFrac = (double)Options.AccuracyDwellTimeSec /
                                (Options.AccuracyDwellTimeSec + Options.ReadTimeSec);
 
-            string initialDirName = InitialDirection == WobbleInitialDirection.Cw ? "CW" : "CCW";
-            string otherDirName = InitialDirection == WobbleInitialDirection.Cw ? "CCW" : "CW";
+            string initialDirName = InitialDirection == WobbleInitialDirection.Clockwise ? "CW" : "CCW";
+            string otherDirName = InitialDirection == WobbleInitialDirection.Clockwise ? "CCW" : "CW";
 
             // Pass 1: initial direction sweep
             var fwdLrAz = new List<double>();
@@ -336,8 +336,8 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
             Logger.AddStatusMessage($"Wobble test complete ({CurrentStep} steps).", "Wobble");
 
             // Store results into session and persist the session
-            var initialRes = InitialDirection == WobbleInitialDirection.Cw ? fwdResult : revResult;
-            var otherRes = InitialDirection == WobbleInitialDirection.Cw ? revResult : fwdResult;
+            var initialRes = InitialDirection == WobbleInitialDirection.Clockwise ? fwdResult : revResult;
+            var otherRes = InitialDirection == WobbleInitialDirection.Clockwise ? revResult : fwdResult;
             RecordResult(csvName, initialRes, otherRes);
 
             // Generate residual plot data for both directions (forward and reverse)
@@ -348,8 +348,8 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
 
             // Same fwd/rev to CW/CCW mapping as the stored results, so the plot and the session
             // agree.
-            var cwPlot = InitialDirection == WobbleInitialDirection.Cw ? fwdPlot : revPlot;
-            var ccwPlot = InitialDirection == WobbleInitialDirection.Cw ? revPlot : fwdPlot;
+            var cwPlot = InitialDirection == WobbleInitialDirection.Clockwise ? fwdPlot : revPlot;
+            var ccwPlot = InitialDirection == WobbleInitialDirection.Clockwise ? revPlot : fwdPlot;
 
             PlotCwAngleDeg.Clear();
             PlotCwResidualAsec.Clear();
@@ -621,7 +621,7 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
         {
             // Reconstruct per-direction result series from CSV
             // Columns: Iteration,Direction,Az(rad),StdDevAz(asec),El(rad),StdDevEl(asec),LrN,X(asec),StdDevX(asec),Y(asec),StdDevY(asec),AcN
-            string initialDirName = InitialDirection == WobbleInitialDirection.Cw ? "CW" : "CCW";
+            string initialDirName = InitialDirection == WobbleInitialDirection.Clockwise ? "CW" : "CCW";
 
             var fwdLrAz = new List<double>();
             var fwdRss = new List<double>();
@@ -656,8 +656,8 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
             }
 
             var wob = _sessionService.ActiveSession.Wobble;
-            var fwdRes = InitialDirection == WobbleInitialDirection.Cw ? wob?.Cw : wob?.Ccw;
-            var revRes = InitialDirection == WobbleInitialDirection.Cw ? wob?.Ccw : wob?.Cw;
+            var fwdRes = InitialDirection == WobbleInitialDirection.Clockwise ? wob?.Cw : wob?.Ccw;
+            var revRes = InitialDirection == WobbleInitialDirection.Clockwise ? wob?.Ccw : wob?.Cw;
             bool fwdOk = fwdRes is not null && !fwdRes.TravelOutOfTolerance;
             bool revOk = revRes is not null && !revRes.TravelOutOfTolerance;
 
@@ -666,8 +666,8 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
             var fwdPlot = fwdOk ? ComputeResidualPlot(fwdLrAz, fwdRss) : null;
             var revPlot = revOk ? ComputeResidualPlot(revLrAz, revRss) : null;
 
-            var cwPlot = InitialDirection == WobbleInitialDirection.Cw ? fwdPlot : revPlot;
-            var ccwPlot = InitialDirection == WobbleInitialDirection.Cw ? revPlot : fwdPlot;
+            var cwPlot = InitialDirection == WobbleInitialDirection.Clockwise ? fwdPlot : revPlot;
+            var ccwPlot = InitialDirection == WobbleInitialDirection.Clockwise ? revPlot : fwdPlot;
 
             if (cwPlot != null)
             {
