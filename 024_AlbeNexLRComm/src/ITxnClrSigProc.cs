@@ -91,6 +91,11 @@ namespace AlbeNex.LR.Comm
         bool SwitchEnabled { get; }
         bool FarLosActive { get; }
 
+        /// <summary>
+        /// A copy of these parameters (shallow).
+        /// </summary>
+        object Clone();
+
         #endregion
     }
 

@@ -65,7 +65,19 @@ namespace AlbeNex.LR.Controller6
         #endregion
 
         // The XY signal chart ClrUI unhides with the FFT charts of RBE1/RBE1A/LRx scanners.
-        XY_Signal
+        XY_Signal,
+
+        // Live and profile charts the Toolkit's diagnostic and focus tools keep hidden.
+        GenLive,
+        HardwareLive,
+        ProbeLive,
+        TargetLive,
+        XAxisRadialIr,
+        XAxisTangentialIr,
+        XAxisRadialRed,
+        XAxisTangentialRed,
+        SignalRadial,
+        SignalSurface
     }
 
     /// <summary>

@@ -17,6 +17,10 @@ namespace AlbeNex.LR.UI
         private bool _autoScale = true;
         private double _yMin;
         private double _yMax;
+        private readonly System.Collections.Generic.List<float[]> _seriesX = new System.Collections.Generic.List<float[]>();
+        private readonly System.Collections.Generic.List<float[]> _seriesY = new System.Collections.Generic.List<float[]>();
+        private int _seriesMax = 1;
+        private static readonly Color[] SeriesColors = { Color.Blue, Color.Red, Color.Green, Color.DarkOrange, Color.Purple };
 
         public ChartCtrl()
         {
@@ -46,6 +50,8 @@ namespace AlbeNex.LR.UI
 
         public void SetData(IClrChartData data)
         {
+            _seriesX.Clear();
+            _seriesY.Clear();
             _x = data.X ?? new float[0];
             _y = data.Y ?? new float[0];
             if (!string.IsNullOrEmpty(data.XLabel))
@@ -62,6 +68,76 @@ namespace AlbeNex.LR.UI
             Invalidate();
         }
 
+        /// <summary>
+        /// Clears the chart for seriesCount curves, filled in turn by SetXYData/AddXYData.
+        /// </summary>
+        public void ResetChart(int seriesCount)
+        {
+            _seriesMax = System.Math.Max(1, seriesCount);
+            _seriesX.Clear();
+            _seriesY.Clear();
+            _x = new float[0];
+            _y = new float[0];
+            Invalidate();
+        }
+
+        /// <summary>
+        /// Sets the next curve; once all curves of the last ResetChart are set, the next call starts over.
+        /// </summary>
+        public void SetXYData(float[] x, float[] y, bool redraw)
+        {
+            AddXYData(x, y, redraw);
+        }
+
+        public void AddXYData(float[] x, float[] y, bool redraw)
+        {
+            if (_seriesX.Count >= _seriesMax)
+            {
+                _seriesX.Clear();
+                _seriesY.Clear();
+            }
+            _seriesX.Add(x ?? new float[0]);
+            _seriesY.Add(y ?? new float[0]);
+            _x = _seriesX[0];
+            _y = _seriesY[0];
+            if (redraw)
+            {
+                Invalidate();
+            }
+        }
+
+        /// <summary>
+        /// A legend: one line per name in the colour of that curve.
+        /// </summary>
+        public Bitmap GenerateLegendBitmap(string[] names)
+        {
+            int lineHeight = Font.Height + 2;
+            int width = 30;
+            using (Bitmap probe = new Bitmap(1, 1))
+            using (Graphics pg = Graphics.FromImage(probe))
+            {
+                foreach (string name in names)
+                {
+                    width = System.Math.Max(width, (int)pg.MeasureString(name, Font).Width + 30);
+                }
+            }
+            Bitmap bmp = new Bitmap(width, System.Math.Max(1, lineHeight * names.Length));
+            using (Graphics g = Graphics.FromImage(bmp))
+            using (Brush text = new SolidBrush(ForeColor))
+            {
+                g.Clear(BackColor);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    using (Pen pen = new Pen(SeriesColors[i % SeriesColors.Length], 2))
+                    {
+                        g.DrawLine(pen, 2, i * lineHeight + lineHeight / 2, 22, i * lineHeight + lineHeight / 2);
+                    }
+                    g.DrawString(names[i], Font, text, 26, i * lineHeight);
+                }
+            }
+            return bmp;
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
@@ -75,18 +151,23 @@ namespace AlbeNex.LR.UI
             }
             g.DrawRectangle(Pens.Gray, plot);
 
+            System.Collections.Generic.List<float[]> xs = _seriesX.Count > 0 ? _seriesX : new System.Collections.Generic.List<float[]> { _x };
+            System.Collections.Generic.List<float[]> ys = _seriesX.Count > 0 ? _seriesY : new System.Collections.Generic.List<float[]> { _y };
             int n = PointCount;
             if (n == 0)
             {
                 return;
             }
             double xMin = double.MaxValue, xMax = double.MinValue, yMin = double.MaxValue, yMax = double.MinValue;
-            for (int i = 0; i < n; i++)
+            for (int s = 0; s < xs.Count; s++)
             {
-                xMin = System.Math.Min(xMin, _x[i]);
-                xMax = System.Math.Max(xMax, _x[i]);
-                yMin = System.Math.Min(yMin, _y[i]);
-                yMax = System.Math.Max(yMax, _y[i]);
+                for (int i = 0; i < System.Math.Min(xs[s].Length, ys[s].Length); i++)
+                {
+                    xMin = System.Math.Min(xMin, xs[s][i]);
+                    xMax = System.Math.Max(xMax, xs[s][i]);
+                    yMin = System.Math.Min(yMin, ys[s][i]);
+                    yMax = System.Math.Max(yMax, ys[s][i]);
+                }
             }
             xMax = System.Math.Max(xMax, MinXAxisMax);
             xMin -= XAxisLimitsBuffer;
@@ -106,22 +187,31 @@ namespace AlbeNex.LR.UI
                 g.DrawString(xMin.ToString("G4"), Font, text, plot.Left, plot.Bottom + 2);
                 g.DrawString(xMax.ToString("G4"), Font, text, plot.Right - 40, plot.Bottom + 2);
             }
-            PointF[] pts = new PointF[n];
-            for (int i = 0; i < n; i++)
+            for (int s = 0; s < xs.Count; s++)
             {
-                pts[i] = new PointF(
-                    (float)(plot.Left + (_x[i] - xMin) / (xMax - xMin) * plot.Width),
-                    (float)(plot.Bottom - (_y[i] - yMin) / (yMax - yMin) * plot.Height));
-            }
-            if (n > 1)
-            {
-                g.DrawLines(Pens.Blue, pts);
-            }
-            if (Markers || n == 1)
-            {
-                foreach (PointF p in pts)
+                n = System.Math.Min(xs[s].Length, ys[s].Length);
+                Color color = SeriesColors[s % SeriesColors.Length];
+                PointF[] pts = new PointF[n];
+                for (int i = 0; i < n; i++)
                 {
-                    g.FillRectangle(Brushes.Blue, p.X - 2, p.Y - 2, 4, 4);
+                    pts[i] = new PointF(
+                        (float)(plot.Left + (xs[s][i] - xMin) / (xMax - xMin) * plot.Width),
+                        (float)(plot.Bottom - (ys[s][i] - yMin) / (yMax - yMin) * plot.Height));
+                }
+                using (Pen pen = new Pen(color))
+                using (Brush brush = new SolidBrush(color))
+                {
+                    if (n > 1)
+                    {
+                        g.DrawLines(pen, pts);
+                    }
+                    if (Markers || n == 1)
+                    {
+                        foreach (PointF p in pts)
+                        {
+                            g.FillRectangle(brush, p.X - 2, p.Y - 2, 4, 4);
+                        }
+                    }
                 }
             }
         }
