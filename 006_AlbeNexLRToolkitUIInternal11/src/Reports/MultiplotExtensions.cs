@@ -5,6 +5,16 @@ namespace AlbeNex.LR.ToolkitUIInternal11.Reports
 {
     internal static class MultiplotExtensions
     {
+        /// <summary>Adds count new, empty plots to the multiplot (ScottPlot 5.0's AddPlots).</summary>
+        public static void AddPlots(this Multiplot p, int count)
+        {
+            for (int i = 0; i < count; i++)
+                p.Subplots.Add(new Plot());
+        }
+
+        /// <summary>The plot at the index, in the order the plots were added (ScottPlot 5.0's GetPlot).</summary>
+        public static Plot GetPlot(this Multiplot p, int index) => p.Subplots.GetPlot(index);
+
         /// <summary>
         /// Renders the multiplot to an in-memory bitmap and encodes it. The default is PNG, while
         /// the report passes Bmp.

@@ -138,7 +138,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Operations
                 DateTime timeStamp = DateTime.Now;
                 // One timestamp is taken for the folder and both file names, so a run's folder and
                 // files share the same date stamp.
-                _status.LogFolder = PathHelper.LrFolderWithDate(PathHelper.LrFilePath.Measurements, "Range" + calOrVerFull, Controller.HostName, timeStamp);
+                _status.LogFolder = Directory.CreateDirectory(Path.Combine(PathHelper.LrFolder(PathHelper.LrFilePath.Measurements, Controller.HostName), PathHelper.NameWithDate("Range" + calOrVerFull, Datetime: timeStamp, Host: Controller.HostName))).FullName;
                 _status.SummaryFileName = Path.Combine(_status.LogFolder, PathHelper.NameWithDate("Range" + calOrVerFull + "_Summary", ".csv", timeStamp));
                 _status.DataFileName = Path.Combine(_status.LogFolder, PathHelper.NameWithDate("Range" + calOrVerFull, ".rg" + calOrVerShort, timeStamp));
 
@@ -306,7 +306,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Operations
                                                 .Pause(TimeSpan.FromSeconds(2)).ToTrajectoryRequest();
                                         var options = new ScanPathAsyncOptions
                                         {
-                                            Compensations = IsCalibration ? Core.Compensations.None : Core.Compensations.All,
+                                            Compensations = IsCalibration ? Comm11.Core.Compensations.None : Comm11.Core.Compensations.All,
                                             EnableAdvancedFiltering = false
                                         };
                                         var scanPoints = await Controller.ScanPathAsync(tr, controllerLock, options);

@@ -456,7 +456,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels
                     // is skipped from the data set log because it is already there.
                     foreach (var logEntry in Status.DataSet.Log)
                     {
-                        AddLogMessage(logEntry.Message, logEntry.Level, logEntry.Time.ToDateTime(), skipDataSetLog: true, updateInfoBar: false);
+                        AddLogMessage(logEntry.Message, logEntry.Level.ToLogLevel(), logEntry.Time.ToDateTime(), skipDataSetLog: true, updateInfoBar: false);
                     }
 
                     RefreshUi();
@@ -926,7 +926,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels
                 Status.DataSet.Log.Add(new AlbeNex.LR.ToolkitUIInternal11.RangeCal.Proto.LogEntry
                 {
                     Time = DateTime.SpecifyKind(ts, DateTimeKind.Utc).ToTimestamp(),
-                    Level = level,
+                    Level = level.ToLogMessageLevel(),
                     Message = msg
                 });
             }
