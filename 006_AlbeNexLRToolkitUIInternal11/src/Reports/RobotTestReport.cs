@@ -363,10 +363,10 @@ internal partial class RobotTestReport(
     GetEnvSummary(AutoMeasurePlan plan)
   {
     // Prefer the plan-level collection start/end events.
-    var startEvent = plan.Plan.ImuLogEntries.FirstOrDefault(e => e.EventType == Proto.ImuLogEventType.CollectionStart);
+    var startEvent = plan.Plan.ImuLogEntries.FirstOrDefault(e => e.EventType == Proto.ImuLogEventType.Start);
     // Last end event is taken in case a collection was ended more than once; the first start event
     // is kept.
-    var endEvent = plan.Plan.ImuLogEntries.LastOrDefault(e => e.EventType == Proto.ImuLogEventType.CollectionEnd);
+    var endEvent = plan.Plan.ImuLogEntries.LastOrDefault(e => e.EventType == Proto.ImuLogEventType.Stop);
 
     // Per-ball environment readings and collection times for the fallback.
     var toolingBallResults = plan.Plan.Targets

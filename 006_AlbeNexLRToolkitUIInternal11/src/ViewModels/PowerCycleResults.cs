@@ -36,9 +36,9 @@ internal struct PowerCycleResults
     /// The property returns a copy of the tuple, so to bump one counter, read the tuple, change it
     /// and assign it back.
     /// </summary>
-    public (int Flipped, int HeadUpdated, int Discovered, int Connected, int CameraSystemReady, int TractData, 
-        int SaveSpotVideos, int TractError, 
-        (int FrontCamera, int BackCamera, int HeadCamera) SmartAttributeErrors) SuccessCounters { get; set; }
+    public (int VideoPingSuccesses, int VideoCaptureSuccesses, int BroadcastTimeSuccesses, int AvailableTimeSuccesses,
+        int ConnectSuccesses, int SelfTestSuccesses, int FlipTestSuccesses, int CompensationCodesCleared,
+        int CompensationCodesNotCleared, int HomingErrors) SuccessCounters { get; set; }
     
     public double BroadcastTimeAverage { get; set; }
     public double BroadcastTimeStandardDeviation { get; set; }

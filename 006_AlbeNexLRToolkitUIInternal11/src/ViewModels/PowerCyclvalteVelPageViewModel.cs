@@ -638,13 +638,13 @@ internal partial class PowerCyclvalteVelPageViewModel : ControllerViewModel, INa
             .Any(lr => lr.IpAddress == address.ToString());
 
     /// <summary>
-    /// This is true only when the first matching entry is Available or Connected. If there is no
+    /// This is true only when the first matching entry is Available. If there is no
     /// entry at all, FirstOrDefault gives false.
     /// </summary>
     private static bool LrAvailableForConnect(IPAddress address) =>
         Context.Instance.LrBroadcastInfoListener.OnlineLrs.CurrentList()
                 .Where(lr => lr.IpAddress == address.ToString())
-                .Select(lr => lr.Status is LrStatus.Available or LrStatus.Connected)
+                .Select(lr => lr.Status is LrStatus.Available)
                 .FirstOrDefault() is true;
 
     private async Task<bool?> WaitForLrNotBroadcastingAsync(IPAddress address)

@@ -265,7 +265,7 @@ internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavig
             i,
             radius,
             ((IAsArray<double>)aerNom).ToCsv("R"),
-            transform.ToString("R"),
+            transform.ToString("R", ","),
             quality,
             error == string.Empty ? "Success" : error));
     }

@@ -33,7 +33,7 @@ public sealed partial class Alpha3TestsPage : Page
     {
         // The page cannot work without the shared view model from the host, so construction fails
         // instead of continuing with nulls.
-        ScannerTesterViewModel = Lib.Host?.Services.GetService<ScannerTesterPageViewModel>() ?? throw ExceptionHelper.Log(new Exception("Improper initialization."), LogLevel.Error);
+        ScannerTesterViewModel = Lib.Host?.Services.GetService<ScannerTesterPageViewModel>() ?? throw ExceptionHelper.Log(new Exception("Improper initialization."), null!, LogLevel.Error);
         ViewModel = ScannerTesterViewModel.Alpha3Tests!;
         InitializeComponent();
     }

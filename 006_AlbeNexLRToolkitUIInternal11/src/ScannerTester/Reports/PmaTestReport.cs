@@ -920,8 +920,8 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
             }
             // Positions are unwrapped so a run that crosses ±π stays continuous for the fit and
             // the plot axis.
-            var initialShifted = Angle.Unwrap(initialPositionRad);
-            var reversedShifted = Angle.Unwrap(reversedPositionRad);
+            var initialShifted = Angle.Unwrap(initialPositionRad.ToArray()).ToList();
+            var reversedShifted = Angle.Unwrap(reversedPositionRad.ToArray()).ToList();
             double[]? initialOrder9 = null;
             double[]? reversedOrder9 = null;
             // An Order 9 fit is only tried with at least 19 samples, which matches 2·9+1 Fourier

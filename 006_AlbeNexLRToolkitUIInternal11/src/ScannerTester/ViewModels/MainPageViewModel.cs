@@ -260,7 +260,7 @@ internal partial class MainPageViewModel :
         // used here.
         var session = this._sessionService.ActiveSession!;
         this._lazyParent.Value.AddStatusMessage(
-            $"New test for PMA-{session.SerialNumber} started by {session.TechnicianName} at {session.JsonFilePath}");
+            $"New test for PMA-{session.SerialNumber} started by {session.TechnicianName} at {session.JsonFilePath}", "Main");
     }
 
     private bool CanBeginNewSession() =>
@@ -299,7 +299,7 @@ internal partial class MainPageViewModel :
             this._sessionService.LoadSession(file);
             var session = this._sessionService.ActiveSession!;
             this._lazyParent.Value.AddStatusMessage(
-                $"Loaded test for PMA-{session.SerialNumber} (started by {session.TechnicianName}) from {file}");
+                $"Loaded test for PMA-{session.SerialNumber} (started by {session.TechnicianName}) from {file}", "Main");
         }
         catch (Exception ex)
         {
@@ -322,7 +322,7 @@ internal partial class MainPageViewModel :
         var suggestedFolder = Path.GetDirectoryName(session.JsonFilePath) ?? this.PmaTestsBaseFolder();
         var defaultName = $"PMA-{session.SerialNumber}-Report";
 
-        var file = await this._uiService.SaveFile(new()
+        var file = await this._uiService.SaveFile(new OpenFileDialogOptions()
         {
             Folder = suggestedFolder,
             FileName = defaultName,
@@ -345,14 +345,14 @@ internal partial class MainPageViewModel :
         var result = new PmaTestReport(session, this.Controller).GenerateReport(file);
         if (result.Success)
         {
-            this._lazyParent.Value.AddStatusMessage("Report generated successfully.");
+            this._lazyParent.Value.AddStatusMessage("Report generated successfully.", "Main");
 
             // To show the report we need to open it with the user's PDF viewer.
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(file) { UseShellExecute = true });
         }
         else
         {
-            this._lazyParent.Value.AddStatusMessage($"Report generation failed: {result.StatusMessage}", "Main", LogLevel.Error);
+            this._lazyParent.Value.AddStatusMessage($"Report generation failed: {result.ErrorMessage}", "Main", LogLevel.Error);
         }
     }
 

@@ -473,7 +473,7 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
         // result at all.
         if (lrAz.Count < 2) return null;
 
-        var unwrapped = Angle.Unwrap(lrAz);
+        var unwrapped = Angle.Unwrap(lrAz.ToArray());
         double travelDeg = (unwrapped.Max() - unwrapped.Min()) * 180.0 / PI;
         // N points span N-1 steps, so a full sweep is expected to cover 360 - 360/N degrees. With
         // 36 points that is 350°.
@@ -517,7 +517,7 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
         // than a partial one.
         if (az.Count < 19) return null;
 
-        var unwrapped = Angle.Unwrap(az);
+        var unwrapped = Angle.Unwrap(az.ToArray());
         var residuals = FourierFit.Residuals(unwrapped, rss, 9);
         double start = unwrapped[0];
 
