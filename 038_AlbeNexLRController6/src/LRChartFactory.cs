@@ -77,7 +77,11 @@ namespace AlbeNex.LR.Controller6
         XAxisRadialRed,
         XAxisTangentialRed,
         SignalRadial,
-        SignalSurface
+        SignalSurface,
+        Cone,
+        ImageOutOfFocus,
+        ImageInFocus,
+        Spiral
     }
 
     /// <summary>

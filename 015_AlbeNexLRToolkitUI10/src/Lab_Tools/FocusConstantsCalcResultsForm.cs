@@ -131,7 +131,7 @@ namespace AlbeNex.LR.ToolkitUI10.Lab_Tools
 
         public string GetLocalStr( string strID )
         {
-            return Localizer.GetLocalStr( strID );
+            return ToolkitUI6.Localizer.GetLocalStr( strID );
         }
 
 

@@ -220,7 +220,7 @@ namespace AlbeNex.LR.ToolkitUI10.Lab_Tools
 
 		private void focusStageToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			ToolkitUI6.FocusStageForm frm = new ToolkitUI6.FocusStageForm();
+			ToolkitUI6.Lab_Tools.FocusStageForm frm = new ToolkitUI6.Lab_Tools.FocusStageForm();
 			frm.UI = this.UI;
 			frm.Controller = this.Controller;
 			frm.Show(this);

@@ -82,6 +82,44 @@ namespace AlbeNex.LR.Controller6.RobotQuickCal
         public IReadOnlyList<IRobotQuickCalMeasuredView> Views { get { return _views; } }
 
         /// <summary>
+        /// The views measured so far (the same list as Views).
+        /// </summary>
+        public IReadOnlyList<IRobotQuickCalMeasuredView> MeasuredViews { get { return _views; } }
+
+        /// <summary>
+        /// A context whose targets are the nominal points of a drive file: shiny 1-inch tooling
+        /// balls (radius 0.0127 m), measured from both sights.
+        /// </summary>
+        public RobotQuickCalContext(ClrController controller, CalDriveFile driveFile)
+            : this(controller, driveFile.Measurements.Select(m => m.PointNom), RobotQuickCalTargetType.ShinyTB, 0.0127, true)
+        {
+        }
+
+        /// <summary>
+        /// Restores a context from a robot quick calibration log: its targets and the views
+        /// already measured.
+        /// </summary>
+        public static RobotQuickCalContext FromJson(string json, ClrController controller)
+        {
+            var log = Newtonsoft.Json.JsonConvert.DeserializeObject<RobotQuickCalLog>(json);
+            var context = new RobotQuickCalContext(controller, log.Nominals, log.TargetType, log.Radius, log.BackSight);
+            if (log.MeasuredViews != null)
+            {
+                context._views.AddRange(log.MeasuredViews);
+            }
+            return context;
+        }
+
+        private class RobotQuickCalLog
+        {
+            public List<AsiPoint3D> Nominals { get; set; }
+            public RobotQuickCalTargetType TargetType { get; set; }
+            public double Radius { get; set; }
+            public bool BackSight { get; set; }
+            public List<RobotQuickCalMeasuredView> MeasuredViews { get; set; }
+        }
+
+        /// <summary>
         /// Measures every target of one view. The transform takes the nominals into the scanner's
         /// frame; without one they are taken as given in it.
         /// </summary>

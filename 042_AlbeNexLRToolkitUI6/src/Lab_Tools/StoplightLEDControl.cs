@@ -10,6 +10,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
     {
         Stoplight = 1, // Red/Yellow/Green
         SingleLight = 2,
+        Round = SingleLight,
     }
 
     public enum StoplightLEDState
@@ -21,6 +22,12 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         /// Values are distinct bits, so states can be OR-ed together; None (0) means no light is
         /// on.
         /// </summary>
-        Green = 0x4
+        Green = 0x4,
+
+        // The focus constants form's names: off, ready (red: nothing to add), measuring, success.
+        Off = None,
+        Ready = Red,
+        Measuring = Yellow,
+        Success = Green
     }
 }
