@@ -231,7 +231,7 @@ public partial class App : Application
             return;
         }
 
-        focusedController.Disconnect(throwIfShutdown: true);
+        focusedController.Disconnect();
         // The flag is set before Close is called again so the re-entrant Closing event returns
         // early instead of asking a second time.
         _closeConfirmed = true;
@@ -291,6 +291,9 @@ public partial class App : Application
 
             services.AddTransient<ShellViewModel>();
             services.AddTransient<ShellPage>();
+
+            services.AddTransient<UserLoginViewModel>();
+            services.AddTransient<UserLoginPage>();
 
             services.Configure<LocalSettingsOptions>(context.Configuration.GetSection(nameof(LocalSettingsOptions)));
 
@@ -396,8 +399,8 @@ public partial class App : Application
     private static async Task PromptForLaunchUserLevelAsync()
     {
         var requested = LaunchUserLevelParser.Parse(Environment.GetCommandLineArgs());
-        // Operator is treated as the default level, so no dialog is shown for it.
-        if (requested == UserLevel.Operator)
+        // Normal is the default level, so no dialog is shown for it.
+        if (requested == UserLevel.Normal)
             return;
 
         // MainWindow is read here after activation, so it returns the window already created.

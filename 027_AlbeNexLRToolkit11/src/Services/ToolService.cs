@@ -1,8 +1,5 @@
 using CommunityToolkit.Mvvm.Messaging;
-using AlbeNex.LR.Common11.LrControllers;
-using AlbeNex.LR.Common11.Messages;
 using AlbeNex.LR.Common11.Settings.Config;
-using AlbeNex.LR.Common11.Settings.DataStorage;
 using AlbeNex.LR.Toolkit11.Contracts.Services;
 using AlbeNex.LR.ToolkitUI11.Models;
 using AlbeNex.LR.UI11.ViewModels;
@@ -35,7 +32,7 @@ internal class ToolService : IToolService
 
     /// <summary>
     /// Tools without a UserLevel keep the ToolDefinition default; only the spectrum (Developer) and
-    /// MCM DB (Proctor) set one.
+    /// MCM DB (Production) set one.
     /// </summary>
     private static IEnumerable<ToolDefinition> AllTools()
     {
@@ -97,7 +94,7 @@ internal class ToolService : IToolService
                     SymbolName = "Refresh",
                     ViewModelType = typeof(McmPageViewModel),
                     Description = "Access MCM Database",
-                    UserLevel = UserLevel.Proctor
+                    UserLevel = UserLevel.Production
                 },
             new ToolDefinition
             {

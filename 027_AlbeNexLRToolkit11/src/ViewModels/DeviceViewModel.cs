@@ -12,6 +12,7 @@ using AlbeNex.LR.Comm11.Messaging;
 using AlbeNex.LR.Comm11.Operations;
 using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Utils;
+using AlbeNex.LR.Common11.Settings.Config;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.Pages;

@@ -15,7 +15,6 @@ using AlbeNex.LR.ToolkitUI11.ViewModels;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.ViewModels;
-using AlbeNex.LR.UI11.Views;
 
 using System.Collections.ObjectModel;
 
@@ -27,7 +26,6 @@ namespace AlbeNex.LR.Toolkit11.ViewModels;
 /// Page of health-check tool tiles, limited to entries whose required level does not exceed the
 /// current user level.
 /// </summary>
-[WinRT.WinRTExposedType(typeof(WinRT.AlbeNex_LR_Toolkit11VtableClasses.AlbeNex_LR_Toolkit11_ViewModels_MeasureViewModelWinRTTypeDetails))]
 [global::WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.Data.INotifyPropertyChanged")]
 internal class HealthViewModel : ObservableRecipient, INavigationAware
 {

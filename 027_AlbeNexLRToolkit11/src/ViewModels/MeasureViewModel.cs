@@ -15,7 +15,6 @@ using AlbeNex.LR.ToolkitUI11.ViewModels;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.ViewModels;
-using AlbeNex.LR.UI11.Views;
 
 using System.Collections.ObjectModel;
 
@@ -23,7 +22,6 @@ namespace AlbeNex.LR.Toolkit11.ViewModels;
 /// <summary>
 /// Page of measuring tool tiles, filtered by user level the same way as the health page.
 /// </summary>
-[WinRT.WinRTExposedType(typeof(WinRT.AlbeNex_LR_Toolkit11VtableClasses.AlbeNex_LR_Toolkit11_ViewModels_MeasureViewModelWinRTTypeDetails))]
 [global::WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.Data.INotifyPropertyChanged")]
 internal class MeasureViewModel : ObservableRecipient, INavigationAware
 {

@@ -10,7 +10,6 @@ using AlbeNex.LR.Toolkit11.Contracts.Services;
 using AlbeNex.LR.Toolkit11.Views;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.ViewModels;
-using AlbeNex.LR.UI11.Views;
 
 namespace AlbeNex.LR.Toolkit11.ViewModels;
 

@@ -15,7 +15,6 @@ using AlbeNex.LR.ToolkitUI11.ViewModels;
 using AlbeNex.LR.UI11.Contracts.Services;
 using AlbeNex.LR.UI11.Contracts.ViewModels;
 using AlbeNex.LR.UI11.ViewModels;
-using AlbeNex.LR.UI11.Views;
 
 using System.Collections.ObjectModel;
 
@@ -34,7 +33,9 @@ internal class ToolsViewModel : ObservableRecipient, INavigationAware
         typeof(AngleCalPageViewModel),
         typeof(FirmwarvalteVelPageViewModel),
         typeof(NetworkConfigPageViewModel),
+#if FIRMWARE_MAINTENANCE // left out of 020's build until its view model is complete
         typeof(FirmwareMaintenancePageViewModel),
+#endif
         typeof(ToolkitUIInternal11.ViewModels.HomePageViewModel),
         typeof(B89PageViewModel),
         typeof(FrequencySpectrumPageViewModel),
