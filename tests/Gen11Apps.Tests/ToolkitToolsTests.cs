@@ -1,0 +1,39 @@
+using AlbeNex.LR.Comm11;
+using AlbeNex.LR.Common11.Settings.Config;
+using AlbeNex.LR.Toolkit11.Services;
+using AlbeNex.LR.Toolkit11.ViewModels;
+using Xunit;
+
+namespace Gen11Apps.Tests;
+
+/// <summary>
+/// The Toolkit11 plug-in tools: ToolEnumeratorService loads the 020 and 006 tool providers found
+/// beside the program and adds their tiles to the tool service; the Tools page shows those the
+/// current user level allows, in its own order.
+/// </summary>
+public class ToolkitToolsTests
+{
+    [Fact]
+    public async Task ToolsPageShowsThePluginToolsOfTheUserLevel()
+    {
+        var enumerator = new ToolEnumeratorService();
+        enumerator.FindToolProviderAssemblies(AppContext.BaseDirectory);
+        var toolService = new ToolService();
+        enumerator.RegisterTools(toolService);
+
+        Assert.Equal(
+            ["AlbeNex.LR.ToolkitUI11.ToolkitToolProvider", "AlbeNex.LR.ToolkitUIInternal11.ToolkitToolProvider"],
+            enumerator.Providers.Select(p => p.GetType().FullName));
+        var allNames = (await toolService.GetContentGridDataAsync()).Select(t => t.Name).ToList();
+        Assert.Contains("Range Cal", allNames);
+        Assert.Contains("Focus Stage", allNames);
+
+        Assert.Equal(UserLevel.Normal, Context.Instance.CurrentUserLevel);
+        var tools = new ToolsViewModel(null!, null!, toolService);
+        tools.OnNavigatedTo(null!);
+
+        Assert.Equal(
+            ["Drive File", "Firmware Control", "Network Configuration", "Home Axes", "B89"],
+            tools.Source.Select(t => t.Name));
+    }
+}
