@@ -1,5 +1,8 @@
+using Microsoft.Extensions.DependencyInjection;
+using AlbeNex.LR.AriesClient.Core;
 using AlbeNex.LR.Comm11;
 using AlbeNex.LR.Common11.Settings.Config;
+using AlbeNex.LR.KeysightClient.Core;
 using AlbeNex.LR.Toolkit11.Services;
 using AlbeNex.LR.Toolkit11.ViewModels;
 using Xunit;
@@ -35,5 +38,30 @@ public class ToolkitToolsTests
         Assert.Equal(
             ["Drive File", "Firmware Control", "Network Configuration", "Home Axes", "B89"],
             tools.Source.Select(t => t.Name));
+    }
+
+    [Fact]
+    public void PluginViewModelsServicesAndPagesAreRegistered()
+    {
+        var enumerator = new ToolEnumeratorService();
+        enumerator.FindToolProviderAssemblies(AppContext.BaseDirectory);
+        var services = new ServiceCollection();
+        enumerator.RegisterServices(services);
+        var pages = new AlbeNex.LR.UI11.Services.PageService();
+        enumerator.RegisterPages(pages);
+
+        Assert.Equal(typeof(AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Pages.RangeCalibrationPage),
+            pages.GetPageType(typeof(AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels.RangeCalibrationPageViewModel)));
+        Assert.Equal(typeof(AlbeNex.LR.ToolkitUI11.Pages.AutofocusPage),
+            pages.GetPageType(typeof(AlbeNex.LR.ToolkitUI11.ViewModels.AutofocusPageViewModel)));
+
+        // The range-cal pages ask for the concrete controllers; the interfaces answer with the
+        // last type registered for them, the simulators.
+        using var provider = services.BuildServiceProvider();
+        var rail = provider.GetRequiredService<AriesController>();
+        Assert.Same(rail, provider.GetRequiredService<AriesController>());
+        Assert.NotNull(provider.GetService<KeysightController>());
+        Assert.IsType<AriesControllerSimulator>(provider.GetRequiredService<ICalibrationRailController>());
+        Assert.IsType<KeysightControllerSimulator>(provider.GetRequiredService<ICalibrationInterferometerController>());
     }
 }
