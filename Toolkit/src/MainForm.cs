@@ -92,6 +92,10 @@ namespace AlbeNex.LR.Toolkit
             UpdateMenu();
         }
 
+        // Any model gives the generation-6/10 controller; the LR's own type is read once connected.
+        // (Unknown is no choice: 022 makes None an alias of Unknown, and None gets no controller.)
+        private const ScannerType ControllerModel = ScannerType.MV450;
+
         internal ToolkitContext Context { get; }
 
         internal List<object> PlugIns { get; } = new List<object>();
@@ -125,7 +129,7 @@ namespace AlbeNex.LR.Toolkit
         internal bool Connect(string host, int port, int timeoutMsec)
         {
             Disconnect();
-            var controller = ControllerFactory.Create(ScannerType.Unknown);
+            var controller = ControllerFactory.Create(ControllerModel);
             var ui = ClrUIFactory.Create(controller);
             if (ui == null)
                 return false;
@@ -143,7 +147,7 @@ namespace AlbeNex.LR.Toolkit
         private void ConnectDialog()
         {
             Disconnect();
-            var controller = ControllerFactory.Create(ScannerType.Unknown);
+            var controller = ControllerFactory.Create(ControllerModel);
             var ui = ClrUIFactory.Create(controller);
             if (ui == null)
                 return;
@@ -152,11 +156,33 @@ namespace AlbeNex.LR.Toolkit
                 Attach(controller, ui);
         }
 
+        /// <summary>
+        /// ToolkitUI10 holds a WPF window (robot quick calibration); where WPF is missing (Mono)
+        /// the type cannot load, and the generation-6 ToolkitUI serves the LR instead.
+        /// </summary>
+        private static IToolkitUI CreateToolkitUI10(IClrUIInternal uiInternal)
+        {
+            try
+            {
+                return NewToolkitUI10(uiInternal);
+            }
+            catch (TypeLoadException)
+            {
+                return new ToolkitUI6.ToolkitUI(uiInternal);
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static IToolkitUI NewToolkitUI10(IClrUIInternal uiInternal)
+        {
+            return new ToolkitUI10.ToolkitUI(uiInternal);
+        }
+
         private void Attach(IClrController controller, IClrUI ui)
         {
             var uiInternal = (IClrUIInternal)ui;
             IToolkitUI toolkitUI = controller.Session.ScannerType.IsG4Plus()
-                ? new ToolkitUI10.ToolkitUI(uiInternal)
+                ? CreateToolkitUI10(uiInternal)
                 : new ToolkitUI6.ToolkitUI(uiInternal);
             Context.Change(controller, ui, toolkitUI);
             controller.Session.Connection.OnDisconnect += Connection_OnDisconnect;

@@ -39,7 +39,8 @@ namespace AlbeNex.LR.Toolkit
             {
                 form.LoadPlugIns(new PlugInLoader().Load(folders));
                 if (host.Length > 0)
-                    form.Shown += (s, e) => form.Connect(host, port, timeout);
+                    // Mono's Form does not raise Shown under Application.Run: connect once the loop runs.
+                    form.Load += (s, e) => form.BeginInvoke(new Action(() => form.Connect(host, port, timeout)));
                 Application.Run(form);
             }
         }
