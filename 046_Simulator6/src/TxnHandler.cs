@@ -556,6 +556,7 @@ namespace Simulator6
 						break;
 					}
 					case ClrCode.REFRACTI_CORRECTION:
+					case ClrCode.SigProc:
 					{
 						ITxn tx				= new TxnClrSigProc();
 						new ClrTransaction(tx, txnBuffer);

@@ -39,7 +39,7 @@ namespace AlbeNex.LR.Toolkit
             {
                 form.LoadPlugIns(new PlugInLoader().Load(folders));
                 if (host.Length > 0)
-                    // Mono's Form does not raise Shown under Application.Run: connect once the loop runs.
+                    // Connect once the message loop runs and the window is up.
                     form.Load += (s, e) => form.BeginInvoke(new Action(() => form.Connect(host, port, timeout)));
                 Application.Run(form);
             }
