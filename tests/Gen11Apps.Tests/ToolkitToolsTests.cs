@@ -65,3 +65,23 @@ public class ToolkitToolsTests
         Assert.IsType<KeysightControllerSimulator>(provider.GetRequiredService<ICalibrationInterferometerController>());
     }
 }
+
+/// <summary>The toolkit's PDF reports, written with MigraDocCore through the shared report base.</summary>
+public class ToolkitReportTests
+{
+    [Fact]
+    public void PowerCycleReportIsWrittenAsPdf()
+    {
+        var results = new AlbeNex.LR.ToolkitUIInternal11.ViewModels.PowerCycleResults(3, "LR-TEST", new Dictionary<string, string> { ["Host Name"] = "LR-TEST" })
+        {
+            IterationsComplete = 3,
+            DataCollectionStop = DateTime.Now,
+        };
+        var file = Path.Combine(Path.GetTempPath(), "powercycle-" + Guid.NewGuid().ToString("N") + ".pdf");
+
+        var (success, error) = new AlbeNex.LR.ToolkitUIInternal11.Reports.PowerCycleReport(results).GenerateReport(file);
+
+        Assert.True(success, error);
+        Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(file), 0, 4));
+    }
+}

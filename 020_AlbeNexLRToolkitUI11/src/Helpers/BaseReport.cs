@@ -338,7 +338,7 @@ internal abstract class BaseReport
         var renderer = new PdfDocumentRenderer
         {
             Document = _doc,
-            PdfDocument = { PageLayout = PdfPageLayout.SinglePage, ViewerPreferences = { FitWindow = true } },
+            PdfDocument = new PdfDocument { PageLayout = PdfPageLayout.SinglePage, ViewerPreferences = { FitWindow = true } },
         };
         renderer.RenderDocument();
         renderer.PdfDocument.Save(filename);
