@@ -304,6 +304,7 @@ namespace AlbeNex.LR.Comm6
 
                     // Optics Setup
                     case ClrCode.ClrGetSignalProcessing:
+                    case ClrCode.SigProc:
                     case ClrCode.ClrGetLensConfiguration:
                     case ClrCode.ClrGetPmac2LensConfiguration:
                         txn = new TxnClrSigProc();
