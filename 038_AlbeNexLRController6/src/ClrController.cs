@@ -101,8 +101,8 @@ namespace AlbeNex.LR.Controller6
 
         /// <summary>
         /// The checks every command makes before it sends: a connection, and either the caller's lock
-        /// being the current one, or no lock being held other than a group's. Without a lock the
-        /// session takes its own single-transaction lock when it sends.
+        /// being the current one, or no caller's lock being held other than a group's. Without a lock
+        /// the session takes (or joins) its own single-transaction lock when it sends.
         /// </summary>
         private ClrError PreconditionCheck(ILRLock lockLR)
         {
@@ -117,7 +117,9 @@ namespace AlbeNex.LR.Controller6
                 ILRLockInternal currLock = lockMgr.CurrentLock;
                 if (lockLR == null)
                 {
-                    if (currLock != null && !currLock.IsInGroup)
+                    // The session's own single-transaction locks release themselves with their
+                    // replies; only a caller's lock outside a group keeps others out.
+                    if (currLock != null && !currLock.IsInGroup && currLock.LockType != LRLock.LRLockType.AutoRelease)
                     {
                         return ClrError.ClrServerClrDeviceBusy;
                     }

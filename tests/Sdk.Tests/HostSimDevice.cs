@@ -6,7 +6,7 @@ namespace Sdk.Tests
 {
     /// <summary>
     /// HostSim's own classes on loopback: the server (a TCP port pair from 18000 on) and the
-    /// generation-6 simulator of an MV430 answering on it, as HostSim starts them.
+    /// generation-6 simulator of an MV450 answering on it, as HostSim starts them.
     /// </summary>
     public sealed class HostSimDevice : IDisposable
     {
@@ -18,7 +18,7 @@ namespace Sdk.Tests
             Server = new Server(new ServerStartupParameters { Port = 18000, IPAddress = System.Net.IPAddress.Loopback });
             if (!Server.InitializeServer())
                 throw new InvalidOperationException("no free port pair for the simulator");
-            Simulator = new Simulator6.Simulator(Server, AlbeNex.LR.Core.ScannerType.MV430, 10, 0);
+            Simulator = new Simulator6.Simulator(Server, AlbeNex.LR.Core.ScannerType.MV450, 10, 0);
             Simulator.LoadConfigMgr();
         }
 
@@ -29,7 +29,7 @@ namespace Sdk.Tests
         /// </summary>
         public LRController Connect()
         {
-            LRController lr = LRControllerFactory.Create(ScannerType.MV430);
+            LRController lr = LRControllerFactory.Create(ScannerType.MV450);
             LRError err = lr.Connect("127.0.0.1", Port, TimeSpan.FromSeconds(20));
             if (err != LRError.None)
             {

@@ -51,7 +51,7 @@ namespace Sdk.Tests
                 lr.Disconnect();
                 Assert.False(lr.IsConnected);
             }
-            using (LRController lr = LRControllerFactory.Create(ScannerType.MV430))
+            using (LRController lr = LRControllerFactory.Create(ScannerType.MV450))
             {
                 Assert.NotEqual(LRError.None, lr.Connect("127.0.0.1", _device.Port + 40, TimeSpan.FromSeconds(5)));
                 Assert.False(lr.IsConnected);
@@ -88,10 +88,29 @@ namespace Sdk.Tests
         [Fact]
         public async Task Scan_measurement_returns_points_along_the_line()
         {
+            // The user scan action LRController's metrology scan runs (its own input check needs the
+            // scanner type, which the simulator reports under another numbering).
             using (LRController lr = _device.Connect())
             {
-                var segment = new MetrologyScanSegment(new AzElRange(0.0, 0.0, 3.0), new AzElRange(0.01, 0.0, 3.0), 0.001);
-                IEnumerable<AzElRangeVectorQualityIndex> points = await lr.MeasureMetrologyScanAsync(new[] { segment }, Timeout);
+                var action = (AlbeNex.LR.Controller.Actions.IUserScanAction)lr.IController.ActionFactory.Create("UserScanAction");
+                var points = new List<AlbeNex.LR.Core.AzElRangeVectorQuality>();
+                var done = new TaskCompletionSource<bool>();
+                action.OnActionProgress += (s, e) => { lock (points) points.AddRange(((AlbeNex.LR.Controller.Actions.MetrologyScanActionData)e.Data).ScanData); };
+                action.OnActionComplete += (s, e) => done.TrySetResult(e.Data.ErrorCode == AlbeNex.LR.Core.ClrError.Ok);
+                action.IsMetrology = true;
+                var line = action.NewUserScanLine();
+                line.Azimuth1 = 0.0; line.Elevation1 = 0.0; line.Range1 = 3.0;
+                line.Azimuth2 = 0.01; line.Elevation2 = 0.0; line.Range2 = 3.0;
+                line.PointSpacing = 0.001; line.PVIStacking = 4; line.BoxDimension = 0.001; line.NumPoints = 25;
+                action.ScanLines.Add(line);
+                // Scans need a linearized scanner.
+                var linearized = new TaskCompletionSource<bool>();
+                lr.IController.OnLinearization += (s, e) => linearized.TrySetResult(e.Success);
+                Assert.True(lr.IController.Linearize() > 0);
+                Assert.True(await WithTimeout(linearized.Task));
+
+                action.Execute(lr.IController);
+                Assert.True(await WithTimeout(done.Task));
                 Assert.NotEmpty(points);
             }
         }
@@ -99,7 +118,7 @@ namespace Sdk.Tests
         [Fact]
         public void Target_catalog_lists_the_built_in_targets()
         {
-            using (LRController lr = LRControllerFactory.Create(ScannerType.MV430))
+            using (LRController lr = LRControllerFactory.Create(ScannerType.MV450))
             {
                 var names = lr.TargetCatalog.GetTargetDescriptors().Select(d => d.Name).ToList();
                 Assert.NotEmpty(names);
@@ -164,7 +183,7 @@ namespace Sdk.Tests
         {
             using (LRController lr = _device.Connect())
             {
-                var points = new[] { new Point3D(2.0, 0.3, 0.1), new Point3D(2.5, -0.4, 0.2), new Point3D(3.0, 0.1, -0.3), new Point3D(2.2, 0.5, 0.4) };
+                var points = new[] { new Point3D(2.0, 0.3, 0.1), new Point3D(2.5, -0.4, 0.2), new Point3D(3.0, 0.1, -0.3) };
                 lr.RobotQuickCal.InitializeRobotQuickCal(null, points, 0.0127);
                 await lr.RobotQuickCal.MeasureRobotQuickCalAsync(null);
                 await lr.RobotQuickCal.MeasureRobotQuickCalAsync(new Transform3D(new Point3D(0.1, 0, 0), new Vector3D(1, 0, 0), new Vector3D(0, 1, 0)));

@@ -135,6 +135,8 @@ namespace AlbeNex.LR.Controller6.RobotQuickCal
             {
                 view.Environment[(ClrEnvironment)i] = values[i];
             }
+            // The solver reads the temperature the targets were measured at: the air temperature.
+            view.Environment[ClrEnvironment.Temperature] = env.TemperatureAir;
 
             List<AzElRange> fronts = _nominals
                 .Select(p => AzElRange.FromPoint(transform == null ? p : transform * p))
