@@ -1,7 +1,7 @@
 // Gauging Engine example: imports a CSV measurement plan and a PolyWorks feature file, writes both
 // back out (CSV and schema-validated JSON), optimizes the target order and asks an LR (HostSim) to
 // measure the targets, which the GE licence check refuses without a licence.
-// Usage: GaugingEngineExample [host] [port]   (default 127.0.0.1 8000)
+// Usage: GaugingEngineExample [host] [port]   (default 127.0.0.1 8000, HostSim's first port)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +60,8 @@ namespace GaugingEngineExample
             Console.WriteLine("Optimized order: {0}", string.Join(", ", optimized.Select(t => t.Name)));
 
             // 5. Measure on the LR: refused by the GE licence check
-            using (LRController lr = LRControllerFactory.Create(ScannerType.MV430))
+            LRController lr = LRControllerFactory.Create(ScannerType.MV430);
+            try
             {
                 LRError err = lr.Connect(host, port, TimeSpan.FromSeconds(20));
                 Console.WriteLine("Connect {0}:{1} -> {2}", host, port, err);
@@ -79,6 +80,18 @@ namespace GaugingEngineExample
                     {
                         Console.WriteLine("MeasureTargetList refused: {0}", ex.Message);
                     }
+                }
+            }
+            finally
+            {
+                try
+                {
+                    lr.Dispose();
+                }
+                catch (Exception ex)
+                {
+                    // The LR UI layer closes its WPF windows on dispose, which Mono cannot load.
+                    Console.WriteLine("LRController.Dispose failed: {0}", ex.Message);
                 }
             }
             return 0;
