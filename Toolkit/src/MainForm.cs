@@ -202,7 +202,17 @@ namespace AlbeNex.LR.Toolkit
         {
             if (Context.Controller == null)
                 return;
-            Context.UI?.CloseAllForms();
+            try
+            {
+                Context.UI?.CloseAllForms();
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                // The form tracker also closes WPF windows; where WPF is missing (Mono) the tool
+                // windows are closed here.
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != this).ToList())
+                    form.Close();
+            }
             var connection = Context.Controller.Session?.Connection;
             if (connection != null)
             {
