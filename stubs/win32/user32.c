@@ -11,6 +11,7 @@
  * - SetWindowsHookEx / UnhookWindowsHookEx / CallNextHookEx: hooks are recorded and removed, but X11
  *   gives no keyboard hooks, so no hook procedure is ever called.
  * - GetUserName: the login name of the process's user.
+ * - advapi32 registry calls: see the bottom of the file.
  */
 #include <stdint.h>
 #include <stdlib.h>
@@ -220,4 +221,165 @@ int GetUserName(char *buf, unsigned int *size)
     memcpy(buf, name, n + 1);
     *size = (unsigned int)(n + 1);
     return 1;
+}
+
+/*
+ * advapi32 registry calls (RegOpenKeyEx, RegCreateKeyEx, RegQueryValueEx, RegSetValueEx,
+ * RegCloseKey) for the predefined HKEY_LOCAL_MACHINE / HKEY_CURRENT_USER roots: they go to Mono's
+ * own registry (Microsoft.Win32.Registry), the same store the managed Registry class uses. A key
+ * handle is a GC handle of the RegistryKey. Values are REG_SZ (1) strings or REG_BINARY (3) bytes.
+ */
+#include <mono/metadata/appdomain.h>
+
+#define ERROR_SUCCESS 0
+#define ERROR_FILE_NOT_FOUND 2
+#define ERROR_MORE_DATA 234
+
+static MonoImage *corlib_image(void)
+{
+    return mono_get_corlib();
+}
+
+static MonoClass *registry_class(const char *name)
+{
+    return mono_class_from_name(corlib_image(), "Microsoft.Win32", name);
+}
+
+static MonoObject *root_key(uintptr_t hKey)
+{
+    MonoClass *reg = registry_class("Registry");
+    MonoClassField *f;
+    MonoObject *value = NULL;
+    const char *field = NULL;
+    if (hKey == 0x80000002u) field = "LocalMachine";
+    else if (hKey == 0x80000001u) field = "CurrentUser";
+    if (reg == NULL || field == NULL)
+        return NULL;
+    mono_class_init(reg);
+    f = mono_class_get_field_from_name(reg, field);
+    if (f == NULL)
+        return NULL;
+    mono_field_static_get_value(mono_class_vtable(mono_domain_get(), reg), f, &value);
+    return value;
+}
+
+static MonoObject *key_of(uintptr_t h)
+{
+    if (h >= 0x80000000u)
+        return root_key(h);
+    return h ? mono_gchandle_get_target((uint32_t)h) : NULL;
+}
+
+static int open_key(uintptr_t hKey, const char *subKey, int create, uintptr_t *result)
+{
+    MonoObject *parent = key_of(hKey);
+    MonoObject *exc = NULL;
+    MonoObject *key;
+    MonoMethod *m;
+    void *args[2];
+    MonoBoolean writable = 1;
+    if (parent == NULL)
+        return ERROR_FILE_NOT_FOUND;
+    if (create)
+    {
+        m = mono_class_get_method_from_name(registry_class("RegistryKey"), "CreateSubKey", 1);
+        args[0] = mono_string_new(mono_domain_get(), subKey);
+    }
+    else
+    {
+        m = mono_class_get_method_from_name(registry_class("RegistryKey"), "OpenSubKey", 2);
+        args[0] = mono_string_new(mono_domain_get(), subKey);
+        args[1] = &writable;
+    }
+    key = mono_runtime_invoke(m, parent, args, &exc);
+    if (exc != NULL || key == NULL)
+        return ERROR_FILE_NOT_FOUND;
+    *result = mono_gchandle_new(key, 0);
+    return ERROR_SUCCESS;
+}
+
+int RegOpenKeyEx(uintptr_t hKey, const char *subKey, int options, int sam, uintptr_t *result)
+{
+    *result = 0;
+    return open_key(hKey, subKey, 0, result);
+}
+
+int RegCreateKeyEx(uintptr_t hKey, const char *subKey, unsigned int reserved, const char *cls, int options, int sam, void *security, uintptr_t *result, uintptr_t *disposition)
+{
+    *result = 0;
+    if (disposition) *disposition = 0;
+    return open_key(hKey, subKey, 1, result);
+}
+
+unsigned int RegQueryValueEx(uintptr_t h, const char *name, unsigned int reserved, unsigned int *type, unsigned char *data, unsigned int *size)
+{
+    MonoObject *key = key_of(h);
+    MonoMethod *m = mono_class_get_method_from_name(registry_class("RegistryKey"), "GetValue", 1);
+    MonoObject *exc = NULL, *value;
+    void *args[1];
+    MonoClass *vc;
+    if (key == NULL || m == NULL)
+        return ERROR_FILE_NOT_FOUND;
+    args[0] = mono_string_new(mono_domain_get(), name ? name : "");
+    value = mono_runtime_invoke(m, key, args, &exc);
+    if (exc != NULL || value == NULL)
+        return ERROR_FILE_NOT_FOUND;
+    vc = mono_object_get_class(value);
+    if (vc == mono_get_string_class())
+    {
+        char *s = mono_string_to_utf8((MonoString *)value);
+        unsigned int n = (unsigned int)strlen(s) + 1;
+        if (type) *type = 1;
+        if (data == NULL || *size < n) { *size = n; mono_free(s); return data == NULL ? ERROR_SUCCESS : ERROR_MORE_DATA; }
+        memcpy(data, s, n); *size = n; mono_free(s);
+        return ERROR_SUCCESS;
+    }
+    if (mono_class_get_rank(vc) == 1)
+    {
+        MonoArray *arr = (MonoArray *)value;
+        unsigned int n = (unsigned int)mono_array_length(arr);
+        if (type) *type = 3;
+        if (data == NULL || *size < n) { *size = n; return data == NULL ? ERROR_SUCCESS : ERROR_MORE_DATA; }
+        memcpy(data, mono_array_addr(arr, unsigned char, 0), n); *size = n;
+        return ERROR_SUCCESS;
+    }
+    return ERROR_FILE_NOT_FOUND;
+}
+
+unsigned int RegSetValueEx(uintptr_t h, const char *name, unsigned int reserved, unsigned int type, const unsigned char *data, int size)
+{
+    MonoObject *key = key_of(h);
+    MonoMethod *m = mono_class_get_method_from_name(registry_class("RegistryKey"), "SetValue", 2);
+    MonoObject *exc = NULL;
+    void *args[2];
+    if (key == NULL || m == NULL)
+        return ERROR_FILE_NOT_FOUND;
+    args[0] = mono_string_new(mono_domain_get(), name ? name : "");
+    if (type == 1)
+    {
+        args[1] = mono_string_new(mono_domain_get(), (const char *)data);
+    }
+    else
+    {
+        MonoArray *arr = mono_array_new(mono_domain_get(), mono_get_byte_class(), size);
+        memcpy(mono_array_addr(arr, unsigned char, 0), data, size);
+        args[1] = arr;
+    }
+    mono_runtime_invoke(m, key, args, &exc);
+    return exc == NULL ? ERROR_SUCCESS : ERROR_FILE_NOT_FOUND;
+}
+
+int RegCloseKey(uintptr_t h)
+{
+    MonoObject *key;
+    MonoMethod *m;
+    MonoObject *exc = NULL;
+    if (h == 0 || h >= 0x80000000u)
+        return ERROR_SUCCESS;
+    key = mono_gchandle_get_target((uint32_t)h);
+    m = mono_class_get_method_from_name(registry_class("RegistryKey"), "Close", 0);
+    if (key != NULL && m != NULL)
+        mono_runtime_invoke(m, key, NULL, &exc);
+    mono_gchandle_free((uint32_t)h);
+    return ERROR_SUCCESS;
 }

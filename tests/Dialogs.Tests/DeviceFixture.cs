@@ -38,7 +38,7 @@ namespace Dialogs.Tests
 
         public void Dispose()
         {
-            UI.CloseAllForms();
+            // (ClrUI.CloseAllForms goes through FormTracker, which needs WPF: not under Mono)
             Controller.Session.Connection.Disconnect();
             UI.Dispose();
             Host.Close();

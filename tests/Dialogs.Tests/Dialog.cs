@@ -45,6 +45,25 @@ namespace Dialogs.Tests
             return result;
         }
 
+        /// <summary>
+        /// Closes every message box that comes up while the returned timer runs, keeping its
+        /// text in messages.
+        /// </summary>
+        public static Timer DismissMessageBoxes(System.Collections.Generic.List<string> messages)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                {
+                    messages.Add(string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)) + " " + f.Text);
+                    f.Close();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
         public static T Find<T>(Control root, string name) where T : Control
         {
             return root.Controls.Find(name, true).OfType<T>().FirstOrDefault();

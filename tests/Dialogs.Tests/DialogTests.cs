@@ -78,13 +78,18 @@ namespace Dialogs.Tests
         public void UserLevelDialogRefusesAWrongPassword()
         {
             UserLevel before = _dev.Controller.Session.CurrentUserLevel;
-            Dialog.Inspect<UserLevelForm>(() => _dev.UI.ShowChangeUserLevelModal(), f =>
+            var messages = new System.Collections.Generic.List<string>();
+            using (Dialog.DismissMessageBoxes(messages))
             {
-                Dialog.Find<RadioButton>(f, "radioAdvanced").Checked = true;
-                Dialog.Find<TextBox>(f, "txtPwdAdvanced").Text = "not the password";
-                Dialog.Find<Button>(f, "btnChange").PerformClick();
-                return true;
-            });
+                Dialog.Inspect<UserLevelForm>(() => _dev.UI.ShowChangeUserLevelModal(), f =>
+                {
+                    Dialog.Find<RadioButton>(f, "radioAdvanced").Checked = true;
+                    Dialog.Find<TextBoxBase>(f, "txtPwdAdvanced").Text = "not the password";
+                    f.BeginInvoke(new Action(() => Dialog.Find<Button>(f, "btnChange").PerformClick()));
+                    return messages.Count > 0;
+                });
+            }
+            Assert.NotEmpty(messages);
             Assert.Equal(before, _dev.Controller.Session.CurrentUserLevel);
             Assert.NotEqual(UserLevel.Advanced, _dev.Controller.Session.CurrentUserLevel);
         }
