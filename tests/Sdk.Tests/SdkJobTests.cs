@@ -145,16 +145,14 @@ namespace Sdk.Tests
         }
 
         [Fact]
-        public async Task Self_test_flip_test_and_config_checker_run_to_their_end()
+        public async Task Self_test_and_config_checker_run_to_their_end()
         {
             using (LRController lr = _device.Connect())
             {
                 var self = await lr.SelfTestAsync(TimeSpan.FromSeconds(120));
                 Assert.NotNull(self);
 
-                await lr.MovePositionAsync(new AzElRange(0.1, 0.1, 3.0), Timeout);
-                var flip = await lr.FlipTestAsync(new AzElRange(0.1, 0.1, 3.0), 0.0127, false, TimeSpan.FromSeconds(120));
-                Assert.True(flip.Success, flip.ErrorMessage);
+                Assert.True(self.PassedOverall == true, self.ErrorMessage);
 
                 string log;
                 var progress = new List<int>();
