@@ -68,8 +68,8 @@ namespace Dialogs.Tests
         {
             bool shown = Dialog.Inspect<PreferencesForm>(() => _dev.UI.ShowPreferencesModal(), f =>
             {
-                var combo = Dialog.Find<ComboBox>(f, "comboBoxTargetType");
-                return combo != null && Equals(combo.SelectedValue, _dev.Controller.Session.Prefs.McmTargetType);
+                var quality = Dialog.Find<TextBox>(f, "txtQualOnAutofocus");
+                return quality != null && quality.Text == _dev.Controller.Session.Prefs.QualityThresholdOnAutofocus.ToString("F0");
             });
             Assert.True(shown);
         }
