@@ -31,7 +31,8 @@ namespace SdkExample
 
         private static async Task<int> Run(string host, int port)
         {
-            using (LRController lr = LRControllerFactory.Create(ScannerType.MV430))
+            LRController lr = LRControllerFactory.Create(ScannerType.MV430);
+            try
             {
                 // A harmless mistake the SDK checks for: nothing listens on this port.
                 LRError wrong = lr.Connect(host, port + 40, TimeSpan.FromSeconds(5));
@@ -74,6 +75,18 @@ namespace SdkExample
                 lr.Disconnect();
                 Console.WriteLine("Disconnected: {0}", !lr.IsConnected);
                 return 0;
+            }
+            finally
+            {
+                try
+                {
+                    lr.Dispose();
+                }
+                catch (System.IO.FileNotFoundException ex)
+                {
+                    // Disposing closes the UI layer's WPF windows, and WPF cannot load under Mono.
+                    Console.WriteLine("Dispose: " + ex.Message);
+                }
             }
         }
 

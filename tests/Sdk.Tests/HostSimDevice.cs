@@ -39,6 +39,21 @@ namespace Sdk.Tests
             return lr;
         }
 
+        /// <summary>
+        /// Disposes a controller. Its UI layer then closes its WPF windows, and WPF cannot load under
+        /// Mono; that failure alone is let pass.
+        /// </summary>
+        public static void Release(LRController lr)
+        {
+            try
+            {
+                lr.Dispose();
+            }
+            catch (System.IO.FileNotFoundException ex) when (ex.Message.Contains("PresentationFramework"))
+            {
+            }
+        }
+
         public void Dispose()
         {
             Simulator.Dispose();

@@ -45,23 +45,34 @@ namespace Sdk.Tests
         [Fact]
         public void Connect_then_disconnect_and_a_port_nobody_listens_on_is_an_error()
         {
-            using (LRController lr = _device.Connect())
+            LRController lr = _device.Connect();
+            try
             {
                 Assert.True(lr.IsConnected);
                 lr.Disconnect();
                 Assert.False(lr.IsConnected);
             }
-            using (LRController lr = LRControllerFactory.Create(ScannerType.MV450))
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
+            lr = LRControllerFactory.Create(ScannerType.MV450);
+            try
             {
                 Assert.NotEqual(LRError.None, lr.Connect("127.0.0.1", _device.Port + 40, TimeSpan.FromSeconds(5)));
                 Assert.False(lr.IsConnected);
+            }
+            finally
+            {
+                HostSimDevice.Release(lr);
             }
         }
 
         [Fact]
         public async Task Motion_moves_to_the_position_the_device_then_reports()
         {
-            using (LRController lr = _device.Connect())
+            LRController lr = _device.Connect();
+            try
             {
                 var target = new AzElRange(0.25, -0.1, 4.0);
                 await lr.MovePositionAsync(target, Timeout);
@@ -69,12 +80,17 @@ namespace Sdk.Tests
                 Assert.Equal(target.Az, at.Az, 6);
                 Assert.Equal(target.El, at.El, 6);
             }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
         }
 
         [Fact]
         public async Task Point_measurement_of_a_tooling_ball_is_where_the_scanner_points()
         {
-            using (LRController lr = _device.Connect())
+            LRController lr = _device.Connect();
+            try
             {
                 var target = new AzElRange(-0.2, 0.05, 3.0);
                 await lr.MovePositionAsync(target, Timeout);
@@ -83,6 +99,10 @@ namespace Sdk.Tests
                 Assert.Equal(target.El, tb.El, 3);
                 Assert.True(tb.Quality >= 50);
             }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
         }
 
         [Fact]
@@ -90,7 +110,8 @@ namespace Sdk.Tests
         {
             // The user scan action LRController's metrology scan runs (its own input check needs the
             // scanner type, which the simulator reports under another numbering).
-            using (LRController lr = _device.Connect())
+            LRController lr = _device.Connect();
+            try
             {
                 var action = (AlbeNex.LR.Controller.Actions.IUserScanAction)lr.IController.ActionFactory.Create("UserScanAction");
                 var points = new List<AlbeNex.LR.Core.AzElRangeVectorQuality>();
@@ -113,24 +134,34 @@ namespace Sdk.Tests
                 Assert.True(await WithTimeout(done.Task));
                 Assert.NotEmpty(points);
             }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
         }
 
         [Fact]
         public void Target_catalog_lists_the_built_in_targets()
         {
-            using (LRController lr = LRControllerFactory.Create(ScannerType.MV450))
+            LRController lr = LRControllerFactory.Create(ScannerType.MV450);
+            try
             {
                 var names = lr.TargetCatalog.GetTargetDescriptors().Select(d => d.Name).ToList();
                 Assert.NotEmpty(names);
                 var target = lr.TargetCatalog.GetTargetDescriptors().First().CreateNewTargetInstance();
                 Assert.NotNull(target);
             }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
         }
 
         [Fact]
         public async Task Environment_and_configuration_come_from_the_device()
         {
-            using (LRController lr = _device.Connect())
+            LRController lr = _device.Connect();
+            try
             {
                 var got = new TaskCompletionSource<LREnvironmentData>();
                 lr.OnEnvironment += (s, e) => got.TrySetResult(e.EnvironmentData);
@@ -142,12 +173,17 @@ namespace Sdk.Tests
                 var ids = ((AlbeNex.LR.Controller.ISynchronousCallWrapperInternal)lr.IController.SynchronousCallWrapper).GetConfigIDs();
                 Assert.NotEmpty(ids);
             }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
         }
 
         [Fact]
         public async Task Self_test_and_config_checker_run_to_their_end()
         {
-            using (LRController lr = _device.Connect())
+            LRController lr = _device.Connect();
+            try
             {
                 var self = await lr.SelfTestAsync(TimeSpan.FromSeconds(120));
                 Assert.NotNull(self);
@@ -160,12 +196,17 @@ namespace Sdk.Tests
                 lr.ConfigChecker.RunConfigCheckTest(null, out log);
                 Assert.Contains(100, progress);
             }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
         }
 
         [Fact]
         public void Synchronous_calls_move_and_measure()
         {
-            using (LRController lr = _device.Connect())
+            LRController lr = _device.Connect();
+            try
             {
                 var target = new AzElRange(0.3, 0.2, 5.0);
                 lr.Synchronous.MovePosition(target);
@@ -174,12 +215,17 @@ namespace Sdk.Tests
                 AzElRangeQuality surface = lr.Synchronous.MeasureSurfacePoint();
                 Assert.Equal(target.El, surface.El, 3);
             }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
         }
 
         [Fact]
         public async Task Robot_quick_calibration_solves_from_measured_views()
         {
-            using (LRController lr = _device.Connect())
+            LRController lr = _device.Connect();
+            try
             {
                 var points = new[] { new Point3D(2.0, 0.3, 0.1), new Point3D(2.5, -0.4, 0.2), new Point3D(3.0, 0.1, -0.3) };
                 lr.RobotQuickCal.InitializeRobotQuickCal(null, points, 0.0127);
@@ -187,6 +233,10 @@ namespace Sdk.Tests
                 await lr.RobotQuickCal.MeasureRobotQuickCalAsync(new Transform3D(new Point3D(0.1, 0, 0), new Vector3D(1, 0, 0), new Vector3D(0, 1, 0)));
                 double confidence = lr.RobotQuickCal.GetRobotQuickCalConfidenceValue();
                 Assert.False(double.IsNaN(confidence));
+            }
+            finally
+            {
+                HostSimDevice.Release(lr);
             }
         }
 
