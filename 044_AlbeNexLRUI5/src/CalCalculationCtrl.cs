@@ -11,9 +11,9 @@ namespace AlbeNex.LR.UI5
     using AlbeNex.LR.Comm;
     using AlbeNex.LR.Comm5;
     using AlbeNex.LR.Controller;
-    using AlbeNex.LR.Controller5.Actions;
+    using AlbeNex.LR.Controller6.Actions;
     using AlbeNex.LR.Core;
-    using AlbeNex.LR.Core5;
+    using AlbeNex.LR.Core6;
     using AlbeNex.LR.MathLib;
 
     /// <summary>
@@ -385,7 +385,7 @@ namespace AlbeNex.LR.UI5
                             this.CalcData.CompOut.m_nConf = Convert.ToInt32(confid);
                             // DumpResults writes a FactoryAngle result with angleType 1.
                             this.CalcData.ParentData.Settings.CalibrationType = CalType.FactoryAngle;
-                            this.CalcData.CreateImportFileFull(this.CalcData.ParentData.Settings.ParametersFile);
+                            this.CalcData.CreateImportFileFull(this.CalcData.ParentData.Settings.EmbParamDeltaFile);
                         }
                     }
                     else
@@ -413,7 +413,7 @@ namespace AlbeNex.LR.UI5
 
                     if (nRetVal == 0)
                     {
-                        LoadResults(this.CalcData.ParentData.Settings.ParametersFile);
+                        LoadResults(this.CalcData.ParentData.Settings.EmbParamDeltaFile);
                         MessageBox.Show(this, String.Format(Properties.Resources.CalCalcSucceeded, this.CalcData.CompOut.m_nConf),
                             Properties.Resources.Success, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         this.NextButton.Text = Properties.Resources.Calculate;

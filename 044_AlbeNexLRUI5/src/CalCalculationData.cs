@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Xml;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Core5;
+using AlbeNex.LR.Core6;
 using System.Windows.Forms;
 using AlbeNex.LR.Common;
 using System.Globalization;
@@ -337,11 +337,11 @@ namespace AlbeNex.LR.UI5
                     {
                         case CalType.Quick:
                         case CalType.DataCollection:
-                            CreateImportFileQuick(ParentData.Settings.ParametersFile);
+                            CreateImportFileQuick(ParentData.Settings.EmbParamDeltaFile);
                             break;
                         case CalType.Angle:
                         case CalType.FactoryAngle:
-                            CreateImportFileFull(ParentData.Settings.ParametersFile);
+                            CreateImportFileFull(ParentData.Settings.EmbParamDeltaFile);
                             break;
                     }
                 }

@@ -8,7 +8,7 @@ using AlbeNex.LR.Common;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Core5;
+using AlbeNex.LR.Core6;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.UI;
 

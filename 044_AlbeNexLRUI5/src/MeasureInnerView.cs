@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
-using AlbeNex.LR.Core5;
+using AlbeNex.LR.Core6;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.UI5.Properties;
 
@@ -118,7 +118,7 @@ namespace AlbeNex.LR.UI5
                         // advances below.
                         if (ViewNum == 0)
                         {
-                            if (CalType == CalType.ThreeFixtureManualFull || CalType == CalType.DataCollection)
+                            if (CalType == CalType.VariationDrift || CalType == CalType.DataCollection)
                             {
                                 int ret = _measData.ParentData.Calculations.QuickCalEvaluateAxAy(_df, true);
                                 if (ret != 0)
@@ -532,7 +532,7 @@ namespace AlbeNex.LR.UI5
                 return;
             }
 
-            if (numViewsTransform >= 0 && _measData.InnerViews[numViewsTransform].B89Test != CalMeasView.B89TestType.B89None)
+            if (numViewsTransform >= 0 && _measData.InnerViews[numViewsTransform].B89Test != CalMeasView.B89TestType.NotB89)
             {
                 // Scale-bar views use an absolute azimuth of (view % 4) × 90°, keeping the first
                 // tooling ball's range and elevation. View 5 gives 90°, and view 3 gives 270°,
@@ -779,6 +779,17 @@ namespace AlbeNex.LR.UI5
             }
 
             return true;
+        }
+        // The gen-5 status forms without the new-data flag (UI6's MeasureView declares only the
+        // forms with it): a plain status message carries no new measurement data.
+        private void FireStatus(string str)
+        {
+            FireStatus(str, false);
+        }
+
+        private void FireStatus(string str, MeasureViewStatusEventArgs.PriorityCode priority)
+        {
+            FireStatus(str, priority, false);
         }
         #endregion Private Methods
     }
