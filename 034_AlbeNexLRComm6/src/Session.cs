@@ -619,6 +619,87 @@ namespace AlbeNex.LR.Comm6
             }
         }
 
+        #region Licence file (003 License Tools)
+        // Where the embedded software (firmware 9 on) keeps the gauging-engine licence file,
+        // below the embedded directory; read and written over the session's file transfer.
+        private const string LicenseFileRemoteName = "/bin/settings/GELicense.key";
+
+        /// <summary>
+        /// The instrument's serial number (a MAC string) as the scanner info XML reports it;
+        /// null when the scanner info carries none.
+        /// </summary>
+        public string LRSerialNumber
+        {
+            get { return _scannerFeatures != null ? _scannerFeatures.GetFeatureValue<string>("Hardware\\SerialNumber", null) : null; }
+        }
+
+        /// <summary>
+        /// The firmware build date from the version the session derived; DateTime.MinValue when
+        /// the firmware did not report one.
+        /// </summary>
+        public DateTime FirmwareBuildDate
+        {
+            get { return FirmwareVersion.BuildDate; }
+        }
+
+        /// <summary>
+        /// The licence file stored on the instrument, fetched over the file transfer.
+        /// </summary>
+        public byte[] LicenseFile
+        {
+            get
+            {
+                string local = Path.GetTempFileName();
+                try
+                {
+                    LRFileUtility fu = NewLicenseFileTransfer();
+                    fu.BackupLRFile(fu.GetEmbeddedDirectory() + LicenseFileRemoteName, local);
+                    return File.ReadAllBytes(local);
+                }
+                finally
+                {
+                    File.Delete(local);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Stores the given licence file on the instrument over the file transfer; false when
+        /// the transfer failed.
+        /// </summary>
+        public bool SetLicenseFile(byte[] contents)
+        {
+            string local = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllBytes(local, contents);
+                LRFileUtility fu = NewLicenseFileTransfer();
+                fu.RestoreLRFile(local, fu.GetEmbeddedDirectory() + LicenseFileRemoteName);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                _log.Error("Sending the licence file to the instrument failed", ex);
+                return false;
+            }
+            finally
+            {
+                File.Delete(local);
+            }
+        }
+
+        private LRFileUtility NewLicenseFileTransfer()
+        {
+            IPEndPoint ep = Connection.ConnectedEndPoint;
+            if (ep == null)
+                throw new InvalidOperationException("Not connected to the instrument.");
+            LRFileUtility fu = new LRFileUtility();
+            fu.LRAddress = ep.Address;
+            fu.FtpConnectTimeout = Prefs.FtpConnectTimeout;
+            return fu;
+        }
+        #endregion
+
         /// <summary>
         /// The version the parser derived from the scanner info XML (firmware 8 on) or from the
         /// version and scanner type replies; unconnected default otherwise.
