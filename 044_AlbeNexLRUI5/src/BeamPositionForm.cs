@@ -30,7 +30,7 @@ namespace AlbeNex.LR.UI5
 
         public override ResourceManager GetResources()
         {
-            return new ResourceManager("AlbeNex.LR.UI5.Properties.Resources", typeof(ClrUI).Assembly);
+            return new ResourceManager("AlbeNex.LR.UI5.Properties.Resources", typeof(BeamPositionForm).Assembly);
         }
 
         protected override void OnControllerConnect()
