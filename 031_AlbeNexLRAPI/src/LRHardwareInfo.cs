@@ -40,7 +40,8 @@ namespace AlbeNex.LR.API
                 if (IController is IClrControllerMV300)
                 {
                     capabilities |= HardwareCapabilities.SVIGrouping;
-                    if (IController.Session is ISessionMV300 session)
+                    // A scanner without a features block (firmware before 8) reports none of them.
+                    if (IController.Session is ISessionMV300 session && session.ScannerFeatures != null)
                     {
                         // Each feature bit is mapped to its own capability flag, so the returned
                         // value is the union of what the scanner reports.
