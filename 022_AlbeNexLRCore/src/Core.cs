@@ -2036,7 +2036,7 @@ namespace AlbeNex.LR.Core
         /// <summary>
         /// No error
         /// </summary>
-        NONE = 0,
+        NONE = -10000,
 
         /// <summary>
         /// No communication existed
