@@ -249,7 +249,7 @@ namespace AlbeNex.LR.Core
         MV351_G3MP = MV351,
         MV430_G4 = MV430,
         MV450_G4MP = MV450,
-        None = Unknown,
+        None = -2,
         ScannerUnknown = Unknown,
         Unk = Unknown,
         UNKNOWN = Unknown,
