@@ -1,4 +1,5 @@
-// The FFC/FBB minimisers CalCalc calls (the same as in 039_AlbeNexLRCore6 CalCalc.Minimizers.cs).
+// The FFC/FBB minimisers CalCalc calls. One source for both generations: 039_AlbeNexLRCore6 compiles this
+// file too, with CORE6 defined, into its own CalCalc.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +7,11 @@ using System.Reflection;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
 
+#if CORE6
+namespace AlbeNex.LR.Core6
+#else
 namespace AlbeNex.LR.Core5
+#endif
 {
     partial class CalCalc
     {
