@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
 
+#if CORE6
+namespace AlbeNex.LR.Core6
+#else
 namespace AlbeNex.LR.Core5
+#endif
 {
     internal partial class CalCalc
     {

@@ -2,7 +2,11 @@ using System;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
 
+#if CORE6
+namespace AlbeNex.LR.Core6
+#else
 namespace AlbeNex.LR.Core5
+#endif
 {
     partial class CalCalc
     {

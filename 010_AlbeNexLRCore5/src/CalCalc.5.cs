@@ -1,7 +1,11 @@
 using AlbeNex.LR.Core;
 using System;
 using System.Collections.Generic;
+#if CORE6
+namespace AlbeNex.LR.Core6
+#else
 namespace AlbeNex.LR.Core5
+#endif
 {
 	internal partial class CalCalc
 	{

@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Core;
 
+#if CORE6
+namespace AlbeNex.LR.Core6
+#else
 namespace AlbeNex.LR.Core5
+#endif
 {
     partial class CalCalc
     {

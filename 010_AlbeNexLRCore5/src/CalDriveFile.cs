@@ -6,7 +6,11 @@ using System.Xml;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
 
+#if CORE6
+namespace AlbeNex.LR.Core6
+#else
 namespace AlbeNex.LR.Core5
+#endif
 {
     internal class CalDriveFile : ICalDriveFile, ICloneable
     {

@@ -7,7 +7,11 @@ using AlbeNex.LR.MathLib;
 
 #endregion
 
+#if CORE6
+namespace AlbeNex.LR.Core6
+#else
 namespace AlbeNex.LR.Core5
+#endif
 {
     /// <summary>
     /// This class represents the initial / final position of the tracker (all the 118 parameters).

@@ -2,7 +2,11 @@ using System;
 using System.Globalization;
 using System.Xml;
 
+#if CORE6
+namespace AlbeNex.LR.Core6
+#else
 namespace AlbeNex.LR.Core5
+#endif
 {
     /// <summary>
     /// The results CalCalc hands back to the calibration wizard: the standard deviations and model

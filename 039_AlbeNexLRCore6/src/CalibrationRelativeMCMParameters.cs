@@ -4,7 +4,11 @@ using System.Reflection;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
 
+#if CORE6
 namespace AlbeNex.LR.Core6
+#else
+namespace AlbeNex.LR.Core5
+#endif
 {
     /// <summary>
     /// The compensation coefficients a relative MCM calibration may solve. Unlike the view-based
@@ -44,7 +48,7 @@ namespace AlbeNex.LR.Core6
         /// its beginning value; the configuration is only read. The measurements are the ones the
         /// solver's control points are built from (CalibrationSolverRelativeMCM).
         /// </summary>
-        public CalibrationRelativeMCMParameters(TMapper cfg, List<ICalDriveFile> measurements)
+        public CalibrationRelativeMCMParameters(TMapper cfg, IEnumerable<ICalDriveFile> measurements)
         {
             _originalConfig = cfg;
             _modifiedConfig = new TMapper(cfg);
@@ -69,7 +73,7 @@ namespace AlbeNex.LR.Core6
         /// The entries marked ToBeSolved, in entry order; copies when copy is true, the live
         /// entries otherwise.
         /// </summary>
-        public SolvingParameterCollection NonViewSolvingParameters(bool copy)
+        public SolvingParameterCollection NonViewSolvingParameters(bool copy = false)
         {
             SolvingParameterCollection result = new SolvingParameterCollection();
             foreach (SolvingParameter sp in _parameters)

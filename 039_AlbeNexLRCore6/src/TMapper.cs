@@ -7,7 +7,11 @@ using System.Xml;
 using System.IO;
 using System.Globalization;
 
+#if CORE6
 namespace AlbeNex.LR.Core6
+#else
+namespace AlbeNex.LR.Core5
+#endif
 {
     /// <summary>
     /// Holds every compensation coefficient as a public double field. Each field passes through
