@@ -6,7 +6,11 @@ using System.Diagnostics;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Comm;
 
+#if COMM5
 namespace AlbeNex.LR.Comm5
+#else
+namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// List entry that adds the local time its host was last heard from, used for aging.

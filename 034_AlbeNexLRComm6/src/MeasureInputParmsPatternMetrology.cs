@@ -1,4 +1,8 @@
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// Plane-vector-intersection (PVI) inputs of a metrology scan line: the box measured around each

@@ -2,7 +2,11 @@ using AlbeNex.LR.Core;
 using AlbeNex.LR.Comm;
 using System.Windows;
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// Message carrying the camera focus as one double, tagged by its constructor with the focus

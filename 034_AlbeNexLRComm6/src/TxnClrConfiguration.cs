@@ -3,9 +3,17 @@ using System.Text;
 
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
+#if COMM5
+using AlbeNex.LR.Core5;
+#else
 using AlbeNex.LR.Core6;
+#endif
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// Gets or sets one configuration block. The main data names the block type and the file flag,

@@ -3,7 +3,11 @@ using AlbeNex.LR.Core;
 using System;
 using System.ComponentModel;
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary> Trihedral measurement command </summary>
     internal class TxnClrMeasureTrihedral : TxnClrMeasure, ITxnClrMeasureTrihedral

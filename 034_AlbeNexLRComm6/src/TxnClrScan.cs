@@ -1,8 +1,16 @@
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
+#if COMM5
+using AlbeNex.LR.Core5;
+#else
 using AlbeNex.LR.Core6;
+#endif
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// One scan line from (Range1, Az1, El1) to (Range2, Az2, El2) (ClrScan/ClrSimpleScan). The

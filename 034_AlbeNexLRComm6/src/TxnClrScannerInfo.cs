@@ -1,9 +1,17 @@
 using System.Text;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
+#if COMM5
+using AlbeNex.LR.Core5;
+#else
 using AlbeNex.LR.Core6;
+#endif
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// Scanner identity: the scanner type and MCE revision in the main block and, from firmware 8

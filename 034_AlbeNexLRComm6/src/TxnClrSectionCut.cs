@@ -4,7 +4,11 @@ using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Common;
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
  
  

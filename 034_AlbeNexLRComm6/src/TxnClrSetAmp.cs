@@ -1,7 +1,11 @@
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Comm;
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// Switches the motor amplifier of one axis on or off. The body is an enum followed by a bool.

@@ -1,7 +1,11 @@
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Comm;
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {/// <summary> Command for sending CLR internal errors </summary>
     /// <summary>
     /// Carries an error code and a string of at most 100 characters.

@@ -4,7 +4,11 @@ using AlbeNex.LR.Common;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Comm;
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     class TxnUnknown : Txn, ITxnUnknown
     {
