@@ -6,7 +6,11 @@ using System.Threading;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.HostSimRemoteControl;
 
+#if SIMULATOR5
+namespace Simulator5
+#else
 namespace Simulator6
+#endif
 {
     class Broadcaster
     {
