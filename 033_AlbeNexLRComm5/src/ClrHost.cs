@@ -1,10 +1,18 @@
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
+#if COMM5
 using AlbeNex.LR.Core5;
+#else
+using AlbeNex.LR.Core6;
+#endif
 using System;
 using System.Net;
 
+#if COMM5
 namespace AlbeNex.LR.Comm5
+#else
+namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// One host as exchanged in broadcast records; ToBytes and FromBytes must keep the same field
@@ -12,6 +20,20 @@ namespace AlbeNex.LR.Comm5
     /// </summary>
     internal class ClrHost : IClrHost, IBinaryMsg
     {
+#if !COMM5
+        /// <summary>
+        /// Why a host in a host list may not be picked: already in use by another client,
+        /// already selected here, or its record is not usable.
+        /// </summary>
+        [Flags]
+        internal enum HostStatus
+        {
+            None = 0,
+            InUse = 1,
+            Selected = 2,
+            Invalid = 4
+        }
+#endif
 
         #region Fields
         public const HostType AllTypes = (HostType)62;

@@ -8,7 +8,11 @@ using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.FileTransfer;
 
+#if COMM5
 namespace AlbeNex.LR.Comm5
+#else
+namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// Owns two TCP sockets to the instrument: one for sending on the given port and one for
@@ -304,7 +308,11 @@ namespace AlbeNex.LR.Comm5
         /// </summary>
         private void OnParsedTransaction(object sender, TxnEventArgs e)
         {
+#if COMM5
             if (e.Txn.ClrCode == ClrCode.UpdateConnected)
+#else
+            if (e.Txn.ClrCode == ClrCode.TxnConnect)
+#endif
             {
                 if (_timeOut != null)
                 {
