@@ -1,7 +1,11 @@
 using System;
 using AlbeNex.LR.MathLib;
 
+#if LRAPI
+namespace AlbeNex.LR.API
+#else
 namespace AlbeNex.LR.MathLib.Struct
+#endif
 {
     /// <summary>
     /// Properties have private setters and every operation returns a new point, so a value never
