@@ -271,7 +271,7 @@ namespace AlbeNex.LR.GaugingEngine
         /// <summary>
         /// Gets the data used for serialization (internal use only)
         /// </summary>
-        [JsonProperty("Segments")]
+        [JsonProperty("Segments", TypeNameHandling = TypeNameHandling.None)]
         public IEnumerable<IEnumerable<double[]>> SerializationData
         {
             get
@@ -320,11 +320,6 @@ namespace AlbeNex.LR.GaugingEngine
         }
 
         /// <summary>
-        /// Add a completed path segment to the end of a scan path.  All points in the segment
-        /// must be continuous (an intermediate point constructed to accomplish linear motion if
-        /// required), and from the current end of the last segment.
-        /// </summary>
-        /// <summary>
         /// Adds a segment through the given points (e.g. a line from its start to its end).
         /// </summary>
         public void AddSegment(params AzElRange[] newPoints)
@@ -332,6 +327,11 @@ namespace AlbeNex.LR.GaugingEngine
             this.AddSegment((IEnumerable<AzElRange>)newPoints);
         }
 
+        /// <summary>
+        /// Add a completed path segment to the end of a scan path.  All points in the segment
+        /// must be continuous (an intermediate point constructed to accomplish linear motion if
+        /// required), and from the current end of the last segment.
+        /// </summary>
         /// <param name="newPoints"></param>
         public void AddSegment(IEnumerable<AzElRange> newPoints)
         {

@@ -146,8 +146,8 @@ namespace libfel
             NativeFeatureDescriptor Cylinder(string name, FeatureKind kind) => F(name, kind)
                 .Input("NominalCylinderCenter", P).Input("NominalCylinderAxis", P).Input("NominalCylinderRadius", D, 0.005)
                 .Input("NominalCylinderHeight", D, 0.01).Input("NominalCylinderBottomOffset", D, 0.0)
-                .Setting("FixAxis", B, 0).Setting("FixRadius", B, 0).Setting("LineSpacing", D, 0.001)
-                .Setting("RadiusTolerance", D, 0.001).Setting("PlaneTolerance", D, 0.0005);
+                .Input("RadiusTolerance", D, 0.005).Input("PlaneTolerance", D, 0.001)
+                .Setting("FixAxis", B, 0).Setting("FixRadius", B, 0).Setting("LineSpacing", D, 0.001);
 
             return new List<NativeFeatureDescriptor>
             {
@@ -176,7 +176,8 @@ namespace libfel
                     .Setting("BoxDimensionRatio", D, 0.75).Setting("NumPointsPerLine", I, 20).Setting("ScanLines", I, 4)
                     .Setting("StarScanPattern", B, 1).Setting("ScanElevation", B, 1),
                 F("PVI", FeatureKind.SurfacePoint)
-                    .Input("NominalPoint", P).Input("NominalNormal", P).Setting("NumberOfPoints", I, 10),
+                    .Input("NominalPoint", P).Input("NominalNormal", P).Setting("BoxDimension", D, 0.01)
+                    .Setting("NumberOfPoints", I, 10).Setting("NumberOfScanLines", I, 4),
                 F("SurfacePoint", FeatureKind.SurfacePoint)
                     .Input("NominalPoint", P).Setting("NumberOfPoints", I, 10).Setting("SettleTime", D, 0.0),
                 F("SVI", FeatureKind.SurfacePoint)
@@ -276,7 +277,23 @@ namespace libfel
                 case FeatureKind.SurfacePoint:
                 {
                     var c = P("NominalPoint");
-                    return new List<double[]> { Aer(c, 0.0) };
+                    if (!HasSetting("BoxDimension"))
+                        return new List<double[]> { Aer(c, 0.0) };
+
+                    // Parallel lines filling a square box around the point, across the surface
+                    // (or across the line of sight when no normal is given).
+                    var half = S("BoxDimension") / 2;
+                    var (u, v) = Frame(Orientation(P("NominalNormal"), c), Vec.NaN);
+                    int n = Math.Max(1, (int)S("NumberOfScanLines", 4));
+                    for (int k = 0; k < n; k++)
+                    {
+                        var off = v * (n == 1 ? 0.0 : -half + 2 * half * k / (n - 1));
+                        lines.Add((c + off - u * half, c + off + u * half));
+                    }
+
+                    var perLine = Math.Max(2, (int)S("NumberOfPoints", 10) / n);
+                    spacing = 2 * half / (perLine - 1);
+                    break;
                 }
                 case FeatureKind.Edge:
                 {
@@ -318,8 +335,9 @@ namespace libfel
             {
                 case FeatureKind.Hole when HasSetting("NominalCylinderCenter"):
                 case FeatureKind.Stud:
+                    // The lines reach past the largest radius the tolerance allows.
                     return (P("NominalCylinderCenter"), P("NominalCylinderAxis"), Vec.NaN,
-                        S("NominalCylinderRadius", 0.005) + clearance, 4);
+                        S("NominalCylinderRadius", 0.005) + S("RadiusTolerance") + clearance, 4);
                 case FeatureKind.Hole:
                     return (P("NominalPoint"), P("NominalNormal"), Vec.NaN, S("NominalRadius", 0.005) + clearance,
                         Math.Max(1, (int)S("NumScanLines", 4)));
@@ -418,7 +436,22 @@ namespace libfel
             var (u, v) = Frame(plane.Normal, Descriptor.Kind == FeatureKind.Polygon ? P("NominalAxis") : Vec.NaN);
             var origin = plane.Project(nomC.IsFinite ? nomC : plane.Point);
 
-            var boundary = Boundary(plane.Inliers.Select(p => p - origin).Select(d => (d.Dot(u), d.Dot(v))).ToList(), outer: stud);
+            var face = plane.Inliers;
+            if (cylinder)
+            {
+                // Face points lie within the plane tolerance; edge points within the radius
+                // tolerance of the nominal radius.
+                var planeTol = S("PlaneTolerance", 0.001);
+                face = face.Where(p => Math.Abs((p - plane.Point).Dot(plane.Normal)) <= planeTol).ToList();
+            }
+
+            var boundary = Boundary(face.Select(p => p - origin).Select(d => (d.Dot(u), d.Dot(v))).ToList(), outer: stud);
+            if (cylinder)
+            {
+                var radiusTol = S("RadiusTolerance", 0.005);
+                boundary = boundary.Where(b => Math.Abs(Math.Sqrt(b.u * b.u + b.v * b.v) - nomR) <= radiusTol).ToList();
+            }
+
             var (cu, cv, r, rms) = Fit.Circle(boundary);
             var center = origin + u * cu + v * cv;
             return new Json().Bool("Success", true).Vec("Location", center).Vec("Normal", plane.Normal)

@@ -18,6 +18,7 @@ namespace GaugingEngine.Tests
             "Entry,Pose\nName,Pose 1\nNominalAlignment,1,0,0,0,0,1,0,0,0,0,1,0,0,0,0,1\n\n" +
             "Entry,Feature\nName,Hole far\nFeatureType,Hole\nLocation,3,1.2,0.1\nNormal,-1,0,0\nRadius,0.005\nIsAlignmentFeature,False\n\n" +
             "Entry,Feature\nName,Hole near\nFeatureType,Hole\nLocation,3,0.1,0.1\nNormal,-1,0,0\nRadius,0.004\nIsAlignmentFeature,False\n\n" +
+            "Entry,Feature\nName,Stud\nFeatureType,Stud\nLocation,3,0.5,0.2\nAxis,-1,0,0\nRadius,0.003\nHeight,0.01\nRadiusTolerance,0.0007\nIsAlignmentFeature,False\n\n" +
             "Entry,Feature\nName,Ball\nFeatureType,MatteSphere\nLocation,2.5,-0.3,0\nRadius,0.0127\nIsAlignmentFeature,True\n";
 
         private static MeasurementPlan Import(string csv)
@@ -47,7 +48,7 @@ namespace GaugingEngine.Tests
         {
             MeasurementPlan plan = Import(PlanCsv);
             Pose pose = Assert.Single(plan.Poses);
-            Assert.Equal(new[] { "Hole far", "Hole near" }, pose.MeasurementTargets.Select(t => t.Name));
+            Assert.Equal(new[] { "Hole far", "Hole near", "Stud" }, pose.MeasurementTargets.Select(t => t.Name));
             Assert.IsType<MatteSphereTarget>(Assert.Single(pose.AlignmentTargets));
 
             MeasurementPlan again = Import(Export(plan));
@@ -57,6 +58,9 @@ namespace GaugingEngine.Tests
             Assert.Equal(0.004, hole.Feature.Radius, 9);
             Assert.Equal(-1, hole.Feature.Normal.I, 9);
             Assert.Equal(2.5, again.Poses[0].AlignmentTargets[0].Location.X, 9);
+            var stud = (StudTarget)again.Poses[0].MeasurementTargets[2];
+            Assert.Equal(0.0007, stud.Feature.RadiusTolerance, 9);
+            Assert.Equal(-1, stud.Feature.Axis.I, 9);
         }
 
         [Fact]
@@ -102,7 +106,7 @@ namespace GaugingEngine.Tests
             Assert.Null(error);
 
             var back = JsonHelper.FileSerializer.FromJson<MeasurementPlan>(json);
-            Assert.Equal(new[] { "Hole far", "Hole near" }, back.Poses[0].MeasurementTargets.Select(t => t.Name));
+            Assert.Equal(new[] { "Hole far", "Hole near", "Stud" }, back.Poses[0].MeasurementTargets.Select(t => t.Name));
             Assert.Equal(1.2, ((HoleTarget)back.Poses[0].MeasurementTargets[0]).Feature.Location.Y, 9);
         }
 
