@@ -8,12 +8,23 @@ using AlbeNex.LR.Common;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Controller.Actions;
 using AlbeNex.LR.Core;
+#if CONTROLLER6
+using AlbeNex.LR.Core6;
+#else
 using AlbeNex.LR.Core5;
+#endif
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.MathLib;
+#if CONTROLLER6
+using AlbeNex.LR.Controller6.Properties;
+using AlbeNex.LR.Comm6;
+
+namespace AlbeNex.LR.Controller6.Actions
+#else
 using AlbeNex.LR.Controller5.Properties;
 
 namespace AlbeNex.LR.Controller5.Actions
+#endif
 {
     /// <summary>MCM Action.</summary>
     ///
@@ -423,7 +434,11 @@ namespace AlbeNex.LR.Controller5.Actions
                         // EvaluateMCMInternal has written the solved compensation into it, which
                         // happens only when the confidence was above 10.
                         _nCurCmd = ((IClrControllerInternal)_controller).SetConfig(_cfgCompensationParms);
+#if CONTROLLER6
+                        ((AlbeNex.LR.Comm6.Session)_controller.Session).LastCalibrationTime = DateTime.Now;
+#else
                         ((AlbeNex.LR.Comm5.Session)_controller.Session).LastCalibrationTime = DateTime.Now;
+#endif
                         _eventContinue.WaitOne(TimeSpan.FromSeconds(120), true);
 
                         SendStatus(string.Format(Resources.CompletedMeasurementMCM, confidence));
@@ -543,12 +558,34 @@ namespace AlbeNex.LR.Controller5.Actions
             out ICalibrationParameters calibrationParameters, out double confidence, string outputParameterFile, string originalParameterFile,
             out MCMDelta outDelta)
         {
-            outDelta = null;
             bool bRes = EvaluateMCM(session, tmOriginal, UnCompMeasurements, origins, finalCompensation, out controlPts,
                 out calibrationParameters, out confidence, outputParameterFile, originalParameterFile);
-            CfgCompensation final = finalCompensation as CfgCompensation;
-            TMapper original = tmOriginal as TMapper;
-            if (bRes && final != null && original != null)
+            outDelta = bRes ? Delta(tmOriginal as TMapper, finalCompensation as CfgCompensation) : null;
+            return bRes;
+        }
+
+        /// <summary>
+        /// As EvaluateMCMInternal, and also hands back the MCM delta (null when the evaluation fails).
+        /// </summary>
+        internal static bool EvaluateMCMInternal(ISession session, TMapper tmOriginal, List<CalDriveFile> UnCompMeasurements,
+            List<AsiTransformationMatrix> origins, CfgCompensation finalCompensation, out List<CalibrationControlPt> controlPts,
+            out CalibrationParameters calibrationParameters, out double confidence, string outputParameterFile, string originalParameterFile,
+            out MCMDelta outDelta)
+        {
+            bool bRes = EvaluateMCMInternal(session, tmOriginal, UnCompMeasurements, origins, finalCompensation, out controlPts,
+                out calibrationParameters, out confidence, outputParameterFile, originalParameterFile);
+            outDelta = bRes ? Delta(tmOriginal, finalCompensation) : null;
+            return bRes;
+        }
+
+        /// <summary>
+        /// The solved compensation minus the original one, angular terms converted from degrees to
+        /// radians; null without both.
+        /// </summary>
+        private static MCMDelta Delta(TMapper original, CfgCompensation final)
+        {
+            MCMDelta outDelta = null;
+            if (final != null && original != null)
             {
                 const double D2R = System.Math.PI / 180.0;
                 TMapper solved = new TMapper();
@@ -574,7 +611,7 @@ namespace AlbeNex.LR.Controller5.Actions
                     C_Minus = (solved.dC_minus - original.dC_minus) * D2R
                 };
             }
-            return bRes;
+            return outDelta;
         }
 
         /// <summary>
