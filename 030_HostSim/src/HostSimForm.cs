@@ -41,6 +41,19 @@ namespace HostSim
             return scannerType;
         }
 
+        /// <summary>
+        /// The firmware major version the device reports is the HostSim registry value
+        /// "FirmwareMajor" (6 to 10; 6 when missing or out of range). From 8 on the device sends
+        /// its feature list (camera, hardware, gauging engine) with its scanner information.
+        /// </summary>
+        internal static int FirmwareMajorFromRegistry()
+        {
+            int major;
+            if (!int.TryParse(HostSimRegistry.GetRegValueStr("FirmwareMajor", "6"), out major) || major < 6 || major > 10)
+                major = 6;
+            return major;
+        }
+
         private void StartSimulator()
         {
             _server = new Server(new ServerStartupParameters());
@@ -51,7 +64,7 @@ namespace HostSim
             }
 
             var scannerType = ScannerTypeFromRegistry();
-            _simulator = SimulatorFactory.Create(scannerType, _server);
+            _simulator = SimulatorFactory.Create(scannerType, _server, FirmwareMajorFromRegistry());
             if (_simulator == null)
             {
                 _lblStatus.Text = "No simulator for scanner type " + scannerType;

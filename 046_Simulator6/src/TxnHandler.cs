@@ -288,6 +288,9 @@ namespace Simulator6
                                     "      <RgCpldVersion type=\"UInt32\">139</RgCpldVersion>",
                                     "      <McCpldVersion type=\"UInt32\">14</McCpldVersion>",
                                     "   </Hardware>",
+                                    // The simulated LR runs the gauging engine (gauging_engine.cfg,
+                                    // batch target measurement); hosts look for this feature name.
+                                    "   <GaugingEngine type=\"Boolean\">true</GaugingEngine>",
                                     hostXml,
                                     "</ScannerInfo>"
                                 });
