@@ -129,14 +129,32 @@ namespace GaugingEngine.Tests
         }
 
         [Fact]
-        public void LicenceCheck_Refuses_WithoutALicence()
+        public void MeasureTargetList_OnAnLRWithTheGaugingEngine_IsRefusedByTheLicenceCheck()
         {
-            var checker = new GELicenseChecker((AlbeNex.LR.Controller6.ClrController)null);
-            GELicenseCheckStatus status = checker.Check();
-            Assert.False(status.IsSuccess());
-            Assert.False(checker.CheckForGEFeature());
-            Assert.False(checker.CanExecute(new ITarget[] { Hole("h", 3, 0, 0) }));
-            Assert.Contains("integrity", new GELicenseFailureException(status).Message);
+            // HostSim's server and simulator on loopback; firmware 10 reports its feature list,
+            // which names the gauging engine.
+            var server = new Simulator.Server(new Simulator.ServerStartupParameters { Port = 18100, IPAddress = System.Net.IPAddress.Loopback });
+            Assert.True(server.InitializeServer());
+            var sim = new Simulator6.Simulator(server, AlbeNex.LR.Core.ScannerType.MV430, 10, 0);
+            sim.LoadConfigMgr();
+            LRController lr = LRControllerFactory.Create(ScannerType.MV430);
+            try
+            {
+                Assert.Equal(LRError.None, lr.Connect("127.0.0.1", server.Port, TimeSpan.FromSeconds(20)));
+                Assert.True(lr.HardwareInfo.IsCapabilitySupported(HardwareCapabilities.GaugingEngine));
+                var ge = new AlbeNex.LR.API.GaugingEngine.GaugingEngine(lr);
+                string message;
+                Assert.False(ge.CheckLicense(out message));
+                Assert.Equal(GELicenseCheckStatus.LicensingSystemIntegrityFailure.ErrorMessage(), message);
+                var ex = Assert.Throws<Exception>(() => ge.MeasureTargetList(new[] { new GETarget(Hole("h", 3, 0, 0)) }));
+                Assert.StartsWith("No license present for Gauging Engine", ex.Message);
+            }
+            finally
+            {
+                try { lr.Dispose(); }
+                catch (FileNotFoundException ex) when (ex.Message.Contains("PresentationFramework")) { }
+                sim.Dispose();
+            }
         }
     }
 }
