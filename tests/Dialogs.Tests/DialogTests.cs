@@ -21,25 +21,25 @@ namespace Dialogs.Tests
             Assert.True(dev.Connected, "ClrUI.Connect to HostSim");
         }
 
-        [Fact(Skip = "ConnectDlg returns false after the typed host is accepted (open)")]
+        [Fact]
         public void SelectHostDialogConnectsToTheTypedHost()
         {
-            var controller = new AlbeNex.LR.Controller6.ClrController();
-            using (var ui = new ClrUI(controller))
+            // the device serves one client at a time: the fixture's UI lets go and reconnects through the dialog
+            _dev.Controller.Session.Connection.Disconnect();
+            System.Threading.Thread.Sleep(500);
+            bool connected = false;
             using (Dialog.DismissMessageBoxes(new System.Collections.Generic.List<string>()))
             {
-                bool connected = false;
-                Dialog.Inspect<SelectHostForm>(() => connected = ui.ConnectDlg(), f =>
+                Dialog.Inspect<SelectHostForm>(() => connected = _dev.UI.ConnectDlg(), f =>
                 {
                     Dialog.Find<RadioButton>(f, "radioBtnByHostIP").Checked = true;
                     Dialog.Find<NetworkAddressCtrl>(f, "nacIPAddress").Address = "127.0.0.1";
                     Dialog.Find<TextBox>(f, "txtHostPort").Text = _dev.Server.Port.ToString();
                     return true;
                 }, f => Dialog.Find<Button>(f, "btnConnect").PerformClick());
-                Assert.True(connected);
-                Assert.True(controller.Session.Connection.Connected);
-                controller.Session.Connection.Disconnect();
             }
+            Assert.True(connected);
+            Assert.True(_dev.Controller.Session.Connection.Connected);
         }
 
         [Fact(Skip = "Comm6 keeps the generic environment reply only wrapped as TxnClrEnvironment and Controller6 raises it as OnExtProbes; the environment list shows generic replies (open)")]
