@@ -57,6 +57,7 @@ internal class Controller : IDisposable, ILockable
         _logger = LogManager.GetLogger();
         CalibrationIo = new CalibrationIO(this);
         _deviceState = new DeviceStateTracker<Controller>(this);
+        RestService = new RestUtilityClient.RestService(() => Address);
     }
 
     /// <summary>Gets the current position.</summary>
@@ -160,6 +161,9 @@ internal class Controller : IDisposable, ILockable
     public HealthStatus HealthStatus => Session.HealthStatus;
 
     public IPAddress Address => Session.Address;
+
+    /// <summary>The unit's REST utility server (firmware start/stop and package installs).</summary>
+    public RestUtilityClient.RestService RestService { get; }
 
     public string HostName => Session.FirmwareSettings.Properties.HostName;
 

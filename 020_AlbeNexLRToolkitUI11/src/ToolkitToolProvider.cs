@@ -58,9 +58,7 @@ namespace AlbeNex.LR.ToolkitUI11
                 new ToolPageInfo(typeof(ScanPathPageViewModel),typeof(ScanPathPage),true),
                 new ToolPageInfo(typeof(FirmwarvalteVelPageViewModel),typeof(FirmwarvalteVelPage),true),
                 new ToolPageInfo(typeof(NetworkConfigPageViewModel),typeof(NetworkConfigPage),true),
-#if FIRMWARE_MAINTENANCE // left out of the build until its view model is complete (see the csproj)
                 new ToolPageInfo(typeof(FirmwareMaintenancePageViewModel),typeof(FirmwareMaintenancePage),true),
-#endif
                 new ToolPageInfo(typeof(ConfigCheckerViewModel), typeof(ConfigCheckerPage), true),
                 new ToolPageInfo(typeof(VideoTileTestPageViewModel), typeof(VideoTileTestPage), true)
             };
@@ -174,7 +172,6 @@ namespace AlbeNex.LR.ToolkitUI11
                     ViewModelType = typeof(NetworkConfigPageViewModel),
                     Description = "Network configuration"
                 },
-#if FIRMWARE_MAINTENANCE
                 new ToolDefinition()
                 {
                     Name = "Firmware Maintenance",
@@ -183,7 +180,6 @@ namespace AlbeNex.LR.ToolkitUI11
                     ViewModelType = typeof(FirmwareMaintenancePageViewModel),
                     Description = "General firmware maintenance utilities"
                 },
-#endif
                 new ToolDefinition()
                 {
                     Name = "Config Checker",

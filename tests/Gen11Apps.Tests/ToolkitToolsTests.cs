@@ -36,7 +36,7 @@ public class ToolkitToolsTests
         tools.OnNavigatedTo(null!);
 
         Assert.Equal(
-            ["Drive File", "Firmware Control", "Network Configuration", "Home Axes", "B89"],
+            ["Drive File", "Firmware Control", "Network Configuration", "Firmware Maintenance", "Home Axes", "B89"],
             tools.Source.Select(t => t.Name));
     }
 
@@ -83,5 +83,54 @@ public class ToolkitReportTests
 
         Assert.True(success, error);
         Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(file), 0, 4));
+    }
+}
+
+/// <summary>
+/// The Firmware Maintenance tool's install job, from its command: the chosen package is checked
+/// against the maker's package-signing key before anything reaches the unit. That key is not in
+/// the sources (the resource holds the Designer's placeholder), so the job stops there.
+/// </summary>
+public class FirmwareMaintenanceTests
+{
+    private sealed class PackagePicker(string file) : AlbeNex.LR.UI11.Contracts.Services.IUiService
+    {
+        public Task<string> OpenFile(AlbeNex.LR.UI11.Contracts.Services.OpenFileDialogOptions options) => Task.FromResult(file);
+        public Task<List<string>> OpenFiles(AlbeNex.LR.UI11.Contracts.Services.OpenFileDialogOptions options) => throw new NotSupportedException();
+        public Task<string> SaveFile(AlbeNex.LR.UI11.Contracts.Services.OpenFileDialogOptions options) => throw new NotSupportedException();
+        public Task<string> SaveFile(AlbeNex.LR.UI11.Contracts.Services.PickerConfig config) => throw new NotSupportedException();
+        public Task<string> PickFolder(AlbeNex.LR.UI11.Contracts.Services.PickerConfig config) => throw new NotSupportedException();
+        public Task PopupNotification(string title, string message) => throw new NotSupportedException();
+        public Task<bool> ConfirmationDialog(string title, string message) => throw new NotSupportedException();
+    }
+
+    [Fact]
+    public async Task InstallStopsAtThePackageSignatureCheck()
+    {
+        var package = Path.Combine(Path.GetTempPath(), "fw-" + Guid.NewGuid().ToString("N") + ".lrpkg");
+        using (var zip = System.IO.Compression.ZipFile.Open(package, System.IO.Compression.ZipArchiveMode.Create))
+        {
+            using (var w = new StreamWriter(zip.CreateEntry("manifest.json").Open())) w.Write("{\"files\":[]}");
+            using (var w = new StreamWriter(zip.CreateEntry("signature.sig").Open())) w.Write(Convert.ToBase64String(new byte[64]));
+        }
+
+        var enumerator = new ToolEnumeratorService();
+        enumerator.FindToolProviderAssemblies(AppContext.BaseDirectory);
+        var services = new ServiceCollection();
+        enumerator.RegisterServices(services);
+        var context = new AlbeNex.LR.UI11.Services.FixedControllerContext();
+        context.Initialize(new Controller());
+        services.AddSingleton<AlbeNex.LR.UI11.Contracts.Services.IControllerContext>(context);
+        services.AddSingleton<AlbeNex.LR.UI11.Contracts.Services.IUiService>(new PackagePicker(package));
+        using var provider = services.BuildServiceProvider();
+        using var scope = AlbeNex.LR.UI11.Services.ControllerUiScope.Activate(provider);
+
+        var page = provider.GetRequiredService<AlbeNex.LR.ToolkitUI11.ViewModels.FirmwareMaintenancePageViewModel>();
+        await page.InstallCommand.ExecuteAsync(null);
+
+        Assert.Equal("Firmware installation failed.", page.InfoBar.Message);
+        Assert.Contains("PEM", page.InfoBar.Detail);
+        Assert.False(page.IsOperationInProgress);
+        Assert.True(page.InstallCommand.CanExecute(null));
     }
 }

@@ -171,7 +171,7 @@ internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, I
 
             // pack backup .lrbkp, all files
             string zipPath = PathHelper.LrLogFileNameWithDate("Backup", ".lrbkp", PathHelper.LrFilePath.Toolkit_Backup,
-                Host: base.Controller.HostName, Datedir: true);
+                HostName: base.Controller.HostName, Datedir: true);
 
             // Runs off the UI thread; CreateFromDirectory throws if zipPath already exists, which
             // the catch reports as a failed backup.
@@ -361,7 +361,7 @@ internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, I
                 {
                     // Returns before any download, so no local archive file is created for this
                     // label.
-                    UpdateError($"Archive script failed: {r.Message}"); return false;
+                    UpdateError($"Archive script failed: {r.ErrorMessage}"); return false;
                 }
             }
 

@@ -33,9 +33,7 @@ internal class ToolsViewModel : ObservableRecipient, INavigationAware
         typeof(AngleCalPageViewModel),
         typeof(FirmwarvalteVelPageViewModel),
         typeof(NetworkConfigPageViewModel),
-#if FIRMWARE_MAINTENANCE // left out of 020's build until its view model is complete
         typeof(FirmwareMaintenancePageViewModel),
-#endif
         typeof(ToolkitUIInternal11.ViewModels.HomePageViewModel),
         typeof(B89PageViewModel),
         typeof(FrequencySpectrumPageViewModel),
