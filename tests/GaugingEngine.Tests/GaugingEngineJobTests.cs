@@ -129,6 +129,27 @@ namespace GaugingEngine.Tests
         }
 
         [Fact]
+        public void PoseResult_ScanData_IsExportedAsPolyWorksPsl_ByScanLine_AboveTheQualityThreshold()
+        {
+            var target = new ScanPathTarget { Name = "scan", QualityThreshold = 20 };
+            var plan = new MeasurementPlan("PSL", new[] { new Pose("Pose 1", new IAlignmentTarget[0], new IMeasurementTarget[] { target }, null) });
+            PoseResult pose = new MeasurementPlanResult(plan).PoseResults.Single();
+            TargetResult result = pose.MeasurementTargetResults.Single();
+            result.Target.Ref = target;   // as when the result is read together with its plan
+            ScanData scan = result.ScanData;
+            scan.AddScanData(new[] { new Point3DQuality(3, 0.01, 0, 50), new Point3DQuality(3, 0.02, 0, 5), new Point3DQuality(3, 0.03, 0, 60) }, 0);
+            scan.AddScanData(new[] { new Point3DQuality(3, 0, 0.01, 70), new Point3DQuality(3, 0, 0.02, 80) }, 1);
+
+            var ms = new MemoryStream();
+            new PslPoseResultExporter().ExportPoseResult(pose, ms);
+            var psl = new PwPslFile(new MemoryStream(ms.ToArray()));
+
+            var lines = Assert.Single(psl.Passes).ScanLines;
+            Assert.Equal(new[] { 0.01, 0.03 }, lines[0].Points.Select(p => Math.Round(p.Y, 6)));
+            Assert.Equal(new[] { 0.01, 0.02 }, lines[1].Points.Select(p => Math.Round(p.Z, 6)));
+        }
+
+        [Fact]
         public void MeasureTargetList_OnAnLRWithTheGaugingEngine_IsRefusedByTheLicenceCheck()
         {
             // HostSim's server and simulator on loopback; firmware 10 reports its feature list,
