@@ -18,7 +18,9 @@ namespace AlbeNex.LR.LicenseTKPlugIn
     ///</summary>
     internal class LicenseTKPlugIn : IToolkitPlugInInternal
     {
-        private LicensingToolsMainWindow _windowRaw;
+        // The open LicensingToolsMainWindow; held as object so this class still loads where WPF
+        // is missing (Mono), and only opening the window needs it.
+        private object _windowRaw;
         private ToolStripMenuItem _lic, _item;
 
         /// <summary>
@@ -69,7 +71,7 @@ namespace AlbeNex.LR.LicenseTKPlugIn
             if (_lic == null)
             {
                 _lic = new ToolStripMenuItem(Name);
-                _lic.Click += LicenseViewerMenuClick;
+                _lic.Click += LicenseToolsClick;
             }
 
             // On G4Plus scanners the entry is shown only to service or engineering users; on every
@@ -97,10 +99,28 @@ namespace AlbeNex.LR.LicenseTKPlugIn
         }
 
         /// <summary>
+        /// The window is WPF: where WPF is missing (Mono) it cannot open, which is reported
+        /// instead of ending the Toolkit.
+        /// </summary>
+        private void LicenseToolsClick(object sender, EventArgs e)
+        {
+            try
+            {
+                LicenseViewerMenuClick(sender, e);
+            }
+            catch (Exception ex) when (ex is System.IO.FileNotFoundException || ex is TypeLoadException)
+            {
+                LogManager.GetLogger().Error("Cannot open the License Tools window", ex);
+                MessageBox.Show(ex.Message, "License Tools", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        /// <summary>
         /// Event handler to show the License Tools WPF window.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void LicenseViewerMenuClick(object sender, EventArgs e)
         {
             // Raising the change first makes an already open window refresh its bound summary.
@@ -110,8 +130,9 @@ namespace AlbeNex.LR.LicenseTKPlugIn
             // another.
             if (_windowRaw == null)
             {
-                _windowRaw = new LicensingToolsMainWindow();
-                _windowRaw.Closed += Wpfwindow_Closed;
+                var window = new LicensingToolsMainWindow();
+                _windowRaw = window;
+                window.Closed += Wpfwindow_Closed;
 
                 // The first open form is taken as the main form; with no forms open the window has
                 // no owner.
@@ -120,19 +141,19 @@ namespace AlbeNex.LR.LicenseTKPlugIn
                     // Get Toolkit's main form to set as the owner of the WPF window so it 
                     // will stay on top of the main form whenever the main form is clicked on it
                     Form mainWin = Application.OpenForms[0];
-                    WindowInteropHelper interopHelper = new WindowInteropHelper(_windowRaw);
+                    WindowInteropHelper interopHelper = new WindowInteropHelper(window);
                     interopHelper.Owner = mainWin.Handle;
                 }
                 
                 // This is required for accelerators in WPF to be able to be used even though the
                 // main form has the focus
-                ElementHost.EnableModelessKeyboardInterop(_windowRaw);
+                ElementHost.EnableModelessKeyboardInterop(window);
                 // Prevent creating Modal window
-                _windowRaw.Show();
+                window.Show();
             }
             else
             {
-                _windowRaw.Focus();
+                ((LicensingToolsMainWindow)_windowRaw).Focus();
             }
         }
 

@@ -131,14 +131,40 @@ namespace AlbeNex.LR.LicenseTKPlugIn.ViewModels
         /// </summary>
         private void Connection_OnConnectionStateChanged(object sender, EventArgs e)
         {
-            if(Application.Current != null)
+            if(WpfApplicationRunning())
             {
-                Application.Current.Dispatcher.BeginInvoke(new System.Action(() => { ReadUniqueIds(); }));
+                BeginInvokeOnWpfApplication(new System.Action(() => { ReadUniqueIds(); }));
             }
             else if(System.Windows.Forms.Application.OpenForms.Count > 0 && System.Windows.Forms.Application.OpenForms[0] != null)
             {
                 System.Windows.Forms.Application.OpenForms[0].BeginInvoke((System.Action)(() => { ReadUniqueIds(); }));
             }
+        }
+
+        // Application.Current is read only in the two methods below: where WPF is missing (Mono)
+        // just they fail to compile, and the WinForms form serves instead.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static bool WpfApplicationRunning()
+        {
+            try
+            {
+                return CurrentWpfApplication() != null;
+            }
+            catch (FileNotFoundException)
+            {
+                return false;
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static object CurrentWpfApplication()
+        {
+            return Application.Current;
+        }
+
+        private static void BeginInvokeOnWpfApplication(System.Action action)
+        {
+            Application.Current.Dispatcher.BeginInvoke(action);
         }
 
         private string _maintenanceEndString = "Unknown";
