@@ -27,7 +27,7 @@ namespace AlbeNex.LR.Toolkit
                     try
                     {
                         var assembly = Assembly.LoadFrom(file);
-                        foreach (var type in assembly.GetTypes().Where(IsPlugIn))
+                        foreach (var type in LoadableTypes(assembly).Where(IsPlugIn))
                             plugIns.Add(Activator.CreateInstance(type, true));
                     }
                     catch (Exception ex)
@@ -39,6 +39,20 @@ namespace AlbeNex.LR.Toolkit
             }
 
             return plugIns;
+        }
+
+        // Where a framework part is missing (WPF under Mono) the types that need it fail to load;
+        // a plug-in class that does not need them is still found.
+        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                return ex.Types.Where(t => t != null);
+            }
         }
 
         private static bool IsPlugIn(Type type)
