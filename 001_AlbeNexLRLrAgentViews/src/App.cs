@@ -47,8 +47,7 @@ internal sealed class App : Application
     {
         // The resources App.xaml would hold: the WinUI control styles and the converters the UI11 XAML names.
         Resources.MergedDictionaries.Add(new XamlControlsResources());
-        Resources["Bool2Vis"] = new BooleanToVisibilityConverter();
-        Resources["InvBool"] = new InverseBooleanConverter();
+        SharedResources.AddTo(Resources);
 
         // The video pages' GStreamer pipelines need the runtime on the DLL search path before any starts.
         GStreamerEnvironment.Configure();

@@ -373,10 +373,7 @@ public partial class App : Application
             // The resources App.xaml would hold: the WinUI control styles and the converters the
             // XAML of UI11 and the tool plug-ins names.
             Resources.MergedDictionaries.Add(new Microsoft.UI.Xaml.Controls.XamlControlsResources());
-            Resources["Bool2Vis"] = new UI11.Converters.BooleanToVisibilityConverter();
-            Resources["BoolToVis"] = new UI11.Converters.BooleanToVisibilityConverter();
-            Resources["InvBool"] = new UI11.Converters.InverseBooleanConverter();
-            Resources["NotNullToVis"] = new UI11.Converters.NotNullToVisibilityConverter();
+            UI11.Converters.SharedResources.AddTo(Resources);
             Resources["LinkSpeedConv"] = new ToolkitUI11.Helpers.BoolToLinkSpeedConverter();
             Resources["MultiPointResultToSolidColorBrushConverter"] = new ToolkitUI11.Helpers.MultiPointResultToSolidColorBrushConverter();
             Resources["JitterResultToSolidColorBrushConverter"] = new ToolkitUI11.Helpers.JitterResultToSolidColorBrushConverter();

@@ -18,8 +18,8 @@ public class LrStateToBusyIndicatorBoolConverter : IValueConverter
       throw new ArgumentException("The target must be of type bool");
 
     var state = ((DeviceState)value);
-    // Only cycling and smoothing count as busy; PLCstaging is not busy here.
-    return state is DeviceState.PLCcycling or DeviceState.PLCsmoothing ? true : false;
+    // Only Busy and Scanning count as busy; Stopping is not busy here.
+    return state is DeviceState.Busy or DeviceState.Scanning ? true : false;
   }
 
   /// <inheritdoc />

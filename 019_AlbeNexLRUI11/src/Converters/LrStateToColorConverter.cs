@@ -18,16 +18,16 @@ public class LrStateToColorConverter : IValueConverter
     if (!(targetType == typeof(Brush)))
       throw new ArgumentException("The target must be of type brush");
 
-    // PLCcycling, PLCstaging and PLCsmoothing share blue, and any state not listed falls back to
-    // red like degraded.
+    // Busy, Stopping and Scanning share blue, and any state not listed falls back to red like
+    // Error.
     return (DeviceState)value switch
     {
-      DeviceState.degraded => new SolidColorBrush(Colors.Red),
-      DeviceState.initializing => new SolidColorBrush(Colors.Orange),
-      DeviceState.operational => new SolidColorBrush(Colors.Green),
-      DeviceState.PLCcycling => new SolidColorBrush(Colors.Blue),
-      DeviceState.PLCstaging => new SolidColorBrush(Colors.Blue),
-      DeviceState.PLCsmoothing => new SolidColorBrush(Colors.Blue),
+      DeviceState.Error => new SolidColorBrush(Colors.Red),
+      DeviceState.Connecting => new SolidColorBrush(Colors.Orange),
+      DeviceState.Ready => new SolidColorBrush(Colors.Green),
+      DeviceState.Busy => new SolidColorBrush(Colors.Blue),
+      DeviceState.Stopping => new SolidColorBrush(Colors.Blue),
+      DeviceState.Scanning => new SolidColorBrush(Colors.Blue),
       _ => new SolidColorBrush(Colors.Red),
     };
   }

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Microsoft.UI.Xaml.Controls;
 
 namespace AlbeNex.LR.UI11.Helpers;
@@ -5,7 +6,7 @@ namespace AlbeNex.LR.UI11.Helpers;
 /// <summary>Page helpers of the page-hosting windows.</summary>
 internal static class PageExtensions
 {
-    /// <summary>The page's ViewModel property, or null when it has none.</summary>
+    /// <summary>The page's ViewModel property (public, internal or private), or null when it has none.</summary>
     public static object? GetViewModel(this Page page) =>
-        page?.GetType().GetProperty("ViewModel")?.GetValue(page, null);
+        page?.GetType().GetProperty("ViewModel", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(page, null);
 }
