@@ -340,7 +340,7 @@ namespace AlbeNex.LR.GaugingEngine {
       /// 
       /// Returning it from the getter will convert it as appropriate.
       /// </summary>
-      [JsonProperty("Data")]
+      [JsonProperty("Data", TypeNameHandling = TypeNameHandling.None)]
       public IEnumerable<double[]> SerializationData {
          get {
             // Format of entries in data are known, just output
