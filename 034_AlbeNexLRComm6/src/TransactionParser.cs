@@ -279,6 +279,7 @@ namespace AlbeNex.LR.Comm6
 
                     // Focus limits
                     case ClrCode.ClrGetFocusLimits:
+                    case ClrCode.GET_FOCUS_RANGE:
                     case ClrCode.ClrSetFocusLimits: txn = new TxnClrFocusLimits(); break;
 
                     // Chart

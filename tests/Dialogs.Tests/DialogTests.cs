@@ -54,7 +54,7 @@ namespace Dialogs.Tests
             Assert.True(shown);
         }
 
-        [Fact(Skip = "the limits stay empty and closing the dialog hangs in its validation message box (open)")]
+        [Fact]
         public void FocusLimitsDialogShowsTheDeviceLimits()
         {
             double min = double.NaN, max = double.NaN;
