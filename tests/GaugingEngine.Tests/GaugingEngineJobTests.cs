@@ -149,12 +149,13 @@ namespace GaugingEngine.Tests
             Assert.Equal(new[] { 0.01, 0.02 }, lines[1].Points.Select(p => Math.Round(p.Z, 6)));
         }
 
-        [Fact]
-        public void MeasureTargetList_OnAnLRWithTheGaugingEngine_IsRefusedByTheLicenceCheck()
+        /// <summary>
+        /// HostSim's server and simulator on loopback (firmware 10 reports its feature list, which
+        /// names the gauging engine) and an SDK controller connected to it.
+        /// </summary>
+        private static void WithLR(int port, Action<LRController> job)
         {
-            // HostSim's server and simulator on loopback; firmware 10 reports its feature list,
-            // which names the gauging engine.
-            var server = new Simulator.Server(new Simulator.ServerStartupParameters { Port = 18100, IPAddress = System.Net.IPAddress.Loopback });
+            var server = new Simulator.Server(new Simulator.ServerStartupParameters { Port = port, IPAddress = System.Net.IPAddress.Loopback });
             Assert.True(server.InitializeServer());
             var sim = new Simulator6.Simulator(server, AlbeNex.LR.Core.ScannerType.MV430, 10, 0);
             sim.LoadConfigMgr();
@@ -163,12 +164,7 @@ namespace GaugingEngine.Tests
             {
                 Assert.Equal(LRError.None, lr.Connect("127.0.0.1", server.Port, TimeSpan.FromSeconds(20)));
                 Assert.True(lr.HardwareInfo.IsCapabilitySupported(HardwareCapabilities.GaugingEngine));
-                var ge = new AlbeNex.LR.API.GaugingEngine.GaugingEngine(lr);
-                string message;
-                Assert.False(ge.CheckLicense(out message));
-                Assert.Equal(GELicenseCheckStatus.LicensingSystemIntegrityFailure.ErrorMessage(), message);
-                var ex = Assert.Throws<Exception>(() => ge.MeasureTargetList(new[] { new GETarget(Hole("h", 3, 0, 0)) }));
-                Assert.StartsWith("No license present for Gauging Engine", ex.Message);
+                job(lr);
             }
             finally
             {
@@ -176,6 +172,45 @@ namespace GaugingEngine.Tests
                 catch (FileNotFoundException ex) when (ex.Message.Contains("PresentationFramework")) { }
                 sim.Dispose();
             }
+        }
+
+        [Fact]
+        public void MeasureTargetList_OnAnLRWithTheGaugingEngine_IsRefusedByTheLicenceCheck()
+        {
+            WithLR(18100, lr =>
+            {
+                var ge = new AlbeNex.LR.API.GaugingEngine.GaugingEngine(lr);
+                string message;
+                Assert.False(ge.CheckLicense(out message));
+                Assert.Equal(GELicenseCheckStatus.LicensingSystemIntegrityFailure.ErrorMessage(), message);
+                var ex = Assert.Throws<Exception>(() => ge.MeasureTargetList(new[] { new GETarget(Hole("h", 3, 0, 0)) }));
+                Assert.StartsWith("No license present for Gauging Engine", ex.Message);
+            });
+        }
+
+        private sealed class Results : IProgress<IEnumerable<GETargetResult>>
+        {
+            public readonly List<GETargetResult> List = new List<GETargetResult>();
+            public void Report(IEnumerable<GETargetResult> value) { lock (List) List.AddRange(value); }
+        }
+
+        [Fact]
+        public void MeasureTargetListAsync_ReportsEachTargetResultFromTheLR()
+        {
+            WithLR(18110, lr =>
+            {
+                var targets = new[] { new GETarget(Hole("a", 3, 0.1, 0.1)), new GETarget(Hole("b", 3, -0.2, 0.1)) };
+                var results = new Results();
+                new AlbeNex.LR.API.GaugingEngine.GaugingEngine(lr).MeasureTargetListAsync(targets, results, TimeSpan.FromSeconds(60)).Wait();
+                // Progress is posted (System.Progress), so the last report may follow the completion.
+                for (int i = 0; i < 50 && results.List.Count < targets.Length; i++)
+                    System.Threading.Thread.Sleep(100);
+
+                Assert.Equal(targets.Select(t => t.Guid).OrderBy(g => g), results.List.Select(r => r.TargetGuid).OrderBy(g => g));
+                Assert.All(results.List, r => Assert.True(r.Success));
+                var b = results.List.Single(r => r.TargetGuid == targets[1].Guid);
+                Assert.Equal(-0.2, ((Point3D)b.OutputGeometry["Location"]).Y, 6);
+            });
         }
     }
 }
