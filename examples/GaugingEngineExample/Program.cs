@@ -2,6 +2,8 @@
 // back out (CSV and schema-validated JSON), optimizes the target order and asks an LR (HostSim) to
 // measure the targets, which the GE licence check refuses without a licence.
 // Usage: GaugingEngineExample [host] [port]   (default 127.0.0.1 8000, HostSim's first port)
+// The LR must report the gauging engine in its feature list (HostSim: registry value FirmwareMajor 8
+// or more); otherwise MeasureTargetList answers FeatureNotLicensed before the licence check.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,6 +61,15 @@ namespace GaugingEngineExample
             var optimized = geTargets.Optimize(Point3D.Origin).ToList();
             Console.WriteLine("Optimized order: {0}", string.Join(", ", optimized.Select(t => t.Name)));
 
+            // Target list as SDK JSON (with measurement parameters) and back
+            var parameters = GE.GetAvailableMeasurementParams();
+            parameters["RequestPartialProgress"] = true;
+            string listJson = GE.TargetListToJson(optimized, parameters);
+            Dictionary<string, object> readParameters;
+            var readBack = GE.TargetListFromJson(listJson, out readParameters).ToList();
+            Console.WriteLine("Target list JSON read back: {0} target(s), parameters {1}", readBack.Count,
+                string.Join(", ", readParameters.Select(kv => kv.Key + "=" + kv.Value)));
+
             // 5. Measure on the LR: refused by the GE licence check
             LRController lr = LRControllerFactory.Create(ScannerType.MV430);
             try
@@ -79,6 +90,44 @@ namespace GaugingEngineExample
                     catch (Exception ex)
                     {
                         Console.WriteLine("MeasureTargetList refused: {0}", ex.Message);
+                    }
+                    // The asynchronous batch (this path has no licence check of its own): the LR
+                    // measures and reports each target's result.
+                    try
+                    {
+                        var names = optimized.ToDictionary(t => t.Guid, t => t.Name);
+                        var results = new List<GETargetResult>();
+                        ge.MeasureTargetListAsync(optimized, new Progress<IEnumerable<GETargetResult>>(rs => { lock (results) results.AddRange(rs); }), TimeSpan.FromSeconds(60)).Wait();
+                        // Progress reports are posted, so the last one may follow the completion.
+                        for (int i = 0; i < 50 && results.Count < names.Count; i++)
+                            System.Threading.Thread.Sleep(100);
+                        lock (results)
+                            foreach (var r in results)
+                                Console.WriteLine("  {0}: success {1}, location {2} {3}", names[r.TargetGuid], r.Success,
+                                    r.OutputGeometry.ContainsKey("Location") ? r.OutputGeometry["Location"] : "-", r.ErrorMessage);
+                        Console.WriteLine("MeasureTargetListAsync: {0} result(s)", results.Count);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("MeasureTargetListAsync failed: {0}", ex.Message);
+                    }
+                    try
+                    {
+                        ge.OptimizeTargetList(optimized, Point3D.Origin);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("OptimizeTargetList refused: {0}", ex.Message);
+                    }
+                    try
+                    {
+                        var pose = new GEPose();
+                        pose.MeasurementTargets.AddRange(optimized);
+                        ge.MeasurePose(pose);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("MeasurePose refused: {0}", ex.Message);
                     }
                 }
             }
