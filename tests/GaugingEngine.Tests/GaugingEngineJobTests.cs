@@ -185,6 +185,14 @@ namespace GaugingEngine.Tests
                 Assert.Equal(GELicenseCheckStatus.LicensingSystemIntegrityFailure.ErrorMessage(), message);
                 var ex = Assert.Throws<Exception>(() => ge.MeasureTargetList(new[] { new GETarget(Hole("h", 3, 0, 0)) }));
                 Assert.StartsWith("No license present for Gauging Engine", ex.Message);
+
+                // The engine itself refuses to run a job on this LR.
+                var engine = new AlbeNex.LR.GaugingEngine.GaugingEngine(new GaugingEngineContext());
+                engine.Context.Controller = lr;
+                var plan = new MeasurementPlan("p", new[] { new Pose("Pose 1", new IAlignmentTarget[0], new IMeasurementTarget[] { Hole("h", 3, 0, 0) }, null) });
+                engine.Context.EnqueueJobTasks(new MeasurementPlanResult(plan).PoseResults);
+                var refused = Assert.Throws<GELicenseFailureException>(() => engine.Run());
+                Assert.Equal(GELicenseCheckStatus.LicensingSystemIntegrityFailure, refused.Status);
             });
         }
 
