@@ -8,7 +8,7 @@ namespace AlbeNex.LR.UI11.Converters;
 
 /// <summary>
 /// The resources the UI11 XAML and the tool plug-ins' XAML name by key, which the apps' App.xaml
-/// and the UI11 theme dictionary would hold: the converters, and the Nm* brushes and text and
+/// and the UI11 theme dictionary would hold: the converters, brushes of the system accent colours, and the Nm* brushes and text and
 /// button styles in their plainest form. Each app adds them to its Application.Resources at
 /// launch, after the WinUI control resources (the styles build on those).
 /// </summary>
@@ -40,6 +40,10 @@ internal static class SharedResources
         resources["NmControlTitleBrush"] = new SolidColorBrush(ColorHelper.FromArgb(0x30, 0x80, 0x80, 0x80));
         resources["WelcomeScreenButtonStartColor"] = Colors.SteelBlue;
         resources["WelcomeScreenButtonEndColor"] = Colors.DarkSlateBlue;
+        var uiSettings = new Windows.UI.ViewManagement.UISettings();
+        resources["SystemAccentColorDark1Brush"] = new SolidColorBrush(uiSettings.GetColorValue(Windows.UI.ViewManagement.UIColorType.AccentDark1));
+        resources["SystemAccentColorDark3Brush"] = new SolidColorBrush(uiSettings.GetColorValue(Windows.UI.ViewManagement.UIColorType.AccentDark3));
+        resources["SystemAccentColorLight3Brush"] = new SolidColorBrush(uiSettings.GetColorValue(Windows.UI.ViewManagement.UIColorType.AccentLight3));
 
         resources["BasicInfoTitleTextBlockStyle"] = StyleBasedOn(typeof(TextBlock), resources, "SubtitleTextBlockStyle");
         resources["BasicInfoContentTextBlockStyle"] = StyleBasedOn(typeof(TextBlock), resources, "BodyTextBlockStyle");
