@@ -9,7 +9,7 @@ namespace Dialogs.Tests
 {
     /// <summary>
     /// A HostSim device (the real Server and the gen-6 simulator) on the first free port pair from
-    /// 8000, and the SDK's UI (ClrUI over a Controller6 ClrController) connected to it through
+    /// 8400, and the SDK's UI (ClrUI over a Controller6 ClrController) connected to it through
     /// IClrUI.Connect, with a host window as its parent.
     /// </summary>
     public sealed class DeviceFixture : IDisposable
@@ -23,9 +23,10 @@ namespace Dialogs.Tests
 
         public DeviceFixture()
         {
-            Server = new Server(new ServerStartupParameters());
+            // from 8400: clear of the HostSims that other runs start from 8000
+            Server = new Server(new ServerStartupParameters { Port = 8400 });
             if (!Server.InitializeServer())
-                throw new InvalidOperationException("no free port pair from 8000");
+                throw new InvalidOperationException("no free port pair from 8400");
             Simulator = SimulatorFactory.Create(ScannerType.MV430, Server);
             Simulator.Options = new SimulatorOptions { NoDelay = true };
             Controller = new AlbeNex.LR.Controller6.ClrController();

@@ -121,6 +121,39 @@ namespace Dialogs.Tests
         }
 
         [Fact]
+        public void VideoWindowGivesFramesOfTheCaptureResolution()
+        {
+            using (var panel = new Panel { Parent = _dev.Host })
+            {
+                _dev.UI.ShowVideoWindow(panel.Handle, false, false, "");
+                try
+                {
+                    Assert.True(_dev.UI.IsVideoOn);
+                    _dev.UI.SetVideoResolution320x240();
+                    int width = 0, height = 0;
+                    _dev.UI.GetVideoResolution(ref width, ref height);
+                    using (System.Drawing.Bitmap frame = _dev.UI.GetFrameFromVideo(true))
+                    {
+                        Assert.Equal(new System.Drawing.Size(320, 240), frame.Size);
+                        Assert.Equal(new System.Drawing.Size(width, height), frame.Size);
+                    }
+                    int devices = -1;
+                    Assert.True(Dialog.Inspect<VideoSourceSelectForm>(() => _dev.UI.ShowSelectVideoDeviceModal(false), f =>
+                    {
+                        devices = f.Controls.OfType<ComboBox>().Single().Items.Count;
+                        return true;
+                    }));
+                    Assert.Equal(_dev.UI.GetVideoDeviceNames().Count, devices);
+                }
+                finally
+                {
+                    _dev.UI.StopVideo();
+                }
+            }
+            Assert.False(_dev.UI.IsVideoOn);
+        }
+
+        [Fact]
         public void CalibrationWizardStepsThroughItsPages()
         {
             _dev.UI.ShowCalModal();
