@@ -160,6 +160,9 @@ namespace Dialogs.Tests
             CalibrationForm form = Application.OpenForms.OfType<CalibrationForm>().Single();
             try
             {
+                // the settings page first reads the device's compensation config (the other pages' limits)
+                DateTime end = DateTime.Now.AddSeconds(10);
+                while (form.Data.Measurements.CompensationCfg == null && DateTime.Now < end) Application.DoEvents();
                 TreeView tree = Dialog.Find<TreeView>(form, "treeViewCal");
                 Panel panel = Dialog.Find<Panel>(form, "panelCtrl");
                 var pages = new System.Collections.Generic.List<Type>();
