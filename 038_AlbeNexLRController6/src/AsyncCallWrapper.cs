@@ -29,6 +29,11 @@ namespace AlbeNex.LR.Controller6
             _controller = controller as IClrControllerMV400Internal;
         }
 
+        /// <summary>
+        /// Held while a command is sent and its id stored, so its reply is raised only once the id is known.
+        /// </summary>
+        private object ReplyGate { get { return ((ClrController)_controller).ReplyGate; } }
+
         public TimeSpan Timeout
         {
             get => _timeout;
@@ -156,7 +161,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 // A negative return is a ClrError code, and no transaction was started.
-                _idActive = _controller.GetConfig(type, false, lockLR);
+                lock (ReplyGate) _idActive = _controller.GetConfig(type, false, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetConfigCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -205,7 +210,7 @@ namespace AlbeNex.LR.Controller6
                 {
                     MError.Throw(null, MError.Token.error, ClrError.CONTROLLER_BUSY);       // Should never happen because ClrControllerLocal does not allow it
                 }
-                _idActive = _controller.SetConfig(cfg, false, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetConfig(cfg, false, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetConfigCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -266,7 +271,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetConfigIds(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetConfigIds(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetConfigIDsCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -331,7 +336,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetPosition(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetPosition(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetPositionCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -372,7 +377,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // The controller takes range, az, el, while AzElRange is built as az, el, range in
                 // _controller_OnPosition.
-                _idActive = _controller.SetPosition(aer.Range, aer.Az, aer.El, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetPosition(aer.Range, aer.Az, aer.El, lockLR);
                 if (_idActive < 0)
                 {
                     throw ExceptionHelper.Log(new MException("SetPositionCallFailed", MError.Token.error, (ClrError)_idActive), null, LogLevel.Error);
@@ -410,7 +415,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MoveTo(rAz, rEl, lockLR);
+                lock (ReplyGate) _idActive = _controller.MoveTo(rAz, rEl, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("MoveToCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -473,7 +478,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetFocusStage(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetFocusStage(lockLR);
                 if (_idActive < 0)
                 {
                     throw ExceptionHelper.Log(new MException("GetFocusStageCallFailed", MError.Token.error, (ClrError)_idActive), null, LogLevel.Error);
@@ -512,7 +517,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetFocusStage(focusValue, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetFocusStage(focusValue, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetFocusStageCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -557,7 +562,7 @@ namespace AlbeNex.LR.Controller6
                 // Clears a Set left by an earlier reply or disconnect, so the wait below ends only
                 // for this request.
                 _done.Reset();
-                _idActive = _controller.SetActiveFocus(laserType, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetActiveFocus(laserType, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetActiveFocusCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -599,7 +604,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetActiveFocus(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetActiveFocus(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetActiveFocusCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -678,7 +683,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = findFocus ? _controller.MeasureToolingBallFindFocus(radius, lockLR) : _controller.MeasureToolingBall(radius, lockLR);
+                lock (ReplyGate) _idActive = findFocus ? _controller.MeasureToolingBallFindFocus(radius, lockLR) : _controller.MeasureToolingBall(radius, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("MeasureToolingBallError", MError.Token.error, (ClrError)_idActive, MError.Token.errorstr,
@@ -772,7 +777,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureSurfaceEx(targType, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureSurfaceEx(targType, lockLR);
                 if (_idActive < 0)
                 {
                     // The raw negative id is passed as the error value alongside its looked-up
@@ -833,7 +838,7 @@ namespace AlbeNex.LR.Controller6
                 _done.Reset();
                 // Explicit cast: a controller that does not implement IClrControllerMV300 throws
                 // InvalidCastException here, before any request is sent.
-                _idActive = ((IClrControllerMV300)_controller).MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El,
+                lock (ReplyGate) _idActive = ((IClrControllerMV300)_controller).MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El,
                     boxDimension, stacking, numPoints, qualityThreshold, lockLR);
                 if (_idActive < 0)
                 {
@@ -890,7 +895,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureReferenceArm(lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureReferenceArm(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("MeasureSurfaceError", MError.Token.error, _idActive, MError.Token.errorstr,
@@ -944,7 +949,7 @@ namespace AlbeNex.LR.Controller6
                 {
                     _controller.MeasureReferenceArm(lockLR);
                 }
-                _idActive = _controller.EndGroup(lockLR);
+                lock (ReplyGate) _idActive = _controller.EndGroup(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("MeasureSurfaceError", MError.Token.error, _idActive, MError.Token.errorstr,
@@ -1041,7 +1046,7 @@ namespace AlbeNex.LR.Controller6
                 // Clears a Set left by an earlier call before the request is issued.
                 _done.Reset();
                 // Both end points are passed as range, az, el.
-                _idActive = _controller.MeasureEdgeSearch(start.Range, start.Az, start.El, end.Range, end.Az, end.El,
+                lock (ReplyGate) _idActive = _controller.MeasureEdgeSearch(start.Range, start.Az, start.El, end.Range, end.Az, end.El,
                     tolerance, clearanceZone, stacking, maxIterations, lockLR);
                 if (_idActive < 0)
                 {
@@ -1100,7 +1105,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // Clears a Set left by an earlier call before the request is issued.
                 _done.Reset();
-                _idActive = _controller.MeasureRetroReflector(radius, isSpherical, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureRetroReflector(radius, isSpherical, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("MeasureRetroReflectorError", MError.Token.error, _idActive, MError.Token.errorstr,
@@ -1155,7 +1160,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureMirror(lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureMirror(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("MeasureMirrorCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -1219,7 +1224,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // Explicit cast to IClrControllerMV300, which throws InvalidCastException for
                 // other controllers. Each point is passed as range, az, el.
-                _idActive = ((IClrControllerMV300)_controller).MeasurePVI(vec.Point.Range, vec.Point.Az, vec.Point.El,
+                lock (ReplyGate) _idActive = ((IClrControllerMV300)_controller).MeasurePVI(vec.Point.Range, vec.Point.Az, vec.Point.El,
                             vec.Point2.Range, vec.Point2.Az, vec.Point2.El,
                             rBoxDimension, nStacking, nNumScanPts, rQualityThreshold, lockLR);
                 if (_idActive < 0)
@@ -1281,7 +1286,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // The same IClrControllerMV300 cast as the handler subscription above. The sphere
                 // fit is sent only to controllers of that interface.
-                _idActive = ((IClrControllerMV300)_controller).MeasureSphereFit(nomCenterPoint, radius, stacking, qualityThreshold, lockLR);
+                lock (ReplyGate) _idActive = ((IClrControllerMV300)_controller).MeasureSphereFit(nomCenterPoint, radius, stacking, qualityThreshold, lockLR);
                 if (_idActive < 0)
                 {
                     throw ExceptionHelper.Log(new MException("MeasureSphereFitCallFailed", MError.Token.error, _idActive, MError.Token.errorstr,
@@ -1350,7 +1355,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureTrihedral(lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureTrihedral(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("MeasureTrihedralError", MError.Token.error, (ClrError)_idActive, MError.Token.errorstr,
@@ -1408,7 +1413,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetScannerInfo(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetScannerInfo(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetScannerInfoCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -1463,7 +1468,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetAmplifier(axis, on, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetAmplifier(axis, on, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetAmplifierCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -1522,7 +1527,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetEnvironment(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetEnvironment(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetEnvironmentCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -1562,7 +1567,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetExtProbes();
+                lock (ReplyGate) _idActive = _controller.GetExtProbes();
                 if (_idActive < 0)
                 {
                     MError.Throw("GetExtProbesCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -1617,7 +1622,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // Explicit cast to IClrControllerMV300. The reply arrives through OnEnvironment,
                 // so a successful override also replaces _environment.
-                _idActive = ((IClrControllerMV300)_controller).SetHygroClipOverride(temperature, humidity, lockLR);
+                lock (ReplyGate) _idActive = ((IClrControllerMV300)_controller).SetHygroClipOverride(temperature, humidity, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetHygroClipOverrideCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -1669,7 +1674,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetSigProc(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetSigProc(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetSigProcCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -1709,7 +1714,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetSigProc(sigProc, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetSigProc(sigProc, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetSigProcCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -1764,7 +1769,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetFocusLimits(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetFocusLimits(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetFocusLimitsCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -1806,7 +1811,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetFocusLimits(min, max, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetFocusLimits(min, max, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetFocusLimitsCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -1866,7 +1871,7 @@ namespace AlbeNex.LR.Controller6
                 _done.Reset();
                 // Get and Set share _controller_OnRedLaserIntensity. A successful set also updates
                 // _redLaserIntensity from its reply.
-                _idActive = _controller.GetRedLaserIntensity(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetRedLaserIntensity(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetRedLaserIntensity", MError.Token.error, (ClrError)_idActive);
@@ -1908,7 +1913,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 _done.Reset();
-                _idActive = _controller.SetRedLaserIntensity(intensity, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetRedLaserIntensity(intensity, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetRedLaserIntensity", MError.Token.error, (ClrError)_idActive);
@@ -1964,7 +1969,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // Clears a Set left by an earlier call before the request is issued.
                 _done.Reset();
-                _idActive = _controller.EnableRedLaserFocus(enable, lockLR);
+                lock (ReplyGate) _idActive = _controller.EnableRedLaserFocus(enable, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("EnableRedLaserFocus", MError.Token.error, (ClrError)_idActive);
@@ -2016,7 +2021,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 // The auto-focus reply arrives through OnPosition and updates _position.
-                _idActive = _controller.AutoFocus(lockLR);
+                lock (ReplyGate) _idActive = _controller.AutoFocus(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("AutoFocusCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -2057,7 +2062,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // Clears a Set left by an earlier call before the request is issued.
                 _done.Reset();
-                _idActive = _controller.GetCameraFocus(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetCameraFocus(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetCameraFocus", MError.Token.error, (ClrError)_idActive);
@@ -2102,7 +2107,7 @@ namespace AlbeNex.LR.Controller6
                 _done.Reset();
                 // Get and Set share _controller_OnCameraFocus. A successful set also updates
                 // _cameraFocus.
-                _idActive = _controller.SetCameraFocus(cameraFocus, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetCameraFocus(cameraFocus, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetCameraFocus", MError.Token.error, (ClrError)_idActive);
@@ -2154,7 +2159,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetCameraAutoFocusEnable(enabled, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetCameraAutoFocusEnable(enabled, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetCameraAutoFocusEnable", MError.Token.error, (ClrError)_idActive);
@@ -2259,7 +2264,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.HomeScanner(lockLR);
+                lock (ReplyGate) _idActive = _controller.HomeScanner(lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("HomeScannerCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -2312,7 +2317,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.HomeAxis(axis, lockLR);
+                lock (ReplyGate) _idActive = _controller.HomeAxis(axis, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("HomeAxisCallFailed", MError.Token.ret, (ClrError)_idActive);
@@ -2364,7 +2369,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.ReadHeadSeparation(axis, lockLR);
+                lock (ReplyGate) _idActive = _controller.ReadHeadSeparation(axis, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("ReadHeadSeparationCallFailed", MError.Token.ret, (ClrError)_idActive);
@@ -2599,7 +2604,7 @@ namespace AlbeNex.LR.Controller6
                 _finalJson = null;
                 _error = ClrError.AOK;
                 _success = true;
-                _idActive = _controller.SendJson(json, lockLR);
+                lock (ReplyGate) _idActive = _controller.SendJson(json, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SendJson Call Failed", MError.Token.ret, (ClrError)_idActive);
@@ -2697,7 +2702,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SendMCMDBCommand(command, lockLR);
+                lock (ReplyGate) _idActive = _controller.SendMCMDBCommand(command, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("HomeScannerCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -2890,7 +2895,7 @@ namespace AlbeNex.LR.Controller6
                 _finalJson = null;
                 _error = ClrError.AOK;
                 _success = true;
-                _idActive = _controller.SendCameraJson(json, lockLR);
+                lock (ReplyGate) _idActive = _controller.SendCameraJson(json, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SendCameraJson Call Failed", MError.Token.ret, (ClrError)_idActive);
@@ -2948,7 +2953,7 @@ namespace AlbeNex.LR.Controller6
                 _done.Reset();
                 // Cleared so that a status from an earlier call is never returned.
                 _fanStatus = null;
-                _idActive = _controller.GetFanStatus(which, lockLR);
+                lock (ReplyGate) _idActive = _controller.GetFanStatus(which, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetFanStatus", MError.Token.error, (ClrError)_idActive);
@@ -2992,7 +2997,7 @@ namespace AlbeNex.LR.Controller6
                 _done.Reset();
                 // Cleared so that a status from an earlier call is never returned.
                 _fanStatus = null;
-                _idActive = _controller.SetFanStatus(which, desiredStatus, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetFanStatus(which, desiredStatus, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("GetFanStatus", MError.Token.error, (ClrError)_idActive);
@@ -3046,7 +3051,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureToolingBallDefocus(loc, rangeOffset, sampleSize, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureToolingBallDefocus(loc, rangeOffset, sampleSize, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw(Properties.Resources.MeasureToolingBallDefocusError, MError.Token.error, (ClrError)_idActive, MError.Token.errorstr,

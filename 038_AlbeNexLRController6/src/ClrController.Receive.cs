@@ -42,6 +42,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         private void OnReceivedTransaction(object sender, TxnEventArgs e)
         {
+            lock (ReplyGate) { }
             ITxn txn = e.Txn;
             ClrCode code = txn.ClrCode;
 

@@ -22,6 +22,10 @@ namespace AlbeNex.LR.Controller6
         private readonly ITargetCatalog _targCatalog = new DiscoverableTargets.TargetCatalog();
         private readonly Actions.ActionFactory _actionFactory = new Actions.ActionFactory();
         private readonly object syncObject = new object();
+        /// <summary>
+        /// The call wrappers hold it while they send a command and store its id; replies wait for it.
+        /// </summary>
+        internal readonly object ReplyGate = new object();
         private SynchronousCallWrapper _blockingCallWrapper;
         private AsyncCallWrapper _asyncCallWrapper;
 

@@ -18,6 +18,10 @@ namespace AlbeNex.LR.Controller6
     internal class FlipTest : AlbeNex.LR.Controller.IFlipTest
     {
         private AlbeNex.LR.Controller.IClrController _controller;
+        /// <summary>
+        /// Held while a request is sent and its id stored, so its reply is raised only once the id is known.
+        /// </summary>
+        private object ReplyGate { get { ClrController c = _controller as ClrController; return c != null ? c.ReplyGate : this; } }
         private AlbeNex.LR.MathLib.AzElRange _start = new AlbeNex.LR.MathLib.AzElRange();
         private AlbeNex.LR.MathLib.AzElRange _target = new AlbeNex.LR.MathLib.AzElRange();
         private double _radius = 0.0;
@@ -169,7 +173,7 @@ namespace AlbeNex.LR.Controller6
             // Subscribe before issuing the request so a reply arriving immediately is not missed;
             // on failure no reply comes, so the handler is removed again.
             _controller.OnPosition += new EventHandler<AlbeNex.LR.Controller.ClrEventArgsTxn<AlbeNex.LR.Comm.ITxnClrPosition>>(OnPosition);
-            _id = _controller.SetPosition(_target.Range, _target.Az, _target.El, _lck);
+            lock (ReplyGate) _id = _controller.SetPosition(_target.Range, _target.Az, _target.El, _lck);
 
             if (_id < 0)
             {
@@ -200,7 +204,7 @@ namespace AlbeNex.LR.Controller6
             if (!_isMatte)
             {
                 _controller.OnMeasuredToolingBall += new EventHandler<AlbeNex.LR.Controller.ClrEventArgsTxn<AlbeNex.LR.Comm.ITxnClrMeasure>>(OnMeasuredToolingBall);
-                _id = _controller.MeasureToolingBall(_radius, _lck);
+                lock (ReplyGate) _id = _controller.MeasureToolingBall(_radius, _lck);
             }
             else
             {
@@ -210,7 +214,7 @@ namespace AlbeNex.LR.Controller6
 
                 pos = _controller.SynchronousCallWrapper.GetPosition(null, _lck);
 
-                _id = ((AlbeNex.LR.Controller.IClrControllerMV300)_controller).MeasureSphereFit(pos, _radius, 4, 50, _lck);
+                lock (ReplyGate) _id = ((AlbeNex.LR.Controller.IClrControllerMV300)_controller).MeasureSphereFit(pos, _radius, 4, 50, _lck);
             }
 
             if (_id < 0)
@@ -323,7 +327,7 @@ namespace AlbeNex.LR.Controller6
 
             // Example: front Az 0.30, El 0.10 rad gives back Az 0.30 - pi = -2.8416 and El -pi -
             // 0.10 = -3.2416. For a front Az in (-pi, pi] the result stays in [-pi, pi).
-            _id = _controller.MoveTo(azimuth, elevation, _lck);
+            lock (ReplyGate) _id = _controller.MoveTo(azimuth, elevation, _lck);
             if (_id < 0)
             {
                 _controller.OnPosition -= new EventHandler<AlbeNex.LR.Controller.ClrEventArgsTxn<AlbeNex.LR.Comm.ITxnClrPosition>>(OnPosition);
@@ -370,7 +374,7 @@ namespace AlbeNex.LR.Controller6
         private bool MoveToStart()
         {
             _controller.OnPosition += new EventHandler<AlbeNex.LR.Controller.ClrEventArgsTxn<AlbeNex.LR.Comm.ITxnClrPosition>>(OnPosition);
-            _id = _controller.SetPosition(_start.Range, _start.Az, _start.El, _lck);
+            lock (ReplyGate) _id = _controller.SetPosition(_start.Range, _start.Az, _start.El, _lck);
 
             if (_id < 0)
             {
@@ -416,7 +420,7 @@ namespace AlbeNex.LR.Controller6
             _elHomeAdj = _frontBackDifference.El / 2.0;
 
             ((AlbeNex.LR.Controller.IClrControllerInternal)_controller).OnConfiguration += new EventHandler<AlbeNex.LR.Controller.ClrEventArgsTxn<AlbeNex.LR.Comm.ITxnClrConfiguration>>(OnConfiguration);
-            _id = ((AlbeNex.LR.Controller.IClrControllerInternal)_controller).GetConfig(AlbeNex.LR.Core.ConfigType.CAL_ELEVATION_HOME, true, _lck);
+            lock (ReplyGate) _id = ((AlbeNex.LR.Controller.IClrControllerInternal)_controller).GetConfig(AlbeNex.LR.Core.ConfigType.CAL_ELEVATION_HOME, true, _lck);
 
             if (_id < 0)
             {
@@ -498,7 +502,7 @@ namespace AlbeNex.LR.Controller6
             _cfg["Position", "ElHome"] = currentElHomeOffset.ToString("R", CultureInfo.InvariantCulture);
 
             ((AlbeNex.LR.Controller.IClrControllerInternal)_controller).OnConfiguration += new EventHandler<AlbeNex.LR.Controller.ClrEventArgsTxn<AlbeNex.LR.Comm.ITxnClrConfiguration>>(OnConfiguration);
-            _id = ((AlbeNex.LR.Controller.IClrControllerInternal)_controller).SetConfig(_cfg, _lck);
+            lock (ReplyGate) _id = ((AlbeNex.LR.Controller.IClrControllerInternal)_controller).SetConfig(_cfg, _lck);
 
             if (_id < 0)
             {

@@ -205,7 +205,7 @@ namespace AlbeNex.LR.Controller6
 		{	// state 1
 			((IClrControllerInternal)_controller).OnConfiguration += OnCompensationConfig;
 			FireStatus(Resources.GettingSelfTestConstants);
-			_nIDWaiting = ((IClrControllerInternal)_controller).GetConfig(ConfigType.Compensation, true, _lck);
+			lock (ReplyGate) _nIDWaiting = ((IClrControllerInternal)_controller).GetConfig(ConfigType.Compensation, true, _lck);
 			if (_nIDWaiting < 0)
 			{	// request failed
 				((IClrControllerInternal)_controller).OnConfiguration -= OnCompensationConfig;
@@ -264,7 +264,7 @@ namespace AlbeNex.LR.Controller6
 			// The handler is subscribed before the request, as with the configuration reply.
 			_controller.OnPosition += OnPosition;
 			FireStatus(Resources.GettingCurrentPosition);
-			_nIDWaiting = _controller.GetPosition(_lck);
+			lock (ReplyGate) _nIDWaiting = _controller.GetPosition(_lck);
 			if (_nIDWaiting < 0)
 			{	// request failed
 				_controller.OnPosition -= OnPosition;
@@ -418,7 +418,7 @@ namespace AlbeNex.LR.Controller6
 					}
 
 					// Actually wait for the group to finish
-					_nIDWaiting = _controller.EndGroup(_lck);
+					lock (ReplyGate) _nIDWaiting = _controller.EndGroup(_lck);
 					if (_nIDWaiting < 0)
 					{
 						_err = (ClrError) _nIDWaiting;
@@ -453,7 +453,7 @@ namespace AlbeNex.LR.Controller6
 				IClrControllerMV300Internal controllerMV300 = this._controller as IClrControllerMV300Internal;
 
 				// The state advances only in OnLinearization, which matches this transaction ID.
-				_nIDWaiting = controllerMV300.AutoLinearize();
+				lock (ReplyGate) _nIDWaiting = controllerMV300.AutoLinearize();
 				
 			}
 			else
@@ -562,7 +562,7 @@ namespace AlbeNex.LR.Controller6
 					return false;
 				}
 			}
-			_nIDWaiting = _controller.EndGroup(_lck);
+			lock (ReplyGate) _nIDWaiting = _controller.EndGroup(_lck);
 			if (_nIDWaiting < 0)
 			{	// request failed
 				_err = (ClrError)_nIDWaiting;
@@ -639,7 +639,7 @@ namespace AlbeNex.LR.Controller6
 			// During the discard phase the count is still 0, so the progress stays at "1 of 10"
 			// until a reply is kept.
 			FireStatus(String.Format(Resources.MeasuringMirror, _statMirrorRange.Count + 1, NUM_MIRROR_MEASUREMENTS));
-			_nIDWaiting = _controller.MeasureMirror(_lck);
+			lock (ReplyGate) _nIDWaiting = _controller.MeasureMirror(_lck);
 			if (_nIDWaiting < 0)
 			{	// request failed
 				_err = (ClrError)_nIDWaiting;
@@ -698,7 +698,7 @@ namespace AlbeNex.LR.Controller6
 				// OnCompensationConfig.
 				_constants.MirrorOffset += _statMirrorRange.Mean;
 				_cfgComp.SelfTestConstants = _constants;
-				_nIDWaiting = ((IClrControllerInternal)_controller).SetConfig(_cfgComp, _lck);
+				lock (ReplyGate) _nIDWaiting = ((IClrControllerInternal)_controller).SetConfig(_cfgComp, _lck);
 				if (_nIDWaiting < 0)
 				{	// request failed
 					_err = (ClrError)_nIDWaiting;
@@ -737,7 +737,7 @@ namespace AlbeNex.LR.Controller6
 				FireStatus(Resources.RestoringPosition);
 				// The argument order is range, azimuth, elevation, unlike the AzElRange
 				// constructor.
-				_nIDWaiting = _controller.SetPosition(_aer.Range, _aer.Az, _aer.El, _lck);
+				lock (ReplyGate) _nIDWaiting = _controller.SetPosition(_aer.Range, _aer.Az, _aer.El, _lck);
 				if (_nIDWaiting < 0)
 				{	// request failed
 					_err = (ClrError)_nIDWaiting;
@@ -840,6 +840,10 @@ namespace AlbeNex.LR.Controller6
 
 		#region Private Data Members
 		private IClrController _controller;
+		/// <summary>
+		/// Held while a request is sent and its id stored, so its reply is raised only once the id is known.
+		/// </summary>
+		private object ReplyGate { get { ClrController c = _controller as ClrController; return c != null ? c.ReplyGate : this; } }
 		private ISessionMV300 _sessionMV300;
 		private Thread _thread;
 		private SelfTestResultsState _state;

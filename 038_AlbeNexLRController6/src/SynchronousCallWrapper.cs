@@ -88,6 +88,11 @@ namespace AlbeNex.LR.Controller6
             _controller = controller as Controller.IClrControllerMV400Internal;
         }
 
+        /// <summary>
+        /// Held while a command is sent and its id stored, so its reply is raised only once the id is known.
+        /// </summary>
+        private object ReplyGate { get { return ((ClrController)_controller).ReplyGate; } }
+
 
         public TimeSpan Timeout
         {
@@ -141,7 +146,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // The controller returns a transaction id. A negative value is a ClrError code,
                 // and it is raised as is.
-                _idActive = _controller.GetConfig(type, false, lockLR);
+                lock (ReplyGate) _idActive = _controller.GetConfig(type, false, lockLR);
                 if (_idActive < 0) MError.Throw("GetConfigCallFailed", "error", (ClrError)_idActive);
                 // The second argument is WaitOne's exitContext flag. False means the wait keeps
                 // the current synchronization context.
@@ -179,7 +184,7 @@ namespace AlbeNex.LR.Controller6
              _controller.Session.Connection.OnDisconnect += OnDisconnect;                
             try
             {
-                _idActive = _controller.SetConfig(cfg, false, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetConfig(cfg, false, lockLR);
                 if (_idActive < 0) MError.Throw("SetConfigCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -233,7 +238,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetConfigIds(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetConfigIds(lockLR);
                 if (_idActive < 0) MError.Throw("GetConfigIDsCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -291,7 +296,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idStop = _controller.StopAll();
+                lock (ReplyGate) _idStop = _controller.StopAll();
                 if (_idStop < 0) MError.Throw("StopAllFailed", "error", (ClrError)_idStop);
                 if (_doneStop.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -333,7 +338,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetPosition(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetPosition(lockLR);
                 if (_idActive < 0) MError.Throw("GetPositionCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -364,7 +369,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // The controller takes range before azimuth and elevation. The AzElRange built in
                 // the handler takes azimuth, elevation, then range.
-                _idActive = _controller.SetPosition(aer.Range, aer.Az, aer.El, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetPosition(aer.Range, aer.Az, aer.El, lockLR);
                 if (_idActive < 0) MError.Throw("SetPositionCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -397,7 +402,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MoveTo(rAz, rEl, lockLR);
+                lock (ReplyGate) _idActive = _controller.MoveTo(rAz, rEl, lockLR);
                 if (_idActive < 0) MError.Throw("MoveToCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -454,7 +459,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetFocusStage(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetFocusStage(lockLR);
                 if (_idActive < 0) MError.Throw("GetFocusStageCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -488,7 +493,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetFocusStage(focusValue, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetFocusStage(focusValue, lockLR);
                 if (_idActive < 0) MError.Throw("SetFocusStageCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -529,7 +534,7 @@ namespace AlbeNex.LR.Controller6
                 // could return at once with stale _success and _error.
                 _done.Reset();
                 //Fire off the command
-                _idActive = _controller.SetActiveFocus(laserType, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetActiveFocus(laserType, lockLR);
 
                 //Check the result of the funciton
                 if (_idActive < 0) MError.Throw("SetActiveFocusCallFailed", "error", (ClrError)_idActive);
@@ -569,7 +574,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetActiveFocus(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetActiveFocus(lockLR);
                 if (_idActive < 0) MError.Throw("GetActiveFocusCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -633,7 +638,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = findFocus ? _controller.MeasureToolingBallFindFocus(radius, lockLR) : _controller.MeasureToolingBall(radius, lockLR);
+                lock (ReplyGate) _idActive = findFocus ? _controller.MeasureToolingBallFindFocus(radius, lockLR) : _controller.MeasureToolingBall(radius, lockLR);
                 // The numeric code and its text from ErrorLookup are both attached to the error.
                 if (_idActive < 0) MError.Throw("MeasureToolingBallError", "error", (ClrError)_idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
@@ -720,7 +725,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureSurfaceEx(targType, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureSurfaceEx(targType, lockLR);
                 if (_idActive < 0) MError.Throw("MeasureSurfaceError", "error", _idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -769,7 +774,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 _done.Reset();
-                _idActive = _controller.MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El, boxDimension, stacking, numPoints, qualityThreshold, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El, boxDimension, stacking, numPoints, qualityThreshold, lockLR);
                 if (_idActive < 0) MError.Throw("MeasureSurfacePointEnhanced", "error", _idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -823,7 +828,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureReferenceArm(lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureReferenceArm(lockLR);
                 if (_idActive < 0) MError.Throw("MeasureSurfaceError", "error", _idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(_timeout), false))
                 {
@@ -882,7 +887,7 @@ namespace AlbeNex.LR.Controller6
 
                 // EndGroup returns the id that OnGroupDone matches against _idActive. A negative
                 // value is an error code, just as it is for single commands.
-                _idActive = _controller.EndGroup(lockLR);
+                lock (ReplyGate) _idActive = _controller.EndGroup(lockLR);
 
                 if (_idActive < 0) MError.Throw("MeasureSurfaceError", "error", _idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(_timeout), false))
@@ -982,7 +987,7 @@ namespace AlbeNex.LR.Controller6
                 _done.Reset();
                 // Both search points are passed to the controller with range first, followed by
                 // azimuth and elevation.
-                _idActive = _controller.MeasureEdgeSearch(start.Range, start.Az, start.El, end.Range, end.Az, end.El, tolerance, clearanceZone, stacking, maxIterations, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureEdgeSearch(start.Range, start.Az, start.El, end.Range, end.Az, end.El, tolerance, clearanceZone, stacking, maxIterations, lockLR);
                 if (_idActive < 0) MError.Throw("MeasureEdgeSearch", "error", _idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1027,7 +1032,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 _done.Reset();
-                _idActive = _controller.MeasureRetroReflector(radius, isSpherical, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureRetroReflector(radius, isSpherical, lockLR);
                 if (_idActive < 0) MError.Throw("MeasureRetroReflectorError", "error", _idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1082,7 +1087,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureMirror(lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureMirror(lockLR);
                 if (_idActive < 0) MError.Throw("MeasureMirrorCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1133,7 +1138,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 // Both vector points are passed range first, followed by azimuth and elevation.
-                _idActive = _controller.MeasurePVI(vec.Point.Range, vec.Point.Az, vec.Point.El, vec.Point2.Range, vec.Point2.Az, vec.Point2.El, rBoxDimension, nStacking, nNumScanPts, rQualityThreshold, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasurePVI(vec.Point.Range, vec.Point.Az, vec.Point.El, vec.Point2.Range, vec.Point2.Az, vec.Point2.El, rBoxDimension, nStacking, nNumScanPts, rQualityThreshold, lockLR);
                 if (_idActive < 0) MError.Throw("MeasurePVICallFailed", "error", _idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1182,7 +1187,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureSphereFit(nomCenterPoint, radius, stacking, qualityThreshold, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureSphereFit(nomCenterPoint, radius, stacking, qualityThreshold, lockLR);
                 if (_idActive < 0) MError.Throw("MeasureSphereFitCallFailed", "error", _idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1232,7 +1237,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureTrihedral(lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureTrihedral(lockLR);
                 if (_idActive < 0) MError.Throw("MeasureTrihedralError", "error", (ClrError)_idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1280,7 +1285,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.MeasureToolingBallDefocus(loc, rangeOffset, sampleSize, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureToolingBallDefocus(loc, rangeOffset, sampleSize, lockLR);
                 if (_idActive < 0) MError.Throw(Resources.MeasureToolingBallDefocusError, "error", (ClrError)_idActive, "errorstr", ErrorLookup.ErrorToString((ClrError)_idActive));
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1336,7 +1341,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetScannerInfo(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetScannerInfo(lockLR);
                 if (_idActive < 0) MError.Throw("GetScannerInfoCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1379,7 +1384,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetAmplifier(axis, on, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetAmplifier(axis, on, lockLR);
                 if (_idActive < 0) MError.Throw("SetAmplifierCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1428,7 +1433,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetEnvironment(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetEnvironment(lockLR);
                 if (_idActive < 0) MError.Throw("GetEnvironmentCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1457,7 +1462,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetExtProbes(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetExtProbes(lockLR);
                 if (_idActive < 0) MError.Throw("GetExtProbesCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1501,7 +1506,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetHygroClipOverride(temperature, humidity, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetHygroClipOverride(temperature, humidity, lockLR);
                 if (_idActive < 0) MError.Throw("SetHygroClipOverrideCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1555,7 +1560,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetSigProc(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetSigProc(lockLR);
                 if (_idActive < 0) MError.Throw("GetSigProcCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1584,7 +1589,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetSigProc(sigProc, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetSigProc(sigProc, lockLR);
                 if (_idActive < 0) MError.Throw("SetSigProcCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1624,7 +1629,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.GetFocusLimits(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetFocusLimits(lockLR);
                 if (_idActive < 0) MError.Throw("GetFocusLimitsCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1655,7 +1660,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetFocusLimits(min, max, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetFocusLimits(min, max, lockLR);
                 if (_idActive < 0) MError.Throw("SetFocusLimitsCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1700,7 +1705,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 _done.Reset();
-                _idActive = _controller.GetRedLaserIntensity(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetRedLaserIntensity(lockLR);
                 if (_idActive < 0) MError.Throw("SetRedLaserIntensity", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1730,7 +1735,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 _done.Reset();
-                _idActive = _controller.SetRedLaserIntensity(intensity, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetRedLaserIntensity(intensity, lockLR);
                 if (_idActive < 0) MError.Throw("SetRedLaserIntensity", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1770,7 +1775,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 _done.Reset();
-                _idActive = _controller.EnableRedLaserFocus(enable, lockLR);                
+                lock (ReplyGate) _idActive = _controller.EnableRedLaserFocus(enable, lockLR);                
                 if (_idActive < 0) MError.Throw("EnableRedLaserFocus", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1808,7 +1813,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.AutoFocus(lockLR);
+                lock (ReplyGate) _idActive = _controller.AutoFocus(lockLR);
                 if (_idActive < 0) MError.Throw("AutoFocusCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1839,7 +1844,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 _done.Reset();
-                _idActive = _controller.GetCameraFocus(lockLR);
+                lock (ReplyGate) _idActive = _controller.GetCameraFocus(lockLR);
                 if (_idActive < 0) MError.Throw("GetCameraFocus", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1869,7 +1874,7 @@ namespace AlbeNex.LR.Controller6
             try
             {
                 _done.Reset();
-                _idActive = _controller.SetCameraFocus(cameraFocus, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetCameraFocus(cameraFocus, lockLR);
                 if (_idActive < 0) MError.Throw("GetCameraFocus", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -1915,7 +1920,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.SetCameraAutoFocusEnable(enabled, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetCameraAutoFocusEnable(enabled, lockLR);
                 if (_idActive < 0) MError.Throw("SetCameraAutoFocusEnable", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -2007,7 +2012,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.HomeScanner(lockLR);
+                lock (ReplyGate) _idActive = _controller.HomeScanner(lockLR);
                 if (_idActive < 0) MError.Throw("HomeScannerCallFailed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -2048,7 +2053,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.HomeAxis(axis, lockLR);
+                lock (ReplyGate) _idActive = _controller.HomeAxis(axis, lockLR);
                 if (_idActive < 0) MError.Throw("HomeAxisCallFailed", "ret", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -2091,7 +2096,7 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
-                _idActive = _controller.ReadHeadSeparation(axis, lockLR);
+                lock (ReplyGate) _idActive = _controller.ReadHeadSeparation(axis, lockLR);
                 if (_idActive < 0) MError.Throw("ReadHeadSeparationCallFailed", "ret", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -2154,7 +2159,7 @@ namespace AlbeNex.LR.Controller6
                 _done.Reset();
                 // A fresh list for each call keeps an earlier call's strings out of this result.
                 _responseJson = new List<string>();
-                _idActive = _controller.SendJson(json, lockLR);
+                lock (ReplyGate) _idActive = _controller.SendJson(json, lockLR);
                 if (_idActive < 0) MError.Throw("SendJson Call Failed", "ret", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -2218,7 +2223,7 @@ namespace AlbeNex.LR.Controller6
                 // A new JsonCommand is created before sending so that the catch in the handler
                 // always has an object to write Error and Success into.
                 _responseMCMDBCommand = new JsonCommand();
-                _idActive = _controller.SendMCMDBCommand(command, lockLR);
+                lock (ReplyGate) _idActive = _controller.SendMCMDBCommand(command, lockLR);
                 if (_idActive < 0) MError.Throw("SendMCMDBCommand Call Failed", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -2282,7 +2287,7 @@ namespace AlbeNex.LR.Controller6
                 _cameraJsonResponse = null;
                 _done.Reset();
                 _responseJson = new List<string>();
-                _idActive = _controller.SendCameraJson(json, lockLR);
+                lock (ReplyGate) _idActive = _controller.SendCameraJson(json, lockLR);
                 if (_idActive < 0) MError.Throw("SendJson Call Failed", "ret", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -2329,7 +2334,7 @@ namespace AlbeNex.LR.Controller6
                 _done.Reset();
                 // Clearing the previous status ensures that only this call's reply is returned.
                 _fanStatus = null;
-                _idActive = _controller.GetFanStatus(which, lockLR);
+                lock (ReplyGate) _idActive = _controller.GetFanStatus(which, lockLR);
                 if (_idActive < 0) MError.Throw("GetFanStatus", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {
@@ -2361,7 +2366,7 @@ namespace AlbeNex.LR.Controller6
             {
                 _done.Reset();
                 _fanStatus = null;
-                _idActive = _controller.SetFanStatus(which, desiredStatus, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetFanStatus(which, desiredStatus, lockLR);
                 if (_idActive < 0) MError.Throw("GetFanStatus", "error", (ClrError)_idActive);
                 if (_done.WaitOne(GetTimeoutForCall(timeout), false))
                 {

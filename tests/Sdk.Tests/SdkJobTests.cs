@@ -221,6 +221,23 @@ namespace Sdk.Tests
             }
         }
 
+        [Fact]
+        public void Synchronous_calls_get_replies_that_beat_the_stored_id()
+        {
+            // On loopback a reply can come back before the wrapper has stored its id.
+            LRController lr = _device.Connect();
+            try
+            {
+                var wrapper = lr.IController.SynchronousCallWrapper;
+                for (int i = 0; i < 200; i++)
+                    wrapper.GetPosition(TimeSpan.FromSeconds(2));
+            }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
+        }
+
         [Fact(Skip = "Hangs under the xunit runner after the views; run by hand it measures both views and 039's hybrid solver then fails (singular normal matrix)")]
         public async Task Robot_quick_calibration_solves_from_measured_views()
         {
