@@ -1031,7 +1031,7 @@ namespace AlbeNex.LR.Comm6
             if (generic != null)
             {
                 _envMostRecentGeneric = generic;
-                _envMostRecentEnvironment = new TxnClrEnvironment(generic);
+                _envMostRecentEnvironment = generic;
                 _timeMostRecentEnvironment = DateTime.Now;
                 _envMostRecentExtProbes = generic;
                 _timeMostRecentExtProbes = DateTime.Now;

@@ -11,7 +11,7 @@ namespace AlbeNex.LR.Comm6
     /// Sparse set of environment readings keyed by sensor; a missing key means no reading, and NaN
     /// is never stored.
     /// </summary>
-    internal class TxnClrEnvironmentGeneric : Txn, ITxnClrEnvironmentGeneric, ITxnClrExtProbes
+    internal class TxnClrEnvironmentGeneric : Txn, ITxnClrEnvironmentGeneric, ITxnClrEnvironmentMV300, ITxnClrExtProbes
     {
         #region Constructor
 

@@ -163,6 +163,10 @@ namespace Sdk.Tests
             LRController lr = _device.Connect();
             try
             {
+                // The generic environment the device sent is the session's latest, sensor by sensor.
+                var generic = lr.IController.Session.MostRecentEnvironment as AlbeNex.LR.Comm.ITxnClrEnvironmentGeneric;
+                Assert.NotEmpty(generic.Sensors);
+
                 var got = new TaskCompletionSource<LREnvironmentData>();
                 lr.OnEnvironment += (s, e) => got.TrySetResult(e.EnvironmentData);
                 Assert.True(lr.GetEnvironmentData() > 0);
