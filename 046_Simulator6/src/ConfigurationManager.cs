@@ -102,6 +102,8 @@ namespace Simulator6
         /// </summary>
         public ConfigurationManager(FirmwareVersion ver)
         {
+            // The simulated type, unless saved settings name another
+            _scannerType = ver.ScannerType;
             // Load Scanner Type
             LoadScannerType();
 

@@ -327,7 +327,7 @@ namespace Simulator6
 
             // The first manager is read only for its ScannerType. The firmware version is rebuilt
             // with that type before the real manager is created from it.
-            var temp = new ConfigurationManager(_firmwareVersion);
+            var temp = new ConfigurationManager(new FirmwareVersion(scannerType, _firmwareVersion.Major, _firmwareVersion.Minor, _firmwareVersion.Revision, _firmwareVersion.ReleaseType));
             _firmwareVersion = new FirmwareVersion(temp.ScannerType,
                 _firmwareVersion.Major,
                 _firmwareVersion.Minor,

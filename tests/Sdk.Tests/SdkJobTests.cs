@@ -108,30 +108,22 @@ namespace Sdk.Tests
         [Fact]
         public async Task Scan_measurement_returns_points_along_the_line()
         {
-            // The user scan action LRController's metrology scan runs (its own input check needs the
-            // scanner type, which the simulator reports under another numbering).
+            // LRController's metrology scan checks the range against the simulated MV450's limit.
             LRController lr = _device.Connect();
             try
             {
-                var action = (AlbeNex.LR.Controller.Actions.IUserScanAction)lr.IController.ActionFactory.Create("UserScanAction");
-                var points = new List<AlbeNex.LR.Core.AzElRangeVectorQuality>();
-                var done = new TaskCompletionSource<bool>();
-                action.OnActionProgress += (s, e) => { lock (points) points.AddRange(((AlbeNex.LR.Controller.Actions.MetrologyScanActionData)e.Data).ScanData); };
-                action.OnActionComplete += (s, e) => done.TrySetResult(e.Data.ErrorCode == AlbeNex.LR.Core.ClrError.Ok);
-                action.IsMetrology = true;
-                var line = action.NewUserScanLine();
-                line.Azimuth1 = 0.0; line.Elevation1 = 0.0; line.Range1 = 3.0;
-                line.Azimuth2 = 0.01; line.Elevation2 = 0.0; line.Range2 = 3.0;
-                line.PointSpacing = 0.001; line.PVIStacking = 4; line.BoxDimension = 0.001; line.NumPoints = 25;
-                action.ScanLines.Add(line);
                 // Scans need a linearized scanner.
                 var linearized = new TaskCompletionSource<bool>();
                 lr.IController.OnLinearization += (s, e) => linearized.TrySetResult(e.Success);
                 Assert.True(lr.IController.Linearize() > 0);
                 Assert.True(await WithTimeout(linearized.Task));
 
-                action.Execute(lr.IController);
-                Assert.True(await WithTimeout(done.Task));
+                var segment = new MetrologyScanSegment
+                {
+                    Start = new AzElRange(0.0, 0.0, 3.0), End = new AzElRange(0.01, 0.0, 3.0), PointSpacing = 0.001,
+                    SVIStacking = 4, SVIBoxDimension = 0.001, SVINumPoints = 25, SVIQualityThreshold = 50
+                };
+                var points = await lr.MeasureMetrologyScanAsync(new[] { segment }, Timeout);
                 Assert.NotEmpty(points);
             }
             finally
