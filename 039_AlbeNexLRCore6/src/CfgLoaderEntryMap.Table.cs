@@ -78,7 +78,17 @@ namespace AlbeNex.LR.Core6
             t[ConfigType.QSF] = LoadQsf;
             t[ConfigType.CFG_SURFACE_STARE] = LoadStare;
             t[ConfigType.CFG_SECTION_CUT] = LoadSectionCut;
+            t[ConfigType.CAL_ELEVATION_HOME] = LoadCalElevationHome;
             return t;
+        }
+
+        /// <summary>
+        /// The elevation home offset the flip test reads and corrects.
+        /// </summary>
+        private static void LoadCalElevationHome(CfgGeneric cfg)
+        {
+            cfg.LoadEntity("", "CfgName", "\"elevation_home\"", "Configuration Type", typeof(string));
+            cfg.LoadEntity("Position", "ElHome", "0", "Elevation home offset (angle)", typeof(double), CfgGeneric.CfgEntry.doubleType.Angular);
         }
 
         /// <summary>

@@ -204,6 +204,11 @@ namespace Simulator6
                                           LoadNetServer(),
                                           "netserver.cfg"));
 
+            // Load elevation home
+            _cfgList.Add(new ConfigObject(new AlbeNex.LR.Comm.ConfigId(ConfigType.CAL_ELEVATION_HOME, "elevation_home"),
+                                          LoadElevationHome(),
+                                          "elevation_home.cfg"));
+
             // Load red laser parameters
             _cfgList.Add(new ConfigObject(new AlbeNex.LR.Comm.ConfigId(ConfigType.RedLaser, "redlaser"),
                                           LoadRedLaser(),
@@ -2177,6 +2182,17 @@ namespace Simulator6
             cfg["TEC - Outer Oven", "MaxValidValue"] = "1.300000";
             cfg["TEC - Outer Oven", "SettleLength"] = "5";
             cfg["TEC - Outer Oven", "SettleThreshold"] = "0.001000";
+
+            return cfg;
+        }
+
+        // Load elevation home
+        private CfgGeneric LoadElevationHome()
+        {
+            CfgGeneric cfg = new CfgGeneric(ConfigType.CAL_ELEVATION_HOME, _ver);
+
+            cfg["", "CfgName"] = "\"elevation_home\"";
+            cfg["Position", "ElHome"] = "0.000000";
 
             return cfg;
         }

@@ -199,6 +199,22 @@ namespace Sdk.Tests
         }
 
         [Fact]
+        public async Task Flip_test_measures_front_and_back()
+        {
+            LRController lr = _device.Connect();
+            try
+            {
+                var flip = await lr.FlipTestAsync(new AzElRange(0.1, 0.05, 3.0), 0.0127, false, TimeSpan.FromSeconds(120));
+                Assert.True(flip.Success, flip.ErrorMessage);
+                Assert.Equal(flip.FrontMeasurement.Range, flip.BackMeasurement.Range, 3);
+            }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
+        }
+
+        [Fact]
         public void Synchronous_calls_move_and_measure()
         {
             LRController lr = _device.Connect();
