@@ -373,6 +373,7 @@ namespace AlbeNex.LR.Comm6
                     case ClrCode.ClrSimpleFocusStageLateralMove:
                     case ClrCode.ClrFocusStageMove:
                     case ClrCode.ClrFocusStageHomeAction:
+                    case ClrCode.GET_FOCUS: case ClrCode.GET_FOCUS_MAXRANGE:
                         txn = new TxnClrFocusStage();
                         break;
 
