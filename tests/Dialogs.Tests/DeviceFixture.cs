@@ -8,7 +8,7 @@ using Simulator;
 namespace Dialogs.Tests
 {
     /// <summary>
-    /// A HostSim device (the real Server and the gen-6 simulator) on the first free port pair from
+    /// A HostSim device (the real Server and the gen-6 simulator, firmware 8) on the first free port pair from
     /// 8400, and the SDK's UI (ClrUI over a Controller6 ClrController) connected to it through
     /// IClrUI.Connect, with a host window as its parent.
     /// </summary>
@@ -27,7 +27,8 @@ namespace Dialogs.Tests
             Server = new Server(new ServerStartupParameters { Port = 8400 });
             if (!Server.InitializeServer())
                 throw new InvalidOperationException("no free port pair from 8400");
-            Simulator = SimulatorFactory.Create(ScannerType.MV430, Server);
+            // firmware 8: the device sends the generic environment, the one the environment dialog lists
+            Simulator = SimulatorFactory.Create(ScannerType.MV430, Server, 8);
             Simulator.Options = new SimulatorOptions { NoDelay = true };
             Controller = new AlbeNex.LR.Controller6.ClrController();
             UI = new ClrUI(Controller);

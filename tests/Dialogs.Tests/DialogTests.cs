@@ -42,7 +42,7 @@ namespace Dialogs.Tests
             Assert.True(_dev.Controller.Session.Connection.Connected);
         }
 
-        [Fact(Skip = "Comm6 keeps the generic environment reply only wrapped as TxnClrEnvironment and Controller6 raises it as OnExtProbes; the environment list shows generic replies (open)")]
+        [Fact]
         public void EnvironmentDialogShowsTheDeviceSensors()
         {
             ListView list = null;
