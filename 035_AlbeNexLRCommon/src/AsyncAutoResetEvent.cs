@@ -74,7 +74,7 @@ namespace AlbeNex.LR.Common
                     return isSignaled;
                 }
 
-                tcs = new TaskCompletionSource<bool>();
+                tcs = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
                 waiters.AddLast(tcs);
             };
 

@@ -250,7 +250,7 @@ namespace Sdk.Tests
             }
         }
 
-        [Fact(Skip = "Hangs under the xunit runner after the views; run by hand it measures both views and 039's hybrid solver then fails (singular normal matrix)")]
+        [Fact]
         public async Task Robot_quick_calibration_solves_from_measured_views()
         {
             LRController lr = _device.Connect();
@@ -261,7 +261,7 @@ namespace Sdk.Tests
                 await lr.RobotQuickCal.MeasureRobotQuickCalAsync(null);
                 await lr.RobotQuickCal.MeasureRobotQuickCalAsync(new Transform3D(new Point3D(0.1, 0, 0), new Vector3D(1, 0, 0), new Vector3D(0, 1, 0)));
                 double confidence = lr.RobotQuickCal.GetRobotQuickCalConfidenceValue();
-                Assert.False(double.IsNaN(confidence));
+                Assert.InRange(confidence, 0.0, 100.0);
             }
             finally
             {
