@@ -484,12 +484,12 @@ namespace System.Windows.Forms.DataVisualization.Charting
             s.Color.IsEmpty ? Palette[Math.Max(0, Series.IndexOf(s)) % Palette.Length] : s.Color;
 
         /// <summary>The axis range: fixed Minimum/Maximum where set, else the points' span.</summary>
-        internal static void Range(Axis axis, IEnumerable<double> values, out double min, out double max)
+        internal static void Range(Axis axis, IEnumerable<double> values, out double min, out double max, bool dates = false)
         {
             var v = values.Where(d => !double.IsNaN(d) && !double.IsInfinity(d)).ToList();
             min = v.Count > 0 ? v.Min() : 0.0;
             max = v.Count > 0 ? v.Max() : 1.0;
-            if (axis.IsStartedFromZero)
+            if (axis.IsStartedFromZero && !dates)
             {
                 min = Math.Min(0.0, min);
                 max = Math.Max(0.0, max);
@@ -511,13 +511,15 @@ namespace System.Windows.Forms.DataVisualization.Charting
             using (var back = new SolidBrush(a.BackColor))
                 g.FillRectangle(back, plot);
 
-            Range(a.AxisX, series.SelectMany(s => s.Points.Select(p => p.XValue)), out var x0, out var x1);
+            // date/time x values (OLE automation dates) span their own range and are labelled as dates
+            bool dates = series.Any(s => s.XValueType == ChartValueType.DateTime || s.XValueType == ChartValueType.Date || s.XValueType == ChartValueType.Time);
+            Range(a.AxisX, series.SelectMany(s => s.Points.Select(p => p.XValue)), out var x0, out var x1, dates);
             var primary = series.Where(s => s.YAxisType == AxisType.Primary).ToList();
             var secondary = series.Where(s => s.YAxisType == AxisType.Secondary).ToList();
             Range(a.AxisY, primary.SelectMany(s => s.Points.SelectMany(p => p.YValues)), out var y0, out var y1);
             Range(a.AxisY2, secondary.SelectMany(s => s.Points.SelectMany(p => p.YValues)), out var z0, out var z1);
 
-            DrawGridAndLabels(g, font, a, plot, x0, x1, y0, y1, z0, z1, secondary.Count > 0);
+            DrawGridAndLabels(g, font, a, plot, x0, x1, y0, y1, z0, z1, secondary.Count > 0, dates);
 
             var state = g.Save();
             g.SetClip(plot);
@@ -553,7 +555,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         }
 
         private static void DrawGridAndLabels(Graphics g, Font font, ChartArea a, Rectangle plot,
-            double x0, double x1, double y0, double y1, double z0, double z1, bool showY2)
+            double x0, double x1, double y0, double y1, double z0, double z1, bool showY2, bool dates = false)
         {
             const int ticks = 5;
             using (var grid = new Pen(Color.LightGray))
@@ -564,7 +566,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     float fy = plot.Bottom - plot.Height * k / (float)ticks;
                     if (a.AxisX.MajorGrid.Enabled) g.DrawLine(grid, fx, plot.Top, fx, plot.Bottom);
                     if (a.AxisY.MajorGrid.Enabled) g.DrawLine(grid, plot.Left, fy, plot.Right, fy);
-                    var xs = Label(a.AxisX, x0 + (x1 - x0) * k / ticks);
+                    var xs = Label(a.AxisX, x0 + (x1 - x0) * k / ticks, dates);
                     g.DrawString(xs, font, Brushes.Black, fx - g.MeasureString(xs, font).Width / 2, plot.Bottom + 2);
                     var ys = Label(a.AxisY, y0 + (y1 - y0) * k / ticks);
                     g.DrawString(ys, font, Brushes.Black, plot.Left - 2 - g.MeasureString(ys, font).Width, fy - font.Height / 2f);
@@ -588,9 +590,14 @@ namespace System.Windows.Forms.DataVisualization.Charting
             }
         }
 
-        private static string Label(Axis axis, double value)
+        private static string Label(Axis axis, double value, bool dates = false)
         {
             var format = string.IsNullOrEmpty(axis.LabelStyle.Format) ? "G4" : axis.LabelStyle.Format;
+            if (dates && value >= -657435.0 && value <= 2958465.99)
+            {
+                try { return DateTime.FromOADate(value).ToString(string.IsNullOrEmpty(axis.LabelStyle.Format) ? "g" : format, CultureInfo.CurrentCulture); }
+                catch (FormatException) { }
+            }
             try { return value.ToString(format, CultureInfo.CurrentCulture); }
             catch (FormatException) { return value.ToString("G4", CultureInfo.CurrentCulture); }
         }
