@@ -2,7 +2,11 @@ using System;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Comm;
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// CLR Environmental data command

@@ -5,7 +5,11 @@ using AlbeNex.LR.Core;
 
 
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// Sparse set of environment readings keyed by sensor; a missing key means no reading, and NaN

@@ -1,9 +1,17 @@
 using System;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
+#if COMM5
+using AlbeNex.LR.Core5;
+#else
 using AlbeNex.LR.Core6;
+#endif
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// Readings of the external environment probes 0 to 7. A probe that is not fitted reads NaN.

@@ -1,8 +1,16 @@
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
+#if COMM5
+using AlbeNex.LR.Core5;
+#else
 using AlbeNex.LR.Core6;
+#endif
 
+#if COMM5
+namespace AlbeNex.LR.Comm5
+#else
 namespace AlbeNex.LR.Comm6
+#endif
 {
     /// <summary>
     /// Lower and upper focus limits, sent as two doubles in that order, 16 bytes in all.
