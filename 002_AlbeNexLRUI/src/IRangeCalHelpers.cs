@@ -30,9 +30,11 @@ namespace AlbeNex.LR.UI
         RCR_350_TO_450,
         RCR_450_TO_550,
         RCR_550_TO_650,
-        LO1Only,
-        Overlap,
-        OverlapOnLO1,
-        InnerOverlapOnLO1
+        // The range cal forms' names for the regions RangeToLO gives on the first LO: alone, and
+        // overlapping the second LO.
+        LO1Only = RCR_50_TO_150,
+        Overlap = RCR_0_TO_50,
+        OverlapOnLO1 = RCR_0_TO_50,
+        InnerOverlapOnLO1 = RCR_50_TO_150
     }
 }

@@ -232,9 +232,10 @@ namespace AlbeNex.LR.Comm6
                     case ClrCode.ClrReset:
                     case ClrCode.ClrMove:
                     case ClrCode.ClrNull:
-                    // The pointing moves are answered with the position reached as well.
+                    // The pointing moves and the autofocus are answered with the position reached as well.
                     case ClrCode.POINT:
                     case ClrCode.MOVE_INCREMENTAL:
+                    case ClrCode.AUTOFOCUS:
                     case ClrCode.ClrSetFilterReposition: txn = new TxnClrPosition(clrCode); break;
 
                     // Mods with target types that have individual parsers

@@ -609,8 +609,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                 {
                     if (railControllerSocket.Connected)
                     {
-                        railControllerSocket.Disconnect(false);
                         railControllerSocket.Shutdown(SocketShutdown.Both);
+                        railControllerSocket.Disconnect(false);
                     }
 
                     railControllerSocket = null;

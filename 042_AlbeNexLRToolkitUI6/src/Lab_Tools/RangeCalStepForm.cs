@@ -332,8 +332,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                                 }
 
                                 measurement = measureMainLO ? 
-                                    syncCall.MeasureSurfaceFullData() :
-                                    syncCall.MeasureSurfaceOtherLOFullData();
+                                    syncCall.MeasureSurfaceFullData(null, l) :
+                                    syncCall.MeasureSurfaceOtherLOFullData(null, l);
                                 
                                 if (measurement.RefArmMixFreq == 0.0)
                                 {
