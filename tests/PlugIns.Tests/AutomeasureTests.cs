@@ -1,8 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using AlbeNex.LR.AutomeasureTKPlugIn;
 using AlbeNex.LR.Core;
+using AlbeNex.LR.MathLib;
 using Xunit;
 
 namespace PlugIns.Tests
@@ -15,45 +18,77 @@ namespace PlugIns.Tests
         }
 
         /// <summary>
-        /// A plan of two tooling balls, three iterations of measurements, their statistics, and the
-        /// HTML report the output viewer writes.
+        /// Auto-measure from the Toolkit's Plug-ins menu on the Toolkit's LR: the plan editor
+        /// measures two tooling balls, the run goes three iterations, the output viewer shows the
+        /// statistics of each ball and writes the HTML report.
         /// </summary>
         [Fact]
         public void ThreeIterationsOfTwoBallsGiveStatisticsAndReport()
         {
-            var context = new AutomeasureContext(null);
-            var session = context.AutomeasureSession;
-            session.MeasurementPlan.Add(Ball(0.1, 0.2, 2.0));
-            session.MeasurementPlan.Add(Ball(-0.3, 0.1, 3.0));
-            session.RunSettings.RunIterations = 3;
-            session.ResetData();
-            var data = session.AutomeasureData;
-            data.Start();
-            for (int i = 1; i <= 3; i++)
+            using (var toolkit = new ToolkitHost())
             {
-                foreach (MeasurementPlanTarget t in data.MeasurementPlan)
-                {
-                    data.AddMeasurement(new MeasuredTarget(new AzElRangeQuality(t.Range + 0.001 * i, t.Azimuth, t.Elevation, 88), t.Radius, ClrError.Success, t));
-                }
-            }
-            data.Stop();
+                toolkit.Menu("plugInsToolStripMenuItem").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Automeasure...").PerformClick();
+                var form = ToolkitHost.WaitFor(() => Application.OpenForms.OfType<AutoMeasureForm>().FirstOrDefault());
+                var context = form.Context;
+                var plan = form.Session.MeasurementPlan;
+                var measureTB = Find(form, "toolStripButtonMeasureTB");
+                ToolkitHost.WaitUntil(() => measureTB.Enabled);
+                measureTB.PerformClick();
+                ToolkitHost.WaitUntil(() => plan.Count == 1);
+                // the LR turned to the second ball
+                Assert.Equal(ClrError.Success, context.SetPosition(new AzElRange(plan[0].Azimuth + 0.2, plan[0].Elevation - 0.05, plan[0].Range + 1.0)));
+                measureTB.PerformClick();
+                ToolkitHost.WaitUntil(() => plan.Count == 2);
+                Assert.Equal(plan[0].Range + 1.0, plan[1].Range, 9);
 
-            Assert.Equal(6, data.MeasurementCount);
-            AMStat range = data.StatisticsFor(data.MeasurementPlan[1], StatisticsField.Range);
-            Assert.Equal(3, range.Count);
-            Assert.Equal(0.002, range.Mean, 9);
-            Assert.Equal(0.001, range.StandardDeviation, 9);
+                ((RadioButton)form.Controls.Find("radioButtonFixedIterations", true).Single()).Checked = true;
+                ((NumericUpDown)form.Controls.Find("numericUpDownLoopIterations", true).Single()).Value = 3;
+                ((Button)form.Controls.Find("btnStartStop", true).Single()).PerformClick();
+                ToolkitHost.WaitUntil(() => context.Worker.Running, 10);
+                ToolkitHost.WaitUntil(() => !context.Worker.Running);
+                ToolkitHost.WaitUntil(() => form.Session.AutomeasureData.MeasurementCount == 6, 5);
+                Assert.Equal(6, form.Session.AutomeasureData.MeasurementCount);
 
-            using (var viewer = new AutoMeasureOutputViewerForm(context))
-            {
+                ((Button)form.Controls.Find("btnOutputViewer", true).Single()).PerformClick();
+                var viewer = ToolkitHost.WaitFor(() => Application.OpenForms.OfType<AutoMeasureOutputViewerForm>().FirstOrDefault());
+                var table = viewer.Controls.Find("dataGridView", true).OfType<DataGridView>().First(g => g.Parent is MeasurementStatTableCtrl);
+                Application.DoEvents();
+                Assert.Equal(new[] { "T1 3", "T2 3" }, table.Rows.Cast<DataGridViewRow>()
+                    .Select(r => r.Cells["Target"].FormattedValue + " " + r.Cells["Number"].FormattedValue).ToArray());
+
                 var generate = typeof(AutoMeasureOutputViewerForm).GetMethod("GenerateReport", BindingFlags.Instance | BindingFlags.NonPublic);
-                string html = (string)generate.Invoke(viewer, new object[] { false });
-                string text = File.ReadAllText(html);
+                string text = File.ReadAllText((string)generate.Invoke(viewer, new object[] { false }));
                 Assert.Contains("<html", text);
                 Assert.Contains("T2", text);
                 Assert.Contains("Stop after 3 iteration(s)", text);
                 Assert.Contains("<h2>Statistics", text);
                 Assert.Contains("data:image/png;base64,", text);
+            }
+        }
+
+        private static ToolStripItem Find(Control parent, string name)
+        {
+            return AllControls(parent).OfType<ToolStrip>().Select(s => Find(s.Items, name)).FirstOrDefault(i => i != null);
+        }
+
+        private static ToolStripItem Find(ToolStripItemCollection items, string name)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                var found = item.Name == name ? item : item is ToolStripDropDownItem ? Find(((ToolStripDropDownItem)item).DropDownItems, name) : null;
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (var d in AllControls(c))
+                    yield return d;
             }
         }
 

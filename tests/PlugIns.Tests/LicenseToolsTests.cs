@@ -1,40 +1,53 @@
-using System;
-using System.Windows.Forms;
-using AlbeNex.LR.Controller;
+using System.Linq;
 using AlbeNex.LR.LicenseTKPlugIn.ViewModels;
-using AlbeNex.LR.ToolkitUI;
-using AlbeNex.LR.UI;
 using Xunit;
 
 namespace PlugIns.Tests
 {
     public class LicenseToolsTests
     {
-        private class Context : IToolkitContext
+        /// <summary>
+        /// The Toolkit's entries of the licence tools and the QNX installer: on this G4Plus LR
+        /// both show only at service level.
+        /// </summary>
+        [Fact]
+        public void ServiceLevelShowsLicenseToolsAndQnxInstaller()
         {
-            public event EventHandler OnContextChanging { add { } remove { } }
-            public event EventHandler OnContextChanged { add { } remove { } }
-            public IClrController Controller => null;
-            public IClrUI UI => null;
+            using (var toolkit = new ToolkitHost())
+            {
+                Assert.DoesNotContain("License Tools...", toolkit.Open("settingsToolStripMenuItem"));
+                Assert.DoesNotContain("QNX OS Installer...", toolkit.Open("testsToolStripMenuItem", "serviceToolStripMenuItem"));
+
+                toolkit.UserLevel("Service");
+
+                Assert.Contains("License Tools...", toolkit.Open("settingsToolStripMenuItem"));
+                Assert.Contains("QNX OS Installer...", toolkit.Open("testsToolStripMenuItem", "serviceToolStripMenuItem"));
+            }
         }
 
         /// <summary>
-        /// Reading the key in License Tools reports the refused licence: no feature is licensed
-        /// and the summary carries the refusal instead of a successful read.
+        /// What the License Tools window reads when it opens (the window itself is WPF, which
+        /// Mono lacks), on the LR of the Toolkit: the LR's details, and the refused licence for
+        /// the instrument's gauging engine and the key.
         /// </summary>
         [Fact]
-        public void ReadLicenseReportsTheRefusedLicence()
+        public void SummaryOfTheConnectedLRShowsTheRefusedLicence()
         {
-            Workspace ws = Workspace.Instance;
-            ws.Context = new Context();
+            using (var toolkit = new ToolkitHost())
+            {
+                Workspace ws = Workspace.Instance;
+                Assert.Same(toolkit.Main.Context, ws.Context);
 
-            ws.ReadLicense();
+                ws.ReadLicense();
+                ws.ReadUniqueIds();
 
-            string summary = ws.LRIDSummary;
-            Assert.False(ws.LastKeyOperationSuccess);
-            Assert.DoesNotContain("Successfully read key.", summary);
-            Assert.All(ws.Features, f => Assert.NotEqual(true, f.IsLicensed));
-            Assert.Contains(" GE License:    <Not Connected>", summary);
+                string summary = ws.LRIDSummary;
+                Assert.Contains(" FW Version:    " + toolkit.Main.Context.Controller.Session.FirmwareVersion, summary);
+                Assert.Contains(" GE License:    The licensing system failed its integrity check.", summary);
+                Assert.Contains("Read status: Corrupted/tampered licensing subsystem.", summary);
+                Assert.False(ws.LastKeyOperationSuccess);
+                Assert.All(ws.Features, f => Assert.NotEqual(true, f.IsLicensed));
+            }
         }
     }
 }

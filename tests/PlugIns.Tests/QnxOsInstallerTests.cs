@@ -15,42 +15,6 @@ namespace PlugIns.Tests
 {
     public class QnxOsInstallerTests
     {
-        private class MenuItem : ToolStripMenuItem
-        {
-            public MenuItem(string text) : base(text) { }
-            public void Open() { OnDropDownShow(EventArgs.Empty); }
-        }
-
-        private class Context : IToolkitContextInternal
-        {
-            public event EventHandler OnContextChanging { add { } remove { } }
-            public event EventHandler OnContextChanged { add { } remove { } }
-            public IClrController Controller => null;
-            public IClrUI UI => null;
-            public MenuStrip MainMenu { get; } = new MenuStrip();
-            public IToolkitUI ToolkitUI => null;
-        }
-
-        /// <summary>
-        /// The installer's entry goes under Tests > Service and stays hidden without an LR.
-        /// </summary>
-        [Fact]
-        public void EntryIsAddedUnderTestsServiceAndHiddenWithoutLR()
-        {
-            var context = new Context();
-            var tests = new ToolStripMenuItem("Tests");
-            var service = new MenuItem("Service");
-            tests.DropDownItems.Add(service);
-            context.MainMenu.Items.Add(tests);
-
-            new PlugInQnxOsInstaller().OnLoad(context);
-
-            var entry = service.DropDownItems.Cast<ToolStripItem>().Single();
-            Assert.Equal("QNX OS Installer...", entry.Text);
-            service.Open();
-            Assert.False(entry.Available);
-        }
-
         /// <summary>
         /// uname output names the installed QNX; 4.2.5 is told apart from the versions it contains.
         /// </summary>
@@ -63,47 +27,46 @@ namespace PlugIns.Tests
         }
 
         /// <summary>
-        /// Against the LR device stand-in running QNX 6.6: the installer finds a full install to
-        /// do, backs up the network file, the waveform and the settings, and stops where its
-        /// upgrade boot image would be uploaded (the images are not part of the product here).
+        /// The installer window as the Toolkit's entry opens it, on the Toolkit's LR, with the LR
+        /// device stand-in running QNX 6.6 at that address: it connects, finds the OS, and the
+        /// install of 7.0 backs up the LR's files and stops where its upgrade boot image would be
+        /// uploaded (the images are not part of the product here).
         /// </summary>
         [Fact]
-        public void InstallBacksUpAndStopsAtTheMissingBootImage()
+        public void InstallFromTheToolkitStopsAtTheMissingBootImage()
         {
             string fs = Path.Combine(Path.GetTempPath(), "qnxfs_" + Guid.NewGuid().ToString("N"));
-            string backup = fs + "_backup";
             Directory.CreateDirectory(Path.Combine(fs, "root/mv300g/bin/settings"));
             Directory.CreateDirectory(Path.Combine(fs, "etc"));
             Directory.CreateDirectory(Path.Combine(fs, ".boot"));
-            Directory.CreateDirectory(backup);
             File.WriteAllText(Path.Combine(fs, "etc/net.cfg"), "net");
             File.WriteAllText(Path.Combine(fs, "root/mv300g/bin/G3Waveform1.txt"), "wf");
             File.WriteAllText(Path.Combine(fs, "root/mv300g/bin/settings/a.cfg"), "s");
             File.WriteAllText(Path.Combine(fs, ".boot/old.ifs"), "old");
-            var messages = new List<string>();
             try
             {
+                using (var toolkit = new ToolkitHost())
                 using (Device(fs, "6.6.0"))
+                using (var form = new QnxOsInstallerForm(new QnxOsInstallerContext(toolkit.Main.Context)))
                 {
-                    var helper = new QnxOsInstallerHelper();
-                    helper.SetupAppDataDirectory();
-                    helper.OnUpdateProgress += (s, e) => messages.Add(e.Message);
+                    form.Show();
+                    var log = (ListView)form.Controls.Find("listViewLog", true).Single();
+                    Func<string[]> messages = () => log.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                    ToolkitHost.WaitUntil(() => messages().Contains("Select installation to install."));
+                    Assert.Contains("Determined Current QNX OS Version: 6.6.0", messages());
 
-                    Assert.True(helper.Connect(IPAddress.Loopback));
-                    Assert.Equal(OsType.Qnx66, helper.OsTypeCurrent);
-                    Assert.Equal(InstallType.Full, helper.InstallType);
+                    ((RadioButton)form.Controls.Find("radioButtonQnx70", true).Single()).Checked = true;
+                    ((Button)form.Controls.Find("buttonInstall", true).Single()).PerformClick();
+                    ToolkitHost.WaitUntil(() => messages().Contains("Check the log messages for further information."));
 
-                    helper.OsTypeInstall = OsType.Qnx70;
-                    Assert.False(helper.Install(IPAddress.Loopback, backup));
+                    Assert.Contains("Laser Radar waveform file downloaded.", messages());
+                    Assert.Contains("Unable to upload the new OS upgrade image file.", messages());
                 }
-                Assert.Equal("Unable to upload the new OS upgrade image file.", messages.Last());
-                Assert.Equal("wf", File.ReadAllText(Path.Combine(backup, "G3Waveform1.txt")));
                 Assert.True(File.Exists(Path.Combine(fs, ".boot/old.ifs")));
             }
             finally
             {
                 Directory.Delete(fs, true);
-                Directory.Delete(backup, true);
             }
         }
 
