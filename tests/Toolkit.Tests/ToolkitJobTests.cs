@@ -133,6 +133,80 @@ namespace Toolkit.Tests
             }
         }
 
+        private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+
+        [Fact]
+        public void BackupSavesTheDeviceSettingsFiles()
+        {
+            // the LR's file system (an MV300G's settings) served over FTP by stubs/lrdevice on 127.0.0.1
+            string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ToolkitTests_" + Guid.NewGuid().ToString("N"));
+            string settings = System.IO.Path.Combine(root, "fs/root/mv300g/bin/settings");
+            System.IO.Directory.CreateDirectory(settings);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(settings, "environment.cfg"), "[ADC]\nEnable 1\n");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(settings, "dspparms.cfg"), "[G3 Load Files]\n");
+            string cab = System.IO.Path.Combine(root, "settings.cab");
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "stubs/lrdevice/lrdevice.py")))
+                dir = System.IO.Path.GetDirectoryName(dir.TrimEnd('/'));
+            var device = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("/usr/bin/python3",
+                $"\"{dir}/stubs/lrdevice/lrdevice.py\" --root \"{root}/fs\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            try
+            {
+                Assert.Equal("ready", device.StandardOutput.ReadLine());
+                Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+                var messages = new System.Collections.Generic.List<string>();
+                bool started = false;
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var f in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (f is BackupRestoreForm && messages.Count > 0)
+                            f.Close();
+                        else if (f is BackupRestoreForm && !started)
+                        {
+                            // the form offers the connected LR's address; back up its settings
+                            started = true;
+                            var backup = (Button)f.Controls.Find("btnBackupSettings", true).Single();
+                            f.BeginInvoke(new Action(backup.PerformClick));
+                        }
+                        else if (f.Modal && f.GetType().Name == "MessageBoxForm")
+                        {
+                            messages.Add(f.Text);
+                            f.Close();
+                        }
+                        else if (f.Modal && !(f is BackupRestoreForm))
+                        {
+                            // the save dialog: the cabinet's file name
+                            Controls(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = cab;
+                            Controls(f).OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                        }
+                    }
+                };
+
+                using (timer)
+                {
+                    timer.Start();
+                    _main.Context.ToolkitUI.ShowBackupRestoreForm();
+                }
+
+                Assert.Equal(new[] { "Finished" }, messages);
+                var listing = new System.Diagnostics.Process { StartInfo = new System.Diagnostics.ProcessStartInfo("gcab", $"-l \"{cab}\"") { UseShellExecute = false, RedirectStandardOutput = true } };
+                listing.Start();
+                var files = listing.StandardOutput.ReadToEnd();
+                Assert.Contains(@"root\mv300g\bin\settings\environment.cfg", files);
+                Assert.Contains(@"root\mv300g\bin\settings\dspparms.cfg", files);
+            }
+            finally
+            {
+                if (!device.HasExited)
+                    device.Kill();
+                device.WaitForExit();
+                System.IO.Directory.Delete(root, true);
+            }
+        }
+
         [Fact]
         public void SignalProcessingFormShowsTheDeviceParameters()
         {
