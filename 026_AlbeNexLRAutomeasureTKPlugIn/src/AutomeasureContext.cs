@@ -161,81 +161,81 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
 
         public ClrError SetPosition(AzElRange aer)
         {
-            if (!LRConnected) return ClrError.ClrMeasurementFailure;
-            return LRRequest.SetPosition(_controller, aer);
-        }
-
-        public Task<Tuple<ClrError, AzElRangeQuality>> MeasureToolingBallCurrentLocation(double radius)
-        {
-            return Task.Run(() =>
+            try
             {
-                ClrError rc;
-                AzElRangeQuality aerq = LRConnected ? LRRequest.MeasureToolingBall(_controller, radius, out rc) : Failed(out rc);
-                return Tuple.Create(rc, aerq);
-            });
-        }
-
-        public Task<Tuple<ClrError, AzElRangeQuality, double>> MeasureMatteSphereCurrentLocation(double radius, int stacking, double qualityThreshold)
-        {
-            return Task.Run(() =>
+                _controller.SynchronousCallWrapper.SetPosition(aer);
+                return ClrError.Success;
+            }
+            catch (Exception ex)
             {
-                ClrError rc;
-                double r = radius;
-                AzElRangeQuality aerq = null;
-                if (!LRConnected)
-                {
-                    Failed(out rc);
-                }
-                else
-                {
-                    try
-                    {
-                        AzElRange here = _controller.SynchronousCallWrapper.GetPosition(LRRequest.Timeout);
-                        aerq = LRRequest.MeasureSphereFit(_controller, here, ref r, stacking, qualityThreshold, out rc);
-                    }
-                    catch (Exception ex)
-                    {
-                        rc = ErrorOf(ex);
-                    }
-                }
-                return Tuple.Create(rc, aerq, r);
-            });
+                return ErrorOf(ex);
+            }
         }
 
-        public Task<Tuple<ClrError, AzElRangeQuality>> MeasureReferenceArmAsync()
+        public async Task<Tuple<ClrError, AzElRangeQuality>> MeasureToolingBallCurrentLocation(double radius)
         {
-            return Task.Run(() =>
+            try
             {
-                ClrError rc;
-                AzElRangeQuality aerq = LRConnected ? LRRequest.MeasureReferenceArm(_controller, out rc) : Failed(out rc);
-                return Tuple.Create(rc, aerq);
-            });
-        }
-
-        public Task<Tuple<ClrError, AzElRangeQuality>> MeasureMirrorAsync()
-        {
-            return Task.Run(() =>
+                AzElRangeQuality aerq = await _controller.AsyncCallWrapper.MeasureToolingBallAsync(radius);
+                return Tuple.Create(ClrError.Success, aerq);
+            }
+            catch (Exception ex)
             {
-                ClrError rc;
-                AzElRangeQuality aerq = LRConnected ? LRRequest.MeasureMirror(_controller, out rc) : Failed(out rc);
-                return Tuple.Create(rc, aerq);
-            });
+                return Tuple.Create(ErrorOf(ex), (AzElRangeQuality)null);
+            }
         }
 
-        public Task<Tuple<ClrError, AzElRangeQuality>> MeasureSurfacePointCurrentLocation()
+        public async Task<Tuple<ClrError, AzElRangeQuality, double>> MeasureMatteSphereCurrentLocation(double radius, int stacking, double qualityThreshold)
         {
-            return Task.Run(() =>
+            try
             {
-                ClrError rc;
-                AzElRangeQuality aerq = LRConnected ? LRRequest.MeasureSurface(_controller, out rc) : Failed(out rc);
-                return Tuple.Create(rc, aerq);
-            });
+                AzElRange here = await _controller.AsyncCallWrapper.GetPositionAsync();
+                var fit = await _controller.AsyncCallWrapper.MeasureSphereFitAsync(here, radius, stacking, qualityThreshold);
+                return Tuple.Create(ClrError.Success, fit.Item1, fit.Item2);
+            }
+            catch (Exception ex)
+            {
+                return Tuple.Create(ErrorOf(ex), (AzElRangeQuality)null, radius);
+            }
         }
 
-        private static AzElRangeQuality Failed(out ClrError rc)
+        public async Task<Tuple<ClrError, AzElRangeQuality>> MeasureReferenceArmAsync()
         {
-            rc = ClrError.ClrMeasurementFailure;
-            return null;
+            try
+            {
+                AzElRangeQuality aerq = await _controller.AsyncCallWrapper.MeasureReferenceArmAsync();
+                return Tuple.Create(ClrError.Success, aerq);
+            }
+            catch (Exception ex)
+            {
+                return Tuple.Create(ErrorOf(ex), (AzElRangeQuality)null);
+            }
+        }
+
+        public async Task<Tuple<ClrError, AzElRangeQuality>> MeasureMirrorAsync()
+        {
+            try
+            {
+                ITxnClrMeasure m = await _controller.AsyncCallWrapper.MeasureMirrorAsync();
+                return Tuple.Create(ClrError.Success, new AzElRangeQuality(m.Range1, m.Az1, m.El1, m.Quality));
+            }
+            catch (Exception ex)
+            {
+                return Tuple.Create(ErrorOf(ex), (AzElRangeQuality)null);
+            }
+        }
+
+        public async Task<Tuple<ClrError, AzElRangeQuality>> MeasureSurfacePointCurrentLocation()
+        {
+            try
+            {
+                AzElRangeQuality aerq = await _controller.AsyncCallWrapper.MeasureSurfaceAsync();
+                return Tuple.Create(ClrError.Success, aerq);
+            }
+            catch (Exception ex)
+            {
+                return Tuple.Create(ErrorOf(ex), (AzElRangeQuality)null);
+            }
         }
 
         /// <summary>
@@ -243,8 +243,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
         /// </summary>
         public ITxnClrEnvironmentGeneric GetEnvironment()
         {
-            ClrError rc;
-            ITxnClrEnvironment env = LRRequest.GetEnvironment(_controller, out rc);
+            ITxnClrEnvironment env = _controller.SynchronousCallWrapper.GetEnvironment();
             var generic = env as ITxnClrEnvironmentGeneric;
             if (generic != null || env == null) return generic;
             return new AlbeNex.LR.Comm6.TxnClrEnvironmentGeneric(env, _controller.Session.MostRecentExtProbes, null);
@@ -447,33 +446,43 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             aerq = null;
             IClrController controller = _context.Controller;
             if (controller == null || !_context.LRConnected) return ClrError.ClrMeasurementFailure;
-            ClrError rc;
-            switch (target.TargetType)
+            try
             {
-                case AutomeasureTargetType.ToolingBall:
-                case AutomeasureTargetType.NestCenteredTarget:
-                    rc = LRRequest.SetPosition(controller, nominal);
-                    if (rc == ClrError.Success) aerq = LRRequest.MeasureToolingBall(controller, radius, out rc);
-                    break;
-                case AutomeasureTargetType.MatteSphere:
-                    aerq = LRRequest.MeasureSphereFit(controller, nominal, ref radius, target.Stacking, target.QualityThreshold, out rc);
-                    break;
-                case AutomeasureTargetType.ReferenceArm:
-                    rc = LRRequest.SetPosition(controller, nominal);
-                    if (rc == ClrError.Success) aerq = LRRequest.MeasureReferenceArm(controller, out rc);
-                    break;
-                case AutomeasureTargetType.Mirror:
-                    rc = LRRequest.SetPosition(controller, nominal);
-                    if (rc == ClrError.Success) aerq = LRRequest.MeasureMirror(controller, out rc);
-                    break;
-                case AutomeasureTargetType.SurfacePoint:
-                    rc = LRRequest.SetPosition(controller, nominal);
-                    if (rc == ClrError.Success) aerq = LRRequest.MeasureSurface(controller, out rc);
-                    break;
-                default:
-                    return ClrError.OperationNotPermitted;
+                var scw = controller.SynchronousCallWrapper;
+                switch (target.TargetType)
+                {
+                    case AutomeasureTargetType.ToolingBall:
+                    case AutomeasureTargetType.NestCenteredTarget:
+                        scw.SetPosition(nominal);
+                        aerq = scw.MeasureToolingBall(radius);
+                        break;
+                    case AutomeasureTargetType.MatteSphere:
+                        var fit = controller.AsyncCallWrapper.MeasureSphereFitAsync(nominal, radius, target.Stacking, target.QualityThreshold).Result;
+                        aerq = fit.Item1;
+                        radius = fit.Item2;
+                        break;
+                    case AutomeasureTargetType.ReferenceArm:
+                        scw.SetPosition(nominal);
+                        aerq = scw.MeasureReferenceArm();
+                        break;
+                    case AutomeasureTargetType.Mirror:
+                        scw.SetPosition(nominal);
+                        ITxnClrMeasure m = scw.MeasureMirror();
+                        aerq = new AzElRangeQuality(m.Range1, m.Az1, m.El1, m.Quality);
+                        break;
+                    case AutomeasureTargetType.SurfacePoint:
+                        scw.SetPosition(nominal);
+                        aerq = scw.MeasureSurface();
+                        break;
+                    default:
+                        return ClrError.OperationNotPermitted;
+                }
+                return aerq != null ? ClrError.Success : ClrError.ClrMeasurementFailure;
             }
-            return rc == ClrError.Success && aerq == null ? ClrError.ClrMeasurementFailure : rc;
+            catch (Exception ex)
+            {
+                return AutomeasureContext.ErrorOf(ex);
+            }
         }
     }
 }
