@@ -40,6 +40,18 @@ namespace Toolkit.Tests
             _main.Disconnect();
             _main.Close();
             _simulator.Dispose();
+            // Dialogs shown modally are closed but not disposed; left to their finalizers they lay
+            // out their owners at unload, when Mono's fonts are gone. The latest go first.
+            foreach (var form in _seen.AsEnumerable().Reverse())
+                form.Dispose();
+        }
+
+        private readonly System.Collections.Generic.List<Form> _seen = new System.Collections.Generic.List<Form>();
+
+        private void See(Form form)
+        {
+            if (form != _main && !_seen.Contains(form))
+                _seen.Add(form);
         }
 
         private static T WaitFor<T>(Func<T> probe) where T : class
@@ -69,11 +81,13 @@ namespace Toolkit.Tests
         /// Closes the modal dialogs a job raises: answers the interferometer environment dialog
         /// with its defaults, records and closes any message box.
         /// </summary>
-        private static Timer AnswerDialogs(System.Collections.Generic.List<string> messages)
+        private Timer AnswerDialogs(System.Collections.Generic.List<string> messages)
         {
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
+                foreach (var f in Application.OpenForms.Cast<Form>().ToList())
+                    See(f);
                 foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
                     if (f is AlbeNex.LR.ToolkitUI6.Lab_Tools.EnvironmentForm)
@@ -162,6 +176,7 @@ namespace Toolkit.Tests
                 {
                     foreach (var f in Application.OpenForms.Cast<Form>().ToList())
                     {
+                        See(f);
                         if (f is BackupRestoreForm && messages.Count > 0)
                             f.Close();
                         else if (f is BackupRestoreForm && !started)
