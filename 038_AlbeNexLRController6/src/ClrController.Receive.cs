@@ -37,6 +37,17 @@ namespace AlbeNex.LR.Controller6
         }
 
         /// <summary>
+        /// Before firmware 8 the LR sends its environment and its external probes apart; listeners get them
+        /// joined in the generic form, under the reply's id and code.
+        /// </summary>
+        private ITxn AsGenericEnvironment(ITxnClrEnvironment env)
+        {
+            if (env is ITxnClrEnvironmentGeneric || !env.Success)
+                return env;
+            return new TxnClrEnvironmentGeneric(env, Session.MostRecentExtProbes, null) { Id = env.Id, ClrCode = env.ClrCode, Success = true };
+        }
+
+        /// <summary>
         /// Routes every transaction the instrument sends to the event of its kind, chosen by its code
         /// and, for measurements, by its target type. The untyped OnClrTransaction comes last.
         /// </summary>
@@ -75,7 +86,7 @@ namespace AlbeNex.LR.Controller6
                 if (code == ClrCode.CLR_COMPLETE_SET_OVERRIDE_HYGRO)
                     Raise(OnSetHygroClipOverride, txn);
                 else
-                    Raise(OnEnvironment, txn);
+                    Raise(OnEnvironment, AsGenericEnvironment((ITxnClrEnvironment)txn));
             }
             else if (txn is ITxnClrExtProbes) Raise(OnExtProbes, txn);
             else if (txn is ITxnClrConfiguration) Raise(OnConfiguration, txn);
