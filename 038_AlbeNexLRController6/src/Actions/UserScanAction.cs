@@ -35,6 +35,7 @@ namespace AlbeNex.LR.Controller6.Actions
         /// </summary>
         int _tid;
         Controller.IClrController _controller;
+        private object ReplyGate { get { ClrController c = _controller as ClrController; return c != null ? c.ReplyGate : this; } }
         private string _sLabel = "UserScan";
         private double _rRequiredQuality = 30.0;
         private MList<Controller.Actions.IUserScanLine> _scanLines = new MList<Actions.IUserScanLine>();
@@ -186,7 +187,7 @@ namespace AlbeNex.LR.Controller6.Actions
 
                             // The value EndGroup returns is what controller_OnGroupDone matches
                             // against TransID.
-                            _tid = _controller.EndGroup();
+                            lock (ReplyGate) _tid = _controller.EndGroup();
                         }
                         catch (Exception)
                         {
