@@ -223,6 +223,21 @@ namespace Toolkit.Tests
         }
 
         [Fact]
+        public void MotionTuningParametersAreReadFromTheDeviceScannerConfiguration()
+        {
+            // the MEI (firmware 6) tuning worker's read: the scan motion parameters, every axis
+            Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+            var cfg = ((ISynchronousCallWrapperInternal)_main.Context.Controller.SynchronousCallWrapper)
+                .GetConfig(ConfigType.ScanMotionParams, TimeSpan.FromSeconds(5), null);
+
+            var el = new AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning.MeiParameters();
+            Assert.True(new AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning.MeiParameters().ImportParameters(cfg, AxisType.Azimuth));
+            Assert.True(el.ImportParameters(cfg, AxisType.Elevation));
+            Assert.True(new AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning.MeiParameters().ImportParameters(cfg, AxisType.Focus));
+            Assert.Equal(int.Parse(cfg["Control_Parameters_EL", "El0"]), el.P);
+        }
+
+        [Fact]
         public void SignalProcessingFormShowsTheDeviceParameters()
         {
             Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
