@@ -55,22 +55,9 @@ namespace AlbeNex.LR.Core5
             return UnpackString(maxlen, true);
         }
 
-        public unsafe String UnpackString(int maxlen, bool nullterm)
+        public String UnpackString(int maxlen, bool nullterm)
         {
-            if (_nCur + maxlen > _nLen)
-                throw new IndexOutOfRangeException();
-            // Always consumes maxlen bytes, decoded as ASCII. With nullterm, the text is cut at
-            // the first zero, matching PackString's zero padding.
-            String s = new String((sbyte*)_pByteArr, _nCur, maxlen, Encoding.ASCII);
-            if (nullterm)
-            {
-                int i = s.IndexOf('\0');
-                if (i >= 0)
-                    s = s.Substring(0, i);
-            }
-            _nCur += maxlen;
-            CloseIfDone();
-            return s;
+            return UnpackString(maxlen, nullterm, Encoding.ASCII);
         }
 
         public String UnpackUTF8String(int maxlen)
@@ -78,11 +65,18 @@ namespace AlbeNex.LR.Core5
             return UnpackUTF8String(maxlen, true);
         }
 
-        public unsafe String UnpackUTF8String(int maxlen, bool nullterm)
+        public String UnpackUTF8String(int maxlen, bool nullterm)
+        {
+            return UnpackString(maxlen, nullterm, Encoding.UTF8);
+        }
+
+        private unsafe String UnpackString(int maxlen, bool nullterm, Encoding encoding)
         {
             if (_nCur + maxlen > _nLen)
                 throw new IndexOutOfRangeException();
-            String s = new String((sbyte*)_pByteArr, _nCur, maxlen, Encoding.UTF8);
+            // Always consumes maxlen bytes, decoded as ASCII or UTF-8. With nullterm, the text is cut at
+            // the first zero, matching PackString's zero padding.
+            String s = new String((sbyte*)_pByteArr, _nCur, maxlen, encoding);
             if (nullterm)
             {
                 int i = s.IndexOf('\0');
