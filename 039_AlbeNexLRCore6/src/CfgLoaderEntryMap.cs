@@ -8,46 +8,6 @@ namespace AlbeNex.LR.Core6
     internal partial class CfgLoaderEntryMap
     {
         /// <summary>
-        /// Load hole measure parameters to the configuration
-        /// </summary>
-        /// <param name="cfg">configuration for loading</param>
-        private static void LoadHole(CfgGeneric cfg)
-        {
-            // The first entry has an empty group and the key "CfgName". Its value is the quoted
-            // literal "\"hole\"", so the stored text keeps the double quotes. Every loader in this
-            // class starts with a CfgName entry like this, and each one names its own
-            // configuration type.
-            cfg.LoadEntity("", "CfgName", "\"hole\"", "Configuration Type", typeof(string), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            // The shared DSP, scanner and basic debug entries load before the hole-specific
-            // groups. Every feature loader here uses this same three-call order, so the common
-            // groups come first in every configuration.
-            LoadDspParameters(cfg);
-            LoadScannerParameters(cfg);
-            LoadBasicDebugParameters(cfg);
-            // "Hole Shared" holds settings common to all hole variants. The "Hole Rod", "Hole
-            // Plane", "Hole Ball" and "Composite Hole" groups follow it.
-            cfg.LoadEntity("Hole Shared", "HoleTargetVersion", "", "Hole Target Version", typeof(int), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Shared", "Stacking", "", "Stacking", typeof(int), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Shared", "HoleSearchRadius", "", "Hole Search Radius (distance)", typeof(double), CfgGeneric.CfgEntry.doubleType.Linear, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Shared", "EdgeTolerance", "", "Edge Tolerance (distance)", typeof(double), CfgGeneric.CfgEntry.doubleType.Linear, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Rod", "NumEdgeMeasure", "", "Number of edge measurements", typeof(int), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Rod", "MinScanWidth", "", "Minimum scan width (distance)", typeof(double), CfgGeneric.CfgEntry.doubleType.Linear, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Plane", "NumPreMeasure", "", "Number of pre measurements", typeof(int), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Plane", "MaxIter", "", "Maximum iterations", typeof(int), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Plane", "FineScan", "", "Fine scan", typeof(bool), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Plane", "LineRadius", "", "Line radius (distance)", typeof(double), CfgGeneric.CfgEntry.doubleType.Linear, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Plane", "MinHoleDepth", "", "Minimum hole depth (distance)", typeof(double), CfgGeneric.CfgEntry.doubleType.Linear, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Ball", "NumEdges", "", "Number of edges", typeof(int), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Ball", "MaxHoleBallIter", "", "Maximum hole ball iterations", typeof(int), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            // HoleRadiusPercent is a ratio, so it uses the Unknown unit kind, not Linear.
-            cfg.LoadEntity("Hole Ball", "HoleRadiusPercent", "", "Hole radius percent", typeof(double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Hole Ball", "RadiusToDetectFlat", "", "Radius to detect flat", typeof(bool), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            cfg.LoadEntity("Composite Hole", "ProjectionType", "", "Number of edge measurements", typeof(int), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            // AngleEdgeSeperation is registered with the Angular unit kind, and its key is spelled
-            // as it is stored.
-            cfg.LoadEntity("Composite Hole", "AngleEdgeSeperation", "", "Minimum scan width (angle)", typeof(double), CfgGeneric.CfgEntry.doubleType.Angular, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-        }
-        /// <summary>
         /// Load find edge parameters to the configuration
         /// </summary>
         /// <param name="cfg">configuration for loading</param>
