@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using AlbeNex.LR.CabinetLib;
+using LR.Tests.Shared;
 using Xunit;
 
 namespace FirmwareInstall.Tests
@@ -45,7 +46,7 @@ namespace FirmwareInstall.Tests
         public void Install_UploadsTheModelsCabAndFixesTheSettings()
         {
             string output;
-            using (Device("7.0.0"))
+            using (new LrDeviceStandIn(_fs, "7.0.0"))
             {
                 Assert.Equal(0, Run(out output, "-a:i", "127.0.0.1", Cab("mv300"), Cab("mv300m"), Cab("mv300g"), Cab("mv400")));
             }
@@ -84,7 +85,7 @@ namespace FirmwareInstall.Tests
         public void Install_RefusesACabForAnotherQnxVersion()
         {
             string output;
-            using (Device("6.6.0"))
+            using (new LrDeviceStandIn(_fs, "6.6.0"))
             {
                 Assert.Equal(1, Run(out output, "127.0.0.1", Cab("mv300"), Cab("mv300m"), Cab("mv300g"), Cab("mv400")));
             }
@@ -142,48 +143,6 @@ namespace FirmwareInstall.Tests
                 output = p.StandardOutput.ReadToEnd();
                 Assert.True(p.WaitForExit(60000), "installer did not end");
                 return p.ExitCode;
-            }
-        }
-
-        /// <summary>
-        /// Starts stubs/lrdevice/lrdevice.py on the device file system; disposing stops it.
-        /// </summary>
-        private IDisposable Device(string qnx)
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs/lrdevice/lrdevice.py")))
-            {
-                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            }
-            ProcessStartInfo psi = new ProcessStartInfo("/usr/bin/python3",
-                "\"" + Path.Combine(dir, "stubs/lrdevice/lrdevice.py") + "\" --root \"" + _fs + "\" --qnx " + qnx)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            };
-            Process device = Process.Start(psi);
-            if (device.StandardOutput.ReadLine() != "ready")
-            {
-                device.WaitForExit();
-                throw new InvalidOperationException("LR device stand-in did not start (ports 21/23 on 127.0.0.1 need root)");
-            }
-            return new Stopper(device);
-        }
-
-        private class Stopper : IDisposable
-        {
-            private readonly Process _process;
-
-            public Stopper(Process process)
-            {
-                _process = process;
-            }
-
-            public void Dispose()
-            {
-                _process.Kill();
-                _process.WaitForExit();
-                _process.Dispose();
             }
         }
     }

@@ -9,6 +9,7 @@ using AlbeNex.LR.Controller;
 using AlbeNex.LR.QnxOsInstallerTKPlugIn;
 using AlbeNex.LR.ToolkitUI;
 using AlbeNex.LR.UI;
+using LR.Tests.Shared;
 using Xunit;
 
 namespace PlugIns.Tests
@@ -46,7 +47,7 @@ namespace PlugIns.Tests
             try
             {
                 using (var toolkit = new ToolkitHost())
-                using (Device(fs, "6.6.0"))
+                using (new LrDeviceStandIn(fs, "6.6.0"))
                 using (var form = new QnxOsInstallerForm(new QnxOsInstallerContext(toolkit.Main.Context)))
                 {
                     form.Show();
@@ -67,48 +68,6 @@ namespace PlugIns.Tests
             finally
             {
                 Directory.Delete(fs, true);
-            }
-        }
-
-        /// <summary>
-        /// Starts stubs/lrdevice/lrdevice.py on the file system; disposing stops it.
-        /// </summary>
-        private static IDisposable Device(string fs, string qnx)
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs/lrdevice/lrdevice.py")))
-            {
-                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            }
-            var psi = new ProcessStartInfo("/usr/bin/python3",
-                "\"" + Path.Combine(dir, "stubs/lrdevice/lrdevice.py") + "\" --root \"" + fs + "\" --qnx " + qnx)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            };
-            Process device = Process.Start(psi);
-            if (device.StandardOutput.ReadLine() != "ready")
-            {
-                device.WaitForExit();
-                throw new InvalidOperationException("LR device stand-in did not start (ports 21/23 on 127.0.0.1 need root)");
-            }
-            return new Stopper(device);
-        }
-
-        private sealed class Stopper : IDisposable
-        {
-            private readonly Process _process;
-
-            public Stopper(Process process)
-            {
-                _process = process;
-            }
-
-            public void Dispose()
-            {
-                _process.Kill();
-                _process.WaitForExit();
-                _process.Dispose();
             }
         }
     }

@@ -160,14 +160,10 @@ namespace Toolkit.Tests
             System.IO.File.WriteAllText(System.IO.Path.Combine(settings, "environment.cfg"), "[ADC]\nEnable 1\n");
             System.IO.File.WriteAllText(System.IO.Path.Combine(settings, "dspparms.cfg"), "[G3 Load Files]\n");
             string cab = System.IO.Path.Combine(root, "settings.cab");
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "stubs/lrdevice/lrdevice.py")))
-                dir = System.IO.Path.GetDirectoryName(dir.TrimEnd('/'));
-            var device = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("/usr/bin/python3",
-                $"\"{dir}/stubs/lrdevice/lrdevice.py\" --root \"{root}/fs\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            LR.Tests.Shared.LrDeviceStandIn device = null;
             try
             {
-                Assert.Equal("ready", device.StandardOutput.ReadLine());
+                device = new LR.Tests.Shared.LrDeviceStandIn(root + "/fs", null);
                 Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
                 var messages = new System.Collections.Generic.List<string>();
                 bool started = false;
@@ -215,9 +211,7 @@ namespace Toolkit.Tests
             }
             finally
             {
-                if (!device.HasExited)
-                    device.Kill();
-                device.WaitForExit();
+                device?.Dispose();
                 System.IO.Directory.Delete(root, true);
             }
         }
