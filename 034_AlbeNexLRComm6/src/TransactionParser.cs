@@ -419,6 +419,10 @@ namespace AlbeNex.LR.Comm6
                         txn = new TxnClrPositionStream();
                         break;
 
+                    // Amplifier switched, axis homed (the axis number is read from the body)
+                    case ClrCode.SetAmp: txn = new TxnClrSetAmp(); break;
+                    case ClrCode.CLR_HOME_AXIS: txn = new TxnClrHomeAxis(AxisType.AXIS_Y); break;
+
 					// Get Read Head Separation
                     case ClrCode.ClrGetReadHeadSeparation:
                         txn = new TxnClrReadHeadSeparation();

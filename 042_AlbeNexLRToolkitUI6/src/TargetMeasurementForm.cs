@@ -173,7 +173,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 return;
             }
 
-            if (e.Code == ClrCode.Success)
+            if (e.Success)
             {
                 UpdateTxnClrMeasure(e, false);
             }
@@ -192,7 +192,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 return;
             }
 
-            if (e.Code == ClrCode.Success)
+            if (e.Success)
             {
                 UpdateTxnClrMeasure(e, false);
             }
@@ -232,7 +232,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 return;
             }
 
-            if (e.Code == ClrCode.Success)
+            if (e.Success)
             {
                 UpdateTxnClrMeasureTrihedral(e);
             }
@@ -251,7 +251,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 return;
             }
 
-            if (e.Code == ClrCode.Success)
+            if (e.Success)
             {
                 // Only Tooling Ball, Surface and Retroreflector results are counted and appended
                 // to measure.txt.
@@ -281,7 +281,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 return;
             }
 
-            if (e.Code == ClrCode.Success)
+            if (e.Success)
             {
                 UpdateTxnClrMeasure(e, true);
             }
@@ -295,7 +295,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 return;
             }
 
-            if (e.Code == ClrCode.Success)
+            if (e.Success)
             {
                 // The retroreflector transaction is rewrapped as a plain measure so the shared
                 // display and log path can be reused. A transaction that is not an ITxnClrMeasure
