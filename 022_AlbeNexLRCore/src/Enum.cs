@@ -775,7 +775,7 @@ namespace AlbeNex.LR.Core
         CameraUsbCal = 1033,
         CfgBasicFx = 1034,
         CirclePointingModelInformation = 1035,
-        conf_apollo = 1036,
+        conf_apollo = CFG_DSPHELPER,
         CONFIG_TYPE_LINEARIZATION_MV300 = 1037,
         ConfigCamParam = 1038,
         ConfigLaserParam = 1039,

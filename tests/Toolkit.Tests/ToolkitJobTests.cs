@@ -16,7 +16,7 @@ namespace Toolkit.Tests
     /// The Toolkit's jobs through its main window and ToolkitUI, against a HostSim device (the real
     /// server and the gen-6 simulator) on the first free port pair from 8000.
     /// </summary>
-    public sealed class ToolkitJobTests : IDisposable
+    public sealed partial class ToolkitJobTests : IDisposable
     {
         private readonly Server _server;
         private readonly ISimulator _simulator;
