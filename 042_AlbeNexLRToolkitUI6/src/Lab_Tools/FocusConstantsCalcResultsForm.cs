@@ -224,7 +224,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
 			try
 			{
-				ICfgGeneric cfg = swri.GetConfig(ConfigType.Focus, null, null);
+				ICfgGeneric cfg = swri.GetConfig(ConfigType.Scanner, null, null);
 
 				double calTemp, s1, s2, s3, r1, r2, r3;
 				// The slope correction applies only if the flag reads "true" in any case and all
@@ -347,7 +347,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
 			try
 			{
-				ICfgGeneric cfg = swri.GetConfig(ConfigType.Focus, null, null);
+				ICfgGeneric cfg = swri.GetConfig(ConfigType.Scanner, null, null);
 
 				// Parsing uses the invariant culture so it matches the format written by
 				// ThreadApplyFocusConstants.
