@@ -267,6 +267,8 @@ namespace AlbeNex.LR.Comm6
                             case TargetType.SphereFit: txn = new TxnClrMeasureSphereFit(); break;
                             case TargetType.ScanPath: txn = new TxnClrMeasureScanPath(); break;
                             case TargetType.ToolingBallDefocus: txn = new TxnClrMeasureToolingBallDefocus(); break;
+                            case TargetType.TRIHEDRAL: txn = new TxnClrMeasureTrihedral(); break;
+                            case TargetType.RETROREFLECTR: txn = new TxnClrMeasureRetroReflector(); break;
                             default: txn = new TxnClrMeasure(clrCode, targetType2); break;
                         }
                         break;

@@ -96,7 +96,7 @@ namespace AlbeNex.LR.ToolkitUI6
 
 				_log.DebugFormat(@"StressTest, going to GetPosition");
 					
-				// The first GetPosition answers with AERComplete, which stores the reference
+				// The first GetPosition's reply (GET_POSITION) stores the reference
 				// position in _aerNominal before any random move.
 				_nIDWaiting = _controller.GetPosition();
 
@@ -145,7 +145,7 @@ namespace AlbeNex.LR.ToolkitUI6
 			// the reference position.
 			RestoreSurfMeasPos();
 
-			// Set to Stopped before the return move completes, so the XYZComplete handler signals
+			// Set to Stopped before the return move completes, so the handler of the move's reply (MOVE) signals
 			// _eventStopped and releases Stop() instead of advancing.
 			_state = State.Stopped;
 
@@ -325,7 +325,7 @@ namespace AlbeNex.LR.ToolkitUI6
 				{
 					// A measurement with no data still counts and advances, so a missing target
 					// does not stall the test.
-					case ClrCode.MeasurementComplete:
+					case ClrCode.MEASURE:
 						_state++;
 						_eventProceed.Set();
 						_stats.Measurements++;
@@ -349,7 +349,7 @@ namespace AlbeNex.LR.ToolkitUI6
 				{
 					switch (e.Code)
 					{
-						case ClrCode.XYZComplete:
+						case ClrCode.MOVE:
 							if (_state == State.Stopped){
 								_eventStopped.Set();
 							}
@@ -363,7 +363,7 @@ namespace AlbeNex.LR.ToolkitUI6
 							}
 
 							break;
-						case ClrCode.AERComplete:
+						case ClrCode.GET_POSITION:
 							_aerNominal = new AzElRange(e.Txn.Az, e.Txn.El, e.Txn.Range);
 							_eventProceed.Set();
 							break;

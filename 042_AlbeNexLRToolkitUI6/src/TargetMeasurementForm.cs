@@ -349,6 +349,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 case ClrCode.Moving:
                 case ClrCode.OutOfRange:
                 case ClrCode.Stationary:
+                case ClrCode.GET_POSITION:
                     {
                         UpdateTxnClrPosition(e);
                         break;
