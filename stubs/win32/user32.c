@@ -10,6 +10,8 @@
  *   window's caption (XplatUI.GetText).
  * - SetWindowsHookEx / UnhookWindowsHookEx / CallNextHookEx: hooks are recorded and removed, but X11
  *   gives no keyboard hooks, so no hook procedure is ever called.
+ * - GetKeyState: Shift, Ctrl and Alt (either side) are down as Mono's WinForms last saw them
+ *   (Control.ModifierKeys); other keys read as up.
  * - GetUserName: the login name of the process's user.
  * - advapi32 registry calls: see the bottom of the file.
  */
@@ -199,6 +201,27 @@ int UnhookWindowsHookEx(intptr_t hhk)
 intptr_t CallNextHookEx(intptr_t hhk, int nCode, intptr_t wParam, intptr_t lParam)
 {
     return 0;
+}
+
+short GetKeyState(int vk)
+{
+    MonoMethod *m = swf_method("Control", "get_ModifierKeys", 0);
+    MonoObject *exc = NULL;
+    MonoObject *ret;
+    int keys, mask = 0;
+    if (vk == 0x10 || vk == 0xA0 || vk == 0xA1)
+        mask = 0x10000; /* Keys.Shift: VK_SHIFT, VK_LSHIFT, VK_RSHIFT */
+    else if (vk == 0x11 || vk == 0xA2 || vk == 0xA3)
+        mask = 0x20000; /* Keys.Control: VK_CONTROL, VK_LCONTROL, VK_RCONTROL */
+    else if (vk == 0x12 || vk == 0xA4 || vk == 0xA5)
+        mask = 0x40000; /* Keys.Alt: VK_MENU, VK_LMENU, VK_RMENU */
+    if (m == NULL || mask == 0)
+        return 0;
+    ret = mono_runtime_invoke(m, NULL, NULL, &exc);
+    if (exc != NULL || ret == NULL)
+        return 0;
+    keys = *(int *)mono_object_unbox(ret);
+    return (keys & mask) ? (short)0x8000 : 0;
 }
 
 int GetUserName(char *buf, unsigned int *size)
