@@ -950,6 +950,8 @@ namespace AlbeNex.LR.Controller6
             if (string.IsNullOrEmpty(command)) return (int)ClrError.InvalidParams;
             var txn = new TxnClrText();
             txn.ClrCode = ClrCode.CLR_COMPLETE_EXECUTE_SCRIPT;
+            // the script is a file in the LR's embedded bin folder (its name packs as the file name)
+            txn.Filename = command;
             txn.Text = command;
             return Send(txn, lockLR);
         }

@@ -235,6 +235,7 @@ namespace Simulator6
 					case ClrCode.CLEAR:
 					case ClrCode.RESTART_COMP:
 					case ClrCode.INITIALIZE_COMP:
+					case ClrCode.CLR_COMPLETE_EXECUTE_SCRIPT:
 					{
 						TxnUnknown txnUnknown	= new TxnUnknown(ccodeClr);
 						txnUnknown.Id			= id;
