@@ -774,7 +774,8 @@ namespace AlbeNex.LR.Core
         CameraParameter = 1032,
         CameraUsbCal = 1033,
         CfgBasicFx = 1034,
-        CirclePointingModelInformation = 1035,
+        [Description("cameracal")]
+        CirclePointingModelInformation = CFG_CAMERACAL,
         conf_apollo = CFG_DSPHELPER,
         CONFIG_TYPE_LINEARIZATION_MV300 = 1037,
         ConfigCamParam = 1038,
@@ -782,7 +783,8 @@ namespace AlbeNex.LR.Core
         ConfigMotionHardware = 1040,
         ConfigPciParam = 1041,
         ConfigWrapperData = 1042,
-        CTCS2500 = 1043,
+        [Description("camera")]
+        CTCS2500 = CFG_CAMERA,
         ctTrackerControl = 1044,
         DEBUG = 1045,
         Dynamics = 1046,
