@@ -807,7 +807,8 @@ namespace AlbeNex.LR.Core
         LR2Host = 1063,
         LrRef = 1064,
         Machine = 1065,
-        MCConfig = 1066,
+        [Description("cameracal")]
+        MCConfig = CFG_CAMERACAL,
         MCMTargetPositionDetection_OCP = 1067,
         Measure = 1068,
         MechDynParameter = 1069,
