@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AlbeNex.LR.ToolkitUI6;
+using AlbeNex.LR.ToolkitUI6.Lab_Tools;
+using Xunit;
+using Resources = AlbeNex.LR.ToolkitUI6.Properties.Resources;
+
+namespace Toolkit.Tests
+{
+    /// <summary>
+    /// The Lab Tools (range verification, Aries and automated range) and the Tests > Service
+    /// tools (backup/restore, host configuration) against HostSim and the LR file-system stand-in.
+    /// </summary>
+    public sealed partial class ToolkitJobTests
+    {
+        /// <summary>
+        /// Answers the message boxes a job raises with their first button (OK, Yes) and records
+        /// their text; every other modal dialog goes to the given handler.
+        /// </summary>
+        private Timer AnswerMessages(List<string> texts, Action<Form> dialog)
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    See(f);
+                    var type = f.GetType();
+                    if (type.Name == "MessageBoxForm")
+                    {
+                        var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                        texts.Add((string)type.GetField("msgbox_text", flags).GetValue(f));
+                        ((Button[])type.GetField("buttons", flags).GetValue(f)).First(b => b != null).PerformClick();
+                    }
+                    else
+                        dialog(f);
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>
+        /// A file dialog: types the file name and clicks Save or Open.
+        /// </summary>
+        private static void ChooseFile(Form dialog, string file)
+        {
+            Controls(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = file;
+            Controls(dialog).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+        }
+
+        [Fact]
+        public void RangeVerificationListsTheLrRangeAgainstTheInterferometer()
+        {
+            Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+            _main.Context.ToolkitUI.ShowRangeVerificationForm();
+            var form = Application.OpenForms.OfType<RangeVerificationForm>().Single();
+            See(form);
+
+            var messages = new List<string>();
+            using (AnswerDialogs(messages))
+                Controls(form).OfType<Button>().Single(b => b.Text == "Measure").PerformClick();
+
+            Assert.Empty(messages);
+            var row = Controls(form).OfType<ListView>().Single().Items.Cast<ListViewItem>().Single();
+            // the interferometer starts at zero when set up; the error is the LR's range less the expected one
+            Assert.Equal(0.0, double.Parse(row.SubItems[1].Text));
+            double error = (double.Parse(row.SubItems[2].Text) - double.Parse(row.SubItems[3].Text)) * 1e6;
+            Assert.InRange(double.Parse(row.SubItems[4].Text), error - 1, error + 1);
+        }
+
+        [Fact]
+        public void AriesAndAutomatedRangeToolsSayTheyNeedA32BitProcess()
+        {
+            Assert.True(Environment.Is64BitProcess);
+            Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+            var ui = _main.Context.ToolkitUI;
+            var texts = new List<string>();
+            using (AnswerMessages(texts, f => { }))
+            {
+                ui.ShowAriesRangeCalForm();
+                ui.ShowAriesRangeCalForm(true);
+                ui.ShowAriesRangeVerificationForm();
+                ui.ShowAriesRangeVerificationForm(true);
+                ui.ShowAutomatedRangeForm();
+            }
+
+            Assert.Equal(5, texts.Count(t => t.Contains("32-bit")));
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is AriesRangeCalForm || f is AriesRangeVerificationForm || f is AutomatedRangeForm);
+        }
+
+        [Fact]
+        public void RestoreInstallsWhatAFullBackupSaved()
+        {
+            // an MV300G's firmware folder on the LR's file system (stubs/lrdevice, QNX 7 as the cab needs)
+            string root = Path.Combine(Path.GetTempPath(), "ToolkitTests_" + Guid.NewGuid().ToString("N"));
+            string bin = Path.Combine(root, "fs/root/mv300g/bin");
+            Directory.CreateDirectory(Path.Combine(bin, "settings"));
+            File.WriteAllText(Path.Combine(bin, "dsp"), "dsp 1");
+            // the load files a restore checks dspparms.cfg against
+            foreach (var file in new[] { "DDC_FPGA_Ver11.rbf", "G3RangeDSP_N50.hex", "waveform-19.rbf" })
+                File.WriteAllText(Path.Combine(bin, file), "x");
+            File.WriteAllText(Path.Combine(bin, "settings/dspparms.cfg"), "[G3 Load Files]\n");
+            string cab = Path.Combine(root, "full.cab");
+            LR.Tests.Shared.LrDeviceStandIn device = null;
+            try
+            {
+                device = new LR.Tests.Shared.LrDeviceStandIn(root + "/fs", "7.0.0");
+                Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+                var texts = new List<string>();
+                int step = 0;
+                Action<Form> dialog = f =>
+                {
+                    if (!(f is BackupRestoreForm))
+                        ChooseFile(f, cab);
+                    else if (step == 0 || (step == 1 && texts.Count == 1))
+                    {
+                        // first the full backup; once it reports, the device's file changes and the cab is installed
+                        if (step++ == 1)
+                            File.WriteAllText(Path.Combine(bin, "dsp"), "dsp 2");
+                        var button = (Button)f.Controls.Find(step == 1 ? "btnBackupFull" : "btnRestore", true).Single();
+                        f.BeginInvoke(new Action(button.PerformClick));
+                    }
+                    else if (texts.Count == 2)
+                        f.Close();
+                };
+
+                using (AnswerMessages(texts, dialog))
+                    _main.Context.ToolkitUI.ShowBackupRestoreForm();
+
+                Assert.Equal(Resources.OperationSuccess, texts[0]);
+                Assert.StartsWith(Resources.OperationSuccess, texts[1]);
+                Assert.Equal("dsp 1", File.ReadAllText(Path.Combine(bin, "dsp")));
+            }
+            finally
+            {
+                device?.Dispose();
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public void HostConfigurationReadsTheNetworkSettingsAndSetsTheClock()
+        {
+            // a QNX 6/7 LR's network settings (/etc/net.cfg) and its firmware folder, for the date/time script
+            string root = Path.Combine(Path.GetTempPath(), "ToolkitTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "fs/etc"));
+            Directory.CreateDirectory(Path.Combine(root, "fs/root/mv300g/bin"));
+            File.WriteAllText(Path.Combine(root, "fs/etc/net.cfg"), "hostname=lr5\nmode=manual\nmanual_ip=127.0.0.1\nmanual_netmask=255.0.0.0\n");
+            LR.Tests.Shared.LrDeviceStandIn device = null;
+            try
+            {
+                device = new LR.Tests.Shared.LrDeviceStandIn(root + "/fs", null);
+                Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+                var texts = new List<string>();
+                string node = null;
+                Action<Form> dialog = f =>
+                {
+                    if (f is HostConfigurationFormQnx6 && node == null)
+                    {
+                        // the node number read from the host name; the date/time is to be set
+                        node = f.Controls.Find("txtNodeNumber", true).Single().Text;
+                        var configure = (Button)f.Controls.Find("btnConfigure", true).Single();
+                        f.BeginInvoke(new Action(configure.PerformClick));
+                    }
+                };
+
+                using (AnswerMessages(texts, dialog))
+                    _main.Context.ToolkitUI.ShowHostConfigurationForm(System.Net.IPAddress.Loopback);
+
+                Assert.Equal("5", node);
+                Assert.Equal(Resources.HostConfigComplete, texts.Last());
+                Assert.StartsWith("date ", File.ReadAllText(Path.Combine(root, "fs/root/mv300g/bin/datetime.scr")));
+            }
+            finally
+            {
+                device?.Dispose();
+                Directory.Delete(root, true);
+            }
+        }
+    }
+}
