@@ -144,6 +144,53 @@ namespace Toolkit.Tests
         }
 
         [Fact]
+        public void ArchiveLogMovesTheDeviceLogsIntoACabinet()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "ToolkitTests_" + Guid.NewGuid().ToString("N"));
+            string log = Path.Combine(root, "fs/root/mv300g/bin/log");
+            Directory.CreateDirectory(Path.Combine(log, "old"));
+            File.WriteAllText(Path.Combine(log, "lr.log"), "1");
+            File.WriteAllText(Path.Combine(log, "old/lr.log"), "0");
+            string cab = Path.Combine(root, "log.cab");
+            LR.Tests.Shared.LrDeviceStandIn device = null;
+            try
+            {
+                device = new LR.Tests.Shared.LrDeviceStandIn(root + "/fs", null);
+                Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+                var texts = new List<string>();
+                bool started = false;
+                Action<Form> dialog = f =>
+                {
+                    if (!(f is BackupRestoreForm))
+                        ChooseFile(f, cab);
+                    else if (texts.Count > 0)
+                        f.Close();
+                    else if (!started)
+                    {
+                        started = true;
+                        var archive = (Button)f.Controls.Find("btnArchiveLog", true).Single();
+                        f.BeginInvoke(new Action(archive.PerformClick));
+                    }
+                };
+
+                using (AnswerMessages(texts, dialog))
+                    _main.Context.ToolkitUI.ShowBackupRestoreForm();
+
+                Assert.Equal(new[] { Resources.OperationSuccess }, texts);
+                var listing = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("gcab", $"-l \"{cab}\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                var files = listing.StandardOutput.ReadToEnd();
+                Assert.Contains(@"root\mv300g\bin\log\lr.log", files);
+                Assert.Contains(@"root\mv300g\bin\log\old\lr.log", files);
+                Assert.Empty(Directory.GetFiles(log, "*", SearchOption.AllDirectories));
+            }
+            finally
+            {
+                device?.Dispose();
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
         public void HostConfigurationReadsTheNetworkSettingsAndSetsTheClock()
         {
             // a QNX 6/7 LR's network settings (/etc/net.cfg) and its firmware folder, for the date/time script
