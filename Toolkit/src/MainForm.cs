@@ -226,9 +226,10 @@ namespace AlbeNex.LR.Toolkit
             UpdateMenu();
         }
 
+        // The SDK's user-level dialog, which asks for the level's password.
         private void SetUserLevel(UserLevel level)
         {
-            ((ISessionInternal)Context.Controller.Session).CurrentUserLevel = level;
+            Context.UI.ShowChangeUserLevelModal(true, level, false);
         }
 
         private ToolStripMenuItem Item(string text, Action action, bool needsConnection = true)

@@ -18,7 +18,7 @@ namespace PlugIns.Tests
                 Assert.DoesNotContain("License Tools...", toolkit.Open("settingsToolStripMenuItem"));
                 Assert.DoesNotContain("QNX OS Installer...", toolkit.Open("testsToolStripMenuItem", "serviceToolStripMenuItem"));
 
-                toolkit.UserLevel("Service");
+                toolkit.UserLevel(AlbeNex.LR.Core.UserLevel.Service);
 
                 Assert.Contains("License Tools...", toolkit.Open("settingsToolStripMenuItem"));
                 Assert.Contains("QNX OS Installer...", toolkit.Open("testsToolStripMenuItem", "serviceToolStripMenuItem"));

@@ -53,9 +53,13 @@ namespace PlugIns.Tests
             return shown;
         }
 
-        public void UserLevel(string level)
+        /// <summary>
+        /// The test's own setting of the session's level (the Toolkit's menu asks for the level's
+        /// password, which the test does not have).
+        /// </summary>
+        public void UserLevel(UserLevel level)
         {
-            Menu("userLevelToolStripMenuItem").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == level).PerformClick();
+            ((AlbeNex.LR.Comm.ISessionInternal)Main.Context.Controller.Session).CurrentUserLevel = level;
         }
 
         public static T WaitFor<T>(Func<T> probe, int seconds = 60) where T : class

@@ -23,15 +23,6 @@ namespace Toolkit.Tests
 
         private static void Until(Func<bool> done) => WaitFor(() => done() ? "" : null);
 
-        /// <summary>The camera's video.dll stand-in the Toolkit's build puts beside it.</summary>
-        private static void VideoStandInBesideTests()
-        {
-            var folder = System.IO.Path.GetDirectoryName(typeof(ToolkitUI).Assembly.Location);
-            var target = System.IO.Path.Combine(folder, "libvideo.so");
-            if (!System.IO.File.Exists(target))
-                System.IO.File.Copy(System.IO.Path.GetFullPath(System.IO.Path.Combine(folder, "../../../../../Toolkit/bin/Debug/net48/libvideo.so")), target);
-        }
-
         [Fact]
         public void FocusConstantsCalculationShowsTheDeviceConstants()
         {
@@ -123,7 +114,6 @@ namespace Toolkit.Tests
         [Fact]
         public void VideoStartsTheCameraStream()
         {
-            VideoStandInBesideTests();
             Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
 
             _main.Context.ToolkitUI.ShowVideoForm();
@@ -135,7 +125,6 @@ namespace Toolkit.Tests
         [Fact]
         public void VideoCalibrationStoresTheCalculatedPointingModel()
         {
-            VideoStandInBesideTests();
             Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
             _main.Context.ToolkitUI.ShowVideoForm();
             _main.Context.ToolkitUI.ShowVideoCalForm();

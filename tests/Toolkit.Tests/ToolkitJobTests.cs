@@ -16,17 +16,31 @@ namespace Toolkit.Tests
     /// The Toolkit's jobs through its main window and ToolkitUI, against a HostSim device (the real
     /// server and the gen-6 simulator) on the first free port pair from 8000.
     /// </summary>
-    public sealed partial class ToolkitJobTests : IDisposable
+    public sealed partial class ToolkitJobTests : IClassFixture<ToolkitJobTests.DeviceServer>, IDisposable
     {
+        /// <summary>
+        /// One HostSim server for all the tests (a server keeps its listening ports); each test
+        /// gets a simulator of its own on it.
+        /// </summary>
+        public sealed class DeviceServer
+        {
+            public DeviceServer()
+            {
+                Server = new Server(new ServerStartupParameters());
+                if (!Server.InitializeServer())
+                    throw new InvalidOperationException("no free port pair from 8000");
+            }
+
+            internal Server Server { get; }
+        }
+
         private readonly Server _server;
         private readonly ISimulator _simulator;
         private readonly MainForm _main;
 
-        public ToolkitJobTests()
+        public ToolkitJobTests(DeviceServer device)
         {
-            _server = new Server(new ServerStartupParameters());
-            if (!_server.InitializeServer())
-                throw new InvalidOperationException("no free port pair from 8000");
+            _server = device.Server;
             _simulator = SimulatorFactory.Create(ScannerType.MV430, _server);
             _simulator.Options = new SimulatorOptions { NoDelay = true };
             _main = new MainForm();
@@ -61,6 +75,32 @@ namespace Toolkit.Tests
             while ((found = probe()) == null && DateTime.Now < until)
                 Application.DoEvents();
             return found;
+        }
+
+        [Fact]
+        public void UserLevelMenuAsksForTheLevelsPassword()
+        {
+            Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+            var level = _main.Context.Controller.Session.CurrentUserLevel;
+            // the dialog is modal: close it, unanswered, from the message loop
+            Form asked = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                asked = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "UserLevelForm");
+                if (asked == null)
+                    return;
+                timer.Stop();
+                See(asked);
+                asked.Close();
+            };
+            timer.Start();
+
+            var settings = (ToolStripMenuItem)_main.MainMenuStrip.Items["settingsToolStripMenuItem"];
+            ((ToolStripMenuItem)settings.DropDownItems["userLevelToolStripMenuItem"]).DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Service").PerformClick();
+
+            Assert.NotNull(asked);
+            Assert.Equal(level, _main.Context.Controller.Session.CurrentUserLevel);
         }
 
         [Fact]
