@@ -1,6 +1,7 @@
 #!/bin/sh
 # Makes a demo for the LR device stand-in (lrdevice.py) and LRFirmwareInstall in folder $1:
-#   $1/fs      an MV300G device file system (old load files, dspparms.cfg, environment.cfg, netinfo)
+#   $1/fs      an MV300G device file system (old load files, dspparms.cfg, environment.cfg, netinfo,
+#              /etc/net.cfg for the Toolkit's Host Configuration)
 #   $1/*.cab   the four firmware cabinets (gcab); only mv300g.cab holds the MV300G firmware
 set -e
 mkdir -p "${1:?usage: demo.sh FOLDER}"
@@ -16,6 +17,7 @@ printf '[G3 Load Files]\nDDC_FPGA_File            "DDC_FPGA_Ver11.rbf"\nWaveform
 printf '[ADC]\nEnable                   1\nAirPressure              0.18310547,0\n' > "$g/settings/environment.cfg"
 printf 'net' > "$g/settings/netinfo/net.cfg"
 printf '/root/mv300g/bin/startlr\n' > "$d/fs/etc/startlr.sh"
+printf 'hostname=lr5\nmode=manual\nmanual_ip=127.0.0.1\nmanual_netmask=255.0.0.0\n' > "$d/fs/etc/net.cfg"
 
 for m in mv300 mv300m mv300g mv400; do
   c="$d/cab/$m/root/$m"
