@@ -777,7 +777,7 @@ namespace AlbeNex.LR.Core
         [Description("cameracal")]
         CirclePointingModelInformation = CFG_CAMERACAL,
         conf_apollo = CFG_DSPHELPER,
-        CONFIG_TYPE_LINEARIZATION_MV300 = 1037,
+        CONFIG_TYPE_LINEARIZATION_MV300 = CFG_LINEARIZATION,
         ConfigCamParam = 1038,
         ConfigLaserParam = 1039,
         ConfigMotionHardware = 1040,

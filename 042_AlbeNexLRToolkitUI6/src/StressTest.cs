@@ -251,7 +251,7 @@ namespace AlbeNex.LR.ToolkitUI6
 
 			_log.DebugFormat(@"SelfTestMeasure(): Starting self test");
 
-			// The next step is triggered only from OnStatusSelfTest when the test reports Stopped,
+			// The next step is triggered only from OnStatusSelfTest when the test reports Complete,
 			// not by this return.
 			test.Run();
 
@@ -262,7 +262,7 @@ namespace AlbeNex.LR.ToolkitUI6
 		{
 			_log.DebugFormat(@"OnStatusSelfTest(): (State={0})", e.Results.CurrentState);
 
-			if (e.Results.CurrentState == SelfTestResultsState.Stopped)
+			if (e.Results.CurrentState == SelfTestResultsState.Complete)
 			{
 				ISelfTestLogFile test = ((IClrUIInternal)_ui).NewSelfTestLogFile();
 
@@ -304,7 +304,7 @@ namespace AlbeNex.LR.ToolkitUI6
 
 			// _state is reset to MoveTo here; _eventProceed is set by the form, not by this
 			// handler.
-			if (e.Success && e.Code == ClrCode.TaskDone)
+			if (e.Success && e.Code == ClrCode.CLR_LINEARIZATION)
 			{
 				_state = State.MoveTo;
 				tLinStartTime = DateTime.Now;
