@@ -14,33 +14,24 @@ namespace Toolkit.Tests
 {
     /// <summary>
     /// The Toolkit's jobs through its main window and ToolkitUI, against a HostSim device (the real
-    /// server and the gen-6 simulator) on the first free port pair from 8000.
+    /// server and the gen-6 simulator), each test on a port pair of its own from 8000.
     /// </summary>
-    public sealed partial class ToolkitJobTests : IClassFixture<ToolkitJobTests.DeviceServer>, IDisposable
+    public sealed partial class ToolkitJobTests : IDisposable
     {
-        /// <summary>
-        /// One HostSim server for all the tests (a server keeps its listening ports); each test
-        /// gets a simulator of its own on it.
-        /// </summary>
-        public sealed class DeviceServer
-        {
-            public DeviceServer()
-            {
-                Server = new Server(new ServerStartupParameters());
-                if (!Server.InitializeServer())
-                    throw new InvalidOperationException("no free port pair from 8000");
-            }
-
-            internal Server Server { get; }
-        }
-
         private readonly Server _server;
         private readonly ISimulator _simulator;
         private readonly MainForm _main;
 
-        public ToolkitJobTests(DeviceServer device)
+        // A server keeps its listening ports, and tries ten port pairs from its first: each test
+        // starts after the pair the one before it took.
+        private static int _nextPort = 8000;
+
+        public ToolkitJobTests()
         {
-            _server = device.Server;
+            _server = new Server(new ServerStartupParameters { Port = _nextPort });
+            if (!_server.InitializeServer())
+                throw new InvalidOperationException("no free port pair from " + _nextPort);
+            _nextPort = _server.Port + 2;
             _simulator = SimulatorFactory.Create(ScannerType.MV430, _server);
             _simulator.Options = new SimulatorOptions { NoDelay = true };
             _main = new MainForm();
