@@ -18,9 +18,6 @@ namespace Toolkit.Tests
         private ISynchronousCallWrapperInternal Device =>
             (ISynchronousCallWrapperInternal)_main.Context.Controller.SynchronousCallWrapper;
 
-        private static T Field<T>(object form, string name) =>
-            (T)form.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
-
         private static void Until(Func<bool> done) => WaitFor(() => done() ? "" : null);
 
         [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using AlbeNex.LR.ToolkitUI6;
 using AlbeNex.LR.ToolkitUI6.Lab_Tools;
@@ -17,42 +16,6 @@ namespace Toolkit.Tests
     /// </summary>
     public sealed partial class ToolkitJobTests
     {
-        /// <summary>
-        /// Answers the message boxes a job raises with their first button (OK, Yes) and records
-        /// their text; every other modal dialog goes to the given handler.
-        /// </summary>
-        private Timer AnswerMessages(List<string> texts, Action<Form> dialog)
-        {
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    See(f);
-                    var type = f.GetType();
-                    if (type.Name == "MessageBoxForm")
-                    {
-                        var flags = BindingFlags.NonPublic | BindingFlags.Instance;
-                        texts.Add((string)type.GetField("msgbox_text", flags).GetValue(f));
-                        ((Button[])type.GetField("buttons", flags).GetValue(f)).First(b => b != null).PerformClick();
-                    }
-                    else
-                        dialog(f);
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
-        /// <summary>
-        /// A file dialog: types the file name and clicks Save or Open.
-        /// </summary>
-        private static void ChooseFile(Form dialog, string file)
-        {
-            Controls(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = file;
-            Controls(dialog).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
-        }
-
         [Fact]
         public void RangeVerificationListsTheLrRangeAgainstTheInterferometer()
         {
@@ -62,7 +25,7 @@ namespace Toolkit.Tests
             See(form);
 
             var messages = new List<string>();
-            using (AnswerDialogs(messages))
+            using (AnswerMessages(messages, AcceptEnvironment))
                 Controls(form).OfType<Button>().Single(b => b.Text == "Measure").PerformClick();
 
             Assert.Empty(messages);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using AlbeNex.LR.ToolkitUI6;
 using AlbeNex.LR.ToolkitUI6.InField_Diagnostics.Diagnostic_Tool;
@@ -18,9 +17,6 @@ namespace Toolkit.Tests
     {
         private static T Find<T>(Control parent, string name) where T : Control =>
             (T)parent.Controls.Find(name, true).Single();
-
-        private static object Field(object owner, string name) =>
-            owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 
         private TargetMeasurementForm OpenTargetMeasurement()
         {
@@ -98,12 +94,12 @@ namespace Toolkit.Tests
             run.PerformClick();
             Assert.NotNull(WaitFor(() => title.Text == "Data Collection Complete" ? title : null));
 
-            var worker = (DiagWorker)Field(form, "_diagWorker");
+            var worker = Field<DiagWorker>(form, "_diagWorker");
             try
             {
                 Assert.True(new FileInfo(worker.PackageFile).Length > 0);
                 // what the package's Diagnostics.txt holds
-                var report = Field(worker, "_report").ToString();
+                var report = Field<object>(worker, "_report").ToString();
                 Assert.Contains("[Environment]", report);
                 Assert.Contains("[SurfaceMeasurement]", report);
             }
@@ -123,7 +119,7 @@ namespace Toolkit.Tests
             var messages = new System.Collections.Generic.List<string>();
 
             // the synchronous set returns with the LR's reply; a timeout shows an error box
-            using (AnswerDialogs(messages))
+            using (AnswerMessages(messages, f => { }))
                 Find<Button>(form, "btnAzOff").PerformClick();
 
             Assert.Empty(messages);
@@ -163,7 +159,7 @@ namespace Toolkit.Tests
             }
 
             Assert.DoesNotContain(status, l => l.StartsWith("Exception") || l.StartsWith("Error"));
-            string results = (string)Field(form, "_dataFile");
+            string results = Field<string>(form, "_dataFile");
             try
             {
                 var check = System.Xml.Linq.XDocument.Parse(File.ReadAllText(results));

@@ -108,30 +108,50 @@ namespace Toolkit.Tests
             Assert.NotEmpty(plugInMenu.DropDownItems);
         }
 
+        private static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+
         /// <summary>
-        /// Closes the modal dialogs a job raises: answers the interferometer environment dialog
-        /// with its defaults, records and closes any message box.
+        /// Answers the message boxes a job raises with their first button (OK, Yes) and records
+        /// their text; every other modal dialog goes to the given handler.
         /// </summary>
-        private Timer AnswerDialogs(System.Collections.Generic.List<string> messages)
+        private Timer AnswerMessages(System.Collections.Generic.List<string> texts, Action<Form> dialog)
         {
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
-                foreach (var f in Application.OpenForms.Cast<Form>().ToList())
-                    See(f);
                 foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
-                    if (f is AlbeNex.LR.ToolkitUI6.Lab_Tools.EnvironmentForm)
-                        ((Button)f.Controls.Find("btnOK", true).Single()).PerformClick();
-                    else if (f.GetType().Name == "MessageBoxForm")
+                    See(f);
+                    if (f.GetType().Name == "MessageBoxForm")
                     {
-                        messages.Add(f.Text);
-                        f.Close();
+                        texts.Add(Field<string>(f, "msgbox_text"));
+                        Field<Button[]>(f, "buttons").First(b => b != null).PerformClick();
                     }
+                    else
+                        dialog(f);
                 }
             };
             timer.Start();
             return timer;
+        }
+
+        /// <summary>
+        /// The interferometer environment dialog: takes its defaults.
+        /// </summary>
+        private static void AcceptEnvironment(Form dialog)
+        {
+            if (dialog is AlbeNex.LR.ToolkitUI6.Lab_Tools.EnvironmentForm)
+                ((Button)dialog.Controls.Find("btnOK", true).Single()).PerformClick();
+        }
+
+        /// <summary>
+        /// A file dialog: types the file name and clicks Save or Open.
+        /// </summary>
+        private static void ChooseFile(Form dialog, string file)
+        {
+            Controls(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = file;
+            Controls(dialog).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
         }
 
         [Fact]
@@ -153,15 +173,14 @@ namespace Toolkit.Tests
                 _main.Context.ToolkitUI.ShowRangeCalForm();
                 var form = Application.OpenForms.OfType<AlbeNex.LR.ToolkitUI6.Lab_Tools.RangeCalForm>().Single();
 
-                using (AnswerDialogs(messages))
+                using (AnswerMessages(messages, AcceptEnvironment))
                     ((Button)form.Controls.Find("btnAutoMeasure", true).Single()).PerformClick();
                 railRun.Wait(5000);
                 rail.Stop();
 
                 Assert.Empty(messages);
                 Assert.Equal(3, rail.Acknowledged);
-                var state = (AlbeNex.LR.ToolkitUI6.Lab_Tools.RangeCalState)typeof(AlbeNex.LR.ToolkitUI6.Lab_Tools.RangeCalForm)
-                    .GetField("_state", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                var state = Field<AlbeNex.LR.ToolkitUI6.Lab_Tools.RangeCalState>(form, "_state");
                 Assert.Equal(3, state.CurrentNumLO1Measurements);
                 // each step's measurements are logged with the interferometer's travel (m) at that rail position
                 var travel = System.IO.File.ReadAllLines(state.LogFileName).Skip(1)
@@ -221,8 +240,7 @@ namespace Toolkit.Tests
                         else if (f.Modal && !(f is BackupRestoreForm))
                         {
                             // the save dialog: the cabinet's file name
-                            Controls(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = cab;
-                            Controls(f).OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                            ChooseFile(f, cab);
                         }
                     }
                 };
