@@ -25,6 +25,9 @@ public class LrAgentTests
         System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
     }
 
+    /// <summary>Runs the static constructor above (scratch settings) for the other test classes.</summary>
+    internal static void UseScratchSettings() { }
+
     /// <summary>A connection whose device side is simulated: connecting succeeds and disconnects are counted.</summary>
     private sealed class SimulatedConnection : LrConnection
     {

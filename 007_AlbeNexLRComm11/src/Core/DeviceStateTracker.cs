@@ -51,6 +51,7 @@ namespace AlbeNex.LR.Comm11.Core
             } },
             { DeviceState.Disconnected, new HashSet<DeviceState>()
             {
+                DeviceState.Connecting, //A connect (first or again) starts.
                 DeviceState.Ready, //Means connection was established.
                 DeviceState.Error, //Connection attempt failed or connection dropped when there was an error
                 DeviceState.Disconnected,
@@ -65,6 +66,7 @@ namespace AlbeNex.LR.Comm11.Core
             { DeviceState.Ready, new HashSet<DeviceState>()
             {
                 DeviceState.Ready,
+                DeviceState.Busy, //Every command and move runs in Busy.
                 DeviceState.Scanning, 
                 DeviceState.Error,
                 DeviceState.Disconnected,
@@ -87,6 +89,10 @@ namespace AlbeNex.LR.Comm11.Core
             {
                 DeviceState.Error,
                 DeviceState.Disconnected,
+            } },
+            { DeviceState.Error, new HashSet<DeviceState>()
+            {
+                DeviceState.Disconnected, //PreConnect and Disconnect leave an error this way.
             } },
         };
 

@@ -1,0 +1,335 @@
+// Stand-in for the generation-11 LR head's gRPC side: the LrControl service (007's generated LrControlGrpc) and
+// the video-control service (Mv5Video VideoControl), bound with 007's generated method descriptors and messages.
+using System.Net;
+using System.Reflection;
+using AlbeNex.LR.Comm11.Channels;
+using AlbeNex.LR.Geom11;
+using AlbeNex.LR.Grpc;
+using AlbeNex.LR.Mv5Video;
+using Google.Protobuf;
+using Grpc.Core;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Server.Kestrel.Core;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Range = AlbeNex.LR.Geom11.Range;
+
+namespace Lr11StandIn;
+
+internal static class Lr11Server
+{
+    /// <summary>The generated (private) method descriptor of a service class, e.g. __Method_SetPosition.</summary>
+    public static Method<TRequest, TResponse> Generated<TRequest, TResponse>(Type service, string name)
+        where TRequest : class where TResponse : class =>
+        (Method<TRequest, TResponse>)service.GetField("__Method_" + name, BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
+
+    /// <summary>Serves the device on the LrControl and video-control ports of Comm11's port map.</summary>
+    public static async Task<WebApplication> StartAsync(Lr11Device device, IPAddress address)
+    {
+        var builder = WebApplication.CreateSlimBuilder();
+        builder.Logging.ClearProviders();
+        builder.WebHost.ConfigureKestrel(k =>
+        {
+            foreach (var port in new[] { ChannelType.LrControl.GetPort(), ChannelType.VideoControl.GetPort() })
+                k.Listen(address, port, o => o.Protocols = HttpProtocols.Http2);
+        });
+        builder.Services.AddGrpc(o => o.MaxSendMessageSize = null);
+        builder.Services.AddSingleton(new LrControlService(device));
+        builder.Services.AddSingleton(new VideoControlStandIn(device));
+        var app = builder.Build();
+        app.MapGrpcService<LrControlService>();
+        app.MapGrpcService<VideoControlStandIn>();
+        await app.StartAsync();
+        return app;
+    }
+
+    public static ulong Now() => (ulong)DateTime.UtcNow.Ticks;
+
+    public static TimeSpan Period(uint ms, int defaultMs) => TimeSpan.FromMilliseconds(ms > 0 ? ms : defaultMs);
+
+    /// <summary>Writes a reply every period until the client ends the call.</summary>
+    public static async Task Repeat<T>(IServerStreamWriter<T> replies, ServerCallContext context, TimeSpan period, Func<T?> next)
+    {
+        try
+        {
+            while (!context.CancellationToken.IsCancellationRequested)
+            {
+                if (next() is { } reply) await replies.WriteAsync(reply);
+                await Task.Delay(period, context.CancellationToken);
+            }
+        }
+        catch (OperationCanceledException)
+        {
+        }
+    }
+}
+
+[BindServiceMethod(typeof(LrControlService), nameof(BindService))]
+/// <summary>Grpc.AspNetCore binds the public virtual methods of the type that declares BindService.</summary>
+internal class LrControlService(Lr11Device device)
+{
+    private const uint Quality = 1000;
+
+    public static void BindService(ServiceBinderBase binder, LrControlService? s)
+    {
+        var t = typeof(LrControl);
+        binder.AddMethod(Lr11Server.Generated<ConnectionMessage, ConnectionMessage>(t, nameof(StreamConnectionKeepAlive)),
+            s == null ? null : (DuplexStreamingServerMethod<ConnectionMessage, ConnectionMessage>)s.StreamConnectionKeepAlive);
+        binder.AddMethod(Lr11Server.Generated<TrajectoryRequest, TrajectoryData>(t, nameof(ExecuteTrajectory)),
+            s == null ? null : (ServerStreamingServerMethod<TrajectoryRequest, TrajectoryData>)s.ExecuteTrajectory);
+        binder.AddMethod(Lr11Server.Generated<CommandRequest, CommandResponse>(t, nameof(ExecuteCommand)),
+            s == null ? null : (UnaryServerMethod<CommandRequest, CommandResponse>)s.ExecuteCommand);
+        binder.AddMethod(Lr11Server.Generated<StreamCurrentPositionRequest, CurrentPosition>(t, nameof(StreamCurrentPosition)),
+            s == null ? null : (ServerStreamingServerMethod<StreamCurrentPositionRequest, CurrentPosition>)s.StreamCurrentPosition);
+        binder.AddMethod(Lr11Server.Generated<StreamCurrentPmaRequest, CurrentPma>(t, nameof(StreamCurrentPma)),
+            s == null ? null : (ServerStreamingServerMethod<StreamCurrentPmaRequest, CurrentPma>)s.StreamCurrentPma);
+        binder.AddMethod(Lr11Server.Generated<Position, EmptyMessage>(t, nameof(SetPosition)),
+            s == null ? null : (UnaryServerMethod<Position, EmptyMessage>)s.SetPosition);
+        binder.AddMethod(Lr11Server.Generated<PositionDelta, EmptyMessage>(t, nameof(SetPositionDelta)),
+            s == null ? null : (UnaryServerMethod<PositionDelta, EmptyMessage>)s.SetPositionDelta);
+        binder.AddMethod(Lr11Server.Generated<EmptyMessage, HealthCodeDescriptions>(t, nameof(GetHealthCodeDescriptions)),
+            s == null ? null : (UnaryServerMethod<EmptyMessage, HealthCodeDescriptions>)s.GetHealthCodeDescriptions);
+        binder.AddMethod(Lr11Server.Generated<StreamHealthStatusRequest, HealthCodeData>(t, nameof(StreamHealthStatus)),
+            s == null ? null : (ServerStreamingServerMethod<StreamHealthStatusRequest, HealthCodeData>)s.StreamHealthStatus);
+        binder.AddMethod(Lr11Server.Generated<StreamEnvironmentRequest, EnvironmentData>(t, nameof(StreamEnvironment)),
+            s == null ? null : (ServerStreamingServerMethod<StreamEnvironmentRequest, EnvironmentData>)s.StreamEnvironment);
+        binder.AddMethod(Lr11Server.Generated<EmptyMessage, EnvironmentData>(t, nameof(GetEnvironment)),
+            s == null ? null : (UnaryServerMethod<EmptyMessage, EnvironmentData>)s.GetEnvironment);
+        binder.AddMethod(Lr11Server.Generated<StreamTelemetryRequest, TelemetryData>(t, nameof(StreamTelemetry)),
+            s == null ? null : (ServerStreamingServerMethod<StreamTelemetryRequest, TelemetryData>)s.StreamTelemetry);
+    }
+
+    /// <summary>
+    /// Echoes each ping while this client holds the head; a client of another host gets the holder's name
+    /// with a negative counter.
+    /// </summary>
+    public virtual async Task StreamConnectionKeepAlive(IAsyncStreamReader<ConnectionMessage> requests,
+        IServerStreamWriter<ConnectionMessage> replies, ServerCallContext context)
+    {
+        var holding = false;
+        try
+        {
+            while (await requests.MoveNext(context.CancellationToken))
+            {
+                var ping = requests.Current;
+                if (!holding)
+                {
+                    lock (device.Lock)
+                    {
+                        if (device.Owner == null) (device.Owner, device.OwnerIp, holding) = (ping.Hostname, ping.IpAddress, true);
+                    }
+                    if (!holding)
+                    {
+                        await replies.WriteAsync(new ConnectionMessage { Hostname = device.Owner, IpAddress = device.OwnerIp, Counter = -1 });
+                        return;
+                    }
+                }
+                await replies.WriteAsync(ping);
+            }
+        }
+        catch (OperationCanceledException)
+        {
+        }
+        catch (IOException)
+        {
+        }
+        finally
+        {
+            if (holding) lock (device.Lock) device.Owner = device.OwnerIp = null;
+        }
+    }
+
+    public virtual Task<CommandResponse> ExecuteCommand(CommandRequest request, ServerCallContext context)
+    {
+        var started = DateTime.UtcNow;
+        var response = device.Execute(request.Command);
+        return Task.FromResult(new CommandResponse { Response = response, ExecutionDuration = (DateTime.UtcNow - started).TotalSeconds });
+    }
+
+    public virtual Task<EmptyMessage> SetPosition(Position request, ServerCallContext context)
+    {
+        device.MoveTo(request.Az, request.El, request.Range);
+        return Task.FromResult(new EmptyMessage());
+    }
+
+    public virtual Task<EmptyMessage> SetPositionDelta(PositionDelta request, ServerCallContext context)
+    {
+        var (az, el, _) = device.Position;
+        device.MoveTo(az + request.DeltaAz, el + request.DeltaEl, double.NaN);
+        return Task.FromResult(new EmptyMessage());
+    }
+
+    public virtual Task StreamCurrentPosition(StreamCurrentPositionRequest request, IServerStreamWriter<CurrentPosition> replies, ServerCallContext context) =>
+        Lr11Server.Repeat(replies, context, Lr11Server.Period(request.ReplyPeriodMs, 100), () =>
+        {
+            var (az, el, range) = device.Position;
+            return new CurrentPosition
+            {
+                Timestamp = Lr11Server.Now(), Az = Angle.RadToCnt(Axis.Az, az), El = Angle.RadToCnt(Axis.El, el),
+                Range = Range.RgToFixed(range), Quality = Quality, FocusStage = device.FocusStage, ScanFlag = device.Scanning,
+            };
+        });
+
+    public virtual Task StreamCurrentPma(StreamCurrentPmaRequest request, IServerStreamWriter<CurrentPma> replies, ServerCallContext context) =>
+        Lr11Server.Repeat(replies, context, Lr11Server.Period(request.ReplyPeriodMs, 100), () =>
+        {
+            var (az, el, _) = device.Position;
+            return new CurrentPma { Timestamp = Lr11Server.Now(), Az = Angle.RadToCnt(Axis.Az, az), El = Angle.RadToCnt(Axis.El, el), FocusStage = device.FocusStage };
+        });
+
+    public virtual Task<HealthCodeDescriptions> GetHealthCodeDescriptions(EmptyMessage request, ServerCallContext context)
+    {
+        var reply = new HealthCodeDescriptions();
+        lock (device.Lock) reply.Descriptions.Add(device.HealthCodeDescriptions);
+        return Task.FromResult(reply);
+    }
+
+    public virtual Task StreamHealthStatus(StreamHealthStatusRequest request, IServerStreamWriter<HealthCodeData> replies, ServerCallContext context) =>
+        Lr11Server.Repeat(replies, context, Lr11Server.Period(request.ReplyPeriodMs, 1000), () =>
+        {
+            var reply = new HealthCodeData();
+            lock (device.Lock) reply.ActiveCodes.Add(device.ActiveHealthCodes);
+            return reply;
+        });
+
+    public virtual Task<EnvironmentData> GetEnvironment(EmptyMessage request, ServerCallContext context) =>
+        Task.FromResult(new EnvironmentData { Entries = { device.Environment } });
+
+    public virtual Task StreamEnvironment(StreamEnvironmentRequest request, IServerStreamWriter<EnvironmentData> replies, ServerCallContext context) =>
+        Lr11Server.Repeat(replies, context, Lr11Server.Period(request.ReplyPeriodMs, 1000),
+            () => new EnvironmentData { Entries = { device.Environment } });
+
+    /// <summary>One node, "Head", with the mirror position (rad, rad, m) and the focus stage.</summary>
+    public virtual Task StreamTelemetry(StreamTelemetryRequest request, IServerStreamWriter<TelemetryData> replies, ServerCallContext context) =>
+        Lr11Server.Repeat(replies, context, TimeSpan.FromSeconds(1), () =>
+        {
+            if (request.RequestedNodes.Count > 0 && !request.RequestedNodes.Contains("Head")) return null;
+            var (az, el, range) = device.Position;
+            var position = new TelemetryDoubleArrayEntry { Array = { az, el, range } };
+            var focus = new TelemetryDoubleArrayEntry { Array = { device.FocusStage } };
+            return new TelemetryData
+            {
+                NodeName = "Head",
+                Entries = { ["Position"] = new TelemetryEntry { DoublesVal = position }, ["Focus Stage"] = new TelemetryEntry { DoublesVal = focus } },
+            };
+        });
+
+    /// <summary>
+    /// Runs the trajectory's rows in order, one packet of samples per row (segment index = row + 1): a move or
+    /// travel row reports the point reached, a scan row the points along the straight line at the row's spacing, a
+    /// pause row waits its seconds at the current point, a snapshot row reports a snapshot taken there.
+    /// </summary>
+    public virtual async Task ExecuteTrajectory(TrajectoryRequest request, IServerStreamWriter<TrajectoryData> replies, ServerCallContext context)
+    {
+        device.BeginScan();
+        var (az, el, range) = device.Position;
+        try
+        {
+            for (var i = 0; i < request.Points.Count; i++)
+            {
+                var p = request.Points[i];
+                var packet = new TrajectoryData { Timestamp = Lr11Server.Now() };
+                if (double.IsNaN(p.Az) && double.IsNaN(p.El) && double.IsNaN(p.Range))
+                {
+                    if (p.PointSpacing == -1.0)
+                        packet.Snapshots.Add(new SnapshotData { Timestamp = Lr11Server.Now(), TrajectoryIndex = i, Success = true });
+                    else if (p.PointSpacing > 0)
+                        await Task.Delay(TimeSpan.FromSeconds(p.PointSpacing), context.CancellationToken);
+                    Add(packet, i + 1, az, el, range);
+                }
+                else
+                {
+                    var to = (Az: Keep(p.Az, az), El: Keep(p.El, el), Range: Keep(p.Range, range));
+                    var steps = p.PointSpacing > 0 ? Math.Max(1, (int)Math.Ceiling(Distance((az, el, range), to) / p.PointSpacing)) : 1;
+                    for (var k = 1; k <= steps; k++)
+                    {
+                        var f = (double)k / steps;
+                        Add(packet, i + 1, az + (to.Az - az) * f, el + (to.El - el) * f, range + (to.Range - range) * f);
+                    }
+                    (az, el, range) = to;
+                }
+                await replies.WriteAsync(packet);
+            }
+        }
+        finally
+        {
+            device.EndScan(az, el, range);
+        }
+    }
+
+    private static double Keep(double value, double current) => double.IsNaN(value) ? current : value;
+
+    private static void Add(TrajectoryData packet, int segment, double az, double el, double range)
+    {
+        packet.Az.Add(Angle.RadToCnt(Axis.Az, az));
+        packet.El.Add(Angle.RadToCnt(Axis.El, el));
+        packet.Range.Add(Range.RgToFixed(range));
+        packet.Quality.Add(Quality);
+        packet.Index.Add(segment);
+        packet.Velocity.Add(0);
+    }
+
+    private static double Distance((double Az, double El, double Range) a, (double Az, double El, double Range) b)
+    {
+        static (double, double, double) Xyz((double Az, double El, double Range) p) =>
+            (p.Range * Math.Cos(p.El) * Math.Cos(p.Az), p.Range * Math.Cos(p.El) * Math.Sin(p.Az), p.Range * Math.Sin(p.El));
+        var (x1, y1, z1) = Xyz(a);
+        var (x2, y2, z2) = Xyz(b);
+        return Math.Sqrt((x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1) + (z2 - z1) * (z2 - z1));
+    }
+}
+
+/// <summary>
+/// The head's camera control: status reports to subscribers, and snapshots of the camera's resolution (HD or
+/// 4K, as last subscribed) as grey raw frames with the requested crosshair drawn in.
+/// </summary>
+[BindServiceMethod(typeof(VideoControlStandIn), nameof(BindService))]
+internal class VideoControlStandIn(Lr11Device device)
+{
+    private volatile AlbeNex.LR.Mv5Video.VideoQuality _quality = AlbeNex.LR.Mv5Video.VideoQuality.Hd;
+
+    public static void BindService(ServiceBinderBase binder, VideoControlStandIn? s)
+    {
+        var t = typeof(VideoControl);
+        binder.AddMethod(Lr11Server.Generated<SubscribeRequest, StatusResponse>(t, nameof(Subscribe)),
+            s == null ? null : (ServerStreamingServerMethod<SubscribeRequest, StatusResponse>)s.Subscribe);
+        binder.AddMethod(Lr11Server.Generated<CaptureSnapshotRequest, CaptureSnapshotResponse>(t, nameof(CaptureSnapshot)),
+            s == null ? null : (UnaryServerMethod<CaptureSnapshotRequest, CaptureSnapshotResponse>)s.CaptureSnapshot);
+    }
+
+    public virtual Task Subscribe(SubscribeRequest request, IServerStreamWriter<StatusResponse> replies, ServerCallContext context)
+    {
+        if (request.Quality != AlbeNex.LR.Mv5Video.VideoQuality.Unspecified) _quality = request.Quality;
+        return Lr11Server.Repeat(replies, context, Lr11Server.Period(request.StatusUpdatePeriodMs, 1000), () => new StatusResponse());
+    }
+
+    public virtual Task<CaptureSnapshotResponse> CaptureSnapshot(CaptureSnapshotRequest request, ServerCallContext context)
+    {
+        var (width, height) = _quality == AlbeNex.LR.Mv5Video.VideoQuality.Fourk ? (3840u, 2160u) : (1920u, 1080u);
+        var bytesPerPixel = request.Format switch { ImageFormat.Rgb or ImageFormat.Bgr => 3u, ImageFormat.Uyvy => 2u, _ => 0u };
+        var response = new CaptureSnapshotResponse { Timestamp = Lr11Server.Now(), ImageFormat = request.Format, Width = width, Height = height };
+        if (bytesPerPixel == 0)
+        {
+            response.ErrorMessage = $"The stand-in camera gives raw frames (Rgb, Bgr, Uyvy), not {request.Format}";
+            return Task.FromResult(response);
+        }
+        response.Success = true;
+        response.Stride = width * bytesPerPixel;
+        if (request.MetadataOnly) return Task.FromResult(response);
+
+        var stride = (int)response.Stride;
+        var frame = new byte[stride * height];
+        Array.Fill(frame, (byte)128);
+        if (request.Crosshair != null)
+        {
+            // Normalized device coordinates: x and y in [-1, 1], y up.
+            var cx = (int)Math.Round((request.Crosshair.X + 1) / 2 * (width - 1));
+            var cy = (int)Math.Round((1 - request.Crosshair.Y) / 2 * (height - 1));
+            for (var x = 0; x < width && cy >= 0 && cy < height; x++) Array.Fill(frame, (byte)255, cy * stride + x * (int)bytesPerPixel, (int)bytesPerPixel);
+            for (var y = 0; y < height && cx >= 0 && cx < width; y++) Array.Fill(frame, (byte)255, y * stride + cx * (int)bytesPerPixel, (int)bytesPerPixel);
+        }
+        response.ImageData = ByteString.CopyFrom(frame);
+        return Task.FromResult(response);
+    }
+}
