@@ -1,6 +1,7 @@
 // Stand-in for the generation-11 LR head (the device itself): its mirrors' position, configs, properties,
 // environment sensors, health codes and counters, which the gRPC services in Lr11Services.cs serve.
 using Newtonsoft.Json.Linq;
+using Range = AlbeNex.LR.Geom11.Range;
 
 namespace Lr11StandIn;
 
@@ -23,16 +24,19 @@ internal sealed class Lr11Device
         _environment = data["Environment"]!.ToObject<Dictionary<string, double>>()!;
         HealthCodeDescriptions = data["HealthCodeDescriptions"]!.ToObject<Dictionary<uint, string>>()!;
         ActiveHealthCodes = data["ActiveHealthCodes"]!.ToObject<HashSet<uint>>()!;
+        Focus();
     }
 
     public static Lr11Device Load(string path) => new(JObject.Parse(File.ReadAllText(path)));
 
     public Dictionary<uint, string> HealthCodeDescriptions { get; }
     public HashSet<uint> ActiveHealthCodes { get; }
-    public int FocusStage { get; set; } = 1000;
+    /// <summary>The focus stage, in counts; the head focuses at the range of each move.</summary>
+    public int FocusStage { get; private set; } = -1;
     /// <summary>True while a trajectory runs (the head's scan flag).</summary>
     public bool Scanning { get; private set; }
-    /// <summary>The host holding the keep-alive stream, or null.</summary>
+    /// <summary>The keep-alive stream holding the head and its host, or null.</summary>
+    public object? Holder { get; set; }
     public string? Owner { get; set; }
     public string? OwnerIp { get; set; }
     public object Lock => _lock;
@@ -61,6 +65,7 @@ internal sealed class Lr11Device
                 double.IsNaN(range) ? _position.Range : range);
             _moves++;
             _parked = false;
+            Focus();
         }
     }
 
@@ -71,7 +76,14 @@ internal sealed class Lr11Device
 
     public void EndScan(double az, double el, double range)
     {
-        lock (_lock) { _position = (az, el, range); Scanning = false; }
+        lock (_lock) { _position = (az, el, range); Scanning = false; Focus(); }
+    }
+
+    /// <summary>Sets the focus stage to the range, by the focus constants of the firmware settings.</summary>
+    private void Focus()
+    {
+        double Constant(string name) => FindConfigEntry("FirmwareSettings/Focus Constants/" + name)!["Value"]!.Value<double>();
+        FocusStage = Range.RgToCnt(_position.Range, Constant("A"), Constant("B"), Constant("C"));
     }
 
     /// <summary>Runs one JSON command of ExecuteCommand and returns the JSON reply.</summary>

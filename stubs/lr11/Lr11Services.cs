@@ -12,6 +12,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Range = AlbeNex.LR.Geom11.Range;
 
@@ -35,6 +36,7 @@ internal static class Lr11Server
                 k.Listen(address, port, o => o.Protocols = HttpProtocols.Http2);
         });
         builder.Services.AddGrpc(o => o.MaxSendMessageSize = null);
+        builder.Services.Configure<HostOptions>(o => o.ShutdownTimeout = TimeSpan.FromSeconds(2));
         builder.Services.AddSingleton(new LrControlService(device));
         builder.Services.AddSingleton(new VideoControlStandIn(device));
         var app = builder.Build();
@@ -101,25 +103,26 @@ internal class LrControlService(Lr11Device device)
     }
 
     /// <summary>
-    /// Echoes each ping while this client holds the head; a client of another host gets the holder's name
-    /// with a negative counter.
+    /// Echoes each ping while this stream holds the head; a client of another host gets the holder's name with a
+    /// negative counter. The holding host may connect again (its new stream takes over).
     /// </summary>
     public virtual async Task StreamConnectionKeepAlive(IAsyncStreamReader<ConnectionMessage> requests,
         IServerStreamWriter<ConnectionMessage> replies, ServerCallContext context)
     {
-        var holding = false;
+        var me = new object();
         try
         {
             while (await requests.MoveNext(context.CancellationToken))
             {
                 var ping = requests.Current;
-                if (!holding)
+                if (device.Holder != me)
                 {
                     lock (device.Lock)
                     {
-                        if (device.Owner == null) (device.Owner, device.OwnerIp, holding) = (ping.Hostname, ping.IpAddress, true);
+                        if (device.Holder == null || (device.Owner == ping.Hostname && device.OwnerIp == ping.IpAddress))
+                            (device.Holder, device.Owner, device.OwnerIp) = (me, ping.Hostname, ping.IpAddress);
                     }
-                    if (!holding)
+                    if (device.Holder != me)
                     {
                         await replies.WriteAsync(new ConnectionMessage { Hostname = device.Owner, IpAddress = device.OwnerIp, Counter = -1 });
                         return;
@@ -136,7 +139,10 @@ internal class LrControlService(Lr11Device device)
         }
         finally
         {
-            if (holding) lock (device.Lock) device.Owner = device.OwnerIp = null;
+            lock (device.Lock)
+            {
+                if (device.Holder == me) (device.Holder, device.Owner, device.OwnerIp) = (null, null, null);
+            }
         }
     }
 

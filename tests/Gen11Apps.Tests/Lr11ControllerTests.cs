@@ -7,6 +7,7 @@ using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Mv5Video;
 using Lr11StandIn;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Gen11Apps.Tests;
@@ -19,7 +20,13 @@ public class Lr11Collection;
 [Collection("lr11")]
 public class Lr11ControllerTests
 {
-    internal static Lr11Device NewDevice() => Lr11Device.Load(Path.Combine(AppContext.BaseDirectory, "lr11.json"));
+    /// <summary>A stand-in LR with the device data of stubs/lr11 and the given serial number.</summary>
+    internal static Lr11Device NewDevice(string serial = "LR11-0001")
+    {
+        var data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "lr11.json")));
+        data.SelectToken("Configs.ScannerInfo.Value[?(@.Name == 'LRM Serial Number')].Value")!.Replace(serial);
+        return new Lr11Device(data);
+    }
 
     /// <summary>A stand-in LR on 127.0.0.1 and a Controller connected to it; both end with the test.</summary>
     private static async Task<T> WithConnected<T>(Lr11Device device, Func<Controller, Task<T>> job)

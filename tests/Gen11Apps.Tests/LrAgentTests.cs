@@ -1,3 +1,4 @@
+using System.Net;
 using Grpc.Core;
 using Grpc.Core.Testing;
 using AlbeNex.LR.Api.Grpc;
@@ -6,14 +7,17 @@ using AlbeNex.LR.Comm11.Core;
 using AlbeNex.LR.Common11.Settings.Config;
 using AlbeNex.LR.LrAgentLib;
 using AlbeNex.LR.UI11.Contracts.Services;
+using Lr11StandIn;
 using Xunit;
 
 namespace Gen11Apps.Tests;
 
 /// <summary>
 /// The LrAgent rpcs that need no window, called on LrAgentImpl as the gRPC server would: connect and
-/// disconnect bookkeeping in the ConnectionManager, and application settings get/set.
+/// disconnect bookkeeping in the ConnectionManager (with Comm11 controllers connecting to the LR stand-in),
+/// and application settings get/set.
 /// </summary>
+[Collection("lr11")]
 public class LrAgentTests
 {
     static LrAgentTests()
@@ -28,51 +32,19 @@ public class LrAgentTests
     /// <summary>Runs the static constructor above (scratch settings) for the other test classes.</summary>
     internal static void UseScratchSettings() { }
 
-    /// <summary>A connection whose device side is simulated: connecting succeeds and disconnects are counted.</summary>
-    private sealed class SimulatedConnection : LrConnection
+    /// <summary>Makes plain Comm11 controllers: the agent's own factory also registers them with the UI's monitor.</summary>
+    private sealed class PlainControllerFactory : IControllerFactory
     {
-        private static int _serial;
+        public List<Controller> Created { get; } = [];
 
-        public SimulatedConnection(string address, string client, LrConnectionType type)
-            : base(address, client, type, lrHandle: 0)
+        public Controller CreatvalteVeller()
         {
-            SerialNumber = "SIM" + Interlocked.Increment(ref _serial);
+            var controller = new Controller();
+            Created.Add(controller);
+            return controller;
         }
 
-        public string SerialNumber { get; }
-        public bool Connected { get; private set; }
-        public bool Disposed { get; private set; }
-        /// <summary>Set when the simulated device drops off the network.</summary>
-        public bool DeviceGone { get; set; }
-
-        public override void Connect(CancellationToken cancellationToken = default) => Connected = true;
-
-        public override void Disconnect() => Connected = false;
-
-        public override void Dispose()
-        {
-            Connected = false;
-            Disposed = true;
-            base.Dispose();
-        }
-
-        public override LrStatus Status => Connected && !DeviceGone ? LrStatus.Ready : LrStatus.Disconnected;
-        public override string DeviceSerialNumber => SerialNumber;
-        public override string HostName => "sim-" + Address;
-        public override string FirmwareVersion => "1.0";
-        public override DiagnosticsReport QueryDiagnostics() => default;
-    }
-
-    private sealed class SimulatedFactory : ILrConnectionFactory
-    {
-        public List<SimulatedConnection> Created { get; } = [];
-
-        public LrConnection Create(string address, string client, LrConnectionType connectionType)
-        {
-            var connection = new SimulatedConnection(address, client, connectionType);
-            Created.Add(connection);
-            return connection;
-        }
+        public void ReleasvalteVeller(Controller controller) { }
     }
 
     /// <summary>A connect stream with no UI: no window manager, no notifications, an empty target catalog.</summary>
@@ -101,8 +73,8 @@ public class LrAgentTests
         }
     }
 
-    private static ConnectionManager NewManager(SimulatedFactory factory) =>
-        new(factory, activateKeyboardHook: () => { }, deactivateKeyboardHook: () => { }, stopAcceptingKeyboardInput: () => { },
+    private static ConnectionManager NewManager(PlainControllerFactory factory) =>
+        new(new LrConnectionFactory(factory), activateKeyboardHook: () => { }, deactivateKeyboardHook: () => { }, stopAcceptingKeyboardInput: () => { },
             invokeOnUiThread: action => action());
 
     private static ServerCallContext Call(string peer = "ipv4:127.0.0.1:50000", CancellationToken token = default) =>
@@ -112,36 +84,42 @@ public class LrAgentTests
     [Fact]
     public async Task ConnectStreamsUntilTheDeviceIsGoneThenReleasesTheConnection()
     {
-        var factory = new SimulatedFactory();
+        var factory = new PlainControllerFactory();
         var manager = NewManager(factory);
         var agent = new LrAgentImpl(manager, new HeadlessStreamEnvironment());
         var stream = new Collector<ConnectResponse>();
+        var lr = await Lr11Server.StartAsync(Lr11ControllerTests.NewDevice(), IPAddress.Loopback);
+        await using var _ = lr;
 
-        // The simulated device answers the first tick, then drops off the network.
-        stream.AfterWrite = () => factory.Created.Single().DeviceGone = true;
+        // The LR answers the first tick, then drops off the network.
+        stream.AfterWrite = () => { if (stream.Written.Count == 1) lr.StopAsync(new CancellationToken(true)); };
         await agent.Connect(new ConnectRequest { IpAddress = "127.0.0.1", ConnectionType = LrConnectionType.Controller }, stream, Call())
-            .WaitAsync(TimeSpan.FromSeconds(20));
+            .WaitAsync(TimeSpan.FromSeconds(30));
 
-        var first = Assert.Single(stream.Written);
+        var first = stream.Written[0];
         Assert.NotEqual(0UL, first.LrHandle);
         Assert.Equal(LrStatus.Ready, first.Status);
-        Assert.Equal("sim-127.0.0.1", first.ConnectionData.HostName);
+        Assert.Equal("lr11-standin", first.ConnectionData.HostName);
         Assert.Equal("127.0.0.1", first.ConnectionData.IpAddress);
         Assert.Equal("[]", first.GeTargetCatalog);
-        // The stream ended by itself and released the connection: gone from the manager, disposed.
+        Assert.Equal(LrStatus.Disconnected, stream.Written[^1].Status);
+        // The stream ended by itself and released the connection: gone from the manager, its controller disconnected.
         Assert.Empty(manager.Connections);
         Assert.Null(manager.TryGetConnection(first.LrHandle));
-        Assert.True(factory.Created.Single().Disposed);
+        Assert.Equal(DeviceState.Disconnected, factory.Created.Single().State);
     }
 
     [Fact]
     public async Task DisconnectRpcReleasesOnlyThatConnection()
     {
-        var factory = new SimulatedFactory();
+        var factory = new PlainControllerFactory();
         var manager = NewManager(factory);
         var agent = new LrAgentImpl(manager, new HeadlessStreamEnvironment());
-        var first = manager.Connect("10.0.0.1", "clientA", LrConnectionType.Controller);
-        var second = manager.Connect("10.0.0.2", "clientA", LrConnectionType.Controller);
+        var (lrA, lrB) = (Lr11ControllerTests.NewDevice("LR11-000A"), Lr11ControllerTests.NewDevice("LR11-000B"));
+        await using var standInA = await Lr11Server.StartAsync(lrA, IPAddress.Parse("127.0.0.1"));
+        await using var standInB = await Lr11Server.StartAsync(lrB, IPAddress.Parse("127.0.0.2"));
+        var first = manager.Connect("127.0.0.1", "clientA", LrConnectionType.Controller);
+        var second = manager.Connect("127.0.0.2", "clientA", LrConnectionType.Controller);
         Assert.NotEqual(first, second);
 
         var response = await agent.Disconnect(new DisconnectRequest { LrHandle = first }, Call());
@@ -149,21 +127,24 @@ public class LrAgentTests
         Assert.Equal(LrErrorCode.Success, response.ErrorCode);
         Assert.Equal(first, response.LrHandle);
         Assert.Null(manager.TryGetConnection(first));
-        Assert.Same(factory.Created[1], manager.GetConnection(second));
-        Assert.True(factory.Created[0].Disposed);
-        Assert.False(factory.Created[1].Disposed);
+        Assert.Same(factory.Created[1], manager.GetConnection(second).Controller);
+        Assert.Equal(DeviceState.Disconnected, factory.Created[0].State);
+        Assert.True(lrA.Parked);
+        Assert.Equal(DeviceState.Ready, factory.Created[1].State);
+        manager.DisconnectAll();
     }
 
     [Fact]
     public async Task AnAddressInUseIsRefusedToAnotherClientUntilReleased()
     {
-        var factory = new SimulatedFactory();
+        var factory = new PlainControllerFactory();
         var manager = NewManager(factory);
         var agent = new LrAgentImpl(manager, new HeadlessStreamEnvironment());
-        var held = manager.Connect("10.0.0.5", "clientA", LrConnectionType.Controller);
+        await using var lr = await Lr11Server.StartAsync(Lr11ControllerTests.NewDevice(), IPAddress.Loopback);
+        var held = manager.Connect("127.0.0.1", "clientA", LrConnectionType.Controller);
 
         var refused = new Collector<ConnectResponse>();
-        await agent.Connect(new ConnectRequest { IpAddress = "10.0.0.5", ConnectionType = LrConnectionType.Controller }, refused,
+        await agent.Connect(new ConnectRequest { IpAddress = "127.0.0.1", ConnectionType = LrConnectionType.Controller }, refused,
             Call(peer: "ipv4:127.0.0.1:50001")).WaitAsync(TimeSpan.FromSeconds(20));
 
         var answer = Assert.Single(refused.Written);
@@ -171,16 +152,18 @@ public class LrAgentTests
         Assert.Equal(0UL, answer.LrHandle);
         Assert.Equal(LrStatus.Disconnected, answer.Status);
         // The refusal leaves the holder's connection alone; once it is released the address is free.
-        Assert.Same(factory.Created.Single(), manager.GetConnection(held));
+        Assert.Same(factory.Created.Single(), manager.GetConnection(held).Controller);
         await agent.Disconnect(new DisconnectRequest { LrHandle = held }, Call());
-        var again = manager.Connect("10.0.0.5", "ipv4:127.0.0.1:50001", LrConnectionType.Controller);
-        Assert.Same(factory.Created[1], manager.GetConnection(again));
+        var again = manager.Connect("127.0.0.1", "ipv4:127.0.0.1:50001", LrConnectionType.Controller);
+        Assert.Same(factory.Created[1], manager.GetConnection(again).Controller);
+        Assert.Equal(LrStatus.Ready, manager.GetConnection(again).Status);
+        manager.DisconnectAll();
     }
 
     [Fact]
     public async Task SettingsSetThenGetRoundTripsTypedValues()
     {
-        var agent = new LrAgentImpl(NewManager(new SimulatedFactory()), new HeadlessStreamEnvironment());
+        var agent = new LrAgentImpl(NewManager(new PlainControllerFactory()), new HeadlessStreamEnvironment());
         const string precision = "Application/User Preferences/Units/Linear Precision";
         var original = (await agent.GetSettings(new GetSettingsRequest { Names = { precision } }, Call())).Settings.Single().Value.Int32Value;
 
@@ -200,7 +183,7 @@ public class LrAgentTests
     [Fact]
     public async Task SettingsRefuseUnknownNamesAndMismatchedTypes()
     {
-        var agent = new LrAgentImpl(NewManager(new SimulatedFactory()), new HeadlessStreamEnvironment());
+        var agent = new LrAgentImpl(NewManager(new PlainControllerFactory()), new HeadlessStreamEnvironment());
         const string precision = "Application/User Preferences/Units/Linear Precision";
         var before = Context.Instance.ApplicationSettings.Units.LinearPrecision;
 
