@@ -38,7 +38,7 @@ internal static class Lr11Server
         builder.Services.AddGrpc(o => o.MaxSendMessageSize = null);
         builder.Services.Configure<HostOptions>(o => o.ShutdownTimeout = TimeSpan.FromSeconds(2));
         builder.Services.AddSingleton(new LrControlService(device));
-        builder.Services.AddSingleton(new VideoControlStandIn(device));
+        builder.Services.AddSingleton(new VideoControlStandIn());
         var app = builder.Build();
         app.MapGrpcService<LrControlService>();
         app.MapGrpcService<VideoControlStandIn>();
@@ -288,10 +288,10 @@ internal class LrControlService(Lr11Device device)
 
 /// <summary>
 /// The head's camera control: status reports to subscribers, and snapshots of the camera's resolution (HD or
-/// 4K, as last subscribed) as grey raw frames with the requested crosshair drawn in.
+/// 4K, as last subscribed): a grey frame with the requested crosshair drawn in, as raw Rgb, Bgr or Uyvy or as JPEG.
 /// </summary>
 [BindServiceMethod(typeof(VideoControlStandIn), nameof(BindService))]
-internal class VideoControlStandIn(Lr11Device device)
+internal class VideoControlStandIn
 {
     private volatile AlbeNex.LR.Mv5Video.VideoQuality _quality = AlbeNex.LR.Mv5Video.VideoQuality.Hd;
 
@@ -312,30 +312,66 @@ internal class VideoControlStandIn(Lr11Device device)
 
     public virtual Task<CaptureSnapshotResponse> CaptureSnapshot(CaptureSnapshotRequest request, ServerCallContext context)
     {
-        var (width, height) = _quality == AlbeNex.LR.Mv5Video.VideoQuality.Fourk ? (3840u, 2160u) : (1920u, 1080u);
-        var bytesPerPixel = request.Format switch { ImageFormat.Rgb or ImageFormat.Bgr => 3u, ImageFormat.Uyvy => 2u, _ => 0u };
-        var response = new CaptureSnapshotResponse { Timestamp = Lr11Server.Now(), ImageFormat = request.Format, Width = width, Height = height };
-        if (bytesPerPixel == 0)
+        var (width, height) = _quality == AlbeNex.LR.Mv5Video.VideoQuality.Fourk ? (3840, 2160) : (1920, 1080);
+        var format = request.Format == ImageFormat.Unspecified ? ImageFormat.Jpg : request.Format;
+        var bytesPerPixel = format switch { ImageFormat.Rgb or ImageFormat.Bgr => 3, ImageFormat.Uyvy => 2, _ => 1 };
+        var response = new CaptureSnapshotResponse
         {
-            response.ErrorMessage = $"The stand-in camera gives raw frames (Rgb, Bgr, Uyvy), not {request.Format}";
-            return Task.FromResult(response);
-        }
-        response.Success = true;
-        response.Stride = width * bytesPerPixel;
+            Timestamp = Lr11Server.Now(), Success = true, ImageFormat = format,
+            Width = (uint)width, Height = (uint)height, Stride = (uint)(width * bytesPerPixel),
+        };
         if (request.MetadataOnly) return Task.FromResult(response);
 
-        var stride = (int)response.Stride;
-        var frame = new byte[stride * height];
-        Array.Fill(frame, (byte)128);
+        var luma = new byte[width * height];
+        Array.Fill(luma, (byte)128);
         if (request.Crosshair != null)
         {
             // Normalized device coordinates: x and y in [-1, 1], y up.
             var cx = (int)Math.Round((request.Crosshair.X + 1) / 2 * (width - 1));
             var cy = (int)Math.Round((1 - request.Crosshair.Y) / 2 * (height - 1));
-            for (var x = 0; x < width && cy >= 0 && cy < height; x++) Array.Fill(frame, (byte)255, cy * stride + x * (int)bytesPerPixel, (int)bytesPerPixel);
-            for (var y = 0; y < height && cx >= 0 && cx < width; y++) Array.Fill(frame, (byte)255, y * stride + cx * (int)bytesPerPixel, (int)bytesPerPixel);
+            if (cy >= 0 && cy < height) Array.Fill(luma, (byte)255, cy * width, width);
+            for (var y = 0; cx >= 0 && cx < width && y < height; y++) luma[y * width + cx] = 255;
         }
-        response.ImageData = ByteString.CopyFrom(frame);
+        var image = format switch
+        {
+            ImageFormat.Jpg => Jpeg.EncodeGrey(luma, width, height),
+            ImageFormat.Uyvy => luma.SelectMany(y => new byte[] { 128, y }).ToArray(),
+            _ => luma.SelectMany(y => new[] { y, y, y }).ToArray(),
+        };
+        response.ImageData = ByteString.CopyFrom(image);
         return Task.FromResult(response);
+    }
+}
+
+/// <summary>Baseline JPEG of a grey (single-component) image, with JpegLibrary's encoder.</summary>
+internal static class Jpeg
+{
+    public static byte[] EncodeGrey(byte[] luma, int width, int height)
+    {
+        var encoder = new JpegLibrary.JpegEncoder();
+        encoder.SetQuantizationTable(JpegLibrary.JpegStandardQuantizationTable.ScaleByQuality(
+            JpegLibrary.JpegStandardQuantizationTable.GetLuminanceTable(JpegLibrary.JpegElementPrecision.Precision8Bit, 0), 90));
+        encoder.SetHuffmanTable(true, 0, JpegLibrary.JpegStandardHuffmanEncodingTable.GetLuminanceDCTable());
+        encoder.SetHuffmanTable(false, 0, JpegLibrary.JpegStandardHuffmanEncodingTable.GetLuminanceACTable());
+        encoder.AddComponent(1, 0, 0, 0, 1, 1);
+        encoder.SetInputReader(new GreyReader(luma, width, height));
+        var output = new System.Buffers.ArrayBufferWriter<byte>();
+        encoder.SetOutput(output);
+        encoder.Encode();
+        return output.WrittenSpan.ToArray();
+    }
+
+    /// <summary>Hands the encoder the 8x8 blocks of the grey image (edge blocks are cut at the image's border).</summary>
+    private sealed class GreyReader(byte[] luma, int width, int height) : JpegLibrary.JpegBlockInputReader
+    {
+        public override int Width => width;
+        public override int Height => height;
+
+        public override void ReadBlock(ref short blockRef, int componentIndex, int x, int y)
+        {
+            for (var row = 0; row < Math.Min(8, height - y); row++)
+            for (var col = 0; col < Math.Min(8, width - x); col++)
+                System.Runtime.CompilerServices.Unsafe.Add(ref blockRef, row * 8 + col) = luma[(y + row) * width + x + col];
+        }
     }
 }

@@ -195,14 +195,20 @@ public class Lr11ControllerTests
         var device = NewDevice();
         LrAgentTests.UseScratchSettings();
         Context.Instance.ApplicationSettings.Video.Source = "LaserRadar";
-        var snapshot = await WithConnected(device, async controller =>
+        var (raw, jpeg) = await WithConnected(device, async controller =>
         {
             await Eventually(() => controller.VideoStatus.Status == AlbeNex.LR.Comm11.Channels.VideoMonitorStatus.Connected);
-            return await controller.CaptureVideoSnapshotAsync(raw: true, format: ImageFormat.Rgb);
+            return (await controller.CaptureVideoSnapshotAsync(raw: true, format: ImageFormat.Rgb),
+                await controller.CaptureRawVideoSnapshotAsync());
         });
 
-        Assert.True(snapshot.Success);
-        Assert.Equal((1920u, 1080u, 1920u * 3), (snapshot.Width, snapshot.Height, snapshot.Stride));
-        Assert.Equal(1920 * 1080 * 3, snapshot.ImageData.Length);
+        Assert.True(raw.Success);
+        Assert.Equal((1920u, 1080u, 1920u * 3), (raw.Width, raw.Height, raw.Stride));
+        Assert.Equal(1920 * 1080 * 3, raw.ImageData.Length);
+        // The processed snapshot is a JPEG of the camera's resolution.
+        var decoder = new JpegLibrary.JpegDecoder();
+        decoder.SetInput(jpeg);
+        decoder.Identify();
+        Assert.Equal((1920, 1080), (decoder.Width, decoder.Height));
     }
 }
