@@ -173,15 +173,7 @@ namespace Toolkit.Tests
                 _main.Context.ToolkitUI.ShowRangeCalForm();
                 var form = Application.OpenForms.OfType<AlbeNex.LR.ToolkitUI6.Lab_Tools.RangeCalForm>().Single();
 
-                // the lab's air, entered for the interferometer
-                Action<Form> enterEnvironment = dialog =>
-                {
-                    if (dialog is AlbeNex.LR.ToolkitUI6.Lab_Tools.EnvironmentForm)
-                        foreach (var entry in new[] { ("_temperature", "21.5"), ("_pressure", "755"), ("_humidity", "45") })
-                            Field<TextBox>(dialog, entry.Item1).Text = entry.Item2;
-                    AcceptEnvironment(dialog);
-                };
-                using (AnswerMessages(messages, enterEnvironment))
+                using (AnswerMessages(messages, AcceptEnvironment))
                     ((Button)form.Controls.Find("btnAutoMeasure", true).Single()).PerformClick();
                 railRun.Wait(5000);
                 rail.Stop();
@@ -194,10 +186,6 @@ namespace Toolkit.Tests
                 var travel = System.IO.File.ReadAllLines(state.LogFileName).Skip(1)
                     .Select(l => double.Parse(l.Split(',')[3], System.Globalization.CultureInfo.InvariantCulture)).Distinct();
                 Assert.Equal(new[] { 0.0, 0.5, 1.0 }, travel);
-                var information = System.IO.File.ReadAllLines(state.InfoFileName);
-                Assert.Contains("InterferometerTemperature: 21.5", information);
-                Assert.Contains("InterferometerPressure: 755", information);
-                Assert.Contains("InterferometerHumidity: 45", information);
             }
             finally
             {

@@ -1355,13 +1355,6 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                         sw.WriteLine("CalibrationTemperature: " + _properties.CalibrationTemperature.ToString(CultureInfo.InvariantCulture));
                         sw.WriteLine("CalibrationHeadTemperature: " + _properties.CalibrationHeadTemperature.ToString(CultureInfo.InvariantCulture));
                         sw.WriteLine("MirrorOffset: " + _properties.MirrorOffset.ToString(CultureInfo.InvariantCulture));
-                        // the air entered for the interferometer (PreMeasure)
-                        if (_prefs.UseInterferometerAutomation)
-                        {
-                            sw.WriteLine("InterferometerTemperature: " + _interferometerController.Temperature.ToString(CultureInfo.InvariantCulture));
-                            sw.WriteLine("InterferometerPressure: " + _interferometerController.Pressure.ToString(CultureInfo.InvariantCulture));
-                            sw.WriteLine("InterferometerHumidity: " + _interferometerController.Humidity.ToString(CultureInfo.InvariantCulture));
-                        }
                         double[] lengths = _properties.LOLengths;
                         for (int i=0; i<lengths.Length; ++i)
                         {
