@@ -51,6 +51,10 @@ namespace AlbeNex.LR.UI6
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+			// Mono runs Load (and so the first position request) inside the handle's creation, before
+			// InvokeRequired knows this thread; made here, the handle lets OnPosition wait for the UI
+			// thread, where the request's id is already stored.
+			CreateHandle();
         }
 
         public override System.Resources.ResourceManager GetResources()

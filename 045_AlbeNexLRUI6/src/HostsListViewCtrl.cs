@@ -46,11 +46,17 @@ namespace AlbeNex.LR.UI6
                 if (_listener != null)
                 {
                     _listener.OnHostStatusChanged -= Listener_OnHostStatusChanged;
+                    _listener.ActiveHosts.OnItemAdded -= Listener_OnHostAdded;
+                    _listener.ActiveHosts.OnItemRemoved -= Listener_OnHostStatusChanged;
                 }
                 _listener = value;
                 if (_listener != null)
                 {
                     _listener.OnHostStatusChanged += Listener_OnHostStatusChanged;
+                    // the listener raises OnHostStatusChanged only for hosts it already lists: the
+                    // list's own events tell of hosts heard first and of hosts aged out
+                    _listener.ActiveHosts.OnItemAdded += Listener_OnHostAdded;
+                    _listener.ActiveHosts.OnItemRemoved += Listener_OnHostStatusChanged;
                     RefreshHosts();
                 }
             }
@@ -91,6 +97,11 @@ namespace AlbeNex.LR.UI6
                 status |= ClrHost.HostStatus.Invalid;
             }
             return status;
+        }
+
+        private void Listener_OnHostAdded(ClrHostEntry hst, int nIndex)
+        {
+            Listener_OnHostStatusChanged(hst);
         }
 
         private void Listener_OnHostStatusChanged(ClrHost hst)
