@@ -26,7 +26,9 @@ namespace Sdk.Tests
         public void Discovery_hears_the_simulator_announce_its_port()
         {
             var listener = new AlbeNex.LR.Comm6.HostBroadcastListener();
-            _device.Simulator.StartBroadcaster();
+            // The announcement goes to loopback only, through HostSim's BroadcastAddress setting.
+            using (new HostSim.Tests.HostSimSetting("BroadcastAddress", "127.0.0.1"))
+                _device.Simulator.StartBroadcaster();
             try
             {
                 listener.Start();
@@ -240,9 +242,15 @@ namespace Sdk.Tests
             LRController lr = _device.Connect();
             try
             {
+                var target = new AzElRange(0.3, 0.2, 5.0);
+                lr.Synchronous.MovePosition(target);
                 var wrapper = lr.IController.SynchronousCallWrapper;
                 for (int i = 0; i < 200; i++)
-                    wrapper.GetPosition(TimeSpan.FromSeconds(2));
+                {
+                    var at = wrapper.GetPosition(TimeSpan.FromSeconds(2));
+                    Assert.Equal(target.Az, at.Az, 6);
+                    Assert.Equal(target.El, at.El, 6);
+                }
             }
             finally
             {
