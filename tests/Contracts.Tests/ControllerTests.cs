@@ -25,11 +25,10 @@ namespace Contracts.Tests
         [Fact]
         public void BuiltInTargetsAreFoundInTheControllerAssembly()
         {
-            // As the target catalog loads an assembly: every ITargetDescriptor type is created.
-            var descriptors = typeof(IClrController).Assembly.GetTypes()
-                .Where(t => t.FindInterfaces(System.Reflection.Module.FilterTypeName, "ITargetDescriptor").Length > 0)
-                .Select(t => (ITargetDescriptor)Activator.CreateInstance(t))
-                .ToList();
+            var catalog = new AlbeNex.LR.Controller6.DiscoverableTargets.TargetCatalog();
+            int duplicates;
+            Assert.True(catalog.LoadTargetsInAssembly(typeof(IClrController).Assembly, out duplicates) > 0);
+            var descriptors = catalog.FindDescriptors().ToList();
 
             Assert.Contains(descriptors, d => d.Name == "Hole");
             Assert.Contains(descriptors, d => d.Name == "SphereFit");

@@ -1,7 +1,11 @@
 using System.Collections.Generic;
 using AlbeNex.LR.Core;
 
+#if CONTROLLER6
 namespace AlbeNex.LR.Controller6.ConfigChecker
+#else
+namespace AlbeNex.LR.Controller5.ConfigChecker
+#endif
 {
     /// <summary>
     /// The state of one config-checker run: the firmware the configs are read with, the parsed

@@ -4,10 +4,17 @@ using System.Text;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Common;
 using System.Globalization;
+#if CONTROLLER6
 using AlbeNex.LR.Core6;
 using AlbeNex.LR.Comm6;
 
 namespace AlbeNex.LR.Controller6.ConfigChecker
+#else
+using AlbeNex.LR.Core5;
+using AlbeNex.LR.Comm5;
+
+namespace AlbeNex.LR.Controller5.ConfigChecker
+#endif
 {
 	/// <summary>
 	/// One check of a single config entry against RuleValue. The operator names the condition that
@@ -396,7 +403,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 			{
                 if (!context.LRConfigs.ContainsKey(this.ConfigFile))
                 {
-					result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigChecker_ErrorNecessaryConfigFileNotPresent, this.ConfigFile);
+					result.Error = string.Format(Properties.Resources.ConfigChecker_ErrorNecessaryConfigFileNotPresent, this.ConfigFile);
 					return false;
 				}
 
@@ -427,14 +434,14 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
                 string val = _cfg[this.SectionName, this.EntryName];
 				if (val == null)
 				{
-					result.Error = AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_UnknownEntry;
+					result.Error = Properties.Resources.ConfigCheckerError_UnknownEntry;
 					return false;
 				}
 
                 Type entryType = _cfg.GetEntryType(this.SectionName, this.EntryName);
 				if (entryType == null)
 				{
-					result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_UnknownEntry, this.ConfigFile, this.SectionName, this.EntryName);
+					result.Error = string.Format(Properties.Resources.ConfigCheckerError_UnknownEntry, this.ConfigFile, this.SectionName, this.EntryName);
 						return false;
 				}
 
@@ -461,7 +468,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 					// could not parse int value
 					if (!int.TryParse(val, NumberStyles.Integer, CultureInfo.InvariantCulture, out intVal))
 					{
-						result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_EntryNotInteger, this.ConfigFile, this.SectionName, this.EntryName);
+						result.Error = string.Format(Properties.Resources.ConfigCheckerError_EntryNotInteger, this.ConfigFile, this.SectionName, this.EntryName);
 						return false;
 					}
 
@@ -481,7 +488,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 					// could not parse double value
 					if (!double.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out dblVal))
 					{
-						result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_EntryNotFloat, this.ConfigFile, this.SectionName, this.EntryName);
+						result.Error = string.Format(Properties.Resources.ConfigCheckerError_EntryNotFloat, this.ConfigFile, this.SectionName, this.EntryName);
 						return false;
 					}
 
@@ -504,12 +511,12 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 					// could not parse bool value
 					if (!bool.TryParse(val, out boolVal))
 					{
-						result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_EntryNotBoolean, this.ConfigFile, this.SectionName, this.EntryName);
+						result.Error = string.Format(Properties.Resources.ConfigCheckerError_EntryNotBoolean, this.ConfigFile, this.SectionName, this.EntryName);
 						return false;
 					}
 					return RuleCheckBool(boolVal, result);
 				}
-				result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_UnknownEntryType, this.ConfigFile, this.SectionName, this.EntryName, entryType.ToString());
+				result.Error = string.Format(Properties.Resources.ConfigCheckerError_UnknownEntryType, this.ConfigFile, this.SectionName, this.EntryName, entryType.ToString());
 			}
 			catch (Exception ex)
 			{
@@ -527,7 +534,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 			// could not parse rule value
             if (!int.TryParse(this.RuleValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out val))
 			{
-				result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_RuleValueNotInteger, this.RuleValue);
+				result.Error = string.Format(Properties.Resources.ConfigCheckerError_RuleValueNotInteger, this.RuleValue);
 				return false;
 			}
 
@@ -579,7 +586,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 			// could not parse rule value
 			if (!double.TryParse(this.RuleValue, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
 			{
-				result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_RuleValueNotFloat, this.RuleValue);
+				result.Error = string.Format(Properties.Resources.ConfigCheckerError_RuleValueNotFloat, this.RuleValue);
 				return false;
 			}
 
@@ -589,7 +596,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 			{
 				case RuleOperator.BitClear:
 				case RuleOperator.BitSet:
-					result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_BitwiseOperationsNotAllowedOnFloats, this.RuleValue);
+					result.Error = string.Format(Properties.Resources.ConfigCheckerError_BitwiseOperationsNotAllowedOnFloats, this.RuleValue);
 					break;
 				case RuleOperator.Equal:
 					// Equality uses an absolute tolerance of 1e-10, so 0.30000000001 and 0.3 count
@@ -645,7 +652,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 
 				if ((this.Index) > vals.Length - 1)
 				{
-					result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_IndexOutOfBounds, this.Index);
+					result.Error = string.Format(Properties.Resources.ConfigCheckerError_IndexOutOfBounds, this.Index);
 					return false;
 				}
 
@@ -695,12 +702,12 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 								}
 								else
 								{
-									result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_RuleValueNotHexNumber, this.RuleValue);
+									result.Error = string.Format(Properties.Resources.ConfigCheckerError_RuleValueNotHexNumber, this.RuleValue);
 								}
 							}
 							else
 							{
-								result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_OperationsNotAllowedOnStrings, this.RuleValue);
+								result.Error = string.Format(Properties.Resources.ConfigCheckerError_OperationsNotAllowedOnStrings, this.RuleValue);
 							}
 						}
 						break;
@@ -755,7 +762,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 				int intVal;
 				if (!int.TryParse(this.RuleValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out intVal))
 				{
-					result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_RuleValueNotBoolean, this.RuleValue);
+					result.Error = string.Format(Properties.Resources.ConfigCheckerError_RuleValueNotBoolean, this.RuleValue);
 					result.Passed = ConfigCheckerResult.PassedStatus.Error;
 					return false;
 				}
@@ -773,7 +780,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 				case RuleOperator.GreaterThanEqual:
 				case RuleOperator.BitSet:
 				case RuleOperator.BitClear:
-					result.Error = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_OperationsNotAllowedOnBool, this.RuleValue);
+					result.Error = string.Format(Properties.Resources.ConfigCheckerError_OperationsNotAllowedOnBool, this.RuleValue);
 					break;
 				case RuleOperator.Equal:
 					passed = !(b == val);
@@ -813,21 +820,21 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 			{
                 if (this._cfg == null)
                 {
-                    message = global::AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerRule_CannotFixNoCfg;
+                    message = Properties.Resources.ConfigCheckerRule_CannotFixNoCfg;
                     return ConfigCheckerResult.PassedStatus.Error;
                 }
 
                 string entryVal = _cfg[this.SectionName, this.EntryName];
 				if (entryVal == null)
 				{
-					message = AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_UnknownEntry;
+					message = Properties.Resources.ConfigCheckerError_UnknownEntry;
 					return ConfigCheckerResult.PassedStatus.Error;
 				}
 
                 Type entryType = _cfg.GetEntryType(this.SectionName, this.EntryName);
 				if (entryType == null)
 				{
-					message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_UnknownEntry, this.ConfigFile, this.SectionName, this.EntryName);
+					message = string.Format(Properties.Resources.ConfigCheckerError_UnknownEntry, this.ConfigFile, this.SectionName, this.EntryName);
 					return ConfigCheckerResult.PassedStatus.Error;
 				}
 
@@ -860,7 +867,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 				}
 				else
 				{
-					message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_UnknownEntryType, this.ConfigFile, this.SectionName, this.EntryName, entryType.ToString());
+					message = string.Format(Properties.Resources.ConfigCheckerError_UnknownEntryType, this.ConfigFile, this.SectionName, this.EntryName, entryType.ToString());
 					status = ConfigCheckerResult.PassedStatus.Error;
 				}
 			}
@@ -890,7 +897,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 				// could not parse int value
 			else if (!int.TryParse(val, NumberStyles.Integer, CultureInfo.InvariantCulture, out intVal))
 			{
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_EntryNotInteger, this.ConfigFile, this.SectionName, this.EntryName);
+				message = string.Format(Properties.Resources.ConfigCheckerError_EntryNotInteger, this.ConfigFile, this.SectionName, this.EntryName);
 				return newVal;
 			}
 
@@ -902,21 +909,21 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 			// could not parse rule value
 			if (!int.TryParse(this.RuleValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out recommendedVal))
 			{
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_RuleValueNotInteger, this.RuleValue);
+				message = string.Format(Properties.Resources.ConfigCheckerError_RuleValueNotInteger, this.RuleValue);
 				return newVal;
 			}
 
 			// Perform Special case fix operations
 			if (this.RecommendedValue.ToUpper() == "{R2D}")
 			{
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_CannotConvertIntegerFromRadiansToDegrees, this.RuleValue);
+				message = string.Format(Properties.Resources.ConfigCheckerError_CannotConvertIntegerFromRadiansToDegrees, this.RuleValue);
 				status = ConfigCheckerResult.PassedStatus.Error;
 			}
 			else if (this.RecommendedValue.ToUpper() == "{SETBIT}")
 			{
 				int result = intVal | recommendedVal;
 
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerFix_SetBit, val, result, recommendedVal, this.ConfigFile, this.SectionName, this.EntryName);
+				message = string.Format(Properties.Resources.ConfigCheckerFix_SetBit, val, result, recommendedVal, this.ConfigFile, this.SectionName, this.EntryName);
 				status = ConfigCheckerResult.PassedStatus.Updated;
 
 				// The result is written in decimal, unlike the string fix, which writes "0x" plus
@@ -927,7 +934,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 			{
 				int result = intVal & ~recommendedVal;
 
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerFix_ClearedBit, val, result, recommendedVal, this.ConfigFile, this.SectionName, this.EntryName);
+				message = string.Format(Properties.Resources.ConfigCheckerFix_ClearedBit, val, result, recommendedVal, this.ConfigFile, this.SectionName, this.EntryName);
 				status = ConfigCheckerResult.PassedStatus.Updated;
 
 				newVal = result.ToString(CultureInfo.InvariantCulture);
@@ -937,14 +944,14 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 				int result;
 				if (int.TryParse(this.RecommendedValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
 				{
-					message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerFix_SetVal, val, result, this.ConfigFile, this.SectionName, this.EntryName);
+					message = string.Format(Properties.Resources.ConfigCheckerFix_SetVal, val, result, this.ConfigFile, this.SectionName, this.EntryName);
 					status = ConfigCheckerResult.PassedStatus.Updated;
 
 					newVal = result.ToString(CultureInfo.InvariantCulture);
 				}
 				else
 				{
-					message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_RecommendedValueNotInteger, this.RecommendedValue);
+					message = string.Format(Properties.Resources.ConfigCheckerError_RecommendedValueNotInteger, this.RecommendedValue);
 					status = ConfigCheckerResult.PassedStatus.Error;
 				}
 			}
@@ -968,7 +975,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 			// could not parse double value
 			else if (!double.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out dblVal))
 			{
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_EntryNotInteger, this.ConfigFile, this.SectionName, this.EntryName);
+				message = string.Format(Properties.Resources.ConfigCheckerError_EntryNotInteger, this.ConfigFile, this.SectionName, this.EntryName);
 				return newVal;
 			}
 
@@ -977,13 +984,13 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 			// could not parse rule value
 			if (!double.TryParse(this.RuleValue, NumberStyles.Float, CultureInfo.InvariantCulture, out recommendedVal))
 			{
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_RuleValueNotInteger, this.RuleValue);
+				message = string.Format(Properties.Resources.ConfigCheckerError_RuleValueNotInteger, this.RuleValue);
 				return newVal;
 			}
 
 			if (this.RecommendedValue.ToUpper() == "{SETBIT}" || this.RecommendedValue.ToUpper() == "{CLEARBIT}")
 			{
-				message = AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_BitwiseOperationsNotAllowedOnFloats;
+				message = Properties.Resources.ConfigCheckerError_BitwiseOperationsNotAllowedOnFloats;
 				status = ConfigCheckerResult.PassedStatus.Error;
 			}
 			else if (this.RecommendedValue.ToUpper() == "{R2D}")
@@ -992,7 +999,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 				// result is written with the invariant culture.
 				double result = dblVal * 180.0 / System.Math.PI;
 
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerFix_ConvertedRadiansToDegrees, val, result, this.ConfigFile, this.SectionName, this.EntryName);
+				message = string.Format(Properties.Resources.ConfigCheckerFix_ConvertedRadiansToDegrees, val, result, this.ConfigFile, this.SectionName, this.EntryName);
 				status = ConfigCheckerResult.PassedStatus.Updated;
 
 				newVal = result.ToString(CultureInfo.InvariantCulture);
@@ -1003,14 +1010,14 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 
 				if (double.TryParse(this.RecommendedValue, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
 				{
-					message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerFix_SetVal, val, result, this.ConfigFile, this.SectionName, this.EntryName);
+					message = string.Format(Properties.Resources.ConfigCheckerFix_SetVal, val, result, this.ConfigFile, this.SectionName, this.EntryName);
 					status = ConfigCheckerResult.PassedStatus.Updated;
 
 					newVal = result.ToString(CultureInfo.InvariantCulture);
 				}
 				else
 				{
-					message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_RecommendedValueNotFloat, this.RecommendedValue);
+					message = string.Format(Properties.Resources.ConfigCheckerError_RecommendedValueNotFloat, this.RecommendedValue);
 					status = ConfigCheckerResult.PassedStatus.Error;
 				}
 			}
@@ -1035,7 +1042,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 					result += ", " + vals[i];
 				}
 
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerFix_SetVal, val, result, this.ConfigFile, this.SectionName, this.EntryName);
+				message = string.Format(Properties.Resources.ConfigCheckerFix_SetVal, val, result, this.ConfigFile, this.SectionName, this.EntryName);
 				status = ConfigCheckerResult.PassedStatus.Updated;
 
 				return result;
@@ -1046,7 +1053,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
                 int result = 0;
 				if (!(val.Substring(0, 2).ToLower() == "0x" && int.TryParse(val.Substring(2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out intVal)))
 				{
-					message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigChecker_CannotFixRuleError, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
+					message = string.Format(Properties.Resources.ConfigChecker_CannotFixRuleError, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
 					status = ConfigCheckerResult.PassedStatus.Error;
                     return "0x" + result.ToString("X8", CultureInfo.InvariantCulture);
 				}
@@ -1069,18 +1076,18 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
                 }
                 else
                 {
-                    message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigChecker_CannotFixRuleError, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
+                    message = string.Format(Properties.Resources.ConfigChecker_CannotFixRuleError, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
                     status = ConfigCheckerResult.PassedStatus.Error;
                     return "0x" + result.ToString("X8", CultureInfo.InvariantCulture);
                 }
 
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerFix_SetVal, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
+				message = string.Format(Properties.Resources.ConfigCheckerFix_SetVal, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
 				status = ConfigCheckerResult.PassedStatus.Updated;
                 return "0x" + result.ToString("X8", CultureInfo.InvariantCulture);
 			}
 			else
 			{
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerFix_SetVal, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
+				message = string.Format(Properties.Resources.ConfigCheckerFix_SetVal, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
 				status = ConfigCheckerResult.PassedStatus.Updated;
 
 				return this.RecommendedValue;
@@ -1091,13 +1098,13 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
 		{
 			if (this.RecommendedValue.ToUpper() == "{SETBIT}" || this.RecommendedValue.ToUpper() == "{CLEARBIT}" || this.RecommendedValue.ToUpper() == "{R2D}")
 			{
-				message = AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerError_OperationsNotAllowedOnBool;
+				message = Properties.Resources.ConfigCheckerError_OperationsNotAllowedOnBool;
 				status = ConfigCheckerResult.PassedStatus.Error;
 				return val;
 			}
 			else
 			{
-				message = string.Format(AlbeNex.LR.Controller6.Properties.Resources.ConfigCheckerFix_SetVal, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
+				message = string.Format(Properties.Resources.ConfigCheckerFix_SetVal, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
 				status = ConfigCheckerResult.PassedStatus.Updated;
 
 				bool result = false;
