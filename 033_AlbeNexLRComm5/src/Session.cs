@@ -20,19 +20,11 @@ using AlbeNex.LR.Core5;
 
 namespace AlbeNex.LR.Comm5
 {
-    internal class Session : ISessionInternal, ISession
+    internal partial class Session : ISessionInternal, ISession
     {
         #region events
         public event EventHandler<MessageBoxEventArgs> OnMessageBoxEvent;
         public event EventHandler<FWCompatibilityErrorArgs> OnFWCompatibilityError;
-        [Obsolete("Autotransfer capability was removed in CLR.NET 7.0")]
-        public event EventHandler<LRCabProgressEventArgs> OnAutomaticLogDownloadProgress
-        {
-            // Subscribing throws, so callers cannot attach to a feature that is no longer
-            // supported. Unsubscribing does nothing.
-            add { throw new NotSupportedException(); }
-            remove { }
-        }
         public event EventHandler<TxnEventArgs> OnReceivedTransaction;
         public event EventHandler<TxnEventArgs> OnSentTransaction;
         public event EventHandler OnBusy;
@@ -143,21 +135,6 @@ namespace AlbeNex.LR.Comm5
         }
 
         #region Connecting
-
-        /// <summary>
-        /// Connecting
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void _connection_OnInternalConnect(object sender, EventArgs e)
-        {
-            _log.DebugFormat("_connection_OnInternalConnect {0}", _connection.Connected);
-            // Locks can be had from here on (the lock manager refuses them while disconnected).
-            _lockManager.SetConnected(true);
-            // Setup blocks while waiting for replies, so it is moved off the connection's event
-            // thread.
-            ThreadPool.QueueUserWorkItem(new WaitCallback(OnInternalConnectWorker));
-        }
 
         /// <summary>
         /// Connecting
@@ -469,32 +446,6 @@ namespace AlbeNex.LR.Comm5
                 return _connection;
             }
         }
-        public bool IsBusy
-        {
-            get
-            {
-                // Busy means an active lock still has outstanding transaction IDs. A held lock
-                // with no open transactions counts as not busy.
-                ILRLock lk = _lockManager.CurrentLock;
-                if (lk == null)
-                    return false;
-                return lk.ActiveTransIDs.Length > 0;
-            }
-        }
-
-        /// <summary>
-        /// This returns null, not an empty array, when no lock is held.
-        /// </summary>
-        public int[] ActiveTransIDs
-        {
-            get
-            {
-                ILRLock lk = _lockManager.CurrentLock;
-                if (lk == null)
-                    return null;
-                return lk.ActiveTransIDs;
-            }
-        }
 
         public bool InGroup
         {
@@ -536,48 +487,7 @@ namespace AlbeNex.LR.Comm5
             }
         }
 
-        public DateTime TimeMostRecentLinearity
-        {
-            get { return _timeMostRecentLinearity; }
-        }
-
-        public int MostRecentRedLaserIntensity
-        {
-            get { return _nMostRecentRedLaserIntensity; }
-        }
-
-        public bool SystemHomed
-        {
-            get { return _systemHomed; }
-        }
-
-        /// <summary>
-        /// The hygroclip counts as connected when the latest environment says so.
-        /// </summary>
-        public bool IsHygroClipConnected
-        {
-            get
-            {
-                ITxnClrEnvironmentMV300 env = _envMostRecentEnvironment as ITxnClrEnvironmentMV300;
-                return env != null && env.HygroClipValid == true;
-            }
-        }
-
         public bool SuppressCheckerDialog { get; set; }
-
-        public string CurrentMCM
-        {
-            get { return _currentMCM; }
-            set
-            {
-                string newName = value ?? string.Empty;
-                if (newName == _currentMCM)
-                    return;
-                _currentMCM = newName;
-                if (OnMCMNameChanged != null)
-                    OnMCMNameChanged(this, EventArgs.Empty);
-            }
-        }
 
         public ITxnClrEnvironment MostRecentEnvironment
         {
@@ -585,22 +495,6 @@ namespace AlbeNex.LR.Comm5
             {
                 return _envMostRecentEnvironment;
             }
-        }
-
-        public DateTime TimeMostRecentEnvironment
-        {
-            get { return _timeMostRecentEnvironment; }
-        }
-
-
-        public ITxnClrExtProbes MostRecentExtProbes
-        {
-            get { return _envMostRecentExtProbes; }
-        }
-
-        public DateTime TimeMostRecentExtProbes
-        {
-            get { return _timeMostRecentExtProbes; }
         }
 
         public DateTime LastConnectTime
@@ -677,14 +571,6 @@ namespace AlbeNex.LR.Comm5
                     ? 0 : MostRecentEnvironment.TemperatureAir;
                 RegCLRStoreDouble("LastSelfTestTemp", tempSave);
             }
-        }
-
-        /// <summary>
-        /// The time argument is not used. The setter stamps the current time.
-        /// </summary>
-        public void SetLastSelfTestTime(DateTime time)
-        {
-            LastSelfTestTime = time;
         }
         public double LastSelfTestTemp
         {
@@ -814,28 +700,6 @@ namespace AlbeNex.LR.Comm5
 
         #endregion
         #region API
-
-        internal int StopAll()
-        {
-            int iReturnVal = 0;
-
-            // This holds the session lock so that no other send can interleave. It stops each
-            // active transaction by ID and returns the first negative error, or the last result.
-            lock (this)
-            {
-                int[] ids = ActiveTransIDs;
-                if (ids != null)
-                {
-                    foreach (int id in ids)
-                    {
-                        iReturnVal = SendTxn(new TxnStop(id));
-                        if (iReturnVal < 0)
-                            return iReturnVal;
-                    }
-                }
-            }
-            return iReturnVal;
-        }
 
         internal int ForceStop()
         {
@@ -1006,14 +870,6 @@ namespace AlbeNex.LR.Comm5
         #endregion
 
         #region Parsed txns
-        private void OnParsedTransaction(object sender, TxnEventArgs e)
-        {
-            if (!PreProcessTxn(e.Txn))
-                return;
-
-            if (OnReceivedTransaction != null)
-                OnReceivedTransaction(this, e);
-        }
 
         /// <summary>
         /// Does not use Txn.Success or Txn.Error
@@ -1144,13 +1000,6 @@ namespace AlbeNex.LR.Comm5
                 OnHomed(this, EventArgs.Empty);
         }
 
-        private void CheckForLaserIntensityMsg(ITxn txn)
-        {
-            ITxnLaserIntensity li = txn as ITxnLaserIntensity;
-            if (li != null && li.Success)
-                _nMostRecentRedLaserIntensity = li.Intensity;
-        }
-
         private void CheckForLinearizationMsg(ITxn txn)
         {
             if (txn.ClrCode == ClrCode.Event_Linearization)
@@ -1243,23 +1092,6 @@ namespace AlbeNex.LR.Comm5
             {
                 MError.Dismiss(string.Format("Could not log LR file to dir {0}.", path), ex);
             }
-        }
-
-        private static string ResolveLogFilePath(string folder, string fileName)
-        {
-            // Adding exactly one trailing separator makes the prefix test compare whole folder
-            // names. Without it, a folder "C:\Logs" would also match "C:\Logs2\a.txt". An empty or
-            // null folder resolves against the current directory.
-            string baseFull = Path.GetFullPath(string.IsNullOrEmpty(folder) ? "." : folder)
-                .TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            string full = Path.GetFullPath(Path.Combine(baseFull, fileName));
-            // The resolved path must begin with the folder path plus its trailing separator. A
-            // file name such as "..\x.txt" resolves outside the folder, so it throws an
-            // IOException. The caller catches that exception and reports it, and nothing is
-            // written.
-            if (!full.StartsWith(baseFull, StringComparison.OrdinalIgnoreCase))
-                throw new IOException(string.Format("Log file name {0} is outside the log folder.", fileName));
-            return full;
         }
 
         #endregion
@@ -1376,26 +1208,6 @@ namespace AlbeNex.LR.Comm5
                 }
             }
             return strResult;
-        }
-        public UserLevel CurrentUserLevel
-        {
-            get { return _userLevel; }
-            set { _userLevel = value; }
-        }
-        public bool ChangeUserLevel(UserLevel lvlDesired, string strPassword)
-        {
-            if (AlbeNex.LR.Core.ChangeUserLevel.CheckChangeUserLevel(lvlDesired, strPassword))
-            {
-                _userLevel = lvlDesired;
-                return true;
-            }
-            else
-                return false;
-        }
-
-        public bool ChangeUserLevelPassword(UserLevel lvlDesired, string strPasswordOld, string strPasswordNew)
-        {
-            return AlbeNex.LR.Core.ChangeUserLevel.SetUserLevelPassword(lvlDesired, strPasswordOld, strPasswordNew);
         }
 
         public void StartEnvLogTimer()

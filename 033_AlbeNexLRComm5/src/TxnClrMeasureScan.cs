@@ -4,8 +4,14 @@ using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
 using Txns = AlbeNex.LR.Comm;
 
+#if COMM5
 namespace AlbeNex.LR.Comm5
+#else
+namespace AlbeNex.LR.Comm6
+#endif
 {
+    // Comm6 has its own pattern-metrology and retro-reflector measures.
+#if COMM5
     class TxnClrMeasurePatternMetrology : TxnClrMeasure, AlbeNex.LR.Comm.ITxnClrMeasurePatternMetrology
     {
         public TxnClrMeasurePatternMetrology()
@@ -60,6 +66,7 @@ namespace AlbeNex.LR.Comm5
 		private int _PointsPerSegment;
 		private double _ShortSegmentLength;
 	}
+#endif
 
 	class TxnClrMeasureSpiral : TxnClrMeasure, AlbeNex.LR.Comm.ITxnClrMeasureSpiral
     {
@@ -198,6 +205,7 @@ namespace AlbeNex.LR.Comm5
 		private bool _IsScan;
 	}
 
+#if COMM5
 	class TxnClrMeasureRetroReflector : TxnClrMeasure,AlbeNex.LR.Comm.ITxnClrMeasureRetroReflector
     {
         /// <summary>
@@ -284,6 +292,7 @@ namespace AlbeNex.LR.Comm5
         private int _MaxIter;
 		private bool _IsSpherical;
     }
+#endif
 
 	class TxnClrMeasureTape : TxnClrMeasure, AlbeNex.LR.Comm.ITxnClrMeasureTape
     {

@@ -27,21 +27,13 @@ namespace AlbeNex.LR.Comm6
     /// linearity, hardware state). Received transactions reach OnReceivedTransaction once the
     /// connection has been initialised.
     /// </summary>
-    internal class Session : ISessionMV300Internal
+    internal partial class Session : ISessionMV300Internal
     {
         #region events
         public event EventHandler<MessageBoxEventArgs> OnMessageBoxEvent;
         public event EventHandler<FWCompatibilityErrorArgs> OnFWCompatibilityError;
         public event EventHandler<TriageParameterErrorEventArgs> OnMeasurementParamCheckError;
         public event EventHandler<AutomationErrorEventArgs> OnAutomationError;
-        [Obsolete("Autotransfer capability was removed in CLR.NET 7.0")]
-        public event EventHandler<LRCabProgressEventArgs> OnAutomaticLogDownloadProgress
-        {
-            // Subscribing throws, so callers cannot attach to a feature that is no longer
-            // supported. Unsubscribing does nothing.
-            add { throw new NotSupportedException(); }
-            remove { }
-        }
         public event EventHandler<TxnEventArgs> OnReceivedTransaction;
         public event EventHandler<TxnEventArgs> OnSentTransaction;
         public event EventHandler OnBusy;
@@ -143,15 +135,6 @@ namespace AlbeNex.LR.Comm6
         }
 
         #region Connecting
-
-        private void _connection_OnInternalConnect(object sender, EventArgs e)
-        {
-            _log.DebugFormat("_connection_OnInternalConnect {0}", _connection.Connected);
-            // Locks can be had from here on; the setup below runs on a pool thread because it
-            // waits for replies, which arrive on the connection's threads.
-            _lockManager.SetConnected(true);
-            ThreadPool.QueueUserWorkItem(new WaitCallback(OnInternalConnectWorker));
-        }
 
         private void MessageBoxOrAutomationError(string message, string title, MessageBoxIcon icon)
         {
@@ -362,31 +345,6 @@ namespace AlbeNex.LR.Comm6
             get { return _connection; }
         }
 
-        public bool IsBusy
-        {
-            get
-            {
-                ILRLock lk = _lockManager.CurrentLock;
-                if (lk == null)
-                    return false;
-                return lk.ActiveTransIDs.Length > 0;
-            }
-        }
-
-        /// <summary>
-        /// This returns null, not an empty array, when no lock is held.
-        /// </summary>
-        public int[] ActiveTransIDs
-        {
-            get
-            {
-                ILRLock lk = _lockManager.CurrentLock;
-                if (lk == null)
-                    return null;
-                return lk.ActiveTransIDs;
-            }
-        }
-
         public bool InGroup
         {
             get { return IsInGroup; }
@@ -416,11 +374,6 @@ namespace AlbeNex.LR.Comm6
             get { return _rMostRecentMaxLinearity; }
         }
 
-        public int MostRecentRedLaserIntensity
-        {
-            get { return _nMostRecentRedLaserIntensity; }
-        }
-
         /// <summary>
         /// The linearity deviation must be below 0.02 to be in threshold; before the first
         /// linearization report (NaN) it is not.
@@ -430,29 +383,9 @@ namespace AlbeNex.LR.Comm6
             get { return _rMostRecentLinearity < 0.02; }
         }
 
-        public DateTime TimeMostRecentLinearity
-        {
-            get { return _timeMostRecentLinearity; }
-        }
-
         public ITxnClrEnvironment MostRecentEnvironment
         {
             get { return _envMostRecentEnvironment; }
-        }
-
-        public DateTime TimeMostRecentEnvironment
-        {
-            get { return _timeMostRecentEnvironment; }
-        }
-
-        public ITxnClrExtProbes MostRecentExtProbes
-        {
-            get { return _envMostRecentExtProbes; }
-        }
-
-        public DateTime TimeMostRecentExtProbes
-        {
-            get { return _timeMostRecentExtProbes; }
         }
 
         public HardwareState MostRecentHardwareState
@@ -465,23 +398,6 @@ namespace AlbeNex.LR.Comm6
             get { return new AzElRange(_mostRecentPosition); }
         }
 
-        public bool SystemHomed
-        {
-            get { return _systemHomed; }
-        }
-
-        /// <summary>
-        /// The hygroclip counts as connected when the latest environment says so.
-        /// </summary>
-        public bool IsHygroClipConnected
-        {
-            get
-            {
-                ITxnClrEnvironmentMV300 env = _envMostRecentEnvironment as ITxnClrEnvironmentMV300;
-                return env != null && env.HygroClipValid == true;
-            }
-        }
-
         public IScannerFeatures ScannerFeatures
         {
             get { return _scannerFeatures; }
@@ -490,20 +406,6 @@ namespace AlbeNex.LR.Comm6
         public UserInteractionMode UserInteractionMode { get; set; }
 
         public bool SuppressCheckerDialog { get; set; }
-
-        public string CurrentMCM
-        {
-            get { return _currentMCM; }
-            set
-            {
-                string newName = value ?? string.Empty;
-                if (newName == _currentMCM)
-                    return;
-                _currentMCM = newName;
-                if (OnMCMNameChanged != null)
-                    OnMCMNameChanged(this, EventArgs.Empty);
-            }
-        }
 
         public DateTime LastConnectTime
         {
@@ -553,14 +455,6 @@ namespace AlbeNex.LR.Comm6
                 RegCLRStoreTime("LastSelfTestTime", DateTime.Now);
                 RegCLRStoreDouble("LastSelfTestTemp", CurrentAirTemperature);
             }
-        }
-
-        /// <summary>
-        /// The time argument is not used. The setter stamps the current time.
-        /// </summary>
-        public void SetLastSelfTestTime(DateTime time)
-        {
-            LastSelfTestTime = time;
         }
 
         public double LastSelfTestTemp
@@ -791,29 +685,6 @@ namespace AlbeNex.LR.Comm6
         }
 
         /// <summary>
-        /// Stops every transaction of the current lock; returns the first negative error, or the
-        /// id of the last stop sent.
-        /// </summary>
-        internal int StopAll()
-        {
-            int iReturnVal = 0;
-            lock (this)
-            {
-                int[] ids = ActiveTransIDs;
-                if (ids != null)
-                {
-                    foreach (int id in ids)
-                    {
-                        iReturnVal = SendTxn(new TxnStop(id));
-                        if (iReturnVal < 0)
-                            return iReturnVal;
-                    }
-                }
-            }
-            return iReturnVal;
-        }
-
-        /// <summary>
         /// Stop with id 0, sent without looking up active transactions.
         /// </summary>
         internal int ForceStop()
@@ -926,14 +797,6 @@ namespace AlbeNex.LR.Comm6
         #endregion
 
         #region Parsed txns
-        private void OnParsedTransaction(object sender, TxnEventArgs e)
-        {
-            if (!PreProcessTxn(e.Txn))
-                return;
-
-            if (OnReceivedTransaction != null)
-                OnReceivedTransaction(this, e);
-        }
 
         /// <summary>
         /// Keeps the session state up to date from a received transaction.
@@ -1061,13 +924,6 @@ namespace AlbeNex.LR.Comm6
                 _hardwareState = hw.State;
         }
 
-        private void CheckForLaserIntensityMsg(ITxn txn)
-        {
-            ITxnLaserIntensity li = txn as ITxnLaserIntensity;
-            if (li != null && li.Success)
-                _nMostRecentRedLaserIntensity = li.Intensity;
-        }
-
         /// <summary>
         /// Configuration replies feed the depth-of-field calculator and the debug flags of the
         /// tooling ball, PVI and edge search targets.
@@ -1146,17 +1002,6 @@ namespace AlbeNex.LR.Comm6
             {
                 MError.Dismiss(string.Format("Could not log LR file to dir {0}.", path), ex);
             }
-        }
-
-        private static string ResolveLogFilePath(string folder, string fileName)
-        {
-            // The resolved path must stay inside the log folder.
-            string baseFull = Path.GetFullPath(string.IsNullOrEmpty(folder) ? "." : folder)
-                .TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            string full = Path.GetFullPath(Path.Combine(baseFull, fileName));
-            if (!full.StartsWith(baseFull, StringComparison.OrdinalIgnoreCase))
-                throw new IOException(string.Format("Log file name {0} is outside the log folder.", fileName));
-            return full;
         }
         #endregion
 
@@ -1252,26 +1097,6 @@ namespace AlbeNex.LR.Comm6
         #endregion
 
         #region User level
-        public UserLevel CurrentUserLevel
-        {
-            get { return _userLevel; }
-            set { _userLevel = value; }
-        }
-
-        public bool ChangeUserLevel(UserLevel lvlDesired, string strPassword)
-        {
-            if (AlbeNex.LR.Core.ChangeUserLevel.CheckChangeUserLevel(lvlDesired, strPassword))
-            {
-                _userLevel = lvlDesired;
-                return true;
-            }
-            return false;
-        }
-
-        public bool ChangeUserLevelPassword(UserLevel lvlDesired, string strPasswordOld, string strPasswordNew)
-        {
-            return AlbeNex.LR.Core.ChangeUserLevel.SetUserLevelPassword(lvlDesired, strPasswordOld, strPasswordNew);
-        }
         #endregion
 
         #region Environment log
