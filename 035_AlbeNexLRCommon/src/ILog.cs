@@ -1,6 +1,10 @@
 using System;
 
+#if COMMON11
+namespace AlbeNex.LR.Common11
+#else
 namespace AlbeNex.LR.Common
+#endif
 {
   /// <summary>
   /// Logging facade used across the library, with level checks, plain and formatted messages, and
@@ -22,6 +26,12 @@ namespace AlbeNex.LR.Common
     #endregion
 
     #region Methods
+#if COMMON11
+    bool IsLevelEnabled(LogLevel level);
+
+    void Log(LogLevel level, object message);
+
+#endif
     void Debug(object message);
 
     void Info(object message);

@@ -5,7 +5,11 @@ using log4net.Appender;
 using log4net.Util;
 using Encoding = System.Text.Encoding;
 
+#if COMMON11
 namespace AlbeNex.LR.Common11
+#else
+namespace AlbeNex.LR.Common
+#endif
 {
     internal class Logger : ILog
     {
