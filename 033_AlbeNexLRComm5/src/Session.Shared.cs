@@ -1,30 +1,15 @@
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
-#if !COMM5
-using System.Net;
-#endif
-using System.Reflection;
-using System.Text;
 using System.Threading;
-using System.Windows.Forms;
 
-using Microsoft.Win32;
-
-using AlbeNex.LR.Common;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.FileTransfer;
-#if COMM5
-using AlbeNex.LR.Core5;
 
+#if COMM5
 namespace AlbeNex.LR.Comm5
 #else
-using AlbeNex.LR.Core6;
-using AlbeNex.LR.MathLib;
-
 namespace AlbeNex.LR.Comm6
 #endif
 {
@@ -221,6 +206,73 @@ namespace AlbeNex.LR.Comm6
         public bool ChangeUserLevelPassword(UserLevel lvlDesired, string strPasswordOld, string strPasswordNew)
         {
             return AlbeNex.LR.Core.ChangeUserLevel.SetUserLevelPassword(lvlDesired, strPasswordOld, strPasswordNew);
+        }
+
+        internal Session()
+        {
+            _connection.Parser = _parser;
+            _parser.OnParsedTransaction += new EventHandler<TxnEventArgs>(OnParsedTransaction);
+            _connection.OnConnect += new EventHandler(OnConnect);
+            // Disconnect goes through the same handler, which checks Connected to choose the
+            // connect or disconnect branch.
+            _connection.OnDisconnect += new EventHandler(OnConnect); //call Connect handler on disconnect
+            _connection.OnInternalConnect += new EventHandler(_connection_OnInternalConnect);
+
+            _lockManager.OnLockAcquired += _lockManager_OnLockAcquired;
+            _lockManager.OnLockReleased += _lockManager_OnLockReleased;
+        }
+
+        public MotionControlVersion MotionControlVersion
+        {
+            get
+            {
+                if (_txnMotionControlVersion != null)
+                    return new MotionControlVersion(_txnMotionControlVersion.Major,
+                    _txnMotionControlVersion.Minor,
+                    _txnMotionControlVersion.Year,
+                    _txnMotionControlVersion.Month,
+                    _txnMotionControlVersion.Day);
+                else
+                    return new MotionControlVersion(); //unconnected fw version
+            }
+        }
+
+        // Reg settings
+
+        void RegCLRStoreDouble(string strKey, double d)
+        {
+            // The "R" format with the invariant culture round-trips the exact double regardless of
+            // the user's locale.
+            RegCLRStoreStr(strKey, d.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        double RegCLRGetDouble(string strKey)
+        {
+            string strValue = RegCLRGetStr(strKey);
+            double d;
+            // An unset or unparsable value reads back as NaN.
+            if (Double.TryParse(strValue, NumberStyles.Any, CultureInfo.InvariantCulture, out d))
+                return d;
+            else
+                return Double.NaN;
+        }
+
+        private void RegCLRStoreTime(string strKey, DateTime tm)
+        {
+            // The time is stored as ticks in a string. For example, 630000000000000000 ticks reads
+            // back as the same DateTime with its Kind Unspecified.
+            RegCLRStoreStr(strKey, tm.Ticks.ToString());
+        }
+
+        private DateTime RegCLRGetTime(string strKey)
+        {
+            string strValue = RegCLRGetStr(strKey);
+            DateTime result = DateTime.MinValue;
+            long nValue;
+            // An unset or unparsable value reads back as DateTime.MinValue.
+            if (Int64.TryParse(strValue, out nValue))
+                result = new DateTime(nValue);
+            return result;
         }
     }
 }

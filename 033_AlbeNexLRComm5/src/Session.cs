@@ -96,20 +96,6 @@ namespace AlbeNex.LR.Comm5
             get { return new MotionControlVersion(3, 6, 2013, 6, 12); }
         }
 
-        internal Session()
-        {
-            _connection.Parser = _parser;
-            _parser.OnParsedTransaction += new EventHandler<TxnEventArgs>(OnParsedTransaction);
-            _connection.OnConnect += new EventHandler(OnConnect);
-            // Disconnect goes through the same handler, which checks Connected to choose the
-            // connect or disconnect branch.
-            _connection.OnDisconnect += new EventHandler(OnConnect); //call Connect handler on disconnect
-            _connection.OnInternalConnect += new EventHandler(_connection_OnInternalConnect);
-
-            _lockManager.OnLockAcquired += _lockManager_OnLockAcquired;
-            _lockManager.OnLockReleased += _lockManager_OnLockReleased;
-        }
-
         /// <summary>
         /// //LRLOCK when _lockManager exits the running state
         /// </summary>
@@ -665,21 +651,6 @@ namespace AlbeNex.LR.Comm5
             }
         }
 
-        public MotionControlVersion MotionControlVersion
-        {
-            get
-            {
-                if (_txnMotionControlVersion != null)
-                    return new MotionControlVersion(_txnMotionControlVersion.Major,
-                    _txnMotionControlVersion.Minor,
-                    _txnMotionControlVersion.Year,
-                    _txnMotionControlVersion.Month,
-                    _txnMotionControlVersion.Day);
-                else
-                    return new MotionControlVersion(); //unconnected fw version
-            }
-        }
-
         public bool IsFullBallFlagEnabled
         {
             get
@@ -1128,44 +1099,6 @@ namespace AlbeNex.LR.Comm5
             }
         }
         #endregion
-
-        // Reg settings
-
-        void RegCLRStoreDouble(string strKey, double d)
-        {
-            // The "R" format with the invariant culture round-trips the exact double regardless of
-            // the user's locale.
-            RegCLRStoreStr(strKey, d.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-        }
-
-        double RegCLRGetDouble(string strKey)
-        {
-            string strValue = RegCLRGetStr(strKey);
-            double d;
-            // An unset or unparsable value reads back as NaN.
-            if (Double.TryParse(strValue, NumberStyles.Any, CultureInfo.InvariantCulture, out d))
-                return d;
-            else
-                return Double.NaN;
-        }
-
-        private void RegCLRStoreTime(string strKey, DateTime tm)
-        {
-            // The time is stored as ticks in a string. For example, 630000000000000000 ticks reads
-            // back as the same DateTime with its Kind Unspecified.
-            RegCLRStoreStr(strKey, tm.Ticks.ToString());
-        }
-
-        private DateTime RegCLRGetTime(string strKey)
-        {
-            string strValue = RegCLRGetStr(strKey);
-            DateTime result = DateTime.MinValue;
-            long nValue;
-            // An unset or unparsable value reads back as DateTime.MinValue.
-            if (Int64.TryParse(strValue, out nValue))
-                result = new DateTime(nValue);
-            return result;
-        }
 
         private void RegCLRStoreStr(string strKey, string strVal)
         {

@@ -106,20 +106,6 @@ namespace AlbeNex.LR.Comm6
         public static MotionControlVersion CurrentMotionControlVersion10 { get { return new MotionControlVersion(3, 10, 2013, 6, 12); } }
         #endregion
 
-        internal Session()
-        {
-            _connection.Parser = _parser;
-            _parser.OnParsedTransaction += new EventHandler<TxnEventArgs>(OnParsedTransaction);
-            _connection.OnConnect += new EventHandler(OnConnect);
-            // Disconnect goes through the same handler, which checks Connected to choose the
-            // connect or disconnect branch.
-            _connection.OnDisconnect += new EventHandler(OnConnect);
-            _connection.OnInternalConnect += new EventHandler(_connection_OnInternalConnect);
-
-            _lockManager.OnLockAcquired += _lockManager_OnLockAcquired;
-            _lockManager.OnLockReleased += _lockManager_OnLockReleased;
-        }
-
         void _lockManager_OnLockReleased(object sender, LRLockEventArgs e)
         {
             Trace.WriteLine("Available!");
@@ -613,20 +599,6 @@ namespace AlbeNex.LR.Comm6
             get { return _txnScannerInfo != null ? _txnScannerInfo.ScannerType : FirmwareVersion.ScannerType; }
         }
 
-        public MotionControlVersion MotionControlVersion
-        {
-            get
-            {
-                if (_txnMotionControlVersion != null)
-                    return new MotionControlVersion(_txnMotionControlVersion.Major,
-                        _txnMotionControlVersion.Minor,
-                        _txnMotionControlVersion.Year,
-                        _txnMotionControlVersion.Month,
-                        _txnMotionControlVersion.Day);
-                return new MotionControlVersion();
-            }
-        }
-
         public bool IsFullBallFlagEnabled
         {
             get { return _isFullBallFlagEnabled; }
@@ -1033,31 +1005,6 @@ namespace AlbeNex.LR.Comm6
         #endregion
 
         #region Registry settings
-        void RegCLRStoreDouble(string strKey, double d)
-        {
-            RegCLRStoreStr(strKey, d.ToString("R", CultureInfo.InvariantCulture));
-        }
-
-        double RegCLRGetDouble(string strKey)
-        {
-            double d;
-            if (Double.TryParse(RegCLRGetStr(strKey), NumberStyles.Any, CultureInfo.InvariantCulture, out d))
-                return d;
-            return Double.NaN;
-        }
-
-        private void RegCLRStoreTime(string strKey, DateTime tm)
-        {
-            RegCLRStoreStr(strKey, tm.Ticks.ToString(CultureInfo.InvariantCulture));
-        }
-
-        private DateTime RegCLRGetTime(string strKey)
-        {
-            long nValue;
-            if (Int64.TryParse(RegCLRGetStr(strKey), out nValue))
-                return new DateTime(nValue);
-            return DateTime.MinValue;
-        }
 
         /// <summary>
         /// Values are stored per device under HKCU\Software\AlbeNex\LR\"IP:port". With no
