@@ -672,7 +672,7 @@ namespace AlbeNex.LR.Core
         ClrFocusStageLateralMove = 4672,
         ClrFocusStageMove = 4673,
         ClrGenerateSystemReport = 4674,
-        ClrGenericJson = 4675,
+        ClrGenericJson = CLR_COMPLETE_MCMDB,
         ClrGenericJsonEx = 4676,
         ClrGetEnvironment2 = 4677,
         ClrGetLensConfiguration = 4678,

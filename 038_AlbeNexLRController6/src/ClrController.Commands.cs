@@ -937,7 +937,7 @@ namespace AlbeNex.LR.Controller6
         public int SendMCMDBCommand(JsonCommand command, ILRLock lockLR)
         {
             if (command == null) return (int)ClrError.InvalidParams;
-            return Send(new TxnClrJson(ClrCode.ClrGenericJson, command.ToString()), lockLR);
+            return Send(new TxnClrJson(ClrCode.ClrGenericJson, command.ToJson()), lockLR);
         }
 
         public int ExecuteEmbeddedScript(string command)

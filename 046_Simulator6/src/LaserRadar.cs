@@ -314,12 +314,13 @@ namespace Simulator6
                     _hardwareFeatures = hardwareFeatures;
                     break;
                 case 9:
-                    _firmwareVersion = Session.CurrentFirmwareVersion9;
+                    // 9 and 10 report the first versions with the MCM database (above 9.0.4 and 10.3.0).
+                    _firmwareVersion = new FirmwareVersion(ScannerType.MV430, 9, 0, 5, FirmwareReleaseType.Public);
                     _motionControlVersion = Session.CurrentMotionControlVersion9;
                     _hardwareFeatures = hardwareFeatures;
                     break;
                 case 10:
-                    _firmwareVersion = Session.CurrentFirmwareVersion10;
+                    _firmwareVersion = new FirmwareVersion(ScannerType.MV430, 10, 4, 0, FirmwareReleaseType.Public);
                     _motionControlVersion = Session.CurrentMotionControlVersion10;
                     _hardwareFeatures = hardwareFeatures;
                     break;

@@ -1,0 +1,58 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using AlbeNex.LR.API;
+using AlbeNex.LR.Comm;
+using AlbeNex.LR.HostSimRemoteControl;
+using Xunit;
+
+namespace Sdk.Tests
+{
+    /// <summary>
+    /// The MCM calibration database of the device (HostSim's MV450 with firmware 10) through
+    /// LRController: insert, list, activate, delete.
+    /// </summary>
+    public class McmDatabaseTests : IClassFixture<HostSimDevice>
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+        private readonly HostSimDevice _device;
+
+        public McmDatabaseTests(HostSimDevice device)
+        {
+            _device = device;
+        }
+
+        [Fact]
+        public async Task Mcm_calibration_is_inserted_listed_activated_and_deleted()
+        {
+            // The database lies in the settings folder of the registry's scanner type, which HostSim's start sets.
+            if (HostSimRegistry.GetRegValue("ScannerType") == null)
+                HostSimRegistry.SetRegValueStr("ScannerType", "MV450");
+            LRController lr = _device.Connect();
+            try
+            {
+                string name = "test-" + Guid.NewGuid().ToString("N");
+                var frame = new double[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
+                var record = new MCMRecord(new AlbeNex.LR.Comm.MCMHeader { Name = name, Date = DateTime.Now, User = "sdk", RobotFrame = frame, Confidence = 97.5 },
+                                           new MCMDelta { A1 = 0.001, D1 = 0.5 });
+                var db = lr.IController.AsyncCallWrapper;
+                var inserted = MCMDBInsertMcmCommand.InsertedMCM(await db.SendMCMDBCommandAsync(new MCMDBInsertMcmCommand(record, false), Timeout));
+
+                var listed = (await lr.GetAllMcmCalibrationsAsync(true, Timeout)).Single(m => m.Name == name);
+                Assert.Equal(inserted.Id, listed.Id);
+                Assert.Equal(97.5, listed.Confidence);
+                Assert.Equal(frame, listed.RobotFrame);
+                Assert.Equal(name, (await lr.ActivateMcmCalibrationAsync(inserted.Id, Timeout)).Name);
+                Assert.Equal(inserted.Id, (await lr.GetActiveMcmCalibrationAsync(Timeout)).Id);
+
+                await db.SendMCMDBCommandAsync(new MCMDBDeleteMcmCommand(inserted.Id), Timeout);
+                Assert.DoesNotContain(await lr.GetAllMcmCalibrationsAsync(true, Timeout), m => m.Name == name);
+                Assert.Null(await lr.GetActiveMcmCalibrationAsync(Timeout));
+            }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
+        }
+    }
+}
