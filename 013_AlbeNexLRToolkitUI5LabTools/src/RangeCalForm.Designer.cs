@@ -4,7 +4,6 @@ using System.Resources;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Controller5;
-using AlbeNex.LR.Core.Controls;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.MathLib;
 

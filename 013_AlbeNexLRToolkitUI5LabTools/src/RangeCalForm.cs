@@ -13,10 +13,10 @@ using AlbeNex.LR.Comm;
 using AlbeNex.LR.Comm5;
 using AlbeNex.LR.MathLib;
 using AlbeNex.LR.Controller5;
-using AlbeNex.LR.Core.Controls;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Core5;
 using AlbeNex.LR.UI;
+using AlbeNex.LR.ToolkitUI6.Lab_Tools;
 
 namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 {

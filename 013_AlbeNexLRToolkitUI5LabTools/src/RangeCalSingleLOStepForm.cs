@@ -8,6 +8,7 @@ using AlbeNex.LR.Common;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.MathLib;
+using AlbeNex.LR.ToolkitUI6.Lab_Tools;
 
 namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 {
@@ -384,7 +385,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
                             }
 
                             // Make a single measurement
-                            measurement = conn.MeasureSurfaceFullData(_Lock);
+                            measurement = conn.MeasureSurfaceFullData(null, _Lock);
                             if (measurement.RefArmMixFreq == 0)
                             {
                                 ((Comm5.TxnClrMeasure)measurement).RefArmMixFreq = _properties.RefArmFrequency;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using AlbeNex.LR.MathLib;
+using AlbeNex.LR.ToolkitUI6.Lab_Tools;
 
 namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 {

@@ -14,6 +14,7 @@ using AlbeNex.LR.Core;
 using AlbeNex.LR.Core5;
 using AlbeNex.LR.ToolkitUI5.Properties;
 using AlbeNex.LR.UI;
+using AlbeNex.LR.ToolkitUI6.Lab_Tools;
 
 namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 {
