@@ -37,6 +37,15 @@ namespace AlbeNex.LR.Comm
 
 		public MCMFlags Flags { get; set; }
 
+		/// <summary>
+		/// The Flags bits by the names the MCM views use: Extended is bit 0, a robot frame the LR
+		/// recorded itself (the database's IMU filter tests Flags &amp; 1).
+		/// </summary>
+		internal static class FlagsEnum
+		{
+			public const MCMFlags Extended = MCMFlags.AOCRobotFrame;
+		}
+
 		public string User { get; set; }
 
 		public double[] RobotFrame { get; set; }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using AlbeNex.LR.UI;
 using AlbeNex.LR.UI10.VibrationAnalysis.View;
 using AlbeNex.LR.UI10.VibrationAnalysis.ViewModel;
+using AlbeNex.LR.UI6.ViewModel;
 
 namespace AlbeNex.LR.UI6
 {
@@ -34,14 +35,31 @@ namespace AlbeNex.LR.UI6
         }
 
         /// <summary>
-        /// The MCM database window (WPF MCMSelectionWindow) is left out of this build: the
-        /// database commands of its view model exist nowhere. The user is told so.
+        /// The MCM database window (WPF): the LR's MCMs, the active one, activate, clear, delete and
+        /// import. A database that does not answer when it opens is reported.
         /// </summary>
         public void ShowMcmDatabaseFormModal()
         {
+            if (_formTracker.ModalFormOpen)
+            {
+                _formTracker.Focus();
+                return;
+            }
             if (callLog.IsInfoEnabled) { callLog.InfoFormat("ClrUI.ShowMcmDatabaseFormModal"); }
-            MessageBox.Show(ParentWindow, "The MCM database window is not available in this build.", "MCM Database",
-                MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MCMSelectionWindowVM vm;
+            try
+            {
+                vm = new MCMSelectionWindowVM(this);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ParentWindow, ex.Message, "MCM Database", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            var window = new MCMSelectionWindow { DataContext = vm };
+            _formTracker.Add(window, true);
+            window.ShowDialog();
+            _formTracker.Remove(window);
         }
 
         /// <summary>
