@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using AlbeNex.LR.API;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.HostSimRemoteControl;
+using AlbeNex.LR.UI6.ViewModel;
 using Xunit;
 
 namespace Sdk.Tests
@@ -20,14 +22,14 @@ namespace Sdk.Tests
         public McmDatabaseTests(HostSimDevice device)
         {
             _device = device;
+            // The database lies in the settings folder of the registry's scanner type, which HostSim's start sets.
+            if (HostSimRegistry.GetRegValue("ScannerType") == null)
+                HostSimRegistry.SetRegValueStr("ScannerType", "MV450");
         }
 
         [Fact]
         public async Task Mcm_calibration_is_inserted_listed_activated_and_deleted()
         {
-            // The database lies in the settings folder of the registry's scanner type, which HostSim's start sets.
-            if (HostSimRegistry.GetRegValue("ScannerType") == null)
-                HostSimRegistry.SetRegValueStr("ScannerType", "MV450");
             LRController lr = _device.Connect();
             try
             {
@@ -53,6 +55,50 @@ namespace Sdk.Tests
             {
                 HostSimDevice.Release(lr);
             }
+        }
+
+        /// <summary>The MCM database window's view model (the window is WPF, which Mono lacks):
+        /// import from two parameter files, activate, clear, delete.</summary>
+        [Fact]
+        public void Mcm_window_imports_activates_and_deletes()
+        {
+            LRController lr = _device.Connect();
+            try
+            {
+                string original = Path.GetTempFileName(), final = Path.GetTempFileName(), name = "window-" + Guid.NewGuid().ToString("N");
+                var mapper = new AlbeNex.LR.Core6.TMapper();
+                mapper.WriteEmbParamFile(original);
+                mapper.dD1 = 0.25;
+                mapper.WriteEmbParamFile(final);
+                var vm = new MCMSelectionWindowVM(lr.UI.IUI) { TextOriginal = original, TextFinal = final, TextNewMCMName = name };
+                bool closed = false;
+                // a failed command shows a message box, which waits: the steps run on a thread of their own
+                Assert.True(Task.Run(() =>
+                {
+                    vm.InsertMCMCommand.Execute(new Closable(() => closed = true));
+                    MCMHeaderDisplayVM row = vm.MCMList.Single(r => r.Name == name);
+                    Assert.True(closed);
+
+                    vm.ActivateMCMCommand.Execute(row);
+                    Assert.Equal(row.Id, vm.ActiveMCM.Id);
+                    Assert.True(row.IsBold);
+                    vm.ClearMCMCommand.Execute(null);
+                    Assert.Null(vm.ActiveMCM);
+                    vm.DeleteMCMCommand.Execute(row);
+                    Assert.DoesNotContain(vm.MCMList, r => r.Name == name);
+                }).Wait(Timeout), "a command of the window failed");
+            }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
+        }
+
+        private class Closable : AlbeNex.LR.UI6.IClosable
+        {
+            private readonly Action _close;
+            public Closable(Action close) { _close = close; }
+            public void Close() { _close(); }
         }
     }
 }
