@@ -449,7 +449,7 @@ namespace Simulator6
 						txnRet					= new ClrTransaction(txnHead);
 						break;
 					}
-					case ClrCode.GET_LASER_INTENSITY:
+					case ClrCode.SET_LASER_INTENSITY:
 					{
 						ITxn tx				= new TxnLaserIntensity(ccodeClr);
 						new ClrTransaction(tx, txnBuffer);
@@ -460,7 +460,7 @@ namespace Simulator6
 						txnRet				= new ClrTransaction(txnIntensity);
 						break;
 					}
-					case ClrCode.SET_LASER_INTENSITY:
+					case ClrCode.GET_LASER_INTENSITY:
 					{
 						TxnLaserIntensity txnIntensity = new TxnLaserIntensity(ccodeClr);
 						if (!_stopTaskListProcessing)
