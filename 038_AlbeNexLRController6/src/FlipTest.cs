@@ -111,9 +111,9 @@ namespace AlbeNex.LR.Controller6
                 { FlipTestResultsState.SetElHome, SetElHomeOffset }
             };
 
-            // Runs begin at MeasuringFront. The flags are reset here so values left by an earlier
+            // Runs begin at MovingToTarget. The flags are reset here so values left by an earlier
             // run do not end this one.
-            _state = FlipTestResultsState.MeasuringFront;
+            _state = FlipTestResultsState.MovingToTarget;
             _continue = true;
             _timedOut = false;
             _userCancel = false;
@@ -406,9 +406,7 @@ namespace AlbeNex.LR.Controller6
             double frontAz = CorrectAngle(_frontMeasurement.Az);
 
             AlbeNex.LR.MathLib.AzElRange backRngAzEl = _backMeasurement;
-            // backRngAzEl is the same object as _backMeasurement, so this also shifts the stored
-            // back azimuth by pi; later status events carry the shifted value.
-            double backAz = CorrectAngle(backRngAzEl.Az += Math.PI);
+            double backAz = CorrectAngle(backRngAzEl.Az + Math.PI);
             double az = CorrectAngle(frontAz - backAz);
             // A perfect flip gives back El = -pi - front El and el 0. Example: front El 0.1000,
             // back El -3.2400 gives 0.1000 - 0.0984 = 0.0016 rad, so _elHomeAdj is 0.0008.
