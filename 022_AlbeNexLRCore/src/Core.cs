@@ -2312,7 +2312,9 @@ namespace AlbeNex.LR.Core
         SF_ERROR_QUALITY = -4,
 
         // Spellings the other parts use for these values: each name either names one of the
-        // values above (same meaning) or a value of its own.
+        // values above (same meaning) or a value of its own. The refusals an action stores in
+        // place of a transaction id (kOutOfLinearityRange, MeasurePointsLinearityOutOfThreshold,
+        // UnsafeState) are negative, since the actions take only a negative id for an error.
         Aborted = 20,
         ACKTimeout = 21,
         AlignmentConfidenceLevelOutOfRange = 22,
@@ -2353,7 +2355,7 @@ namespace AlbeNex.LR.Core
         INVALID_TARGET = 57,
         InvalidTransactionProgress = 58,
         kInvalidScanLine = 59,
-        kOutOfLinearityRange = 60,
+        kOutOfLinearityRange = -60,
         LowQuality = 61,
         LRErrLockFailed = 62,
         LRErrMeasNoData = 63,
@@ -2362,7 +2364,7 @@ namespace AlbeNex.LR.Core
         MeasureDataFormatInvalid = 66,
         MeasurementAborted = 67,
         MeasurementShellDoneSetTimeout = 68,
-        MeasurePointsLinearityOutOfThreshold = 69,
+        MeasurePointsLinearityOutOfThreshold = -69,
         NoTargetMeasured = 70,
         NotFinished = 71,
         NotSet = 72,
@@ -2383,7 +2385,7 @@ namespace AlbeNex.LR.Core
         UNINIT = 87,
         UnrecoverableError = 88,
         UnsafeStackingDecimationCombo = 89,
-        UnsafeState = 90,
+        UnsafeState = -90,
         UserCancel = 91,
         AbortedByUser = UserCancel,
         ActionCancelled = UserCancel,
