@@ -114,15 +114,16 @@ namespace AlbeNex.LR.GaugingEngine
                         }
                         else
                         {
-                            // A null result here reaches AssignNominalCoordinateByName, whose cast
-                            // failure is caught and logged, and the null is still added to the
-                            // list.
+                            // A name that matches no PolyWorks type gives null and is skipped.
                             IFeature newpwfeature = CreateFeatureFromPWName(f.Key);
-                            foreach (var p in f)
+                            if (newpwfeature != null)
                             {
-                                AssignNominalCoordinateByName(newpwfeature, p.Property, p.Value);
+                                foreach (var p in f)
+                                {
+                                    AssignNominalCoordinateByName(newpwfeature, p.Property, p.Value);
+                                }
+                                section.Add(newpwfeature);
                             }
-                            section.Add(newpwfeature);
                         }
                     }
 
