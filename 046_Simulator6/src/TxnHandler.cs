@@ -61,11 +61,13 @@ namespace Simulator6
 		/// </summary>
 		public void Shutdown()
 		{
-			if (_processTaskListThread != null)
+			// The worker clears the field itself as it ends, so it is read once here.
+			Thread worker = _processTaskListThread;
+			if (worker != null)
 			{
 				// Stop the task list thread
 				_taskListShutdownEvent.Set();
-				_processTaskListThread.Join();
+				worker.Join();
 				_processTaskListThread = null;
 			}
 		}
