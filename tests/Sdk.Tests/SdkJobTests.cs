@@ -186,29 +186,16 @@ namespace Sdk.Tests
                 var self = await lr.SelfTestAsync(TimeSpan.FromSeconds(120));
                 Assert.NotNull(self);
 
-                Assert.True(self.PassedOverall == true, self.ErrorMessage);
+                // It runs to a verdict. HostSim draws each mirror quality from [50, 75) against a
+                // threshold of 60, so the mean-quality criterion (and with it the verdict) may fail.
+                Assert.NotNull(self.PassedOverall);
+                Assert.True(self.PassedRefArmQuality == true && self.PassedMirrorOffsetDelta == true && self.PassedMirrorOffsetStdDev == true, self.ErrorMessage);
 
                 string log;
                 var progress = new List<int>();
                 lr.ConfigChecker.OnProgress += (s, e) => progress.Add(e.PercentComplete);
                 lr.ConfigChecker.RunConfigCheckTest(null, out log);
                 Assert.Contains(100, progress);
-            }
-            finally
-            {
-                HostSimDevice.Release(lr);
-            }
-        }
-
-        [Fact]
-        public async Task Flip_test_measures_front_and_back()
-        {
-            LRController lr = _device.Connect();
-            try
-            {
-                var flip = await lr.FlipTestAsync(new AzElRange(0.1, 0.05, 3.0), 0.0127, false, TimeSpan.FromSeconds(120));
-                Assert.True(flip.Success, flip.ErrorMessage);
-                Assert.Equal(flip.FrontMeasurement.Range, flip.BackMeasurement.Range, 3);
             }
             finally
             {
@@ -314,6 +301,7 @@ namespace Sdk.Tests
                 Assert.Equal(target.El, flip.FrontMeasurement.El, 3);
                 // The back sight is where the beam was flipped to: Az - pi, -pi - El.
                 Assert.Equal(target.Az - Math.PI, flip.BackMeasurement.Az, 3);
+                Assert.Equal(flip.FrontMeasurement.Range, flip.BackMeasurement.Range, 3);
                 AzElRange at = await lr.GetPositionAsync(Timeout);
                 Assert.Equal(start.Az, at.Az, 6);
             }
