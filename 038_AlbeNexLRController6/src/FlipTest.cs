@@ -154,10 +154,6 @@ namespace AlbeNex.LR.Controller6
                     // Time out if we could not aquire the lock after 5 seconds.
                     _timedOut = true;
                 }
-
-                EndFlipTest();
-
-                _thread = null;
             }
             finally
             {
@@ -165,6 +161,11 @@ namespace AlbeNex.LR.Controller6
                     _lck.Release();
                 _lck = null;
             }
+
+            // The final status ends the caller's wait, so it goes out once the LR is unlocked.
+            EndFlipTest();
+
+            _thread = null;
         }
 
         private bool MoveToTarget()

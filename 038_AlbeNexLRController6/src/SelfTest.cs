@@ -181,11 +181,6 @@ namespace AlbeNex.LR.Controller6
 				{
 					_bTimedOut = true;
 				}
-				// end the self test
-				EndSelfTest();
-				// Clearing the thread lets Running report false and allows Run to start a new
-				// test.
-				_thread = null;
 			}
 			finally
 			{
@@ -195,6 +190,12 @@ namespace AlbeNex.LR.Controller6
 				}
 				_lck = null;
 			}
+			// end the self test: the final status ends the caller's wait, so it goes out once the
+			// LR is unlocked
+			EndSelfTest();
+			// Clearing the thread lets Running report false and allows Run to start a new
+			// test.
+			_thread = null;
 		}
 
 		/// <summary>
