@@ -6,6 +6,8 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 export DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1
 dotnet build LR.sln -v:q -nologo -clp:ErrorsOnly || exit 1
+# Mono's file dialogs keep their last folder here; one since deleted (an earlier run's clone) stops them on a message box.
+rm -f "$HOME/.mono/mwf_config"
 XUNIT="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 passed=0; failed=0; status=0
 for proj in $(dotnet sln LR.sln list | grep -E "^tests/.*\.csproj$"); do
