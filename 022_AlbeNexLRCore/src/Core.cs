@@ -1032,7 +1032,7 @@ namespace AlbeNex.LR.Core
         Success = ClrTxnSuccess,
         TemperatureSensorInfoGet = CLR_COMPLETE_GET_SCANNER_INFO,
         Text = CLR_UPDATE_TEXT,
-        TXN_CLR_TARGET_MEASURE = CLR_UPDATE_DOPPLER_ACC_STREAM,
+        TXN_CLR_TARGET_MEASURE = ClrStareScanData,
         TxnConnect = CLR_COMPLETE_CONNECT,
         UpdateConnected = CLR_UPDATE_CONNECTED,
         UpdateEnvironment = CLR_UPDATE_ENVIRONMENT,

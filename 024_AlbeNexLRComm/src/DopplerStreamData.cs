@@ -34,16 +34,17 @@ namespace AlbeNex.LR.Comm
         IPVEL               = 1 << 13,
         SPEED               = 1 << 14,
 
-        // Streams the gen-6 simulator (046 Simulator6) fills; Az and El name the angle streams above.
+        // Streams the gen-6 simulator (046 Simulator6) fills; Az, El and its signal-processing stream names
+        // (EFMOutput range, OFMOutput az, SignalStrength el, CombinedSignalStrength quality) name the streams above.
         Az                     = Azimuth,
         El                     = Elevation,
         AzFilter               = 1 << 15,
         ElFilter               = 1 << 16,
         RangeFilter            = 1 << 17,
-        SignalStrength         = 1 << 18,
-        CombinedSignalStrength = 1 << 19,
-        OFMOutput              = 1 << 20,
-        EFMOutput              = 1 << 21,
+        SignalStrength         = Elevation,
+        CombinedSignalStrength = Quality,
+        OFMOutput              = Azimuth,
+        EFMOutput              = Range,
         OFMSquared             = 1 << 22,
 
         // Spellings the gen-10 vibration analysis (043 UI10) uses for the Doppler streams.

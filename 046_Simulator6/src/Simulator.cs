@@ -302,9 +302,9 @@ namespace Simulator6
         for (var i = 0; i < e.Count; i++)
         {
           scanData[i] = new AzElRangeQuality(
+            e.Streams[DopplerAccelerationStreamFlags.Range][i],
             e.Streams[DopplerAccelerationStreamFlags.Az][i],
             e.Streams[DopplerAccelerationStreamFlags.El][i],
-            e.Streams[DopplerAccelerationStreamFlags.Range][i],
             e.Streams[DopplerAccelerationStreamFlags.Quality][i]);
         }
 

@@ -116,6 +116,8 @@ namespace Simulator6
 				// Goes to the front of the queue, so it is handled before any waiting request, but
 				// never before the one already being processed.
 				_taskList.Insert(0, task);
+				// A stop's sender waits for the queue to drain: the wait must not pass on the last batch's signal.
+				_taskListEmpty.Reset();
 			}
 			_taskListAddedEvent.Set();
 		}
@@ -857,6 +859,7 @@ namespace Simulator6
 							case TargetType.SURFACE_DATA:				_laserRadar.MeasureSurfaceData(id,ccodeClr,txnMeas); return;
 							case TargetType.SURFACE_PATCH:				_laserRadar.MeasureSurfacePatch(id,ccodeClr,txnMeas); return;
 							case TargetType.MIRROR:						_laserRadar.MeasureMirror(id,ccodeClr,txnMeas); return;
+							case TargetType.Stare:						_laserRadar.MeasureStare(id,ccodeClr,txnMeas); return;
 							case TargetType.RETROREFLECTR:				_laserRadar.MeasureRetroReflector(id,ccodeClr,txnRR); return;
 							case TargetType.SPHEREFIT:					_laserRadar.MeasureSphereFit(id,ccodeClr,txnSphereFit); return;
 							case TargetType.SCAN_PATH:					_laserRadar.MeasureScanPath(id,ccodeClr,txnScanPath); return;

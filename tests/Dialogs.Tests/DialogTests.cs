@@ -255,6 +255,62 @@ namespace Dialogs.Tests
         }
 
         [Fact]
+        public void StareDialogShowsTheStatisticsOfTheDevicesSamplesUntilStopped()
+        {
+            // the beam is moved first: the stare's samples are taken where it stands
+            var position = new System.Threading.ManualResetEventSlim();
+            double range = double.NaN;
+            EventHandler<AlbeNex.LR.Controller.ClrEventArgsTxn<AlbeNex.LR.Comm.ITxnClrPosition>> onPosition = (s, e) =>
+            {
+                if (Math.Abs(e.Txn.Az - 0.2) < 1e-6) { range = e.Txn.Range; position.Set(); }
+            };
+            var stared = new System.Threading.ManualResetEventSlim();
+            EventHandler<AlbeNex.LR.Controller.ClrEventArgsTxn<AlbeNex.LR.Comm.ITxnClrMeasure>> onStare = (s, e) => stared.Set();
+            _dev.Controller.OnPosition += onPosition;
+            _dev.Controller.OnMeasuredStare += onStare;
+            string stats = null;
+            bool stopped = false;
+            try
+            {
+                _dev.Controller.MoveTo(0.2, -0.1);
+                Assert.True(position.Wait(10000));
+                Dialog.Inspect<StareForm>(() => _dev.UI.ShowStareModal(), f =>
+                {
+                    Button start = f.Controls.OfType<Button>().First(b => b.Text == "Start" || b.Text == "Stop");
+                    if (stats == null && start.Text == "Start")
+                    {
+                        stats = "";
+                        start.PerformClick();
+                    }
+                    else if (stats == "" && f.SampleCount >= 200)
+                    {
+                        start.PerformClick();
+                        stats = f.Controls.OfType<Label>().First().Text;
+                    }
+                    else if (stats != "")
+                    {
+                        stopped = stared.IsSet;
+                    }
+                    return stopped;
+                });
+            }
+            finally
+            {
+                _dev.Controller.OnPosition -= onPosition;
+                _dev.Controller.OnMeasuredStare -= onStare;
+            }
+            // Samples: n / Range: mean r, sd s / Quality: mean q
+            var m = System.Text.RegularExpressions.Regex.Match(stats ?? "", @"Samples: (\d+)\s+Range: mean ([\d.]+), sd \S+\s+Quality: mean ([\d.]+)");
+            Assert.True(m.Success, stats);
+            Assert.True(int.Parse(m.Groups[1].Value) > 0);
+            Assert.Equal(range, double.Parse(m.Groups[2].Value), 3);
+            double quality = double.Parse(m.Groups[3].Value);
+            Assert.InRange(quality, 90, 100);
+            // Stop ended it: the stare's measure reply came
+            Assert.True(stared.IsSet);
+        }
+
+        [Fact]
         public void LinearizationDialogGivesTheDeviceLinearity()
         {
             double linearity = _dev.UI.ShowLinearizationFormModal(true);

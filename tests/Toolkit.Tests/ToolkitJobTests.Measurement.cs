@@ -164,7 +164,10 @@ namespace Toolkit.Tests
             {
                 var check = System.Xml.Linq.XDocument.Parse(File.ReadAllText(results));
                 Assert.Equal(2, check.Descendants("measurement").Count());
-                Assert.Equal("False", check.Descendants("failed").Single().Value);
+                // each quality is the mean of HostSim's stare samples, [90, 100): over the 35 dB threshold, a fail
+                Assert.All(check.Descendants("qual"), q => Assert.InRange(double.Parse(q.Value, System.Globalization.CultureInfo.InvariantCulture), 90, 100));
+                Assert.Equal("True", check.Descendants("failed").Single().Value);
+                Assert.Contains(status, l => l.StartsWith("Fail: At least one return point"));
             }
             finally
             {
