@@ -317,7 +317,7 @@ namespace AlbeNex.LR.ToolkitUI6
             this.Name = "SignalProcessingFormMV300";
             this.ShowInTaskbar = false;
             this.Text = "Signal Processing Setup";
-            this.Load += new System.EventHandler(this.SignalProcessingFormMV300_Load);
+            this.Shown += new System.EventHandler(this.SignalProcessingFormMV300_Shown);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.numericUpDownSig1MixingFreq)).EndInit();

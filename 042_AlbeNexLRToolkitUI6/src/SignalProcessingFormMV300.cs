@@ -25,7 +25,8 @@ namespace AlbeNex.LR.ToolkitUI6
             UI = ui;
         }
 
-        private void SignalProcessingFormMV300_Load(object sender, EventArgs e)
+        // Shown, not Load: under Mono, Load runs before the form records its UI thread, so replies would be handled off it.
+        private void SignalProcessingFormMV300_Shown(object sender, EventArgs e)
         {
             this.Controller = UI.Controller as IClrControllerInternal;
         }

@@ -274,7 +274,7 @@ namespace AlbeNex.LR.ToolkitUI6
             this.Name = "TargetMeasurementForm";
             this.Text = "Target Measurements";
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.TargetMeasurementForm_FormClosed);
-            this.Load += new System.EventHandler(this.TargetMeasurementForm_Load);
+            this.Shown += new System.EventHandler(this.TargetMeasurementForm_Shown);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
             this.ResumeLayout(false);

@@ -63,11 +63,12 @@ namespace AlbeNex.LR.ToolkitUI6
         #region Events
 
         /// <summary>
-        /// Handles the Load event of the TargetMeasurementForm control.
+        /// Handles the Shown event of the TargetMeasurementForm control.
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
-        private void TargetMeasurementForm_Load(object sender, EventArgs e)
+        // Shown, not Load: under Mono, Load runs before the form records its UI thread, so replies would be handled off it.
+        private void TargetMeasurementForm_Shown(object sender, EventArgs e)
         {
             _controllerMV300 = UI.Controller as IClrControllerMV300;
             if (UI.Controller.Session.CurrentUserLevel == UserLevel.ExpertService)

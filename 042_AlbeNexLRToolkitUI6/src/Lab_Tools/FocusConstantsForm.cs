@@ -31,7 +31,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 	{
 		#region uninteresting private details
 		/// <summary>
-		/// Default stage limits, used until the load reads the real ones from the controller.
+		/// Default stage limits, used until the Shown handler reads the real ones from the controller.
 		/// </summary>
 		private int _minFocusStage = 0;
 		private int _maxFocusStage = 6500;
@@ -104,7 +104,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			    UI.SetOverrideSuppressChartForm(ChartInfo.ChartTitle(chart), false);
 		}
 
-		private void FocusConstantsForm_Load(object sender, EventArgs e)
+		// Shown, not Load: under Mono, Load runs before the form records its UI thread, so replies would be handled off it.
+		private void FocusConstantsForm_Shown(object sender, EventArgs e)
 		{
 			try
 			{
@@ -1265,7 +1266,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			this.ShowInTaskbar = false;
 			this.Text = "Focus Constants Data Acquisition";
 			this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FocusConstantsForm_FormClosed);
-			this.Load += new System.EventHandler(this.FocusConstantsForm_Load);
+			this.Shown += new System.EventHandler(this.FocusConstantsForm_Shown);
 			this.Resize += new System.EventHandler(this.FocusConstantsForm_Resize);
 			this.groupBoxMeasurements.ResumeLayout(false);
 			this.groupBoxMeasurements.PerformLayout();

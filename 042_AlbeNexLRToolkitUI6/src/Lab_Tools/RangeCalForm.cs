@@ -166,7 +166,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
         #region Event Handlers
 
-        private void RangeCalForm_Load(object sender, EventArgs e)
+        // Shown, not Load: under Mono, Load runs before the form records its UI thread, so replies would be handled off it.
+        private void RangeCalForm_Shown(object sender, EventArgs e)
         {
             this.Cursor = Cursors.AppStarting;
 
@@ -1693,7 +1694,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             this.MinimumSize = new System.Drawing.Size(372, 337);
             this.Name = "RangeCalForm";
             this.Text = "Range Calibration";
-            this.Load += new System.EventHandler(this.RangeCalForm_Load);
+            this.Shown += new System.EventHandler(this.RangeCalForm_Shown);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.RangeCalForm_FormClosed);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.RangeCalForm_FormClosing);
             this.groupBox1.ResumeLayout(false);
