@@ -186,6 +186,10 @@ namespace AlbeNex.LR.UI6
                 // The wait form runs on its own thread with a DoEvents loop, because this thread
                 // blocks in WaitOne until each attempt completes.
                 Thread conWaitThread = new Thread(new ThreadStart(ShowConnectWaitForm));
+                // Both flags are reset before the thread starts, which clears any close request left over
+                // from an earlier connect but not one of this connect, made before the thread ran.
+                _closeConnectWaitForm = false;
+                _hideConnectWaitForm = false;
                 conWaitThread.Start();
 
                 string strTimeout = Comm6.Properties.Resources.Timeout;
@@ -253,6 +257,8 @@ namespace AlbeNex.LR.UI6
                     return false;
                 }
                 _closeConnectWaitForm = true;
+                // The wait form leaves the form tracker before the caller goes on: tracked, it would turn the next modal dialog away.
+                conWaitThread.Join();
                 return true;
             }
             return false;
@@ -320,10 +326,6 @@ namespace AlbeNex.LR.UI6
         /// </summary>
         private void ShowConnectWaitForm()
         {
-            // Both flags are reset here at thread start, which clears any close request left over
-            // from an earlier connect.
-            _closeConnectWaitForm = false;
-            _hideConnectWaitForm = false;
             _connectWaitform = new ConnectWaitForm();
             // While tracked, this form can serve as ParentWindow, so dialogs raised during the
             // connect come up over it.
