@@ -100,6 +100,8 @@ namespace Simulator6
 					_log.InfoFormat("AddTaskToList( code: {0} )", new object[] { ccode });
 					_taskList.Add(task);
 				}
+				// A stop in a group is queued here, and its sender waits as in InsertTaskToList.
+				_taskListEmpty.Reset();
 			}
 			// A single signal covers the whole batch, because the worker drains the queue fully on
 			// every wake-up.
