@@ -245,10 +245,17 @@ namespace AlbeNex.LR.UI
       // txtByte3 holds the first octet and txtByte0 the last, so the fields are joined in reverse
       // of their numbering. On failure _validAddress is false and _address is null.
       _validAddress = IPAddress.TryParse(
-        txtByte3.Text + "." +
-        txtByte2.Text + "." +
-        txtByte1.Text + "." +
-        txtByte0.Text, out _address);
+        DecimalOctet(txtByte3.Text) + "." +
+        DecimalOctet(txtByte2.Text) + "." +
+        DecimalOctet(txtByte1.Text) + "." +
+        DecimalOctet(txtByte0.Text), out _address);
+    }
+
+    private static string DecimalOctet(string text)
+    {
+      // Leading zeros are dropped so the parser reads the field as decimal.
+      string trimmed = text.TrimStart('0');
+      return (trimmed.Length == 0 && text.Length != 0) ? "0" : trimmed;
     }
 
     private void SetAddressToFields()
@@ -280,7 +287,8 @@ namespace AlbeNex.LR.UI
     {
       InitializeComponent();
       Address = address;
-      SetAddressToFields();
+      if (_address != null)
+        SetAddressToFields();
     }
 
     /// <summary>
