@@ -56,7 +56,7 @@ namespace AlbeNex.LR.LicenseTKPlugIn.Views
             {
                 // The text box text is copied as shown, so it matches what a file save would
                 // write.
-                CopyTextToClipboard(LRIDSummary.Text);
+                CopyTextToClipboard(new WindowInteropHelper(this).Handle, LRIDSummary.Text);
             }
             catch (Exception ex)
             {
@@ -100,19 +100,25 @@ namespace AlbeNex.LR.LicenseTKPlugIn.Views
         static extern bool CloseClipboard();
 
         [DllImport("user32.dll")]
+        static extern bool EmptyClipboard();
+
+        [DllImport("user32.dll")]
         static extern bool SetClipboardData(uint uFormat, IntPtr data);
 
         /// <summary>
         /// API to copy the passed in string to the clip board
         /// </summary>
-        public static bool CopyTextToClipboard(string text)
+        public static bool CopyTextToClipboard(IntPtr owner, string text)
         {
-            // A null owner ties the clipboard to the current task; if another program holds it,
-            // this returns false and nothing is copied.
-            if (!OpenClipboard(IntPtr.Zero))
+            // The window owns the clipboard, since after EmptyClipboard a null owner makes
+            // SetClipboardData fail; if another program holds it, this returns false and nothing
+            // is copied.
+            if (!OpenClipboard(owner))
             {
                 return false;
             }
+
+            EmptyClipboard();
 
             // The string is copied to global memory as UTF-16 with a terminating null, which is
             // what CF_UNICODETEXT expects.
