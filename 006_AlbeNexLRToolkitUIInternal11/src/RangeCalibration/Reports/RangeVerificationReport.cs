@@ -116,7 +116,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Reports
             {
                 { "Calibration Start Time:", $"{startTime.ToLongDateString()} {startTime.ToLongTimeString()}" },
                 { "Calibration End Time:", $"{endTime.ToLongDateString()} {endTime.ToLongTimeString()}" },
-                { "Test Technician:", $"{Operator}" },
+                { "Test Technician:", $"{(!string.IsNullOrEmpty(_calibrationData.OperatorName) ? _calibrationData.OperatorName : "UNKNOWN")}" },
                 { "Calculated Scale Factor:", string.Create(CultureInfo.InvariantCulture, $"{slope:F8}")},
                 { "Number of Rail Positions:", $"{_calibrationData.Measurements.Count}"}
             };
