@@ -273,14 +273,18 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels
                         double[] measuredRanges = measurement.RangeData.Select(p => p.Range).ToArray();
                         scope.Checkpoint($"AddMeasurementData, measurement.RangeData.Length={measurement.RangeData.Count}");
                         scope.Checkpoint($"AddMeasurementData, rd.Length={measuredRanges.Length}");
-                        // The measurement is stored before its statistics are computed.
+                        // The statistics are computed before the measurement is stored.
+                        double mean = measuredRanges.Average();
+                        double stdDev = Geom11.Elementwise.StandardDeviation(measuredRanges);
+                        double min = measuredRanges.Min();
+                        double max = measuredRanges.Max();
                         DataSet.Measurements.Add(measurement);
                         analysis.InterferometerMeasurements.Add(measurement.InterferometerRange);
-                        analysis.MeasurementMeans.Add(measuredRanges.Average());
-                        analysis.MeasurementStdDevs.Add(Geom11.Elementwise.StandardDeviation(measuredRanges));
+                        analysis.MeasurementMeans.Add(mean);
+                        analysis.MeasurementStdDevs.Add(stdDev);
                         analysis.MeasurementCounts.Add((uint)measuredRanges.Length);
-                        analysis.MeasurementMins.Add(measuredRanges.Min());
-                        analysis.MeasurementMaxs.Add(measuredRanges.Max());
+                        analysis.MeasurementMins.Add(min);
+                        analysis.MeasurementMaxs.Add(max);
                         // The fit is redone after every added step, so the analysis always
                         // reflects every measurement so far.
                         RecalcRegressionFit();
