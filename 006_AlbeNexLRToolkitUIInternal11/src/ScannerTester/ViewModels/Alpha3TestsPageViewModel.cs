@@ -536,16 +536,25 @@ internal partial class Alpha3TestsPageViewModel : ControllerViewModel, INavigati
     private async Task MoveToNextAsync()
     {
         double stepRad = StepSizeDeg * (Math.PI / 180.0);
-        _currentAzRad += stepRad;
+        double nextAzRad = _currentAzRad + stepRad;
 
         // Wraps azimuth back a full turn once it passes 185° beyond the start. For example start
         // 0°, step 30°: 180° stays, but 210° becomes −150°. The extra 5° keeps a position at
         // exactly start+180° from wrapping.
-        if (RadToDeg(_currentAzRad) > RadToDeg(_startAz) + 185)
-            _currentAzRad -= 2.0 * Math.PI;
+        if (RadToDeg(nextAzRad) > RadToDeg(_startAz) + 185)
+            nextAzRad -= 2.0 * Math.PI;
 
-        Logger.AddStatusMessage($"Alpha3: moving to Az={RadToDeg(_currentAzRad):F1}°", "Alpha3", LogLevel.Info);
-        await Controller.SetPositionAsync(_currentAzRad, _startEl);
+        Logger.AddStatusMessage($"Alpha3: moving to Az={RadToDeg(nextAzRad):F1}°", "Alpha3", LogLevel.Info);
+        try
+        {
+            await Controller.SetPositionAsync(nextAzRad, _startEl);
+        }
+        catch (Exception ex)
+        {
+            Logger.AddStatusMessage("Alpha3: move to next position failed: " + ex.Message, "Alpha3", LogLevel.Error);
+            return;
+        }
+        _currentAzRad = nextAzRad;
 
         AzPositionDisplay = $"{RadToDeg(_currentAzRad):F1}";
         DeltaAzDisplay = "—";
