@@ -359,6 +359,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.ViewModels
             RepeatabilityTests.NotifyRunCommandsCanExecuteChanged();
             AccuracyTests.NotifyRunCommandsCanExecuteChanged();
             WobbleTests.NotifyRunCommandsCanExecuteChanged();
+            RunAllSuitesCommand.NotifyCanExecuteChanged();
         }
 
     }
