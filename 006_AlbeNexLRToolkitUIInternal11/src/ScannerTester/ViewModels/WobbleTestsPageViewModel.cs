@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using static System.Math;
@@ -240,7 +241,7 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
                 double lrElStdAsec = RadToArcsec(StdDev([.. lrPositions.Select(p => p.El)]));
 
                 await sw.WriteLineAsync(
-                    $"{i + 1},{initialDirName},{lrAzMean:F8},{lrAzStdAsec:F4},{lrElMean:F8},{lrElStdAsec:F4},{lrPositions.Count},{xMean:F6},{xStd:F6},{yMean:F6},{yStd:F6},{readings.Count}");
+                    FormattableString.Invariant($"{i + 1},{initialDirName},{lrAzMean:F8},{lrAzStdAsec:F4},{lrElMean:F8},{lrElStdAsec:F4},{lrPositions.Count},{xMean:F6},{xStd:F6},{yMean:F6},{yStd:F6},{readings.Count}"));
                 // Flushing every step keeps completed rows on disk if the run is cancelled or
                 // fails later.
                 await sw.FlushAsync(ct);
@@ -275,6 +276,7 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
             if (BothDirections)
             {
                 Logger.AddStatusMessage($"Starting {otherDirName} sweep.", "Wobble");
+                await Controller.SetPositionAsync(ElAt(0), startEl);
                 for (int i = 0; i < MeasurementCount; i++)
                 {
                     ct.ThrowIfCancellationRequested();
@@ -305,7 +307,7 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
                     double lrElStdAsecRev = RadToArcsec(StdDev([.. lrPositions.Select(p => p.El)]));
 
                     await sw.WriteLineAsync(
-                        $"{i + 1},{otherDirName},{lrAzMeanRev:F8},{lrAzStdAsecRev:F4},{lrElMeanRev:F8},{lrElStdAsecRev:F4},{lrPositions.Count},{xMean:F6},{xStd:F6},{yMean:F6},{yStd:F6},{readings.Count}");
+                        FormattableString.Invariant($"{i + 1},{otherDirName},{lrAzMeanRev:F8},{lrAzStdAsecRev:F4},{lrElMeanRev:F8},{lrElStdAsecRev:F4},{lrPositions.Count},{xMean:F6},{xStd:F6},{yMean:F6},{yStd:F6},{readings.Count}"));
                     await sw.FlushAsync(ct);
 
                     revLrAz.Add(lrAzMeanRev);
@@ -637,9 +639,9 @@ internal partial class WobbleTestsPageViewModel : ControllerViewModel, INavigati
                 if (cols.Length < 12) continue;
 
                 string dir = cols[1];
-                if (!double.TryParse(cols[2], out double az)) continue;
-                double x = double.Parse(cols[7]);
-                double y = double.Parse(cols[9]);
+                if (!double.TryParse(cols[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double az)) continue;
+                double x = double.Parse(cols[7], CultureInfo.InvariantCulture);
+                double y = double.Parse(cols[9], CultureInfo.InvariantCulture);
                 double rss = Sqrt(x * x + y * y);
 
                 // Any row whose direction is not the initial one is treated as the second pass.
