@@ -46,7 +46,7 @@ internal partial class PowerCyclvalteVelPageViewModel : ControllerViewModel, INa
     private static partial Regex IpChecker();
     
     private bool IsDeviceIpValid()
-        => IpChecker().IsMatch(PowerRelaySwitchIpAddress);
+        => IpChecker().IsMatch(PowerRelaySwitchIpAddress) && IPAddress.TryParse(PowerRelaySwitchIpAddress, out _);
 
     private IPAddress? ActivePowerRelaySwitchIpAddress { get; set; }
     private IPAddress _videoIpAddress = IPAddress.Parse("192.168.0.10");
@@ -794,6 +794,11 @@ internal partial class PowerCyclvalteVelPageViewModel : ControllerViewModel, INa
 
         // Extract the IP Address
         var controllerAddress = Controller!.Address;
+        if (controllerAddress is null)
+        {
+            UpdateStatus("Device IP address is unknown, test cannot be run.");
+            return;
+        }
 
         // If we are able to determine the controller IP Address then do some additional health checks...
         if (controllerAddress is not null)
@@ -908,6 +913,14 @@ internal partial class PowerCyclvalteVelPageViewModel : ControllerViewModel, INa
             testComplete = false;
             CurrentIterationString = "Test was cancelled.";
             results.Result = "Test was cancelled.";
+        }
+        catch (Exception e)
+        {
+            IterationLogFile = null;
+            UpdateStatus($"Test was stopped due to an error: {e.Message}");
+            testComplete = false;
+            CurrentIterationString = "Test was stopped due to an error.";
+            results.Result = "Test was stopped due to an error.";
         }
         
         // The PDF report is only generated when at least one iteration finished. A cancel before
