@@ -334,7 +334,7 @@ internal partial class SpectrumCalibratePageViewModel : ControllerViewModel, INa
         catch (Exception ex)
         {
             InfoBar.SetError("Unable to get dsp control values.  Exception: " + ex.Message);
-            result = Array.Empty<(string, double)>();
+            result = new (string, double)[] { ("dsp_control", double.NaN) };
         }
         finally
         {
