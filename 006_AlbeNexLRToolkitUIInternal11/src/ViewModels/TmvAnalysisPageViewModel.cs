@@ -176,7 +176,7 @@ internal partial class TmvAnalysisPageViewModel : ControllerViewModel, INavigati
         public void RemoveOutliers()
         {
             var standardDeviations = Enumerable.Range(0, Deltas.NumRows()).Select(r => Deltas.GetRow(r).StandardDeviation()).ToArray();
-            var threshold = 6 * standardDeviations.Average();
+            var threshold = 6 * standardDeviations.Where(s => !double.IsNaN(s)).DefaultIfEmpty(double.NaN).Average();
             for (var r = 0; r < Deltas.NumRows(); r++)
             {
                 if (standardDeviations[r] > threshold)
@@ -614,13 +614,14 @@ internal partial class TmvAnalysisPageViewModel : ControllerViewModel, INavigati
                 }
 
                 var fields = line.Trim().Split($@"""{delimiter}""");
-                if (double.TryParse(fields[2].Replace("\"", "").Trim(), out var temp) && 
+                if (fields.Length > 4 &&
+                    double.TryParse(fields[2].Replace("\"", "").Trim(), out var temp) && 
                     double.TryParse(fields[3].Replace("\"", "").Trim(), out var pressure) && 
                     double.TryParse(fields[4].Replace("\"", "").Trim(), out var humidity))
                 {
                     timestamps.Add(DateTime.ParseExact(fields[0].Replace("_", " ").Replace("\"", "").Replace("'", ":").Trim(), 
                         dateFormat, System.Globalization.CultureInfo.InvariantCulture));
-                    env.Add([(temp - 32) / 1.8, humidity, pressure]);
+                    env.Add([(temp - 32) / 1.8, pressure, humidity]);
                 }
                 
                 line = await reader.ReadLineAsync();
@@ -644,6 +645,8 @@ internal partial class TmvAnalysisPageViewModel : ControllerViewModel, INavigati
     {
         var results = new TmvResults(LrName, OperatorName, flipData.Start, flipData.Stop);
         flipData.RemoveOutliers();
+        var a2 = model.A2;
+        var a2S = model.A2_s;
         if (flipData.A2SlopeSolvable)
         {
             flipData.ComputeAndApplyNewA2AndSlope(model);
@@ -651,6 +654,11 @@ internal partial class TmvAnalysisPageViewModel : ControllerViewModel, INavigati
         flipData.UpdateResults(ref results);
         if (results.AzOutSpecPct > 0.01 || results.ElOutSpecPct > 0.01)
         {
+            if (_reprocessInfo.Count > 0)
+            {
+                model.A2 = a2;
+                model.A2_s = a2S;
+            }
             flipData.ReprocessData(model, _reprocessInfo);
             if (flipData.A2SlopeSolvable)
             {
