@@ -105,6 +105,10 @@ internal partial class ToolingBallStudyPageViewModel : ControllerViewModel, INav
 
     [RelayCommand]
     private void MatteTbRepeat() {
+        if (IsExecuting) {
+            AddStatusMessage("Cannot start test because execution in progress already ???", LogLevel.Error);
+            return;
+        }
         // Each run gets a new dated folder, so Results.csv and the TbN.csv files start empty.
         MatteTbLogFolder = PathHelper.LrFolderWithDate(PathHelper.LrFilePath.Logs, nameof(MatteTbRepeat), Controller.HostName);
         _stopRequested = false;
@@ -113,13 +117,7 @@ internal partial class ToolingBallStudyPageViewModel : ControllerViewModel, INav
         _failureCount = 0;
 
         ClearStats();
-        // The folder and counters are reset before this check, so a refused start still clears the
-        // previous summary and statistics.
-        if (IsExecuting) {
-            AddStatusMessage("Cannot start test because execution in progress already ???", LogLevel.Error);
-        } else {
-            ExecuteMatteTbRepeatCommand();
-        }
+        ExecuteMatteTbRepeatCommand();
     }
 
     /// <summary>
@@ -169,7 +167,6 @@ internal partial class ToolingBallStudyPageViewModel : ControllerViewModel, INav
                         _failureCount++;
                     }
 
-                    UpdateStats(aerq);
                     // count + 1 is never zero here, so the rate division is safe; e.g. 3 successes
                     // of 4 shows 75 %.
                     SummaryString = $"{count + 1} Measurements, {_successCount} Success, {_failureCount} Failures: {(double)_successCount / (count + 1):P0} Success Rate";
