@@ -92,22 +92,21 @@ internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavig
     [RelayCommand]
     private void TrihedralRepeat()
     {
-        // Each run gets its own dated folder; the numbered scan files and Results.csv are written
-        // there.
-        TrihedralLogFolder = PathHelper.LrFolderWithDate(PathHelper.LrFilePath.MeasurementsLogsFolder, "TrihedralRepeat", Controller.HostName);
-
-        // Reset before the busy check, so a rejected start still clears the counters and stats of
-        // the previous run.
-        _stopRequested = false;
-        _successCount = _failureCount = 0;
-
-        ClearStats();
-
         if (IsExecuting)
         {
             AddStatusMessage("Cannot start test because execution in progress already ???", LogLevel.Error);
             return;
         }
+
+        // Each run gets its own dated folder; the numbered scan files and Results.csv are written
+        // there.
+        TrihedralLogFolder = PathHelper.LrFolderWithDate(PathHelper.LrFilePath.MeasurementsLogsFolder, "TrihedralRepeat", Controller.HostName);
+
+        // Reset after the busy check, so a rejected start leaves the running test untouched.
+        _stopRequested = false;
+        _successCount = _failureCount = 0;
+
+        ClearStats();
 
         ExecuteTrihedralRepeatCommand();
     }
@@ -153,6 +152,8 @@ internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavig
                 AddStatusMessage($"Starting Trihedral Repeat Test ({repeats} measurement(s))");
 
                 int i = 0;
+                try
+                {
                 for (; i < repeats; ++i)
                 {
                     AddStatusMessage($"Measuring Tri {i + 1}/{repeats}...");
@@ -208,6 +209,11 @@ internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavig
                         AddStatusMessage("Stop acknowledged");
                         break;
                     }
+                }
+                }
+                catch (OperationCanceledException)
+                {
+                    AddStatusMessage($"Test cancelled.", LogLevel.Warning);
                 }
 
                 // Go back to where we were
