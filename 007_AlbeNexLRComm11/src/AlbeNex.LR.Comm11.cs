@@ -732,6 +732,7 @@ namespace AlbeNex.LR.Comm11
                 _executingTrajectoryOrCommand.Clear();
                 throw new Exception("Incompatible options specified: EnableAdvancedFiltering=true requires ProgressPerSegment=true");
             }
+            options ??= ScanPathAsyncOptions.Default;
             // Without per-segment progress every packet counts as one segment, so more than one
             // point is rejected.
             if (!options.ProgressPerSegment && trajectory.Points.Count > 1)
@@ -763,6 +764,10 @@ namespace AlbeNex.LR.Comm11
                 // Create a copy of the original options multipliers since we might need to change
                 // the multipliers due to a maximum scan velocity adjustment.
                 multipliers = options.DataRateMultiplier.ToArray();
+                if (multipliers.Length > 0 && multipliers.Length < trajectory.Points.Count)
+                {
+                    multipliers = multipliers.Concat(Enumerable.Repeat(multipliers[^1], trajectory.Points.Count - multipliers.Length)).ToArray();
+                }
             }
 
             // Determine if we need to adjust the multipliers because of the scan velocity
