@@ -75,6 +75,8 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.Models
             // This replaces the Plan created by the property initializer. A getter-only auto
             // property can still be assigned inside a constructor.
             Plan = Plan.Parser.ParseFrom(buffer);
+            // The parser leaves ActiveTransform null when the file has none; such a plan keeps the identity.
+            Plan.ActiveTransform ??= Transform.Identity();
             foreach (var t in Plan.Targets)
             {
                 // Older binary plans can hold targets without an id. Every target gets a GUID

@@ -55,7 +55,8 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto
     }
 
     /// <summary>
-    /// Every new Plan, including each one the parser creates, starts with both transforms non-null.
+    /// Every new Plan starts with both transforms non-null, except that the parser clears
+    /// ActiveTransform on each Plan it creates.
     /// Both are therefore always written as tags 26 and 34, even when empty. Only assigning null
     /// drops them from the output.
     /// </summary>
@@ -398,9 +399,9 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto
             break;
           }
           case 34: {
-            // The parser's new Plan already holds Transform.Identity(), and ReadMessage merges
-            // into it rather than replacing it. Any field the incoming transform leaves at its
-            // default keeps the value Identity() gave it.
+            // The parser's new Plan holds no ActiveTransform, so a fresh one is created here. On
+            // an existing Plan, ReadMessage merges into its transform rather than replacing it.
+            // Any field the incoming transform leaves at its default keeps its current value.
             if (activeTransform_ == null) {
               ActiveTransform = new Transform();
             }
@@ -442,7 +443,7 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto
     }
 
     #region Static roots
-    private static readonly MessageParser<Plan> _parser = new MessageParser<Plan>(() => new Plan());
+    private static readonly MessageParser<Plan> _parser = new MessageParser<Plan>(() => new Plan { ActiveTransform = null });
     [DebuggerNonUserCode]
     public static MessageParser<Plan> Parser { get { return _parser; } }
 
