@@ -17,6 +17,8 @@ internal class LrBroadcastInfoListener: IDisposable
     private readonly Thread _threadListener;
     private UdpClient? _udp;
     private readonly Timer _timer;
+    private readonly object _udpLock = new();
+    private bool _disposed;
 
     public LrBroadcastInfoListener()
     {
@@ -44,7 +46,12 @@ internal class LrBroadcastInfoListener: IDisposable
         {
             try
             {
-                _udp = new UdpClient();
+                lock (_udpLock)
+                {
+                    if (_disposed)
+                        return;
+                    _udp = new UdpClient();
+                }
                 // Address reuse lets other processes on this host bind the same broadcast port.
                 _udp.ExclusiveAddressUse = false;
                 _udp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
@@ -92,13 +99,17 @@ internal class LrBroadcastInfoListener: IDisposable
     public void Dispose()
     {
         _timer.Dispose();
-        try
+        lock (_udpLock)
         {
-            // Close unblocks the pending Receive so that the Join below can return.
-            _udp?.Close();
-            _udp?.Dispose();
+            _disposed = true;
+            try
+            {
+                // Close unblocks the pending Receive so that the Join below can return.
+                _udp?.Close();
+                _udp?.Dispose();
+            }
+            catch { }
         }
-        catch { }
 
         if (_threadListener.IsAlive)
         {
