@@ -199,6 +199,8 @@ internal partial class ConnectionKeepAliveStream
             _thread = null;
         }
 
+        _thread = null;
+
         _cancellationTokenSource?.Dispose();
         _cancellationTokenSource = null;
     }
