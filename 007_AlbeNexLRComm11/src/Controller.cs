@@ -327,7 +327,14 @@ internal class Controller : IDisposable, ILockable
             {
                 _logger.Info("Parking firmware ...");
                 // Parking needs the live session, so it must come before Session.Disconnect.
-                Session.ParkFirmware();
+                try
+                {
+                    Session.ParkFirmware();
+                }
+                catch (Exception e)
+                {
+                    ExceptionHelper.Dismiss(e, "Unable to park firmware during disconnect.");
+                }
             }
 
             Session.Disconnect();
