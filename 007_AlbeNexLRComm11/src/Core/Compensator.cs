@@ -237,6 +237,9 @@ namespace AlbeNex.LR.Comm11.Core
         bool CanCompensateNoLock(Compensations comp)
         {
             var reqs = CompensationRequirements[comp];
+            // The range model reads the current IOA bottom temperature only when its calibration value is set.
+            if (comp == Compensations.RangeModel && double.IsFinite(CalIoaBottomTemp) && CalIoaBottomTemp != 0)
+                reqs |= InputValues.CurIoaBottomTemp;
             return (reqs & ValidProperties) == reqs;
         }
 
@@ -865,11 +868,11 @@ namespace AlbeNex.LR.Comm11.Core
 				try
 				{
 					// Desktop keys are read from the desktop settings and all others from the
-					// firmware settings; a missing settings object gives NaN, an unset key gives
-					// 0.0.
+					// firmware settings; a missing settings object gives NaN, an unset desktop key
+					// gives 0.0 and an unset firmware key gives NaN.
 					var cfgVal = (kv.Key.StartsWith("DesktopSettings")) ?
 						Session.DesktopSettings?.Root.GetValue(kv.Key, 0.0) ?? double.NaN :
-						Session.FirmwareSettings?.Root.GetValue(kv.Key, 0.0) ?? double.NaN;
+						Session.FirmwareSettings?.Root.GetValue(kv.Key, double.NaN) ?? double.NaN;
 
 					if (cfgVal == 0)
 					{
