@@ -7,7 +7,7 @@ namespace AlbeNex.LR.Comm11.Core
     {
         /// <summary>
         /// Only paths containing "Sensor Descriptions" with at least four segments are handled;
-        /// segment 2 is the sensor key and segment 3 is the entry name.
+        /// segment 2 is the sensor node and segment 3 is the entry name.
         /// </summary>
         private void FirmwareSettings_OnConfigEntryChanged(object sender, ConfigEntryChangedEventArgs e)
         {
@@ -21,9 +21,13 @@ namespace AlbeNex.LR.Comm11.Core
                 _logger.Warn("Unknown path for FirmwareSettings: " + e.Path);
                 return;
             }
-            // The key here is the node name, not the mapped "Key" entry, so it must match the keys
-            // used in _sensorDescriptions or the indexer below throws.
+            // The key here is the mapped "Key" entry of the node when present, else the node name;
+            // it must match the keys used in _sensorDescriptions or the indexer below throws.
             var sensorKey = components[2];
+            if ((sender as IConfigRoot)?.TryGetDescendantEntry(string.Join("/", components.Take(3)) + "/Key", out var keyEntry) == true && !keyEntry.Inactive)
+            {
+                sensorKey = keyEntry.GetValue<string>();
+            }
             var modifiedEntry = (sender as IConfigRoot)?.GetDescendantEntry(e.Path);
             if (modifiedEntry == null)
             {
