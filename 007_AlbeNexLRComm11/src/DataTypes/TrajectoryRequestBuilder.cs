@@ -482,13 +482,14 @@ namespace AlbeNex.LR.Comm11.DataTypes
 
         public TrajectoryRequestBuilder SpiralScan(AzElRange start, double radiusStart, double radiusEnd, double rotationStart, double rotationEnd, double pointSpacing, double maxSegmentLength)
         {
-            // radiusStart is kept positive because it is used as a divisor in the step size when a
-            // varies.
-            radiusStart = Math.Max(1e-5, radiusStart); // best we can safely do
             if (rotationStart > rotationEnd)
             {
                 var tmp = rotationEnd; rotationEnd = rotationStart; rotationStart = tmp;
+                var tmpRadius = radiusEnd; radiusEnd = radiusStart; radiusStart = tmpRadius;
             }
+            // radiusStart is kept positive because it is used as a divisor in the step size when a
+            // varies.
+            radiusStart = Math.Max(1e-5, radiusStart); // best we can safely do
             // The angular step is at most 15 degrees, and is shortened so the arc length
             // radius*step stays within maxSegmentLength.
             double resDeg = 15.0;
