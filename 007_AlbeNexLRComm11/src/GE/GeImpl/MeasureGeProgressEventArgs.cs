@@ -79,6 +79,10 @@ namespace AlbeNex.LR.Comm11.GE.GeImpl
                     {
                         idxBeg = _idxs[_curTarget].Item1 + 1;
                         idxEnd = _idxs[_curTarget].Item2 + 1;
+                        if (pt.Index >= idxBeg && pt.Index < idxEnd)
+                        {
+                            ptsForTarget.Add(new ScanPoint(pt.Az, pt.El, pt.Range, pt.Quality, pt.Index - idxBeg + 1, pt.Velocity));
+                        }
                     }
                     else
                     {
