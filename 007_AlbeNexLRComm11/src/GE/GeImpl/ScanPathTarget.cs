@@ -111,7 +111,7 @@ namespace AlbeNex.LR.Comm11.GE.GeImpl
                         // segment.
                         _totalScanPoints += results.Last().ScanData.Count;
                         ScanData.Clear();
-                        _curScanIndex++;
+                        _curScanIndex = p.Index;
                     }
 
                     // The segment check runs before the quality test, so a low-quality point can
