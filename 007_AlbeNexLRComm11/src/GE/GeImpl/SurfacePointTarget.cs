@@ -98,8 +98,18 @@ internal class SurfacePointTarget : ITarget
 
         WriteFilteredPointsLog("LastSurfPtFilteredPoints.csv", points.ToCsv());
 
-        // If no point passes the filter, the Average calls here and on Quality below have nothing
-        // to average over, yet Success is still set to true.
+        // If no point passes the filter, a failed result is returned before any averaging.
+        if (points.Count == 0)
+        {
+            return new SurfacePointTargetResult
+            {
+                Success = false,
+                TargetName = Name,
+                TargetGuid = Guid,
+                ScanData = points,
+            };
+        }
+
         var pointCenter = points.Select(s => new Vector3D(new AzElRange(s.Az, s.El, s.Range))).Average();
 
         var result = new SurfacePointTargetResult
