@@ -26,7 +26,6 @@ namespace AlbeNex.LR.Comm11.GE.GeImpl
         /// <value>
         /// The measured cylinder axis.
         /// </value>
-        [LinearValue]
         [GeApiOutputGeometry("Axis")]
         public Vector3D MeasuredCylinderAxis { get; set; }
 
