@@ -165,7 +165,7 @@ namespace AlbeNex.LR.Comm11.Messaging
                             throw new EndOfStreamException("Connection closed by remote host");
                         num2 += read;
                     }
-                    OnStreamData?.Invoke(fifoStreamHeader, MemoryMarshal.Cast<byte, int>(spanBufferData));
+                    OnStreamData?.Invoke(fifoStreamHeader, MemoryMarshal.Cast<byte, int>(spanBufferData[..raw_count]));
                 }
             }
             catch (Exception ex)
@@ -187,6 +187,7 @@ namespace AlbeNex.LR.Comm11.Messaging
         public void Dispose()
         {
             // comm cleanup
+            Stop();
             TcpClient?.Dispose();
             NetStream?.Dispose();
             EventStreamStarted.Dispose();
