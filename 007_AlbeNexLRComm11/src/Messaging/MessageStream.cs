@@ -160,6 +160,11 @@ namespace AlbeNex.LR.Comm11.Messaging
             // comm cleanup
             TcpClient?.Dispose();
             NetStream?.Dispose();
+            var worker = WorkerThread;
+            if (worker is { IsAlive: true } && Thread.CurrentThread != worker)
+            {
+                worker.Join();
+            }
             EventStreamStarted.Dispose();
             EventStreamStopped.Dispose();
         }
