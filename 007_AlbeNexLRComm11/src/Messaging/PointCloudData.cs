@@ -80,9 +80,8 @@ ref struct PointCloudData
     public double Range(int index) => Geom11.Range.FixedToRg(BinaryPrimitives.ReadUInt32LittleEndian(Buffer.Slice(index * PointSize + BeamSize, 4)));
     public void SetRange(int index, double range)
     {
-        // The range is truncated to an unsigned integer before conversion, so fractions are lost
-        // and negative values do not survive the cast.
-        UInt32 cnt = Geom11.Range.RgToFixed((UInt32)range);
+        // The range is passed to the fixed-point conversion as a double, keeping its fraction.
+        UInt32 cnt = Geom11.Range.RgToFixed(range);
         BinaryPrimitives.WriteUInt32LittleEndian(Buffer.Slice(index * PointSize + BeamSize, 4), cnt);
     }
 
