@@ -406,6 +406,7 @@ namespace AlbeNex.LR.Comm11.Operations
                 if (_backsightMeasurementFailed)
                 {
                     await LogCsvAsync(_flipTestStatus);
+                    _backsightMeasurementFailed = false;
                 }
 
                 if (_frontSightPos.IsValid())
