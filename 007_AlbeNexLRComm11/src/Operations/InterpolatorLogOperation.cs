@@ -52,6 +52,7 @@ namespace AlbeNex.LR.Comm11.Operations
         
         public async Task ExecuteAsync()
         {
+            bool started = false;
             try
             {
                 var log = LogManager.GetLogger();
@@ -64,6 +65,7 @@ namespace AlbeNex.LR.Comm11.Operations
                 else
                 {
                     Running = true;
+                    started = true;
                     // Emptying the list makes the next interpolator packet take the setup path, so
                     // each run gets its own file and header.
                     _keysReceived.Clear();
@@ -86,10 +88,13 @@ namespace AlbeNex.LR.Comm11.Operations
             }
             finally
             {
-                Controller.OnTelemetryData -= Controller_OnTelemetryData;
-                // Also reached on the early return when a run is already active, so a second
-                // caller clears the flag while the first run is still logging.
-                Running = false;
+                // Also reached on the early return when a run is already active; only the caller
+                // that started the run unsubscribes and clears the flag.
+                if (started)
+                {
+                    Controller.OnTelemetryData -= Controller_OnTelemetryData;
+                    Running = false;
+                }
             }
         }
 
