@@ -448,6 +448,7 @@ namespace AlbeNex.LR.Comm11.Operations
                             }
                             else
                             {
+                                _successfulSelfTest = false;
                                 RaiseProgressEvent($"Failed to apply mirror offset.", LogLevel.Error);
                             }
                         }
@@ -522,9 +523,9 @@ namespace AlbeNex.LR.Comm11.Operations
 
                     _selfTestStatus.SelfTestRunning = false;
 
-                    // Success is checked first, so a run that passed reads as completed even if a
-                    // stop flag is set.
-                    string logString = _successfulSelfTest ? "Self test completed successfully." : StopRequested ? "Self test was stopped." : "Self test did not complete successfully.";
+                    // The recorded result is checked first, so the message matches
+                    // SelfTestSuccessful.
+                    string logString = _selfTestStatus.SelfTestSuccessful ? "Self test completed successfully." : StopRequested ? "Self test was stopped." : "Self test did not complete successfully.";
 
                     RaiseProgressEvent(logString);
 
