@@ -192,6 +192,9 @@ namespace AlbeNex.LR.Comm11.Operations
                 try
                 {
                     LogFileFull = false;
+                    NumPointsLogged = 0;
+                    NumBytesLogged = 0;
+                    _pointsSinceAveragedLog = 0;
 
                     // Set without the lock since IsRunning is still false here.
                     _timeStop = DateTime.MinValue;
