@@ -127,7 +127,15 @@ internal class NetworkSettings
     {
         if (root == null || !root.HasDataItem(key))
             return string.Empty;
-        return root.GetDataItem(key);
+        try
+        {
+            // A key holding a JSON null makes the lookup throw, which gives an empty string.
+            return root.GetDataItem(key);
+        }
+        catch
+        {
+            return string.Empty;
+        }
     }
 
     private static bool GetBoolItem(JObject? root, string key, bool emptyResult)
