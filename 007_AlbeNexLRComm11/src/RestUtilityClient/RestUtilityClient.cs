@@ -422,6 +422,11 @@ namespace AlbeNex.LR.Comm11.RestUtilityClient
                     await Task.Delay(1000, cancellationToken);
                 }
 
+                if (res.Item2)
+                {
+                    return new StatusReply(false, res.Item3);
+                }
+
                 // The controller is expected to drop off the network while it applies firmware.
                 // Poll reports that as finished with the message "DISCONNECTED", and the code then
                 // waits up to 75 seconds for it to answer again.
@@ -476,6 +481,11 @@ namespace AlbeNex.LR.Comm11.RestUtilityClient
                 {
                     res = await Poll(ipAddress, id, start);
                     await Task.Delay(1000, cancellationToken);
+                }
+
+                if (res.Item2)
+                {
+                    return new StatusReply(false, res.Item3);
                 }
 
                 var connected = await WaitForReply(ipAddress, 75.0);
