@@ -299,7 +299,7 @@ namespace LRFirmwareInstall
       catch (Exception ex)
       {
         WriteLine("Restore failed. Error was:");
-        WriteLine(MError.GetFullMessage(ex));
+        WriteLine("{0}", MError.GetFullMessage(ex));
       }
       finally
       {
