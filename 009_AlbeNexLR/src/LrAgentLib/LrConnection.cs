@@ -739,12 +739,13 @@ namespace AlbeNex.LR.LrAgentLib
                 LogManager.GetLogger().Info("OperationCanceledException");
                 SendCommandResponseMessage("Cancelled");
                 // Cancellation is rethrown so gRPC sees the call cancelled; other errors are
-                // reported only as a message and the call completes normally.
+                // reported as a message and then rethrown so the call fails.
                 throw;
             }
             catch (Exception exc)
             {
                 SendCommandResponseMessage($"Error: {exc.Message} ({sw.Elapsed.TotalMilliseconds:F3}ms )");
+                throw;
             }
         }
 
