@@ -74,9 +74,9 @@ namespace AlbeNex.LR.Core5
             if (!bUpdate)
             {
                 int nNoOfClassified = 0;
-                // This counts the run of front sights that follows the first entry. The count is
+                // This counts the run of front sights at the start of the list. The count is
                 // used as the index offset from a front sight to its back sight.
-                for (i = 1; i < nSize; i++)
+                for (i = 0; i < nSize; i++)
                 { //nNoOfClassified is the number of points which is not used
                     if (pVec[i].TargetType == TargetType.NULL || pVec[i].FrontSite == false)
                         break;
