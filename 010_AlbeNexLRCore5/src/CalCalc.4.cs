@@ -17,10 +17,10 @@ namespace AlbeNex.LR.Core5
       int n1_vx, n2_vx;
       double sze, sz1, sz2, svz, w;
       double x1, y1, z1, x2, y2, z2;
-      double[] vz1 = new double[4];
-      double[] vz2 = new double[4];
-      double[] x = new double[nCountViews * 4];
-      double[] y = new double[nCountViews * 4];
+      double[] vz1 = new double[6];
+      double[] vz2 = new double[6];
+      double[] x = new double[nCountViews * 6];
+      double[] y = new double[nCountViews * 6];
       double err = -1000;
       double elc0 = m.dEl_ElC;
 
@@ -110,8 +110,15 @@ namespace AlbeNex.LR.Core5
         nsiz = nCountViews - 3;
       // Least-squares slope through the origin: dEl_ElC = -R2D * mean(x*y) / mean(y*y), converted
       // from radians to degrees. For example, mean(x*y) = 2e-4 and mean(y*y) = 1e-2 give -R2D *
-      // 0.02, about -1.146 degrees. When ixeq is zero, both averages cover no samples.
-      m.dEl_ElC = -R2D * AverageProduct(x, y, 0, ixeq) / AverageProduct(y, y, 0, ixeq);
+      // 0.02, about -1.146 degrees. When there are no samples, or mean(y*y) is zero, the previous
+      // value is kept and the status marks it as not converged.
+      if (ixeq > 0 && AverageProduct(y, y, 0, ixeq) > 0)
+        m.dEl_ElC = -R2D * AverageProduct(x, y, 0, ixeq) / AverageProduct(y, y, 0, ixeq);
+      else
+      {
+        m.dEl_ElC = elc0;
+        nstat = 27;
+      }
       // Status 27 means the correction moved by more than R2D * DANTH / 50 from its previous
       // value, so it has not yet converged. A non-zero nstat also suppresses demotion.
       if (System.Math.Abs(m.dEl_ElC - elc0) > R2D * DANTH / 50)
