@@ -74,6 +74,7 @@ namespace AlbeNex.LR.Core5
 			if (nUsedCnt < 10)
 			{
 				nCode = 3;
+				tMapperLocal.dD1 = currentinstrumentconst[0];
 			}
 			else
 			{
@@ -641,6 +642,7 @@ namespace AlbeNex.LR.Core5
 			pVecOut[0] = new CalDriveFileMeasurement(objporq[0]);
 			pVecOut[1] = new CalDriveFileMeasurement(objporq[1]);
 			countit = 0;
+			int codeerror1 = codeerror;
 			codeerror = AverageVectorArray(objporq, pVecOut2, 2, clen2 / 2, std);
 			if (codeerror == 0)
 			{
@@ -658,6 +660,7 @@ namespace AlbeNex.LR.Core5
 			}
 			pVecOut[2] = new CalDriveFileMeasurement(objporq[0]);
 			pVecOut[3] = new CalDriveFileMeasurement(objporq[1]);
+			codeerror += codeerror1;
 			// Readings left at exactly 50 are restored to 60 so they count as usable again.
 			for (int i = 0; i < clen1; i++)
 			{
