@@ -175,13 +175,13 @@ namespace AlbeNex.LR.Core5
             //BS IB
             StdInterball(pVecSBE, nCountViews, false, pCompOut, 0);
 
-            StdInterball(pVecSBE, nCountViews, true, pCompOut, 1);
+            int nRetInsideFOut = StdInterball(pVecSBE, nCountViews, true, pCompOut, 1);
 
             StdInterball(pVecSBE, nCountViews, false, pCompOut, 1);
 
             // m_dStdInside_f_out is read only after the front-site pass with nFlagUpdate 1 above.
             // If that pass found no usable pair it returns 29 and leaves the field as it was.
-            if (pCompOut.m_dStdInside_f_out > 2 * DRTH)
+            if ((nRetInsideFOut == 0) && (pCompOut.m_dStdInside_f_out > 2 * DRTH))
             {
                 if (nConf <= mConfTH)
                     nConf--;
@@ -189,7 +189,7 @@ namespace AlbeNex.LR.Core5
                     nConf = mConfTH;
             }
 
-            if (nConf > mConfTH)
+            if ((nRetInsideFOut == 0) && (nConf > mConfTH))
             {
                 if (pCompOut.m_dStdInside_f_out > DRTH0)
                     nConf = nConf +
