@@ -539,6 +539,9 @@ namespace AlbeNex.LR.Core5
                     c.Calibrate(true, Mapper);
             }
 
+            if (ResPoints.Count == 0)
+                return;
+
             AsiPoint3DCollection truths = new AsiPoint3DCollection();
             // The first group's calibrated points seed the truths, so every group is matched to
             // them by index and must have no more points than the first.
