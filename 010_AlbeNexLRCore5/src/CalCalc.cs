@@ -1320,7 +1320,15 @@ namespace AlbeNex.LR.Core5
 
                 }
 
-                if (nif != 0) break;
+                if (nif != 0)
+
+                {
+
+                    nerr = nif;
+
+                    break;
+
+                }
 
                 pMap.CopyFrom(pReallyGood); // this is a brutal way of ensuring valid readings
 
@@ -1536,6 +1544,8 @@ namespace AlbeNex.LR.Core5
 
 
                 nerr = ClassifyIBPairs(pVecFS, ijijc, nCountFrontViews);
+
+                if (nerr > 0) break; // Front site indexing fails
 
 
 
