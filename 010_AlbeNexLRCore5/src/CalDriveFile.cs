@@ -80,7 +80,9 @@ namespace AlbeNex.LR.Core5
 
             // The units line always says meters while values are written without applying
             // _rConversion, so saved coordinates and ranges come out in internal units.
-            sw.WriteLine("transform = 0. 0. 0. 0. 0. 0.");
+            sw.WriteLine(String.Format(CultureInfo.InvariantCulture, "transform = {0:R} {1:R} {2:R} {3:R} {4:R} {5:R}",
+                _transform.Origin.X, _transform.Origin.Y, _transform.Origin.Z,
+                _transform.Matrix.Alpha, _transform.Matrix.Beta, _transform.Matrix.Gamma));
             sw.WriteLine("units = meters");
             sw.WriteLine("columns = TargetName TargetType Confidence X Y Z Xnom Ynom Znom Range Az El SearchRadius");
             sw.WriteLine("*                  1           2         3 4 5 6    7    8    9    10 11 12           13");
@@ -101,9 +103,8 @@ namespace AlbeNex.LR.Core5
 
                 AsiPoint3D p = cdfm.AER.ToAsiPoint3D();
                 // Positions are stored in instrument coordinates and written back through the
-                // inverse transform, so the X, Y, Z columns are in the file's frame. The transform
-                // header line is always zeros, so a file reloaded from this output pairs those
-                // coordinates with an identity transform.
+                // inverse transform, so the X, Y, Z columns are in the file's frame, the frame of
+                // the transform header line.
                 AsiPoint3D p1 = this.Transform.InverseMultiply(p);
 
 
@@ -196,9 +197,9 @@ namespace AlbeNex.LR.Core5
             // those empty entries itself.
             string[] strLine = strTmp.Split(new char[] { ' ', '\t' });
 
-            // Split always returns at least one element, so a blank line reaches the switch as an
-            // empty keyword and goes to ParseMeasurement, which throws because it finds no fields.
-            if (strLine.Length == 0)
+            // Split always returns at least one element, so blank or whitespace-only lines are
+            // skipped here before they reach the switch.
+            if (strLine.Length == 0 || strTmp.Trim().Length == 0)
                 return;
 
             switch (strLine[0].ToLower())
@@ -403,6 +404,7 @@ namespace AlbeNex.LR.Core5
             Measurements.Clear();
             if (xr.NodeType == XmlNodeType.Element && xr.Name == "Measurements")
             {
+                bool bEmpty = xr.IsEmptyElement;
                 xr.Read();
                 // Each measurement's XmlDeserialize is expected to consume its own element,
                 // otherwise this loop would never advance.
@@ -414,7 +416,8 @@ namespace AlbeNex.LR.Core5
                     cdfm.XmlDeserialize(xr);
                     Measurements.Add(cdfm);
                 }
-                xr.ReadEndElement();
+                if (!bEmpty)
+                    xr.ReadEndElement();
             }
 
             xr.ReadEndElement();
