@@ -1081,7 +1081,7 @@ namespace AlbeNex.LR.Core5
 		private long ToUnixTime(DateTime date)
 		{
 			DateTime originTime = new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc);
-			return Convert.ToInt64((date - originTime).TotalSeconds);
+			return Convert.ToInt64((date.ToUniversalTime() - originTime).TotalSeconds);
 		}
 		#endregion 
 	}
