@@ -251,9 +251,9 @@ namespace AlbeNex.LR.Core5
             // Works on a copy, so the caller's measurement is not changed by Calibrate.
             CalDriveFileMeasurement lUnC = new CalDriveFileMeasurement(unCompensated as CalDriveFileMeasurement);
             lUnC.Calibrate(_modifiedConfig);
-            // Applies the inverse of the corrected view pose, which maps the calibrated point out
+            // Applies the corrected view pose, which maps the calibrated point out
             // of that view's frame.
-            AsiPoint3D lC = matrix.InverseMultiply(lUnC.Point);
+            AsiPoint3D lC = matrix.Multiply(lUnC.Point);
 
             return lC;
         }
