@@ -134,7 +134,16 @@ namespace AlbeNex.LR.Core5
             while (!foundSolution)
             {
                 if (tempCollection2.Count <= 0)
+                {
+                    foreach (SolvingParameter param in tempCollection)
+                    {
+                        param.ToBeSolved = toAdd.Contains(param);
+                    }
+                    double metricFactorEnd;
+                    double distEnd;
+                    SolveSolution(controlPtList, parameters, null, out metricFactorEnd, out distEnd);
                     break;
+                }
                 // Resets every non-view parameter to only the accepted set before each round, so
                 // candidates are each tested on top of exactly the terms already chosen.
                 foreach (SolvingParameter param in tempCollection)
