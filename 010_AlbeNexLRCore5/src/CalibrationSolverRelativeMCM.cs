@@ -320,6 +320,12 @@ namespace AlbeNex.LR.Core5
                             else
                             {
                                 allFound = true;
+                                foreach (SolvingParameter s in solvesNonView)
+                                {
+                                    s.ToBeSolved = setSolved.Contains(s);
+                                }
+                                double ls, rmsValue;
+                                SolveSolution(nbPoints, controlPtList, parameters, null, out ls, out rmsValue);
                             }
                         }
                     }
