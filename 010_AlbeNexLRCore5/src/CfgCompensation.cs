@@ -57,11 +57,10 @@ namespace AlbeNex.LR.Core5
                 ret.RefArmQualityThreshold = SafeParseDouble(this["Self test constants", "RefArmQualityThreshold"]);
                 ret.OffsetDeltaThreshold = SafeParseDouble(this["Self test constants", "MirrorOffsetThreshold"]);
                 string str = this["Hardware", "FiberLengths"];
-                // If FiberLengths has no comma, IndexOf returns -1 and Substring throws, so the
-                // getter requires at least two comma-separated entries. A null value from the
-                // store would throw as well.
+                // If FiberLengths has no comma, IndexOf returns -1 and the whole string is the
+                // single entry. A null value from the store would throw.
                 int cmaIdx = str.IndexOf(',');
-                ret.RefArmNominal = SafeParseDouble(str.Substring(0, cmaIdx));
+                ret.RefArmNominal = SafeParseDouble(cmaIdx < 0 ? str : str.Substring(0, cmaIdx));
                 ret.MirrorOffset = SafeParseDouble(this["Self test constants", "CurrentMirrorOffset"]);
 
                 return ret;
