@@ -428,6 +428,7 @@ namespace AlbeNex.LR.Core5 {
 		internal void Clear() {
 			_dictEntries.Clear();
 			_listEntries.Clear();
+			_entriesToOutput.Clear();
 		}
 
 		public bool FromString(string str) {
@@ -483,7 +484,11 @@ namespace AlbeNex.LR.Core5 {
 				//Split up the line into the three fields
 
 				int i = strLine.IndexOfAny(splitter);
-				// A line with no space or tab gives i of -1, and Substring then throws.
+				// A line with no space or tab gives i of -1 and is recorded as a parsing error.
+				if (i < 0) {
+					AddError("No value separator found: " + strLine);
+					continue;
+				}
 				string strEntry = strLine.Substring(0, i);
 				string strValue = strLine.Substring(i);
 				strValue = strValue.Trim();
