@@ -48,14 +48,14 @@ namespace AlbeNex.LR.Core5
 
             cfg.LoadEntity("Oblivion Parms", "MinOblQualDiff", "", "Minimum oblivion quality dropoff (dB)", typeof(Double), CfgGeneric.CfgEntry.doubleType.Unknown);
             // MaxCandidateDist and MinStepDist are described as distances and pass
-            // ConfigValueType.Small, but their unit kind is Unknown rather than Linear.
-            cfg.LoadEntity("Oblivion Parms", "MaxCandidateDist", "", "Maximum candidate distance (distance)", typeof(Double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Small);
+            // ConfigValueType.Small with the Linear unit kind.
+            cfg.LoadEntity("Oblivion Parms", "MaxCandidateDist", "", "Maximum candidate distance (distance)", typeof(Double), CfgGeneric.CfgEntry.doubleType.Linear, false, true, AlbeNex.LR.Core.ConfigValueType.Small);
             cfg.LoadEntity("Oblivion Parms", "MinQualTol", "", "Minimum quality tolerance)", typeof(Double), CfgGeneric.CfgEntry.doubleType.Unknown);
             cfg.LoadEntity("Oblivion Parms", "RequiredDropOff", "", "Required dropoff", typeof(Double), CfgGeneric.CfgEntry.doubleType.Unknown);
             cfg.LoadEntity("Oblivion Parms", "MaxOblRatio", "", "Maximum oblivion ration", typeof(Double), CfgGeneric.CfgEntry.doubleType.Unknown);
 
             cfg.LoadEntity("Step Parms", "MinStepQual", "", "Minimum step quality", typeof(Double), CfgGeneric.CfgEntry.doubleType.Unknown);
-            cfg.LoadEntity("Step Parms", "MinStepDist", "", "Minimum step distance (distance)", typeof(Double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Small);
+            cfg.LoadEntity("Step Parms", "MinStepDist", "", "Minimum step distance (distance)", typeof(Double), CfgGeneric.CfgEntry.doubleType.Linear, false, true, AlbeNex.LR.Core.ConfigValueType.Small);
             cfg.LoadEntity("Step Parms", "MinPeak2Ratio", "", "Minimum peak to ratio", typeof(Double), CfgGeneric.CfgEntry.doubleType.Unknown);
 
             // The Debug group gets WriteFiles here, on top of the shared entries that
