@@ -529,7 +529,7 @@ namespace AlbeNex.LR.MathLib
                 foreach (AsiPoint3D pt in this)
                 {
                     // "R" round-trip format so the dumped values read back to the same doubles.
-                    sw.WriteLine("{0:R},{1:R},{2:R}", pt.X, pt.Y, pt.Z);
+                    sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0:R},{1:R},{2:R}", pt.X, pt.Y, pt.Z));
                 }
                 sw.Close();
             }
