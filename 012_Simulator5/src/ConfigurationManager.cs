@@ -59,7 +59,7 @@ namespace Simulator5
 			_cfgList.Add( new ConfigObject( new ConfigId( ConfigType.Waveform, "waveform" ),
 							 LoadWaveform(), "waveform.cfg" ) );
 			_cfgList.Add( new ConfigObject( new ConfigId( ConfigType.WaveformDdcParms, "waveform" ),
-							 LoadWaveformDdcParms(), "ddc-96.cfg" ) );
+							 LoadWaveformDdcParms(), "ddc-24.cfg" ) );
 			_cfgList.Add( new ConfigObject( new ConfigId( ConfigType.Linearization, "waveform" ),
 							 LoadLinearization(), "lin.cfg" ) );
 			_cfgList.Add( new ConfigObject( new ConfigId( ConfigType.Camera, "camera" ),
@@ -310,7 +310,7 @@ namespace Simulator5
 
 			foreach ( string file in fileList )
 			{
-				ConfigType currentCfgType = ConfigTypeFromFilename( Path.GetFileName( file ) );
+				ConfigType currentCfgType = Path.GetFileName( file ) == "netserver.cfg" ? ConfigType.NetServer : ConfigType.Unknown;
 				if ( currentCfgType == ConfigType.NetServer )
 				{
 					try
@@ -493,7 +493,7 @@ namespace Simulator5
 				using ( StreamReader sr = new StreamReader( args.FileName ) )
 				{
 					string strCfg = sr.ReadToEnd();
-					ConfigType currentCfgType = ConfigTypeFromFilename( Path.GetFileName( args.StoreName ) );
+					ConfigType currentCfgType = Path.GetFileName( args.StoreName ) == "netserver.cfg" ? ConfigType.NetServer : ConfigType.Unknown;
 					if ( currentCfgType == ConfigType.NetServer )
 					{
 						CfgGeneric cfg = new CfgGeneric( currentCfgType, _ver );
