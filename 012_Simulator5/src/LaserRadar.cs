@@ -322,13 +322,15 @@ namespace Simulator5
 
             CfgGeneric linearizationCfg = _configMgr.GetConfigObj(ConfigType.Dynamics);
             // Config values override the defaults. LinValueThreshold is scaled by 0.001.
-            Double.TryParse(linearizationCfg["Linearization", "ErrorCriterion"], out acceptableError);
+            double parsedError;
+            if (Double.TryParse(linearizationCfg["Linearization", "ErrorCriterion"], out parsedError)) acceptableError = parsedError;
             if (Double.TryParse(linearizationCfg["Linearization", "LinValueThreshold"], out acceptableMaxDev))
             {
                 acceptableMaxDev *= 0.001;
             }
-            Int32.TryParse(linearizationCfg["Linearization", "InTolIterations"], out minIterations);
-            Int32.TryParse(linearizationCfg["Linearization", "MaxIterations"], out maxIterations);
+            int parsedIterations;
+            if (Int32.TryParse(linearizationCfg["Linearization", "InTolIterations"], out parsedIterations)) minIterations = parsedIterations;
+            if (Int32.TryParse(linearizationCfg["Linearization", "MaxIterations"], out parsedIterations)) maxIterations = parsedIterations;
 
             // Half-threshold steps make the simulated values converge to below the threshold. The
             // fail option doubles them so the values settle above it and never count as in
@@ -649,6 +651,7 @@ namespace Simulator5
                 // check if we are suppose to stop
                 if (_stopRequest)
                 {
+                    _stopRequest = false;
                     break;
                 }
                 // The vector array is reused as a batch buffer. Slot i % backgroundSize is
@@ -953,7 +956,7 @@ namespace Simulator5
 
             // This is how many spacing steps fit in half of the unit distance. For example, with
             // spacing 0.2 it is floor(2.5) = 2.
-            int holeThreshold = (int)Math.Floor(distance / 2 / maxTapeSpacing);
+            int holeThreshold = Math.Max(1, (int)Math.Floor(distance / 2 / maxTapeSpacing));
 
             int i = 0;
             int direction = 1;
