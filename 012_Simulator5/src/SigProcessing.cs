@@ -71,9 +71,12 @@ namespace Simulator5
                     var s = cfg[section, "Mixing_frequencies"].Split(new char[] { });
                     // A token that fails to parse still overwrites the field with zero, because
                     // out parameters are always assigned.
-                    double.TryParse(s[0], out _mixFreq[0]);
-                    double.TryParse(s[1], out _mixFreq[1]);
-                    double.TryParse(s[2], out _mixFreq[2]);
+                    double.TryParse(s[0], NumberStyles.Float | NumberStyles.AllowThousands,
+                        CultureInfo.InvariantCulture, out _mixFreq[0]);
+                    double.TryParse(s[1], NumberStyles.Float | NumberStyles.AllowThousands,
+                        CultureInfo.InvariantCulture, out _mixFreq[1]);
+                    double.TryParse(s[2], NumberStyles.Float | NumberStyles.AllowThousands,
+                        CultureInfo.InvariantCulture, out _mixFreq[2]);
                     s = cfg[section, "A_D_sources"].Split(new char[] { });
                     int.TryParse(s[0], out _loSource[0]);
                     int.TryParse(s[1], out _loSource[1]);
