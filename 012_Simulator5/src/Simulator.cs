@@ -136,7 +136,17 @@ namespace Simulator5
 			
 			bool sent = _server.Send(clrTxn.ToBytes());
 			this.FireTransactionUpdate(clrTxn.TransID, sent, clrTxn.ClrCode, "Sent");
-			_updater.Change(2000, _updateRate);
+			System.Threading.Timer updater = _updater;
+			if (updater != null && sender != null)
+			{
+				try
+				{
+					updater.Change(2000, _updateRate);
+				}
+				catch (ObjectDisposedException)
+				{
+				}
+			}
 		}
 		
 		// --- Position
@@ -161,6 +171,9 @@ namespace Simulator5
 		private void _server_OnServerConnect(object sender, SimComm.ServerConnectArgs e)
 		{
 			_disconnectCallback = e.DisconnectCallback;
+			_bufferPos = 0;
+			_auxByteCount = 0;
+			_state = State.ReadingTxn;
 			e.SocketRcvWorker.BeginReceive(_txnBuffer, 0, ClrTransaction.c_nBinarySize, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), e.SocketRcvWorker);
 
 			// Send connection response
@@ -198,7 +211,8 @@ namespace Simulator5
 				// State machine: start by reading the transaction
 				if (_state == State.ReadingTxn)
 				{
-					_bufferPos += SocketRcvWorker.EndReceive(ar);
+					int bytesRead = SocketRcvWorker.EndReceive(ar);
+					_bufferPos += bytesRead;
 
 					// When 144 bytes are read the state can change to reading aux data or the transaction is processed and waits for the next
 					if (_bufferPos == ClrTransaction.c_nBinarySize)
@@ -228,7 +242,7 @@ namespace Simulator5
 					}
 
 					// No bytes indicates disconnection
-					else if (_bufferPos == 0)
+					else if (bytesRead == 0)
 					{
 						_disconnectCallback();
 						_host.SetAvailability(true);
@@ -251,7 +265,11 @@ namespace Simulator5
 				// Reading transaction/auxilary
 				else if (_state == State.ReadingAux)
 				{
-					_bufferPos += SocketRcvWorker.EndReceive(ar);
+					int bytesRead = SocketRcvWorker.EndReceive(ar);
+					// No bytes indicates disconnection
+					if (bytesRead == 0)
+						throw new System.Net.Sockets.SocketException((int)System.Net.Sockets.SocketError.ConnectionReset);
+					_bufferPos += bytesRead;
 
 					// When the byte count is read, state can change to reading aux data or the transaction is processed and waits for the next
 					if (_bufferPos == ClrTransaction.c_nBinarySize + _auxByteCount)
