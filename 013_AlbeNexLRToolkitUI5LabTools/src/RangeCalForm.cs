@@ -215,7 +215,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
             try
             {
                 AsiStat rangeStat, frequencyStat, qualityStat;
-                GetMeasurementStats(measurements, out rangeStat, out frequencyStat, out qualityStat);
+                bool valid = GetMeasurementStats(measurements, out rangeStat, out frequencyStat, out qualityStat);
                 double frequency = frequencyStat.Mean;
                 // On scanners before G3Tracker the frequency is negated when the mean range is
                 // below the LO length, so readings on either side of the LO keep one sign
@@ -226,7 +226,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
                 // Measurement LO numbers are 1-based and LONum is 0-based, so LO 1 maps to ELO1.
                 LONum lo = (LONum)(measurements[0].LO - 1);
                 result.Record(lo, interferometer, frequency, rangeStat.Mean,
-                    qualityStat.Mean, rangeStat.StandardDeviation, true, DateTime.Now);
+                    qualityStat.Mean, rangeStat.StandardDeviation, valid, DateTime.Now);
             }
             catch (Exception exception)
             {
@@ -796,7 +796,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 
             do
             {
-                if (nRejected >= nMaxReject)
+                if (nRejected > nMaxReject)
                 {
                     MError.Throw("CannotFitLineWithOnePoint");    
                 }
@@ -966,7 +966,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 
             do
             {
-                if (nRejected >= nMaxReject)
+                if (nRejected > nMaxReject)
                 {
                     MError.Throw("CannotFitLineWithOnePoint");
                 }
@@ -1052,7 +1052,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
                 return false;
 
             // check total range measured is over minimum
-            double min = _state.Measurements[0].GetRange();
+            double min = _state.Measurements[0].GetInterferometer();
             double max = min;
             for (int i = 1; i < _state.Measurements.Count; i++)
             {
