@@ -35,6 +35,8 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
         private int _interferometerMeasurementCount;
 
         private bool _stopRequested;
+        private bool _measuring;
+        private bool _closeAfterStop;
 
         private DialogResult _resultToReturn = DialogResult.Cancel;
         private bool _measurementsComplete;
@@ -215,6 +217,16 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 
         private void RangeCalSingleLOStepForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // While the measurement thread runs, ask it to stop, keep the dialog open and close it
+            // once the stop has ended the measuring (a run that completed instead stays open).
+            if (_measuring)
+            {
+                _stopRequested = true;
+                _closeAfterStop = true;
+                e.Cancel = true;
+                return;
+            }
+
             // Order matters. Clear the flag, then release the pause event so a blocked worker
             // wakes, sees the flag and exits. Without the release, the wait below never returns
             // while measuring.
@@ -304,6 +316,9 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
         private void SetMeasuring(bool measuring)
         {
             this.InterferometerUpdatesRunning = !measuring;
+            _measuring = measuring;
+            if (!measuring && _closeAfterStop && !_measurementsComplete)
+                BeginInvoke(new CloseHandler(CloseMe), DialogResult.Cancel);
 
             // Start is allowed only with no held measurements, and Discard only with some. In
             // automatic mode only Stop and Cancel can become enabled.
@@ -407,6 +422,8 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
                         // A Stop pressed while the failure box was open does not end the run after
                         // a retry.
                         _stopRequested = false;
+                        --retry;
+                        continue;
                     }
 
                     MeasurementProgressEventArgs progressArgs = new MeasurementProgressEventArgs(measurement, true);
