@@ -341,12 +341,14 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 							MeasurementFailureEventArgs failureArgs = new MeasurementFailureEventArgs(false, ex);
 							// Invoke waits for the operator's answer, which comes back through
 							// failureArgs.Cancel. On Retry the error is dismissed, the stop
-							// request is cleared and the loop carries on.
+							// request is cleared and the same measurement is attempted again.
 							this.Invoke(new EventHandler<MeasurementFailureEventArgs>(this.OnMeasurementFailure), this, failureArgs);
 							if (failureArgs.Cancel)
 								MError.Cascade("UserCancelledMeasurement", ex);
 							MError.Dismiss("User wishes to retry measurement", ex);
 							_stopRequested = false;
+							j--;
+							continue;
 						}
 
 						MeasurementProgressEventArgs successArgs = new MeasurementProgressEventArgs(m, onPrimary);
