@@ -432,12 +432,13 @@ namespace AlbeNex.LR.AriesClient.Core {
             // Don't call Disconnect because it uses nested lock; this lock is already held
             Thread.Sleep(10000);
             const int NUM_REBOOT_RETRIES = 20;
+            string address = _address;
             int i = 0;
             for(; i < NUM_REBOOT_RETRIES; i++) {
                 try {
                     _logger.Info($"After rail reboot, attempt {i}/20 to Connect...");
                     // Reuses the lock already held; Connect sets up a nested lock on it.
-                    if(Connect(_address, lck)) {
+                    if(Connect(address, lck)) {
                         break;
                     }
                 } catch(Exception ex) {
