@@ -257,13 +257,13 @@ namespace AlbeNex.LR.ToolkitUI10.Lab_Tools
                 if( 
                     config.HasEntry( "Focus", "EnableFocusConstantSlopes" ) &&
                     config[ "Focus", "EnableFocusConstantSlopes" ].ToLower() == "true" &&
-                    double.TryParse( config[ "Focus", "FocusConstantCalTemp" ], out double referenceTemp ) &&
-                    double.TryParse( config[ "Focus", "IrFocusConstSlope1" ], out double irSlope1 ) &&
-                    double.TryParse( config[ "Focus", "IrFocusConstSlope2" ], out double irSlope2 ) &&
-                    double.TryParse( config[ "Focus", "IrFocusConstSlope3" ], out double irSlope3 ) &&
-                    double.TryParse( config[ "Focus", "RedFocusConstSlope1" ], out double redSlope1 ) &&
-                    double.TryParse( config[ "Focus", "RedFocusConstSlope2" ], out double redSlope2 ) &&
-                    double.TryParse( config[ "Focus", "RedFocusConstSlope3" ], out double redSlope3 )
+                    double.TryParse( config[ "Focus", "FocusConstantCalTemp" ], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double referenceTemp ) &&
+                    double.TryParse( config[ "Focus", "IrFocusConstSlope1" ], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double irSlope1 ) &&
+                    double.TryParse( config[ "Focus", "IrFocusConstSlope2" ], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double irSlope2 ) &&
+                    double.TryParse( config[ "Focus", "IrFocusConstSlope3" ], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double irSlope3 ) &&
+                    double.TryParse( config[ "Focus", "RedFocusConstSlope1" ], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double redSlope1 ) &&
+                    double.TryParse( config[ "Focus", "RedFocusConstSlope2" ], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double redSlope2 ) &&
+                    double.TryParse( config[ "Focus", "RedFocusConstSlope3" ], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double redSlope3 )
                 )
                 {
                     GWComm comm = wrapper.GetEnvironment();
