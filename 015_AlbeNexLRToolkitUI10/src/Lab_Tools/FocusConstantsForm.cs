@@ -617,6 +617,12 @@ namespace AlbeNex.LR.ToolkitUI10.Lab_Tools
 
 		private void Controller_OnUpdateChart(object sender, ClrEventArgsTxn<Comm.ITxnClrChart> e)
 		{
+			if (InvokeRequired)
+			{
+				BeginInvoke((EventHandler<ClrEventArgsTxn<Comm.ITxnClrChart>>)Controller_OnUpdateChart, sender, e);
+				return;
+			}
+
 			if (e.Txn.Title == ChartInfo.ChartTitle(LRChart.Cone) ||
 				e.Txn.Title == ChartInfo.ChartTitle(LRChart.Spiral))
 			{
