@@ -104,13 +104,26 @@ namespace Simulator
 
         private void RcvCallAccept(IAsyncResult ar)
         {
-            _socketRcvWorker = _socketRcvListen.EndAccept(ar);
+            try
+            {
+                _socketRcvWorker = _socketRcvListen.EndAccept(ar);
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
             if (OnServerConnect != null) OnServerConnect(this, new ServerConnectArgs(DisconnectCallback, _socketRcvWorker));
         }
 
         private void SndCallAccept(IAsyncResult ar)
         {
-            _socketSndWorker = _socketSndListen.EndAccept(ar);
+            try
+            {
+                _socketSndWorker = _socketSndListen.EndAccept(ar);
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
 
         public bool Send(byte[] bytes)
@@ -184,7 +197,14 @@ namespace Simulator
                     // without.
                     _socketSndWorker.Disconnect(true);
                 }
+            }
+            catch (Exception ex)
+            {
+                _log.ErrorFormat("DisconnectCallback Exception: " + ex.Message);
+            }
 
+            try
+            {
                 //When the connection drops, restart scanning for connections
                 _socketRcvListen.BeginAccept(RcvCallAccept, null);
                 _socketSndListen.BeginAccept(SndCallAccept, null);
@@ -200,6 +220,9 @@ namespace Simulator
 
             _socketSndWorker.Close();
             _socketSndWorker = null;
+
+            if (_socketRcvListen != null) _socketRcvListen.Close();
+            if (_socketSndListen != null) _socketSndListen.Close();
         }
     }
 
