@@ -135,9 +135,10 @@ namespace Simulator
 
         public static void DeleteInternalFiles()
         {
-            // Only the G2 and G3 folders are cleared; the G4 folder is left alone.
+            // The G2, G3 and G4 folders are cleared.
             DeleteFiles(InternalG2SettingsFolder);
             DeleteFiles(InternalG3SettingsFolder);
+            DeleteFiles(InternalG4SettingsFolder);
         }
 
         private static void DeleteFiles(string directory)
