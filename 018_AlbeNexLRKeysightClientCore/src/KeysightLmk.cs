@@ -631,6 +631,7 @@ namespace AlbeNex.LR.KeysightClient.Core
             {
                 _errors.Add(ErrorString(res));
                 _errors.Add("Error when Initializing 10887 Board\n - Aborting Program.\n");
+                aLsrCalPcalClose(boxHandles[index], _pCalSlot);
                 return InvalidHandleValue;
             }
             // The value is in microseconds, so 60000 is 60 ms. The library takes it as a 64-bit
@@ -640,6 +641,7 @@ namespace AlbeNex.LR.KeysightClient.Core
             {
                 _errors.Add(ErrorString(res));
                 _errors.Add("Error when Setting Timeout\n - Aborting Program.\n");
+                aLsrCalPcalClose(boxHandles[index], _pCalSlot);
                 return InvalidHandleValue;
             }
 
@@ -650,6 +652,7 @@ namespace AlbeNex.LR.KeysightClient.Core
             {
                 _errors.Add(ErrorString(res));
                 _errors.Add("Error when Setting Dead Path\n - Aborting Program.\n");
+                aLsrCalPcalClose(boxHandles[index], _pCalSlot);
                 return InvalidHandleValue;
             }
 
@@ -659,6 +662,7 @@ namespace AlbeNex.LR.KeysightClient.Core
             {
                 _errors.Add(ErrorString(res));
                 _errors.Add("Error when Setting Trigger Modes\n - Aborting Program.\n");
+                aLsrCalPcalClose(boxHandles[index], _pCalSlot);
                 return InvalidHandleValue;
             }
 
