@@ -3012,6 +3012,8 @@ namespace AlbeNex.LR.UI11.AlbeNex_LR_UI11_XamlTypeInfo
                     XamlUserType owner = (XamlUserType)GetXamlTypeByName("AlbeNex.LR.UI11.Video.Controls.VideoCrosshairControl");
                     XamlMember member = new XamlMember(this, "CrosshairImage", "AlbeNex.LR.UI11.Video.VideoCrosshairImage");
                     member.SetIsDependencyProperty();
+                    member.Getter = (instance) => ((global::AlbeNex.LR.UI11.Video.Controls.VideoCrosshairControl)instance).CrosshairImage;
+                    member.Setter = (instance, Value) => ((global::AlbeNex.LR.UI11.Video.Controls.VideoCrosshairControl)instance).CrosshairImage = (global::AlbeNex.LR.UI11.Video.VideoCrosshairImage)Value;
                     xamlMember = member;
                     break;
                 }
