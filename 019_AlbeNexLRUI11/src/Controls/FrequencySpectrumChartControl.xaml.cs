@@ -38,7 +38,7 @@ internal sealed partial class FrequencySpectrumChartControl
     private readonly double[] _yAxisHistoricalLimits = [double.MaxValue, double.MinValue];
 
     public static readonly DependencyProperty SpectrumProperty =
-        DependencyProperty.Register(nameof(Spectrum), typeof(double[]), typeof(SpectrumInfo),
+        DependencyProperty.Register(nameof(Spectrum), typeof(SpectrumInfo), typeof(FrequencySpectrumChartControl),
             new PropertyMetadata(new SpectrumInfo(), OnSpectrumDataChanged));
     public SpectrumInfo Spectrum { get => (SpectrumInfo) GetValue(SpectrumProperty); set => SetValue(SpectrumProperty, value); }
 
@@ -179,8 +179,8 @@ internal sealed partial class FrequencySpectrumChartControl
 
             if (ShowLaser2)
             {
-                // With both lasers shown, Laser B's limits overwrite Laser A's in the shared
-                // Y-limit arrays before the axis is set.
+                // With both lasers shown, Laser B's visible limits are merged with Laser A's in the
+                // shared Y-limit arrays before the axis is set.
                 UpdateLimits(1);
                 var plot = Plot.Add.SignalXY(_xValues, _spectrum[1]);
                 plot.Color = _colorLaser2;
@@ -284,6 +284,11 @@ internal sealed partial class FrequencySpectrumChartControl
 
         _yAxisVisibleLimits[0] = spec[_idxLimitsVisible[spectrumId,0]];
         _yAxisVisibleLimits[1] = spec[_idxLimitsVisible[spectrumId,1]];
+        if (spectrumId == 1 && ShowLaser1)
+        {
+            _yAxisVisibleLimits[0] = Math.Min(_yAxisVisibleLimits[0], _spectrum[0][_idxLimitsVisible[0,0]]);
+            _yAxisVisibleLimits[1] = Math.Max(_yAxisVisibleLimits[1], _spectrum[0][_idxLimitsVisible[0,1]]);
+        }
 
         // Historical limits only ever widen; they are reset to their sentinels only when
         // AutoscaleYAxis changes.
@@ -330,6 +335,7 @@ internal sealed partial class FrequencySpectrumChartControl
         if (message.Unit != Common11.Settings.Config.UnitType.Linear)
             return;
 
+        _xValuesDirty = true;
         Update(true);
     }
 }
