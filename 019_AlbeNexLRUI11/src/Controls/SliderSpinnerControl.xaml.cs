@@ -123,7 +123,7 @@ public sealed partial class SliderSpinnerControl : UserControl
     {
         // Skips a change that only echoes the current Value, as when OnValueChanged pushes Value
         // into both controls, so no fresh debounce starts.
-        if (Math.Abs(args.NewValue - Value) == 0)
+        if (double.IsNaN(args.NewValue) || Math.Abs(args.NewValue - Value) == 0)
         {
             return;
         }
