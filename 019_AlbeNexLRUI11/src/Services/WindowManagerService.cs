@@ -784,14 +784,18 @@ internal class WindowManagerService : IWindowManagerService, IRecipient<Controll
         var state = message.Connected ? "connected" : "disconnected";
         LogManager.GetLogger().Debug($"WindowManagerService: Received message that {message.Controller.HostName} is {state}");
 
-        // UpdateFullTitle itself dispatches to the UI thread, so this loop only reads the list.
-        foreach (var window in _activeWindows)
+        // The loop runs on the UI thread, where _activeWindows is modified; with no main window
+        // there are no windows to update.
+        AppMainWindow?.DispatcherQueue.TryRunOrEnqueue(() =>
         {
-            if (ReferenceEquals(window.Controller, message.Controller))
+            foreach (var window in _activeWindows)
             {
-                window.UpdateFullTitle();
+                if (ReferenceEquals(window.Controller, message.Controller))
+                {
+                    window.UpdateFullTitle();
+                }
             }
-        }
+        });
     }
 
     private void ControllerMonitorService_ControllerRemoved(object? sender, DataEventArgs<Controller> e)
