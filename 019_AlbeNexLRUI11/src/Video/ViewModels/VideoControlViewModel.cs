@@ -265,13 +265,9 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
             }
             IsLrConnected = connected;
 
-            // The stream is started or stopped only when this call is already on the UI thread.
-            // From any other thread OnUiThread never runs, and just the status and offsets below
-            // get refreshed.
-            if (DispatcherQueue is { HasThreadAccess: true })
-            {
-                OnUiThread();
-            }
+            // The stream is started or stopped on the UI thread. A call from any other thread
+            // queues OnUiThread there.
+            DispatcherQueue?.TryRunOrEnqueue(OnUiThread);
             // The null sender only feeds the shared handler. The refresh is queued and does
             // nothing while disconnected, because UpdateVideoStatus checks IsLrConnected first.
             Controller_OnVideoStatusChanged(null, EventArgs.Empty);
@@ -310,11 +306,8 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
                 coefficients[3] = GetSettingOrDefault("DesktopSettings/Video/Crosshair Cy Coefficient");
                 coefficients[4] = GetSettingOrDefault("DesktopSettings/Video/Crosshair Ay Coefficient");
                 coefficients[5] = GetSettingOrDefault("DesktopSettings/Video/Crosshair By Coefficient");
-                // Unlike GetSettingOrDefault, this read has no try/catch. A missing or unreadable
-                // entry throws instead of falling back to pi/2.
-                offset = Controller?.DesktopSettings.Root
-                    .GetDescendantEntry("DesktopSettings/Video/Azimuth Offset")
-                    .GetValue<double>() ?? Math.PI / 2;
+                // A missing or unreadable entry falls back to pi/2.
+                offset = GetSettingOrDefault("DesktopSettings/Video/Azimuth Offset", Math.PI / 2);
             }
             CrosshairCenterCoefficients = new VideoCalibrationCoefficients(
                 [.. coefficients.Select(static d => (float)d)]);
