@@ -517,10 +517,12 @@ namespace AlbeNex.LR.UI11.ViewModels
                         {
                             _value = (int)value;
                         }
+                        ErrorMessage = string.Empty;
                     }
                     else if( ValueType == typeof( double ) )
                     {
                         _value = (double)value;
+                        ErrorMessage = string.Empty;
                     }
                     else if( ValueType == typeof( bool ) )
                     {
