@@ -128,6 +128,7 @@ namespace AlbeNex.LR.UI11.ViewModels
             // notification below is required for the view to pick it up.
             TargetList = targetList;
             OnPropertyChanged(nameof(TargetList));
+            NotifyTrihedral();
 
             SelectedTarget = TargetList[0];
 
@@ -199,13 +200,14 @@ namespace AlbeNex.LR.UI11.ViewModels
 
         /// <summary>
         /// async void runs fire-and-forget; exceptions from the background export are not observed
-        /// by the caller. TargetList is read off the UI thread here.
+        /// by the caller. A copy of TargetList is taken on the calling thread and read in the background.
         /// </summary>
         public async void CreateBackupDriveFile()
         {
+            var snapshot = TargetList.ToList();
             await Task.Run(() =>
             {
-                var Targets = TargetList.Where(target => !target.IsTrihedral).Select(target => target.ToDriveTarget()).ToList();
+                var Targets = snapshot.Where(target => !target.IsTrihedral).Select(target => target.ToDriveTarget()).ToList();
 
                 var trans = new Transform3D(Vector3D.Invalid);
                 var trihedralQuality = double.NaN;
@@ -213,7 +215,7 @@ namespace AlbeNex.LR.UI11.ViewModels
 
                 try
                 {
-                    var trihedral = TargetList.First(target => target.IsTrihedral);
+                    var trihedral = snapshot.First(target => target.IsTrihedral);
                     trans = trihedral.Transform;
                     trihedralQuality = trihedral.AzElRangeQuality.Quality;
                     trihedralName = trihedral.Name;
