@@ -48,10 +48,11 @@ internal partial class SensorVM : ObservableObject
     public string Name { get; }
 
     /// <summary>
-    /// Generated property raises change notification so bound values update each tick; State is not
-    /// notified from here.
+    /// Generated property raises change notification so bound values update each tick; State is
+    /// notified along with it.
     /// </summary>
     [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(State))]
     private double value;
 
     public DateTime UpdateTime { get; set; }
