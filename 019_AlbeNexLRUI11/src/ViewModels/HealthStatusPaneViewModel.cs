@@ -197,7 +197,8 @@ internal sealed class HealthStatusPaneViewModel : ControllerViewModel, IStatusBa
 
     private void RemoveCode(string description, int code)
     {
-        HealthCodeVM? code_vm = HealthCodes.FirstOrDefault(c => c.Description == description);
+        HealthCodeVM? code_vm = HealthCodes.FirstOrDefault(c => c.Description == description && c.Codes.ContainsKey(code))
+            ?? HealthCodes.FirstOrDefault(c => c.Codes.ContainsKey(code));
         if (code_vm == null)
         {
             return;
