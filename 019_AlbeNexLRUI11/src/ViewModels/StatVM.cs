@@ -61,6 +61,6 @@ internal class StatVM: ObservableObject
     /// <summary>
     /// Field order must match the header row built by the table's CSV export.
     /// </summary>
-    public string ToCsv() => $"{Name},{Mean},{StdDev},{Min},{Max},{Spread}";
+    public string ToCsv() => System.FormattableString.Invariant($"{Name},{Mean},{StdDev},{Min},{Max},{Spread}");
 
 }
