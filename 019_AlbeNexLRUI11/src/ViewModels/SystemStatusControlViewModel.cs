@@ -29,7 +29,7 @@ internal partial class SystemStatusControlViewModel: ControllerViewModel, INavig
     public SystemStatusControlViewModel()
     {
         // The shown set depends on the device type read at construction; later type changes
-        // rebuild from these same lists.
+        // re-derive these lists for the new type before rebuilding.
         DeviceEntryList = SystemType == DeviceType.DepthProbe ? "Range|Intensity" : "Azimuth|Elevation|Range|Intensity";
         EnvEntryList = SystemType == DeviceType.DepthProbe ? "LRM Module Temp|LRM Driver Board Temp" : "Air Temp|Head Temp";
     }
@@ -159,12 +159,14 @@ internal partial class SystemStatusControlViewModel: ControllerViewModel, INavig
 
     /// <summary>
     /// Only a device type change rebuilds, since it alters which entries apply; the lists
-    /// themselves are not re-derived here.
+    /// are re-derived for the new type first.
     /// </summary>
     private void OnConfigEntryChanged(object sender, ConfigEntryChangedEventArgs e)
     {
         if (e.Path.Contains("Device Type"))
         {
+            DeviceEntryList = SystemType == DeviceType.DepthProbe ? "Range|Intensity" : "Azimuth|Elevation|Range|Intensity";
+            EnvEntryList = SystemType == DeviceType.DepthProbe ? "LRM Module Temp|LRM Driver Board Temp" : "Air Temp|Head Temp";
             RebuildEntries();
         }
     }
