@@ -70,8 +70,11 @@ internal partial class AutoMeasurePageViewModel
 
     Comm11.Controller IAutoMeasureContext.Controller => Controller;
 
+    private int _navigations;
+
     public void OnNavigatedTo(object? parameter)
     {
+        _navigations++;
         base.OnActivated();
         ElapsedTimer.OnNavigatedTo(parameter);
         Plan.OnStateChanged(IsExecuting, Controller);
@@ -80,20 +83,27 @@ internal partial class AutoMeasurePageViewModel
         UpdateAllDescriptions();
     }
 
-    public void OnNavigatedFrom()
+    public async void OnNavigatedFrom()
     {
         Host.Services.GetService<IMessenger>()?.UnregisterAll(this);
 
         // Stop and wait for execution to finish.
         Stop();
         // Stop only signals cancellation and tells the controller to stop; the run ends
-        // asynchronously, so poll until IsExecuting drops. If Start needs this same thread to
-        // continue, the loop could wait forever.
+        // asynchronously, so poll until IsExecuting drops. The poll awaits, so Start can still
+        // continue on this thread.
+        var navigation = _navigations;
         while (IsExecuting)
-            Task.Delay(250).Wait();
+            await Task.Delay(250);
+        // The page was shown again meanwhile: its timer stays, only this visit's handlers go.
+        if (navigation != _navigations)
+        {
+            OnDeactivated();
+            return;
+        }
 
-        // The wait above blocks the calling thread until the Start loop's finally block clears
-        // IsExecuting.
+        // The wait above holds off the rest of this method until the Start loop's finally block
+        // clears IsExecuting.
         ElapsedTimer.OnNavigatedFrom();
         OnDeactivated();
     }
@@ -455,7 +465,8 @@ internal partial class AutoMeasurePageViewModel
         {
             // Add this run's wall time to the total, so that PreviousTime adds up across runs
             // until ClearData.
-            PreviousTime += DateTime.Now - StartTime;
+            if (runStarted)
+                PreviousTime += DateTime.Now - StartTime;
 
             _stopRequested = false;
             IsExecuting = false;
