@@ -66,6 +66,10 @@ internal partial class AutoMeasurePlanViewModel : ObservableObject
             // objects, so existing bindings to them keep working.
             Preferences.Model = Model.Preferences;
             StopCondition.Model = Model.StopCondition;
+            OnPropertyChanged(nameof(TrihedralTransform));
+            OnPropertyChanged(nameof(IsTrihedralTransformAvailable));
+            OnPropertyChanged(nameof(ActiveTransform));
+            OnPropertyChanged(nameof(IsActiveTransformIdentity));
 
             void AssociateScaleBarsWithToolingBalls()
             {
@@ -264,6 +268,7 @@ internal partial class AutoMeasurePlanViewModel : ObservableObject
     {
         // Preferences stay as they are, but the stop condition view model is pointed at the
         // model's stop condition after the reset.
+        SelectedTarget = null;
         Model.Reset();
         Targets.Clear();
         StopCondition.Model = Model.StopCondition;
