@@ -118,9 +118,9 @@ internal class AutoMeasureStopConditionViewModel : ObservableObject
     /// </summary>
     public int DurationHours
     {
-        // These are the hours part of the TimeSpan, not total hours, so a duration of a day or
-        // more loses whole days here.
-        get => Duration.Hours;
+        // These are the total whole hours of the TimeSpan, so a duration of a day or
+        // more keeps its whole days here.
+        get => (int)Duration.TotalHours;
         set => SetDuration(hours: value);
     }
 
@@ -205,7 +205,7 @@ internal class AutoMeasureStopConditionViewModel : ObservableObject
         // Only the given part is replaced; the others keep their current values, each negative
         // value clamped to zero.
         var t2 = new TimeSpan(
-            Math.Max(0, hours ?? t1.Hours),
+            Math.Max(0, hours ?? (int)t1.TotalHours),
             Math.Max(0, minutes ?? t1.Minutes),
             Math.Max(0, seconds ?? t1.Seconds)
         );
