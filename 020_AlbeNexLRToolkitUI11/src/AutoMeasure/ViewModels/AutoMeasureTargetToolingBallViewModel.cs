@@ -174,7 +174,8 @@ using WinRT;
             // transformed point so that a back-sight target is still measured in back sight.
             bool isFlipRequired = loc.IsBackSight;
           
-            loc = Plan.ActiveTransform * loc;
+            Transform3D xform = Plan.ActiveTransform.IsValid() ? Plan.ActiveTransform : Transform3D.Identity;
+            loc = xform * loc;
             
             if (isFlipRequired)
             {
