@@ -99,12 +99,15 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.ViewModels
             ElapsedTime = _previous + (DateTime.Now - _startTime);
         }
 
-        public void OnNavigatedTo(object parameter) { }
+        public void OnNavigatedTo(object parameter)
+        {
+            if (Running) _timer.Start();
+        }
 
         public void OnNavigatedFrom()
         {
-            // This stops the ticks without clearing Running or banking time. A later Start then
-            // does nothing, because Running is still true.
+            // This stops the ticks without clearing Running or banking time. OnNavigatedTo then
+            // restarts them, because Running is still true.
             _timer.Stop();
         }
     }
