@@ -283,13 +283,14 @@ internal partial class B89TargetVm : ObservableObject
     #region MVVM 
 
     /// <summary>
-    /// Iteration is not written into the record, so a record created here keeps the model's default
+    /// Iteration is written into the record, so a record created here keeps this target's
     /// iteration.
     /// </summary>
     internal B89Target ToModel()
         => new()
         {
             Name = Name,
+            Iteration = Iteration,
             MeasuredValue = MeasuredValue,
             IsBacksight = IsBackSight,
             HeadTemp = HeadTemp,
