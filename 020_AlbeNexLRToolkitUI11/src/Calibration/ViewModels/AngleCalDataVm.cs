@@ -178,24 +178,25 @@ namespace AlbeNex.LR.ToolkitUI11.Calibration.ViewModels {
                 return SelfTestResults.SelfTestSuccessful;
 
             PageVm.PopupInterface?.OpenPopUp();
-            PageVm.AddStatusMessage("Performing Self-Test", "AngleCal", LogLevel.Info);
-            ((IConfigNode)((SettingsBase)Controller!.DesktopSettings).Root).Nodes.TryGetValue("Self Test", out IConfigNode? selfTestSettings);
-            SelfTestOperation op = new SelfTestOperation(Controller);
-            // Any setting that is missing falls back to the literal default. However, if the "Self
-            // Test" node exists but lacks one of these entries, the indexer is used rather than a
-            // fallback.
-            await op.ExecuteAsync(
-                selfTestSettings?.Entries["Mirror Offset Spread Threshold"].GetValue<double>() ?? 0.000075,
-                selfTestSettings?.Entries["Mirror Offset Std Dev Threshold"].GetValue<double>() ?? 0.000010,
-                selfTestSettings?.Entries["Mirror Mean Quality Threshold"].GetValue<double>() ?? 200,
-                selfTestSettings?.Entries["Mirror Percent Quality Threshold"].GetValue<double>() ?? 0.80,
-                true);
+            try {
+                PageVm.AddStatusMessage("Performing Self-Test", "AngleCal", LogLevel.Info);
+                ((IConfigNode)((SettingsBase)Controller!.DesktopSettings).Root).Nodes.TryGetValue("Self Test", out IConfigNode? selfTestSettings);
+                SelfTestOperation op = new SelfTestOperation(Controller);
+                // Any setting that is missing falls back to the literal default. However, if the "Self
+                // Test" node exists but lacks one of these entries, the indexer is used rather than a
+                // fallback.
+                await op.ExecuteAsync(
+                    selfTestSettings?.Entries["Mirror Offset Spread Threshold"].GetValue<double>() ?? 0.000075,
+                    selfTestSettings?.Entries["Mirror Offset Std Dev Threshold"].GetValue<double>() ?? 0.000010,
+                    selfTestSettings?.Entries["Mirror Mean Quality Threshold"].GetValue<double>() ?? 200,
+                    selfTestSettings?.Entries["Mirror Percent Quality Threshold"].GetValue<double>() ?? 0.80,
+                    true);
 
-            // The popup is closed only on this normal path. If ExecuteAsync throws, the popup
-            // stays open.
-            SelfTestResults = new SelfTestResults(op.SelfTestStatus);
-
-            PageVm.PopupInterface?.ClosePopUp();
+                // The popup is closed on every path, including when ExecuteAsync throws.
+                SelfTestResults = new SelfTestResults(op.SelfTestStatus);
+            } finally {
+                PageVm.PopupInterface?.ClosePopUp();
+            }
             return SelfTestResults.SelfTestSuccessful;
         }
 
