@@ -45,11 +45,17 @@ public sealed partial class MotionProfileDataChartControl : UserControl,
 
         // The messenger registration follows Loaded and Unloaded, so units messages reach only a
         // control that is in the visual tree.
-        Loaded += (_, _) => Host.Services.GetService<IMessenger>()?.RegisterAll(
-         this);
+        Loaded += (_, _) =>
+        {
+            Host.Services.GetService<IMessenger>()?.RegisterAll(this);
+            _timer.Start();
+        };
 
-        Unloaded += (_, _) => Host.Services.GetService<IMessenger>()?.UnregisterAll(
-            this);
+        Unloaded += (_, _) =>
+        {
+            Host.Services.GetService<IMessenger>()?.UnregisterAll(this);
+            _timer.Stop();
+        };
         
         SizeChanged += OnSizeChanged;
         _timer.Tick += OnTimer;
@@ -276,7 +282,7 @@ public sealed partial class MotionProfileDataChartControl : UserControl,
             }
             else
             {
-                c = IsAngularUnit(unit) ? v.AngularToUser().ToList() : v;
+                c = (IsAngularUnit(unit) ? v.TakeLast(Math.Min(v.Count, 40000)).AngularToUser() : v.TakeLast(Math.Min(v.Count, 40000))).ToList();
             }
             var sp = Plot.Add.SignalXY(_x, c.ToArray());
             sp.Axes.YAxis = axis;
