@@ -286,5 +286,5 @@ public static class RemoteFileTransfer
     /// so no quote-escaping is needed.
     /// </summary>
     public static string BuildRunScriptCommand(string remoteStagingDir, string scriptFileName) =>
-        $"cd {remoteStagingDir} && chmod +x '{scriptFileName}' && '{scriptFileName}'";
+        $"cd {remoteStagingDir} && chmod +x '{scriptFileName}' && '{(scriptFileName.Contains('/') ? "" : "./")}{scriptFileName}'";
 }
