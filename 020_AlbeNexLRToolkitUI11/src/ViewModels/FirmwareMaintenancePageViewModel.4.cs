@@ -109,6 +109,7 @@ internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, U
             var (ok, output) = await RemoteFileTransfer.RunCommand(address, SystemSshPort, "rm -f /home/bellerio/libPrireriaBellerioAPI.so");
             if (!ok)
             {
+                await RestoreFirmwareAsync(address);
                 return ( false, $"Failed to remove firmware symlink: {output}" );
             }
 
@@ -120,6 +121,7 @@ internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, U
 
                 if (!status.Success)
                 {
+                    await RestoreFirmwareAsync(address);
                     return ( false, $"Failed to install core firmware: {status.Status}" );
                 }
 
@@ -146,6 +148,8 @@ internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, U
                 if (exitCode != 0)
                 {
                     var lastLine = stdout.Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).LastOrDefault() ?? string.Empty;
+                    if (isInstalling)
+                        await RestoreFirmwareAsync(address);
                     return ( false, $"FPGA install script failed: {lastLine}" );
                 }
             }
@@ -174,6 +178,8 @@ internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, U
                 var (ok, output) = await RemoteFileTransfer.RunCommand(address, SystemSshPort, RemoteFileTransfer.BuildRunScriptCommand("/tmp", Path.GetFileName(manifest.Bellerio.InstallScript)));
                 if (!ok)
                 {
+                    if (isInstalling)
+                        await RestoreFirmwareAsync(address);
                     return ( false, $"LRM install script failed: {output}" );
                 }
             }
@@ -280,5 +286,28 @@ internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, U
 
         SetStep("Installation complete.");
         return ( true, string.Empty );
+    }
+
+    private async Task RestoreFirmwareAsync(string address)
+    {
+        try
+        {
+            SetStep("Enabling firmware on startup...");
+            await RemoteFileTransfer.RunCommand(address, SystemSshPort, "ln -sf /home/bellerio/bin/libPrireriaBellerioAPI.so /home/bellerio/libPrireriaBellerioAPI.so");
+
+            SetStep("Starting firmware...");
+            await TrackElapsed("This may take up to a minute.", () => system.StartFirmware(address));
+
+            SetStep("Waiting for system to become available...");
+            if (await WaitForLrAvailableAsync(IPAddress.Parse(address), TimeSpan.FromMinutes(2)))
+            {
+                SetStep("Connecting to system...");
+                await Controller.ConnectAsync(IPAddress.Parse(address));
+            }
+        }
+        catch (Exception)
+        {
+            // The original failure is reported to the caller.
+        }
     }
 }
