@@ -156,38 +156,46 @@ internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, I
                 throw new Exception($"Unable to stop firmware: {ex.Message}");
             }
 
-            // Once the firmware has been stopped, exceptions from here on go to the outer catch
-            // without restarting it.
-            using var sftp = Helpers.RemoteFileTransfer.CreateSftpClient(address, SystemSshPort);
+            // Once the firmware has been stopped, an exception from the transfer is held until
+            // the firmware has been restarted, and then goes to the outer catch.
             var logLines = new List<string>();
             var mergeErrors = new List<string>();
-            var configFiles = new[]
+            Exception? transferError = null;
+            try
             {
-                (desktopBytes, "DesktopSettings"),
-                (firmwareBytes, "FirmwareSettings"),
-            };
-            foreach (var (configBytes, baseName) in configFiles)
+                using var sftp = Helpers.RemoteFileTransfer.CreateSftpClient(address, SystemSshPort);
+                var configFiles = new[]
+                {
+                    (desktopBytes, "DesktopSettings"),
+                    (firmwareBytes, "FirmwareSettings"),
+                };
+                foreach (var (configBytes, baseName) in configFiles)
+                {
+                    // Each file is uploaded as a "-restore" copy, and the merge tool then folds it
+                    // into the live file, rather than overwriting the live file directly.
+                    if (configBytes is null) continue;
+                    var restoreName = $"{baseName}-restore.json";
+                    var remoteRestorePath = $"/home/bellerio/config/{restoreName}";
+                    var remoteDestPath = $"/home/bellerio/config/{baseName}.json";
+                    SetStep($"Uploading {restoreName}...");
+                    await Helpers.RemoteFileTransfer.UploadFileAsync(sftp, new MemoryStream(configBytes), remoteRestorePath);
+                    SetStep($"Merging {baseName}...");
+                    var (mergeCode, mergeOut, mergeErr) = await Helpers.RemoteFileTransfer.RunCommandRaw(address,
+                        SystemSshPort, $"/home/bellerio/bin/merge-config-cli {remoteDestPath} {remoteRestorePath}");
+                    // Stdout is preferred for the log, and stderr is used only when stdout is empty.
+                    var mergeOutput = mergeOut.Length > 0 ? mergeOut : mergeErr;
+                    // A failed merge is recorded but does not stop the loop, so the other file is
+                    // still merged and the firmware is still restarted.
+                    if (mergeCode != 0)
+                        mergeErrors.Add(baseName);
+                    logLines.Add($"=== {baseName} ({(mergeCode == 0 ? "success" : $"failed, exit code {mergeCode}")}) ===");
+                    logLines.Add(mergeOutput.TrimEnd());
+                    logLines.Add(string.Empty);
+                }
+            }
+            catch (Exception ex)
             {
-                // Each file is uploaded as a "-restore" copy, and the merge tool then folds it
-                // into the live file, rather than overwriting the live file directly.
-                if (configBytes is null) continue;
-                var restoreName = $"{baseName}-restore.json";
-                var remoteRestorePath = $"/home/bellerio/config/{restoreName}";
-                var remoteDestPath = $"/home/bellerio/config/{baseName}.json";
-                SetStep($"Uploading {restoreName}...");
-                await Helpers.RemoteFileTransfer.UploadFileAsync(sftp, new MemoryStream(configBytes), remoteRestorePath);
-                SetStep($"Merging {baseName}...");
-                var (mergeCode, mergeOut, mergeErr) = await Helpers.RemoteFileTransfer.RunCommandRaw(address,
-                    SystemSshPort, $"/home/bellerio/bin/merge-config-cli {remoteDestPath} {remoteRestorePath}");
-                // Stdout is preferred for the log, and stderr is used only when stdout is empty.
-                var mergeOutput = mergeOut.Length > 0 ? mergeOut : mergeErr;
-                // A failed merge is recorded but does not stop the loop, so the other file is
-                // still merged and the firmware is still restarted.
-                if (mergeCode != 0)
-                    mergeErrors.Add(baseName);
-                logLines.Add($"=== {baseName} ({(mergeCode == 0 ? "success" : $"failed, exit code {mergeCode}")}) ===");
-                logLines.Add(mergeOutput.TrimEnd());
-                logLines.Add(string.Empty);
+                transferError = ex;
             }
 
             try
@@ -207,6 +215,9 @@ internal partial class FirmwareMaintenancePageViewModel : ControllerViewModel, I
             {
                 throw new Exception($"Unable to start firmware or connect: {ex.Message}");
             }
+
+            if (transferError is not null)
+                throw transferError;
 
             // The log is written only after a successful reconnect, because the folder name
             // depends on Controller.HostName.
