@@ -329,7 +329,7 @@ internal partial class MotionControlPageViewModel : ControllerViewModel, INaviga
             try
             {
                 await Task.Delay(50);
-                await Controller.ScanPathAsync(tr.ToTrajectoryRequest());
+                await Controller.ScanPathAsync(tr.ToTrajectoryRequest(), _lck);
                 await Task.Delay(100);
                 // This selects the last entry in the whole list, which may be inactive, and not
                 // the last active point.
@@ -382,7 +382,10 @@ internal partial class MotionControlPageViewModel : ControllerViewModel, INaviga
 
         using var _ = LogManager.GetLogger().ScopedTimer(LogLevel.Debug1, nameof(StartStreaming));
         if (Controller.Address == null)
+        {
+            _lck.Release();
             return false;
+        }
 
         // A second start while already streaming succeeds without clearing the data or reopening
         // the log.
