@@ -593,6 +593,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
                         // counts every point received.
                         if (Actual[AzAxis].Count > MaxStreamingBuffer)
                         {
+                            originalCount = Math.Max(0, originalCount - (Actual[AzAxis].Count - MaxStreamingBuffer));
                             for (var i = 0; i < 3; i++)
                             {
                                 Actual[i].RemoveRange(0, Actual[i].Count - MaxStreamingBuffer);
