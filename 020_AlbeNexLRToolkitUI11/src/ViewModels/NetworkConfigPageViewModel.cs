@@ -394,10 +394,11 @@ internal partial class NetworkConfigPageViewModel : ControllerViewModel, UI11.Co
         catch (Exception ex)
         {
             UpdateError($"Unable to change LR network configuration.", ex.Message);
+            return;
         }
 
-        // This is reached only after an exception has been reported, since every other path
-        // returns earlier, so it replaces the error banner.
+        // This is not reached in practice, since every path, including the error path, returns
+        // earlier.
         InfoBar.SetSuccess("Network configuration changes were successful.");
         return;
     }
