@@ -162,13 +162,13 @@ internal partial class VideoTileTestPageViewModel : ControllerViewModel, INaviga
 					// The output is laid out for Bgra8, so BGR input is copied in order and RGB
 					// input has its red and blue swapped.
 					if (data.ImageFormat == AlbeNex.LR.Grpc.SnapshotImageFormat.Bgr) { 
+						rgbaData[destIndex + 0] = imageBytes[sourceIndex + 0];     // B ? B
+						rgbaData[destIndex + 1] = imageBytes[sourceIndex + 1];     // G ? G
+						rgbaData[destIndex + 2] = imageBytes[sourceIndex + 2];     // R ? R
+					} else {
 						rgbaData[destIndex + 0] = imageBytes[sourceIndex + 2];     // B ? R
 						rgbaData[destIndex + 1] = imageBytes[sourceIndex + 1];     // G ? G
 						rgbaData[destIndex + 2] = imageBytes[sourceIndex + 0];     // R ? B
-					} else {
-						rgbaData[destIndex + 0] = imageBytes[sourceIndex + 0];     // R ? R
-						rgbaData[destIndex + 1] = imageBytes[sourceIndex + 1];     // G ? G
-						rgbaData[destIndex + 2] = imageBytes[sourceIndex + 2];     // B ? B
 					}
 					// Alpha is always opaque, so premultiplied and straight alpha give the same
 					// pixels.
