@@ -229,11 +229,9 @@ namespace AlbeNex.LR.Core
         /// <returns>hash code as int</returns>
         public override int GetHashCode()
         {
-            return (int)this.ScannerType
-                ^ (int)this.Major
+            return (int)this.Major
                 ^ (int)this.Minor
                 ^ (int)this.Revision
-                ^ (int)this.ReleaseType
                 ^ (int)this.Build;
         }
 
@@ -425,10 +423,13 @@ namespace AlbeNex.LR.Core
                         // Enum.Parse is case-sensitive here, so each release word in the pattern
                         // needs a FirmwareReleaseType member of exactly that name.
                         FirmwareReleaseType typ = (FirmwareReleaseType)Enum.Parse(typeof(FirmwareReleaseType), match.Groups["release"].Value);
-                        // The first resource whose major number matches ends the search. The
-                        // resource enumeration order therefore decides which minor and revision
-                        // come back.
-                        if (major == majorFW)
+                        // The resource whose major number matches and that has no later minor
+                        // and revision among the matching resources ends the search.
+                        if (major == majorFW && !typeof(AzElRangeQuality).Assembly.GetManifestResourceNames()
+                            .Select(n => regEx.Match(n))
+                            .Any(m => m.Success && uint.Parse(m.Groups["major"].Value) == majorFW
+                                && (uint.Parse(m.Groups["minor"].Value) > minor
+                                    || (uint.Parse(m.Groups["minor"].Value) == minor && uint.Parse(m.Groups["revision"].Value) > revision))))
                         {
                             // MV250 is reported as MV200. MV331, MV350 and MV351 are reported as
                             // MV330, and MV450 as MV430.
