@@ -31,7 +31,7 @@ namespace AlbeNex.LR.Core
             }
             if ((code & HomeResultCode.HomeErrorFsIndex2) != 0)
             {
-                descriptions.Add(Resources.HomeErrorFsIndex1);
+                descriptions.Add(Resources.HomeErrorFsIndex2);
             }
             if ((code & HomeResultCode.HomeErrorAzIndex0) != 0)
             {
