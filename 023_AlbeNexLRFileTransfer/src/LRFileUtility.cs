@@ -674,10 +674,20 @@ namespace AlbeNex.LR.FileTransfer
 						log.InfoFormat("UploadFileFailed on first attempt. Directory might not exist. Destination='{0}'", args.StoreName);
 
 					MError.Dismiss("First attempt failed, going to retry", e);
-					// The retry creates only the immediate parent directory and uploads without
-					// the RestoreRootDirectory prefix.
-					Worker.CreateDirectory(System.IO.Path.GetDirectoryName(args.StoreName));
-					Worker.UploadFile(args.FileName, args.StoreName);
+					// The retry creates each missing directory level of the target path, with the
+					// RestoreRootDirectory prefix, and uploads again.
+					string retryTarget = (RestoreRootDirectory ?? string.Empty) + args.StoreName;
+					string[] retryDirs = System.IO.Path.GetDirectoryName(retryTarget).Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
+					string retryDir = "/";
+					for (int i = 0; i < retryDirs.Length; i++)
+					{
+						retryDir += retryDirs[i] + "/";
+						if (!LRDirectoryExists(retryDir))
+						{
+							Worker.CreateDirectory(retryDir);
+						}
+					}
+					Worker.UploadFile(args.FileName, retryTarget);
 					if (log.IsInfoEnabled)
 						log.InfoFormat("Second attempt at uploading {0} was successful", args.StoreName);
 					#endregion HACK FIX
@@ -1246,11 +1256,11 @@ namespace AlbeNex.LR.FileTransfer
 				bool hasChanged = false;
 				var pressureSplit = cfgFile["ADC", "AirPressure"].Split(',');
 				double firstV = 0;
-				if ((pressureSplit.Length == 2) && (double.TryParse(pressureSplit[0], out firstV)) && firstV == 0.18310547)
+				if ((pressureSplit.Length == 2) && (double.TryParse(pressureSplit[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out firstV)) && firstV == 0.18310547)
 				{
 					// Whether the literal 0.18310547 compares equal depends on double.TryParse
-					// producing exactly that double. TryParse here uses the current culture while
-					// the new value is written with the invariant culture.
+					// producing exactly that double. TryParse here uses the invariant culture, as
+					// does the write of the new value.
 					cfgFile["ADC", "AirPressure"] = 375d.ToString("F9", CultureInfo.InvariantCulture) + "," + 762.5.ToString("F9", CultureInfo.InvariantCulture);
 					hasChanged = true;
 				}
