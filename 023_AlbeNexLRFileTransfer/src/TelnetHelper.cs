@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using AlbeNex.LR.Common;
@@ -70,7 +71,7 @@ namespace AlbeNex.LR.FileTransfer
                 // NULs are stripped and blank lines dropped, so lines[0] is the command echo and
                 // the prompt is the final entry.
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count >= 1 && lines[0] != command)
+                if (lines.Count == 0 || lines[0] != command)
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return files;
@@ -118,7 +119,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count >= 1 && lines[0] != command)
+                if (lines.Count == 0 || lines[0] != command)
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -153,7 +154,7 @@ namespace AlbeNex.LR.FileTransfer
                 // The first flag passed to Read differs from the other commands, and the method
                 // does not wait for a prompt, since after shutdown none is expected.
                 var lines = _telnetConnection.Read(true, false).Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count != 1 && lines[0] != command)
+                if (lines.Count == 0 || (lines.Count != 1 && lines[0] != command))
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -174,7 +175,7 @@ namespace AlbeNex.LR.FileTransfer
                 // The script is started without waiting for the prompt, so success only means the
                 // command was sent.
                 var lines = _telnetConnection.Read(true, true).Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count == 0 && lines[0] != command)
+                if (lines.Count == 0 || lines[0] != command)
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -188,8 +189,8 @@ namespace AlbeNex.LR.FileTransfer
 
         /// <summary>
         /// Returns the size in kilobytes from the first field of du's output, for example
-        /// "1532\t/dir" yields 1532. The split is on spaces only, so a tab-separated line fails to
-        /// parse. A parse failure returns 0 with the "No Telnet Connection" message.
+        /// "1532\t/dir" yields 1532. The split is on spaces and tabs.
+        /// A parse failure returns 0 with the "No Telnet Connection" message.
         /// </summary>
         public int DiskUsage(string dir, out string error)
         {
@@ -199,7 +200,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count >= 1 && lines[0] != command)
+                if (lines.Count == 0 || lines[0] != command)
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return 0;
@@ -211,7 +212,7 @@ namespace AlbeNex.LR.FileTransfer
                     lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
                 }
                 var line = lines[1];
-                var parsedSpaces = line.Trim().Split(' ');
+                var parsedSpaces = line.Trim().Split(' ', '\t');
                 int result;
                 if (int.TryParse(parsedSpaces[0], out result))
                 {
@@ -231,7 +232,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count >= 1 && lines[0] != command)
+                if (lines.Count == 0 || lines[0] != command)
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -264,7 +265,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count != 1 && lines[0] != command)
+                if (lines.Count == 0 || (lines.Count != 1 && lines[0] != command))
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -335,7 +336,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count >= 1 && lines[0] != command)
+                if (lines.Count == 0 || lines[0] != command)
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -376,7 +377,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count != 1 && lines[0] != command)
+                if (lines.Count == 0 || (lines.Count != 1 && lines[0] != command))
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -423,7 +424,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count != 1 && lines[0] != command)
+                if (lines.Count == 0 || (lines.Count != 1 && lines[0] != command))
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -454,7 +455,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count != 1 && lines[0] != command)
+                if (lines.Count == 0 || (lines.Count != 1 && lines[0] != command))
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -493,7 +494,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count != 1 && lines[0] != command)
+                if (lines.Count == 0 || (lines.Count != 1 && lines[0] != command))
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -653,7 +654,7 @@ namespace AlbeNex.LR.FileTransfer
         /// Changes into the bin folder first, then pipes a scripted session into the test tool:
         /// "mts", the g command, and two "q" lines to exit. An axis is added only when its velocity
         /// is positive, tagged 1 for az, 2 for el and 3 for fs. Doubles are formatted with the
-        /// current culture, so a comma decimal separator would change the arguments. Success only
+        /// invariant culture, so the decimal separator is always a dot. Success only
         /// means the prompt came back, since the tool's output is not checked.
         /// </summary>
         public bool RunDebugStreamToFileTest(double elPos, double elVel, double elAcc, double azPos, double azVel, double azAcc, double fsPos, double fsVel, double fsAcc, uint debugMode, double delayTime, double extraTime, out string error)
@@ -665,21 +666,21 @@ namespace AlbeNex.LR.FileTransfer
                     return false;
                 }
 
-                var testCommand = string.Format("g {0} {1} {2}", debugMode, delayTime, extraTime);
+                var testCommand = string.Format(CultureInfo.InvariantCulture, "g {0} {1} {2}", debugMode, delayTime, extraTime);
 
                 if (azVel > 0)
                 {
-                    testCommand += string.Format(" 1 {0} {1} {2}", azPos, azVel, azAcc);
+                    testCommand += string.Format(CultureInfo.InvariantCulture, " 1 {0} {1} {2}", azPos, azVel, azAcc);
                 }
 
                 if (elVel > 0)
                 {
-                    testCommand += string.Format(" 2 {0} {1} {2}", elPos, elVel, elAcc);
+                    testCommand += string.Format(CultureInfo.InvariantCulture, " 2 {0} {1} {2}", elPos, elVel, elAcc);
                 }
 
                 if (fsVel > 0)
                 {
-                    testCommand += string.Format(" 3 {0} {1} {2}", fsPos, fsVel, fsAcc);
+                    testCommand += string.Format(CultureInfo.InvariantCulture, " 3 {0} {1} {2}", fsPos, fsVel, fsAcc);
                 }
 
                 var command = "{ echo mts; echo " + testCommand + "; echo q; echo q; } | /root/mv400/bin/test";
