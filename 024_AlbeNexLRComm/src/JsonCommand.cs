@@ -311,8 +311,12 @@ namespace AlbeNex.LR.Comm
 				return null;
 			if (!cmd.Response.ContainsKey("MatchAlgorithm"))
 				return null;
-			// Unless the JSON value's runtime type is already this enum, ResponseAs falls back to
+			// An integer parsed from JSON arrives as long and is converted directly. Otherwise,
+			// unless the value's runtime type is already this enum, ResponseAs falls back to
 			// default, which is Rotation, the first member.
+			object val = cmd.Response["MatchAlgorithm"];
+			if (val is long)
+				return (FrameMatchAlgorithm)(long)val;
 			return cmd.ResponseAs<FrameMatchAlgorithm>("MatchAlgorithm");
 		}
 
