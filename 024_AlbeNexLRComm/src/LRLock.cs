@@ -213,7 +213,10 @@ namespace AlbeNex.LR.Comm
 			// _released is checked again after the event is created, so a release that happened in
 			// between is not missed. Despite its name, timedOut is true on success.
 			bool timedOut = _released || _releasedEvent.WaitOne(timeout);
-          _releasedEvent = null;
+			lock (syncObject)
+			{
+				_releasedEvent = null;
+			}
 			return timedOut;
 		}
 
