@@ -130,7 +130,7 @@ namespace AlbeNex.LR.Comm
 				// handing ownership to this entry.
 				lock (syncObject)
 				{
-					if (acquired)
+					if (acquired || lockEvent.WaitOne(0))
 						return true;
 					RemoveFromQueue(lockEvent);
 					return false;
