@@ -21,9 +21,9 @@ namespace AlbeNex.LR.Comm
 
 		#region ITxn interface
 		/// <summary>
-		/// Success depends only on the code: any value other than CLR_ERR_NOT_SET reports true.
+		/// Success depends only on the code: only AOK reports true.
 		/// </summary>
-		public bool Success { get { return _code!=ClrError.CLR_ERR_NOT_SET; } }
+		public bool Success { get { return _code==ClrError.AOK; } }
 		public int Id { get { return 0; } } // No transaction ID for fake transaction
 		public ClrCode ClrCode { get { return ClrCode.ErrorCode; } }
         #endregion
