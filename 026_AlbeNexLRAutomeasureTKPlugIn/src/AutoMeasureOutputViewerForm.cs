@@ -100,11 +100,11 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
                 if (index == int.MaxValue)
                     index = tabControl.TabPages.Count;
 
-                // The page key is the chart title. TabPages[name] on the next lines returns the
-                // first page with that key.
+                // The page key is the chart title. The next lines reach the new page by its index,
+                // since several pages may share a key.
                 tabControl.TabPages.Insert(index, name, name);
-                tabControl.TabPages[name].Controls.Add(control);
-                tabControl.TabPages[name].Tag = chartSettings;
+                tabControl.TabPages[index].Controls.Add(control);
+                tabControl.TabPages[index].Tag = chartSettings;
 
                 // LoadCharts calls this while it enumerates Settings.Charts. For those settings
                 // the check is false, so that list is not changed during the loop.
@@ -151,7 +151,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             if (page == null)
                 return;
 
-            Control control = page.Controls[0];
+            Control control = page.Controls.Count > 0 ? page.Controls[0] : null;
             if (control == null)
                 return;
 
