@@ -393,9 +393,9 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
 
                     reader.Read();
                 }
-                if (this.Count > 0)
+                if (reader.NodeType == XmlNodeType.EndElement && reader.Name == @"Values")
                 {
-                    // The closing Values tag is read here only when at least one reading was kept.
+                    // The closing Values tag is read here whenever the list had one.
                     reader.ReadEndElement();
                 }
             }
