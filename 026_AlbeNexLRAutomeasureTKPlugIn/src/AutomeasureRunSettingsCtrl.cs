@@ -422,7 +422,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             else
             {
                 AutomeasureContext.AutomeasureSession.AutomeasureData.SelfTestPassed = null;
-                AutomeasureContext.AutomeasureSession.AutomeasureData.SelfTestResultsDetail = Properties.Resources.Passed;
+                AutomeasureContext.AutomeasureSession.AutomeasureData.SelfTestResultsDetail = Properties.Resources.NotPerformed;
             }
 
             if (RunSettings.PerformLinearizationAtStart)
