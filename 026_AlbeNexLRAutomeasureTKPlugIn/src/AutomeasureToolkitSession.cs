@@ -152,10 +152,9 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
         {
             foreach (StatisticsField sf in Enum.GetValues(typeof(StatisticsField)).Cast<StatisticsField>())
             {
-                // Stats were added only for fields where IsRawDataField() is true, while this loop
-                // walks every StatisticsField value, so the indexer throws KeyNotFoundException
-                // for any field not added in the constructor.
-                _stats[sf].Reset();
+                // Stats were added only for fields where IsRawDataField() is true, so only those
+                // fields are reset here.
+                if (sf.IsRawDataField()) { _stats[sf].Reset(); }
             }
         }
 
@@ -222,9 +221,10 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
         public MeasurementStatChartSettings(MeasurementStatChartSettings other)
         {
             // A copy starts with _useGlobalDisplayFormat false and CustomDisplayFormat null.
-            // CopyFrom does not copy IsGlobalDisplayFormat, so a clone reports a custom format and
+            // CopyFrom does not copy IsGlobalDisplayFormat, so it is copied here, and the clone
             // always gets a fresh clone of the source's custom format.
             this.CopyFrom(other);
+            this.IsGlobalDisplayFormat = other.IsGlobalDisplayFormat;
         }
 
         
@@ -801,6 +801,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
 
             // Serialize the chart to the memory stream
             chart.Serializer.Save(ms);
+            ms.Position = 0;
 
             // Reload the chart from the memory stream in a chart control
             // whose size will match the desired export image size
