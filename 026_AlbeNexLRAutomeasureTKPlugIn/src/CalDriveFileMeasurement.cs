@@ -461,9 +461,9 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
         /// </summary>
         public bool ParseFromRawData(string[] strs, bool extendedInfo)
         {
-            // The raw line must have exactly 12 fields. Index 0 to 2 carry view, target and hit
-            // count, which this method does not read.
-            if (strs.Length != 12)
+            // The raw line must have exactly 12 fields, or 27 with extended info. Index 0 to 2
+            // carry view, target and hit count, which this method does not read.
+            if (strs.Length != (extendedInfo ? 27 : 12))
             {
                 return false;
             }
@@ -774,12 +774,15 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             this.AER.El = double.Parse(reader.Value, System.Globalization.NumberFormatInfo.InvariantInfo);
             reader.MoveToAttribute("Range");
             this.AER.Range = double.Parse(reader.Value, System.Globalization.NumberFormatInfo.InvariantInfo);
-            reader.MoveToAttribute("SearchRadius");
-            this.SearchRadius = double.Parse(reader.Value, System.Globalization.NumberFormatInfo.InvariantInfo);
-            reader.MoveToAttribute("Temperature");
-            this.Temperature = double.Parse(reader.Value, System.Globalization.NumberFormatInfo.InvariantInfo);
-            reader.MoveToAttribute("FrontSite");
-            this.FrontSite = bool.Parse(reader.Value);
+            if (nVer > 0)
+            {
+                reader.MoveToAttribute("SearchRadius");
+                this.SearchRadius = double.Parse(reader.Value, System.Globalization.NumberFormatInfo.InvariantInfo);
+                reader.MoveToAttribute("Temperature");
+                this.Temperature = double.Parse(reader.Value, System.Globalization.NumberFormatInfo.InvariantInfo);
+                reader.MoveToAttribute("FrontSite");
+                this.FrontSite = bool.Parse(reader.Value);
+            }
 
             // Each version gate reads only the attributes that exist from that version on. Files
             // from older versions keep the defaults for newer fields.
