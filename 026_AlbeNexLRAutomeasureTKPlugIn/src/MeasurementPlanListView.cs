@@ -54,11 +54,14 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
 
     protected override void OnHandleDestroyed(EventArgs e)
     {
-      listViewMeasurementPlan.OnCheckBoxClicked -= ListViewMeasurementPlan_OnCheckBoxClicked;
-      listViewMeasurementPlan.Invalidated -= ListViewMeasurementPlan_Invalidated;
-      // Detaches the weak handlers from the current plan. The setter stores an empty plan rather
-      // than null.
-      this.MeasurementPlan = null;
+      if (!RecreatingHandle)
+      {
+        listViewMeasurementPlan.OnCheckBoxClicked -= ListViewMeasurementPlan_OnCheckBoxClicked;
+        listViewMeasurementPlan.Invalidated -= ListViewMeasurementPlan_Invalidated;
+        // Detaches the weak handlers from the current plan. The setter stores an empty plan rather
+        // than null.
+        this.MeasurementPlan = null;
+      }
       base.OnHandleDestroyed(e);
     }
 
