@@ -340,7 +340,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             ClrEnvironmentUnit unit = EnvironmentEnumHelper.GetUnits(e);
             if(unit == ClrEnvironmentUnit.Temperature)
             {
-                _statToSeries.Add(stats, new SeriesInfo(s, stats, Settings.ActiveDisplayFormat.TemperatureUnits == TemperatureUnits.Celsius));
+                _statToSeries.Add(stats, new SeriesInfo(s, stats, Settings.ActiveDisplayFormat.TemperatureUnits == TemperatureUnits.Fahrenheit));
             }
             else
             {
@@ -379,7 +379,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             ClrEnvironmentUnit unit = EnvironmentEnumHelper.GetUnits(e);
             if (unit == ClrEnvironmentUnit.Temperature)
             {
-                _statToSeries.Add(stats, new SeriesInfo(s, stats, Settings.ActiveDisplayFormat.TemperatureUnits == TemperatureUnits.Celsius));
+                _statToSeries.Add(stats, new SeriesInfo(s, stats, Settings.ActiveDisplayFormat.TemperatureUnits == TemperatureUnits.Fahrenheit));
             }
             else
             {
@@ -692,7 +692,8 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
                     min = envInfo.ConvertToUserUnits(min);
                     max = envInfo.ConvertToUserUnits(max);
 
-                    // A sample whose average, min or max is NaN gets no point.
+                    // A sample whose average, min or max is NaN gets an empty placeholder point,
+                    // so point index still equals measurement number.
                     if (!double.IsNaN(value) && !double.IsNaN(min) && !double.IsNaN(max))
                     {
                         // Existing points are overwritten, not skipped, because a later target
@@ -704,7 +705,13 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
                         else
                         {
                             s.Points[i].YValues = new double[] { value, min, max };
+                            s.Points[i].IsEmpty = false;
                         }
+                    }
+                    else if (s.Points.Count <= i)
+                    {
+                        s.Points.AddXY(i, 0.0, 0.0, 0.0);
+                        s.Points[i].IsEmpty = true;
                     }
                 }
             }
