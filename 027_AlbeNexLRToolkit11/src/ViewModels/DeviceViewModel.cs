@@ -168,12 +168,12 @@ internal partial class DeviceViewModel : ControllerViewModel, INavigationAware
 
     private void VideoCalJsonToConfig(Common11.Settings.Config.IConfigNode videoNode, string cfgItem, JToken json, Dictionary<string, object> videoCalibrationEntries)
     {
-        // A coefficient is staged only if the desktop video node declares it and it is not
-        // inactive; otherwise the item is skipped and the later count check fails.
-        if (videoNode.Entries.ContainsKey($"Crosshair {cfgItem} Coefficient") && videoNode.Entries[$"Crosshair {cfgItem} Coefficient"].Inactive == false)
+        // A coefficient is staged only if the desktop video node declares it, it is not
+        // inactive and the JSON holds it; otherwise the item is skipped and the later count check fails.
+        if (videoNode.Entries.ContainsKey($"Crosshair {cfgItem} Coefficient") && videoNode.Entries[$"Crosshair {cfgItem} Coefficient"].Inactive == false && json[cfgItem] != null)
         {
-            // A key absent from the JSON becomes 0.0 rather than being skipped, so a file lacking
-            // "Bx" still fills all six slots and sends Bx as 0.0. The key is the node path plus
+            // A key absent from the JSON is skipped, so a file lacking "Bx" leaves a slot empty
+            // and nothing is sent. The key is the node path plus
             // the entry name, such as "<path>/Crosshair Cx Coefficient".
             videoCalibrationEntries[$"{videoNode.Path}/Crosshair {cfgItem} Coefficient"] = json[cfgItem]?.Value<double>() ?? 0.0;
         }
