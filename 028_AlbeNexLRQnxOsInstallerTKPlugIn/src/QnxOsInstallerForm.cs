@@ -145,6 +145,7 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
                     else
                     {
                         AddLogMessage("Unable to determine installation information.");
+                        _lastValid = null;
                     }
 
                     // A continued install keeps the version already being installed. The matching
@@ -171,7 +172,7 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
                         // Clearing both radios keeps Install disabled until the user picks a
                         // version.
                         radioButtonQnx66.Checked = radioButtonQnx70.Checked = false;
-                        groupBoxQnxVersion.Enabled = true;
+                        groupBoxQnxVersion.Enabled = _qnxOsInstallerHelper.OsTypeCurrent != OsType.Unknown && _qnxOsInstallerHelper.InstallType != InstallType.None;
                     }
                 }
 
@@ -276,7 +277,7 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
                 // The backup log folder is derived from the session host name and passed to
                 // Install.
                 args.Result = _qnxOsInstallerHelper.Install(nacIPAddress.IPAddress,
-                    LRLogFiles.BackupLogFolder(_context.Controller.Session.HostName));
+                    LRLogFiles.BackupLogFolder(_context?.Controller?.Session?.HostName));
                 _qnxOsInstallerHelper.OnUpdateProgress -= OnUpdateProgress;
                 _qnxOsInstallerHelper.OnTransferProgress -= OnTransferProgress;
                 _qnxOsInstallerHelper.OnNotifyUser -= OnNotifyUser;
@@ -330,7 +331,7 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
             progressBar.Hide();
             labelProgBar.Hide();
 
-            if ((bool) eventArgs.Result)
+            if (eventArgs.Error == null && (bool) eventArgs.Result)
             {
                 // On success any open toolkit connection to the controller is forced closed.
                 if (_context?.Controller?.Session?.Connection?.Connected == true)
