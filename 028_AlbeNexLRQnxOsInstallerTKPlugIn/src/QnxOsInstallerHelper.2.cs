@@ -620,7 +620,10 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
             {
                 return false;
             }
-            HandleBootImage(baseDir + "/.boot", false);
+            if (!HandleBootImage(baseDir + "/.boot", false))
+            {
+                return false;
+            }
 
             // The embedded directory name follows the target OS: QNX 6.6 uses mv300m and every
             // other target uses mv300g.
@@ -631,7 +634,11 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
             // directory lists more than one entry.
             if (binFiles.Contains("G3Waveform1.txt") && binSettings.Count > 1)
             {
-                InstallFirmware(InstallType != InstallType.Fast);
+                if (!InstallFirmware(InstallType != InstallType.Fast))
+                {
+                    OnUpdateProgress?.Invoke(this, new UpdateProgressArgs("Unable to install Laser Radar software."));
+                    return false;
+                }
             }
 
             // Only a fast install rewrites the shadow file and edits the start script for the
