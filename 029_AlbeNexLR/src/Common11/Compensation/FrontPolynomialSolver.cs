@@ -79,10 +79,10 @@ internal class FrontPolynomialSolver : FlipCalibrationSolver
             var flipped = FlipCalibrationSolver.FlipSight(scannerModel.Compensate(Matrix.GetRow(this.FlipData.Back, r)));
             var delta = Elementwise.Subtract(comp, flipped);
             // Written as "not less than" so a first NaN delta still replaces the initial minimum.
-            if (!(delta[1] < maxDelta))
+            if (!(Math.Abs(delta[1]) < maxDelta))
             {
                 maxIdx = validIdx;
-                maxDelta = delta[1];
+                maxDelta = Math.Abs(delta[1]);
             }
         }
 
