@@ -28,7 +28,7 @@ internal abstract class PoseSolver
     /// <param name="parameters">Calibration (compensation) parameters.</param>
     /// <param name="removeOutliers">True to exclude marked outliers from calculations</param>
     /// <returns>Pose sovle results </returns>
-    public static (PoseSolverResults KnownFrontSights, PoseSolverResults AllPoses) SolvePose(
+    public static (PoseSolverResults AllPoses, PoseSolverResults KnownFrontSights) SolvePose(
         FlipData flipData,
         ScannerModel parameters,
         bool removeOutliers = true)
