@@ -16,7 +16,7 @@ namespace AlbeNex.LR.Common11.Geom
             new LeastSquaresPlane(pts);
 
         /// <summary>
-        /// The default threshold is compared with the signed plane residual in Ransac, which keeps
+        /// The default threshold is compared with the absolute plane residual in Ransac, which keeps
         /// indices whose loss is below the threshold.
         /// </summary>
         public static Ransac<LeastSquaresPlane, Vector3D> RobustLeastSquaresPlane(this IReadOnlyList<Vector3D> pts, double inlierFitThreshold = .0002) {
@@ -51,19 +51,19 @@ namespace AlbeNex.LR.Common11.Geom
         public Vector3D Normal { get; private set; }
 
         /// <summary>
-        /// Signed residual: points on opposite sides of the plane get opposite signs.
+        /// Absolute residual: points on either side of the plane get a non-negative distance.
         /// </summary>
         public double Loss(Vector3D pt) =>
-            Normal.Dot(pt - Point);
+            Math.Abs(Normal.Dot(pt - Point));
 
         public IEnumerable<double> Loss(IEnumerable<Vector3D> pts) =>
-            pts.Select(p => Normal.Dot(p - Point));
+            pts.Select(p => Math.Abs(Normal.Dot(p - Point)));
 
         public double Rms(IEnumerable<Vector3D> pts) =>
             Loss(pts).Rms();
 
         /// <summary>
-        /// Flipping the normal keeps the plane but negates every residual sign.
+        /// Flipping the normal keeps the plane and every residual.
         /// </summary>
         public void FlipNormal() =>
             Normal = -Normal;
