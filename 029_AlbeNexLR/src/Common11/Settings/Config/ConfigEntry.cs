@@ -127,8 +127,7 @@ internal class ConfigEntry : ConfigBase, IConfigEntry
     #endregion
 
     /// <summary>
-    /// Any Inactive property present, even false, blocks reading, because only its presence is
-    /// tested.
+    /// An Inactive property set to true blocks reading.
     /// </summary>
     public T GetValue<T>()
     {
@@ -136,7 +135,7 @@ internal class ConfigEntry : ConfigBase, IConfigEntry
         {
             if (!IsArray && (ValueType == typeof(T) || typeof(T) == typeof(object)))
             {
-                if (Token[nameof(Inactive)] != default)
+                if (Token.Value<bool?>(nameof(Inactive)) == true)
                     throw ExceptionHelper.Log(new ArgumentNullException($"Value from {Name} is currently marked as inactive."));
 
                 return Token["Value"].Value<T>()
@@ -154,7 +153,7 @@ internal class ConfigEntry : ConfigBase, IConfigEntry
         {
             if (IsArray && (ValueType == typeof(T) || typeof(T) == typeof(object)))
             {
-                if (Token[nameof(Inactive)] != default)
+                if (Token.Value<bool?>(nameof(Inactive)) == true)
                     throw ExceptionHelper.Log(new ArgumentNullException($"Value from {Name} is currently marked as inactive."));
 
                 return Token["Value"].Values<T>().Cast<T>().ToList();
