@@ -194,7 +194,7 @@ namespace AlbeNex.LR.Common11.Settings.Config
         /// Rebuilds the dictionaries from the token after Merge appends raw tokens straight to the
         /// Value array.
         /// </summary>
-        private void Reparse()
+        protected void Reparse()
         {
             _nodes.Clear();
             _entries.Clear();

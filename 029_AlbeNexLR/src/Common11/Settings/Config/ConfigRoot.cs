@@ -50,9 +50,10 @@ namespace AlbeNex.LR.Common11.Settings.Config
             {
                 if (json != string.Empty)
                 {
-                    // Parse runs here while Token still holds the placeholder, and tok is assigned
-                    // to Token only afterwards, so these children are never parsed.
+                    // The parsed token is assigned to Token before Parse runs, so its children
+                    // are loaded from it.
                     tok = ParseWithoutDateParsing(json);
+                    Token = tok;
                     Parse();
                 }
             }
@@ -66,6 +67,8 @@ namespace AlbeNex.LR.Common11.Settings.Config
 
             // An empty string takes this same fallback without logging anything.
             Token = tok ?? new JObject(new JProperty("Name", rootName), new JProperty("Description", rootDescription), new JProperty("Value", new JArray()));
+            // Children parsed before a failure are dropped, so the tree matches the fallback token.
+            if (tok == null) Reparse();
             // Missing nodes and entries described by attributes on the given types are added with
             // their defaults, after the token is settled.
             if (settingsViewTypes != null)
