@@ -70,8 +70,8 @@ namespace AlbeNex.LR.Geom11
             double denom = Math.Sqrt(a.NormSquared() * v.NormSquared());
             // Below 1e-18, one of the vectors is treated as zero and the angle is reported as 0.
             // Otherwise the result lies in [0, π]. Rounding can push the ratio slightly past ±1,
-            // and Acos then returns NaN.
-            return denom < 1e-18 ? 0 : Math.Acos(a.Dot(v) / denom);
+            // so it is clamped to that range before Acos.
+            return denom < 1e-18 ? 0 : Math.Acos(Math.Clamp(a.Dot(v) / denom, -1.0, 1.0));
         }
 
         [SuppressMessage("Minor Code Smell", "S2325:Methods and properties that don\'t access instance data should be static", Justification = "Required for compatibility with external consumer code that does not reference Geometry directly.")]
