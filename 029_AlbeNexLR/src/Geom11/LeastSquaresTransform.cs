@@ -49,6 +49,8 @@ namespace AlbeNex.LR.Geom11
                                     m2o = new(meas[0]), tfm = m2o * mf * nf.Inverse * n2o.Inverse;
                         Transform = tfm;
                         Error = Measured.Select((m, i) => (m - tfm * noms[i])).ToList();
+                        Rms = Math.Sqrt(Error.Select(e => e * e).Average());
+                        MaxError = Error.Select(v => v.Norm()).Max();
                         return;
                     }
                 default:
