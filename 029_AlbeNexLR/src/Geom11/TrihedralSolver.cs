@@ -407,7 +407,7 @@ namespace AlbeNex.LR.Geom11
                 }
 
                 // Ensure plane normal points towards origin
-                if (Plane.Point.Dot(Plane.Normal) < 0)
+                if (Plane.Point.Dot(Plane.Normal) > 0)
                 {
                     Plane.FlipNormal();
                 }
