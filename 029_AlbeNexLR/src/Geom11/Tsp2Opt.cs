@@ -53,10 +53,17 @@ namespace AlbeNex.LR.Geom11
         private double CalculateSwappedRouteCost(int[] route, double initialCost, int i, int k)
         {
             // Calculate the initial cost for the 2 links being swapped
-            var oldCost = (i == 0 ? _costFunction(_startingNode, _nodes[route[i]]) : _costs[route[i - 1], route[i]]) + (k < route.Length - 1 ? _costs[route[k], route[k + 1]] : 0.0);
+            var oldCost = (i == 0 ? (_startingNode != null ? _costFunction(_startingNode, _nodes[route[i]]) : 0.0) : _costs[route[i - 1], route[i]]) + (k < route.Length - 1 ? _costs[route[k], route[k + 1]] : 0.0);
 
             // Calculate the new cost for the 2 links being swapped
-            var newCost = (i == 0 ? _costFunction(_startingNode, _nodes[route[k]]) : _costs[route[i - 1], route[k]]) + (k < route.Length - 1 ? _costs[route[i], route[k + 1]] : 0.0);
+            var newCost = (i == 0 ? (_startingNode != null ? _costFunction(_startingNode, _nodes[route[k]]) : 0.0) : _costs[route[i - 1], route[k]]) + (k < route.Length - 1 ? _costs[route[i], route[k + 1]] : 0.0);
+
+            // Reversing the segment also reverses the direction of each link inside it
+            for (var n = i; n < k; n++)
+            {
+                oldCost += _costs[route[n], route[n + 1]];
+                newCost += _costs[route[n + 1], route[n]];
+            }
 
             // return the initialCost adjusted by the part that changed
             return initialCost - oldCost + newCost;
