@@ -200,7 +200,7 @@ namespace AlbeNex.LR.Geom11
             // Written as !(denom < 1E-18) so a NaN denominator falls through to Acos and yields
             // NaN instead of 0; a zero-length vector yields an angle of 0.
             if (!(denom < 1E-18))
-                return Math.Acos(Dot(v) / denom);
+                return Math.Acos(Math.Max(-1.0, Math.Min(1.0, Dot(v) / denom)));
 
             return 0.0;
         }
