@@ -699,7 +699,7 @@ namespace AlbeNex.LR.API
         /// <summary>
         /// Infra-red laser 1 power supply temperature.
         /// </summary>
-        IRLaserTEC_EX1 = 113,
+        IRLaserTEC_EX1 = 111,
 
         /// <summary>
         /// Infra-red laser 2 temperature.
