@@ -663,7 +663,7 @@ namespace AlbeNex.LR.API
 
                 if (ModalFormOpen) throw new LRDeviceBusyException();
 
-                var controller_aerv = await IController.AsyncCallWrapper.MeasureSurfacePointEnhancedAsync(nominalLocation.ToInternalAER(), boxDimension, stacking, numPoints, qualityThreshold, null, null);
+                var controller_aerv = await IController.AsyncCallWrapper.MeasureSurfacePointEnhancedAsync(nominalLocation.ToInternalAER(), boxDimension, stacking, numPoints, qualityThreshold, timeout, null);
                 return controller_aerv.ToApiAERVQ();
             }
             catch (Exception ex)
