@@ -62,6 +62,8 @@ namespace AlbeNex.LR.API
                 // earlier one.
                 _context.OnProgress += LRRobotQuickCal_OnProgress;
                 _context.OnViewComplete += LRRobotQuickCal_OnViewComplete;
+                _computed = false;
+                disposedValue = false;
             }
             catch (Exception e)
             {
@@ -199,8 +201,8 @@ namespace AlbeNex.LR.API
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
-            // disposedValue is set once and never cleared, so a later Dispose call does nothing,
-            // even after the object is initialized again.
+            // disposedValue is set on release and cleared when the object is initialized again,
+            // so a repeated Dispose call does nothing.
             if (!disposedValue)
             {
                 if (disposing)
