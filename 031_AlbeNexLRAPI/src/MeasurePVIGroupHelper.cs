@@ -280,6 +280,12 @@ namespace AlbeNex.LR.API
         {
             LRError error = e.Success ? LRError.None : e.Error.ErrorCode.ToAPI();
 
+            if (_measurementsAsyncProgress != null)
+            {
+                // make sure the async thread is set up to receive event
+                _readyToStartEvent.WaitOne();
+            }
+
             lock (_lock)
             {
                 AzElRangeVectorQuality meas = new AzElRangeVectorQuality(new AzElRange(e.Txn.Az1, e.Txn.El1, e.Txn.Range1),
@@ -291,9 +297,6 @@ namespace AlbeNex.LR.API
 
                 if (_measurementsAsyncProgress != null)
                 {
-                    // make sure the async thread is set up to receive event
-                    _readyToStartEvent.WaitOne();
-
                     lock (_measurementsAsyncProgress)
                     {
                         MeasurementInfo info = _measurementsAsyncProgress.Find(m => m.TransID == e.TransID);
@@ -389,7 +392,7 @@ namespace AlbeNex.LR.API
                         // The placeholder uses quality -1.0 to mean "not yet measured".
                         // ProcessAsyncProgress treats any entry with no error and quality not
                         // above 0 as pending.
-                        _measurementsAsyncProgress.Add(new MeasurementInfo { TransID = transIDs[i], Error = LRError.None,
+                        _measurementsAsyncProgress.Add(new MeasurementInfo { TransID = transIDs[i], Error = transIDs[i] > 0 ? LRError.None : ((ClrError)transIDs[i]).ToAPI(),
                             Measurement = new AzElRangeVectorQuality(AzElRange.Origin, AzElRange.Origin, -1.0) });
                         if (transIDs[i] > 0)
                         {
@@ -503,7 +506,7 @@ namespace AlbeNex.LR.API
                         _measurementsAsyncProgress.Add(new MeasurementInfo
                         {
                             TransID = transIDs[i],
-                            Error = LRError.None,
+                            Error = transIDs[i] > 0 ? LRError.None : ((ClrError)transIDs[i]).ToAPI(),
                             Measurement = new AzElRangeVectorQuality(AzElRange.Origin, AzElRange.Origin, -1.0)
                         });
                         if (transIDs[i] > 0)
