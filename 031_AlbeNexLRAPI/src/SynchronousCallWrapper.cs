@@ -1172,9 +1172,9 @@ namespace AlbeNex.LR.API
                         throw new LRErrorException(LRError.Internal, jsonResp.Error);
                     }
 
-                    // Unlike the id overload, the active MCM is not checked for null before the
-                    // header is built.
-                    return new MCMHeader(MCMDBCommand.ActiveMCM(jsonResp));
+                    // As in the id overload, a successful reply with no active MCM returns null.
+                    var mcm = MCMDBCommand.ActiveMCM(jsonResp);
+                    return mcm != null ? new MCMHeader(mcm) : null;
                 }
                 else
                 {
