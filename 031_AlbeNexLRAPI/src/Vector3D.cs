@@ -137,9 +137,9 @@ namespace AlbeNex.LR.API
       {
         return 0;
       }
-      // Rounding can push the cosine a little past ±1, and then Acos returns NaN for nearly
-      // parallel vectors.
-      return Math.Acos(this.Dot(v) / denom);
+      // Rounding can push the cosine a little past ±1, so it is held to that range before
+      // Acos for nearly parallel vectors.
+      return Math.Acos(Math.Max(-1.0, Math.Min(1.0, this.Dot(v) / denom)));
     }
 
     /// <summary> Returns s * this vector.</summary>
