@@ -183,6 +183,7 @@ namespace AlbeNex.LR.Comm6
             }
 
             _bReceivedUpdateConnectedMsg = false;
+            _eventWaitHandle.Reset();
 
             _connectionStarted = true;
             try
@@ -264,6 +265,7 @@ namespace AlbeNex.LR.Comm6
             catch (Exception x)
             {
                 CancelConnect(true, x.Message);
+                _eventWaitHandle.Set();
             }
         }
 
@@ -280,9 +282,14 @@ namespace AlbeNex.LR.Comm6
 
                 //wait for other thread to finish successful
                 _eventWaitHandle.WaitOne();
+                if (sock != _sockRcv)
+                {
+                    return;
+                }
 
                 // Subscribed before the receive thread starts, so the first UpdateConnected cannot
                 // be missed.
+                _parser.OnParsedTransaction -= OnParsedTransaction;
                 _parser.OnParsedTransaction += new EventHandler<TxnEventArgs>(OnParsedTransaction);
 
                 _threadRcv = new Thread(ReceiveThread);
@@ -347,6 +354,11 @@ namespace AlbeNex.LR.Comm6
             // once.
             bool bZap = Connected;
 
+            if (_timeOut != null)
+            {
+                _timeOut.Dispose();
+                _timeOut = null;
+            }
             _bReceivedUpdateConnectedMsg = false;
             _ipep = null;
             if (null != _sockSnd)
@@ -355,8 +367,7 @@ namespace AlbeNex.LR.Comm6
             }
             if (null != _sockRcv)
             {
-                // Closing the receive socket ends the receive thread's loop, and that thread then
-                // calls Disconnect again.
+                // Closing the receive socket ends the receive thread's loop.
                 _sockRcv.Close();
             }
             _sockSnd = null;
@@ -470,9 +481,12 @@ namespace AlbeNex.LR.Comm6
             {
                 MError.Dismiss("ErrorInReceiveThread", x);
             }
-            // Always runs when the thread exits, whether the peer closed the connection or an
-            // error occurred.
-            Disconnect();
+            // Runs when the thread exits while it is still the current receive thread, whether the
+            // peer closed the connection or an error occurred.
+            if (Thread.CurrentThread == _threadRcv)
+            {
+                Disconnect();
+            }
         }
         #endregion Receive thread
 
