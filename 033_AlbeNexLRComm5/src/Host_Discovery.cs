@@ -162,6 +162,8 @@ namespace AlbeNex.LR.Comm6
                     {
                         // Receiving only when a full record is queued keeps ReceiveFrom from
                         // blocking, so the stop flag keeps being checked.
+                        try
+                        {
                         if (sockUdp.Available >= ClrHost.c_nBinarySize
                             && sockUdp.ReceiveFrom(bytesRx, ref ipep) >= ClrHost.c_nBinarySize)
                         {
@@ -175,6 +177,13 @@ namespace AlbeNex.LR.Comm6
                             // has been heard from... or maybe this is a new host
                             // and we should add it to list
                             UpdateList(chostNew);
+                        }
+                        }
+                        catch (SocketException sex)
+                        {
+                            // An oversized datagram is dropped and listening goes on.
+                            if (sex.SocketErrorCode != SocketError.MessageSize)
+                                throw;
                         }
                         Thread.Sleep(100);
                     }
