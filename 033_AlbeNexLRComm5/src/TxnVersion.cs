@@ -40,6 +40,7 @@ namespace AlbeNex.LR.Comm5
         /// <param name="rev">Revision number</param>
         /// <param name="typ">Release type</param>
         public TxnVersion(uint maj, uint min, uint rev, FirmwareReleaseType typ)
+            : this()
         {
             MajorVersion = maj;
             MinorVersion = min;
