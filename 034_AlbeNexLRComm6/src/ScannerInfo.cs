@@ -88,7 +88,7 @@ namespace AlbeNex.LR.Comm6
             get
             {
                 if (_scannerFeatures != null)
-                    return _scannerFeatures.GetFeatureValue<uint>("Hardware\\McCpldVersion", 0);
+                    return _scannerFeatures.GetFeatureValue<uint>("Hardware\\RgCpldVersion", 0);
                 else
                     return 0;
             }
