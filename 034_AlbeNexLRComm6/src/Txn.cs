@@ -71,6 +71,8 @@ namespace AlbeNex.LR.Comm6
             Txn txn = other as Txn;
 
             // A non-Txn argument gives null here, and a null argument does too.
+            if (txn == null)
+                return false;
             if (this.AuxDataSize != txn.AuxDataSize)
                 return false;
 
