@@ -77,9 +77,8 @@ namespace AlbeNex.LR.Common
             // using _logger, so messages follow whichever session is current.
             if (!LogManager.IsConfigured)
             {
-                // The "as string" cast turns any non-string message into null, so only string
-                // messages keep their text in the queue.
-                RouteMessageToQueue(LogLevel.DEBUG, message as string);
+                // Non-string messages are converted with ToString so their text is kept in the queue.
+                RouteMessageToQueue(LogLevel.DEBUG, message != null ? message.ToString() : null);
                 return;
             }
 
@@ -90,7 +89,7 @@ namespace AlbeNex.LR.Common
         {
             if (!LogManager.IsConfigured)
             {
-                RouteMessageToQueue(LogLevel.INFO, message as string);
+                RouteMessageToQueue(LogLevel.INFO, message != null ? message.ToString() : null);
                 return;
             }
 
@@ -101,7 +100,7 @@ namespace AlbeNex.LR.Common
         {
             if (!LogManager.IsConfigured)
             {
-                RouteMessageToQueue(LogLevel.WARN, message as string);
+                RouteMessageToQueue(LogLevel.WARN, message != null ? message.ToString() : null);
                 return;
             }
 
@@ -112,7 +111,7 @@ namespace AlbeNex.LR.Common
         {
             if (!LogManager.IsConfigured)
             {
-                RouteMessageToQueue(LogLevel.ERROR, message as string);
+                RouteMessageToQueue(LogLevel.ERROR, message != null ? message.ToString() : null);
                 return;
             }
 
@@ -123,7 +122,7 @@ namespace AlbeNex.LR.Common
         {
             if (!LogManager.IsConfigured)
             {
-                RouteMessageToQueue(LogLevel.FATAL, message as string);
+                RouteMessageToQueue(LogLevel.FATAL, message != null ? message.ToString() : null);
                 return;
             }
 
@@ -137,12 +136,12 @@ namespace AlbeNex.LR.Common
                 // With a null message the queued text stays empty and the exception's stack trace
                 // is dropped too.
                 String msg = String.Empty;
-                // StackTrace built from the exception keeps only its frames; the exception's type
-                // and message are not in the queued text.
-                StackTrace st = new StackTrace(t);
+                // StackTrace built from the exception keeps only its frames, so the exception's type
+                // and message are added to the queued text separately.
+                StackTrace st = t != null ? new StackTrace(t) : null;
                 if (message != null)
                 {
-                    msg = message.ToString() + System.Environment.NewLine + st.ToString();
+                    msg = message.ToString() + System.Environment.NewLine + (t != null ? t.GetType().FullName + ": " + t.Message + System.Environment.NewLine : String.Empty) + st;
                 }
                 RouteMessageToQueue(LogLevel.DEBUG, msg);
                 return;
@@ -157,10 +156,10 @@ namespace AlbeNex.LR.Common
             if (!LogManager.IsConfigured)
             {
                 String msg = String.Empty;
-                StackTrace st = new StackTrace(t);
+                StackTrace st = t != null ? new StackTrace(t) : null;
                 if (message != null)
                 {
-                    msg = message.ToString() + System.Environment.NewLine + st.ToString();
+                    msg = message.ToString() + System.Environment.NewLine + (t != null ? t.GetType().FullName + ": " + t.Message + System.Environment.NewLine : String.Empty) + st;
                 }
                 RouteMessageToQueue(LogLevel.INFO, msg);
                 return;
@@ -174,10 +173,10 @@ namespace AlbeNex.LR.Common
             if (!LogManager.IsConfigured)
             {
                 String msg = String.Empty;
-                StackTrace st = new StackTrace(t);
+                StackTrace st = t != null ? new StackTrace(t) : null;
                 if (message != null)
                 {
-                    msg = message.ToString() + System.Environment.NewLine + st.ToString();
+                    msg = message.ToString() + System.Environment.NewLine + (t != null ? t.GetType().FullName + ": " + t.Message + System.Environment.NewLine : String.Empty) + st;
                 }
                 RouteMessageToQueue(LogLevel.WARN, msg);
                 return;
@@ -191,10 +190,10 @@ namespace AlbeNex.LR.Common
             if (!LogManager.IsConfigured)
             {
                 String msg = String.Empty;
-                StackTrace st = new StackTrace(t);
+                StackTrace st = t != null ? new StackTrace(t) : null;
                 if (message != null)
                 {
-                    msg = message.ToString() + System.Environment.NewLine + st.ToString();
+                    msg = message.ToString() + System.Environment.NewLine + (t != null ? t.GetType().FullName + ": " + t.Message + System.Environment.NewLine : String.Empty) + st;
                 }
                 RouteMessageToQueue(LogLevel.ERROR, msg);
                 return;
@@ -208,10 +207,10 @@ namespace AlbeNex.LR.Common
             if (!LogManager.IsConfigured)
             {
                 String msg = String.Empty;
-                StackTrace st = new StackTrace(t);
+                StackTrace st = t != null ? new StackTrace(t) : null;
                 if (message != null)
                 {
-                    msg = message.ToString() + System.Environment.NewLine + st.ToString();
+                    msg = message.ToString() + System.Environment.NewLine + (t != null ? t.GetType().FullName + ": " + t.Message + System.Environment.NewLine : String.Empty) + st;
                 }
                 RouteMessageToQueue(LogLevel.FATAL, msg);
                 return;
