@@ -40,12 +40,12 @@ namespace AlbeNex.LR.Common
     public new void AddRange(IEnumerable<T> collection)
     {
       int nCurCount = Count;
+      collection = new List<T>(collection);
       base.AddRange(collection);
 
       if (OnItemAdded != null)
       {
-        // The collection is enumerated a second time, so a one-shot enumerable would report no
-        // items, or different ones.
+        // The collection was copied before adding, so the same items are reported that were added.
         foreach (T item in collection)
         {
           OnItemAdded(item, nCurCount++);
@@ -87,6 +87,7 @@ namespace AlbeNex.LR.Common
     /// <param name="collection"></param>
     public new void InsertRange(int index, IEnumerable<T> collection)
     {
+      collection = new List<T>(collection);
       base.InsertRange(index, collection);
       if (OnItemAdded != null)
       {
