@@ -188,10 +188,17 @@ namespace AlbeNex.LR.Common
                 }
                 if (logVideoRenderingFrameRate)
                 {
-                    // Calls into video.dll on every pass. A missing DLL throws here, outside the
-                    // per-counter catch, which ends the worker thread.
-                    double val = GetVideoRenderingFrameRate();
-                    log.InfoFormat("Performance counter [VideoFrameRate] value is: [{0}]", val);
+                    // Calls into video.dll on every pass. A missing DLL throws here and is logged
+                    // like a failing counter.
+                    try
+                    {
+                        double val = GetVideoRenderingFrameRate();
+                        log.InfoFormat("Performance counter [VideoFrameRate] value is: [{0}]", val);
+                    }
+                    catch (Exception e)
+                    {
+                        log.InfoFormat("Performance counter [VideoFrameRate] error is: {0}", e.Message);
+                    }
                 }
                 logTime.Stop();
                 double logDurationMs = logTime.Elapsed.TotalMilliseconds;
