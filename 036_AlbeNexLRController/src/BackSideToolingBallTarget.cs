@@ -197,7 +197,8 @@ namespace AlbeNex.LR.Controller
 
                     // OnPosition sets _eventContinue when the reply carrying this transaction id
                     // arrives. On failure it first overwrites _nCurCmd with the error code.
-                    _eventContinue.WaitOne(TimeSpan.FromSeconds(120), true);
+                    if (!_eventContinue.WaitOne(TimeSpan.FromSeconds(120), true) && _bKeepExecuting)
+                        { EndMeasTbs((int)ClrError.TIMEOUT, null); return; }
 
                     if (_nCurCmd < 0)
                         EndMeasTbs(_nCurCmd, null);
@@ -216,7 +217,8 @@ namespace AlbeNex.LR.Controller
                         return;
 
 
-                    _eventContinue.WaitOne(TimeSpan.FromSeconds(120), true);
+                    if (!_eventContinue.WaitOne(TimeSpan.FromSeconds(120), true) && _bKeepExecuting)
+                        { EndMeasTbs((int)ClrError.TIMEOUT, null); return; }
 
                     if (_nCurCmd < 0)
                         EndMeasTbs(_nCurCmd, null);
@@ -241,8 +243,11 @@ namespace AlbeNex.LR.Controller
             {
                 // A new delegate for the same method and target compares equal, so this removes
                 // the handler added above.
-                _controller.OnPosition -= new EventHandler<ClrEventArgsTxn<ITxnClrPosition>>(OnPosition);
-                _controller.OnMeasuredToolingBall -= new EventHandler<ClrEventArgsTxn<ITxnClrMeasure>>(OnMeasuredToolingBall);
+                if (_controller != null)
+                {
+                    _controller.OnPosition -= new EventHandler<ClrEventArgsTxn<ITxnClrPosition>>(OnPosition);
+                    _controller.OnMeasuredToolingBall -= new EventHandler<ClrEventArgsTxn<ITxnClrMeasure>>(OnMeasuredToolingBall);
+                }
                 _eventStopped.Set();
             }
         }
