@@ -740,6 +740,7 @@ namespace AlbeNex.LR.Controller
                             "SetConfig failed failed with error code {0}: {1}",
                             errorCode,
                             ex.Data["error"].ToString()));
+                        this._errorCode = errorCode;
                     }
                 }
             }
@@ -750,6 +751,8 @@ namespace AlbeNex.LR.Controller
                     this._log.Error(string.Format(
                         "SetConfig failed with an unknown exception: {0}",
                         ex.Message));
+                    this._errorCode = (int)ClrError.CouldNotFit;
+                    this._errorString = ex.Message;
                 }
             }
         }
