@@ -73,25 +73,25 @@ namespace AlbeNex.LR.Controller
            rotMatrix = format.CoordinateSystem.Matrix.Transpose().Multiply(rotMatrix);
           if (context.PropertyDescriptor.Name == "Rx")
           {
-            double SetValue = format.AngularUnitsToUserUnits(result);
+            double SetValue = format.UserUnitsToAngularUnits(result);
             rotMatrix.Rx = SetValue;
             // Setting one angle changes the whole matrix, which is stored back on the edited
             // object. The other two angles are taken from the same frame-relative matrix.
-            transform.ConverterMatrix = rotMatrix;
+            transform.ConverterMatrix = format.CoordinateSystem.Matrix.Multiply(rotMatrix);
             return rotMatrix.Rx;
           }
           if (context.PropertyDescriptor.Name == "Ry")
           {
-            double SetValue = format.AngularUnitsToUserUnits(result);
+            double SetValue = format.UserUnitsToAngularUnits(result);
             rotMatrix.Ry = SetValue;
-            transform.ConverterMatrix = rotMatrix;
+            transform.ConverterMatrix = format.CoordinateSystem.Matrix.Multiply(rotMatrix);
             return rotMatrix.Ry;
           }
           if (context.PropertyDescriptor.Name == "Rz")
           {
-            double SetValue = format.AngularUnitsToUserUnits(result);
+            double SetValue = format.UserUnitsToAngularUnits(result);
             rotMatrix.Rz = SetValue;
-            transform.ConverterMatrix = rotMatrix;
+            transform.ConverterMatrix = format.CoordinateSystem.Matrix.Multiply(rotMatrix);
             return rotMatrix.Rz;
           }
         }
