@@ -335,7 +335,7 @@ namespace LRFirmwareInstall
           }
           catch (Exception dirException)
           {
-            WriteLine(String.Format("Cannot create dir '{0}': ", destdir) + dirException.Message);
+            WriteLine("Cannot create dir '{0}': {1}", destdir, dirException.Message);
             // With an empty directory the notes file lands in the current working directory.
             destdir = "";
           }
@@ -353,7 +353,7 @@ namespace LRFirmwareInstall
         catch (Exception ex)
         {
           //catch but print message
-          WriteLine("Could not show embedded release notes file: " + ex.Message);
+          WriteLine("Could not show embedded release notes file: {0}", ex.Message);
         }
       }
     }
