@@ -301,7 +301,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                while (lines[lines.Count - 1].Trim() != "#")
+                while (lines.Count > 0 && lines[lines.Count - 1].Trim() != "#")
                 {
                     response += _telnetConnection.Read(false, false);
                     lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
@@ -533,7 +533,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, true);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count <= 1 && lines[0] != command)
+                if (lines.Count == 0 || lines.Count == 1 && lines[0] != command)
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -595,7 +595,7 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine("strings /root/mv400/bin/test | grep __NMI__ | sort -t':' -k1,1 | awk -F': ' '{print $2}' | paste -sd \",\" - | awk -v fil=\"$fil\" -F',' '{printf(\"%-14s\\n\", $2);}'");
                 var response = _telnetConnection.Read(false, true);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
-                if (lines.Count <= 1 && lines[0] != "strings /root/mv400/bin/test | grep __NMI__ | sort -t':' -k1,1 | awk -F': ' '{print $2}' | paste -sd \",\" - | awk -v fil=\"$fil\" -F',' '{printf(\"%-14s\\n\", $2);}'")
+                if (lines.Count == 0 || lines.Count == 1 && lines[0] != "strings /root/mv400/bin/test | grep __NMI__ | sort -t':' -k1,1 | awk -F': ' '{print $2}' | paste -sd \",\" - | awk -v fil=\"$fil\" -F',' '{printf(\"%-14s\\n\", $2);}'")
                 {
                     error = "Unable to parse response: incorrect command echo.";
                     return false;
@@ -687,6 +687,11 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, true);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
+                if (lines.Count == 0)
+                {
+                    error = "Unable to parse response: incorrect command echo.";
+                    return false;
+                }
                 while (lines[lines.Count - 1].Trim() != "#")
                 {
                     response += _telnetConnection.Read(false, true);
@@ -710,6 +715,11 @@ namespace AlbeNex.LR.FileTransfer
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, true);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
+                if (lines.Count == 0)
+                {
+                    error = "Unable to parse response: incorrect command echo.";
+                    return false;
+                }
                 while (lines[lines.Count - 1].Trim() != "#")
                 {
                     response += _telnetConnection.Read(false, true);
