@@ -62,6 +62,12 @@ namespace Base.Tests
         }
 
         [Fact]
+        public void Second_fs_index_error_is_described_as_such()
+        {
+            Assert.Equal(AlbeNex.LR.Core.Properties.Resources.HomeErrorFsIndex2, HomeResultString.GetString(HomeResultCode.HomeErrorFsIndex2));
+        }
+
+        [Fact]
         public void Firmware_binary_is_looked_up_under_its_zero_padded_name_and_missing_one_throws()
         {
             var ex = Assert.Throws<MException>(() => FirmwareVersion.GetFirmwareBinary(Fw(10, 5, 3)));
