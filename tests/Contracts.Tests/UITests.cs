@@ -30,6 +30,14 @@ namespace Contracts.Tests
         }
 
         [Fact]
+        public void OctetTypedWithALeadingZeroReadsAsDecimal()
+        {
+            var ctrl = AddressCtrl("192.168.1.20");
+            ctrl.Controls["txtByte1"].Text = "010";
+            Assert.Equal("192.168.10.20", ctrl.Address);
+        }
+
+        [Fact]
         public void AddressClassGivesItsDefaultMask()
         {
             Assert.Equal(IPAddress.Parse("255.0.0.0"),
