@@ -57,6 +57,13 @@ namespace Sdk.Tests
             }
         }
 
+        [Fact]
+        public void Match_algorithm_sent_as_a_number_is_read_as_that_algorithm()
+        {
+            var cmd = JsonCommand.FromJson("{\"Command\":\"ActivateMCM\",\"Response\":{\"MatchAlgorithm\":1}}");
+            Assert.Equal(MCMDBActivateMcmCommand.FrameMatchAlgorithm.ZAxisOnly, MCMDBActivateMcmCommand.MatchAlgorithm(cmd));
+        }
+
         /// <summary>The MCM database window's view model (the window is WPF, which Mono lacks):
         /// import from two parameter files, activate, clear, delete.</summary>
         [Fact]
