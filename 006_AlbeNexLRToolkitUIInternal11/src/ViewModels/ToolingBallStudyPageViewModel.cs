@@ -145,6 +145,7 @@ internal partial class ToolingBallStudyPageViewModel : ControllerViewModel, INav
                 int repeats = MatteTbRepeatCount;
                 AddStatusMessage($"Starting Matte Tb Repeat Test ({repeats} measurement(s))");
                 int count = 0;
+                try {
                 while (count < repeats) {
                     AddStatusMessage($"Measuring Tb {count + 1}/{repeats}...");
                     // Break if unrecoverable exception occurs.  All others will still count as a measurement
@@ -189,6 +190,9 @@ internal partial class ToolingBallStudyPageViewModel : ControllerViewModel, INav
                         break;
                     }
                     count++;
+                }
+                } catch (OperationCanceledException) {
+                    AddStatusMessage("Test cancelled.", LogLevel.Warning);
                 }
 
                 try {
