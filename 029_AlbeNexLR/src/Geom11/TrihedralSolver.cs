@@ -198,7 +198,7 @@ namespace AlbeNex.LR.Geom11
                 for (var j = i + 1; j < Planes.Count; j++)
                 {
                     var n = Planes[i].Plane.Normal;
-                    var dotProduct = Math.Acos(n.Dot(Planes[j].Plane.Normal));
+                    var dotProduct = Math.Acos(Math.Clamp(n.Dot(Planes[j].Plane.Normal), -1.0, 1.0));
                     if (dotProduct >= maxDotProduct)
                     {
                         continue;
