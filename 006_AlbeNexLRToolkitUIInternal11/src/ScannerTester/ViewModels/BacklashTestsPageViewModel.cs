@@ -363,9 +363,9 @@ internal partial class BacklashTestsPageViewModel : ControllerViewModel, INaviga
                 if (sw is not null)
                 {
                     await sw.WriteLineAsync(
-                        $"{iter + 1},Pos,{fX:F6},{fXStd:F6},{fY:F6},{fYStd:F6},{fReadings.Count},{fErrAz:F4},{fErrEl:F4},{fAzStd:F4},{fElStd:F4},{fLrPoints.Count}");
+                        FormattableString.Invariant($"{iter + 1},Pos,{fX:F6},{fXStd:F6},{fY:F6},{fYStd:F6},{fReadings.Count},{fErrAz:F4},{fErrEl:F4},{fAzStd:F4},{fElStd:F4},{fLrPoints.Count}"));
                     await sw.WriteLineAsync(
-                        $"{iter + 1},Neg,{bX:F6},{bXStd:F6},{bY:F6},{bYStd:F6},{bReadings.Count},{bErrAz:F4},{bErrEl:F4},{bAzStd:F4},{bElStd:F4},{bLrPoints.Count}");
+                        FormattableString.Invariant($"{iter + 1},Neg,{bX:F6},{bXStd:F6},{bY:F6},{bYStd:F6},{bReadings.Count},{bErrAz:F4},{bErrEl:F4},{bAzStd:F4},{bElStd:F4},{bLrPoints.Count}"));
                 }
 
                 Logger.AddStatusMessage(
