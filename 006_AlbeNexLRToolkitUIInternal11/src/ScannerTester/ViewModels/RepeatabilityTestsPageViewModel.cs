@@ -352,7 +352,7 @@ internal partial class RepeatabilityTestsPageViewModel : ControllerViewModel, IN
                     double xStdIter = readings.Count >= 2 ? StdDev(readings.Select(r => r.X).ToList()) : 0;
                     double yStdIter = readings.Count >= 2 ? StdDev(readings.Select(r => r.Y).ToList()) : 0;
                     if (readings.Count >= 2) { allXStd.Add(xStdIter); allYStd.Add(yStdIter); }
-                    await writer.WriteLineAsync($"{i + 1},{xMean:F4},{xStdIter:F4},{yMean:F4},{yStdIter:F4},{readings.Count},{azErr:F4},{elErr:F4},{azStd:F4},{elStd:F4},{lrPoints.Count}");
+                    await writer.WriteLineAsync(FormattableString.Invariant($"{i + 1},{xMean:F4},{xStdIter:F4},{yMean:F4},{yStdIter:F4},{readings.Count},{azErr:F4},{elErr:F4},{azStd:F4},{elStd:F4},{lrPoints.Count}"));
                 }
 
                 // Display values update after every iteration, so partial results remain visible
@@ -572,7 +572,7 @@ internal partial class RepeatabilityTestsPageViewModel : ControllerViewModel, IN
                     if (readings.Count >= 2) { allXStd.Add(xStdIter); allYStd.Add(yStdIter); }
                     // The step offsets are logged in radians with 7 decimals so each excursion can
                     // be reproduced.
-                    await writer.WriteLineAsync($"{i + 1},{randAz:F7},{randEl:F7},{xMean:F4},{xStdIter:F4},{yMean:F4},{yStdIter:F4},{readings.Count},{azErr:F4},{elErr:F4},{azStd:F4},{elStd:F4},{lrPoints.Count}");
+                    await writer.WriteLineAsync(FormattableString.Invariant($"{i + 1},{randAz:F7},{randEl:F7},{xMean:F4},{xStdIter:F4},{yMean:F4},{yStdIter:F4},{readings.Count},{azErr:F4},{elErr:F4},{azStd:F4},{elStd:F4},{lrPoints.Count}"));
                 }
 
                 UpdateRandomStats(allX, allY, allAz, allEl);
