@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using MigraDocCore.DocumentObjectModel;
@@ -404,7 +405,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
                     continue;
                 }
                 string[] values = line.Split(',');
-                if (values.Length < 3 || !double.TryParse(values[0], out double az) || !double.TryParse(values[1], out double azOffset) || !double.TryParse(values[2], out double elOffset)) {
+                if (values.Length < 3 || !double.TryParse(values[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double az) || !double.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double azOffset) || !double.TryParse(values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double elOffset)) {
                     continue;
                 }
                 // Normalizes the azimuth into (-180, 180] so it fits the fixed x limits set below.
@@ -707,10 +708,10 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
                     continue;
                 }
                 string[] values = line.Split(',');
-                if (values.Length < 10 || !double.TryParse(values[2], out double azPos) ||
-                    !double.TryParse(values[4], out double elPos) ||
-                    !double.TryParse(values[7], out double azError) ||
-                    !double.TryParse(values[9], out double elError)) {
+                if (values.Length < 10 || !double.TryParse(values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double azPos) ||
+                    !double.TryParse(values[4], NumberStyles.Float, CultureInfo.InvariantCulture, out double elPos) ||
+                    !double.TryParse(values[7], NumberStyles.Float, CultureInfo.InvariantCulture, out double azError) ||
+                    !double.TryParse(values[9], NumberStyles.Float, CultureInfo.InvariantCulture, out double elError)) {
                     continue;
                 }
                 double movingErr = isAz ? azError : elError;
@@ -900,9 +901,9 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
                     continue;
                 }
                 string direction = values[1].Trim();
-                if (!double.TryParse(values[2], out double posRad) ||
-                    !double.TryParse(values[7], out double stepAz) ||
-                    !double.TryParse(values[9], out double stepEl)) {
+                if (!double.TryParse(values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double posRad) ||
+                    !double.TryParse(values[7], NumberStyles.Float, CultureInfo.InvariantCulture, out double stepAz) ||
+                    !double.TryParse(values[9], NumberStyles.Float, CultureInfo.InvariantCulture, out double stepEl)) {
                     continue;
                 }
                 // Per-step AC error magnitude: the root-sum-square of the Az and El step values.
