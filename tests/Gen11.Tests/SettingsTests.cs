@@ -54,6 +54,14 @@ public class SettingsTests
     }
 
     [Fact]
+    public void SettingsJsonIsLoadedAndAnEntryMarkedActiveIsRead()
+    {
+        var root = new ConfigRoot("{\"Name\":\"Desktop\",\"Value\":[{\"Name\":\"Gain\",\"Value\":2.5,\"Inactive\":false}]}", "Desktop", "");
+
+        Assert.Equal(2.5, root.GetDescendantEntry("Desktop/Gain").GetValue<double>());
+    }
+
+    [Fact]
     public void ValueOutsideItsLimitsIsRefusedAndLeavesTheEntry()
     {
         var settings = new ApplicationSettings();
