@@ -57,6 +57,15 @@ public class Geom11SolverTests
         Assert.Contains("Not enough data", ex.Message);
     }
 
+    [Fact]
+    public void TransformOfTwoPointPairsReportsTheirResidual()
+    {
+        var fit = new LeastSquaresTransform(new[] { Vector3D.Origin, new Vector3D(1.0, 0.0, 0.0) }, new[] { Vector3D.Origin, new Vector3D(0.0, 1.2, 0.0) });
+
+        Assert.Equal(0.2, fit.MaxError, 9);
+        Assert.Equal(Math.Sqrt(0.02), fit.Rms, 9);
+    }
+
     /// <summary>
     /// Circular scan around the vertex of a trihedral (three faces whose normals are 110° apart in
     /// the solver's nominal sense), with the quality dipping where the beam crosses an edge, plus
