@@ -20,7 +20,6 @@ namespace AlbeNex.LR.Comm11.GE.GeImpl
         /// <summary>
         /// GE measured cylinder axis.
         /// </summary>
-        [LinearValue]
         [GeApiOutputGeometry("Axis")]
         public Vector3D MeasuredCylinderAxis { get; set; }
 
