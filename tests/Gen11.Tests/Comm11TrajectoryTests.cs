@@ -1,6 +1,8 @@
 using AlbeNex.LR.Comm11.DataTypes;
 using AlbeNex.LR.Geom11;
 using AlbeNex.LR.Grpc;
+using Plan = AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto.Plan;
+using Transform = AlbeNex.LR.ToolkitUI11.AutoMeasure.Proto.Transform;
 using Google.Protobuf;
 using Xunit;
 
@@ -47,5 +49,14 @@ public class Comm11TrajectoryTests
         }
 
         Assert.Throws<InvalidOperationException>(() => builder.ToTrajectoryRequest());
+    }
+
+    [Fact]
+    public void SavedPlanParsesBackWithItsActiveTransform()
+    {
+        // A quarter turn about Z: its zero diagonal terms and IsIdentity=false are defaults, left off the wire.
+        var plan = new Plan { ActiveTransform = new Transform { IsValid = true, R12 = -1, R21 = 1, R33 = 1, Tx = 0.5 } };
+
+        Assert.Equal(plan.ActiveTransform, Plan.Parser.ParseFrom(plan.ToByteArray()).ActiveTransform);
     }
 }

@@ -60,4 +60,18 @@ public class LibFelHoleTests
         Assert.False(result.Success);
         Assert.Contains("Too few points", result.Message);
     }
+
+    [Fact]
+    public void EachTargetOfAScanKeepsTheFirstPointOfItsSlice()
+    {
+        ScanPathTarget a = new() { ScanPathArray = new double[1, 4], QualityThreshold = 0 }, b = new() { ScanPathArray = new double[1, 4], QualityThreshold = 0 };
+        var handler = new MeasureGeTargetsProgressHandler([a, b], [(0, 1), (1, 2)]);
+        var results = new List<MeasureGeProgressEventArgs>();
+        handler.OnGeProgress += (_, e) => results.Add(e);
+
+        handler.Report([new ScanPoint(new AzElRange(0, 0, 2), 100, 1, 0), new ScanPoint(new AzElRange(0.1, 0, 2), 100, 2, 0)]);
+        handler.Finished();
+
+        Assert.Equal([1, 1], results.Where(r => !r.IsPartialResult).Select(r => r.Result.ScanData.Count));
+    }
 }
