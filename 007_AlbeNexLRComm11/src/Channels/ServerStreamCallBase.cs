@@ -113,6 +113,7 @@ internal abstract partial class ServerStreamCallBase<TReply> : IDisposable
             _thread.Join();
             _thread = null;
         }
+        _thread = null;
         _cancellationTokenSource?.Dispose();
         _cancellationTokenSource = null;
 
