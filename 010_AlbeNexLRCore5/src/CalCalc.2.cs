@@ -137,11 +137,12 @@ namespace AlbeNex.LR.Core5
                 }
             }
 
-            // With fewer than 10 usable pairs this returns 3. dD1 is then left at 0, and the other
+            // With fewer than 10 usable pairs this returns 3. dD1 is then restored, and the other
             // terms and dEl_ElS keep their incoming values.
             if (iUsedFSBS < 10)
             {
                 nMadeEL = 3;
+                tmapper.dD1 = mapOrig[0];
                 return nMadeEL;
 
             }
