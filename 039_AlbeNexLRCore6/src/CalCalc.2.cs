@@ -38,9 +38,9 @@ namespace AlbeNex.LR.Core6
             // pair is set whenever any sample exists.
             double maxDeviation = -1000.0;
             double oldElC;
-            double[] refLinear = new double[4];
-            double[] refSquared = new double[4];
-            int maxSamples = nCountViews * 4;
+            double[] refLinear = new double[6];
+            double[] refSquared = new double[6];
+            int maxSamples = nCountViews * 6;
             double[] squaredDiffs = new double[maxSamples];
             double[] linearDiffs = new double[maxSamples];
             oldElC = mapper.dEl_ElC;
@@ -133,8 +133,14 @@ namespace AlbeNex.LR.Core6
             // differences are taken against the reference pair and vanish together when the
             // correction is zero. For example, s = {0.2, 0.4} and l = {1, 2} give -(0.2+0.8)/2 /
             // ((1+4)/2) = -0.4, which R2D then scales.
-            mapper.dEl_ElC = -R2D * AverageProduct(squaredDiffs, linearDiffs, 0, sampleCount) /
-                             AverageProduct(linearDiffs, linearDiffs, 0, sampleCount);
+            if (sampleCount > 0 && AverageProduct(linearDiffs, linearDiffs, 0, sampleCount) > 0)
+                mapper.dEl_ElC = -R2D * AverageProduct(squaredDiffs, linearDiffs, 0, sampleCount) /
+                                 AverageProduct(linearDiffs, linearDiffs, 0, sampleCount);
+            else
+            {
+                mapper.dEl_ElC = oldElC;
+                errorCode = 27;
+            }
             if (Math.Abs(mapper.dEl_ElC - oldElC) > R2D * DANTH / 50.0)
             {
                 errorCode = 27;
