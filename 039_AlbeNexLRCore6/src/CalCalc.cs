@@ -649,7 +649,10 @@ namespace AlbeNex.LR.Core6
             }
 
             if (nCountOpt != 0)
+            {
+                nCount = nCountOpt;
                 goto EXIT_FIRST;
+            }
 
             pMap.CopyFrom(pSubMap);
 
@@ -788,6 +791,7 @@ namespace AlbeNex.LR.Core6
                 } while (j++ < 0.1 * NEQ_BUBBLE * nCountBallsIn);
 
                 nCount6 = ClassifyIBPairs(vFSBS6, paIBPairs, nCountBallsIn);
+                if (nCount6 > 0) break; // Front site indexing fails
                 CalculateQC_axy(vFSBS6, nCountBallsIn, NEQ_BUBBLE, paIBPairs, pMap, pQCOut, 1);
                 while (CalculateQC_axy(vFSBS6, nCountBallsIn, NEQ_BUBBLE, paIBPairs, pMap, pQCOut, 0) > 0) ;
 
