@@ -478,6 +478,7 @@ namespace AlbeNex.LR.Core6
     {
         _dictEntries.Clear();
         _listEntries.Clear();
+        _entriesToOutput.Clear();
     }
 
     public bool FromString(string str)
@@ -573,8 +574,13 @@ namespace AlbeNex.LR.Core6
         else
         {
             // A line needs a space or tab between name and value. When there is none, idx is -1
-            // and Substring throws.
+            // and the line is recorded as a parsing error.
             int idx = strW.IndexOfAny(new char[] { ' ', '\t' });
+            if (idx < 0)
+            {
+                AddError("No value separator found: " + strW);
+                continue;
+            }
             string strEntry = strW.Substring(0, idx), strCmt = "";
             string strValue = strW.Substring(idx);
             strValue = strValue.Trim();
@@ -604,8 +610,7 @@ namespace AlbeNex.LR.Core6
             OnEntryParsed(strSection, strEntry, strValue, strCmt);
         }
         }
-        // AddError is the only writer to _sbError and is not called here, so success depends on
-        // errors added by overrides.
+        // AddError is the only writer to _sbError, so a line without a separator fails the parse.
         return ParsingError.Length == 0;
     }
 
