@@ -54,17 +54,15 @@ namespace AlbeNex.LR.Core6
             cfg.LoadEntity("Corner Parms", "MinLineAngle", "", "Minimum line angle (angle)", typeof(double), CfgGeneric.CfgEntry.doubleType.Angular, false, true, AlbeNex.LR.Core.ConfigValueType.OverrideOnly);
 
             cfg.LoadEntity("Oblivion Parms", "MinOblQualDiff", "", "Minimum oblivion quality dropoff (dB)", typeof(double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            // MaxCandidateDist is labelled as a distance, but it is registered with the Unknown
-            // unit kind, not Linear.
-            cfg.LoadEntity("Oblivion Parms", "MaxCandidateDist", "", "Maximum candidate distance (distance)", typeof(double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.OverrideParameter);
+            // MaxCandidateDist is a distance and is registered with the Linear unit kind.
+            cfg.LoadEntity("Oblivion Parms", "MaxCandidateDist", "", "Maximum candidate distance (distance)", typeof(double), CfgGeneric.CfgEntry.doubleType.Linear, false, true, AlbeNex.LR.Core.ConfigValueType.OverrideParameter);
             cfg.LoadEntity("Oblivion Parms", "MinQualTol", "", "Minimum quality tolerance)", typeof(double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
             cfg.LoadEntity("Oblivion Parms", "RequiredDropOff", "", "Required dropoff", typeof(double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
             cfg.LoadEntity("Oblivion Parms", "MaxOblRatio", "", "Maximum oblivion ration", typeof(double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
 
             cfg.LoadEntity("Step Parms", "MinStepQual", "", "Minimum step quality", typeof(double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
-            // MinStepDist is labelled as a distance, but it is registered with the Unknown unit
-            // kind, not Linear.
-            cfg.LoadEntity("Step Parms", "MinStepDist", "", "Minimum step distance (distance)", typeof(double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.OverrideParameter);
+            // MinStepDist is a distance and is registered with the Linear unit kind.
+            cfg.LoadEntity("Step Parms", "MinStepDist", "", "Minimum step distance (distance)", typeof(double), CfgGeneric.CfgEntry.doubleType.Linear, false, true, AlbeNex.LR.Core.ConfigValueType.OverrideParameter);
             cfg.LoadEntity("Step Parms", "MinPeak2Ratio", "", "Minimum peak to ratio", typeof(double), CfgGeneric.CfgEntry.doubleType.Unknown, false, true, AlbeNex.LR.Core.ConfigValueType.Numeric);
 
             // WriteFiles is added to the "Debug" group after the basic debug parameters have
