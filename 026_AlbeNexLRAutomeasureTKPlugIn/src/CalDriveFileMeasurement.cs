@@ -836,10 +836,9 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
         /// </summary>
         private long ToUnixTime(DateTime date)
         {
-            // The epoch is in UTC. Subtracting it from MeasurementTime uses raw ticks, whatever
-            // the Kind of that value.
+            // The epoch is in UTC, so MeasurementTime is converted to UTC before subtracting.
             DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            return Convert.ToInt64((date - epoch).TotalSeconds);
+            return Convert.ToInt64((date.ToUniversalTime() - epoch).TotalSeconds);
         }
     }
 }
