@@ -68,11 +68,11 @@ namespace Simulator6
 				{
 					string[] parts;
 					parts = cfg[section, "Mixing_frequencies"].Split();
-					// These overloads parse with the current culture. A line with fewer than three
+					// These parse with the invariant culture. A line with fewer than three
 					// parts throws and stops the rest of the read.
-					double.TryParse(parts[0], out _mixFreq[0]);
-					double.TryParse(parts[1], out _mixFreq[1]);
-					double.TryParse(parts[2], out _mixFreq[2]);
+					double.TryParse(parts[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _mixFreq[0]);
+					double.TryParse(parts[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _mixFreq[1]);
+					double.TryParse(parts[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _mixFreq[2]);
 					parts = cfg[section, "A_D_sources"].Split();
 					int.TryParse(parts[0], out _loSource[0]);
 					int.TryParse(parts[1], out _loSource[1]);
