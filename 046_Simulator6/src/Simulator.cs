@@ -338,7 +338,7 @@ namespace Simulator6
 
       var status = _server.Send(txnResponse.ToBytes());
       FireTransactionUpdate(txnResponse.TransID, status, txnResponse.ClrCode, "Sent");
-      _updater.Change(2000, _updateRate);
+      _updater?.Change(2000, _updateRate);
     }
 
     void _laserRadar_OnUpdateLinearization(object sender, OnLinearizationArgs e)
@@ -425,6 +425,9 @@ namespace Simulator6
       lock (_lock)
       {
         _disconnectCallback = e.DisconnectCallback;
+        _bufferPos = 0;
+        _auxByteCount = 0;
+        _state = State.ReadingTxn;
 
         _laserRadar.InitAllFansOn();     // initial fans on like real Host
 
@@ -501,7 +504,8 @@ namespace Simulator6
         var sktRcv = (Socket)ar.AsyncState;
         if (_state == State.ReadingTxn)
         {
-          _bufferPos += sktRcv.EndReceive(ar);
+          int bytesRead = sktRcv.EndReceive(ar);
+          _bufferPos += bytesRead;
           if (_bufferPos == 144)
           {
             _bp.Set(_txnBuffer);
@@ -525,7 +529,7 @@ namespace Simulator6
               BeginReceiveAux(sktRcv);
             }
           }
-          else if (_bufferPos == 0)
+          else if (bytesRead == 0)
           {
             _disconnectCallback();
             _host.SetAvailability(true);
@@ -544,7 +548,10 @@ namespace Simulator6
         }
         else if (_state == State.ReadingAux)
         {
-          _bufferPos += sktRcv.EndReceive(ar);
+          int bytesRead = sktRcv.EndReceive(ar);
+          if (bytesRead == 0)
+            throw new SocketException((int)SocketError.ConnectionReset);
+          _bufferPos += bytesRead;
           if (_bufferPos == 144 + _auxByteCount)
           {
             PreProcessTransaction();
