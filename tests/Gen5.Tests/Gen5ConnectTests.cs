@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Comm5;
@@ -41,6 +42,27 @@ namespace Gen5.Tests
                 Assert.True(started.WaitOne(0));
                 Assert.True(session.Connection.Initialized);
                 session.Connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void Simulator5AcceptsTheNextClientAfterOneDropsMidTransaction()
+        {
+            Server server = new Server(new ServerStartupParameters());
+            Assert.True(server.InitializeServer());
+            using (Simulator5.Simulator sim = new Simulator5.Simulator(server))
+            {
+                sim.Options = new SimulatorOptions { NoDelay = true };
+                for (int client = 0; client < 2; client++)
+                {
+                    using (TcpClient snd = new TcpClient("127.0.0.1", server.Port + 1))
+                    using (TcpClient rcv = new TcpClient("127.0.0.1", server.Port))
+                    {
+                        var reply = snd.GetStream().ReadAsync(new byte[144], 0, 144); // the connect reply
+                        Assert.True(reply.Wait(10000) && reply.Result > 0);
+                        rcv.GetStream().Write(new byte[10], 0, 10); // part of a transaction, then gone
+                    }
+                }
             }
         }
     }
