@@ -108,6 +108,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public MarkerStyle MarkerStyle { get; set; }
         public string Label { get; set; }
         public string ToolTip { get; set; }
+        public bool IsEmpty { get; set; }
     }
 
     public class DataPointCollection : Collection<DataPoint>
@@ -516,8 +517,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
             Range(a.AxisX, series.SelectMany(s => s.Points.Select(p => p.XValue)), out var x0, out var x1, dates);
             var primary = series.Where(s => s.YAxisType == AxisType.Primary).ToList();
             var secondary = series.Where(s => s.YAxisType == AxisType.Secondary).ToList();
-            Range(a.AxisY, primary.SelectMany(s => s.Points.SelectMany(p => p.YValues)), out var y0, out var y1);
-            Range(a.AxisY2, secondary.SelectMany(s => s.Points.SelectMany(p => p.YValues)), out var z0, out var z1);
+            Range(a.AxisY, primary.SelectMany(s => s.Points.Where(p => !p.IsEmpty).SelectMany(p => p.YValues)), out var y0, out var y1);
+            Range(a.AxisY2, secondary.SelectMany(s => s.Points.Where(p => !p.IsEmpty).SelectMany(p => p.YValues)), out var z0, out var z1);
 
             DrawGridAndLabels(g, font, a, plot, x0, x1, y0, y1, z0, z1, secondary.Count > 0, dates);
 
@@ -534,13 +535,13 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 using (var pen = new Pen(color, Math.Max(1, s.BorderWidth)) { DashStyle = ToDash(s.BorderDashStyle) })
                 using (var brush = new SolidBrush(s.MarkerColor.IsEmpty ? color : s.MarkerColor))
                 {
-                    var pts = s.Points.Where(p => !double.IsNaN(p.XValue) && p.YValues.Length > 0 && !double.IsNaN(p.YValues[0]))
+                    var pts = s.Points.Where(p => !p.IsEmpty && !double.IsNaN(p.XValue) && p.YValues.Length > 0 && !double.IsNaN(p.YValues[0]))
                         .Select(p => new PointF(px(p.XValue), py(p.YValues[0]))).ToArray();
                     bool line = s.ChartType == SeriesChartType.Line || s.ChartType == SeriesChartType.FastLine || s.ChartType == SeriesChartType.Spline;
                     if (line && pts.Length > 1)
                         g.DrawLines(pen, pts);
                     if (s.ChartType == SeriesChartType.ErrorBar)
-                        foreach (var p in s.Points.Where(p => p.YValues.Length >= 3))
+                        foreach (var p in s.Points.Where(p => !p.IsEmpty && p.YValues.Length >= 3))
                             g.DrawLine(pen, px(p.XValue), py(p.YValues[1]), px(p.XValue), py(p.YValues[2]));
                     if (!line || s.MarkerStyle != MarkerStyle.None)
                     {
