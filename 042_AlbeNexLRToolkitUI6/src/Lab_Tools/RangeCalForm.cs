@@ -272,7 +272,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             try
             {
                 AsiStat rangeStat, freqStat, qualityStat;
-                GetMeasurementStats(measurements, out rangeStat, out freqStat, out qualityStat);
+                bool valid = GetMeasurementStats(measurements, out rangeStat, out freqStat, out qualityStat);
 
                 // negate the frequency when the measured range is below the LO length
                 double range = freqStat.Mean;
@@ -287,7 +287,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
                 // record measurement
                 LONum lo = (LONum)(measurements[0].LO - 1);
-                result.Record(lo, interferometer, range, rangeStat.Mean, qualityStat.Mean, rangeStat.StandardDeviation, true, DateTime.Now);
+                result.Record(lo, interferometer, range, rangeStat.Mean, qualityStat.Mean, rangeStat.StandardDeviation, valid, DateTime.Now);
             }
             catch (Exception err)
             {
@@ -891,10 +891,9 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             bool bRejectedValue = false;
             do
             {
-                // Each pass that rejects a point increments nRejectedCount and repeats the loop.
-                // Once nMaxReject points have been rejected, the next pass throws here instead of
-                // refitting. btnCalculate passes 1, so a single rejection ends in this error.
-                if (nRejectedCount >= nMaxReject)
+                // Each pass that rejects a point increments nRejectedCount and repeats the loop,
+                // so the pass after the last allowed rejection refits without that point.
+                if (nRejectedCount > nMaxReject)
                 {
                     MError.Throw("CannotFitLineWithOnePoint");
                 }
@@ -1092,7 +1091,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             bool bRejectedValue = false;
             do
             {
-                if (nRejectedCount >= nMaxReject)
+                if (nRejectedCount > nMaxReject)
                 {
                     MError.Throw("CannotFitLineWithOnePoint");
                 }
