@@ -1129,10 +1129,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
             do
             {
-                // A new pass starts only after a rejection. Once nMaxReject points have been
-                // rejected, the next pass throws instead of refitting. CalibrateRange passes 1, so
-                // any rejection ends in this throw.
-                if (nReject >= nMaxReject)
+                // A new pass starts only after a rejection and refits without the rejected point.
+                if (nReject > nMaxReject)
                 {
                     MError.Throw("CannotFitLineWithOnePoint");
                 }
