@@ -232,13 +232,13 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 				// constants are written with no correction, and the user is not told.
 				if (cfg.HasEntry("Focus", "EnableFocusConstantSlopes") &&
 					cfg["Focus", "EnableFocusConstantSlopes"].ToLower() == "true" &&
-					double.TryParse(cfg["Focus", "FocusConstantCalTemp"], out calTemp) &&
-					double.TryParse(cfg["Focus", "IrFocusConstSlope1"], out s1) &&
-					double.TryParse(cfg["Focus", "IrFocusConstSlope2"], out s2) &&
-					double.TryParse(cfg["Focus", "IrFocusConstSlope3"], out s3) &&
-					double.TryParse(cfg["Focus", "RedFocusConstSlope1"], out r1) &&
-					double.TryParse(cfg["Focus", "RedFocusConstSlope2"], out r2) &&
-					double.TryParse(cfg["Focus", "RedFocusConstSlope3"], out r3))
+					double.TryParse(cfg["Focus", "FocusConstantCalTemp"], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out calTemp) &&
+					double.TryParse(cfg["Focus", "IrFocusConstSlope1"], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out s1) &&
+					double.TryParse(cfg["Focus", "IrFocusConstSlope2"], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out s2) &&
+					double.TryParse(cfg["Focus", "IrFocusConstSlope3"], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out s3) &&
+					double.TryParse(cfg["Focus", "RedFocusConstSlope1"], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out r1) &&
+					double.TryParse(cfg["Focus", "RedFocusConstSlope2"], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out r2) &&
+					double.TryParse(cfg["Focus", "RedFocusConstSlope3"], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out r3))
 				{
 					//do temperature-related calcs
 					ITxnClrEnvironment txnEnv = swri.GetEnvironment(null, null);
