@@ -663,6 +663,11 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
 		private void Controller_OnUpdateChart(object sender, ClrEventArgsTxn<ITxnClrChart> e)
 		{
+			if (this.InvokeRequired)
+			{
+				this.BeginInvoke(new EventHandler<ClrEventArgsTxn<ITxnClrChart>>(this.Controller_OnUpdateChart), sender, e);
+				return;
+			}
 			if (e.Txn.Title == ChartInfo.ChartTitle(LRChart.SignalRadial) || e.Txn.Title == ChartInfo.ChartTitle(LRChart.SignalSurface))
 			{
 				log.DebugFormat("Measuring - OnUpdateChart '{0}'", e.Txn.Title);
