@@ -58,6 +58,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         /// hence volatile.
         /// </summary>
         private volatile bool _stopRequested;
+        private bool _measuring;
+        private bool _closeAfterStop;
         private volatile bool _measurementsComplete;
         private bool _autoStarted;
         private string _debugLogFile = string.Empty;
@@ -199,6 +201,16 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
         private void RangeCalSingleLOStepForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // While the measurement thread runs, ask it to stop, keep the dialog open and close it
+            // once the stop has ended the measuring (a run that completed instead stays open).
+            if (this._measuring)
+            {
+                this._stopRequested = true;
+                this._closeAfterStop = true;
+                e.Cancel = true;
+                return;
+            }
+
             // Ends the worker loop; the event is set next so a worker blocked on WaitOne wakes,
             // sees the flag and exits, otherwise the wait below would never return.
             this._measureRange = false;
@@ -273,6 +285,9 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         {
             // Pauses interferometer polling while measuring and resumes it when idle.
             this.InterferometerUpdatesRunning = !measuring;
+            this._measuring = measuring;
+            if (!measuring && this._closeAfterStop && !this._measurementsComplete)
+                BeginInvoke(new CloseHandler(CloseMe), DialogResult.Cancel);
 
             // Start is offered only for a fresh run; after any measurement the operator must
             // Discard first. In automatic mode all operator buttons except Stop and Cancel stay
@@ -340,10 +355,10 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                             MError.Cascade("UserCancelledMeasurement", x);
                         }
                         MError.Dismiss("User wishes to retry measurement", x);
-                        // A retry also clears a pending Stop so the run keeps going. The loop
-                        // index still advances, so the previous result in full is reported again
-                        // for this step, or null if none yet.
+                        // A retry also clears a pending Stop and measures this step again.
                         this._stopRequested = false;
+                        --currentMeasurement;
+                        continue;
                     }
 
                     var evtArg = new MeasurementProgressEventArgs(full, true);
