@@ -30,6 +30,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         private int _interferometerMeasurementCount;
         private double _interferometerRangeAtMeasurement = double.NaN; // range at which last measurement was made
         private bool _stopRequested;
+        private bool _measuring;
+        private bool _closeAfterStop;
         private DialogResult _resultToReturn = DialogResult.Cancel;
         private bool _measurementsComplete;
         private bool _autoStarted;
@@ -207,6 +209,16 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
         private void RangeCalStepForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // While the measurement thread runs, ask it to stop, keep the dialog open and close it
+            // once the stop has ended the measuring (a run that completed instead stays open).
+            if (_measuring)
+            {
+                _stopRequested = true;
+                _closeAfterStop = true;
+                e.Cancel = true;
+                return;
+            }
+
             _measureRange = false;
             // Release the pause event before waiting. If the worker is parked in WaitOne because a
             // measurement paused updates, it would never see _measureRange go false, and this wait
@@ -277,6 +289,9 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         private void SetMeasuring(bool measuring)
         {
             InterferometerUpdatesRunning = !measuring;
+            _measuring = measuring;
+            if (!measuring && _closeAfterStop && !_measurementsComplete)
+                BeginInvoke(new CloseHandler(CloseMe), DialogResult.Cancel);
             // Start stays off once any measurement exists; Discard must clear them first. In
             // automatic mode every manual button stays off.
             btnStart.Enabled = !measuring && mainLOCtrl.MeasurementCount == 0 && secondaryLOCtrl.MeasurementCount == 0 && !_automatic;
@@ -347,7 +362,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                             MeasurementFailureEventArgs failureArgs = new MeasurementFailureEventArgs(false, ex);
                             // Invoke is synchronous, so failureArgs.Cancel holds the user's answer
                             // when it is checked on the next line. A retry dismisses the error and
-                            // the loop moves on to the next measurement.
+                            // the same measurement is attempted again.
                             Invoke(new EventHandler<MeasurementFailureEventArgs>(OnMeasurementFailure), this, failureArgs);
                             if (failureArgs.Cancel)
                             {
@@ -358,6 +373,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                             // A stop pressed before the failure is cleared so it does not end the
                             // run the user just chose to retry.
                             _stopRequested = false;
+                            --i;
+                            continue;
                         }
                         progressArgs = new MeasurementProgressEventArgs(measurement, measureMainLO);
                         Invoke(new EventHandler<MeasurementProgressEventArgs>(OnMeasurementProgress), this, progressArgs);
