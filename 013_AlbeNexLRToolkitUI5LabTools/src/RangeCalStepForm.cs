@@ -37,6 +37,8 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 		private DialogResult _resultToReturn = DialogResult.Cancel;
 		private int _interferometerMeasurementCount;
 		private bool _stopRequested = false;
+		private bool _measuring;
+		private bool _closeAfterStop;
 		private bool _measurementsComplete = false;
 		private bool _autoStarted = false;
 
@@ -217,6 +219,16 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 
 		private void RangeCalStepForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
+			// While the measurement thread runs, ask it to stop, keep the dialog open and close it
+			// once the stop has ended the measuring (a run that completed instead stays open).
+			if (_measuring)
+			{
+				_stopRequested = true;
+				_closeAfterStop = true;
+				e.Cancel = true;
+				return;
+			}
+
 			// Clear the loop flag first, then release a paused worker so it can see the flag,
 			// leave its loop and signal the stopped event. Without the release, a worker paused
 			// during measuring would never signal and this wait would hang the UI thread.
@@ -284,6 +296,9 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 		private void SetMeasuring(bool measuring)
 		{
 			this.InterferometerUpdatesRunning = !measuring;
+			_measuring = measuring;
+			if (!measuring && _closeAfterStop && !_measurementsComplete)
+				BeginInvoke(new CloseHandler(CloseMe), DialogResult.Cancel);
 			// Start is only allowed with no measurements held, so a new run needs Discard first.
 			// Automatic mode disables the operator buttons.
 			this.btnStart.Enabled = !measuring && this.mainLOCtrl.MeasurementCount == 0 && this.secondaryLOCtrl.MeasurementCount == 0 && !_automatic;
