@@ -48,6 +48,8 @@ namespace PlugIns.Tests
                 ToolkitHost.WaitUntil(() => !context.Worker.Running);
                 ToolkitHost.WaitUntil(() => form.Session.AutomeasureData.MeasurementCount == 6, 5);
                 Assert.Equal(6, form.Session.AutomeasureData.MeasurementCount);
+                // the run was started without its self test
+                Assert.Equal("Not Performed", form.Session.AutomeasureData.SelfTestResultsDetail);
 
                 ((Button)form.Controls.Find("btnOutputViewer", true).Single()).PerformClick();
                 var viewer = ToolkitHost.WaitFor(() => Application.OpenForms.OfType<AutoMeasureOutputViewerForm>().FirstOrDefault());
