@@ -15,13 +15,14 @@ namespace AlbeNex.LR.UI11.ViewModels
     /// <summary>
     /// Defines preset root tab names.
     /// </summary>
+    [Flags]
     internal enum NamedConfigNode
     {
-        ApplicationSettings,
-        FirmwareSettings,
-        ScannerInfo,
-        DesktopSettings,
-        Tuning
+        ApplicationSettings = 1,
+        FirmwareSettings = 2,
+        ScannerInfo = 4,
+        DesktopSettings = 8,
+        Tuning = 16
     }
 
     internal static class NamedConfigNodeExtensions
