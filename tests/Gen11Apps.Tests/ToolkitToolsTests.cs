@@ -134,3 +134,24 @@ public class FirmwareMaintenanceTests
         Assert.True(page.InstallCommand.CanExecute(null));
     }
 }
+
+/// <summary>The Motion Control tool's stream log: every streamed sample gets its row.</summary>
+public class MotionProfileStreamTests
+{
+    [Fact]
+    public void StreamLogKeepsEveryRowOnceTheBufferIsFull()
+    {
+        var vm = new AlbeNex.LR.ToolkitUI11.ViewModels.MotionProfileDataViewModel { IsStreamingModeOn = true };
+        var log = Path.Combine(Path.GetTempPath(), "stream-" + Guid.NewGuid().ToString("N") + ".csv");
+        vm.StartLog(log);
+        for (var chunk = 0; chunk < 5; chunk++)
+        {
+            var header = new AlbeNex.LR.Comm11.Messaging.DebugFifoStreamHeader(new byte[32])
+                { Mode = AlbeNex.LR.Comm11.Messaging.DebugFifoMode.Triplet, DataSize = 10000, EntrySize = 4, AxesCount = 3 };
+            vm.OnStreamData(header, new int[10000 * 12]);
+        }
+        vm.StopLog();
+
+        Assert.Equal(1 + 50000, File.ReadLines(log).Count());
+    }
+}
