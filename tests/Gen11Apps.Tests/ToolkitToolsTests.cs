@@ -155,3 +155,17 @@ public class MotionProfileStreamTests
         Assert.Equal(1 + 50000, File.ReadLines(log).Count());
     }
 }
+
+/// <summary>The AutoMeasure tool's duration stop condition, as its hour/minute boxes edit it.</summary>
+public class AutoMeasureStopConditionTests
+{
+    [Fact]
+    public void EditingMinutesKeepsADurationOfADayOrMore()
+    {
+        var stop = new AlbeNex.LR.ToolkitUI11.AutoMeasure.ViewModels.AutoMeasureStopConditionViewModel(new()) { DurationHoursText = "30" };
+        stop.DurationMinutesText = "5";
+
+        Assert.Equal(new TimeSpan(30, 5, 0), stop.Duration);
+        Assert.Equal("30", stop.DurationHoursText);
+    }
+}
