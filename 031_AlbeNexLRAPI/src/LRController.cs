@@ -646,7 +646,7 @@ namespace AlbeNex.LR.API
 
                 if (ModalFormOpen) throw new LRDeviceBusyException();
 
-                var controller_aerq = await IController.AsyncCallWrapper.MeasureSurfaceAsync(null);
+                var controller_aerq = await IController.AsyncCallWrapper.MeasureSurfaceAsync(timeout, null);
                 return controller_aerq.ToApiAERQ();
             }
             catch (Exception ex)
@@ -1176,7 +1176,7 @@ namespace AlbeNex.LR.API
 
                 if (ModalFormOpen) throw new LRDeviceBusyException();
 
-                return await IController.AsyncCallWrapper.GetRedLaserIntensityAsync();
+                return await IController.AsyncCallWrapper.GetRedLaserIntensityAsync(timeout);
             }
             catch (Exception ex)
             {
@@ -1208,7 +1208,7 @@ namespace AlbeNex.LR.API
 
                 if (ModalFormOpen) throw new LRDeviceBusyException();
 
-                await IController.AsyncCallWrapper.EnableRedLaserFocusAsync(enable);
+                await IController.AsyncCallWrapper.EnableRedLaserFocusAsync(enable, timeout);
             }
             catch (Exception ex)
             {
@@ -1224,7 +1224,7 @@ namespace AlbeNex.LR.API
 
                 if (ModalFormOpen) throw new LRDeviceBusyException();
 
-                var controller_aer = await IController.AsyncCallWrapper.AutoFocusAsync();
+                var controller_aer = await IController.AsyncCallWrapper.AutoFocusAsync(timeout);
                 return controller_aer.ToApiAER();
             }
             catch (Exception ex)
