@@ -1430,7 +1430,7 @@ namespace AlbeNex.LR.API
                     }
 
                     Comm.MCMHeader activeMCM = MCMDBCommand.ActiveMCM(response);
-                    return new MCMHeader(activeMCM);
+                    return activeMCM == null ? null : new MCMHeader(activeMCM);
                 }
                 else
                 {
