@@ -390,9 +390,10 @@ namespace AlbeNex.LR.Controller
                         return;
                     }
 
-                    // The result of WaitOne is ignored; after a 120 s timeout the loop continues
-                    // as if the move finished.
-                    _eventContinue.WaitOne(TimeSpan.FromSeconds(120), true);
+                    // After a 120 s timeout without a reply the run ends instead of going on as if
+                    // the move finished.
+                    if (!_eventContinue.WaitOne(TimeSpan.FromSeconds(120), true) && _bKeepExecuting)
+                        { EndMeasTbs((int)ClrError.TIMEOUT, null); return; }
 
                     // The OnPosition handler may have replaced the id with a negative error code
                     // to report failure here.
@@ -419,7 +420,8 @@ namespace AlbeNex.LR.Controller
                         return;
                     }
 
-                    _eventContinue.WaitOne(TimeSpan.FromSeconds(120), true);
+                    if (!_eventContinue.WaitOne(TimeSpan.FromSeconds(120), true) && _bKeepExecuting)
+                        { EndMeasTbs((int)ClrError.TIMEOUT, null); return; }
 
                     // OnMeasuredToolingBall may have stored an error code, or a low quality value
                     // that is not negative.
