@@ -635,8 +635,8 @@ namespace AlbeNex.LR.Controller6.Actions
             double fFromLensq = (ptFromAer.X * ptFromAer.X + ptFromAer.Y * ptFromAer.Y + ptFromAer.Z * ptFromAer.Z);
             double fToLensq = (ptToAer.X * ptToAer.X + ptToAer.Y * ptToAer.Y + ptToAer.Z * ptToAer.Z);
             // Angle between the two position vectors, seen from the instrument.
-            double fAngle = Math.Acos((ptFromAer.X * ptToAer.X + ptFromAer.Y * ptToAer.Y + ptFromAer.Z * ptToAer.Z) /
-                                      Math.Sqrt(fFromLensq * fToLensq));
+            double fAngle = Math.Acos(Math.Max(-1.0, Math.Min(1.0, (ptFromAer.X * ptToAer.X + ptFromAer.Y * ptToAer.Y + ptFromAer.Z * ptToAer.Z) /
+                                      Math.Sqrt(fFromLensq * fToLensq))));
 
             //calc angular velocity
             int iPoints = (int)Math.Ceiling(rRange / pointSpacing);
