@@ -964,7 +964,7 @@ namespace AlbeNex.LR.Controller6.Actions
 
             // This is the angle between the two endpoint direction vectors, and the ranges cancel
             // out.
-            double angbetween = Math.Acos((x1 * x2 + y1 * y2 + z1 * z2) / Math.Sqrt(rotationLength * rotationLength2));
+            double angbetween = Math.Acos(Math.Max(-1.0, Math.Min(1.0, (x1 * x2 + y1 * y2 + z1 * z2) / Math.Sqrt(rotationLength * rotationLength2))));
 
             // The point count is mag / pointSpacing rounded up, and dividing it by DataRate gives
             // the scan time. ScanRate is the swept angle over that time. Example: mag 0.5 and
