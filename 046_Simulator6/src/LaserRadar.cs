@@ -1632,7 +1632,7 @@ namespace Simulator6
             var v2 = new AsiVector3D(AsiPoint3D.Origin, ptTo.ToAsiPoint3D());
             // Angle between the two end directions, scaled by 3,600,000 / pi. Example: a right
             // angle gives 1,800,000.
-            var totalAngle = (int)(Math.Acos(v1.Dot(v2) / (v1.Length() * v2.Length())) / Math.PI * 60 * 60 * 1000);
+            var totalAngle = (int)(Math.Acos(Math.Max(-1.0, Math.Min(1.0, v1.Dot(v2) / (v1.Length() * v2.Length())))) / Math.PI * 60 * 60 * 1000);
             var dataQualityAvgMaxAngles = txn.TargetType == TargetType.LREuBall ? dataQualityInitAvgMaxAngles : dataQualityMaxAngles;
             var averageSamplesForPacking = ((totalDataPoints * dataQualityAvgMaxAngles) + totalAngle) / totalDataPoints;
             // This is integer arithmetic. totalAngle is never negative, so
@@ -1702,7 +1702,7 @@ namespace Simulator6
             var v2 = new AsiVector3D(AsiPoint3D.Origin, ptTo.ToAsiPoint3D());
             // angleDelta is the scan time in seconds (angle / rate). samplesPerAngle below is
             // seconds per point.
-            var angleDelta = Math.Acos(v1.Dot(v2) / (v1.Length() * v2.Length())) / scanRate;
+            var angleDelta = Math.Acos(Math.Max(-1.0, Math.Min(1.0, v1.Dot(v2) / (v1.Length() * v2.Length())))) / scanRate;
 
             var totalDataPoints = (int)Math.Floor(dataRate * angleDelta) + 1;
             var samplesPerAngle = angleDelta / totalDataPoints;
@@ -2701,7 +2701,7 @@ namespace Simulator6
 
             var v1 = new AsiVector3D(AsiPoint3D.Origin, azelPtFrom.ToAsiPoint3D());
             var v2 = new AsiVector3D(AsiPoint3D.Origin, azelPtTo.ToAsiPoint3D());
-            double angleDelta = Math.Acos(v1.Dot(v2) / (v1.Length() * v2.Length())) / scanRate;
+            double angleDelta = Math.Acos(Math.Max(-1.0, Math.Min(1.0, v1.Dot(v2) / (v1.Length() * v2.Length())))) / scanRate;
 
             var totalDataPoints = (int)Math.Floor(dataRate * angleDelta) + 1;
             var samplesPerAngle = angleDelta / totalDataPoints;
