@@ -548,7 +548,7 @@ namespace Simulator6
             var lenA = A.X * A.X + A.Y * A.Y + A.Z * A.Z;
             var lenB = B.X * B.X + B.Y * B.Y + B.Z * B.Z;
             // Angle between the two directions as seen from the origin.
-            var mag = Math.Acos(((A.X * B.X) + (A.Y * B.Y) + (A.Z * B.Z)) / Math.Sqrt(lenA * lenB));
+            var mag = Math.Acos(Math.Max(-1.0, Math.Min(1.0, ((A.X * B.X) + (A.Y * B.Y) + (A.Z * B.Z)) / Math.Sqrt(lenA * lenB))));
 
             // For example, a distance of 0.01 with a spacing of 0.001 gives 10 points. At a data
             // rate of 2000 that takes 0.005 s, so an angle of 0.001 rad gives a speed of 0.2
