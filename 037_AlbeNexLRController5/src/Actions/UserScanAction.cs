@@ -759,7 +759,7 @@ namespace AlbeNex.LR.Controller5.Actions
             double AdotB = x1 * x2 + y1 * y2 + z1 * z2;
             // Angle between the two position vectors. A zero range at either end makes this 0/0,
             // which gives NaN.
-            double theta = Math.Acos(AdotB / Math.Sqrt(A2 * B2));
+            double theta = Math.Acos(Math.Max(-1.0, Math.Min(1.0, AdotB / Math.Sqrt(A2 * B2))));
 
             // total number of points required, and estimated measurement time
             int numPoints = (int)Math.Ceiling(boxDiagonal / pointSpacing);
