@@ -1,4 +1,7 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Comm6;
 using AlbeNex.LR.Common;
@@ -58,6 +61,54 @@ namespace Sdk.Tests
 
             Assert.Equal(8u, parser.FirmwareVersion.Major);
             Assert.Equal(2u, parser.FirmwareVersion.Minor);
+        }
+
+        [Fact]
+        public void ConnectingElsewhereWhileAConnectIsPendingKeepsTheNewConnection()
+        {
+            // Two silent devices: each accepts both sockets but never sends the connect reply.
+            TcpListener[] a = SilentDevice(), b = SilentDevice();
+            var conn = new Connection { Parser = new TransactionParser(new FirmwareVersion()) };
+            var opened = new AutoResetEvent(false);
+            bool cancelled = false;
+            conn.OnBeginConnectComplete += (s, e) => { if (e.ErrorOccurred) cancelled = true; else opened.Set(); };
+            try
+            {
+                conn.BeginConnect((IPEndPoint)a[0].LocalEndpoint, "", 1000);
+                Assert.True(opened.WaitOne(5000));
+                conn.BeginConnect((IPEndPoint)b[0].LocalEndpoint, "", 10000);
+                Assert.True(opened.WaitOne(5000));
+                // The first attempt's 1 s timeout is past; the second one has 10 s.
+                Thread.Sleep(2500);
+                Assert.False(cancelled);
+                Assert.Equal(b[0].LocalEndpoint, conn.ConnectedEndPoint);
+            }
+            finally
+            {
+                conn.Disconnect();
+                foreach (TcpListener l in new[] { a[0], a[1], b[0], b[1] })
+                    l.Stop();
+            }
+        }
+
+        private static TcpListener[] SilentDevice()
+        {
+            for (int port = 18700; ; port += 2)
+            {
+                var send = new TcpListener(IPAddress.Loopback, port);
+                var receive = new TcpListener(IPAddress.Loopback, port + 1);
+                try
+                {
+                    send.Start();
+                    receive.Start();
+                    return new[] { send, receive };
+                }
+                catch (SocketException)
+                {
+                    send.Stop();
+                    receive.Stop();
+                }
+            }
         }
     }
 }
