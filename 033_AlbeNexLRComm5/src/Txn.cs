@@ -143,6 +143,8 @@ namespace AlbeNex.LR.Comm5
             Txn txnOther = other as Txn;
             // This cast gives null when other is not a Txn, so callers should pass only Txn
             // instances.
+            if (txnOther == null)
+                return false;
             if (this.AuxDataSize != txnOther.AuxDataSize)
                 return false;
 
