@@ -427,8 +427,8 @@ namespace AlbeNex.LR.MathLib
                 {
                     continue;   // bad pick, try again with other guesses
                 }
-                double measA = Math.Acos(measVecA.Dot(measVecB) / (measLenA * measLenB));
-                double contrlA = Math.Acos(contrlVecA.Dot(contrlVecB) / (contrlLenA * contrlLenB));
+                double measA = Math.Acos(Math.Max(-1.0, Math.Min(1.0, measVecA.Dot(measVecB) / (measLenA * measLenB))));
+                double contrlA = Math.Acos(Math.Max(-1.0, Math.Min(1.0, contrlVecA.Dot(contrlVecB) / (contrlLenA * contrlLenB))));
 
                 double invalidMin = GUESS_ANGLE_TOLERANCE;
                 double invalidMax = (Math.PI - GUESS_ANGLE_TOLERANCE);
