@@ -625,7 +625,7 @@ namespace Simulator5
             // This is the angle between the two line-of-sight directions, from the dot product. It
             // drives the move time, while the straight-line distance above drives the sample
             // count.
-            double angle = Math.Acos(v1.Dot(v2) / (v1.Length() * v2.Length()));
+            double angle = Math.Acos(Math.Max(-1.0, Math.Min(1.0, v1.Dot(v2) / (v1.Length() * v2.Length()))));
 
             // The scan time in ms is the angle divided by the nominal rate of 30 degrees per
             // second. For example, 0.5236 rad takes 1000 ms.
@@ -707,7 +707,7 @@ namespace Simulator5
             // angular diff between the vectors
             AsiVector3D v1 = new AsiVector3D(AsiPoint3D.Origin, startPos.ToAsiPoint3D());
             AsiVector3D v2 = new AsiVector3D(AsiPoint3D.Origin, endPos.ToAsiPoint3D());
-            double angle = Math.Acos(v1.Dot(v2) / (v1.Length() * v2.Length()));
+            double angle = Math.Acos(Math.Max(-1.0, Math.Min(1.0, v1.Dot(v2) / (v1.Length() * v2.Length()))));
             double totalTime = angle / scanRate;
 
             // all out the rate * distance + 1, for preallocated memory stuff
