@@ -404,7 +404,7 @@ namespace AlbeNex.LR.Core6 {
 
     static double InterVectorAngle( ICalDriveFileMeasurement Vec1, ICalDriveFileMeasurement Vec2)
     { 
-      return Math.Acos((Vec1.Point.X * Vec2.Point.X + Vec1.Point.Y * Vec2.Point.Y +	Vec1.Point.Z * Vec2.Point.Z) / (Vec1.Range * Vec2.Range));
+      return Math.Acos(Math.Max(-1.0, Math.Min(1.0, (Vec1.Point.X * Vec2.Point.X + Vec1.Point.Y * Vec2.Point.Y +	Vec1.Point.Z * Vec2.Point.Z) / (Vec1.Range * Vec2.Range))));
     }
 
     /// <summary>
