@@ -564,11 +564,11 @@ namespace AlbeNex.LR.Core5
         {
             // Takes the cosine as the dot product of the points over the product of the two Range
             // values, so Range has to match the length of Point for the angle to be right.
-            return Math.Acos(
+            return Math.Acos(Math.Max(-1.0, Math.Min(1.0,
                 (((Vec1.Point.X * Vec2.Point.X) +
                   (Vec1.Point.Y * Vec2.Point.Y) +
                   (Vec1.Point.Z * Vec2.Point.Z)
-                ) / (Vec1.Range * Vec2.Range)));
+                ) / (Vec1.Range * Vec2.Range)))));
         }
 
 
