@@ -221,8 +221,8 @@ namespace AlbeNex.LR.Core6
                 // D1 is the angle between the sight line to pt1 and the segment to pt2, measured
                 // from perpendicular. Its sine weights the range term and its cosine the
                 // transverse term.
-                double D1 = (Math.PI / 2) - Math.Acos(v1.Dot(new AsiUnitVector3D(AsiPoint3D.Origin, pt2 - pt1)));
-                double D2 = (Math.PI / 2) - Math.Acos(v2.Dot(new AsiUnitVector3D(AsiPoint3D.Origin, pt1 - pt2)));
+                double D1 = (Math.PI / 2) - Math.Acos(Math.Max(-1.0, Math.Min(1.0, v1.Dot(new AsiUnitVector3D(AsiPoint3D.Origin, pt2 - pt1)))));
+                double D2 = (Math.PI / 2) - Math.Acos(Math.Max(-1.0, Math.Min(1.0, v2.Dot(new AsiUnitVector3D(AsiPoint3D.Origin, pt1 - pt2)))));
                 return L * Math.Sqrt(Math.Pow((alpha + L0 * R1) * Math.Sin(D1), 2) + Math.Pow((alpha + L0 * R2) * Math.Sin(D2), 2) +
                                      Math.Pow(beta * R1 * Math.Cos(D1), 2) + Math.Pow(beta * R2 * Math.Cos(D2), 2));
             }
