@@ -65,5 +65,31 @@ namespace Gen5.Tests
                 }
             }
         }
+
+        /// <summary>
+        /// A drive file saved with a non-identity transform loads back with that transform, so its
+        /// file-frame coordinates map to the same instrument positions.
+        /// </summary>
+        [Fact]
+        public void DriveFileSavedWithATransformMapsItsTargetsBackToTheSamePlace()
+        {
+            var file = new AlbeNex.LR.Core5.CalDriveFile();
+            file.Transform.SetTransform(0.5, -0.2, 0.1, 0.3, 0.0, 0.0);
+            var m = (AlbeNex.LR.Core5.CalDriveFileMeasurement)file.NewMeasurement();
+            m.TargetName = "TB1";
+            m.Range = 5.0; m.Az = 0.2; m.El = 0.1;
+            file.Measurements.Add(m);
+            string path = System.IO.Path.GetTempFileName();
+            file.Save(path);
+            var back = new AlbeNex.LR.Core5.CalDriveFile();
+            back.Load(path);
+            System.IO.File.Delete(path);
+
+            var expected = m.AER.ToAsiPoint3D();
+            var actual = back.Transform.Multiply(back.Measurements[0].PointNom);
+            Assert.Equal(expected.X, actual.X, 5);
+            Assert.Equal(expected.Y, actual.Y, 5);
+            Assert.Equal(expected.Z, actual.Z, 5);
+        }
     }
 }
