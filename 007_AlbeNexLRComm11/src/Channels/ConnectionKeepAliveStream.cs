@@ -196,7 +196,6 @@ internal partial class ConnectionKeepAliveStream
             _cancellationTokenSource?.Cancel();
 
             _thread.Join();
-            _thread = null;
         }
 
         _thread = null;

@@ -111,7 +111,6 @@ internal abstract partial class ServerStreamCallBase<TReply> : IDisposable
             _cancellationTokenSource?.Cancel();
 
             _thread.Join();
-            _thread = null;
         }
         _thread = null;
         _cancellationTokenSource?.Dispose();
