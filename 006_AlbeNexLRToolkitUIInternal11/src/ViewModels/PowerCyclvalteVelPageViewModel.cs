@@ -800,14 +800,11 @@ internal partial class PowerCyclvalteVelPageViewModel : ControllerViewModel, INa
             return;
         }
 
-        // If we are able to determine the controller IP Address then do some additional health checks...
-        if (controllerAddress is not null)
+        // With the controller IP Address known, do some additional health checks...
+        if (!IsLrInBroadcastList(controllerAddress))
         {
-            if (!IsLrInBroadcastList(controllerAddress))
-            {
-                UpdateStatus("Device is not in broadcast list, test cannot be run.");
-                return;
-            }
+            UpdateStatus("Device is not in broadcast list, test cannot be run.");
+            return;
         }
 
         if (SaveVideo)
