@@ -112,8 +112,9 @@ namespace AlbeNex.LR.Core5
       // from radians to degrees. For example, mean(x*y) = 2e-4 and mean(y*y) = 1e-2 give -R2D *
       // 0.02, about -1.146 degrees. When there are no samples, or mean(y*y) is zero, the previous
       // value is kept and the status marks it as not converged.
-      if (ixeq > 0 && AverageProduct(y, y, 0, ixeq) > 0)
-        m.dEl_ElC = -R2D * AverageProduct(x, y, 0, ixeq) / AverageProduct(y, y, 0, ixeq);
+      double meanYY = AverageProduct(y, y, 0, ixeq);
+      if (ixeq > 0 && meanYY > 0)
+        m.dEl_ElC = -R2D * AverageProduct(x, y, 0, ixeq) / meanYY;
       else
       {
         m.dEl_ElC = elc0;

@@ -133,9 +133,10 @@ namespace AlbeNex.LR.Core6
             // differences are taken against the reference pair and vanish together when the
             // correction is zero. For example, s = {0.2, 0.4} and l = {1, 2} give -(0.2+0.8)/2 /
             // ((1+4)/2) = -0.4, which R2D then scales.
-            if (sampleCount > 0 && AverageProduct(linearDiffs, linearDiffs, 0, sampleCount) > 0)
+            double meanLinearSquared = AverageProduct(linearDiffs, linearDiffs, 0, sampleCount);
+            if (sampleCount > 0 && meanLinearSquared > 0)
                 mapper.dEl_ElC = -R2D * AverageProduct(squaredDiffs, linearDiffs, 0, sampleCount) /
-                                 AverageProduct(linearDiffs, linearDiffs, 0, sampleCount);
+                                 meanLinearSquared;
             else
             {
                 mapper.dEl_ElC = oldElC;
