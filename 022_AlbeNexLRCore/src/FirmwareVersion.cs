@@ -411,8 +411,14 @@ namespace AlbeNex.LR.Core
                 // Release.cab", the form GetFirmwareBinary builds. uint.Parse turns "05" into 5.
                 var regEx = new Regex(@".*MVI\s*(?<major>([0-9]+))\.(?<minor>([0-9]+))\.(?<revision>([0-9]+))\s*(?<release>((Alpha)|(Beta)|(Release)|(HotFix)|(Special)))\.cab");
 
-                // Resources are listed from the assembly that defines AzElRangeQuality.
-                foreach (var manifestResourceName in typeof(AzElRangeQuality).Assembly.GetManifestResourceNames())
+                // Resources are listed from the assembly that defines AzElRangeQuality, the latest
+                // minor and revision first.
+                foreach (var manifestResourceName in typeof(AzElRangeQuality).Assembly.GetManifestResourceNames()
+                    .OrderByDescending(n =>
+                    {
+                        var m = regEx.Match(n);
+                        return m.Success ? (uint.Parse(m.Groups["minor"].Value), uint.Parse(m.Groups["revision"].Value)) : (0u, 0u);
+                    }))
                 {
                     var match = regEx.Match(manifestResourceName);
                     if (match.Success)
@@ -423,13 +429,9 @@ namespace AlbeNex.LR.Core
                         // Enum.Parse is case-sensitive here, so each release word in the pattern
                         // needs a FirmwareReleaseType member of exactly that name.
                         FirmwareReleaseType typ = (FirmwareReleaseType)Enum.Parse(typeof(FirmwareReleaseType), match.Groups["release"].Value);
-                        // The resource whose major number matches and that has no later minor
-                        // and revision among the matching resources ends the search.
-                        if (major == majorFW && !typeof(AzElRangeQuality).Assembly.GetManifestResourceNames()
-                            .Select(n => regEx.Match(n))
-                            .Any(m => m.Success && uint.Parse(m.Groups["major"].Value) == majorFW
-                                && (uint.Parse(m.Groups["minor"].Value) > minor
-                                    || (uint.Parse(m.Groups["minor"].Value) == minor && uint.Parse(m.Groups["revision"].Value) > revision))))
+                        // The first resource whose major number matches ends the search; the
+                        // order above makes it the latest minor and revision.
+                        if (major == majorFW)
                         {
                             // MV250 is reported as MV200. MV331, MV350 and MV351 are reported as
                             // MV330, and MV450 as MV430.
