@@ -30,6 +30,11 @@ internal partial class SystemStatusControlViewModel: ControllerViewModel, INavig
     {
         // The shown set depends on the device type read at construction; later type changes
         // re-derive these lists for the new type before rebuilding.
+        DeriveEntryLists();
+    }
+
+    private void DeriveEntryLists()
+    {
         DeviceEntryList = SystemType == DeviceType.DepthProbe ? "Range|Intensity" : "Azimuth|Elevation|Range|Intensity";
         EnvEntryList = SystemType == DeviceType.DepthProbe ? "LRM Module Temp|LRM Driver Board Temp" : "Air Temp|Head Temp";
     }
@@ -165,8 +170,7 @@ internal partial class SystemStatusControlViewModel: ControllerViewModel, INavig
     {
         if (e.Path.Contains("Device Type"))
         {
-            DeviceEntryList = SystemType == DeviceType.DepthProbe ? "Range|Intensity" : "Azimuth|Elevation|Range|Intensity";
-            EnvEntryList = SystemType == DeviceType.DepthProbe ? "LRM Module Temp|LRM Driver Board Temp" : "Air Temp|Head Temp";
+            DeriveEntryLists();
             RebuildEntries();
         }
     }
