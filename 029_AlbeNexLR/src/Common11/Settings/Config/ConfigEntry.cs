@@ -135,7 +135,7 @@ internal class ConfigEntry : ConfigBase, IConfigEntry
         {
             if (!IsArray && (ValueType == typeof(T) || typeof(T) == typeof(object)))
             {
-                if (Token.Value<bool?>(nameof(Inactive)) == true)
+                if (Inactive)
                     throw ExceptionHelper.Log(new ArgumentNullException($"Value from {Name} is currently marked as inactive."));
 
                 return Token["Value"].Value<T>()
@@ -153,7 +153,7 @@ internal class ConfigEntry : ConfigBase, IConfigEntry
         {
             if (IsArray && (ValueType == typeof(T) || typeof(T) == typeof(object)))
             {
-                if (Token.Value<bool?>(nameof(Inactive)) == true)
+                if (Inactive)
                     throw ExceptionHelper.Log(new ArgumentNullException($"Value from {Name} is currently marked as inactive."));
 
                 return Token["Value"].Values<T>().Cast<T>().ToList();
