@@ -175,7 +175,7 @@ internal partial class DeviceViewModel : ControllerViewModel, INavigationAware
             // A key absent from the JSON is skipped, so a file lacking "Bx" leaves a slot empty
             // and nothing is sent. The key is the node path plus
             // the entry name, such as "<path>/Crosshair Cx Coefficient".
-            videoCalibrationEntries[$"{videoNode.Path}/Crosshair {cfgItem} Coefficient"] = json[cfgItem]?.Value<double>() ?? 0.0;
+            videoCalibrationEntries[$"{videoNode.Path}/Crosshair {cfgItem} Coefficient"] = json[cfgItem]!.Value<double>();
         }
     }
 
