@@ -57,7 +57,7 @@ namespace AlbeNex.LR.Common11.Geom
             Math.Abs(Normal.Dot(pt - Point));
 
         public IEnumerable<double> Loss(IEnumerable<Vector3D> pts) =>
-            pts.Select(p => Math.Abs(Normal.Dot(p - Point)));
+            pts.Select(p => Loss(p));
 
         public double Rms(IEnumerable<Vector3D> pts) =>
             Loss(pts).Rms();
