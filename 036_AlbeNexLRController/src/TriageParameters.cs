@@ -190,7 +190,7 @@ namespace AlbeNex.LR.Controller
             }
 
             // A false result makes CHECK_Elevation stop at this position without testing the rest.
-            return IsGood; //none of the supported targets can fail a subchecK without also throwing for the overall Elevation check. Return value to early-out if Elevation is bad
+            return Math.Abs(degreeElevation) <= CLR_ELEVATION_LIMIT; //none of the supported targets can fail a subchecK without also throwing for the overall Elevation check. Return value to early-out if Elevation is bad
         }
 
         private bool SUBCHECK_ElBox(AzElRange pos)
@@ -224,7 +224,7 @@ namespace AlbeNex.LR.Controller
                     }
                 }
 
-                if ( IsGood == false)
+                if (Extents.Any(extent => Math.Abs(extent.El) > CLR_ELEVATION_LIMIT))
                 {
                     return false;
                 }
