@@ -542,7 +542,11 @@ namespace AlbeNex.LR.Controller5.Actions
 						break;
 					}
 				}
-				_tid = _controller.EndGroup();
+				int endTid = _controller.EndGroup();
+				if (_tid >= 0)
+				{
+					_tid = endTid;
+				}
 			}
 			if (_tid < 0)
 			{
@@ -844,12 +848,12 @@ namespace AlbeNex.LR.Controller5.Actions
 				MList<AzElRangeQuality> thePoints = new MList<AzElRangeQuality>();
 				if (sortedThePoints.Count > 2)
 				{
-					// cf is 1 minus the absolute cosine between the hole normal and the line of
+					// cf is the absolute cosine between the hole normal and the line of
 					// sight. The more oblique the surface, the more the allowed step between
 					// neighbors grows. For example, spacing 0.01 gives maxScan 0.0101, and with cf
-					// = 0.5 it becomes 0.0202. When the normal lies exactly along the line of
-					// sight, cf is 0 and no division is made.
-					double cf = 1.0 - Math.Abs(((AsiVector3D)_guess.Normal).Dot((AsiVector3D)new AsiUnitVector3D(new AsiPoint3D(0.0, 0.0, 0.0), _guess.Center)));
+					// = 0.5 it becomes 0.0202. When the normal is exactly perpendicular to the line
+					// of sight, cf is 0 and no division is made.
+					double cf = Math.Abs(((AsiVector3D)_guess.Normal).Dot((AsiVector3D)new AsiUnitVector3D(new AsiPoint3D(0.0, 0.0, 0.0), _guess.Center)));
 					double maxScan = _rPointSpacing * 1.01;
 					if (cf > 0.0)
 						maxScan /= cf;
@@ -907,13 +911,16 @@ namespace AlbeNex.LR.Controller5.Actions
 
 		void SortSingleScan(MList<AzElRangeQuality> thePoints, int index)
 		{
-			if (_nbScansPerLine > 1)
+			int first = index;
+			while (_nbScansPerLine > 1 && first < index + _nbScansPerLine - 1 && _actionPoints[first].Count == 0)
+				first++;
+			if (_nbScansPerLine > 1 && _actionPoints[first].Count > 0)
 			{
-				AsiPoint3D pFirst = _actionPoints[index][0].ToAsiPoint3D();
-				AsiPoint3D pLast = _actionPoints[index][_actionPoints[index].Count - 1].ToAsiPoint3D();
+				AsiPoint3D pFirst = _actionPoints[first][0].ToAsiPoint3D();
+				AsiPoint3D pLast = _actionPoints[first][_actionPoints[first].Count - 1].ToAsiPoint3D();
 				AsiPoint3D origin = new AsiPoint3D();
 				// The axis and normal are built from the first and last points of the group's
-				// first line. This requires that line to hold at least one point.
+				// first line that holds points.
 				AsiVector3D axis = new AsiVector3D(origin, pFirst).Cross(new AsiVector3D(origin, pLast));
 				AsiVector3D PF_PL = new AsiVector3D(pFirst, pLast);
 				AsiVector3D normal = PF_PL.Cross(axis);
