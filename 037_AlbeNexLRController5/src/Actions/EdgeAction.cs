@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using AlbeNex.LR.Controller;
 using AlbeNex.LR.Comm;
@@ -59,7 +60,10 @@ namespace AlbeNex.LR.Controller5.Actions
             _controller = controller;
             controller.OnMeasuredEdge += new EventHandler<ClrEventArgsTxn<ITxnClrMeasure>>(controller_OnMeasuredEdge);
             controller.OnStop += new EventHandler<ClrEventArgs>(controller_OnStop);
+            _bSending = true;
             _tid = controller.MeasureEdge(_rRadius, _rRange1, _rAzimuth1, _rElevation1, _rRange2, _rAzimuth2, _rElevation2);
+            lock (_pending)
+                _bSending = false;
             // A negative return means the request was never sent and is read as a ClrError code;
             // no reply will come, so the handlers are removed and the step finishes here with an
             // empty point.
@@ -72,6 +76,13 @@ namespace AlbeNex.LR.Controller5.Actions
                 AlbeNex.LR.Controller.Actions.PointActionData data = new AlbeNex.LR.Controller.Actions.PointActionData(Label, new AzElRangeQuality(), rc, ErrorLookup.ErrorToString(rc));
                 FireEventDone(data);
             }
+            else
+            {
+                // replies raised during the call are matched now that the id is known
+                foreach (ClrEventArgsTxn<ITxnClrMeasure> p in _pending)
+                    controller_OnMeasuredEdge(controller, p);
+            }
+            _pending.Clear();
         }
 
         /// <summary>
@@ -95,6 +106,14 @@ namespace AlbeNex.LR.Controller5.Actions
         // EVENTS
         private void controller_OnMeasuredEdge(object sender, ClrEventArgsTxn<ITxnClrMeasure> e)
         {
+            lock (_pending)
+            {
+                if (_bSending)
+                {
+                    _pending.Add(e);
+                    return;
+                }
+            }
             // Only the reply for this step's own transaction is handled; replies for other
             // transactions on the shared controller pass through.
             if (_tid == e.TransID)
@@ -169,6 +188,8 @@ namespace AlbeNex.LR.Controller5.Actions
         // DATA
         // private
         private int _tid;
+        private bool _bSending;
+        private List<ClrEventArgsTxn<ITxnClrMeasure>> _pending = new List<ClrEventArgsTxn<ITxnClrMeasure>>();
         private double _rRadius;
         private double _rAzimuth1;
         private double _rElevation1;
