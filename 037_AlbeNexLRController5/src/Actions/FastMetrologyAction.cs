@@ -249,7 +249,7 @@ namespace AlbeNex.LR.Controller5.Actions
                     _scanPoints.Clear();
                     // Fields are read from the last one backwards, so points are stored in the
                     // reverse of their order in the command. An empty field ends the scan early.
-                    for (Int32 ii = substrs.Length - 1; ii > 2; ii--)
+                    for (Int32 ii = substrs.Length - 1; ii > 4; ii--)
                     {
                         if (substrs[ii] == "")
                             break;
