@@ -316,6 +316,8 @@ namespace AlbeNex.LR.Controller5.Actions
                 {
                     _nbAttempts++;
 
+                    if (!_bKeepExecuting) break;
+
                     // The back-side view is the front-side view flipped half a turn in azimuth.
                     // Adding or subtracting pi keeps the result within the -pi..+pi range. For
                     // example, an azimuth of -0.5 becomes 2.64, and 0.5 becomes -2.64.
