@@ -221,6 +221,10 @@ namespace AlbeNex.LR.Controller5.Actions
 				{
 					_cfgCompensationParms = e.Txn.ConfigData as CfgCompensation;
 				}
+				if (!e.Success)
+				{
+					_nCurCmd = (int)e.Error.ErrorCode;
+				}
 				_eventContinue.Set();
 			}
 		}
@@ -617,13 +621,22 @@ namespace AlbeNex.LR.Controller5.Actions
 							// acknowledgement.
 							_settingConfig = true;
 							// The new compensation is sent to the instrument, and the calibration
-							// time is recorded before the acknowledgement is awaited.
+							// time is recorded once the acknowledgement reports success.
 							_nCurCmd = ((IClrControllerInternal)_controller).SetConfig(_cfgCompensationParms);
-
-							((Session)_controller.Session).LastCalibrationTime = DateTime.Now;
-							_eventContinue.WaitOne(TimeSpan.FromSeconds(120), true);
-							SendStatus(string.Format(Controller5.Properties.Resources.CompletedMeasurementMCM, confidence));
-							CompleteMCM(newFS, newBS, confidence);
+							if (_nCurCmd >= 0)
+							{
+								_eventContinue.WaitOne(TimeSpan.FromSeconds(120), true);
+							}
+							if (_nCurCmd < 0)
+							{
+								EndMCMError(_nCurCmd, null);
+							}
+							else
+							{
+								((Session)_controller.Session).LastCalibrationTime = DateTime.Now;
+								SendStatus(string.Format(Controller5.Properties.Resources.CompletedMeasurementMCM, confidence));
+								CompleteMCM(newFS, newBS, confidence);
+							}
 						}
 					}
 					else
