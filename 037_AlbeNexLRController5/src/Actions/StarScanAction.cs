@@ -265,9 +265,9 @@ namespace AlbeNex.LR.Controller5.Actions
                 // value is handled just below.
                 _tid = _controller.EndGroup();
             }
-            // When StartGroup returns 0, _tid stays 0, so neither this branch nor any done event
-            // runs, and the handlers stay attached.
-            if (_tid < 0)
+            // When StartGroup returns 0, _tid stays 0, and this branch also detaches the handlers
+            // and ends the action.
+            if (_tid <= 0)
             {
                 controller.OnScanDone -= new EventHandler<ClrEventArgs>(controller_OnScanDone);
                 controller.OnScanData -= new EventHandler<ClrEventArgsTxn<ITxnClrScanData>>(controller_OnMeasuredUserScan);
