@@ -38,7 +38,7 @@ namespace AlbeNex.LR.Controller5.Actions
         double _rTapeWidth = 0.010;
         double _rTapeThickness = 0.0001;
         double _rMaxSpacing = 0.020;
-        double _rMinSpacing = 2.0;
+        double _rMinSpacing = 0.002;
         double _rMaxChordHeight = 0.001;
         /// <summary>
         /// Left at zero unless set through the property or SetParameters.
