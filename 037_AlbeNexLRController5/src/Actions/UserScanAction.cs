@@ -336,7 +336,7 @@ namespace AlbeNex.LR.Controller5.Actions
 
                     // Entries are read from the last one backwards, so lines are stored in reverse
                     // of their command order. The first empty entry from the end stops reading.
-                    for (int i = substrs.Length - 1; i > 2; i--)
+                    for (int i = substrs.Length - 1; i > 3; i--)
                     {
                         if (substrs[i] == "")
                             break;
