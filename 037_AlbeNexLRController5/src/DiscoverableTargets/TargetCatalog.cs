@@ -138,9 +138,11 @@ namespace AlbeNex.LR.Controller5.DiscoverableTargets
                     // called ITargetDescriptor from any namespace matches here; the "as" cast
                     // below decides whether the instance is usable.
                     Type[] atypIfs = t.FindInterfaces(Module.FilterTypeName, "ITargetDescriptor");
-                    if (atypIfs != null && atypIfs.Length > 0)
+                    if (atypIfs != null && atypIfs.Length > 0 && !t.IsAbstract)
                     {
                         AlbeNex.LR.Controller.DiscoverableTargets.ITargetDescriptor td = Activator.CreateInstance(t) as AlbeNex.LR.Controller.DiscoverableTargets.ITargetDescriptor;
+                        if (td == null)
+                            continue;
                         bool bDuplicate = false;
                         foreach (AlbeNex.LR.Controller.DiscoverableTargets.ITargetDescriptor TargetXX in _targetDescriptors)
                         {
