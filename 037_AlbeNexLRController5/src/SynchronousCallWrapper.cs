@@ -1433,14 +1433,12 @@ namespace AlbeNex.LR.Controller5
 
         #region Camera
         /// <summary>
-        /// Differs from the other calls: it refuses to start unless _idActive is 0, and it resets
-        /// the id to 0 in the finally block. Because _idActive starts at -1 and the other calls
-        /// leave their last id in place, this check fails until a previous camera call has reset
-        /// it.
+        /// Differs from the other calls: it refuses to start while the session is busy, and it
+        /// resets the id to 0 in the finally block.
         /// </summary>
         public void SetCameraAutoFocusEnabled(bool enabled, ILRLock lockLR)
         {
-            if (_idActive != 0)
+            if (_controller.Session.IsBusy)
             {
                 // Raises a busy error, with no message key, when another transaction appears to be
                 // active.
@@ -1477,7 +1475,7 @@ namespace AlbeNex.LR.Controller5
             finally
             {
                 _controller.OnCameraAutoFocusEnable -= new EventHandler<AlbeNex.LR.Controller.ClrEventArgsTxn<AlbeNex.LR.Comm.ITxnClrCameraAutoFocus>>(_controller_OnCameraAutoFocus);
-                // Cleared after every outcome so the busy check passes on the next camera call.
+                // Cleared after every outcome so no id is left active.
                 _idActive = 0;
             }
         }
