@@ -485,7 +485,11 @@ namespace AlbeNex.LR.Controller6.Actions
                             break;
                         }
                     }
-                    _tid = _controller.EndGroup();
+                    int endTid = _controller.EndGroup();
+                    if (_tid >= 0)
+                    {
+                        _tid = endTid;
+                    }
                 }
             }
             else
@@ -912,11 +916,11 @@ namespace AlbeNex.LR.Controller6.Actions
                 if (points.Count > 2)
                 {
                     // Scales the spacing limit by how far the hole normal is tilted from the line
-                    // of sight: factor = 1 - |cos|. For example, a factor of 0.5 doubles the
-                    // limit. When the normal points straight at the origin, the factor is 0 and
-                    // the limit stays at 1.01 × PointSpacing.
-                    double factor = 1 - Math.Abs(_guess.Normal.Dot(new AsiUnitVector3D(new AsiPoint3D(0, 0, 0), _guess.Center)));
-                    double limit = _rPointSpacing * 1.01;
+                    // of sight: factor = |cos|. For example, a factor of 0.5 doubles the
+                    // limit. When the normal is perpendicular to the line of sight, the factor is 0 and
+                    // the limit stays at 1.01 × the point spacing used for the scan.
+                    double factor = Math.Abs(_guess.Normal.Dot(new AsiUnitVector3D(new AsiPoint3D(0, 0, 0), _guess.Center)));
+                    double limit = _usedPointSpacing * 1.01;
                     if (factor > 0)
                     {
                         limit = limit / factor;
@@ -987,10 +991,15 @@ namespace AlbeNex.LR.Controller6.Actions
 
         private void SortSingleScan(MList<AzElRangeQuality> thePoints, int index)
         {
-            if (_nbScansPerLine > 1)
+            int first = index;
+            while (_nbScansPerLine > 1 && first < index + _nbScansPerLine - 1 && _actionPoints[first].Count == 0)
             {
-                AsiPoint3D r1 = _actionPoints[index][0].ToAsiPoint3D();
-                AsiPoint3D r2 = _actionPoints[index][_actionPoints[index].Count - 1].ToAsiPoint3D();
+                ++first;
+            }
+            if (_nbScansPerLine > 1 && _actionPoints[first].Count > 0)
+            {
+                AsiPoint3D r1 = _actionPoints[first][0].ToAsiPoint3D();
+                AsiPoint3D r2 = _actionPoints[first][_actionPoints[first].Count - 1].ToAsiPoint3D();
                 AsiPoint3D o = new AsiPoint3D();
                 AsiVector3D side1 = new AsiVector3D(o, r1).Cross(new AsiVector3D(o, r2));
                 AsiVector3D longAxis = new AsiVector3D(r1, r2);
@@ -1017,7 +1026,7 @@ namespace AlbeNex.LR.Controller6.Actions
                             sorted[i].Point = p;
                             AsiVector3D v = new AsiVector3D(r1, p.ToAsiPoint3D());
                             // Sort key is the signed distance along the axis from the first to the
-                            // last point of the line's first scan. This merges the interleaved
+                            // last point of the line's first scan that has points. This merges the interleaved
                             // scans into one ordered run.
                             sorted[i].Distance = longAxis.Dot(v);
                             i++;
