@@ -358,8 +358,12 @@ namespace AlbeNex.LR.Controller6.Actions
         {
             if (_nCurCmd == e.TransID)
             {
-                // A reply to a write only releases the worker. Only a successful read replaces
-                // _cfgCompensationParms.
+                // A reply to a write releases the worker, and a failed reply replaces _nCurCmd
+                // with the error code. Only a successful read replaces _cfgCompensationParms.
+                if (!e.Success)
+                {
+                    _nCurCmd = (int)e.Error.ErrorCode;
+                }
                 if (e.Success && !_settingConfig)
                 {
                     // we just read the configuration - retrieve the parameters
@@ -500,7 +504,10 @@ namespace AlbeNex.LR.Controller6.Actions
                             {
                                 break;
                             }
-                            _eventContinue.WaitOne(TimeSpan.FromSeconds(120), true);
+                            if (!_eventContinue.WaitOne(TimeSpan.FromSeconds(120), true))
+                            {
+                                EndMCMError(unchecked((int) ClrError.UnrecoverableError), null);
+                            }
 
                             if (!_bKeepExecuting)
                             {
@@ -589,7 +596,10 @@ namespace AlbeNex.LR.Controller6.Actions
                                 {
                                     break;
                                 }
-                                _eventContinue.WaitOne(TimeSpan.FromSeconds(120), true);
+                                if (!_eventContinue.WaitOne(TimeSpan.FromSeconds(120), true))
+                                {
+                                    EndMCMError(unchecked((int) ClrError.UnrecoverableError), null);
+                                }
 
                                 if (!_bKeepExecuting)
                                 {
@@ -795,6 +805,7 @@ namespace AlbeNex.LR.Controller6.Actions
                             // them.
                             _settingConfig = true;
                             _nCurCmd = (_controller as IClrControllerInternal).SetConfig(_cfgCompensationParms);
+                            bool bWritten = _nCurCmd >= 0;
                             (_controller.Session as AlbeNex.LR.Comm6.Session).LastCalibrationTime = DateTime.Now;
                             if (FirmwareSupportChecker.SupportsAdviseStatusConfigCaching(_controller.Session.FirmwareVersion))
                             {
@@ -807,9 +818,18 @@ namespace AlbeNex.LR.Controller6.Actions
                             // Waits for the SetConfig reply. The synchronous config calls above
                             // run first. An AutoResetEvent stays signalled if the reply arrives
                             // before this wait, so the reply is not lost.
-                            _eventContinue.WaitOne(TimeSpan.FromSeconds(120), true);
-                            SendStatus(string.Format(Resources.CompletedMeasurementMCM, confidence));
-                            CompleteMCM(avgfs, avgbs, confidence);
+                            bWritten = bWritten && _eventContinue.WaitOne(TimeSpan.FromSeconds(120), true) && _nCurCmd >= 0;
+                            if (bWritten)
+                            {
+                                SendStatus(string.Format(Resources.CompletedMeasurementMCM, confidence));
+                                CompleteMCM(avgfs, avgbs, confidence);
+                            }
+                            else
+                            {
+                                n = unchecked((int) ClrError.UnrecoverableError);
+                                str = string.Format(Resources.FailedMCM, confidence);
+                                EndMCMError(n, str);
+                            }
                         }
                     }
                     else if (_nbAttempts >= _truthPoints.Count)
