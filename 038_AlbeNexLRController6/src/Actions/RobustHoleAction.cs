@@ -587,6 +587,7 @@ namespace AlbeNex.LR.Controller6.Actions
                                 return;
                             }
                         }
+                        _scanData.Clear();
                         for (int oo = 0; oo < _nScanLines; oo++)
                         {
                             // Create a new scan line
@@ -2010,7 +2011,7 @@ namespace AlbeNex.LR.Controller6.Actions
                     nonWallShiftCount = 0;
                 }
 
-                for (int j = 0; j < wallShiftCount; j++)
+                for (int j = 0; j < Math.Max(1, wallShiftCount); j++)
                 {
                     AsiPoint3DCollection shiftedProjectedPoints = new AsiPoint3DCollection();
                     for (int k2 = 0; k2 < edgePoints.Count; ++k2)
