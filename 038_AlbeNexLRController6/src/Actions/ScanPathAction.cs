@@ -569,7 +569,7 @@ namespace AlbeNex.LR.Controller6.Actions
 
                 // fire event with all points
                 ActionData actDat;
-                if ((DataDelivery & DataOutputMethod.DoneEvent) == 0)
+                if ((DataDelivery & DataOutputMethod.DoneEvent) != 0 || DataDelivery == DataOutputMethod.ProgressEvent)
                 {
                     actDat = new ScanActionData(Label, _actionPointScanLineIndices, _actionPoints, e.Error.ErrorCode, e.Error.ErrorString);
                 }
