@@ -39,6 +39,7 @@ namespace AlbeNex.LR.Controller6.Actions
             // action is not a ScanPathAction.
             _dataPoints = new StringBuilder();
             _scanPathPoints = new StringBuilder();
+            _pointCount = 0;
             try
             {
                 var spa = (ScanPathAction) action;
