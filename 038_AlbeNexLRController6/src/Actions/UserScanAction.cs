@@ -265,7 +265,7 @@ namespace AlbeNex.LR.Controller6.Actions
 
             FireEventProgress(ret);
 
-            _progressPoints.Clear();
+            _progressPoints = new MList<AzElRangeVectorQuality>();
             // _whichScanLine counts successful lines and is the index sent with the next progress
             // event.
             ++_whichScanLine;
@@ -595,6 +595,7 @@ namespace AlbeNex.LR.Controller6.Actions
             // Metrology values are filled in first, and the non-metrology branch below overwrites
             // them.
             txnscan.ScanType = ScanDataModel.kMetrology;
+            // The LR reads a metrology scan's Freq as its point spacing.
             txnscan.Freq = _rPointSpacing;
             txnscan.Tracking = _nTracking;
             txnscan.TrackingValue = _rTrackingValue;
