@@ -277,6 +277,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
                 if (_userCancel)
                 {
                     RaiseError(Properties.Resources.UserCancelled);
+                    break;
                 }
             }
             // Null results mark the end of an update run rather than a new check.
@@ -362,16 +363,22 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
                 knownConfigIds = ((ISynchronousCallWrapperInternal)_args.Controller.SynchronousCallWrapper).GetConfigIDs();
 
             string error;
-            // The parser fills _context.Rules directly. knownConfigIds is null when there is no
-            // live session.
-            if (!rulesParser.Parse(rulesStream, out _context.Rules, out error, knownConfigIds))
+            try
             {
-                RaiseError(Properties.Resources.
-                           ConfigChecker_ErrorParsingRulesFile, error);
-                return false;
+                // The parser fills _context.Rules directly. knownConfigIds is null when there is no
+                // live session.
+                if (!rulesParser.Parse(rulesStream, out _context.Rules, out error, knownConfigIds))
+                {
+                    RaiseError(Properties.Resources.
+                               ConfigChecker_ErrorParsingRulesFile, error);
+                    return false;
+                }
             }
-            rulesStream.Close();
-            rulesStream.Dispose();
+            finally
+            {
+                rulesStream?.Close();
+                rulesStream?.Dispose();
+            }
 
             RaiseProgress(100, Properties.Resources.
                                ConfigChecker_ParsingRulesFileComplete);
