@@ -42,8 +42,8 @@ namespace AlbeNex.LR.Controller5.ConfigChecker
 
 			MV200 = MV224 | MV260,
 			MV300 = MV330 | MV350 | MV331 | MV351,
-			MV300_G3 = MV330 | MV350,
-			MV300_G3MP = MV331 | MV351,
+			MV300_G3 = MV330 | MV331,
+			MV300_G3MP = MV350 | MV351,
 			MV400 = MV430 | MV450,
 		}
 
@@ -660,7 +660,7 @@ namespace AlbeNex.LR.Controller5.ConfigChecker
 				if (vals[this.Index].Trim().Contains("."))
 				{
 					double dblVal;
-					if (!double.TryParse(vals[this.Index].Trim(), out dblVal))
+					if (!double.TryParse(vals[this.Index].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out dblVal))
 					{
 						return false;
 					}
@@ -847,7 +847,7 @@ namespace AlbeNex.LR.Controller5.ConfigChecker
 					(entryType == typeof(ulong)))
 				{
 					// Each RuleFix method returns the text to store, and the write happens
-					// whatever the status. RuleFixInt, RuleFixDouble and RuleFixBool return the
+					// whatever the status. All four return the
 					// original text on their error paths, so in those cases the entry keeps its
 					// value.
 					this._cfg[this.SectionName, this.EntryName] = this.RuleFixInt(entryVal, out status, out message);
@@ -1055,15 +1055,13 @@ namespace AlbeNex.LR.Controller5.ConfigChecker
 				{
 					message = string.Format(Properties.Resources.ConfigChecker_CannotFixRuleError, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
 					status = ConfigCheckerResult.PassedStatus.Error;
-                    return "0x" + result.ToString("X8", CultureInfo.InvariantCulture);
+                    return val;
 				}
 
                 int recommendedVal;
-                // The mask is taken from RecommendedValueDescription(Passed). For these tokens
-                // that method has already combined the current entry with RuleValue and returned
-                // "0x" plus eight hex digits. The result is then combined with the entry a second
-                // time below.
-                if (this.RecommendedValueDescription(ConfigCheckerResult.PassedStatus.Passed).Substring(0, 2).ToLower() == "0x" && int.TryParse(this.RecommendedValueDescription(ConfigCheckerResult.PassedStatus.Passed).Substring(2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out recommendedVal))
+                // The mask is taken from RuleValue, which must be "0x" plus hex digits. It is
+                // combined with the entry below.
+                if (this.RuleValue.Substring(0, 2).ToLower() == "0x" && int.TryParse(this.RuleValue.Substring(2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out recommendedVal))
                 {
                     if (this.RecommendedValue.ToUpper() == "{SETBIT}")
                     {
@@ -1078,7 +1076,7 @@ namespace AlbeNex.LR.Controller5.ConfigChecker
                 {
                     message = string.Format(Properties.Resources.ConfigChecker_CannotFixRuleError, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
                     status = ConfigCheckerResult.PassedStatus.Error;
-                    return "0x" + result.ToString("X8", CultureInfo.InvariantCulture);
+                    return val;
                 }
 
 				message = string.Format(Properties.Resources.ConfigCheckerFix_SetVal, val, this.RecommendedValue, this.ConfigFile, this.SectionName, this.EntryName);
