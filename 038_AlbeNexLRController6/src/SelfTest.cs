@@ -137,6 +137,7 @@ namespace AlbeNex.LR.Controller6
 			// Everything is reset here so that statistics and flags from a previous run do not
 			// carry over.
 			_bContinue = true;
+			_err = ClrError.NotSet;
 			_bTimedOut = false;
 			_bUserCancel = false;
 			_aer = null;
@@ -428,8 +429,14 @@ namespace AlbeNex.LR.Controller6
 						return false;
 					}
 
-					// This wait has no timeout and is released only by OnLinGroupDone.
+					// This wait has no timeout and is released by OnLinGroupDone, or by
+					// OnMeasureRefArmStop when a sample fails.
 					_linEventProceed.WaitOne();
+					if (!_bContinue)
+					{
+						_eventProceed.Reset();
+						return false;
+					}
 					// These samples go into the same statistics that MeasureReferenceArm adds to
 					// later, so the reported reference-arm mean and the quality check cover both
 					// sets.
@@ -541,6 +548,13 @@ namespace AlbeNex.LR.Controller6
 						FireStatus(_errorMessage);
 					}
 				}
+				else
+				{
+					_state = SelfTestResultsState.RestoreCompensations;
+					_err = e.Error.ErrorCode;
+					_errorMessage = String.Format(Resources.LinearizationInvalid);
+					FireStatus(_errorMessage);
+				}
 				_eventProceed.Set();
 			}
 		}
@@ -626,6 +640,7 @@ namespace AlbeNex.LR.Controller6
 			FireStatus(_errorMessage);
 			_bContinue = false;
 			_eventProceed.Set();		// continue the state machine
+			_linEventProceed.Set();
 		}
 
 		private bool MeasureMirror()
@@ -702,6 +717,7 @@ namespace AlbeNex.LR.Controller6
 				lock (ReplyGate) _nIDWaiting = ((IClrControllerInternal)_controller).SetConfig(_cfgComp, _lck);
 				if (_nIDWaiting < 0)
 				{	// request failed
+					((IClrControllerInternal)_controller).OnConfiguration -= OnCompensationConfig;
 					_err = (ClrError)_nIDWaiting;
 					_errorMessage = String.Format(Resources.SelfTestErrorSettingSelfTestConstants, ErrorLookup.ErrorToString(_err));
 					FireStatus(_errorMessage);
@@ -710,6 +726,7 @@ namespace AlbeNex.LR.Controller6
 			}
 			else
 			{	// don't bother with the constants
+				((IClrControllerInternal)_controller).OnConfiguration -= OnCompensationConfig;
 				SelfTestResultsStateHelper.IncrementSelfTestResultState(ref _state, _controller.Session.ScannerType);
 				_eventProceed.Set();
 			}
