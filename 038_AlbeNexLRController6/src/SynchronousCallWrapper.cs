@@ -43,6 +43,8 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         private ClrError _error = ClrError.TxnError;
         private bool _success = false;
+        private bool _stopSuccess = false;
+        private ClrError _stopError = ClrError.TxnError;
         private Core.ICfgGeneric _cfg = null;
         private MathLib.AzElRange _position;
         private int _focusStageCurrent = -1;
@@ -293,15 +295,15 @@ namespace AlbeNex.LR.Controller6
         public void StopAll(TimeSpan? timeout = null)
         {
             _controller.OnStop += _controller_OnStop;
-            _controller.Session.Connection.OnDisconnect += OnDisconnect;
+            _controller.Session.Connection.OnDisconnect += OnDisconnectStop;
             try
             {
                 lock (ReplyGate) _idStop = _controller.StopAll();
                 if (_idStop < 0) MError.Throw("StopAllFailed", "error", (ClrError)_idStop);
                 if (_doneStop.WaitOne(GetTimeoutForCall(timeout), false))
                 {
-                    if (_success) return;
-                    MError.Throw("TxnError", "error", _error);
+                    if (_stopSuccess) return;
+                    MError.Throw("TxnError", "error", _stopError);
                 }
                 else
                 {
@@ -314,7 +316,7 @@ namespace AlbeNex.LR.Controller6
             finally
             {
                 _controller.OnStop -= _controller_OnStop;
-                _controller.Session.Connection.OnDisconnect -= OnDisconnect;
+                _controller.Session.Connection.OnDisconnect -= OnDisconnectStop;
                 _idStop = -1;
             }
         }
@@ -323,12 +325,19 @@ namespace AlbeNex.LR.Controller6
         {
             if (e.TransID != 0)
             {
-                // Any stop reply with a nonzero TransID sets _success to true. _error is still
-                // written, but StopAll does not read it on that path.
-                _success = true; 
-                _error = e.Error == null ? ClrError.TxnError : e.Error.ErrorCode;
+                // Any stop reply with a nonzero TransID sets _stopSuccess to true. _stopError is
+                // still written, but StopAll does not read it on that path.
+                _stopSuccess = true; 
+                _stopError = e.Error == null ? ClrError.TxnError : e.Error.ErrorCode;
                 _doneStop.Set();
             }
+        }
+
+        private void OnDisconnectStop(object sender, EventArgs e)
+        {
+            _stopError = ClrError.CommError;
+            _stopSuccess = false;
+            _doneStop.Set();
         }
 
         public MathLib.AzElRange GetPosition(TimeSpan? timeout = null, ILRLock lockLR = null)
