@@ -249,7 +249,7 @@ namespace AlbeNex.LR.Core6
         {
             if (!disposedValue)
             {
-                if (disposing) {  Close(); }
+                Close();
                 disposedValue = true;
             }
          }      
