@@ -605,7 +605,7 @@ namespace AlbeNex.LR.Core6 {
 				for( j = i+1 ; j < n ; j++ ) // 2 measurement
 				{
 					if( pVec[i].TargetType != TargetType.View &&  pVec[j].TargetType != TargetType.View
-								&&  i != pCompOut.m_n1_d2  && j != pCompOut.m_n2_d2)
+								&&  i != pCompOut.m_n1_d2  && i != pCompOut.m_n2_d2 && j != pCompOut.m_n1_d2 && j != pCompOut.m_n2_d2)
 					{      
 						double dAngle = Math.Abs(pVec[i].Az - dAzEx);
 						double dAngle1 = Math.Abs(pVec[j].Az - dAzEx);
