@@ -150,7 +150,13 @@ namespace AlbeNex.LR.Core6
             while (!finish)
             {
                 if (notFreeOrder.Count <= 0)
+                {
+                    // Final run with only the accepted parameters free, so the solver state,
+                    // metrics and computed values match the chosen set.
+                    foreach (SolvingParameter p in collectionOrder) { p.ToBeSolved = previousSolvedParams.Contains(p); }
+                    SolveSolution(controlPtList, parameters, null, out double minMetricFactor2, out double originalRMS2);
                     break;
+                }
 
                 //For each solving parameter, we find the one that provide the smallest RMS
                 foreach (SolvingParameter p in collectionOrder)
@@ -311,7 +317,7 @@ namespace AlbeNex.LR.Core6
             // Indices come from the list of parameters flagged to be solved when the Jacobian was
             // built. A parameter outside that range counts as uncorrelated, and IndexOf gives -1
             // for one that is absent.
-            if (p1Index < matrix.NbRows && p2Index < matrix.NbCols)
+            if (p1Index >= 0 && p2Index >= 0 && p1Index < matrix.NbRows && p2Index < matrix.NbCols)
             {
                 corr = matrix[p1Index, p2Index];
             }
