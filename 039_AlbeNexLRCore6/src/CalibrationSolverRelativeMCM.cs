@@ -237,6 +237,8 @@ namespace AlbeNex.LR.Core6
                 {
                     if (remainings.Count == 0)
                     {
+                        // Final solve with only the accepted set free, as when no candidate wins.
+                        SolveSolution(nbEquations, controlPtList, parameters, null, out double endMetricFactor, out double endRMS);
                         break;
                     }
 
@@ -280,6 +282,7 @@ namespace AlbeNex.LR.Core6
                     if (min < worst && lastMetricFactor[max] > 1)
                     {
                         orderSolved.Add(new SolvingParameter(deletedSolved[max]));
+                        parameters.SolvingParameters[deletedSolved[max].ToString()].ToBeSolved = true;
 
                         remainings.RemoveAt(max);
                         rms.Add(min);
