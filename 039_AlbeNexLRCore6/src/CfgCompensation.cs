@@ -443,9 +443,9 @@ namespace AlbeNex.LR.Core6
             }
         }
         /// <summary>
-        /// This one has the same firmware gating as its neighbours but lacks
-        /// NineHarmonicsFirmwareProperty, so the XML code treats it as an ordinary double.
+        /// This one has the same firmware gating as its neighbours.
         /// </summary>
+        [NineHarmonicsFirmwareProperty]
         public double A1_B9
         {
             get { return this.Is9HarmonicFirmware ? this.SafeParseDouble(this["Scanner Model", "A1_B9"]) : 0; }
@@ -1736,8 +1736,7 @@ namespace AlbeNex.LR.Core6
                     // Higher-harmonic properties are left out of the XML on older firmware rather
                     // than written as the 0 their getters return. That keeps a file saved from an
                     // older scanner from carrying zeros that would overwrite real values when it
-                    // is loaded on newer firmware. A1_B9 has no attribute, so it is still written,
-                    // as 0.
+                    // is loaded on newer firmware.
                     if (info.GetCustomAttributes(typeof(NineHarmonicsFirmwarePropertyAttribute), false).Length > 0)
                         if (!this.Is9HarmonicFirmware)
                             continue;
@@ -1801,8 +1800,7 @@ namespace AlbeNex.LR.Core6
                 // This check runs before the double and double[] branches, so on firmware below
                 // MinNineHarmonicsFirmwareVersion the higher-harmonic attributes are skipped even
                 // if the XML carries them. Because the check comes after the CfgName step, CfgName
-                // is always read back. A1_B9 has no NineHarmonicsFirmwareProperty attribute, so it
-                // is not skipped here; its own setter drops the value instead.
+                // is always read back.
                 if (info.GetCustomAttributes(typeof(NineHarmonicsFirmwarePropertyAttribute), false).Length > 0)
                     if (!this.Is9HarmonicFirmware)
                         continue;
