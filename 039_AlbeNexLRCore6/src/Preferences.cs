@@ -1270,10 +1270,9 @@ namespace AlbeNex.LR.Core6
                 rkLR.SetValue("EnvironmentLogDelay", _nEnvLogDelay.ToString());
                 rkLR.SetValue("EnvironmentLogEnabled", _bEnvLoggingEnabled.ToString());
                 rkLR.SetValue("EnvironmentLog", _strEnvLog.ToString());
-                // This ratio uses the current culture, unlike the other doubles. Under a
-                // comma-decimal locale the stored text may not parse with the invariant culture in
-                // GetRegValueDouble, and the load then returns the default.
-                rkLR.SetValue("SNRPWRatio", _dSNRProbeWidthRatio.ToString());
+                // This ratio uses the invariant culture, like the other doubles, so it parses in
+                // GetRegValueDouble whatever the user's locale.
+                rkLR.SetValue("SNRPWRatio", _dSNRProbeWidthRatio.ToString("R", CultureInfo.InvariantCulture));
                 rkLR.SetValue("LastSelfTestWarn", _tsLastSelfTestWarn.Ticks.ToString());
                 rkLR.SetValue("LastSelfTestSevere", _tsLastSelfTestSevere.Ticks.ToString());
                 rkLR.SetValue("LastSelfTestWarnTemp", _rLastSelfTestWarnTemp.ToString("R", CultureInfo.InvariantCulture));
