@@ -1023,8 +1023,8 @@ namespace AlbeNex.LR.Core5
         /// </summary>
         public void WriteEmbParamFile(string strFileName)
         {
-            // Every exception, from opening the file to the last write, is caught and dropped. The
-            // caller gets no signal that the file is missing or partly written.
+            // Every exception, from opening the file to the last write, is passed on to the
+            // caller, so a missing or partly written file is reported.
             try
             {
                 // -------------------------
@@ -1169,6 +1169,7 @@ namespace AlbeNex.LR.Core5
                 // -------------------------
                 // Error Writing File
                 // -------------------------
+                throw;
             }
 
         }
