@@ -220,7 +220,7 @@ namespace AlbeNex.LR.API.GaugingEngine
 			else if (val is Point3D)
 				return new Point3D((Point3D)val);
 			else if (val is AzElRange)
-				return new Point3D((AzElRange)val);
+				return (AzElRange)val;
 			else if (val is Vector3D)
 				return new Vector3D((Vector3D)val);
 			else if (val is IEnumerable<double[]>)
