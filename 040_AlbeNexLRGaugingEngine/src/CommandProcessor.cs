@@ -74,7 +74,10 @@ namespace AlbeNex.LR.GaugingEngine
             while (!_commandQueue.IsEmpty)
             {
                 _commandQueue.Dequeue(out task);
-                task.Dispose();
+                if (task != null)
+                {
+                    task.Dispose();
+                }
             }
             Stop();
         }
