@@ -65,8 +65,10 @@ namespace AlbeNex.LR.GaugingEngine
                 }
                 _eventEventListChanged.Reset();
                 _eventStopThread.Reset();
-                // Stop and list-changed events are reset before the thread starts, so that a
-                // restarted thread does not see a signal left over from an earlier run.
+                _eventStartFlush.Reset();
+                _eventFlushFinished.Reset();
+                // Stop, flush and list-changed events are reset before the thread starts, so that
+                // a restarted thread does not see a signal left over from an earlier run.
                 _thread = new System.Threading.Thread(ThreadFunctionWrapper);
                 _thread.Name = ThreadName;
                 _thread.IsBackground = true;
@@ -236,11 +238,17 @@ namespace AlbeNex.LR.GaugingEngine
             }
             catch (Exception e)
             {
-                // Without a handler an exception from the thread function is swallowed, and the
-                // thread ends silently.
+                // The thread is marked inactive and a waiting Flush is released; without a
+                // handler the exception is logged.
+                _eventFlushFinished.Set();
+                ChangeState(ThreadState.Inactive);
                 if (_threadErrorHandler != null)
                 {
                     _threadErrorHandler(e);
+                }
+                else
+                {
+                    MError.Dismiss(e);
                 }
             }
         }
@@ -248,8 +256,8 @@ namespace AlbeNex.LR.GaugingEngine
         private void OnFlushWrapper()
         {
             OnFlush();
-            // The flush waiter is released only after OnFlush returns. If OnFlush throws, the
-            // waiter stays blocked inside Flush while it holds the lock.
+            // The flush waiter is released after OnFlush returns. If OnFlush throws, the thread
+            // ends and ThreadFunctionWrapper releases the waiter.
             _eventFlushFinished.Set();
         }
 
