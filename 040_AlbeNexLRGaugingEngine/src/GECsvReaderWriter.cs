@@ -149,12 +149,13 @@ namespace AlbeNex.LR.GaugingEngine
                             attribute.Add(tokens[i]);
                         }
                         //If new entry read was started: end previous one and restart new entry.
-                        if (entry.Count > 1 && key.ToLower() == "entry")
+                        if ((entry.Count > 1 || entry.ContainsKey(key)) && key.ToLower() == "entry")
                         {
                             // The finished element's LineNumber is overwritten with the line of
                             // the next Entry row.
                             entry.LineNumber = lineNumber;
-                            readElements.Add(entry);
+                            if (entry.Count > 1)
+                                readElements.Add(entry);
                             entry = new CsvEntry();
                         }
 
