@@ -255,7 +255,7 @@ namespace AlbeNex.LR.GaugingEngine
         private bool disposedValue = false; // To detect redundant calls
 
         /// <summary>
-        /// Requests cancellation but does not wait for the worker before the wait handles are
+        /// Requests cancellation and waits for the worker to finish before the wait handles are
         /// disposed.
         /// </summary>
         protected virtual void Dispose(bool disposing)
@@ -266,7 +266,7 @@ namespace AlbeNex.LR.GaugingEngine
                 {
                     if (IsRunning)
                     {
-                        _worker.CancelAsync();
+                        Stop();
                     }
                     if (_worker != null) _worker.Dispose();
                     _worker = null;
