@@ -44,23 +44,23 @@ namespace AlbeNex.LR.GaugingEngine
         {
             // Gives lines of the form "P=<pose>;LR=<LR>;<message>". A null pose or LR appears as
             // an empty field.
-            GaugingLogger.Log("P=" + pose + ";LR=" + LR + ";" + message);
+            GaugingLogger.Log("{0}", "P=" + pose + ";LR=" + LR + ";" + message);
         }
         public static void GEWarnLog(string pose, string LR, string message)
         {
-            GaugingLogger.WarnLog("P=" + pose + ";LR=" + LR + ";" + message);
+            GaugingLogger.WarnLog("{0}", "P=" + pose + ";LR=" + LR + ";" + message);
         }
         public static void GEErrorLog(string pose, string LR, string message)
         {
-            GaugingLogger.ErrorLog("P=" + pose + ";LR=" + LR + ";" + message);
+            GaugingLogger.ErrorLog("{0}", "P=" + pose + ";LR=" + LR + ";" + message);
         }
         public static void GEFatalLog(string pose, string LR, string message)
         {
-            GaugingLogger.FatalLog("P=" + pose + ";LR=" + LR + ";" + message);
+            GaugingLogger.FatalLog("{0}", "P=" + pose + ";LR=" + LR + ";" + message);
         }
         public static void GEDebugLog(string pose, string LR, string message)
         {
-            GaugingLogger.DebugLog("P=" + pose + ";LR=" + LR + ";" + message);
+            GaugingLogger.DebugLog("{0}", "P=" + pose + ";LR=" + LR + ";" + message);
         }
 
         /// <summary>
