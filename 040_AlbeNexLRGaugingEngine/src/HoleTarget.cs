@@ -112,7 +112,6 @@ namespace AlbeNex.LR.GaugingEngine
             get { return GetMeasurementSettingsValue<double>("ChamferDepth"); }
             set { SetMeasurementSettingsValue<double>("ChamferDepth", value); }
         }
-        [LinearValue]
         [GEAPIMeasurementSetting("ChamferAngle")]
         public double ChamferAngle
         {
@@ -137,6 +136,7 @@ namespace AlbeNex.LR.GaugingEngine
             // Clears any answer left from an earlier run, so a late event cannot be read as this
             // run's result.
             _measureLegacyAnswer = null;
+            _measureLegacyFinishedEvent.Reset();
             try
             {
                 // -parameter setup
