@@ -309,6 +309,8 @@ namespace AlbeNex.LR.GaugingEngine
         /// <returns>Object</returns>
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            if (reader.TokenType == JsonToken.Null)
+                return null;
             JObject o = JObject.Load(reader);
 
             // A $ref is resolved before any instance is created. A null result, whether the $ref
