@@ -53,10 +53,10 @@ namespace AlbeNex.LR.GaugingEngine
             lock (lockObj)
             {
                 // The StreamWriter is disposed here, which also closes streamOut, so the caller
-                // cannot keep using the stream afterwards. ASCII encoding turns any non-ASCII
-                // character in string values into '?'.
+                // cannot keep using the stream afterwards. The text stays ASCII: non-ASCII
+                // characters in string values are written as \u escapes.
                 using (StreamWriter sw = new StreamWriter(streamOut, Encoding.ASCII))
-                using (JsonWriter writer = new JsonTextWriter(sw))
+                using (JsonWriter writer = new JsonTextWriter(sw) { StringEscapeHandling = StringEscapeHandling.EscapeNonAscii })
                 {
                     // A new serializer is built per call, so each call gets its own reference
                     // resolver from ReferenceResolverProvider and no $id/$ref state leaks between
@@ -225,7 +225,10 @@ namespace AlbeNex.LR.GaugingEngine
         /// <param name="s">Json string</param>
         public T FromJson<T>(string s)
         {
-            return (T)FromJson(s);
+            JToken jTok = JToken.Parse(s);
+            if (jTok.Type == JTokenType.Object ? jTok["$type"] != null : typeof(T).IsAssignableFrom(typeof(List<object>)))
+                return (T)FromJson(s);
+            return JsonConvert.DeserializeObject<T>(s, this.Settings);
         }
 
         /// <summary>
