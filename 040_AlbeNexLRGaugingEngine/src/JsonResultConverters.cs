@@ -97,8 +97,10 @@ namespace AlbeNex.LR.GaugingEngine
             var measTRs = 
                 ToObject(jObj["MeasurementTargetResults"], serializer, () => new List<TargetResult>());
 
-            var measPlanRes = ToObject<MeasurementPlanResult>(jObj["MeasurementPlanResult"], serializer, null);
-            var pose1 = ToObject<Pose>(jObj["Pose"], serializer, null);
+            var measPlanRes = ToObject<RefOrId<MeasurementPlanResult>>(jObj["MeasurementPlanResult"], serializer, null)
+                ?? new RefOrId<MeasurementPlanResult>((MeasurementPlanResult)null);
+            var pose1 = ToObject<RefOrId<Pose>>(jObj["Pose"], serializer, null)
+                ?? new RefOrId<Pose>((Pose)null);
             var align = ToObject<AlignmentResult>(jObj["MeasuredAlignment"], serializer, null);
 
 
@@ -107,9 +109,9 @@ namespace AlbeNex.LR.GaugingEngine
             var lrGuid = ToObject(jObj["LRGuid"], serializer, () => Guid.Empty);
 
 
-            // Each restored object is wrapped in RefOrId here even when the token was null.
-            PrivateSet(ret, nameof(PoseResult.MeasurementPlanResult), new RefOrId<MeasurementPlanResult>(measPlanRes));
-            PrivateSet(ret, nameof(PoseResult.Pose), new RefOrId<Pose>(pose1));
+            // Each restored reference is a RefOrId even when the token was null.
+            PrivateSet(ret, nameof(PoseResult.MeasurementPlanResult), measPlanRes);
+            PrivateSet(ret, nameof(PoseResult.Pose), pose1);
             PrivateSet(ret, nameof(PoseResult.AlignmentTargetResults), alignTRs);
             PrivateSet(ret, nameof(PoseResult.MeasurementTargetResults), measTRs);
             PrivateSet(ret, nameof(PoseResult.MeasuredAlignment), align);
