@@ -53,12 +53,12 @@ namespace AlbeNex.LR.GaugingEngine
             var pointSpacingJToken = jObj["PointSpacing"];
             // The variant is inferred from the token shape, the reverse of the switch in
             // WriteToJObject. A float token such as 0.5 selects Uniform.
-            if (pointSpacingJToken.Type == JTokenType.Float)
+            if (pointSpacingJToken?.Type == JTokenType.Float)
             {
                 spt.PointSpacingType = PointSpacing.PointSpacingDefintion.Uniform;
                 spt.UniformPointSpacing = jObj["PointSpacing"].ToObject<double>();
             }
-            else if (pointSpacingJToken.Type == JTokenType.Array)
+            else if (pointSpacingJToken?.Type == JTokenType.Array)
             {
                 var array = (JArray) pointSpacingJToken;
                 // An empty array matches no variant, so PointSpacingType and the spacing lists are
