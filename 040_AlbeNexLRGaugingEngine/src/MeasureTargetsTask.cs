@@ -263,7 +263,7 @@ namespace AlbeNex.LR.GaugingEngine
             {
                 // Matched by target Guid. When no entry matches, the pose gets an error and null
                 // is returned.
-                res = Targets.FirstOrDefault(x => x.Target.Guid == tr.Target.Guid);
+                res = Targets.FirstOrDefault(x => x.Target != (RefOrId<ITarget>)null && x.Target.Guid == tr.Target.Guid);
                 if (res == null)
                 {
                     string err = string.Format("Could not find target result to assign to. (Target.Name={0})", tr.Target.Guid);
@@ -279,7 +279,7 @@ namespace AlbeNex.LR.GaugingEngine
             catch (Exception ex)
             {
                 // An exception is recorded against the target only when the match was already
-                // found.
+                // found; otherwise it is recorded against the pose.
                 if (res != null)
                 {
                     string err = string.Format("Exception assigning target result values. (Target.Guid={0}) Error was: {1}.", tr.Target.Guid, ex.Message);
@@ -287,6 +287,12 @@ namespace AlbeNex.LR.GaugingEngine
                     SetTargetResultError(res, ex.Message);
                     this.PoseResult.SetError(err);
                     
+                }
+                else
+                {
+                    string err = string.Format("Exception finding target result to assign to. Error was: {0}.", ex.Message);
+                    ResultLog(err, ResultLogSeverity.Error);
+                    this.PoseResult.SetError(err);
                 }
                 ExceptionHelper.Dismiss(ex);
             }
