@@ -199,5 +199,17 @@ namespace AlbeNex.LR.GaugingEngine
             return workingCopy;
         }
 
+        /// <summary>
+        /// Resets the chain and every mutator in it.
+        /// </summary>
+        public override void Reset()
+        {
+            base.Reset();
+            foreach (IMutator<T> m in Mutators)
+            {
+                m.Reset();
+            }
+        }
+
     }
 }
