@@ -68,7 +68,8 @@ namespace AlbeNex.LR.GaugingEngine
                 MinAllowableAlignmentTargets = MinAllowableAlignmentTargets,
                 MinAllowableAlignmentTargetPoints = MinAllowableAlignmentTargetPoints,
                 LRName = LRName,
-                LRGuid = LRGuid
+                LRGuid = LRGuid,
+                LRCalibration = LRCalibration
             };
             return p;
         }
