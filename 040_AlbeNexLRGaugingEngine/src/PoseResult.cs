@@ -64,6 +64,7 @@ namespace AlbeNex.LR.GaugingEngine
         {
             lock (LockObj)
             {
+                MeasuredAlignment = new AlignmentResult(this);
                 Pose = pose ?? new RefOrId<Pose>();
                 MeasurementPlanResult = mpResult ?? new RefOrId<MeasurementPlanResult>();
                 Guid = Guid.NewGuid();
