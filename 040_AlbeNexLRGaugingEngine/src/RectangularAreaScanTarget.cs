@@ -49,7 +49,7 @@ namespace AlbeNex.LR.GaugingEngine
             this.ScanLinesPerWidth = other_.ScanLinesPerWidth;
             this.ScanLinesPerLength = other_.ScanLinesPerLength;
             this.ScanQualityThreshold = other_.ScanQualityThreshold;
-            // IDCMethod is not part of this copy, so a copy keeps its own default IDC mode.
+            this.IDCMethod = other_.IDCMethod;
             this.ScanPathReturnType = other_.ScanPathReturnType;
         }
 
@@ -68,7 +68,6 @@ namespace AlbeNex.LR.GaugingEngine
             }
         }   
 
-        [LinearValue]
         [GEAPIMeasurementSetting("LinesPerWidth")]
         public int ScanLinesPerWidth {
             get
@@ -83,7 +82,6 @@ namespace AlbeNex.LR.GaugingEngine
             }
         }
 
-        [LinearValue]
         [GEAPIMeasurementSetting("LinesPerLength")]
         public int ScanLinesPerLength {
             get
