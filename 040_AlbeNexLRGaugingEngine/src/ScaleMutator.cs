@@ -558,8 +558,8 @@ namespace AlbeNex.LR.GaugingEngine
         {
             if(t == null) //return true for combining, but you can't really combine a null target
             {
-                // Nulls report true, yet Mutate then gets null back from the converter, so the
-                // cast result is null and dereferencing it throws.
+                // Nulls report true, but Mutate skips them since the converter would give null
+                // back.
                 return true;
             }
             return _mutatorToScanPath.CanMutate(t);
@@ -573,7 +573,7 @@ namespace AlbeNex.LR.GaugingEngine
         public override ITarget Mutate(ITarget t)
         {
             ScanPathTarget scanTarget = null;
-            if(CanMutate(t))
+            if(t != null && CanMutate(t))
             {
                 ScanPathTarget working = AggregatedScanPath;
                 // Throws an invalid cast if the converter returns something other than a
