@@ -76,7 +76,7 @@ namespace AlbeNex.LR.GaugingEngine
                 w.Write((ushort)(recordLengthInBytes + options.RecordPadding));
                 // The reader treats the top bit of this byte as the coordinate-system hint and the
                 // low seven bits as the format, so format values must stay below 128.
-                w.Write((byte)dataFormat);
+                w.Write((byte)((byte)dataFormat | ((int)coordSysHint << 7)));
                 w.Write(sd.Purpose);
                 byte[] pad = null;
                 // Padding bytes are always zero; with no padding nothing extra is written per
