@@ -59,6 +59,7 @@ namespace AlbeNex.LR.GaugingEngine
             this.UniformPointSpacing = o.UniformPointSpacing;
             this.Stacking = o.Stacking;
             this.QualityThreshold = o.QualityThreshold;
+            this.IDCMethod = o.IDCMethod;
             this.UniformPerSegmentPointSpacing = new List<double>();
             this.UniformPerSegmentPointSpacing.AddRange(o.UniformPerSegmentPointSpacing);
             this.CustomPointSpacing = new List<List<double>>();
