@@ -18,7 +18,8 @@ namespace AlbeNex.LR.GaugingEngine
         /// <param name="notificationHandler">Notification handler for progress</param>
         public Task(MeasurementPlanResult mpResult = null, PoseResult poseResult = null, string description = null, IGENotificationSink notificationHandler = null)
         {
-            // Both events start unsignalled and are reset again on every Execute.
+            // Both events start unsignalled and are reset on every Execute, except that an abort
+            // requested before the task started is kept.
             AbortRequested = new ManualResetEvent(false);
             TaskFinished = new ManualResetEvent(false);
             MeasurementPlanResult = mpResult;
@@ -41,6 +42,9 @@ namespace AlbeNex.LR.GaugingEngine
         public GaugingEngineContext Context { get; set; }
         
         private int _executingThreadId = 0;
+        private readonly object _abortLock = new object();
+        private bool _isRunning = false;
+        private bool _abortBeforeStart = false;
 
         public PoseResult PoseResult { get; protected set; }
         public MeasurementPlanResult MeasurementPlanResult { get; protected set; }
@@ -54,8 +58,14 @@ namespace AlbeNex.LR.GaugingEngine
         /// </summary>
         public void Execute()
         {
-            AbortRequested.Reset();
-            TaskFinished.Reset();
+            lock (_abortLock)
+            {
+                if (!_abortBeforeStart)
+                    AbortRequested.Reset();
+                _abortBeforeStart = false;
+                TaskFinished.Reset();
+                _isRunning = true;
+            }
             _executingThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
             ResultLog(Description != null ? Description : GetType().Name, ResultLogSeverity.Info);
             try
@@ -72,7 +82,11 @@ namespace AlbeNex.LR.GaugingEngine
                 ResultLog(str, ResultLogSeverity.Error);
             }
             // Always set, even after an exception, so a waiting Abort never blocks forever.
-            TaskFinished.Set();
+            lock (_abortLock)
+            {
+                _isRunning = false;
+                TaskFinished.Set();
+            }
             _executingThreadId = 0;
         }
         /// <summary>
@@ -89,8 +103,8 @@ namespace AlbeNex.LR.GaugingEngine
                 GaugingLogger.Log(msg);
         }
         /// <summary>
-        /// Signals abort and blocks until the task finishes; only useful if PerformExecute watches
-        /// AbortRequested.
+        /// Signals abort and, while the task runs, blocks until it finishes; only useful if
+        /// PerformExecute watches AbortRequested.
         /// </summary>
         public void Abort()
         {
@@ -99,8 +113,16 @@ namespace AlbeNex.LR.GaugingEngine
             {
                 throw new Exception("Cannot call Abort() from the same thread that is Executing the task");
             }
-            AbortRequested.Set();
-            TaskFinished.WaitOne();
+            bool running;
+            lock (_abortLock)
+            {
+                AbortRequested.Set();
+                running = _isRunning;
+                if (!running && !TaskFinished.WaitOne(0))
+                    _abortBeforeStart = true;
+            }
+            if (running)
+                TaskFinished.WaitOne();
         }
 
         private void NotifyStarted()
