@@ -63,10 +63,11 @@ namespace AlbeNex.LR.GaugingEngine
             }
             else
             {
+                // Only "Name," is matched, so data written with another version of the assembly
+                // binds to whatever version is loaded. Only assemblies already loaded in the
+                // AppDomain are searched.
+                assemblyName = assemblyName.Split(',')[0] + ",";
                 int len = assemblyName.Length;
-                // A prefix match on the full assembly name lets "Name" or "Name, Version=x" match
-                // whatever version is loaded. Only assemblies already loaded in the AppDomain are
-                // searched.
                 var asm = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.FullName.Length >= len && a.FullName.Substring(0, len) == assemblyName);
             
                 if(asm == null)
