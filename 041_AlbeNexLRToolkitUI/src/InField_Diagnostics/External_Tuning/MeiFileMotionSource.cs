@@ -210,8 +210,8 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
           string currentLine;
           while ((currentLine = sr.ReadLine()) != null)
           {
-            // Skip past any headers.
-            if (currentLine[0] == '#')
+            // Skip past any headers and blank lines.
+            if (currentLine.Length == 0 || currentLine[0] == '#')
             {
               continue;
             }
