@@ -241,6 +241,17 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
                 return false;
             }
 
+            // load values
+            if (_cfgScanParms == null)
+            {
+                ErrorMessage = "InvalidScannerParameters";
+                return false;
+            }
+
+            _currentAzParam.ExportParameters(ref _cfgScanParms, AxisType.Azimuth);
+            _currentElParam.ExportParameters(ref _cfgScanParms, AxisType.Elevation);
+            _currentFsParam.ExportParameters(ref _cfgScanParms, AxisType.Focus);
+
             // The committed copies are updated only after the controller confirms, so a failed
             // commit leaves IsDirty unchanged.
             if (!CommitParams())
