@@ -828,6 +828,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             // Depths are stored as integers and are parsed here first, then scaled into the notch
             // filter's double fields.
             int depth1 = 0, depth2 = 0;
+            bool notchSuccess;
             string configGroup = string.Empty;
             string[] configParam = new string[42];
             // Fills the group name and the key table. Index n in configParam must match the field
@@ -857,17 +858,18 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             #endregion
             #region Notch Filter 0
 
-            completeSuccess = completeSuccess &
+            notchSuccess =
                                 bool.TryParse(cfgScanParms[configGroup, configParam[9]], out _notchFilters[0].Enable) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[10]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _notchFilters[0].LowFreq) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[11]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _notchFilters[0].HighFreq) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[12]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out depth1) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[13]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out depth2);
+            completeSuccess = completeSuccess & notchSuccess;
 
-            // The scaled depths are applied only while every parse so far has succeeded. After the
-            // first failure, this notch and every later notch keep their previous depth values,
-            // while their other fields are still overwritten.
-            if (completeSuccess)
+            // The scaled depths are applied only when every key of this notch parsed. If one
+            // failed, this notch keeps its previous depth values, while its other fields are
+            // still overwritten.
+            if (notchSuccess)
             {
                 // Example: a stored value of 25000 gives 25000 / 100000.0 = 0.25. The .0 keeps the
                 // division floating point, not integer.
@@ -877,14 +879,15 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             #endregion
             #region Notch Filter 1
 
-            completeSuccess = completeSuccess &
+            notchSuccess =
                                 bool.TryParse(cfgScanParms[configGroup, configParam[14]], out _notchFilters[1].Enable) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[15]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _notchFilters[1].LowFreq) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[16]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _notchFilters[1].HighFreq) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[17]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out depth1) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[18]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out depth2);
+            completeSuccess = completeSuccess & notchSuccess;
 
-            if (completeSuccess)
+            if (notchSuccess)
             {
                 _notchFilters[1].LowDepth = depth1 / 100000.0;
                 _notchFilters[1].HighDepth = depth2 / 100000.0;
@@ -893,14 +896,15 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             #endregion
             #region Notch Filter 2
 
-            completeSuccess = completeSuccess &
+            notchSuccess =
                                 bool.TryParse(cfgScanParms[configGroup, configParam[19]], out _notchFilters[2].Enable) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[20]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _notchFilters[2].LowFreq) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[21]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _notchFilters[2].HighFreq) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[22]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out depth1) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[23]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out depth2);
+            completeSuccess = completeSuccess & notchSuccess;
 
-            if (completeSuccess)
+            if (notchSuccess)
             {
                 _notchFilters[2].LowDepth = depth1 / 100000.0;
                 _notchFilters[2].HighDepth = depth2 / 100000.0;
@@ -909,14 +913,15 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             #endregion
             #region Notch Filter 3
 
-            completeSuccess = completeSuccess &
+            notchSuccess =
                                 bool.TryParse(cfgScanParms[configGroup, configParam[24]], out _notchFilters[3].Enable) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[25]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _notchFilters[3].LowFreq) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[26]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _notchFilters[3].HighFreq) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[27]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out depth1) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[28]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out depth2);
+            completeSuccess = completeSuccess & notchSuccess;
 
-            if (completeSuccess)
+            if (notchSuccess)
             {
                 _notchFilters[3].LowDepth = depth1 / 100000.0;
                 _notchFilters[3].HighDepth = depth2 / 100000.0;
@@ -925,14 +930,15 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             #endregion
             #region Notch Filter 4
 
-            completeSuccess = completeSuccess &
+            notchSuccess =
                                 bool.TryParse(cfgScanParms[configGroup, configParam[29]], out _notchFilters[4].Enable) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[30]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _notchFilters[4].LowFreq) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[31]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _notchFilters[4].HighFreq) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[32]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out depth1) &
                                  Int32.TryParse(cfgScanParms[configGroup, configParam[33]], NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out depth2);
+            completeSuccess = completeSuccess & notchSuccess;
 
-            if (completeSuccess)
+            if (notchSuccess)
             {
                 _notchFilters[4].LowDepth = depth1 / 100000.0;
                 _notchFilters[4].HighDepth = depth2 / 100000.0;
@@ -986,10 +992,10 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             cfgScanParms[configGroup, configParam[10]] = _notchFilters[0].LowFreq.ToString(CultureInfo.InvariantCulture);
             cfgScanParms[configGroup, configParam[11]] = _notchFilters[0].HighFreq.ToString(CultureInfo.InvariantCulture);
 
-            // Scales by 100000 and casts to int, which truncates toward zero. Example: 0.123456
-            // becomes 12345, so a round trip through the store keeps only five decimal places.
-            depth1 = (int)(_notchFilters[0].LowDepth * 100000);
-            depth2 = (int)(_notchFilters[0].HighDepth * 100000);
+            // Scales by 100000 and rounds to the nearest integer. Example: 0.123456
+            // becomes 12346, so a round trip through the store keeps only five decimal places.
+            depth1 = (int)Math.Round(_notchFilters[0].LowDepth * 100000);
+            depth2 = (int)Math.Round(_notchFilters[0].HighDepth * 100000);
 
             cfgScanParms[configGroup, configParam[12]] = depth1.ToString(CultureInfo.InvariantCulture);
             cfgScanParms[configGroup, configParam[13]] = depth2.ToString(CultureInfo.InvariantCulture);
@@ -999,8 +1005,8 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             cfgScanParms[configGroup, configParam[15]] = _notchFilters[1].LowFreq.ToString(CultureInfo.InvariantCulture);
             cfgScanParms[configGroup, configParam[16]] = _notchFilters[1].HighFreq.ToString(CultureInfo.InvariantCulture);
 
-            depth1 = (int)(_notchFilters[1].LowDepth * 100000);
-            depth2 = (int)(_notchFilters[1].HighDepth * 100000);
+            depth1 = (int)Math.Round(_notchFilters[1].LowDepth * 100000);
+            depth2 = (int)Math.Round(_notchFilters[1].HighDepth * 100000);
 
             cfgScanParms[configGroup, configParam[17]] = depth1.ToString(CultureInfo.InvariantCulture);
             cfgScanParms[configGroup, configParam[18]] = depth2.ToString(CultureInfo.InvariantCulture);
@@ -1010,8 +1016,8 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             cfgScanParms[configGroup, configParam[20]] = _notchFilters[2].LowFreq.ToString(CultureInfo.InvariantCulture);
             cfgScanParms[configGroup, configParam[21]] = _notchFilters[2].HighFreq.ToString(CultureInfo.InvariantCulture);
 
-            depth1 = (int)(_notchFilters[2].LowDepth * 100000);
-            depth2 = (int)(_notchFilters[2].HighDepth * 100000);
+            depth1 = (int)Math.Round(_notchFilters[2].LowDepth * 100000);
+            depth2 = (int)Math.Round(_notchFilters[2].HighDepth * 100000);
 
             cfgScanParms[configGroup, configParam[22]] = depth1.ToString(CultureInfo.InvariantCulture);
             cfgScanParms[configGroup, configParam[23]] = depth2.ToString(CultureInfo.InvariantCulture);
@@ -1021,8 +1027,8 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             cfgScanParms[configGroup, configParam[25]] = _notchFilters[3].LowFreq.ToString(CultureInfo.InvariantCulture);
             cfgScanParms[configGroup, configParam[26]] = _notchFilters[3].HighFreq.ToString(CultureInfo.InvariantCulture);
 
-            depth1 = (int)(_notchFilters[3].LowDepth * 100000);
-            depth2 = (int)(_notchFilters[3].HighDepth * 100000);
+            depth1 = (int)Math.Round(_notchFilters[3].LowDepth * 100000);
+            depth2 = (int)Math.Round(_notchFilters[3].HighDepth * 100000);
 
             cfgScanParms[configGroup, configParam[27]] = depth1.ToString(CultureInfo.InvariantCulture);
             cfgScanParms[configGroup, configParam[28]] = depth2.ToString(CultureInfo.InvariantCulture);
@@ -1032,8 +1038,8 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             cfgScanParms[configGroup, configParam[30]] = _notchFilters[4].LowFreq.ToString(CultureInfo.InvariantCulture);
             cfgScanParms[configGroup, configParam[31]] = _notchFilters[4].HighFreq.ToString(CultureInfo.InvariantCulture);
 
-            depth1 = (int)(_notchFilters[4].LowDepth * 100000);
-            depth2 = (int)(_notchFilters[4].HighDepth * 100000);
+            depth1 = (int)Math.Round(_notchFilters[4].LowDepth * 100000);
+            depth2 = (int)Math.Round(_notchFilters[4].HighDepth * 100000);
 
             cfgScanParms[configGroup, configParam[32]] = depth1.ToString(CultureInfo.InvariantCulture);
             cfgScanParms[configGroup, configParam[33]] = depth2.ToString(CultureInfo.InvariantCulture);
