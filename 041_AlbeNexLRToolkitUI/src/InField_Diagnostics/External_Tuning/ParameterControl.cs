@@ -18,6 +18,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
         private BackgroundWorker _applyWorker;
         private BackgroundWorker _restoreWorker;
         private BackgroundWorker _commitWorker;
+        private bool _commitAfterApply;
 
         #endregion Private Members
 
@@ -54,8 +55,11 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
 
         private void btnCommit_Click(object sender, EventArgs e)
         {
-            Apply();
-            Commit();
+            if (_paramWorker != null && !_applyWorker.IsBusy)
+            {
+                _commitAfterApply = true;
+                Apply();
+            }
         }
 
         private void buttonDownloadINI_Click(object sender, EventArgs e)
@@ -90,10 +94,10 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
         /// </summary>
         public void Apply()
         {
-            if (_paramWorker != null)
+            if (_paramWorker != null && !_applyWorker.IsBusy)
             {
                 // RunWorkerAsync throws InvalidOperationException if this worker is still busy
-                // from an earlier click.
+                // from an earlier click, so a call made while it is busy is ignored.
                 _applyWorker.RunWorkerAsync();
             }
         }
@@ -185,6 +189,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             if (e.Error != null)
             {
                 MessageBox.Show(this, e.Error.Message, Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
             // A null or empty result shows nothing, and the string fills the placeholder in
             // Resources.CfgFileDownload.
@@ -203,9 +208,15 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
 
         private void _applyWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            bool commit = _commitAfterApply;
+            _commitAfterApply = false;
             if (e.Error != null)
             {
                 MessageBox.Show(this, e.Error.Message, Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            else if (commit)
+            {
+                Commit();
             }
         }
 
