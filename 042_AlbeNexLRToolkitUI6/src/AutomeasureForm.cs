@@ -248,7 +248,15 @@ namespace AlbeNex.LR.ToolkitUI6
         {
             Invoke(new enableAllControls(EnableAllControls), new object[] { false });
 
-            Controller.SynchronousCallWrapper.SetPosition(aer);
+            try
+            {
+                Controller.SynchronousCallWrapper.SetPosition(aer);
+            }
+            catch (MException e)
+            {
+                Invoke(new messageBoxShow(MessageBoxShow), new object[] { "Move To Failed" + Environment.NewLine + MError.GetFullMessage(e), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error });
+                MError.Dismiss("Notified User", e);
+            }
 
             Invoke(new enableAllControls(EnableAllControls), new object[] { true });
         }
@@ -649,7 +657,7 @@ namespace AlbeNex.LR.ToolkitUI6
                         }
                         if (e.Results.PassedOverall.HasValue)
                         {
-                            file.WriteLine("%SelfTestResults,PassedOverall=true");
+                            file.WriteLine("%SelfTestResults,PassedOverall=" + (e.Results.PassedOverall.Value ? "true" : "false"));
                         }
                         else
                         {
@@ -721,7 +729,7 @@ namespace AlbeNex.LR.ToolkitUI6
                     {
                         DateTime func = _xDriftPlotData[i];
                         TimeSpan diff = _lastMeas - func;
-                        if (diff.TotalMinutes > _driftWindowMin / 10)
+                        if (diff.TotalMinutes > _driftWindowMin)
                         {
                             break;
                         }
