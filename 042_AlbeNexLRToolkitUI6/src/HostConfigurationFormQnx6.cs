@@ -332,6 +332,7 @@ namespace AlbeNex.LR.ToolkitUI6
 				_args.NewNodeNumber = _args.OldNodeNumber;
 
 			_args.RemoveNetMask = false; // removal of net mask is only needed in instances where vxworks bug makes it erroneously added to the file
+			_args.AdjustNetMask = false;
 			if (nacIPAddress.IsAddressValid && nacSubnetMask.IsValidSubnetMask)
 			{
 				// A mask change is recorded only when the original mask was read from the file.
