@@ -46,7 +46,14 @@ namespace AlbeNex.LR.ToolkitUI6
             // thread without blocking the worker.
             if (this.InvokeRequired == true)
             {
-                this.BeginInvoke(new EventHandler<HostConfigurationProgressArgs>(OnProgress), sender, e);
+                try
+                {
+                    this.BeginInvoke(new EventHandler<HostConfigurationProgressArgs>(OnProgress), sender, e);
+                }
+                catch (InvalidOperationException)
+                {
+                    // The form has closed; there is nothing left to update.
+                }
                 return;
             }
 
@@ -75,7 +82,14 @@ namespace AlbeNex.LR.ToolkitUI6
         {
             if (this.InvokeRequired == true)
             {
-                this.BeginInvoke(new EventHandler<HostConfigurationErrorArgs>(OnError), sender, e);
+                try
+                {
+                    this.BeginInvoke(new EventHandler<HostConfigurationErrorArgs>(OnError), sender, e);
+                }
+                catch (InvalidOperationException)
+                {
+                    // The form has closed; there is nothing left to update.
+                }
                 return;
             }
 
@@ -87,7 +101,14 @@ namespace AlbeNex.LR.ToolkitUI6
         {
             if (this.InvokeRequired == true)
             {
-                this.BeginInvoke(new EventHandler<HostConfigurationProgressArgs>(OnComplete), sender, e);
+                try
+                {
+                    this.BeginInvoke(new EventHandler<HostConfigurationProgressArgs>(OnComplete), sender, e);
+                }
+                catch (InvalidOperationException)
+                {
+                    // The form has closed; there is nothing left to update.
+                }
                 return;
             }
 
@@ -117,7 +138,15 @@ namespace AlbeNex.LR.ToolkitUI6
         {
             if (this.InvokeRequired == true)
             {
-                this.BeginInvoke(new EventHandler<HostConfigurationUIArgs>(OnUserInteraction), sender, e);
+                try
+                {
+                    this.BeginInvoke(new EventHandler<HostConfigurationUIArgs>(OnUserInteraction), sender, e);
+                }
+                catch (InvalidOperationException)
+                {
+                    // The form has closed; the worker is released with no answer.
+                    e.EventDone.Set();
+                }
                 return;
             }
 
