@@ -300,7 +300,7 @@ namespace AlbeNex.LR.ToolkitUI6
 		}
 
 		/// <summary>
-		/// Rewrites only address lines that contain the old address, and keeps all other lines,
+		/// Rewrites only address lines whose address is the old one, and keeps all other lines,
 		/// though every line is trimmed. No match throws before anything is sent.
 		/// </summary>
 		public void ReplaceHostsFileIPAddress(IPAddress newIPAddress, IPAddress oldIPAddress)
@@ -339,10 +339,10 @@ namespace AlbeNex.LR.ToolkitUI6
 
                         //handle ipaddress (node and ip address combination) lines
                         if (line.Length > 0 && startChars.Contains(Convert.ToString(line[0])) //ip address
-                                            && line.Contains(oldIPAddress.ToString())) //old ip address
+                                            && line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[0] == oldIPAddress.ToString()) //old ip address
                         {
                             //hosts files are in the form: "<ipaddress> <nodeaddress>"
-                            line = line.Replace(oldIPAddress.ToString(), newIPAddress.ToString());
+                            line = newIPAddress.ToString() + line.Substring(oldIPAddress.ToString().Length);
                             //old ip address element has been changed to the new
                             replacedOldAddress = true;
                         }
