@@ -118,6 +118,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.Diagnostic_Tool
             _diagWorker = new DiagWorker(UI, this);
             _diagWorker.OnUpdate += new EventHandler<DiagWorkerUpdateArgs>(_diagWorker_OnUpdate);
             _diagWorker.OnComplete += new EventHandler(_diagWorker_OnComplete);
+            btnRun.Enabled = true;
         }
 
         protected override void OnControllerDisconnect()
