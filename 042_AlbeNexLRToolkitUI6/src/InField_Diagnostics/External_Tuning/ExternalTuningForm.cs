@@ -216,7 +216,14 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
             finally
             {
                 // The form is re-enabled whether or not the read succeeded.
-                SetFormStatus(true);
+                if (this.InvokeRequired)
+                {
+                    this.BeginInvoke(new BoolDelegate(SetFormStatus), true);
+                }
+                else
+                {
+                    SetFormStatus(true);
+                }
             }
         }
 
@@ -246,7 +253,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
             }
             finally
             {
-                SetFormStatus(true);
+                this.BeginInvoke(new BoolDelegate(SetFormStatus), true);
             }
         }
 
