@@ -575,9 +575,9 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
                     foreach (float position in _actualPosition)
                         maxOvershootPosition = position < maxOvershootPosition ? position : maxOvershootPosition;
                 }
-                // For a negative step this difference is negative, so it is always below
-                // settleBand and the overshoot is reported as 0.
-                maxOvershootPosition = maxOvershootPosition - _commandPosition[_commandPosition.Count - 1];
+                // The difference is taken in the step direction, so overshoot past the final
+                // command is positive for both positive and negative steps.
+                maxOvershootPosition = (maxOvershootPosition - _commandPosition[_commandPosition.Count - 1]) * Math.Sign(direction);
 
                 _overshootAmount = maxOvershootPosition < settleBand ? 0 : maxOvershootPosition;
                 // Percent is a fraction of the step size (for example 0.05 means 5%).
