@@ -310,10 +310,11 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                     SingleCheckWaitOne?.Invoke();       // GET 1
                     if (Measuring())
                     {
+                        SingleCheckReleaseMutex?.Invoke();  // RELEASE 1
                         StatusLabelChanged?.Invoke("Measurements already running!");
                         GUIReset?.Invoke();
                         MsgBox?.Invoke("Measurements already running!");
-                        // This return leaves without releasing the mutex taken just above.
+                        // The mutex taken just above is released before this return.
                         return;
                     }
                     MeasuringChanged(true);
@@ -596,10 +597,6 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                                                 }
                                             }
                                             aries_must_reconnect = true;
-                                            // This continue belongs to the inner retry loop, not
-                                            // the measurement loop. Because the loop only exits
-                                            // through break, execution never reaches this point.
-                                            continue;
                                         }
                                         else
                                         {
@@ -839,9 +836,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                                 // Perform error check, waiting for continue
                                 StatusLabelChanged?.Invoke("Path Error during measurements, pausing for review (Stop to clear)...");
                                 // Holds the thread until the user stops, polling the measuring
-                                // flag under the mutex once per second. Afterwards the continue
-                                // reaches the for loop, which still runs until measurementCount
-                                // valid readings are taken.
+                                // flag under the mutex once per second. Afterwards the break
+                                // leaves the reading loop, and the cleared flag ends the run.
                                 while (true)
                                 {
                                     SingleCheckWaitOne?.Invoke();       // GET 10
@@ -853,7 +849,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                                     SingleCheckReleaseMutex();          // RELEASE 10
                                     Thread.Sleep(1000);                 // Check every second for measurements started
                                 }
-                                continue;
+                                break;
                             }
                             else if (lmk_data.getQualityPercent() < 80)
                             {
@@ -952,8 +948,14 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                     EnableCloseButton?.Invoke();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                StatusLabelChanged?.Invoke(ex.Message);
+                GUIReset?.Invoke();
+                SingleCheckWaitOne?.Invoke();
+                MeasuringChanged?.Invoke(false);
+                SingleCheckReleaseMutex?.Invoke();
+                MsgBox?.Invoke(ex.Message);
                 logFile?.Close();
                 if (kLaser != null)
                 {
