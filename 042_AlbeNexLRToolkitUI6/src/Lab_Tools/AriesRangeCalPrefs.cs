@@ -246,8 +246,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             if (rk != null)
             {
                 _ariesIPAddr = GetRegValueStr(rk,"AriesIPAddress", _ariesIPAddr);
-                _errorThreshold = GetRegValueDouble(rk, "ErrorThreshold", 5.0);
-                _rangeStdThreshold = GetRegValueDouble(rk, "RangeStdThreshold", 0.0001);
+                _errorThreshold = GetRegValueDouble(rk, "AriesErrorThreshold", 5.0);
+                _rangeStdThreshold = GetRegValueDouble(rk, "AriesRangeStdThreshold", 0.0001);
                 _maxDistance = GetRegValueDouble(rk, "AriesMaxDistance", 4.0);
                 _homeOffset = GetRegValueDouble(rk, "AriesHomeOffset", 0.04);
                 _macroStep = GetRegValueDouble(rk, "AriesMacroStep", 0.5);
