@@ -358,7 +358,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             {
                 System.Diagnostics.Process.Start(logDirectory);
             }
-            catch (MException mex)
+            catch (Exception mex)
             {
                 MessageBox.Show("Folder not found!");
                 MError.Dismiss("Folder not found, didn't open explorer window", mex);
