@@ -281,7 +281,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools.Auto_Range_Collection
         {
             try
             {
-                moveMutex.WaitOne(maxMoveTime); // only allow one source to move the controller at a time
+                if (!moveMutex.WaitOne(maxMoveTime)) // only allow one source to move the controller at a time
+                    return false;
 
                 // Pending fault flags are cleared before moving. The code waits for the next
                 // status update, then four status periods to settle.
