@@ -16,13 +16,13 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         #region Measurement methods
         public void Clear()
         {
-            _recorded.Initialize();
-            _interferometer.Initialize();
-            _frequency.Initialize();
-            _range.Initialize();
-            _confidence.Initialize();
-            _stdDeviation.Initialize();
-            _timestamp.Initialize();
+            Array.Clear(_recorded, 0, _recorded.Length);
+            Array.Clear(_interferometer, 0, _interferometer.Length);
+            Array.Clear(_frequency, 0, _frequency.Length);
+            Array.Clear(_range, 0, _range.Length);
+            Array.Clear(_confidence, 0, _confidence.Length);
+            Array.Clear(_stdDeviation, 0, _stdDeviation.Length);
+            Array.Clear(_timestamp, 0, _timestamp.Length);
             _valid = false;
         }
 
