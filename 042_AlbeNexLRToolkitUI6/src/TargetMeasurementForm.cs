@@ -395,7 +395,7 @@ namespace AlbeNex.LR.ToolkitUI6
             // The counter starts again from zero on every Measure click.
             _measurementCount = 0;
             // Cases that do not assign result keep this code: Sphere Fit without an MV300
-            // controller, Hole, Relative MCM and unknown items. The error box below appears only
+            // controller and unknown items. The error box below appears only
             // when result is negative.
             int result = (int)ClrError.TargetTypeNotSupported;
 
@@ -485,10 +485,12 @@ namespace AlbeNex.LR.ToolkitUI6
                         // This call returns before the hole is measured. The result arrives
                         // through OnTargetFinished.
                         _holeTarget.BeginExecute(UI.Controller);
+                        result = 0;
                         break;
                     }
                 case "Relative MCM":
                     {                        
+                        result = 0;
                         _rMCMA.ImportData = true;
                         _rMCMA.Execute(UI.Controller);                        
                         break;
