@@ -592,11 +592,11 @@ namespace AlbeNex.LR.ToolkitUI6
         /// </summary>
         public void HideVideoCalForm()
         {
-            // This closes the live video window held in _videoG3, not the calibration window. The
-            // close handler then stops the video and clears the reference.
-            if (_videoG3 != null)
+            // This closes the calibration window held in _videoCalG3. The close handler then
+            // clears the reference.
+            if (_videoCalG3 != null)
             {
-                _videoG3.Close();
+                _videoCalG3.Close();
             }
         }
 
