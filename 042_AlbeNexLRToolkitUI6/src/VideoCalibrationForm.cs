@@ -828,9 +828,9 @@ namespace AlbeNex.LR.ToolkitUI6
                 // The brute strength approach to parsing the data points file...
                 while (parsed == false)
                 {
-                    // Each view is read as exactly five lines: a skipped first line, a "ra az el
-                    // zoom focus" line, a skipped count line, then two point lines. Only the first
-                    // two points of a view are used.
+                    // Each view is read as a skipped first line, a "ra az el zoom focus" line, a
+                    // count line, then that many point lines. Only the first two points of a view
+                    // are used.
                     VideoCalCalcPoint vp = new VideoCalCalcPoint();
 
                     if ((str = reader.ReadLine()) == null)
@@ -874,6 +874,12 @@ namespace AlbeNex.LR.ToolkitUI6
                     {
                         nParse = 3;
                         break;
+                    }
+
+                    int nPoints;
+                    if (!int.TryParse(str.Split(new char[] { ' ' })[0], NumberStyles.Integer, invariantCulture, out nPoints))
+                    {
+                        nPoints = 2;
                     }
 
                     if ((str = reader.ReadLine()) == null)
@@ -953,6 +959,12 @@ namespace AlbeNex.LR.ToolkitUI6
                     vp.P2.Y = Convert.ToInt32(dpy);
                     vp.P2.Az = dAz * Math.PI / 180.0;  // value read from file in degrees
                     vp.P2.El = dEl * Math.PI / 180.0;  // value read from file in degrees
+
+                    // Point lines after the second are read and not used.
+                    for (int k = 2; k < nPoints; k++)
+                    {
+                        reader.ReadLine();
+                    }
 
                     // The first set ends at the first view whose range differs by more than 1.0
                     // from the previous set1 view. The dLastRange > 0 test means the first view
