@@ -177,6 +177,9 @@ namespace AlbeNex.LR.UI10.Controls
 
 		private void NUDTextBox_TextChanged(object sender, TextChangedEventArgs e)
 		{
+			// A lone minus sign is the start of a negative number, so it is left as typed.
+			if (this.Minimum < 0 && this.NUDTextBox.Text == "-")
+				return;
 			int valStr;
 			if (this.NUDTextBox.Text == "")
 				valStr = 0;
