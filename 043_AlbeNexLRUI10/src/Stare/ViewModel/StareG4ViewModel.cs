@@ -176,6 +176,8 @@ namespace AlbeNex.LR.UI10.Stare.ViewModel
         // check if measure Stare is OK
         if (stat == ParamCheckFailedStatus)
         {
+          Controller.OnStareScanData -= OnStareScanData;
+          RestoreStackingValue();
           if (Controller.Session.CurrentUserLevel == UserLevel.Developer)   // only developer see visual warning of parameter check failure
             MessageBox.Show("The stare test has a parameter check failure. Check the log file for details.",
               "Parameter check error", MessageBoxButton.OK, MessageBoxImage.Error);
@@ -358,7 +360,8 @@ namespace AlbeNex.LR.UI10.Stare.ViewModel
     {
       WindowStats.Reset();
       LifetimeStats.Reset();
-      _accPlotData.Clear();
+      lock (_lockObj)
+        _accPlotData.Clear();
 
       // An empty array clears the plot right away instead of waiting for the next full window.
       PlotSink?.PlotRange(Array.Empty<double>());
