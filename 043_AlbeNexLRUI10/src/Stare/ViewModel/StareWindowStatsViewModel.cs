@@ -24,14 +24,15 @@ namespace AlbeNex.LR.UI10.Stare.ViewModel
       get { return _statRg.WindowSize; }
       set
       {
-        // Zero or negative sizes are rejected; only the range window is resized, the quality
-        // window stays at 1000.
+        // Zero or negative sizes are rejected; the range and quality windows are resized
+        // together.
         if (value <= 0)
           throw new ArgumentException("Window size must be a positive integer");
 
         if (_statRg.WindowSize != value)
         {
           _statRg.WindowSize = value;
+          _statQual.WindowSize = value;
 
           RaisePropertyChanged(nameof(WindowSize));
         }
