@@ -578,6 +578,7 @@ namespace AlbeNex.LR.UI10.VibrationAnalysis.ViewModel
                     IsStreaming = true;
                     return;
                 }
+                Controller.OnDopplerAccelerationStreamData -= OnDopplerAccelerationStreamData;
                 string msg = "Error starting vibration analysis: " + ErrorLookup.ErrorToString((ClrError)res);
                 AlbeNex.LR.Common.LogManager.GetLogger().WarnFormat(msg);
                 PlotSink?.ShowMessageBox(msg, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
@@ -948,9 +949,12 @@ namespace AlbeNex.LR.UI10.VibrationAnalysis.ViewModel
 
         private void ResetStats()
         {
-            _fftData.Clear();
-            _timeData.Clear();
-            _timePlotEndTime = 0.0;
+            lock (_lockObj)
+            {
+                _fftData.Clear();
+                _timeData.Clear();
+                _timePlotEndTime = 0.0;
+            }
             if (PlotSink != null)
             {
                 PlotSink.PlotFft(new double[0], new double[0]);
