@@ -912,11 +912,8 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
         /// </summary>
         public void StopVideo()
         {
-            // Clearing the controller detaches all device event handlers before the stream is
-            // stopped. Because of the asynchronous dispatch, that clearing may itself complete
-            // after this method returns.
-            Controller = null;
-
+            // The controller and its device event handlers stay attached, so a later connection
+            // can start the stream again.
             if (_videoServices != null)
             {
                 // Marshal to the UI thread to do the actual work of stopping the video
@@ -2364,8 +2361,9 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
 
         public bool CanPointLRToScreenLocation(Point pt)
         {
-            // This throws when Controller is null, unlike the guarded checks above.
-            return Controller.Session.Connection.Connected;
+            // This returns false when no controller is attached, like the guarded checks above.
+            ClrController controller = this.Controller;
+            return controller == null ? false : controller.Session?.Connection?.Connected == true;
         }
 
         public void ZoomViaDblClick()
@@ -2393,7 +2391,8 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
 
         public bool CanZoomViaDblClick()
         {
-            return Controller.Session.Connection.Connected;
+            ClrController controller = this.Controller;
+            return controller == null ? false : controller.Session?.Connection?.Connected == true;
         }
 
         public void ZoomViaMouseWheel(int delta)
@@ -2424,7 +2423,8 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
 
         public bool CanZoomViaMouseWheel(int delta)
         {
-            return Controller.Session.Connection.Connected;
+            ClrController controller = this.Controller;
+            return controller == null ? false : controller.Session?.Connection?.Connected == true;
         }
 
         public double ZoomFactor
