@@ -316,6 +316,15 @@ namespace AlbeNex.LR.UI6
                 return;
             }
 
+            if (!e.Success)
+            {
+                timerTimeout.Enabled = false;
+                MessageBox.Show(this, e.Error.ErrorString,
+                    Properties.Resources.CLRError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CurrentState = State.Disconnected;
+                return;
+            }
+
             treeViewCfgs.Nodes.Clear();
             // The grid's old object belongs to nodes that were just removed.
             propGrid.SelectedObject = null;
@@ -331,6 +340,7 @@ namespace AlbeNex.LR.UI6
                 // A leaf's Tag starts as its ConfigType. Once loaded, it is replaced by the config
                 // object, and LoadConfig picks cache or request by the Tag's type.
                 leaf.Tag = cfgId.Id;
+                leaf.Name = cfgId.Id.ToString();
             }
             treeViewCfgs.ExpandAll();
 
@@ -546,6 +556,8 @@ namespace AlbeNex.LR.UI6
                         e.Cancel = true;
                         break;
                     case DialogResult.No:
+                        // Drops the edited object so the config is requested again when reselected.
+                        treeViewCfgs.SelectedNode.Tag = (ConfigType)Enum.Parse(typeof(ConfigType), treeViewCfgs.SelectedNode.Name);
                         break;
                     case DialogResult.Cancel:
                         e.Cancel = true;
