@@ -120,7 +120,9 @@ namespace AlbeNex.LR.UI5
                         Cursor = Cursors.AppStarting;
                         EnableAllControls(false);
                         lblStatus.Text = Resources.Initializing;
-                        _nIDWaiting = GetPosition();
+                        int nPosID = GetPosition();
+                        if (nPosID >= 0)
+                            _nIDWaiting = nPosID;
                         break;
                     case State.Idle:
                         EnableAllControls(true);
@@ -129,7 +131,9 @@ namespace AlbeNex.LR.UI5
                     case State.Moving:
                         Cursor = Cursors.AppStarting;
                         lblStatus.Text = Resources.MovingPleaseWait;
-                        _nIDWaiting = DoMove();
+                        int nMoveID = DoMove();
+                        if (nMoveID >= 0)
+                            _nIDWaiting = nMoveID;
                         break;
                     case State.Stopping:
                         Cursor = Cursors.AppStarting;
@@ -232,6 +236,7 @@ namespace AlbeNex.LR.UI5
             catch (Exception e)
             {
                 MessageBox.Show(this, e.Message);
+                CurrentState = State.Idle;
                 return -1;
             }           
             
