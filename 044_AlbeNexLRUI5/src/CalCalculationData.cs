@@ -797,12 +797,12 @@ namespace AlbeNex.LR.UI5
             // back to measurement indices.
             int nTrms_end = nCount - (nCurMeas + 1);
 
-            // Every slot before the extra slot is filled from the origin-target measurement.
+            // Every slot before the extra slot is filled from the measurement with the same index.
             for (i = 0; i < iMirr_Ax_Tr; i++)  // measured nominals
             {
-                pVecNi[i] = new AsiPoint3D(df.Measurements[iMirr_Ax].PointNom);
-                pVecMeas[i] = new AsiPoint3D(df.Measurements[iMirr_Ax].Point);
-                pVecMeas[i] = CalibratePoint(pVecMeas[iMirr_Ax], true, Mapper, df.Measurements[iMirr_Ax].Temperature);
+                pVecNi[i] = new AsiPoint3D(df.Measurements[i].PointNom);
+                pVecMeas[i] = new AsiPoint3D(df.Measurements[i].Point);
+                pVecMeas[i] = CalibratePoint(pVecMeas[i], true, Mapper, df.Measurements[i].Temperature);
             }
             // Slots after the extra slot take measurement i - nTrms_end. Without an origin target,
             // iMirr_Ax_Tr is 0 and this fills every slot straight from the measurements.
@@ -846,7 +846,7 @@ namespace AlbeNex.LR.UI5
                     a8 = 0.0;
                     a10 = 1.0;
                 }
-                a11 = aDx * a10;
+                a11 = aDy * a10;
                 a12 = aDz * a8 - aDx * a10;
                 double a13 = -aDy * a8;
                 double fMod = Math.Sqrt(Math.Abs(a11 * a11 + a12 * a12 + a13 * a13));
