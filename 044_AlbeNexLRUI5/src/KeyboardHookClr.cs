@@ -95,15 +95,15 @@ namespace AlbeNex.LR.UI5
                     break;
                 case Keys.Oemplus:
                 case Keys.Add:
-                    // CheckTime runs before the modifier test, so a plus press without
-                    // Shift+Control still uses up the throttle window.
-                    if (ClrConnected && ((HookMask & KeyboardHookFlags.MoveBeam) != 0) && CheckTime())
+                    // CheckTime runs only on release with Shift+Control held, so other plus
+                    // presses leave the throttle window alone.
+                    if (ClrConnected && ((HookMask & KeyboardHookFlags.MoveBeam) != 0))
                     {
                         if (bShiftDown && bControlDown)
                         {
                             // The step changes only on key release, so one press scales it once,
                             // not twice.
-                            if (!bGoingDown)
+                            if (!bGoingDown && CheckTime())
                             {
                                 ModifyIncrement(10);
                             }
@@ -113,11 +113,11 @@ namespace AlbeNex.LR.UI5
                     break;
                 case Keys.OemMinus:
                 case Keys.Subtract:
-                    if (ClrConnected && ((HookMask & KeyboardHookFlags.MoveBeam) != 0) && CheckTime())
+                    if (ClrConnected && ((HookMask & KeyboardHookFlags.MoveBeam) != 0))
                     {
                         if (bShiftDown && bControlDown)
                         {
-                            if (!bGoingDown)
+                            if (!bGoingDown && CheckTime())
                             {
                                 ModifyIncrement(0.1);
                             }
@@ -155,7 +155,7 @@ namespace AlbeNex.LR.UI5
                     {
                         // The form tracker check keeps a second about box from opening while one
                         // is shown.
-                        if (!bGoingDown && CheckTime() && !_ui.ClrFormTracker.Contains(typeof(AboutForm)))
+                        if (!bGoingDown && (Controller == null || CheckTime()) && !_ui.ClrFormTracker.Contains(typeof(AboutForm)))
                         {
                             FireEvent(new KeyboardClrEventArgs(KeyboardAction.ShowAboutBox));
 
