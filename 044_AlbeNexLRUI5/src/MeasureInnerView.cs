@@ -350,7 +350,7 @@ namespace AlbeNex.LR.UI5
                             double radToAsecFactor = 1 / MathLib.MathConstants.RADIANS_PER_ARCSEC;
                             double asecToRadFactor = MathLib.MathConstants.RADIANS_PER_ARCSEC;
 
-                            double deltaAz = Math.Abs(_df.Measurements[idOfOriginalDVMeasurement].Az - e.Txn.Az1);
+                            double deltaAz = Math.Abs(Math.IEEERemainder(_df.Measurements[idOfOriginalDVMeasurement].Az - e.Txn.Az1, 2 * Math.PI));
                             double deltaEl = Math.Abs(_df.Measurements[idOfOriginalDVMeasurement].El - e.Txn.El1);
                             double deltaRange = Math.Abs(_df.Measurements[idOfOriginalDVMeasurement].Range - e.Txn.Range1);
 
