@@ -173,7 +173,8 @@ namespace AlbeNex.LR.UI6
                         lblStatus.Text = Resources.Initializing;
                         // GetPosition may re-enter this setter, with Initializing on retry or
                         // Disconnected on cancel, before its own reply ID is stored here.
-                        _nIDWaiting = GetPosition();
+                        Int32 nReply = GetPosition();
+                        if (nReply >= 0) _nIDWaiting = nReply;
                         return;
 
 					case State.Idle:
