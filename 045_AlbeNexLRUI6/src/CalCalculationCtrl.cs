@@ -251,6 +251,8 @@ namespace AlbeNex.LR.UI6
                 if (DialogResult.Retry == System.Windows.Forms.MessageBox.Show(this,
                     Properties.Resources.TimeoutAcceptCal, Properties.Resources.TimeoutError, MessageBoxButtons.RetryCancel, MessageBoxIcon.Asterisk))
                     timerTimeout.Enabled = true;
+                else
+                    SetState(State.Ready);
 
             }
             else
@@ -601,24 +603,26 @@ namespace AlbeNex.LR.UI6
                 // The list is cleared before the file is opened. Any read error is swallowed, so a
                 // missing or unreadable file leaves an empty list with no message.
                 listViewResults.Items.Clear();
-                System.IO.StreamReader sr = new System.IO.StreamReader(strFile);
-                // The first line is a header and is skipped.
-                sr.ReadLine();
-                string str = "";
-                while ((str = sr.ReadLine()) != null)
+                using (System.IO.StreamReader sr = new System.IO.StreamReader(strFile))
                 {
-                    // Fields are split on single spaces, so only lines with exactly three fields
-                    // are shown. Lines with repeated spaces or another field count are dropped
-                    // silently. Tag keeps the raw fields.
-                    string[] strs = str.Split(' ');
-
-                    if (strs.Length == 3)
+                    // The first line is a header and is skipped.
+                    sr.ReadLine();
+                    string str = "";
+                    while ((str = sr.ReadLine()) != null)
                     {
-                        ListViewItem lvi = new ListViewItem(strs[0]);
-                        lvi.SubItems.Add(FormatEntryValue(strs));
-                        lvi.SubItems.Add(FormatEntryDifference(strs));
-                        lvi.Tag = strs;
-                        listViewResults.Items.Add(lvi);
+                        // Fields are split on single spaces, so only lines with exactly three fields
+                        // are shown. Lines with repeated spaces or another field count are dropped
+                        // silently. Tag keeps the raw fields.
+                        string[] strs = str.Split(' ');
+
+                        if (strs.Length == 3)
+                        {
+                            ListViewItem lvi = new ListViewItem(strs[0]);
+                            lvi.SubItems.Add(FormatEntryValue(strs));
+                            lvi.SubItems.Add(FormatEntryDifference(strs));
+                            lvi.Tag = strs;
+                            listViewResults.Items.Add(lvi);
+                        }
                     }
                 }
             }
