@@ -533,6 +533,8 @@ namespace AlbeNex.LR.UI6
                     cfgComp.A1_B1 = Mapper.dA1_b1;
                     cfgComp.A1_A2 = Mapper.dA1_a2;
                     cfgComp.A1_B2 = Mapper.dA1_b2;
+                    cfgComp.A1_A2_s = Mapper.dA1_a2_s;
+                    cfgComp.A1_B2_s = Mapper.dA1_b2_s;
                     cfgComp.A1_A3 = Mapper.dA1_a3;
                     cfgComp.A1_B3 = Mapper.dA1_b3;
                     cfgComp.A1_A4 = Mapper.dA1_a4;
@@ -963,17 +965,16 @@ namespace AlbeNex.LR.UI6
             // and the reference at index 2, numPoints = 6 and slot 3 is synthetic, so slots 4 and
             // 5 read measurements 3 and 4.
             nGmPoints = numPoints - nIndMeas; // number of special data included in the file
-            // Every slot from 0 through nRef is filled with the reference point, not only slot
-            // nRef. Any earlier slots are therefore duplicates of the reference rather than their
-            // own measurements.
+            // Every slot from 0 through nRef is filled with its own measurement, slot nRef
+            // holding the reference point.
             for (i = 0; i < nFMeas; i++)
             {
-                apntNominal[i] = new AsiPoint3D(df.Measurements[nRef].PointNom);
-                apntMeas[i] = new AsiPoint3D(df.Measurements[nRef].Point);
+                apntNominal[i] = new AsiPoint3D(df.Measurements[i].PointNom);
+                apntMeas[i] = new AsiPoint3D(df.Measurements[i].Point);
                 // Measured points are corrected with the current Mapper and each measurement's own
                 // temperature before fitting. The fitted transform therefore depends on the
                 // compensation in force when this runs.
-                apntMeas[i] = CalibratePoint(apntMeas[i], true, Mapper, df.Measurements[nRef].Temperature);
+                apntMeas[i] = CalibratePoint(apntMeas[i], true, Mapper, df.Measurements[i].Temperature);
             }
 
             for (i = nFMeas + nGmPoints; i < numPoints; i++)
@@ -1027,7 +1028,7 @@ namespace AlbeNex.LR.UI6
                 // normalises it. The synthetic nominal is placed at the same distance in that
                 // perpendicular direction, which fixes rotation about the reference-to-neighbour
                 // axis.
-                x[0] = dDirX * dSigma;
+                x[0] = dDirY * dSigma;
                 x[1] = dDirZ * dBeta - dDirX * dSigma;
                 x[2] = -dDirY * dBeta;
 
