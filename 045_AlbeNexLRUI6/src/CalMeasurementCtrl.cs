@@ -371,10 +371,13 @@ namespace AlbeNex.LR.UI6
                 NextButton.Text = Resources.Measure;
             // Kept so that a retry or skip continues the drift failure count instead of restarting
             // it.
-            _nbdriftfailures = _measuring.DriftCheckFailures;
-            _measuring.OnStatus -= OnMeasuringStatus;
-            _measuring.OnDriftCheckFail -= OnDriftCheckFailed;
-            _measuring = null;
+            if (_measuring != null)
+            {
+                _nbdriftfailures = _measuring.DriftCheckFailures;
+                _measuring.OnStatus -= OnMeasuringStatus;
+                _measuring.OnDriftCheckFail -= OnDriftCheckFailed;
+                _measuring = null;
+            }
         }
 
         private void OnMeasuringStatus(object sender, MeasureViewStatusEventArgs e)
