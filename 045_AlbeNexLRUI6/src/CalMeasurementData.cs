@@ -243,7 +243,7 @@ namespace AlbeNex.LR.UI6
                     _listViewsFBB.Clear();
                     _viewDriftCheck = null;
 
-                    CreateB89Views(false);
+                    CreateB89Views(true);
                     break;
                 default:
                     break;
