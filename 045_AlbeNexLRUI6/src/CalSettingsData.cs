@@ -646,6 +646,8 @@ namespace AlbeNex.LR.UI6
             }
 
             // Moves from the start element to its first child or, for an empty element, past it.
+            xr.MoveToElement();
+            bool bIsEmpty = xr.IsEmptyElement;
             xr.Read();
 
             // Each optional child is tested only in the written order; a child placed earlier in
@@ -692,7 +694,7 @@ namespace AlbeNex.LR.UI6
             }
 
             // Closes the settings element when it had children.
-            if (!xr.IsEmptyElement)
+            if (!bIsEmpty)
                 xr.ReadEndElement();
 
             // CreateSubKey opens the key, creating it if needed, so loading the file can leave an
@@ -706,6 +708,8 @@ namespace AlbeNex.LR.UI6
                 {
                     _strOutputDir = (string)regObj;
                 }
+                else
+                    _strOutputDir = strOutputDir;
             }
             else
                 _strOutputDir = strOutputDir;
