@@ -225,7 +225,7 @@ namespace AlbeNex.LR.UI6
 
             // Must match the rectangle that MouseDown tests, or the grab area drifts away from the
             // drawn tick.
-            float rTickPos = (float)LinToLogPercent(Value / (MaxExtent - MinExtent)) * rWidth + 10f;
+            float rTickPos = (float)LinToLogPercent((Value - MinExtent) / (MaxExtent - MinExtent)) * rWidth + 10f;
 
             int lftWidth = 0;
             int lfyHeight = 0;
@@ -260,7 +260,7 @@ namespace AlbeNex.LR.UI6
 
             Region region = new Region(new RectangleF
             (
-                (float)LinToLogPercent(Value / (MaxExtent - MinExtent)) * rWidth + 10f - iImgWidth,
+                (float)LinToLogPercent((Value - MinExtent) / (MaxExtent - MinExtent)) * rWidth + 10f - iImgWidth,
                 nMiddle - iImgHeight + 2,
                 _imgTick.Width,
                 _imgTick.Height
