@@ -66,14 +66,15 @@ namespace AlbeNex.LR.UI6
                 // it away from the cast.
                 listViewCharts.ItemChecked -= listViewCharts_ItemChecked;
                 ListViewItem itemDummy = new ListViewItem(new string[] { "", "<" + Resources.NotConnected + ">" });
+                listViewCharts.Items.Clear();
                 listViewCharts.Items.Add(itemDummy);
 
                 // disable everything
                 listViewCharts.Enabled = btnApply.Enabled = false;
 
-                // Set even though nothing is loaded, so later Init calls return at once, even
-                // after a connection is made.
-                _bInitialized = true;
+                // Left unset since nothing is loaded, so a later Init call loads the charts
+                // once a connection is made.
+                _bInitialized = false;
 
                 return;
             }
