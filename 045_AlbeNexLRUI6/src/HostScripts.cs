@@ -321,13 +321,13 @@ namespace AlbeNex.LR.UI6
 
             // The loop ends once pings have failed for 2000 ms in a row (two 1 s timeouts) or the
             // summed time reaches timeoutMSEC. A successful reply resets the offline count and
-            // adds only its round trip.
+            // adds only its round trip, counted as at least 1 ms.
             while (offlineTimer < offlineTimeout && totalPingTime < timeoutMSEC)
             {
                 PingReply reply = pingSender.Send(_controller.Session.Connection.ConnectedEndPoint.Address, pingTimeout, buffer, options);
                 if (reply.Status == IPStatus.Success)
                 {
-                    totalPingTime += (int)reply.RoundtripTime;
+                    totalPingTime += Math.Max(1, (int)reply.RoundtripTime);
                     offlineTimer = 0;
                 }
                 else
@@ -336,7 +336,7 @@ namespace AlbeNex.LR.UI6
                     offlineTimer += pingTimeout;
                 }
             }
-            return true;
+            return offlineTimer >= offlineTimeout;
         }
 
         private void OnExecuteScript(object sender, ClrEventArgs e)
