@@ -140,6 +140,11 @@ namespace AlbeNex.LR.UI6
                         sr.Close();
                     }
 
+                    if (bRetVal == false)
+                    {
+                        File.Copy(strTempFile, m_strLogfileName, true);
+                    }
+
                     // The reader must be closed before the delete, because the open handle would
                     // block it.
                     File.Delete(strTempFile);
@@ -149,7 +154,8 @@ namespace AlbeNex.LR.UI6
             catch (Exception ex)
             {
                 // Errors are shown to the user rather than thrown. The method then returns
-                // whatever bRetVal held when the exception occurred.
+                // false.
+                bRetVal = false;
                 MessageBox.Show(ex.Message);
             }
 
