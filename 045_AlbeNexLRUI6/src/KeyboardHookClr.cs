@@ -401,7 +401,8 @@ namespace AlbeNex.LR.UI6
             TimeSpan t = tmNow - _tmLastMove;
             // Only intervals strictly longer than the preference, in milliseconds, pass. A pass
             // restarts the interval.
-            if (t.TotalMilliseconds > Controller.Session.Prefs.BeamSteeringKeyRepeatRate)
+            var prefs = Controller?.Session?.Prefs;
+            if (prefs == null || t.TotalMilliseconds > prefs.BeamSteeringKeyRepeatRate)
             {
                 _tmLastMove = tmNow;
                 return true;
