@@ -367,7 +367,18 @@ namespace AlbeNex.LR.UI6
 
             // This first pass only validates. It runs against the previously read config before
             // any lock is taken. A false return drops back to Stopped without writing anything.
-            if (!UpdateConfig(true)) // validation check
+            bool valid;
+            try
+            {
+              valid = UpdateConfig(true);
+            }
+            catch (Exception ex)
+            {
+              MessageBox(string.Format(Resources.ErrorStartingLinearization, ex.Message), Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+              MError.Dismiss(ex);
+              valid = false;
+            }
+            if (!valid) // validation check
             {
               CurrentState = State.Stopped;
               return;
@@ -408,6 +419,8 @@ namespace AlbeNex.LR.UI6
                   EnableTimeoutTimer(false);
                   Parent.Cursor = Cursors.Default;
                   MessageBox(Resources.UnableToAcquireLock, Resources.CLRError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                  CurrentState = State.Stopped;
+                  return;
                 }
               }
 
@@ -468,6 +481,8 @@ namespace AlbeNex.LR.UI6
                   Parent.Cursor = Cursors.Default;
                   MessageBox(Resources.UnableToAcquireLock, Resources.CLRError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                   nextState = State.Stopped;
+                  CurrentState = nextState;
+                  return;
                 }
               }
 
