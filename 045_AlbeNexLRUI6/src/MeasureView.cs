@@ -154,8 +154,8 @@ namespace AlbeNex.LR.UI6
             // Number of times this B89 view has already been repeated because repeated
             // measurements disagreed.
             int late_compensations_measurement_numbers = 0;
-            // Runs once for a normal view. A B89 view loops here until the repeat check passes or
-            // the retry limit is reached.
+            // Runs once for a normal view. A B89 view loops here until it is stopped, the repeat
+            // check passes or the retry limit is reached.
             do
             {                
                 // A failed B89 repeat check rewinds to this index, not to zero.
@@ -193,6 +193,8 @@ namespace AlbeNex.LR.UI6
                     _nCurMeasurement++;
                 }
 
+                if (_bTimedOut || _bUserCancel || !_bContinue)
+                    break;
                 if (_measData.isB89)
                 {
                     // Only 7- or 19-measurement views are checked. Measurement 0 is excluded. The
@@ -295,6 +297,10 @@ namespace AlbeNex.LR.UI6
                         {                            
                             break;
                         }               
+                    }
+                    else
+                    {
+                        break;
                     }
                 }
             } while (_measData.isB89);
