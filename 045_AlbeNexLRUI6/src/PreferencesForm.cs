@@ -206,7 +206,7 @@ namespace AlbeNex.LR.UI6
             }
             // The log folder path is built from the session's host name, so the button needs a
             // connection at load time.
-            if (!Controller.Session.Connection.Connected)
+            if (Controller == null || Controller.Session == null || !Controller.Session.Connection.Connected)
             {
                 btnOpenMainLogFolder.Enabled = false;
             }
