@@ -137,6 +137,7 @@ namespace AlbeNex.LR.UI6
 		/// </summary>
 		private void buttonZero_Click(object sender, EventArgs e)
 		{
+			if (_compensationModel == null) return;
 			var mapper = new TMapper();
 			mapper.Reset();
 			mapper.ToCfgCompensation(_compensationModel);
@@ -187,6 +188,7 @@ namespace AlbeNex.LR.UI6
 			{
 				if (this.openFileDialog1.ShowDialog() == DialogResult.OK)
 				{
+					txtReader = new StreamReader(this.openFileDialog1.FileName);
 					// Reset the model the same way as the Zero button before reading. Parameters
 					// that the file does not mention then end up at their reset values instead of
 					// keeping earlier ones.
@@ -203,7 +205,6 @@ namespace AlbeNex.LR.UI6
 					// d1:    -0.0007
 					// d2:     0.00015
 					//
-					txtReader = new StreamReader(this.openFileDialog1.FileName);
 
 					string textString = "";
 					string[] words;
@@ -267,8 +268,9 @@ namespace AlbeNex.LR.UI6
 			catch (Exception ex)
 			{
 				// File-open errors and number-format errors from Double.Parse land here. Values
-				// from earlier lines are already in the model, but the list is not refreshed.
+				// from earlier lines are already in the model, and the list is refreshed to show them.
 				MessageBox.Show(ex.Message);
+				if (_compensationModel != null) LoadViewWithConfig();
 			}
 			finally
 			{
