@@ -137,8 +137,8 @@ namespace AlbeNex.LR.UI6
                 retval = WriteLogLine(sw, sLine);
             }
 
-            // When Results or its Constants is null this cell is skipped, so the row has six
-            // cells.
+            // When Constants is null this cell is skipped, so the row has six cells. When Results
+            // is null only the date cell is written.
             if (retval && m_results != null && m_results.Constants != null)
             {
                 // Delta is measured minus nominal, converted to user units. For example, 1000.05
@@ -151,7 +151,7 @@ namespace AlbeNex.LR.UI6
                 retval = WriteLogLine(sw, strLine);
             }
 
-            if (retval)
+            if (retval && m_results != null)
             {
                 // A null Passed flag means the check was not run, and "Not Measured" is printed in
                 // place of a value. The colour is green only for true, so both a failed check and
@@ -164,7 +164,7 @@ namespace AlbeNex.LR.UI6
                 retval = WriteLogLine(sw, sLine);
             }
 
-            if (retval)
+            if (retval && m_results != null)
             {
                 // The offset delta cell shows the mean of the mirror range statistic.
                 double dMirrorRangeMean = m_results.MirrorRangeStat.Mean;
@@ -178,7 +178,7 @@ namespace AlbeNex.LR.UI6
                 retval = WriteLogLine(sw, sLine);
             }
 
-            if (retval)
+            if (retval && m_results != null)
             {
                 string sMirrorOffsetStdValue = m_results.PassedMirrorOffsetStdDev != null ?
                     _session.Prefs.DisplayFormat.FormatLinearToString(_session.Prefs.DisplayFormat.LinearUnitsToUserUnits(m_results.MirrorRangeStat.StandardDeviation)) + " " + strUnitSuffix
@@ -190,7 +190,7 @@ namespace AlbeNex.LR.UI6
                 retval = WriteLogLine(sw, sLine);
             }
 
-            if (retval)
+            if (retval && m_results != null)
             {
                 string sMirrorMeanValue = m_results.PassedMirrorMeanQuality != null ? String.Format("{0:F3} (dB)", m_results.MirrorQualityStat.Mean) : "Not Measured";
                 string sMirrorMeanColor = m_results.PassedMirrorMeanQuality == true ? c_colorPassed : c_colorFailed;
@@ -199,7 +199,7 @@ namespace AlbeNex.LR.UI6
                 retval = WriteLogLine(sw, sLine);
             }
 
-            if (retval)
+            if (retval && m_results != null)
             {
                 string sLine = "";
 
