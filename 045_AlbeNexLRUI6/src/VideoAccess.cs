@@ -205,7 +205,11 @@ namespace AlbeNex.LR.UI6
                     double offset = _controller.Session.Prefs.InvertedSystem ? 180.0 : 0.0;
                     SetRotationOffset(_baseRotationOffset + offset);
 
-                    InitializeVideoDevice();
+                    if (!InitializeVideoDevice())
+                    {
+                        CloseVideo();
+                        return ClrError.ErrTimeoutOnLock;
+                    }
 
                     // An empty string clears the MCM overlay when the preference is off.
                     SetTextOverlayforMCM(_controller.Session.Prefs.DisplayMCMName ? _controller.Session.CurrentMCM : string.Empty);
