@@ -90,20 +90,30 @@ namespace Simulator6
         /// </summary>  
         private void OnBroadcastTimer(object obj)
         {
-            // A callback already queued when Stop runs can find the socket null and skips sending.
-            if (_sockBroadcast != null)
+            // A callback already queued when Stop runs can find the socket null or closed and skips sending.
+            Socket sock = _sockBroadcast;
+            if (sock != null)
             {
-                // Locking on the host object serializes sends with any other code that locks the
-                // same host while changing it.
-                lock (_host)
+                try
                 {
-                    int n = _sockBroadcast.SendTo(_host.ToBytes(), new IPEndPoint(IPAddress.Broadcast, 9999));
-                    // A send shorter than 180 bytes is only logged; nothing is retried.
-                    if (n != 180)
-                        _log.ErrorFormat("Failed to broadcast full ClrHost message to port 9999 ({0}/{1})", n, 180);
-                    n = _sockBroadcast.SendTo(_host.ToBytes(), new IPEndPoint(IPAddress.Broadcast, 9998));
-                    if (n != 180)
-                        _log.ErrorFormat("Failed to broadcast full ClrHost message to port 9998 ({0}/{1})", n, 180);
+                    // Locking on the host object serializes sends with any other code that locks the
+                    // same host while changing it.
+                    lock (_host)
+                    {
+                        int n = sock.SendTo(_host.ToBytes(), new IPEndPoint(IPAddress.Broadcast, 9999));
+                        // A send shorter than 180 bytes is only logged; nothing is retried.
+                        if (n != 180)
+                            _log.ErrorFormat("Failed to broadcast full ClrHost message to port 9999 ({0}/{1})", n, 180);
+                        n = sock.SendTo(_host.ToBytes(), new IPEndPoint(IPAddress.Broadcast, 9998));
+                        if (n != 180)
+                            _log.ErrorFormat("Failed to broadcast full ClrHost message to port 9998 ({0}/{1})", n, 180);
+                    }
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+                catch (SocketException) when (_sockBroadcast != sock)
+                {
                 }
             }
         }
