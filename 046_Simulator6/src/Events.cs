@@ -216,7 +216,7 @@ namespace Simulator6
 					// is zero never matches.
 					foreach (var e in Enum.GetValues(typeof(DopplerAccelerationStreamFlags)) as DopplerAccelerationStreamFlags[])
 					{
-						if ((e & StreamFlags) != 0 && !Streams.ContainsKey(e))
+						if ((e & StreamFlags) != 0 && (!Streams.ContainsKey(e) || Streams[e] == null))
 						{
 							Streams[e] = new List<double>(Count);
 						}
