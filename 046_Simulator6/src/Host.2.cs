@@ -45,7 +45,7 @@ namespace Simulator6
             if (available)
             {
                 Status &= ~HostType.Busy;
-                Status = Status;
+                Status |= HostType.Available;
             }
             else
             {
