@@ -886,7 +886,7 @@ namespace Simulator6
                                 break;
                             case "SetCameraOn":
                                 bool camOn = cmd.ParameterAs("On", true);
-                                _camera.IsServerOn = camOn;
+                                _camera.IsCameraOn = camOn;
                                 cmd.Response["On"] = _camera.IsCameraOn;
                                 break;
                             case "GetServerOn":
@@ -1591,7 +1591,7 @@ namespace Simulator6
             // The per-point sleep is ceil(distance / tolerance) × stacking ms. Points 0.5 apart
             // with the default tolerance of 0.001 and stacking 1 give 500 ms.
             int sleepTime = (int)Math.Ceiling(distance / tolerance) * stacking;
-            int numPointsInTol = ((int)Math.Floor(tapeW / 2 / spacing));
+            int numPointsInTol = Math.Max(1, (int)Math.Floor(tapeW / 2 / spacing));
             int delta = 0;
             int sign = 1;
 
