@@ -508,9 +508,9 @@ namespace Simulator6
 
         private void SetStageToActiveFocus()
         {
-            // Focus constants are applied only while a stop is requested; in any other state the
-            // stage position is left as it was.
-            if (!_stopRequest)
+            // Focus constants are not applied while a stop is requested; the stage position is
+            // then left as it was.
+            if (_stopRequest)
                 return;
 
             if (_activeFocus == LaserType.IrLaser)
@@ -1160,6 +1160,11 @@ namespace Simulator6
                 {
                     OnScanUpdate(this, new OnScanUpdateArgs(points1));
                 }
+                txn.Success = txn.Success && !_stopRequest;
+                if (OnMeasureComplete != null)
+                {
+                    OnMeasureComplete(this, new OnMeasureCompleteArgs(id, code, txn));
+                }
                 return;
             }
 
@@ -1191,11 +1196,10 @@ namespace Simulator6
             bool doMove = true;
             while (doMove)
             {
-                // A stop request is cleared here, so this loop always runs both sweeps to the end
-                // and later calls see no stop.
+                // A stop request ends the sweeps at once.
                 if (_stopRequest)
                 {
-                    _stopRequest = false;
+                    break;
                 }
 
                 Thread.Sleep(totalSec);
@@ -1667,16 +1671,18 @@ namespace Simulator6
                     }
 
                     // fake the 'last' point hand off from Metrology
+                    var sendPoints = points;
                     if (pindex == 0)
                     {
-                        Array.Resize(ref points, 2);
-                        points[1] = new AzElRangeVectorQuality(points[0].Point, points[0].Point2, points[0].Quality);
+                        sendPoints = new AzElRangeVectorQuality[2];
+                        sendPoints[0] = points[0];
+                        sendPoints[1] = new AzElRangeVectorQuality(points[0].Point, points[0].Point2, points[0].Quality);
                     }
 
                     // fire this set up
                     if (OnScanUpdate != null)
                     {
-                        OnScanUpdate(this, new OnScanUpdateArgs(points, scanLineIndex));
+                        OnScanUpdate(this, new OnScanUpdateArgs(sendPoints, scanLineIndex));
                     }
                 }
             }
