@@ -1887,7 +1887,7 @@ namespace Simulator6
 
             // Steps across half the tape width. With width 1 and spacing 0.2 this is floor(2.5) =
             // 2.
-            var traverseSteps = (int)Math.Floor(tapeWidth / 2 / maxSpacing);
+            var traverseSteps = Math.Max(1, (int)Math.Floor(tapeWidth / 2 / maxSpacing));
             var steps = 0;
             var direction = 1;
 
@@ -2936,7 +2936,7 @@ namespace Simulator6
                             int idxStart = 0;
                             int cnt = 0;
 
-                            for (int idxCur = 1; idxCur <= currScanData.MaxScanLineIndex; idxCur++)
+                            for (int idxCur = 0; idxCur <= currScanData.MaxScanLineIndex; idxCur++)
                             {
                                 cnt += currScanData.PointCountAtIndex(idxCur);
                                 if (cnt > 500 || idxCur == currScanData.MaxScanLineIndex)
