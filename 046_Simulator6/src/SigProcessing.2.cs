@@ -73,9 +73,9 @@ namespace Simulator6
                     // The space-separated list holds signal 1, signal 2 and reference, in that
                     // order. An entry that fails to parse sets that slot to 0.
                     string[] mfs = cfg[section, "Mixing_frequencies"].Split();
-                    double.TryParse(mfs[0], out _mixFreq[0]);
-                    double.TryParse(mfs[1], out _mixFreq[1]);
-                    double.TryParse(mfs[2], out _mixFreq[2]);
+                    double.TryParse(mfs[0], NumberStyles.Float, CultureInfo.InvariantCulture, out _mixFreq[0]);
+                    double.TryParse(mfs[1], NumberStyles.Float, CultureInfo.InvariantCulture, out _mixFreq[1]);
+                    double.TryParse(mfs[2], NumberStyles.Float, CultureInfo.InvariantCulture, out _mixFreq[2]);
 
                     string[] srcs = cfg[section, "A_D_sources"].Split();
                     Int32.TryParse(srcs[0], out _loSource[0]);
@@ -116,7 +116,7 @@ namespace Simulator6
 
         /// <summary>
         /// Each of the three calculation flags is set or cleared to match the message exactly. The
-        /// four signal selectors are only ORed in, so bits from earlier settings stay set.
+        /// four signal selectors are cleared and then set from the message.
         /// </summary>
         public void SetValues(comm6.TxnClrSigProc txn)
         {
@@ -140,6 +140,7 @@ namespace Simulator6
             _mixFreq[1] = (double)txn.Sig2MixingFreq;
 
             // override LO_2W with PLL_SIG
+            _vloMode &= ~(VLOModes)(7 | 7 << 4 | 7 << 8 | 7 << 12);
             _vloMode |= (VLOModes)((int)txn.PrimarySignal + 1 == (int)VLOModes.LO_2W ? (int)VLOModes.PLL_SIG : (int)txn.PrimarySignal + 1);
             _vloMode |= (VLOModes)(((int)txn.PrimaryRef + 1 == (int)VLOModes.LO_2W ? (int)VLOModes.PLL_SIG : (int)txn.PrimaryRef + 1) << 8);
             _vloMode |= (VLOModes)(((int)txn.AltSignal + 1 == (int)VLOModes.LO_2W ? (int)VLOModes.PLL_SIG : (int)txn.AltSignal + 1) << 4);
