@@ -145,7 +145,10 @@ namespace Simulator6
          bool success = _server.Send(txnToSend.ToBytes());
          FireTransactionUpdate(txnToSend.TransID, success, txnToSend.ClrCode, "Sent");
 
-         _updater.Change(2000, _updateRate);
+         if (_updater != null)
+         {
+            _updater.Change(2000, _updateRate);
+         }
       }
 
       void _laserRadar_OnUpdateLinearization(object sender, OnLinearizationArgs e)
@@ -235,6 +238,11 @@ namespace Simulator6
       void _server_OnServerConnect(object sender, global::Simulator.ServerConnectArgs e)
       {
          _disconnectCallback = e.DisconnectCallback;
+         _bufferPos = 0;
+         _auxByteCount = 0;
+         _state = State.ReadingTxn;
+         _inGroup = false;
+         GroupList.Clear();
          e.SocketRcvWorker.BeginReceive(_txnBuffer, 0, TransactionSize, SocketFlags.None, new AsyncCallback(ReceiveDataCallback), e.SocketRcvWorker);
 
          // Send a CON txn
@@ -409,7 +417,8 @@ namespace Simulator6
             switch (_state)
             {
                case State.ReadingTxn:
-                  _bufferPos += handler.EndReceive(ar);
+                  int bytesRead = handler.EndReceive(ar);
+                  _bufferPos += bytesRead;
 
                   if (_bufferPos == TransactionSize)
                   {
@@ -435,7 +444,7 @@ namespace Simulator6
                         handler.BeginReceive(_txnBuffer, _bufferPos, NextAuxReceiveSize(), SocketFlags.None, new AsyncCallback(ReceiveDataCallback), handler);
                      }
                   }
-                  else if (_bufferPos == 0)
+                  else if (bytesRead == 0)
                   {
                      // assume a disconnect
                      _disconnectCallback();
@@ -456,7 +465,12 @@ namespace Simulator6
                   break;
 
                case State.ReadingAux:
-                  _bufferPos += handler.EndReceive(ar);
+                  int auxBytesRead = handler.EndReceive(ar);
+                  if (auxBytesRead == 0)
+                  {
+                     throw new SocketException((int)SocketError.ConnectionReset);
+                  }
+                  _bufferPos += auxBytesRead;
                   if (_bufferPos == TransactionSize + _auxByteCount)
                   {
                      this.PreProcessTransaction();
