@@ -312,9 +312,11 @@ namespace AlbeNex.LR.Core6
                 goto EXIT_FIRST;
             }
 
-            // This result is overwritten just below, so classification failures of the outside
-            // measurements are not reported.
+            // This result is checked only when the bEl minimisation uses vIBOB; otherwise it is
+            // overwritten just below.
             nCount = ClassifyOutside(pVecOut, pVecExtraOut, vIBOB);
+            if (nCount > 0 && nFBB_CK == (int)CKType.eIBFSBSType)
+                goto EXIT_FIRST;
 
             j = 0;
             // The start value -50 only forces the first pass; the loop ends when every minimiser
