@@ -558,6 +558,8 @@ namespace AlbeNex.LR.Core5
 
                 nerr = ClassifyOutside(pVecOut, pVecExtraOut, pVecBSs);
 
+                if (nerr > 0 && nFBB_CK == 2) break; // bEl uses pVecBSs
+
 
 
                 niter = 0;
