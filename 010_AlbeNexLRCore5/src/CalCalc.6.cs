@@ -833,7 +833,8 @@ namespace AlbeNex.LR.Core5
                 {
                     if ((pVecSBE[i].TargetType != TargetType.DriveFile) &&
                         (pVecSBE[j].TargetType != TargetType.DriveFile) &&
-                        (i != pCompOut.m_n1_d2) && (j != pCompOut.m_n2_d2))
+                        (i != pCompOut.m_n1_d2) && (i != pCompOut.m_n2_d2) &&
+                        (j != pCompOut.m_n1_d2) && (j != pCompOut.m_n2_d2))
                     {
                         daz1 = Math.Abs(pVecSBE[i].Az - daz);
                         daz2 = Math.Abs(pVecSBE[j].Az - daz);
