@@ -255,8 +255,7 @@ namespace AlbeNex.LR.UI6
                             // is about 4.85e-6 rad.
                             const double d2r = 4.848136811095360e-6;
                             const double r2d = 1.0 / d2r;
-                            // Azimuth error is a plain difference with no wrap at +/-pi.
-                            double azErr = Math.Abs(_df.Measurements[iTarIdx].Az - e.Txn.Az1);
+                            double azErr = Math.Abs(Math.IEEERemainder(_df.Measurements[iTarIdx].Az - e.Txn.Az1, 2 * Math.PI));
                             double elErr = Math.Abs(_df.Measurements[iTarIdx].El - e.Txn.El1);
                             double rgErr = Math.Abs(_df.Measurements[iTarIdx].Range - e.Txn.Range1);
 

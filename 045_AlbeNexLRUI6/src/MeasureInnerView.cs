@@ -328,7 +328,7 @@ namespace AlbeNex.LR.UI6
                             // compare the spherical coords of each target
                             const double ARCS_TO_RAD = 4.84813681109536e-06;
                             const double RAD_TO_ARCS = 206264.80624709636;
-                            double dAzDiff = Math.Abs(_df.Measurements[iTarget].Az - e.Txn.Az1);
+                            double dAzDiff = Math.Abs(Math.IEEERemainder(_df.Measurements[iTarget].Az - e.Txn.Az1, 2 * Math.PI));
                             double dElDiff = Math.Abs(_df.Measurements[iTarget].El - e.Txn.El1);
                             double dRangeDiff = Math.Abs(_df.Measurements[iTarget].Range - e.Txn.Range1);
                             // A failure on any one of the three axes fails the whole drift check.

@@ -202,7 +202,7 @@ namespace AlbeNex.LR.UI6
                             // difference of 1e-5 rad shows as about 2.062648 arc seconds.
                             double radTOArcSec = (180 / Math.PI) * 3600.0;
 
-                            double azDiff = Math.Abs(_df.Measurements[lockdownNumber].Az - e.Txn.Az1);
+                            double azDiff = Math.Abs(Math.IEEERemainder(_df.Measurements[lockdownNumber].Az - e.Txn.Az1, 2 * Math.PI));
                             double elDiff = Math.Abs(_df.Measurements[lockdownNumber].El - e.Txn.El1);
                             double rgDiff = Math.Abs(_df.Measurements[lockdownNumber].Range - e.Txn.Range1);
 
