@@ -2,6 +2,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Xml;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Comm6;
 using AlbeNex.LR.Common;
@@ -61,6 +62,25 @@ namespace Sdk.Tests
 
             Assert.Equal(8u, parser.FirmwareVersion.Major);
             Assert.Equal(2u, parser.FirmwareVersion.Minor);
+        }
+
+        [Fact]
+        public void CompensationXmlFromSixHarmonicFirmwareKeepsTheNinthHarmonicOnLoad()
+        {
+            var older = new CfgCompensation(new FirmwareVersion(ScannerType.MV430, 5, 1, 5, FirmwareReleaseType.Release));
+            var newer = new CfgCompensation(Fw10);
+            newer.A1_B9 = 2.5e-6;
+
+            var xml = new StringWriter();
+            using (XmlWriter xw = XmlWriter.Create(xml))
+                older.XmlSerialize(xw);
+            using (XmlReader xr = XmlReader.Create(new StringReader(xml.ToString())))
+            {
+                xr.MoveToContent();
+                newer.XmlDeserialize(xr);
+            }
+
+            Assert.Equal(2.5e-6, newer.A1_B9, 12);
         }
 
         [Fact]
