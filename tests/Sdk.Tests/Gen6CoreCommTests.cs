@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -81,6 +82,13 @@ namespace Sdk.Tests
             }
 
             Assert.Equal(2.5e-6, newer.A1_B9, 12);
+        }
+
+        [Fact]
+        public void ParameterFileThatCannotBeWrittenIsReported()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "no-such-dir-" + Guid.NewGuid().ToString("N"), "Final.txt");
+            Assert.ThrowsAny<Exception>(() => new TMapper().WriteEmbParamFile(path));
         }
 
         [Fact]
