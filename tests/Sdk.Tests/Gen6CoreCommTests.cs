@@ -9,6 +9,7 @@ using AlbeNex.LR.Comm6;
 using AlbeNex.LR.Common;
 using AlbeNex.LR.Core;
 using AlbeNex.LR.Core6;
+using AlbeNex.LR.MathLib;
 using Xunit;
 
 namespace Sdk.Tests
@@ -89,6 +90,22 @@ namespace Sdk.Tests
         {
             string path = Path.Combine(Path.GetTempPath(), "no-such-dir-" + Guid.NewGuid().ToString("N"), "Final.txt");
             Assert.ThrowsAny<Exception>(() => new TMapper().WriteEmbParamFile(path));
+        }
+
+        [Fact]
+        public void ExtraOutsidePairSharesNoTargetWithTheReferencePair()
+        {
+            // Five balls along X at azimuth 0; the reference pair is 0 and 1. Ball 1 has the
+            // lowest elevation, so a pair with it would score best.
+            double[] el = { 0.0, -1.0, -0.5, -0.5, 0.0 };
+            var pts = new ICalDriveFileMeasurement[el.Length];
+            for (int i = 0; i < el.Length; i++)
+                pts[i] = new CalDriveFileMeasurement { TargetType = TargetType.SmrSphere, Point = new AsiPoint3D(10.0 * i, 0, 0), Az = 0.0, El = el[i], Range = 10.0 };
+            var comp = new CompOut { m_n1_d2 = 0, m_n2_d2 = 1 };
+
+            Assert.Equal(0, CalCalc.EvaluateExtraOutside(pts, null, comp, 0));
+            Assert.Equal(2, comp.m_n1_cm);
+            Assert.Equal(3, comp.m_n2_cm);
         }
 
         [Fact]
