@@ -149,6 +149,14 @@ namespace GaugingEngine.Tests
             Assert.Equal(new[] { 0.01, 0.02 }, lines[1].Points.Select(p => Math.Round(p.Z, 6)));
         }
 
+        [Fact]
+        public void ScanData_WrittenAsBinary_KeepsItsCoordinateSystem()
+        {
+            var scan = new ScanData(new[] { new Point3DQuality(3, 0.01, 0, 50) }) { CoordSys = ScanData.CoordSysHint.User };
+            ScanData back = ScanDataBinaryConverter.ReadScanDataFromBase64(ScanDataBinaryConverter.WriteScanDataToBase64(scan));
+            Assert.Equal(ScanData.CoordSysHint.User, back.CoordSys);
+        }
+
         /// <summary>
         /// HostSim's server and simulator on loopback (firmware 10 reports its feature list, which
         /// names the gauging engine) and an SDK controller connected to it.
