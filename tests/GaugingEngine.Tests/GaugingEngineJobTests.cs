@@ -157,6 +157,24 @@ namespace GaugingEngine.Tests
             Assert.Equal(ScanData.CoordSysHint.User, back.CoordSys);
         }
 
+        private sealed class AbortWatchingTask : AlbeNex.LR.GaugingEngine.Task
+        {
+            public bool SawAbort;
+            protected override void PerformExecute() { SawAbort = AbortRequested.WaitOne(0); }
+        }
+
+        [Fact]
+        public void Task_AbortedBeforeItRuns_DoesNotBlock_AndTheRunSeesTheAbort()
+        {
+            using (var task = new AbortWatchingTask())
+            {
+                var abort = System.Threading.Tasks.Task.Run(() => task.Abort());
+                Assert.True(abort.Wait(TimeSpan.FromSeconds(5)), "Abort blocked on a task that had not started");
+                task.Execute();
+                Assert.True(task.SawAbort);
+            }
+        }
+
         /// <summary>
         /// HostSim's server and simulator on loopback (firmware 10 reports its feature list, which
         /// names the gauging engine) and an SDK controller connected to it.
