@@ -165,7 +165,7 @@ namespace AlbeNex.LR.GaugingEngine
             
             if(libfelType == null)
             {
-                GaugingLogger.Log(String.Format("Unknown libfel type: '{0}'", featureType));
+                GaugingLogger.Log("Unknown libfel type: '{0}'", featureType);
                 return null;
             }
             
@@ -455,7 +455,7 @@ namespace AlbeNex.LR.GaugingEngine
             {
                 var error = String.Format("Error parsing ScanPath feature near line {0}. Error was: {1}",
                     csvEntry.LineNumber, e.Message);
-                GaugingLogger.Log(error);
+                GaugingLogger.Log("{0}", error);
                 // The original exception is kept as the inner exception for callers.
                 throw new Exception(error, e);
             }
