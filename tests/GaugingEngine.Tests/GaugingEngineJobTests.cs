@@ -111,6 +111,14 @@ namespace GaugingEngine.Tests
         }
 
         [Fact]
+        public void CsvPlan_WithAPlanHeaderOfOnlyItsEntryRow_Imports()
+        {
+            MeasurementPlan plan = Import("Entry,MeasurementPlan\n\n" + PlanCsv.Substring(PlanCsv.IndexOf("Entry,Pose")));
+            Assert.Equal("New Measurement Plan", plan.Name);
+            Assert.Equal(3, Assert.Single(plan.Poses).MeasurementTargets.Count);
+        }
+
+        [Fact]
         public void InvalidPlanJson_IsRejectedBySchema()
         {
             string error;
