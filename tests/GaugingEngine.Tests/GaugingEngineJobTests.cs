@@ -119,6 +119,17 @@ namespace GaugingEngine.Tests
         }
 
         [Fact]
+        public void PlanJson_WrittenToAStream_KeepsNonAsciiNames()
+        {
+            MeasurementPlan plan = Import(PlanCsv);
+            plan.Name = "T\u00f4le c\u00f4t\u00e9 gauche";
+            var ms = new MemoryStream();
+            JsonHelper.FileSerializer.ToJson(plan, ms);
+            var back = JsonHelper.FileSerializer.FromJson<MeasurementPlan>(new MemoryStream(ms.ToArray()));
+            Assert.Equal(plan.Name, back.Name);
+        }
+
+        [Fact]
         public void InvalidPlanJson_IsRejectedBySchema()
         {
             string error;
