@@ -130,6 +130,17 @@ namespace GaugingEngine.Tests
         }
 
         [Fact]
+        public void PoseResultJson_WithThePoseWrittenById_ReadsBack()
+        {
+            Guid poseId = Guid.NewGuid(), planResultId = Guid.NewGuid();
+            string json = "{ \"$type\": \"PoseResult\", \"$id\": \"" + Guid.NewGuid() + "\", \"MeasurementPlanResult\": \"" + planResultId +
+                "\", \"Pose\": \"" + poseId + "\", \"AlignmentTargetResults\": [], \"MeasurementTargetResults\": [] }";
+            var back = JsonHelper.FileSerializer.FromJson<PoseResult>(json);
+            Assert.Equal(poseId, back.Pose.Guid);
+            Assert.Equal(planResultId, back.MeasurementPlanResult.Guid);
+        }
+
+        [Fact]
         public void InvalidPlanJson_IsRejectedBySchema()
         {
             string error;
