@@ -16,6 +16,8 @@ namespace AlbeNex.LR.GaugingEngine
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
             JToken t = JToken.Load(reader);
+            if (t.Type == JTokenType.Null)
+                return null;
             // A bare string token holds only a guid, which Guid.Parse must accept.
             if (t.Type == JTokenType.String)
             {
