@@ -16,6 +16,8 @@ namespace AlbeNex.LR.GaugingEngine
         public JsonGEListConverter() : base(true, false) { }
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            if (reader.TokenType == JsonToken.Null)
+                return null;
             JArray arr = JArray.Load(reader);
             List<T> retObj = new List<T>();
             foreach (JToken item in arr)
