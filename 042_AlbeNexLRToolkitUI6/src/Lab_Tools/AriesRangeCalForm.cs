@@ -394,7 +394,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             {
                 System.Diagnostics.Process.Start(path);       
             }
-            catch(MException ex)
+            catch(Exception ex)
             {
                 MessageBox.Show("Folder not found!");
                 MError.Dismiss("Folder not found, didn't open explorer window", ex);
