@@ -93,5 +93,21 @@ namespace Toolkit.Tests
 
             Assert.Equal(ClrError.ERR_UI_PROCEDURE, result);
         }
+
+        [Fact]
+        public void NegativeStepOvershootIsMeasuredPastTheFinalCommand()
+        {
+            // a focus-stage (axis 2) motion response: a step from 1000 down to 0 counts that swings
+            // 50 counts below 0
+            var actual = new[] { 1000, 1000, 1000, 500, 0, -50, -20, 0, 0, 0 };
+            string input = WriteFile("step.txt", "# MotionResponseFile", new[] { "# Axis=2" }.Concat(
+                actual.Select((a, i) => string.Join(",", i, a, i < 3 ? 1000 : 0, 0, 0))).ToArray());
+
+            var data = new AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning.MotionData();
+            data.ReadAnalyzeData(input);
+
+            Assert.Equal(50, data.Overshoot);
+            Assert.Equal(0.05, data.OvershootPercent, 6);
+        }
     }
 }
