@@ -192,5 +192,29 @@ namespace Toolkit.Tests
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void HostsFileAddressChangeLeavesLongerAddressesAlone()
+        {
+            // an LR's hosts file in which the old address begins another line's address
+            string root = Path.Combine(Path.GetTempPath(), "ToolkitTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "fs/root/etc"));
+            string hosts = Path.Combine(root, "fs/root/etc/hosts");
+            File.WriteAllText(hosts, "127.0.0.1 localhost\n192.168.0.1 node1\n192.168.0.10 node10\n");
+            LR.Tests.Shared.LrDeviceStandIn device = null;
+            try
+            {
+                device = new LR.Tests.Shared.LrDeviceStandIn(root + "/fs", null);
+                new HostFileUtility(System.Net.IPAddress.Loopback).ReplaceHostsFileIPAddress(
+                    System.Net.IPAddress.Parse("192.168.0.5"), System.Net.IPAddress.Parse("192.168.0.1"));
+
+                Assert.Equal("127.0.0.1 localhost\n192.168.0.5 node1\n192.168.0.10 node10\n", File.ReadAllText(hosts));
+            }
+            finally
+            {
+                device?.Dispose();
+                Directory.Delete(root, true);
+            }
+        }
     }
 }
