@@ -171,5 +171,39 @@ namespace Toolkit.Tests
             Assert.Single(messages);
             Assert.Equal("True", Device.GetConfig(ConfigType.CameraCal, TimeSpan.FromSeconds(5), null)["CirclePointingModel", "Enable"]);
         }
+
+        [Fact]
+        public void VideoCalibrationReadsViewsSavedWithThreePoints()
+        {
+            Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+            _main.Context.ToolkitUI.ShowVideoForm();
+            _main.Context.ToolkitUI.ShowVideoCalForm();
+            var form = Application.OpenForms.OfType<VideoCalibrationForm>().Single();
+
+            // two sets of one view each (ranges 2 and 4 m), saved with three points
+            var file = System.IO.Path.GetTempFileName();
+            var lines = new System.Collections.Generic.List<string>();
+            foreach (var range in new[] { 2.0, 4.0 })
+            {
+                lines.Add("bitmap filename goes here");
+                lines.Add(FormattableString.Invariant($"{range:F6} 0.000000 0.000000 12.000000 0.500000 - ra az el zoom focus (for cal image)"));
+                lines.Add("3 Cal Points (px py az el)");
+                lines.Add("P1 -40.000000 30.000000 -0.020000 0.015000");
+                lines.Add("P2 40.000000 -30.000000 0.020000 -0.015000");
+                lines.Add("P3 0.000000 0.000000 0.000000 0.000000");
+            }
+            System.IO.File.WriteAllLines(file, lines);
+
+            var messages = new System.Collections.Generic.List<string>();
+            bool parsed;
+            using (AnswerMessages(messages, f => { }))
+                parsed = (bool)typeof(VideoCalibrationForm).GetMethod("ParseViewDataFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(form, new object[] { file });
+            System.IO.File.Delete(file);
+            _main.Context.UI.StopVideo();
+
+            Assert.Empty(messages);
+            Assert.True(parsed);
+        }
     }
 }
