@@ -109,5 +109,18 @@ namespace Toolkit.Tests
             Assert.Equal(50, data.Overshoot);
             Assert.Equal(0.05, data.OvershootPercent, 6);
         }
+
+        [Fact]
+        public void MeiMotionFileEndingInABlankLineIsRead()
+        {
+            string input = Path.Combine(_folder, "mei.txt");
+            File.WriteAllLines(input, new[] { "# MotionResponseFile", "# Axis=0", "0,10,11,0,0", "1,20,19,0,0", "" });
+            var source = new MeiFileMotionSource(input, new MotionSettings());
+            MeiTimeMotionData data = null;
+            source.OnMotionSourceUpdate += (s, e) => data = (MeiTimeMotionData)e;
+
+            Assert.True(source.Start());
+            Assert.NotNull(data);
+        }
     }
 }
