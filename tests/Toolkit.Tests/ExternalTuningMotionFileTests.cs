@@ -122,5 +122,24 @@ namespace Toolkit.Tests
             Assert.True(source.Start());
             Assert.NotNull(data);
         }
+
+        [Fact]
+        public void NmNotchDepthKeepsItsStoredValueThroughImportAndExport()
+        {
+            // only notch 0 is in the store; its depth 29000 is 0.29 in the parameters
+            ICfgGeneric cfg = new AlbeNex.LR.Core6.CfgGeneric(ConfigType.ScanMotionParams,
+                new FirmwareVersion(ScannerType.MV430, 10, 5, 3, FirmwareReleaseType.Release));
+            cfg["Control_Parameters_PID_AZ", "Notch0_Enable"] = "true";
+            cfg["Control_Parameters_PID_AZ", "Notch0_LowFreq"] = "100";
+            cfg["Control_Parameters_PID_AZ", "Notch0_HighFreq"] = "200";
+            cfg["Control_Parameters_PID_AZ", "Notch0_LowDepth"] = "29000";
+            cfg["Control_Parameters_PID_AZ", "Notch0_HighDepth"] = "29000";
+            var nm = new NmParameters();
+
+            nm.ImportParameters(cfg, AxisType.Azimuth);
+            nm.ExportParameters(ref cfg, AxisType.Azimuth);
+
+            Assert.Equal("29000", cfg["Control_Parameters_PID_AZ", "Notch0_LowDepth"]);
+        }
     }
 }
