@@ -34,6 +34,27 @@ namespace Sdk.Tests
         }
 
         [Fact]
+        public void ConfigCheckerClearBitFixClearsOnlyTheRuleBits()
+        {
+            var cfg = new CfgGeneric(ConfigType.CFG_SUPERVISOR, Fw10);
+            cfg["", "TaskFilter"] = "0x0000000F";
+            var context = new AlbeNex.LR.Controller6.ConfigChecker.ConfigCheckerContext();
+            context.LRConfigs[ConfigType.CFG_SUPERVISOR] = cfg;
+            var rule = new AlbeNex.LR.Controller6.ConfigChecker.ConfigCheckerRule
+            {
+                ConfigFile = ConfigType.CFG_SUPERVISOR, SectionName = "", EntryName = "TaskFilter", Index = -1,
+                Operator = AlbeNex.LR.Controller6.ConfigChecker.ConfigCheckerRule.RuleOperator.BitClear,
+                RuleValue = "0x00000003", RecommendedValue = "{CLEARBIT}"
+            };
+            AlbeNex.LR.Controller6.ConfigChecker.ConfigCheckerRuleResult result;
+            rule.Check(context, out result);
+            string message;
+            rule.Fix(out message);
+
+            Assert.Equal("0x0000000C", cfg["", "TaskFilter"]);
+        }
+
+        [Fact]
         public void ConfigTypeWithoutDefinitionIsRefused()
         {
             Assert.Throws<MException>(() => new CfgGeneric(ConfigType.ZoomCalc, Fw10));
