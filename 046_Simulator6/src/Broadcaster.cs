@@ -96,23 +96,33 @@ namespace Simulator6
 
         void OnBroadcastTimer(object obj)
         {
-            // Stop clears the socket, so a tick already queued then sends nothing.
-            if (_sockBroadcast != null)
+            // Stop clears and closes the socket, so a tick already queued then sends nothing.
+            Socket sock = _sockBroadcast;
+            if (sock != null)
             {
                 // Both sends happen under the host lock, so they cannot interleave with other code
                 // that locks the same host.
-                lock (_host)
+                try
                 {
-                    int count = _sockBroadcast.SendTo(_host.ToBytes(), new IPEndPoint(_target, 9999));
-                    if (count != 180)
+                    lock (_host)
                     {
-                        _log.ErrorFormat("Failed to broadcast full ClrHost message to port 9999 ({0}/{1})", count, 180);
+                        int count = sock.SendTo(_host.ToBytes(), new IPEndPoint(_target, 9999));
+                        if (count != 180)
+                        {
+                            _log.ErrorFormat("Failed to broadcast full ClrHost message to port 9999 ({0}/{1})", count, 180);
+                        }
+                        count = sock.SendTo(_host.ToBytes(), new IPEndPoint(_target, 9998));
+                        if (count != 180)
+                        {
+                            _log.ErrorFormat("Failed to broadcast full ClrHost message to port 9998 ({0}/{1})", count, 180);
+                        }
                     }
-                    count = _sockBroadcast.SendTo(_host.ToBytes(), new IPEndPoint(_target, 9998));
-                    if (count != 180)
-                    {
-                        _log.ErrorFormat("Failed to broadcast full ClrHost message to port 9998 ({0}/{1})", count, 180);
-                    }
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+                catch (SocketException) when (_sockBroadcast != sock)
+                {
                 }
             }
         }
