@@ -1115,7 +1115,7 @@ namespace Simulator6
 
                             case "SetCameraOn":
                                 var cameraOn = cmd.ParameterAs<bool>("On", true);
-                                _camera.IsServerOn = cameraOn;
+                                _camera.IsCameraOn = cameraOn;
                                 cmd.Response["On"] = _camera.IsCameraOn;
                                 break;
 
