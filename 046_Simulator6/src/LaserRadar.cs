@@ -69,8 +69,7 @@ namespace Simulator6
         private double _maxDevLinearity;
         private int _currentTxnID;
         /// <summary>
-        /// Every long-running operation polls this flag, and it is set through Stop. Within this
-        /// class only MeasureTrackTape clears it.
+        /// Every long-running operation polls this flag, and it is set and cleared through Stop.
         /// </summary>
         private bool _stopRequest;
         private SimulatorOptions _simulatorOptions;
@@ -1865,6 +1864,8 @@ namespace Simulator6
                     OnScanUpdate?.Invoke(this, new OnScanUpdateArgs(result));
                 }
 
+                txn.Success = txn.Success && !_stopRequest;
+                OnMeasureComplete?.Invoke(this, new OnMeasureCompleteArgs(id, code, txn));
                 return;
             }
 
@@ -1895,7 +1896,7 @@ namespace Simulator6
             {
                 if (_stopRequest)
                 {
-                    _stopRequest = false;
+                    break;
                 }
 
                 if (!Options.NoDelay)
