@@ -276,8 +276,8 @@ namespace Simulator6
         }
 
         /// <summary>
-        /// A cooperative stop that loops and measurements poll. Only MeasureTrackTape clears it in
-        /// this class. While it is set, most operations skip their work and clear txn.Success.
+        /// A cooperative stop that loops and measurements poll. While it is set, most operations
+        /// skip their work and clear txn.Success.
         /// </summary>
         public bool Stop { get { return _stopRequest; } set { _stopRequest = value; } }
 
@@ -1561,7 +1561,7 @@ namespace Simulator6
             AzElRange pt2 = new AzElRange(txn.Az2, txn.El2, txn.Range2);
 
             // Ends whose ranges differ by more than the tape width get a single end-point update
-            // with quality 49. No completion event follows.
+            // with quality 49, then the completion event.
             if (Math.Abs(pt1.Range - pt2.Range) > tapeW)
             {
                 //out of tolerance so send just end point
@@ -1569,6 +1569,8 @@ namespace Simulator6
                 updateArray[0] = new AzElRangeVectorQuality(pt2, pt2, 49);
                 if (!_stopRequest)
                     OnScanUpdate?.Invoke(this, new OnScanUpdateArgs(updateArray));
+                txn.Success &= !_stopRequest;
+                OnMeasureComplete?.Invoke(this, new OnMeasureCompleteArgs(id, code, txn));
                 return;
             }
 
@@ -1602,10 +1604,9 @@ namespace Simulator6
             // default spacing of 0.2, numPointsInTol is 2.
             while (firstPointInverted)
             {
-                // The stop flag is cleared on each pass, so the sweep always runs to its end and
-                // the Success line below sees no stop.
+                // A stop request ends the sweep at once.
                 if (_stopRequest)
-                    _stopRequest = false; //don't stop as this goes on forever
+                    break;
 
                 Thread.Sleep(sleepTime);
 
