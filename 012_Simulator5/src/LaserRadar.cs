@@ -914,8 +914,8 @@ namespace Simulator5
             AzElRange point2 = new AzElRange(txn.Az2, txn.El2, txn.Range2);
 
             // When the two ranges differ by more than 1, only point2 is reported, with quality 49,
-            // so the tape shows up at the target. The method then returns without raising
-            // OnMeasureComplete.
+            // so the tape shows up at the target. The method then raises OnMeasureComplete and
+            // returns.
             if (Math.Abs(point1.Range - point2.Range) > 1)
             {
                 // Right now we're going to stick the tapes where the target is.  This will give
@@ -924,6 +924,7 @@ namespace Simulator5
                 AzElRangeVectorQuality[] vecs = new AzElRangeVectorQuality[1];
                 vecs[0] = new AzElRangeVectorQuality(point2, point2,49);
                 if (OnScanUpdate != null) OnScanUpdate(this, new OnScanUpdateArgs(vecs));
+                if (OnMeasureComplete != null) OnMeasureComplete(this, new OnMeasureCompleteArgs(id, code, txn));
                 return; 
             }
 
