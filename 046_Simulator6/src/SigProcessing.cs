@@ -147,7 +147,8 @@ namespace Simulator6
 			// Each stack's source uses one four-bit group: primary signal in bits 0-3, alternate
 			// signal in 4-7, primary ref in 8-11, alternate ref in 12-15. The code is the type
 			// plus one, e.g. PrimaryRef 1 gives 2<<8 = 0x200. Type 2 maps to a _FROM_DOPP flag
-			// instead.
+			// instead. The four groups are cleared first, so earlier codes do not stay set.
+			_vloMode &= ~(VLOModes)0xFFFF;
 			_vloMode |= ((int)txn.PrimarySignal + 1 == 3) ? VLOModes.STACK1_FROM_DOPP :
 								 (VLOModes)((int)txn.PrimarySignal + 1);
 			_vloMode |= ((int)txn.PrimaryRef + 1 == 3) ? VLOModes.STACKV1_FROM_DOPP :
