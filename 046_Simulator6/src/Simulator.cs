@@ -428,6 +428,8 @@ namespace Simulator6
         _bufferPos = 0;
         _auxByteCount = 0;
         _state = State.ReadingTxn;
+        _inGroup = false;
+        GroupList.Clear();
 
         _laserRadar.InitAllFansOn();     // initial fans on like real Host
 
