@@ -174,6 +174,8 @@ namespace Simulator5
 			_bufferPos = 0;
 			_auxByteCount = 0;
 			_state = State.ReadingTxn;
+			_inGroup = false;
+			GroupList.Clear();
 			e.SocketRcvWorker.BeginReceive(_txnBuffer, 0, ClrTransaction.c_nBinarySize, System.Net.Sockets.SocketFlags.None, new AsyncCallback(ReceiveDataCallback), e.SocketRcvWorker);
 
 			// Send connection response
