@@ -143,5 +143,18 @@ namespace HostSim.Tests
             Assert.NotNull(reply);
             Assert.False(reply.Success);
         }
+
+        [Fact]
+        public void TrackTape_Completes_WithWideSpacingAndWithEndsFarApartInRange()
+        {
+            using (var device = new SimulatorFixture())
+            {
+                var wide = new TxnClrMeasureTape(ClrCode.MEASURE, TargetType.TAPE) { Range1 = 2, Range2 = 2, Az2 = 0.01, MaxSpacing = 0.6f };
+                var farApart = new TxnClrMeasureTape(ClrCode.MEASURE, TargetType.TAPE) { Range1 = 2, Range2 = 4 };
+
+                Assert.True(device.Client.Request(wide)?.Success);
+                Assert.True(device.Client.Request(farApart)?.Success);
+            }
+        }
     }
 }
