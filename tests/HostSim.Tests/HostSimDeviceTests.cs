@@ -156,5 +156,22 @@ namespace HostSim.Tests
                 Assert.True(device.Client.Request(farApart)?.Success);
             }
         }
+
+        [Fact]
+        public void SigProcSetTwice_ReportsTheLastPrimarySignal()
+        {
+            using (var device = new SimulatorFixture())
+            {
+                // The reply to a read comes back marked as a set.
+                var sigProc = (TxnClrSigProc)device.Client.Request(new TxnClrSigProc());
+                sigProc.PrimarySignal = SignalType.SIG_2;
+                device.Client.Request(sigProc);
+                sigProc.PrimarySignal = SignalType.SIG_1;
+                device.Client.Request(sigProc);
+
+                var read = device.Client.Request(new TxnClrSigProc()) as ITxnClrSigProc;
+                Assert.Equal(SignalType.SIG_1, read.PrimarySignal);
+            }
+        }
     }
 }
