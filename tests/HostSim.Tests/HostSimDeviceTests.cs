@@ -173,5 +173,18 @@ namespace HostSim.Tests
                 Assert.Equal(SignalType.SIG_1, read.PrimarySignal);
             }
         }
+
+        [Fact]
+        public void AHostConnectingAfterAnUnfinishedGroup_IsAnswered()
+        {
+            using (var device = new SimulatorFixture())
+            {
+                device.Client.Send(new TxnUnknown(ClrCode.GroupBegin));
+                device.Client.Dispose();
+
+                using (var client = new Comm6Client(device.Server.Port))
+                    Assert.NotNull(client.Request(new TxnClrScannerInfo { ClrCode = ClrCode.GET_VERSION }));
+            }
+        }
     }
 }
