@@ -2370,9 +2370,8 @@ namespace Simulator6
                                 int totalPts = 0;
                                 // This groups whole scan lines into partial messages of just over
                                 // 500 points. Lines of 300 points at indexes 1 to 4 go out as 0–2
-                                // and 3–4, and the first group also takes in index 0. Nothing
-                                // partial is sent when the highest index is below 1.
-                                for (int idxCur = 1; idxCur <= sd.MaxScanLineIndex; idxCur++)
+                                // and 3–4, and the first group also takes in index 0.
+                                for (int idxCur = 0; idxCur <= sd.MaxScanLineIndex; idxCur++)
                                 {
                                     totalPts += sd.PointCountAtIndex(idxCur);
 
