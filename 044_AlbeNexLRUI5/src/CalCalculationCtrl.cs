@@ -300,6 +300,10 @@ namespace AlbeNex.LR.UI5
                 {
                     this.timerTimeout.Enabled = true;
                 }
+                else
+                {
+                    this.SetState(State.Ready);
+                }
             }
             else
             {
@@ -649,24 +653,26 @@ namespace AlbeNex.LR.UI5
                 // leaving it empty or partly filled.
                 listViewResults.Items.Clear();
 
-                StreamReader st = new StreamReader(strFile);
-                // The first line is read and discarded, never listed.
-                string str = st.ReadLine(); // empty
-                while ((str = st.ReadLine()) != null)
+                using (StreamReader st = new StreamReader(strFile))
                 {
-                    // Break line into substrings
-                    string[] strs = str.Split(' ');
-                    // Lines are split on single spaces, and only lines with exactly three fields
-                    // (name, value, difference) are listed. A line with doubled spaces or extra
-                    // fields is dropped.
-                    if (strs.Length == 3)
+                    // The first line is read and discarded, never listed.
+                    string str = st.ReadLine(); // empty
+                    while ((str = st.ReadLine()) != null)
                     {
-                        ListViewItem item = new ListViewItem(strs[0]);
-                        item.SubItems.Add(this.FormatEntryValue(strs));
-                        item.SubItems.Add(this.FormatEntryDifference(strs));
-                        item.Tag = strs;
+                        // Break line into substrings
+                        string[] strs = str.Split(' ');
+                        // Lines are split on single spaces, and only lines with exactly three fields
+                        // (name, value, difference) are listed. A line with doubled spaces or extra
+                        // fields is dropped.
+                        if (strs.Length == 3)
+                        {
+                            ListViewItem item = new ListViewItem(strs[0]);
+                            item.SubItems.Add(this.FormatEntryValue(strs));
+                            item.SubItems.Add(this.FormatEntryDifference(strs));
+                            item.Tag = strs;
 
-                        listViewResults.Items.Add(item);
+                            listViewResults.Items.Add(item);
+                        }
                     }
                 }
             }
