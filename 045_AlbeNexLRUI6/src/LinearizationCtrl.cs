@@ -444,7 +444,18 @@ namespace AlbeNex.LR.UI6
             EnableAllControls(true);
             EnableExecutingControls(false, false);
 
-            if (!UpdateConfig(true)) // validation check
+            bool valid;
+            try
+            {
+              valid = UpdateConfig(true);
+            }
+            catch (Exception ex)
+            {
+              MessageBox(string.Format(Resources.ErrorInitializingStepResponseGeneration, ex.Message), Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+              MError.Dismiss(ex);
+              valid = false;
+            }
+            if (!valid) // validation check
             {
               CurrentState = State.Stopped;
               return;
