@@ -423,8 +423,8 @@ namespace AlbeNex.LR.Controller
                     if (!_eventContinue.WaitOne(TimeSpan.FromSeconds(120), true) && _bKeepExecuting)
                         { EndMeasTbs((int)ClrError.TIMEOUT, null); return; }
 
-                    // OnMeasuredToolingBall may have stored an error code, or a low quality value
-                    // that is not negative.
+                    // OnMeasuredToolingBall may have stored an error code, or ended the run on a
+                    // low quality reading.
                     if (_nCurCmd < 0)
                     {
                         EndMeasTbs(_nCurCmd);
@@ -451,8 +451,11 @@ namespace AlbeNex.LR.Controller
             }
             finally
             {
-                _controller.OnPosition -= new EventHandler<ClrEventArgsTxn<ITxnClrPosition>>(OnPosition);
-                _controller.OnMeasuredToolingBall -= new EventHandler<ClrEventArgsTxn<ITxnClrMeasure>>(OnMeasuredToolingBall);
+                if (_controller != null)
+                {
+                    _controller.OnPosition -= new EventHandler<ClrEventArgsTxn<ITxnClrPosition>>(OnPosition);
+                    _controller.OnMeasuredToolingBall -= new EventHandler<ClrEventArgsTxn<ITxnClrMeasure>>(OnMeasuredToolingBall);
+                }
 
                 // This releases CancelExecution's wait on every exit path, including early
                 // returns.
@@ -535,7 +538,7 @@ namespace AlbeNex.LR.Controller
                 }
                 else if (e.Txn.Quality < 50)
                 {
-                    _nCurCmd = (int)e.Txn.Quality;
+                    EndMeasTbs((int)ClrError.NoTargetMeasured);
                 }
                 else
                 {
