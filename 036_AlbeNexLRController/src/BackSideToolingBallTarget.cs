@@ -291,9 +291,9 @@ namespace AlbeNex.LR.Controller
                     _nCurCmd = (int)e.Error.ErrorCode;
                 else if (e.Txn.Quality < 50.0)
                 {
-                    // When quality is under 50, the quality value becomes the result code and no
+                    // When quality is under 50, the run ends with NoTargetMeasured and no
                     // measurement is sent.
-                    _nCurCmd = (int)e.Txn.Quality;
+                    EndMeasTbs((int)ClrError.NoTargetMeasured, null);
                 }
                 else
                 {
