@@ -38,6 +38,7 @@ namespace AlbeNex.LR.Controller6.Actions
         private double _rRange2;
 
         private IClrController _controller = null;
+        private object ReplyGate { get { ClrController c = _controller as ClrController; return c != null ? c.ReplyGate : this; } }
 
         public EdgeAction()
         {
@@ -106,7 +107,8 @@ namespace AlbeNex.LR.Controller6.Actions
             // differs from _tid, so replies for other actions on the same controller pass through.
             controller.OnMeasuredEdge += new EventHandler<ClrEventArgsTxn<Comm.ITxnClrMeasure>>(controller_OnMeasuredEdge);
 
-            _tid = controller.MeasureEdge(_rRadius, _rRange1, _rAzimuth1, _rElevation1, _rRange2, _rAzimuth2, _rElevation2);
+            // The id is stored under the controller's reply gate, so a reply that beats it waits.
+            lock (ReplyGate) _tid = controller.MeasureEdge(_rRadius, _rRange1, _rAzimuth1, _rElevation1, _rRange2, _rAzimuth2, _rElevation2);
             // A negative id means no reply will come. Detach the handler and report the error with
             // an all-default point, so callers still get their one done event.
             if (_tid < 0)
