@@ -80,7 +80,7 @@ namespace AlbeNex.LR.Controller6.Actions
         /// <summary>
         /// The minimum spacing
         /// </summary>
-        private double _rMinSpacing = 2;
+        private double _rMinSpacing = 0.002;
 
         /// <summary>
         /// The maximum chord height
