@@ -257,13 +257,15 @@ namespace AlbeNex.LR.Controller5.Actions
                 {
                     _tid = _controller.ScanLine(line.ConvertTo(false) );
                     // Stop on the first rejected line; the group is still closed below, and its
-                    // result replaces _tid.
+                    // result replaces _tid unless the line's error code is held there.
                     if (_tid <= 0)
                         break;
                 }
                 // _tid becomes the group's transaction, which OnGroupDone matches; a negative
                 // value is handled just below.
-                _tid = _controller.EndGroup();
+                int endTid = _controller.EndGroup();
+                if (_tid >= 0)
+                    _tid = endTid;
             }
             // When StartGroup returns 0, _tid stays 0, and this branch also detaches the handlers
             // and ends the action.
