@@ -372,11 +372,12 @@ namespace AlbeNex.LR.Controller5.Actions
                 {
                     _tid = _controller.ScanLine(scanline.ConvertTo(false));
                     // Scanning stops at the first failed request; EndGroup is still called so the
-                    // group is closed.
+                    // group is closed, and a failed request's error code is kept.
                     if (_tid <= 0) break;
                 }
 
-                _tid = _controller.EndGroup();
+                int endTid = _controller.EndGroup();
+                if (_tid >= 0) _tid = endTid;
             }
 
             if (_tid < 0)
