@@ -146,15 +146,19 @@ namespace AlbeNex.LR.Controller5.Actions
             // schedule the scan lines.
             if (_tid > 0)
             {
-                // Each ScanLine call overwrites _tid. A negative result from an earlier line is
-                // not rechecked before EndGroup is called.
+                // Queuing stops at the first failed line, whose error code is kept; EndGroup is
+                // still called so the group is closed.
                 foreach (UserScanLine scanline in _scanLines)
                 {
                     _tid = _controller.ScanLine(scanline.ConvertTo(_metrology));
+                    if (_tid < 0)
+                        break;
                 }
                 // The group's done event is matched against this last id in
                 // controller_OnGroupDone.
-                _tid = _controller.EndGroup();
+                int endTid = _controller.EndGroup();
+                if (_tid >= 0)
+                    _tid = endTid;
             }
 
             // unhook and alert SPG of error
