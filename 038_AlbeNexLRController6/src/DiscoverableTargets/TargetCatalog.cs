@@ -126,14 +126,17 @@ namespace AlbeNex.LR.Controller6.DiscoverableTargets
                 foreach (Type t in types)
                 {
                     // Interfaces are matched by simple name only, so an ITargetDescriptor
-                    // interface from any namespace qualifies. A type that also cannot be created
-                    // (abstract, or no parameterless constructor) throws and fails the whole
-                    // assembly, while descriptors added before it stay in the list.
+                    // interface from any namespace qualifies; the cast below skips a type that
+                    // implements another one. Abstract types and interfaces are skipped; a type
+                    // without a parameterless constructor throws and fails the whole assembly,
+                    // while descriptors added before it stay in the list.
                     var target = t.FindInterfaces(Module.FilterTypeName, nameof(ITargetDescriptor));
 
-                    if (target != null && target.Length != 0)
+                    if (target != null && target.Length != 0 && !t.IsAbstract)
                     {
                         ITargetDescriptor td = (Activator.CreateInstance(t) as ITargetDescriptor);
+                        if (td == null)
+                            continue;
 
                         // Eliminate duplicates
                         bool foundDuplicate = false;
