@@ -135,6 +135,39 @@ namespace Sdk.Tests
         }
 
         [Fact]
+        public async Task Short_range_tooling_ball_with_a_failed_reading_ends_in_an_error()
+        {
+            LRController lr = _device.Connect();
+            try
+            {
+                // The target's parameter checks need a linearized scanner.
+                var linearized = new TaskCompletionSource<bool>();
+                lr.IController.OnLinearization += (s, e) => linearized.TrySetResult(e.Success);
+                Assert.True(lr.IController.Linearize() > 0);
+                Assert.True(await WithTimeout(linearized.Task));
+
+                var target = new AlbeNex.LR.Controller.ShortRangeToolingBallTarget();
+                var input = new AlbeNex.LR.Controller.DiscoverableTargets.InputGeometryPointGroup();
+                input.Points.Add(new AlbeNex.LR.MathLib.AzElRange(-0.2, 0.05, 3.0));
+                target.InputGeometry = input;
+                var finished = new TaskCompletionSource<AlbeNex.LR.Controller.DiscoverableTargets.TargetOutputGeometry>();
+                target.OnTargetFinished += (s, og) => finished.TrySetResult(og);
+
+                // HostSim reports a failed ball as a successful reply whose quality is the failure code.
+                using (new HostSim.Tests.HostSimSetting("NextToolingBallQuality", "3"))
+                {
+                    target.BeginExecute(lr.IController);
+                    var result = await WithTimeout(finished.Task);
+                    Assert.Equal(AlbeNex.LR.Core.ClrError.NoTargetMeasured, result.Error);
+                }
+            }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
+        }
+
+        [Fact]
         public void Target_catalog_lists_the_built_in_targets()
         {
             LRController lr = LRControllerFactory.Create(ScannerType.MV450);
