@@ -100,7 +100,7 @@ namespace AlbeNex.LR.GaugingEngine
             else if (MeasurementPlanResult != null)
                 MeasurementPlanResult.AppendLog(msg, severity);
             else
-                GaugingLogger.Log(msg);
+                GaugingLogger.Log("{0}", msg);
         }
         /// <summary>
         /// Signals abort and, while the task runs, blocks until it finishes; only useful if
