@@ -367,18 +367,7 @@ namespace AlbeNex.LR.UI6
 
             // This first pass only validates. It runs against the previously read config before
             // any lock is taken. A false return drops back to Stopped without writing anything.
-            bool valid;
-            try
-            {
-              valid = UpdateConfig(true);
-            }
-            catch (Exception ex)
-            {
-              MessageBox(string.Format(Resources.ErrorStartingLinearization, ex.Message), Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
-              MError.Dismiss(ex);
-              valid = false;
-            }
-            if (!valid) // validation check
+            if (!ValidateConfig(Resources.ErrorStartingLinearization)) // validation check
             {
               CurrentState = State.Stopped;
               return;
@@ -444,18 +433,7 @@ namespace AlbeNex.LR.UI6
             EnableAllControls(true);
             EnableExecutingControls(false, false);
 
-            bool valid;
-            try
-            {
-              valid = UpdateConfig(true);
-            }
-            catch (Exception ex)
-            {
-              MessageBox(string.Format(Resources.ErrorInitializingStepResponseGeneration, ex.Message), Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
-              MError.Dismiss(ex);
-              valid = false;
-            }
-            if (!valid) // validation check
+            if (!ValidateConfig(Resources.ErrorInitializingStepResponseGeneration)) // validation check
             {
               CurrentState = State.Stopped;
               return;
@@ -722,6 +700,21 @@ namespace AlbeNex.LR.UI6
         // Any state other than the start states, including Stopping itself, sends another stop
         // request.
         CurrentState = State.Stopping;
+      }
+    }
+
+    // The validation pass of UpdateConfig; a field that does not parse is reported with errorFormat.
+    bool ValidateConfig(string errorFormat)
+    {
+      try
+      {
+        return UpdateConfig(true);
+      }
+      catch (Exception ex)
+      {
+        MessageBox(string.Format(errorFormat, ex.Message), Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        MError.Dismiss(ex);
+        return false;
       }
     }
 
