@@ -40,20 +40,30 @@ namespace AlbeNex.LR.ToolkitUI6
             thread.Start();
         }
 
+        /// <summary>
+        /// Moves a worker event to the UI thread; false when the form has closed, where there is
+        /// nothing left to update.
+        /// </summary>
+        private bool BeginInvokeUnlessClosed(Delegate method, params object[] args)
+        {
+            try
+            {
+                this.BeginInvoke(method, args);
+                return true;
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
+            }
+        }
+
         private void OnProgress(object sender, HostConfigurationProgressArgs e)
         {
             // The worker raises events on its own thread. BeginInvoke moves the call to the UI
             // thread without blocking the worker.
             if (this.InvokeRequired == true)
             {
-                try
-                {
-                    this.BeginInvoke(new EventHandler<HostConfigurationProgressArgs>(OnProgress), sender, e);
-                }
-                catch (InvalidOperationException)
-                {
-                    // The form has closed; there is nothing left to update.
-                }
+                BeginInvokeUnlessClosed(new EventHandler<HostConfigurationProgressArgs>(OnProgress), sender, e);
                 return;
             }
 
@@ -82,14 +92,7 @@ namespace AlbeNex.LR.ToolkitUI6
         {
             if (this.InvokeRequired == true)
             {
-                try
-                {
-                    this.BeginInvoke(new EventHandler<HostConfigurationErrorArgs>(OnError), sender, e);
-                }
-                catch (InvalidOperationException)
-                {
-                    // The form has closed; there is nothing left to update.
-                }
+                BeginInvokeUnlessClosed(new EventHandler<HostConfigurationErrorArgs>(OnError), sender, e);
                 return;
             }
 
@@ -101,14 +104,7 @@ namespace AlbeNex.LR.ToolkitUI6
         {
             if (this.InvokeRequired == true)
             {
-                try
-                {
-                    this.BeginInvoke(new EventHandler<HostConfigurationProgressArgs>(OnComplete), sender, e);
-                }
-                catch (InvalidOperationException)
-                {
-                    // The form has closed; there is nothing left to update.
-                }
+                BeginInvokeUnlessClosed(new EventHandler<HostConfigurationProgressArgs>(OnComplete), sender, e);
                 return;
             }
 
@@ -138,15 +134,9 @@ namespace AlbeNex.LR.ToolkitUI6
         {
             if (this.InvokeRequired == true)
             {
-                try
-                {
-                    this.BeginInvoke(new EventHandler<HostConfigurationUIArgs>(OnUserInteraction), sender, e);
-                }
-                catch (InvalidOperationException)
-                {
-                    // The form has closed; the worker is released with no answer.
+                // Once the form has closed, the worker is released with no answer.
+                if (!BeginInvokeUnlessClosed(new EventHandler<HostConfigurationUIArgs>(OnUserInteraction), sender, e))
                     e.EventDone.Set();
-                }
                 return;
             }
 
