@@ -568,16 +568,7 @@ namespace AlbeNex.LR.Controller6.Actions
                 }
 
                 // fire event with all points
-                ActionData actDat;
-                if ((DataDelivery & DataOutputMethod.DoneEvent) != 0 || DataDelivery == DataOutputMethod.ProgressEvent)
-                {
-                    actDat = new ScanActionData(Label, _actionPointScanLineIndices, _actionPoints, e.Error.ErrorCode, e.Error.ErrorString);
-                }
-                else
-                {
-                    actDat = new ScanActionData(Label, new MList<int>(), new MList<AzElRangeQuality>(), e.Error.ErrorCode,
-                                                e.Error.ErrorString);
-                }
+                ActionData actDat = new ScanActionData(Label, _actionPointScanLineIndices, _actionPoints, e.Error.ErrorCode, e.Error.ErrorString);
                 FireEventDone(actDat);
                 _logger.OnActionDone();
             }
