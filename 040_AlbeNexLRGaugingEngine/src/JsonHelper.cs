@@ -227,7 +227,7 @@ namespace AlbeNex.LR.GaugingEngine
         {
             JToken jTok = JToken.Parse(s);
             if (jTok.Type == JTokenType.Object ? jTok["$type"] != null : typeof(T).IsAssignableFrom(typeof(List<object>)))
-                return (T)FromJson(s);
+                return (T)FromJToken(jTok, JsonSerializer.Create(this.Settings));
             return JsonConvert.DeserializeObject<T>(s, this.Settings);
         }
 
