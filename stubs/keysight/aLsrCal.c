@@ -9,7 +9,7 @@
  * $TMPDIR/albenex-calibration-rail.pos; the laser reading (doublePosition, in millimetres) is
  * the preset given at the last laser reset plus the carriage travel since then.
  *
- * Built on Linux by 018_AlbeNexLRKeysightClientCore (gcc -shared) as "aLsrCalx64.dll".
+ * Built on Linux by AlbeNex.LR.KeysightClient.Core (gcc -shared) as "aLsrCalx64.dll".
  */
 #include <stdint.h>
 #include <stdio.h>

@@ -1,7 +1,7 @@
 // Stand-in for the native hardware-key licensing library (Bellerio::Licensing, LicenseUtility.h)
 // that was linked into the AlbeNex mixed-mode assembly. No hardware key (dongle) and no key driver
 // exist here, so every check refuses: the key is reported as not attached. Nothing (no key, file,
-// setting or date) makes a check pass. Compiled into 032_AlbeNex.
+// setting or date) makes a check pass. Compiled into AlbeNex.
 using System;
 using System.Runtime.InteropServices;
 using AlbeNex.LR.Licensing;

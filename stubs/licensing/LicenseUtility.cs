@@ -1,6 +1,6 @@
 // Stand-in for LicenseUtility of the native hardware-key licensing library (LicenseUtility.h).
 // See LicenseTarget.cs in this folder: the licensing subsystem is not present, so its checksum
-// cannot be validated and every licence check refuses. Compiled into 032_AlbeNex.
+// cannot be validated and every licence check refuses. Compiled into AlbeNex.
 namespace AlbeNex.LR.Licensing
 {
 	internal static class LicenseUtility

@@ -1,7 +1,7 @@
 // Stand-in for the native licence check client of the hardware-key licensing library: it checks
 // its features on a timer and reports each result through the FireDelegate callback it was given.
 // The checks go to the stand-in LicenseTarget in this folder, which always refuses. Compiled into
-// 032_AlbeNex.
+// AlbeNex.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -1,6 +1,6 @@
 // Stand-in for the module-level functions of the native licensing library linked into the
 // AlbeNex mixed-mode assembly (shutdown and freeing of buffers it handed out). Compiled into
-// 032_AlbeNex.
+// AlbeNex.
 using System;
 using System.Runtime.InteropServices;
 
