@@ -17,7 +17,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
     /// </summary>
     private IContainer components = null;
 
-    #region OnCreatvalteVel, OnDrawItem and other similar methods.
+    #region OnCreateControl, OnDrawItem and other similar methods.
 
     private Color[] Colors
     {

@@ -1516,7 +1516,7 @@ namespace AlbeNex.LR.Comm11
                     request.Azimuth = (float)GetCurrentPresentedSnapshotRotation();
                     request.CropFactor = 1.0f;
                 }
-                var videoControlClient = VideoMonitorStream?.EnsurvalteVelClient();
+                var videoControlClient = VideoMonitorStream?.EnsureControlClient();
                 if (videoControlClient == null) 
                 {
                     return null;

@@ -56,7 +56,7 @@ namespace AlbeNex.LR.ToolkitUI11
                 new ToolPageInfo(typeof(B89PageViewModel), typeof(B89Page), true),
                 new ToolPageInfo(typeof(AutoMeasurePageViewModel),typeof (AutoMeasurePage),true),
                 new ToolPageInfo(typeof(ScanPathPageViewModel),typeof(ScanPathPage),true),
-                new ToolPageInfo(typeof(FirmwarvalteVelPageViewModel),typeof(FirmwarvalteVelPage),true),
+                new ToolPageInfo(typeof(FirmwareControlPageViewModel),typeof(FirmwareControlPage),true),
                 new ToolPageInfo(typeof(NetworkConfigPageViewModel),typeof(NetworkConfigPage),true),
                 new ToolPageInfo(typeof(FirmwareMaintenancePageViewModel),typeof(FirmwareMaintenancePage),true),
                 new ToolPageInfo(typeof(ConfigCheckerViewModel), typeof(ConfigCheckerPage), true),
@@ -161,7 +161,7 @@ namespace AlbeNex.LR.ToolkitUI11
                     Name = "Firmware Control",
                     SymbolCode = 0xE839,
                     SymbolName = "Control",
-                    ViewModelType = typeof(FirmwarvalteVelPageViewModel),
+                    ViewModelType = typeof(FirmwareControlPageViewModel),
                     Description = "Utility to control the status of the FW"
                 },
                 new ToolDefinition()

@@ -26,7 +26,7 @@ namespace AlbeNex.LR.ToolkitUI6
       this.UI = ui;
       InitMV330UI();
 
-      EnablvalteVels(false);
+      EnableControls(false);
 
       _controller.Session.Connection.OnDisconnect += Connection_OnDisconnect;
       _controller.OnConfiguration += Controller_OnConfiguration;
@@ -106,7 +106,7 @@ namespace AlbeNex.LR.ToolkitUI6
       this.txtNumSteps.Enabled = enable;
 
     }
-    private void EnablvalteVels(bool enable)
+    private void EnableControls(bool enable)
     {
       this.btnStart.Enabled = enable;
       this.buttonGenerate.Enabled = enable;
@@ -133,7 +133,7 @@ namespace AlbeNex.LR.ToolkitUI6
         }
         UpdateConfig(false);
       }
-      EnablvalteVels(this._wavecfg != null && this._lincfg != null);
+      EnableControls(this._wavecfg != null && this._lincfg != null);
     }
 
 

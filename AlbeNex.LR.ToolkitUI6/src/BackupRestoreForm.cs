@@ -104,10 +104,10 @@ namespace AlbeNex.LR.ToolkitUI6
             // Mouse handlers are attached once at load, so the tooltip text must already be in
             // each Tag.
             VisitControls(this, new ControlVisitorHandler(AttachMouseHandlers));
-            UpdatvalteVelStates();
+            UpdateControlStates();
         }
 
-        private void UpdatvalteVelStates()
+        private void UpdateControlStates()
         {
             VisitControls(this, new ControlVisitorHandler(SetControlEnabledState));
         }
@@ -185,7 +185,7 @@ namespace AlbeNex.LR.ToolkitUI6
             {
                 _fileUtility.LRAddress = lrAddress;
             }
-            UpdatvalteVelStates();
+            UpdateControlStates();
         }
 
         private void UpdateStatusText(string value)
@@ -278,7 +278,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 return;
             }
             _processing = true;
-            UpdatvalteVelStates();
+            UpdateControlStates();
             UpdateStatusText(Resources.GatheringInformation);
             Cursor = Cursors.AppStarting;
         }
@@ -368,8 +368,8 @@ namespace AlbeNex.LR.ToolkitUI6
                 UpdateStatusText(Resources.OperationFailedDetails);
             }
             _processing = false;
-            UpdatvalteVelStates();
-            // The bar is reset after UpdatvalteVelStates has disabled it.
+            UpdateControlStates();
+            // The bar is reset after UpdateControlStates has disabled it.
             progressBar.Value = 0;           
             // This is set when the user confirmed closing during a task.
             if (_closeOnComplete)

@@ -66,7 +66,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
             new(typeof(AutocollimatorPageViewModel), typeof(AutocollimatorPage), instantiated: true),
 
             new(typeof(AmpControlPageViewModel), typeof(AmpControlPage),false),  //non-nav pages
-            new(typeof(PowerCyclvalteVelPageViewModel), typeof(PowerCyclvalteVelPage), false),
+            new(typeof(PowerCycleControlPageViewModel), typeof(PowerCycleControlPage), false),
             new(typeof(HomePageViewModel), typeof(HomePage), false),
             new(typeof(ToolingBallStudyPageViewModel), typeof(ToolingBallStudyPage), false),
             new(typeof(TrihedralStudyPageViewModel), typeof(TrihedralStudyPage), false),
@@ -159,7 +159,7 @@ internal class ToolkitToolProvider : IToolkitToolProvider
                 Name = "Power Cycle Control",
                 SymbolCode = 0xE7E8,
                 SymbolName = "Power Cycle Control",
-                ViewModelType = typeof(PowerCyclvalteVelPageViewModel),
+                ViewModelType = typeof(PowerCycleControlPageViewModel),
                 Description = "Control power cycle tool.",
                 UserLevel = UserLevel.Production
             },

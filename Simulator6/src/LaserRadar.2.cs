@@ -163,7 +163,7 @@ namespace Simulator6
             // replaces the last local write.
             get
             {
-                _linearity = AlbeNex.LR.HostSimRemotvalteVel.HostSimControl.Instance.Linearity;
+                _linearity = AlbeNex.LR.HostSimRemoteControl.HostSimControl.Instance.Linearity;
                 return _linearity;
             }
             set
@@ -172,7 +172,7 @@ namespace Simulator6
                 if (_linearity != value)
                 {
                     _linearity = value;
-                    AlbeNex.LR.HostSimRemotvalteVel.HostSimControl.Instance.Linearity = _linearity;
+                    AlbeNex.LR.HostSimRemoteControl.HostSimControl.Instance.Linearity = _linearity;
                 }
             }
         }
@@ -827,9 +827,9 @@ namespace Simulator6
         private double[] QueryIMU()
         {
             var grav = new AlbeNex.LR.MathLib.AsiVector3D(
-                                    AlbeNex.LR.HostSimRemotvalteVel.HostSimRegistry.GetRegValueDouble("AccelerometerX", 0, false),
-                                    AlbeNex.LR.HostSimRemotvalteVel.HostSimRegistry.GetRegValueDouble("AccelerometerY", 0, false),
-                                    AlbeNex.LR.HostSimRemotvalteVel.HostSimRegistry.GetRegValueDouble("AccelerometerZ", -1, false));
+                                    AlbeNex.LR.HostSimRemoteControl.HostSimRegistry.GetRegValueDouble("AccelerometerX", 0, false),
+                                    AlbeNex.LR.HostSimRemoteControl.HostSimRegistry.GetRegValueDouble("AccelerometerY", 0, false),
+                                    AlbeNex.LR.HostSimRemoteControl.HostSimRegistry.GetRegValueDouble("AccelerometerZ", -1, false));
             // A near-zero reading, such as an unset registry, is replaced by straight down so that
             // UnitizeThis never sees a zero vector.
             if (grav.Length() < 1e-6)
@@ -1741,7 +1741,7 @@ namespace Simulator6
             {
                 // Outside the forced-failure modes, a quality queued through the remote control
                 // wins unless it is NaN.
-                var next = AlbeNex.LR.HostSimRemotvalteVel.HostSimControl.Instance.NextMeasurement;
+                var next = AlbeNex.LR.HostSimRemoteControl.HostSimControl.Instance.NextMeasurement;
                 var nextQuality = next.ToolingBallQuality;
                 if (!double.IsNaN(nextQuality)) quality = nextQuality;
             }

@@ -37,14 +37,14 @@ public class LrAgentTests
     {
         public List<Controller> Created { get; } = [];
 
-        public Controller CreatvalteVeller()
+        public Controller CreateController()
         {
             var controller = new Controller();
             Created.Add(controller);
             return controller;
         }
 
-        public void ReleasvalteVeller(Controller controller) { }
+        public void ReleaseController(Controller controller) { }
     }
 
     /// <summary>A connect stream with no UI: no window manager, no notifications, an empty target catalog.</summary>

@@ -231,7 +231,7 @@ internal partial class VideoMonitorStream : IDisposable
     /// Creates the channel lazily from current settings if none exists, under the lifecycle lock so
     /// it cannot race a Start or Dispose.
     /// </summary>
-    internal ProtoVideoControl.VideoControlClient EnsurvalteVelClient()
+    internal ProtoVideoControl.VideoControlClient EnsureControlClient()
     {
         using var lck = _lockLifecycle.EnterScope();
         if (ControlChannel == null)

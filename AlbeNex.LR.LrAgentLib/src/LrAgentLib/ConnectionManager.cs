@@ -174,8 +174,8 @@ internal class ConnectionManager : IConnectionManager, IConnectionResolver
             ?? throw ExceptionHelper.Log(new Exception("Improper initialization"));
         // The dialog connects this controller itself. It stays registered with the monitor only
         // while the dialog or the connection owns it.
-        var candidatvalteVeller = new Controller();
-        controllerMonitor.AddControllerInstance(candidatvalteVeller);
+        var candidateController = new Controller();
+        controllerMonitor.AddControllerInstance(candidateController);
 
         try
         {
@@ -188,16 +188,16 @@ internal class ConnectionManager : IConnectionManager, IConnectionResolver
                 CenterOnHwnd = clientHwnd
             };
             var success = await windowManager.ShowModalPageAsync<ConnectPage, bool>(
-                Lib.AppMainWindow, "Connect", options, candidatvalteVeller);
+                Lib.AppMainWindow, "Connect", options, candidateController);
             // A cancelled dialog or an unconnected controller yields handle 0, meaning no
             // connection.
-            if (!success || !candidatvalteVeller.IsConnected)
+            if (!success || !candidateController.IsConnected)
             {
-                DisposeDialogController(controllerMonitor, candidatvalteVeller);
+                DisposeDialogController(controllerMonitor, candidateController);
                 return 0;
             }
 
-            var connection = new LrConnection(candidatvalteVeller, client, desiredType)
+            var connection = new LrConnection(candidateController, client, desiredType)
             {
                 UserInteractionMode = DefaultUserInteractionMode
             };
@@ -245,7 +245,7 @@ internal class ConnectionManager : IConnectionManager, IConnectionResolver
         {
             // After a failed publish the controller may already be disposed through the
             // connection. It is removed from the monitor and disposed again here.
-            DisposeDialogController(controllerMonitor, candidatvalteVeller);
+            DisposeDialogController(controllerMonitor, candidateController);
             throw;
         }
     }
@@ -267,7 +267,7 @@ internal class ConnectionManager : IConnectionManager, IConnectionResolver
     public void SetKeyboardTarget(ulong? lrHandle)
     {
         var controller = lrHandle is { } handle ? _registry.TryGet(handle)?.Controller : null;
-        _invokeOnUiThread(() => _keyboardHook?.SetActivvalteVeller(controller));
+        _invokeOnUiThread(() => _keyboardHook?.SetActiveController(controller));
     }
 
     /// <summary>
@@ -402,7 +402,7 @@ internal class ConnectionManager : IConnectionManager, IConnectionResolver
         // The hook is created once and reused across activation cycles. The activation source,
         // however, is recreated each time.
         _keyboardHook ??= _keyboardHookFactory();
-        _keyboardHook.SetActivvalteVeller(null);
+        _keyboardHook.SetActiveController(null);
         _keyboardHook.HookMask = KeyboardHookFlags.MASK_HOOK;
         _keyboardHook.Enabled = true;
         _keyboardHook.Enable();
@@ -448,7 +448,7 @@ internal class ConnectionManager : IConnectionManager, IConnectionResolver
 
     private static void DisposeDialogController(IControllerMonitorService controllerMonitor, Controller controller)
     {
-        controllerMonitor.RemovvalteVellerInstance(controller);
+        controllerMonitor.RemoveControllerInstance(controller);
         controller.Dispose();
     }
 }

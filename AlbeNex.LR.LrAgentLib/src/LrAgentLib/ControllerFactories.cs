@@ -18,7 +18,7 @@ internal sealed class MonitorControllerFactory : IControllerFactory
     private readonly IControllerMonitorService _controllerMonitor =
         Lib.Services.GetRequiredService<IControllerMonitorService>();
 
-    public Controller CreatvalteVeller()
+    public Controller CreateController()
     {
         var controller = new Controller();
         _controllerMonitor.AddControllerInstance(controller);
@@ -28,9 +28,9 @@ internal sealed class MonitorControllerFactory : IControllerFactory
     /// <summary>
     /// Only unregisters the controller. Disposal is left to the owner that received it.
     /// </summary>
-    public void ReleasvalteVeller(Controller controller)
+    public void ReleaseController(Controller controller)
     {
-        _controllerMonitor.RemovvalteVellerInstance(controller);
+        _controllerMonitor.RemoveControllerInstance(controller);
     }
 }
 
@@ -53,7 +53,7 @@ internal sealed class LrConnectionFactory : ILrConnectionFactory
             address,
             client,
             connectionType,
-            _controllerFactory.CreatvalteVeller(),
-            _controllerFactory.ReleasvalteVeller);
+            _controllerFactory.CreateController(),
+            _controllerFactory.ReleaseController);
     }
 }

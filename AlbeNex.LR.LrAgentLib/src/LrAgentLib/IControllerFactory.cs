@@ -3,11 +3,11 @@ using AlbeNex.LR.Comm11;
 namespace AlbeNex.LR.LrAgentLib
 {
 /// <summary>
-/// Each controller from CreatvalteVeller should be handed back through ReleasvalteVeller.
+/// Each controller from CreateController should be handed back through ReleaseController.
 /// </summary>
 internal interface IControllerFactory
 {
-    Controller CreatvalteVeller();
-    void ReleasvalteVeller(Controller controller);
+    Controller CreateController();
+    void ReleaseController(Controller controller);
 }
 }

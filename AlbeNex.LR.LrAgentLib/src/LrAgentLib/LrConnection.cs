@@ -106,7 +106,7 @@ namespace AlbeNex.LR.LrAgentLib
         // connection establishment, controller instantiation, and disposal patterns.
         //===========================================================================================================
 
-        private readonly Action<Controller> _releasvalteVeller;
+        private readonly Action<Controller> _releaseController;
         private readonly IControllerLifecycle _controllerLifecycle;
         private readonly IConnectionUiHost _uiHost;
         private int _disposed;
@@ -134,8 +134,8 @@ namespace AlbeNex.LR.LrAgentLib
                 address,
                 client,
                 connectionType,
-                controllerFactory.CreatvalteVeller(),
-                controllerFactory.ReleasvalteVeller)
+                controllerFactory.CreateController(),
+                controllerFactory.ReleaseController)
         {
         }
 
@@ -149,7 +149,7 @@ namespace AlbeNex.LR.LrAgentLib
                 client,
                 connectionType,
                 controller,
-                releasvalteVeller: null)
+                releaseController: null)
         {
         }
 
@@ -167,7 +167,7 @@ namespace AlbeNex.LR.LrAgentLib
                 client,
                 connectionType,
                 new Controller(),
-                releasvalteVeller: null,
+                releaseController: null,
                 lrHandle)
         {
         }
@@ -180,13 +180,13 @@ namespace AlbeNex.LR.LrAgentLib
             string client,
             LrConnectionType connectionType,
             Controller controller,
-            Action<Controller> releasvalteVeller)
+            Action<Controller> releaseController)
             : this(
                 address,
                 client,
                 connectionType,
                 controller,
-                releasvalteVeller,
+                releaseController,
                 lrHandle: (ulong)DateTime.Now.ToBinary())
         {
         }
@@ -196,7 +196,7 @@ namespace AlbeNex.LR.LrAgentLib
             string client,
             LrConnectionType connectionType,
             Controller controller,
-            Action<Controller> releasvalteVeller,
+            Action<Controller> releaseController,
             IControllerLifecycle controllerLifecycle,
             IConnectionUiHost? uiHost = null)
             : this(
@@ -204,7 +204,7 @@ namespace AlbeNex.LR.LrAgentLib
                 client,
                 connectionType,
                 controller,
-                releasvalteVeller,
+                releaseController,
                 lrHandle: (ulong)DateTime.Now.ToBinary(),
                 controllerLifecycle: controllerLifecycle,
                 uiHost: uiHost)
@@ -213,7 +213,7 @@ namespace AlbeNex.LR.LrAgentLib
 
         /// <summary>
         /// All other constructors funnel here; it subscribes to controller state changes so Dispose
-        /// must unsubscribe through the same lifecycle object. A null releasvalteVeller means the
+        /// must unsubscribe through the same lifecycle object. A null releaseController means the
         /// controller is never released on Dispose, only disconnected and disposed through the
         /// lifecycle.
         /// </summary>
@@ -222,7 +222,7 @@ namespace AlbeNex.LR.LrAgentLib
             string client,
             LrConnectionType connectionType,
             Controller controller,
-            Action<Controller> releasvalteVeller,
+            Action<Controller> releaseController,
             ulong lrHandle,
             IControllerLifecycle? controllerLifecycle = null,
             IConnectionUiHost? uiHost = null)
@@ -232,7 +232,7 @@ namespace AlbeNex.LR.LrAgentLib
             ConnectionType = connectionType;
             LrHandle = lrHandle;
             Controller = controller ?? throw new ArgumentNullException(nameof(controller));
-            _releasvalteVeller = releasvalteVeller;
+            _releaseController = releaseController;
             _controllerLifecycle = controllerLifecycle ?? ControllerLifecycle.Instance;
             _uiHost = uiHost ?? ConnectionUiHost.Instance;
 
@@ -278,7 +278,7 @@ namespace AlbeNex.LR.LrAgentLib
             var uiControllerMonitor = Lib.Services.GetRequiredService<IControllerMonitorService>();
             // Releasing the controller on Dispose removes it from the UI monitor service that
             // tracked it.
-            _releasvalteVeller = uiControllerMonitor.RemovvalteVellerInstance;
+            _releaseController = uiControllerMonitor.RemoveControllerInstance;
             // Only claims focus when nothing else is focused, so an existing focused controller is
             // not stolen.
             if (uiControllerMonitor.FocusedController == null)
@@ -407,7 +407,7 @@ namespace AlbeNex.LR.LrAgentLib
                 {
                     // The nested finally guarantees the lifecycle disposes the controller even if
                     // the release callback throws.
-                    _releasvalteVeller?.Invoke(Controller);
+                    _releaseController?.Invoke(Controller);
                 }
                 finally
                 {

@@ -31,7 +31,7 @@ internal class ToolsViewModel : ObservableRecipient, INavigationAware
     [
         typeof(DriveFilePageViewModel),
         typeof(AngleCalPageViewModel),
-        typeof(FirmwarvalteVelPageViewModel),
+        typeof(FirmwareControlPageViewModel),
         typeof(NetworkConfigPageViewModel),
         typeof(FirmwareMaintenancePageViewModel),
         typeof(ToolkitUIInternal11.ViewModels.HomePageViewModel),
@@ -44,7 +44,7 @@ internal class ToolsViewModel : ObservableRecipient, INavigationAware
         typeof(ToolkitUIInternal11.RangeCalibration.ViewModels.RangeCalibrationPageViewModel),
         typeof(ToolkitUIInternal11.ScannerTester.ViewModels.ScannerTesterPageViewModel),
         typeof(ToolkitUIInternal11.ScannerTester.ViewModels.AutocollimatorPageViewModel),
-        typeof(ToolkitUIInternal11.ViewModels.PowerCyclvalteVelPageViewModel),
+        typeof(ToolkitUIInternal11.ViewModels.PowerCycleControlPageViewModel),
         typeof(ToolkitUIInternal11.ViewModels.SpectrumCalibratePageViewModel),
         typeof(ToolkitUIInternal11.ViewModels.TmvAnalysisPageViewModel),
         typeof(ToolkitUIInternal11.ViewModels.RobotTestReportPageViewModel),

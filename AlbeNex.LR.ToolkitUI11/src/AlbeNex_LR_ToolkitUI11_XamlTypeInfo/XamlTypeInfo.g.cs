@@ -373,9 +373,9 @@ namespace AlbeNex.LR.ToolkitUI11.AlbeNex_LR_ToolkitUI11_XamlTypeInfo
         {
             return new global::AlbeNex.LR.ToolkitUI11.Pages.ConfigCheckerPage();
         }
-        private object Activate_165_FirmwarvalteVelPage()
+        private object Activate_165_FirmwareControlPage()
         {
-            return new global::AlbeNex.LR.ToolkitUI11.Pages.FirmwarvalteVelPage();
+            return new global::AlbeNex.LR.ToolkitUI11.Pages.FirmwareControlPage();
         }
         private object Activate_166_FirmwareMaintenancePage()
         {

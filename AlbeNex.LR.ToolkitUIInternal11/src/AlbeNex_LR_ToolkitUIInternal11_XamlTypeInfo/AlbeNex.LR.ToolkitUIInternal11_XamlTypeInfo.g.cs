@@ -197,7 +197,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.AlbeNex_LR_ToolkitUIInternal11_XamlType
             _typeNameTable[26] = "AlbeNex.LR.UI11.Controls.DoubleValidatingTextBox";
             _typeNameTable[27] = "AlbeNex.LR.Common11.Settings.Config.UnitType";
             _typeNameTable[28] = "Double";
-            _typeNameTable[29] = "AlbeNex.LR.ToolkitUIInternal11.Pages.PowerCyclvalteVelPage";
+            _typeNameTable[29] = "AlbeNex.LR.ToolkitUIInternal11.Pages.PowerCycleControlPage";
             _typeNameTable[30] = "AlbeNex.LR.UI11.Controls.EnvironmentTextBlock";
             _typeNameTable[31] = "AlbeNex.LR.UI11.Controls.NmInfoBarControl";
             _typeNameTable[32] = "AlbeNex.LR.ToolkitUIInternal11.Pages.RobotTestReportPage";
@@ -217,7 +217,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.AlbeNex_LR_ToolkitUIInternal11_XamlType
             _typeNameTable[46] = "ScottPlot.Plot";
             _typeNameTable[47] = "AlbeNex.LR.ToolkitUIInternal11.Pages.SpectrumCalibratePage";
             _typeNameTable[48] = "AlbeNex.LR.ToolkitUIInternal11.Pages.TmvAnalysisPage";
-            _typeNameTable[49] = "AlbeNex.LR.UI11.Controls.StatTablvalteVel";
+            _typeNameTable[49] = "AlbeNex.LR.UI11.Controls.StatTableControl";
             _typeNameTable[50] = "Microsoft.UI.Xaml.Visibility";
             _typeNameTable[51] = "Microsoft.UI.Xaml.Controls.ProgressBar";
             _typeNameTable[52] = "Microsoft.UI.Xaml.Controls.Primitives.RangeBase";
@@ -305,7 +305,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.AlbeNex_LR_ToolkitUIInternal11_XamlType
             _typeTable[26] = typeof(global::AlbeNex.LR.UI11.Controls.DoubleValidatingTextBox);
             _typeTable[27] = typeof(global::AlbeNex.LR.Common11.Settings.Config.UnitType);
             _typeTable[28] = typeof(global::System.Double);
-            _typeTable[29] = typeof(global::AlbeNex.LR.ToolkitUIInternal11.Pages.PowerCyclvalteVelPage);
+            _typeTable[29] = typeof(global::AlbeNex.LR.ToolkitUIInternal11.Pages.PowerCycleControlPage);
             _typeTable[30] = typeof(global::AlbeNex.LR.UI11.Controls.EnvironmentTextBlock);
             _typeTable[31] = typeof(global::AlbeNex.LR.UI11.Controls.NmInfoBarControl);
             _typeTable[32] = typeof(global::AlbeNex.LR.ToolkitUIInternal11.Pages.RobotTestReportPage);
@@ -325,7 +325,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.AlbeNex_LR_ToolkitUIInternal11_XamlType
             _typeTable[46] = typeof(global::ScottPlot.Plot);
             _typeTable[47] = typeof(global::AlbeNex.LR.ToolkitUIInternal11.Pages.SpectrumCalibratePage);
             _typeTable[48] = typeof(global::AlbeNex.LR.ToolkitUIInternal11.Pages.TmvAnalysisPage);
-            _typeTable[49] = typeof(global::AlbeNex.LR.UI11.Controls.StatTablvalteVel);
+            _typeTable[49] = typeof(global::AlbeNex.LR.UI11.Controls.StatTableControl);
             _typeTable[50] = typeof(global::Microsoft.UI.Xaml.Visibility);
             _typeTable[51] = typeof(global::Microsoft.UI.Xaml.Controls.ProgressBar);
             _typeTable[52] = typeof(global::Microsoft.UI.Xaml.Controls.Primitives.RangeBase);
@@ -427,7 +427,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.AlbeNex_LR_ToolkitUIInternal11_XamlType
         private object Activate_22_InverseBooleanConverter() { return new global::AlbeNex.LR.UI11.Converters.InverseBooleanConverter(); }
         private object Activate_23_IntValidatingTextBox() { return new global::AlbeNex.LR.UI11.Controls.IntValidatingTextBox(); }
         private object Activate_26_DoubleValidatingTextBox() { return new global::AlbeNex.LR.UI11.Controls.DoubleValidatingTextBox(); }
-        private object Activate_29_PowerCyclvalteVelPage() { return new global::AlbeNex.LR.ToolkitUIInternal11.Pages.PowerCyclvalteVelPage(); }
+        private object Activate_29_PowerCycleControlPage() { return new global::AlbeNex.LR.ToolkitUIInternal11.Pages.PowerCycleControlPage(); }
         private object Activate_30_EnvironmentTextBlock() { return new global::AlbeNex.LR.UI11.Controls.EnvironmentTextBlock(); }
         private object Activate_31_NmInfoBarControl() { return new global::AlbeNex.LR.UI11.Controls.NmInfoBarControl(); }
         private object Activate_32_RobotTestReportPage() { return new global::AlbeNex.LR.ToolkitUIInternal11.Pages.RobotTestReportPage(); }
@@ -438,7 +438,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.AlbeNex_LR_ToolkitUIInternal11_XamlType
         private object Activate_46_Plot() { return new global::ScottPlot.Plot(); }
         private object Activate_47_SpectrumCalibratePage() { return new global::AlbeNex.LR.ToolkitUIInternal11.Pages.SpectrumCalibratePage(); }
         private object Activate_48_TmvAnalysisPage() { return new global::AlbeNex.LR.ToolkitUIInternal11.Pages.TmvAnalysisPage(); }
-        private object Activate_49_StatTablvalteVel() { return new global::AlbeNex.LR.UI11.Controls.StatTablvalteVel(); }
+        private object Activate_49_StatTableControl() { return new global::AlbeNex.LR.UI11.Controls.StatTableControl(); }
         private object Activate_51_ProgressBar() { return new global::Microsoft.UI.Xaml.Controls.ProgressBar(); }
         private object Activate_54_NumberBox() { return new global::Microsoft.UI.Xaml.Controls.NumberBox(); }
         private object Activate_60_ToolingBallStudyPage() { return new global::AlbeNex.LR.ToolkitUIInternal11.Pages.ToolingBallStudyPage(); }

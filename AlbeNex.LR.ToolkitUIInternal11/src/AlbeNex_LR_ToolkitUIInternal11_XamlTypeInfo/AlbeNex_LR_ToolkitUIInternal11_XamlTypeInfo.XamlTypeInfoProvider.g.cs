@@ -243,10 +243,10 @@ namespace AlbeNex.LR.ToolkitUIInternal11.AlbeNex_LR_ToolkitUIInternal11_XamlType
                 case 28:
                     xamlType = new XamlSystemBaseType(typeName, userType);
                     break;
-                case 29: // AlbeNex.LR.ToolkitUIInternal11.PowerCyclvalteVelPage
+                case 29: // AlbeNex.LR.ToolkitUIInternal11.PowerCycleControlPage
                     xamlUserType = new XamlUserType(this, typeName, userType, GetXamlTypeByName("Microsoft.UI.Xaml.Controls.Page"));
-                    xamlUserType.Activator = Activate_29_PowerCyclvalteVelPage;
-                    xamlUserType.StaticInitializer = StaticInitializer_29_PowerCyclvalteVelPage;
+                    xamlUserType.Activator = Activate_29_PowerCycleControlPage;
+                    xamlUserType.StaticInitializer = StaticInitializer_29_PowerCycleControlPage;
                     xamlUserType.SetIsLocalType();
                     xamlType = xamlUserType;
                     break;
@@ -435,10 +435,10 @@ namespace AlbeNex.LR.ToolkitUIInternal11.AlbeNex_LR_ToolkitUIInternal11_XamlType
                     xamlUserType.SetIsLocalType();
                     xamlType = xamlUserType;
                     break;
-                case 49: // AlbeNex.LR.ToolkitUIInternal11.Examples.StatTablvalteVel
+                case 49: // AlbeNex.LR.ToolkitUIInternal11.Examples.StatTableControl
                     xamlUserType = new XamlUserType(this, typeName, userType, GetXamlTypeByName("Microsoft.UI.Xaml.Controls.UserControl"));
-                    xamlUserType.Activator = Activate_49_StatTablvalteVel;
-                    xamlUserType.StaticInitializer = StaticInitializer_49_StatTablvalteVel;
+                    xamlUserType.Activator = Activate_49_StatTableControl;
+                    xamlUserType.StaticInitializer = StaticInitializer_49_StatTableControl;
                     xamlUserType.AddMemberName("CopyVisibility");
                     xamlUserType.AddMemberName("ClearVisibility");
                     xamlType = xamlUserType;

@@ -747,19 +747,19 @@ namespace AlbeNex.LR.ToolkitUIInternal11.AlbeNex_LR_ToolkitUIInternal11_XamlType
                 xamlMember.Getter = get_104_ChartControl_Plot;
                 xamlMember.SetIsReadOnly();
  				break;
-            case "AlbeNex.LR.UI11.Controls.StatTablvalteVel.CopyVisibility":
-                userType = (XamlUserType)GetXamlTypeByName("AlbeNex.LR.UI11.Controls.StatTablvalteVel");
+            case "AlbeNex.LR.UI11.Controls.StatTableControl.CopyVisibility":
+                userType = (XamlUserType)GetXamlTypeByName("AlbeNex.LR.UI11.Controls.StatTableControl");
                 xamlMember = new XamlMember(this, "CopyVisibility", "Microsoft.UI.Xaml.Visibility");
                 xamlMember.SetIsDependencyProperty();
-                xamlMember.Getter = get_105_StatTablvalteVel_CopyVisibility;
-                xamlMember.Setter = set_105_StatTablvalteVel_CopyVisibility;
+                xamlMember.Getter = get_105_StatTableControl_CopyVisibility;
+                xamlMember.Setter = set_105_StatTableControl_CopyVisibility;
  				break;
-            case "AlbeNex.LR.UI11.Controls.StatTablvalteVel.ClearVisibility":
-                userType = (XamlUserType)GetXamlTypeByName("AlbeNex.LR.UI11.Controls.StatTablvalteVel");
+            case "AlbeNex.LR.UI11.Controls.StatTableControl.ClearVisibility":
+                userType = (XamlUserType)GetXamlTypeByName("AlbeNex.LR.UI11.Controls.StatTableControl");
                 xamlMember = new XamlMember(this, "ClearVisibility", "Microsoft.UI.Xaml.Visibility");
                 xamlMember.SetIsDependencyProperty();
-                xamlMember.Getter = get_106_StatTablvalteVel_ClearVisibility;
-                xamlMember.Setter = set_106_StatTablvalteVel_ClearVisibility;
+                xamlMember.Getter = get_106_StatTableControl_ClearVisibility;
+                xamlMember.Setter = set_106_StatTableControl_ClearVisibility;
  				break;
             case "Microsoft.UI.Xaml.Controls.ProgressBar.IsIndeterminate":
                 userType = (XamlUserType)GetXamlTypeByName("Microsoft.UI.Xaml.Controls.ProgressBar");

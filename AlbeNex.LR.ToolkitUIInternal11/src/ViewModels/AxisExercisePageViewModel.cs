@@ -23,7 +23,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ViewModels;
 internal partial class AxisExercisePageViewModel : ControllerViewModel, INavigationAware
 {
     private readonly IUiService _uiService;
-    public StatusMessagvalteVelViewModel StatusMessagvalteVel { get; } = new();
+    public StatusMessageControlViewModel StatusMessageControl { get; } = new();
 
     [ObservableProperty]
     public partial string Status { get; set; }
@@ -343,7 +343,7 @@ internal partial class AxisExercisePageViewModel : ControllerViewModel, INavigat
         void log(string m, bool ui, bool uiLog, LogLevel level)
         {
             if (ui) Status = msg;
-            if (uiLog) StatusMessagvalteVel.Messages.Add(new StatusMessage(m, "AxisExercise", level));
+            if (uiLog) StatusMessageControl.Messages.Add(new StatusMessage(m, "AxisExercise", level));
         }
         if (DispatcherQueue.HasThreadAccess)
         {

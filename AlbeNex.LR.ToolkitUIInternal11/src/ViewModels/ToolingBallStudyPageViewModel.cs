@@ -17,8 +17,8 @@ using AlbeNex.LR.Comm11;
 namespace AlbeNex.LR.ToolkitUIInternal11.ViewModels; 
 
 internal partial class ToolingBallStudyPageViewModel : ControllerViewModel, INavigationAware {
-    public StatusMessagvalteVelViewModel StatusMessagvalteVel { get; }
-    public StatTablvalteVelViewModel StatTablvalteVel { get; }
+    public StatusMessageControlViewModel StatusMessageControl { get; }
+    public StatTableControlViewModel StatTableControl { get; }
 
     [ObservableProperty]
     private int matteTbDiameterIndex;  // 0 == 1/2", 1 == 1"
@@ -41,8 +41,8 @@ internal partial class ToolingBallStudyPageViewModel : ControllerViewModel, INav
     #region Constructor and methods called by base Page class
 
     public ToolingBallStudyPageViewModel() {
-        StatusMessagvalteVel = new StatusMessagvalteVelViewModel();
-        StatTablvalteVel = new StatTablvalteVelViewModel(new Dictionary<string, UnitType>() {
+        StatusMessageControl = new StatusMessageControlViewModel();
+        StatTableControl = new StatTableControlViewModel(new Dictionary<string, UnitType>() {
             { "Azimuth", UnitType.Angular },
             { "Elevation", UnitType.Angular },
             { "Range", UnitType.Linear },
@@ -239,7 +239,7 @@ internal partial class ToolingBallStudyPageViewModel : ControllerViewModel, INav
     #region Support methods (Common code in our ViewModels -- Needs to be refactored)
 
     public void AddStatusMessage(string message, LogLevel level = LogLevel.Info) {
-        StatusMessagvalteVel.Add(new StatusMessage(message, "Matte Tb", level));
+        StatusMessageControl.Add(new StatusMessage(message, "Matte Tb", level));
     }
 
     private void UpdateStats(AzElRangeQuality aerq) {
@@ -250,12 +250,12 @@ internal partial class ToolingBallStudyPageViewModel : ControllerViewModel, INav
             { "Quality", aerq.Quality },
         };
         
-        StatTablvalteVel.UpdateStat(changes);
+        StatTableControl.UpdateStat(changes);
     }
 
     private void ClearStats() {
-        StatusMessagvalteVel.Clear();
-        StatTablvalteVel.Clear();
+        StatusMessageControl.Clear();
+        StatTableControl.Clear();
     }
     #endregion
 }

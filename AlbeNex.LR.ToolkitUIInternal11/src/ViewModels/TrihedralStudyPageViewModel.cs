@@ -21,14 +21,14 @@ using AlbeNex.LR.UI11.Geom;
 [WinRT.GeneratedBindableCustomProperty]
 internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavigationAware
 {
-    public StatusMessagvalteVelViewModel StatusMessagvalteVel { get; } = new StatusMessagvalteVelViewModel();
+    public StatusMessageControlViewModel StatusMessageControl { get; } = new StatusMessageControlViewModel();
 
     [ObservableProperty] private double trihedralRadius = 0.04;
     [ObservableProperty] private double trihedralPointSpacing = 0.00005; // 5e-5;
     [ObservableProperty] private int trihedralRepeatCount = 10;
     [ObservableProperty] private string summaryString = string.Empty;
 
-    public StatTablvalteVelViewModel StatTablvalteVel { get; } = new StatTablvalteVelViewModel(new Dictionary<string, UnitType>
+    public StatTableControlViewModel StatTableControl { get; } = new StatTableControlViewModel(new Dictionary<string, UnitType>
     {
         { "Tx", UnitType.Linear },
         { "Ty", UnitType.Linear },
@@ -285,7 +285,7 @@ internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavig
     /// <param name="level"></param>
     public void AddStatusMessage(string message, LogLevel level = LogLevel.Information)
     {
-        StatusMessagvalteVel.Add(new StatusMessage(message, "Trihedral", level));
+        StatusMessageControl.Add(new StatusMessage(message, "Trihedral", level));
     }
     #endregion
 
@@ -293,7 +293,7 @@ internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavig
 
     private void UpdateStats(Transform3D transform, double quality)
     {
-        StatTablvalteVel.UpdateStat(new Dictionary<string, double>
+        StatTableControl.UpdateStat(new Dictionary<string, double>
         {
             { "Tx", transform.Tx },
             { "Ty", transform.Ty },
@@ -307,7 +307,7 @@ internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavig
 
     private void ClearStats()
     {
-        StatTablvalteVel.Clear();
+        StatTableControl.Clear();
     }
     #endregion
 }

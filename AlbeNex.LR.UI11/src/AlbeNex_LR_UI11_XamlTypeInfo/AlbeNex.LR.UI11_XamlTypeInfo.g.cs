@@ -94,7 +94,7 @@ namespace AlbeNex.LR.UI11.AlbeNex_LR_UI11_XamlTypeInfo
         private object Activate_124_ObservableCollection() { return new global::System.Collections.ObjectModel.ObservableCollection<global::Microsoft.UI.Xaml.Style>(); }
         private object Activate_125_Collection() { return new global::System.Collections.ObjectModel.Collection<global::Microsoft.UI.Xaml.Style>(); }
         private object Activate_127_DataGridTemplateColumn() { return new global::CommunityToolkit.WinUI.UI.Controls.DataGridTemplateColumn(); }
-        private object Activate_128_StatTablvalteVel() { return new global::AlbeNex.LR.UI11.Controls.StatTablvalteVel(); }
+        private object Activate_128_StatTableControl() { return new global::AlbeNex.LR.UI11.Controls.StatTableControl(); }
         private object Activate_129_InfoBarSeverityToBrushConverter() { return new global::AlbeNex.LR.UI11.Converters.InfoBarSeverityToBrushConverter(); }
         private object Activate_130_StatusBarControl() { return new global::AlbeNex.LR.UI11.Controls.StatusBarControl(); }
         private object Activate_131_ObservableCollection() { return new global::System.Collections.ObjectModel.ObservableCollection<global::AlbeNex.LR.UI11.Contracts.ViewModels.IStatusBarPaneViewModel>(); }

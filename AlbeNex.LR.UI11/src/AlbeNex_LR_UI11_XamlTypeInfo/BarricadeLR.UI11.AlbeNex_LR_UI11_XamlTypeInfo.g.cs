@@ -1584,8 +1584,8 @@ namespace AlbeNex.LR.UI11.AlbeNex_LR_UI11_XamlTypeInfo
                 {
                     XamlUserType userTypeInfo =
                         new XamlUserType(this, typeName, userType, GetXamlTypeByName("Microsoft.UI.Xaml.Controls.UserControl"));
-                    userTypeInfo.Activator = Activate_128_StatTablvalteVel;
-                    userTypeInfo.StaticInitializer = StaticInitializer_128_StatTablvalteVel;
+                    userTypeInfo.Activator = Activate_128_StatTableControl;
+                    userTypeInfo.StaticInitializer = StaticInitializer_128_StatTableControl;
                     userTypeInfo.AddMemberName("CopyVisibility");
                     userTypeInfo.AddMemberName("ClearVisibility");
                     userTypeInfo.SetIsLocalType();

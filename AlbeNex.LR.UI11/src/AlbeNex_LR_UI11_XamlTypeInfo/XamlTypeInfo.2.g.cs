@@ -2453,23 +2453,23 @@ namespace AlbeNex.LR.UI11.AlbeNex_LR_UI11_XamlTypeInfo
                     xamlMember = member;
                     break;
                 }
-            case "AlbeNex.LR.UI11.Controls.StatTablvalteVel.CopyVisibility":
+            case "AlbeNex.LR.UI11.Controls.StatTableControl.CopyVisibility":
                 {
-                    XamlUserType owner = (XamlUserType)GetXamlTypeByName("AlbeNex.LR.UI11.Controls.StatTablvalteVel");
+                    XamlUserType owner = (XamlUserType)GetXamlTypeByName("AlbeNex.LR.UI11.Controls.StatTableControl");
                     XamlMember member = new XamlMember(this, "CopyVisibility", "Microsoft.UI.Xaml.Visibility");
                     member.SetIsDependencyProperty();
-                    member.Getter = get_250_StatTablvalteVel_CopyVisibility;
-                    member.Setter = set_250_StatTablvalteVel_CopyVisibility;
+                    member.Getter = get_250_StatTableControl_CopyVisibility;
+                    member.Setter = set_250_StatTableControl_CopyVisibility;
                     xamlMember = member;
                     break;
                 }
-            case "AlbeNex.LR.UI11.Controls.StatTablvalteVel.ClearVisibility":
+            case "AlbeNex.LR.UI11.Controls.StatTableControl.ClearVisibility":
                 {
-                    XamlUserType owner = (XamlUserType)GetXamlTypeByName("AlbeNex.LR.UI11.Controls.StatTablvalteVel");
+                    XamlUserType owner = (XamlUserType)GetXamlTypeByName("AlbeNex.LR.UI11.Controls.StatTableControl");
                     XamlMember member = new XamlMember(this, "ClearVisibility", "Microsoft.UI.Xaml.Visibility");
                     member.SetIsDependencyProperty();
-                    member.Getter = get_251_StatTablvalteVel_ClearVisibility;
-                    member.Setter = set_251_StatTablvalteVel_ClearVisibility;
+                    member.Getter = get_251_StatTableControl_ClearVisibility;
+                    member.Setter = set_251_StatTableControl_ClearVisibility;
                     xamlMember = member;
                     break;
                 }

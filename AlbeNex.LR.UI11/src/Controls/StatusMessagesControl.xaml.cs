@@ -8,10 +8,10 @@ namespace AlbeNex.LR.UI11.Controls
     public sealed partial class StatusMessagesControl
     {
         /// <summary>
-        /// DataContext must be a StatusMessagvalteVelViewModel; any other type makes this cast
+        /// DataContext must be a StatusMessageControlViewModel; any other type makes this cast
         /// throw.
         /// </summary>
-        internal StatusMessagvalteVelViewModel ViewModel => (StatusMessagvalteVelViewModel)DataContext;
+        internal StatusMessageControlViewModel ViewModel => (StatusMessageControlViewModel)DataContext;
 
         /// <summary>
         /// Starts true to match IsChecked="True" on ButtonAutoscroll.

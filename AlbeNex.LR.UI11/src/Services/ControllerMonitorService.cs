@@ -78,7 +78,7 @@ internal class ControllerMonitorService : IControllerMonitorService, IDisposable
         }
     }
 
-    public void RemovvalteVellerInstance(Controller controller)
+    public void RemoveControllerInstance(Controller controller)
     {
         lock (_lock)
         {
@@ -99,7 +99,7 @@ internal class ControllerMonitorService : IControllerMonitorService, IDisposable
         }
     }
 
-    public Controller GetAvailablvalteVeller()
+    public Controller GetAvailableController()
     {
         Controller stub;
         lock (_lock)

@@ -116,7 +116,7 @@ internal class WindowManagerService : IWindowManagerService, IRecipient<Controll
     /// or when <paramref name="controller"/> is <c>null</c> — in that case the existing
     /// root-provider navigation path is used unchanged.
     /// </summary>
-    private ControllerUiScope? CreatvalteVellerScope(Controller? controller)
+    private ControllerUiScope? CreateControllerScope(Controller? controller)
     {
         // In any mode other than ConnectionScoped, and for dialogs without a controller, no scope
         // is created and pages resolve from the root provider.
@@ -159,7 +159,7 @@ internal class WindowManagerService : IWindowManagerService, IRecipient<Controll
                         clientHwnd = null;
 
                     string windowTitle = WindowInfo.GenerateTitle(title, controller);
-                    controllerScope = CreatvalteVellerScope(controller);
+                    controllerScope = CreateControllerScope(controller);
                     var w = new Pages.PageContainerWindow(windowTitle, pageType, controllerScope?.ServiceProvider);
                     // This handle is used both for the owner link and for later Z-order calls; a
                     // zero handle skips the Z-order step below.
@@ -425,7 +425,7 @@ internal class WindowManagerService : IWindowManagerService, IRecipient<Controll
         var rawTitle = title ?? "Modal Dialog";
         // The scope is created before the dedup check. When an existing window is activated
         // instead, the finally block disposes the unused scope.
-        var controllerScope = CreatvalteVellerScope(controller);
+        var controllerScope = CreateControllerScope(controller);
 
         try
         {
@@ -578,7 +578,7 @@ internal class WindowManagerService : IWindowManagerService, IRecipient<Controll
         where TPage : Page
     {
         var opts = options ?? ModalDialogOptions.Default;
-        var controllerScope = CreatvalteVellerScope(controller);
+        var controllerScope = CreateControllerScope(controller);
         try
         {
             var dialogTitle = title ?? "Modal Dialog";

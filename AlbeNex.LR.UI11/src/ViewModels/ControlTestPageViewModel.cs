@@ -19,7 +19,7 @@ namespace AlbeNex.LR.UI11.ViewModels
 		[ObservableProperty]
 		private bool? _triStateGlyph;
 
-		public StatTablvalteVelViewModel StatTablvalteVel { get; }
+		public StatTableControlViewModel StatTableControl { get; }
 
 		public ICommand CycleTriStateGlyphCommand { get; }
 
@@ -29,7 +29,7 @@ namespace AlbeNex.LR.UI11.ViewModels
 			Dictionary<string, UnitType> unitTypes = new Dictionary<string, UnitType>();
 			unitTypes.Add("Test", UnitType.Linear);
 			unitTypes.Add("Test2", UnitType.Linear);
-			StatTablvalteVel = new StatTablvalteVelViewModel(unitTypes);
+			StatTableControl = new StatTableControlViewModel(unitTypes);
 
 			CycleTriStateGlyphCommand = new RelayCommand(CycleTriStateGlyph);
 		}

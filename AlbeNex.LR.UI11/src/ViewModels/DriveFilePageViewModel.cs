@@ -41,7 +41,7 @@ namespace AlbeNex.LR.UI11.ViewModels
 
         public ObservableCollection<TargetVM> TargetList { get; set; } = new();
 
-        public StatusMessagvalteVelViewModel StatusMessagvalteVel { get; } = new();
+        public StatusMessageControlViewModel StatusMessageControl { get; } = new();
 
         public void OnNavigatedTo(object parameter)
         {
@@ -441,7 +441,7 @@ namespace AlbeNex.LR.UI11.ViewModels
 
         public void AddLog(string msg, LogLevel logLevel = LogLevel.Info)
         {
-            StatusMessagvalteVel.Add(new StatusMessage(msg, "Drive File Creator", logLevel));
+            StatusMessageControl.Add(new StatusMessage(msg, "Drive File Creator", logLevel));
         }
 
         /// <summary>

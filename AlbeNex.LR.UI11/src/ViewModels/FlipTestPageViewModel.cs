@@ -143,7 +143,7 @@ namespace AlbeNex.LR.UI11.ViewModels
 
         public event EventHandler? AutoCloseRequested;
 
-        public readonly StatusMessagvalteVelViewModel LogMessages = new();
+        public readonly StatusMessageControlViewModel LogMessages = new();
 
         private readonly FlipTestOperation _flipTestOperation;
         /// <summary>

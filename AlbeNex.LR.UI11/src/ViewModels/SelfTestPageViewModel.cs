@@ -125,7 +125,7 @@ internal partial class SelfTestPageViewModel : ControllerViewModel, INavigationA
         LastError = "Not executed"
     };
 
-    public readonly StatusMessagvalteVelViewModel LogMessages = new();
+    public readonly StatusMessageControlViewModel LogMessages = new();
 
     /// <summary>
     /// Initializes a new instance of the <see cref="SelfTestPageViewModel"/> class.

@@ -9,7 +9,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
     /// </summary>
     static class ControlParameterWorkerFactory
     {
-        internal static IControlParameterWorker CreatvalteVelParameterWorker(IClrControllerInternal controller, string logFolder)
+        internal static IControlParameterWorker CreateControlParameterWorker(IClrControllerInternal controller, string logFolder)
         {
             switch (VersionChecker.MotionControlType(controller))
             {

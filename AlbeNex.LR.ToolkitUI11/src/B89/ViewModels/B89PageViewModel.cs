@@ -25,7 +25,7 @@ internal partial class B89PageViewModel : ControllerViewModel, INavigationAware
 
     internal B89DataVm B89Data { get; }
 
-    internal StatusMessagvalteVelViewModel StatusMessagvalteVel { get; } = new ();
+    internal StatusMessageControlViewModel StatusMessageControl { get; } = new ();
 
     [ObservableProperty]
     private bool isExecuting;
@@ -292,7 +292,7 @@ internal partial class B89PageViewModel : ControllerViewModel, INavigationAware
 
             // Update status message collection
             // Ignore dialog results because OK to dismiss the message
-            this.StatusMessagvalteVel.Add(new StatusMessage(message, category, level));
+            this.StatusMessageControl.Add(new StatusMessage(message, category, level));
           }
 
         // Additional info goes only to the log, never to the status list.

@@ -37,7 +37,7 @@ internal partial class AngleCalCollectionPageViewModel : ControllerViewModel, IN
 
     internal AngleCalDataVm AngleCalData { get; }
 
-    internal StatusMessagvalteVelViewModel StatusMessagvalteVel { get; } = new();
+    internal StatusMessageControlViewModel StatusMessageControl { get; } = new();
 
     [ObservableProperty]
     private bool isExecuting;
@@ -255,7 +255,7 @@ internal partial class AngleCalCollectionPageViewModel : ControllerViewModel, IN
         if (message != string.Empty)
         {
             LogManager.GetLogger(category).Log(level, message);
-            StatusMessagvalteVel.Add(new StatusMessage(message, category, level));
+            StatusMessageControl.Add(new StatusMessage(message, category, level));
         }
 
         if (additionalInfo != string.Empty)

@@ -71,7 +71,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
                                 string.Format("ExternalTuning_{0:D4}-{1:D2}-{2:D2}.log", dt.Year, dt.Month, dt.Day));
 
                             // Worker for updating controller parameters
-                            _paramWorker = ControlParameterWorkerFactory.CreatvalteVelParameterWorker(Controller, logFileName);
+                            _paramWorker = ControlParameterWorkerFactory.CreateControlParameterWorker(Controller, logFileName);
 
                             // Worker for updating motion commands
                             _motionWorker = MotionWorkerFactory.CreateMotionWorker(Controller, LRLogFiles.ExternalTuningLogFolder(Session.HostName));

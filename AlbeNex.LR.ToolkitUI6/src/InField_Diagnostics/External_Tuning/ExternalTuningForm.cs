@@ -725,7 +725,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
             // With no valid data, the chart is left cleared.
             if (_motionDataCollector.IsValidData)
             {
-                UpdatvalteVels();
+                UpdateControls();
 
                 float[] motionActual = _motionDataCollector.GetActualPosition(_motionArea);
                 float[] motionCommand = _motionDataCollector.GetCommandPosition(_motionArea);
@@ -914,7 +914,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
         }
 
         //Disable certain controls based on the type of motion collected
-        private void UpdatvalteVels()
+        private void UpdateControls()
         {
             // Steady-state plotting needs Step data. Noisy data allows All and Motion. Jitter data
             // allows only All.

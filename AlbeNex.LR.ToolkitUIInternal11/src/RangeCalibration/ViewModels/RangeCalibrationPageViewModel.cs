@@ -79,7 +79,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.ViewModels
         /// <summary>
         /// The Log Message Control
         /// </summary>
-        public StatusMessagvalteVelViewModel LogMessages;
+        public StatusMessageControlViewModel LogMessages;
 
         /// <summary>
         /// CanStart property indicates if range cal is ready to begin

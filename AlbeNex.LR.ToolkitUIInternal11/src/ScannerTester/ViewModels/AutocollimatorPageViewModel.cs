@@ -31,7 +31,7 @@ internal partial class AutocollimatorPageViewModel : ObservableObject, INavigati
 
     public DispatcherQueue? DispatcherQueue { get; set; }
 
-    public StatusMessagvalteVelViewModel StatusMessages { get; } = new StatusMessagvalteVelViewModel();
+    public StatusMessageControlViewModel StatusMessages { get; } = new StatusMessageControlViewModel();
 
     // --- Configuration ---------------------------------------------------
 

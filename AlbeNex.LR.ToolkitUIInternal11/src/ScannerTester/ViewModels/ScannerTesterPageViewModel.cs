@@ -21,7 +21,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.ViewModels
     {
         public TestOptions Options { get; } = new();
 
-        public StatusMessagvalteVelViewModel StatusMessagvalteVel { get; } = new();
+        public StatusMessageControlViewModel StatusMessageControl { get; } = new();
 
         public MainPageViewModel Main { get; } = Host.Services.GetRequiredService<MainPageViewModel>();
 
@@ -293,7 +293,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.ViewModels
         {
             // Each message goes both to the on-screen list and to the log. Levels other than
             // Warning and Error are logged as Info.
-            StatusMessagvalteVel.Add( new StatusMessage( message, category, level ) );
+            StatusMessageControl.Add( new StatusMessage( message, category, level ) );
             string line = $"[{category}] {message}";
             switch ( level )
             {
@@ -326,7 +326,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.ViewModels
             WobbleTests.ReloadSpecsFromConfig();
             // Status messages are shown only for the current visit. The log file still keeps
             // earlier entries.
-            StatusMessagvalteVel.Clear();
+            StatusMessageControl.Clear();
         }
 
         public void OnNavigatedFrom()

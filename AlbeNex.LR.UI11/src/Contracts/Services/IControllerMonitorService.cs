@@ -16,9 +16,9 @@ internal interface IControllerMonitorService
 
     void AddControllerInstance(Controller controller);
 
-    void RemovvalteVellerInstance(Controller controller);
+    void RemoveControllerInstance(Controller controller);
 
-    Controller GetAvailablvalteVeller();
+    Controller GetAvailableController();
 }
 
 /// <summary>The controller that the view models of a UI scope work on.</summary>

@@ -16,5 +16,5 @@ internal interface IKeyboardHookClr
 
     void SetAcceptingInput(bool acceptingInput);
 
-    void SetActivvalteVeller(Controller controller);
+    void SetActiveController(Controller controller);
 }

@@ -26,7 +26,7 @@ internal class KeyboardHookClr : KeyboardHook, IKeyboardHookClr
     private readonly IControllerMonitorService _controllerMonitor;
     private readonly KeyboardHookManager _keyboardHookManager;
     private readonly ILog _logger;
-    private Controller? _activvalteVeller;
+    private Controller? _activeController;
     /// <summary>
     /// 0 means follow the focused controller; once set to 1 it never returns to 0 here.
     /// </summary>
@@ -81,32 +81,32 @@ internal class KeyboardHookClr : KeyboardHook, IKeyboardHookClr
         return Interlocked.CompareExchange(ref _acceptingInput, 0, 0) != 0;
     }
 
-    private Controller? ActivvalteVeller
+    private Controller? ActiveController
     {
         get
         {
-            // The explicit target applies only after SetActivvalteVeller; before that the
+            // The explicit target applies only after SetActiveController; before that the
             // monitor's focused controller is used.
             return Interlocked.CompareExchange(ref _hasExplicitTarget, 0, 0) == 0
                 ? _controllerMonitor.FocusedController
-                : Interlocked.CompareExchange(ref _activvalteVeller, null!, null!);
+                : Interlocked.CompareExchange(ref _activeController, null!, null!);
         }
     }
 
     private bool ControllerIsAvailable
     {
-        get { return ActivvalteVeller?.IsAvailable == true; }
+        get { return ActiveController?.IsAvailable == true; }
     }
 
-    internal void SetActivvalteVeller(Controller controller)
+    internal void SetActiveController(Controller controller)
     {
-        Interlocked.Exchange(ref _activvalteVeller, controller);
+        Interlocked.Exchange(ref _activeController, controller);
         // The controller is stored before the flag, so a reader that sees the flag also sees the
         // controller.
         Interlocked.Exchange(ref _hasExplicitTarget, 1);
     }
 
-    void IKeyboardHookClr.SetActivvalteVeller(Controller controller) => SetActivvalteVeller(controller);
+    void IKeyboardHookClr.SetActiveController(Controller controller) => SetActiveController(controller);
 
     public override int OnKeyPress(int key, int nRepeat, bool bExtendedKey, bool bAltDown, bool bWasDown, bool bGoingDown)
     {
@@ -148,7 +148,7 @@ internal class KeyboardHookClr : KeyboardHook, IKeyboardHookClr
                         {
                             try
                             {
-                                var controller = ActivvalteVeller;
+                                var controller = ActiveController;
                                 if (controller is not null)
                                 {
                                     await controller.AutofocusAsync().ConfigureAwait(false);
@@ -180,7 +180,7 @@ internal class KeyboardHookClr : KeyboardHook, IKeyboardHookClr
                     var win = Lib.Host.Services.GetRequiredService<Contracts.Services.IWindowManagerService>();
                     win.ShowModeless<AboutPageViewModel>(
                         "About",
-                        this.ActivvalteVeller ?? throw new Exception("There must be a focused Controller to launch a modeless window."),
+                        this.ActiveController ?? throw new Exception("There must be a focused Controller to launch a modeless window."),
                         null);
                     keyCode = 1;
                 }
@@ -303,7 +303,7 @@ internal class KeyboardHookClr : KeyboardHook, IKeyboardHookClr
         }
 
         // Inverted systems mirror both axes, undoing or adding to the azimuth flip above.
-        if (this.ActivvalteVeller?.DesktopSettings.Properties.SystemIsInverted == true)
+        if (this.ActiveController?.DesktopSettings.Properties.SystemIsInverted == true)
         {
             deltaAzRad = -deltaAzRad;
             deltaElRad = -deltaElRad;
@@ -317,7 +317,7 @@ internal class KeyboardHookClr : KeyboardHook, IKeyboardHookClr
         try
         {
             _logger.Debug($"Keyboard move increment: dAz={deltaAz}, dEl={deltaEl}");
-            var controller = ActivvalteVeller;
+            var controller = ActiveController;
             if (controller is not null)
             {
                 await controller.MoveIncrementAsync(deltaAz, deltaEl, null).ConfigureAwait(false);

@@ -10,29 +10,29 @@ namespace AlbeNex.LR.UI11.Controls
     using AlbeNex.LR.UI11.ViewModels;
 
     /// <summary>
-    /// StatTablvalteVel control.
+    /// StatTableControl control.
     /// </summary>
-    public sealed partial class StatTablvalteVel : UserControl
+    public sealed partial class StatTableControl : UserControl
     {
         /// <summary>
         /// Copy button dependency property.
         /// </summary>
         public static readonly DependencyProperty CopyVisibilityProperty =
-            DependencyProperty.Register(nameof(CopyVisibility), typeof(Visibility), typeof(StatTablvalteVel), new PropertyMetadata(Visibility.Visible));
+            DependencyProperty.Register(nameof(CopyVisibility), typeof(Visibility), typeof(StatTableControl), new PropertyMetadata(Visibility.Visible));
 
         /// <summary>
         /// Clear button visibility dependency property.
         /// </summary>
         public static readonly DependencyProperty ClearVisibilityProperty =
-            DependencyProperty.Register(nameof(ClearVisibility), typeof(Visibility), typeof(StatTablvalteVel), new PropertyMetadata(Visibility.Visible));
+            DependencyProperty.Register(nameof(ClearVisibility), typeof(Visibility), typeof(StatTableControl), new PropertyMetadata(Visibility.Visible));
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="StatTablvalteVel"/> class.
+        /// Initializes a new instance of the <see cref="StatTableControl"/> class.
         /// </summary>
-        public StatTablvalteVel()
+        public StatTableControl()
         {
             // Wires up the x:Bind bindings, which read ViewModel, so DataContext must already be a
-            // StatTablvalteVelViewModel when they first evaluate.
+            // StatTableControlViewModel when they first evaluate.
             this.InitializeComponent();
         }
 
@@ -61,12 +61,12 @@ namespace AlbeNex.LR.UI11.Controls
         /// <summary>
         /// Gets the view model.
         /// </summary>
-        internal StatTablvalteVelViewModel ViewModel
+        internal StatTableControlViewModel ViewModel
         {
             // Throws, rather than returning null, when DataContext is not a
-            // StatTablvalteVelViewModel, so the x:Bind paths to ClearCommand,
+            // StatTableControlViewModel, so the x:Bind paths to ClearCommand,
             // CopyToClipboardCommand and StatList fail at once instead of binding to nothing.
-            get => this.DataContext as StatTablvalteVelViewModel ?? throw new ArgumentException("Data context of StatTablvalteVel must be of type StatControlViewModel");
+            get => this.DataContext as StatTableControlViewModel ?? throw new ArgumentException("Data context of StatTableControl must be of type StatControlViewModel");
         }
     }
 }

@@ -10,13 +10,13 @@ using AlbeNex.LR.Common11;
 using AlbeNex.LR.Common11.Settings.Config;
 
 namespace AlbeNex.LR.UI11.ViewModels;
-internal partial class StatTablvalteVelViewModel: ObservableObject
+internal partial class StatTableControlViewModel: ObservableObject
 {
     public ObservableCollection<StatVM> StatList { get; } = [];
 
     private readonly object _lock = new();
 
-    public StatTablvalteVelViewModel(Dictionary<string, UnitType> stats)
+    public StatTableControlViewModel(Dictionary<string, UnitType> stats)
     {
         foreach (var (item1, item2) in stats)
         {

@@ -6,11 +6,11 @@ using AlbeNex.LR.UI11.Utils;
 
 namespace AlbeNex.LR.UI11.ViewModels
 {
-    internal partial class StatusMessagvalteVelViewModel : ObservableObject
+    internal partial class StatusMessageControlViewModel : ObservableObject
     {
         private readonly DispatcherQueue _dispatcherQueue;
 
-        public StatusMessagvalteVelViewModel()
+        public StatusMessageControlViewModel()
         {
             // Captures the queue of the constructing thread; if built off a UI thread this is null
             // and collection changes happen on the caller's thread.

@@ -17,7 +17,7 @@ using System.Threading.Tasks;
 
 namespace AlbeNex.LR.ToolkitUI11.ViewModels;
 
-internal partial class FirmwarvalteVelPageViewModel : ControllerViewModel, INavigationAware
+internal partial class FirmwareControlPageViewModel : ControllerViewModel, INavigationAware
 {
     public readonly NmInfoBarViewModel InfoBar = new NmInfoBarViewModel();
     [ObservableProperty]
@@ -93,7 +93,7 @@ internal partial class FirmwarvalteVelPageViewModel : ControllerViewModel, INavi
         _ => new SolidColorBrush(Microsoft.UI.Colors.Orange)
     };
 
-    public FirmwarvalteVelPageViewModel()
+    public FirmwareControlPageViewModel()
     {
         TargetIpAddress = string.Empty;
         // The generated commands raise IsRunning changes on their own, so these handlers relay

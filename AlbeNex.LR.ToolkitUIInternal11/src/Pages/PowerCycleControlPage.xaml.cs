@@ -11,17 +11,17 @@ using System.Collections.Immutable;
 
 namespace AlbeNex.LR.ToolkitUIInternal11.Pages
 {
-    public sealed partial class PowerCyclvalteVelPage : Page
+    public sealed partial class PowerCycleControlPage : Page
     {
-        internal PowerCyclvalteVelPageViewModel ViewModel { get; }
+        internal PowerCycleControlPageViewModel ViewModel { get; }
 
         /// <summary>
         /// ctor
         /// </summary>
-        public PowerCyclvalteVelPage()
+        public PowerCycleControlPage()
         {
             // Resolved from the shared service context, not created here.
-            ViewModel = ToolkitToolProvider.TkContext.GetService<PowerCyclvalteVelPageViewModel>();
+            ViewModel = ToolkitToolProvider.TkContext.GetService<PowerCycleControlPageViewModel>();
 
             // Set before InitializeComponent, so the view model has the page's UI-thread queue
             // before the x:Bind bindings are wired up and it raises any change notifications.

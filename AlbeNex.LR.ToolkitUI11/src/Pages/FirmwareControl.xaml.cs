@@ -8,21 +8,21 @@ using static AlbeNex.LR.UI11.Lib;
 namespace AlbeNex.LR.ToolkitUI11.Pages
 {
     /// <summary>
-    /// FirmwarvalteVelPage.
+    /// FirmwareControlPage.
     /// </summary>
-    internal sealed partial class FirmwarvalteVelPage : Page
+    internal sealed partial class FirmwareControlPage : Page
     {
         /// <summary>
         /// Resolved once in the constructor so every x:Bind path in the XAML reads the same
         /// instance; the property is never reassigned.
         /// </summary>
-        private FirmwarvalteVelPageViewModel ViewModel { get; }
+        private FirmwareControlPageViewModel ViewModel { get; }
 
-        public FirmwarvalteVelPage()
+        public FirmwareControlPage()
         {
             // A missing registration fails construction here, logged as an error, rather than as a
             // null reference inside the generated bindings.
-            ViewModel = Host.Services.GetService<FirmwarvalteVelPageViewModel>()
+            ViewModel = Host.Services.GetService<FirmwareControlPageViewModel>()
                 ?? throw ExceptionHelper.Log(new Exception("Improper initialization."), null, LogLevel.Error);
             // Set before InitializeComponent so the view model can marshal property changes to the
             // UI thread by the time bindings first attach.

@@ -27,7 +27,7 @@ using AlbeNex.LR.UI11.ViewModels;
 
 namespace AlbeNex.LR.ToolkitUIInternal11.ViewModels;
 
-internal partial class PowerCyclvalteVelPageViewModel : ControllerViewModel, INavigationAware
+internal partial class PowerCycleControlPageViewModel : ControllerViewModel, INavigationAware
 {
     private readonly INavigationService _navigationService;
 
@@ -144,7 +144,7 @@ internal partial class PowerCyclvalteVelPageViewModel : ControllerViewModel, INa
     private bool _reportAvailable;
     private AzElRange _toolingBallPosition;
 
-    public readonly StatusMessagvalteVelViewModel LogMessages =
+    public readonly StatusMessageControlViewModel LogMessages =
         new()
         {
             ShowLogFileButtons = false, ShowAutoscrollButton = false
@@ -153,7 +153,7 @@ internal partial class PowerCyclvalteVelPageViewModel : ControllerViewModel, INa
 
     private double PowerOnTime { get; set; }
 
-    public PowerCyclvalteVelPageViewModel(INavigationService navigationService)
+    public PowerCycleControlPageViewModel(INavigationService navigationService)
     {
         _navigationService = navigationService;
     }
