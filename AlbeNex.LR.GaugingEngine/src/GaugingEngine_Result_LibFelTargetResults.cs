@@ -52,9 +52,8 @@ namespace AlbeNex.LR.GaugingEngine
         {
             get
             {
-                // The cast is redundant because GetOutputGeometryValue already returns double. A
-                // missing key yields 0.0.
-                return (double)GetOutputGeometryValue<double>("Quality");
+                // A missing key yields 0.0.
+                return GetOutputGeometryValue<double>("Quality");
             }
             set
             {
