@@ -40,8 +40,7 @@ namespace AlbeNex.LR.GaugingEngine
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            var r = new AzElRange(JArray.Load(reader).Select(x => (double)x).ToArray());
-            return r;
+            return new AzElRange(JArray.Load(reader).Select(x => (double)x).ToArray());
         }
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
