@@ -105,8 +105,7 @@ namespace AlbeNex.LR.CabinetLib
 
 		public int GetNumFiles()
 		{
-			int numFiles = CabNative.GetNumFiles(m_cabIn);
-			return numFiles;
+			return CabNative.GetNumFiles(m_cabIn);
 		}
 
 		[HandleProcessCorruptedStateExceptions]
