@@ -28,7 +28,7 @@ namespace libfel.win32_support
     }
 
     /// <summary>
-    /// Native setting descriptor; the type is the first field (Module1.GetSettingType reads it there).
+    /// Native setting descriptor; the type is the first field (NativeInterop.GetSettingType reads it there).
     /// </summary>
     internal struct SettingDescriptor
     {

@@ -53,7 +53,7 @@ namespace AlbeNex.LR.LibFel
             get
             {
                 var d = _native.Descriptor;
-                return (FeatureSettingType)global::LibFel.Module1.GetSettingType(&d);
+                return (FeatureSettingType)global::LibFel.NativeInterop.GetSettingType(&d);
             }
         }
     }
@@ -107,7 +107,7 @@ namespace AlbeNex.LR.LibFel
 
     internal static class NativeLogBridge
     {
-        private static unsafe readonly NativeLogCallback Callback = global::LibFel.Module1.RaiseLogMessage;
+        private static unsafe readonly NativeLogCallback Callback = global::LibFel.NativeInterop.RaiseLogMessage;
 
         public static void Attach() => NativeLog.Callback = Callback;
     }

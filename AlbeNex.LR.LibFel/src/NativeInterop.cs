@@ -7,7 +7,7 @@ namespace LibFel
     #endregion
 
     // Functions
-    internal class Module1
+    internal class NativeInterop
     {
         internal static unsafe void RaiseLogMessage(char* logName, int severity, char* message)
         {
