@@ -34,7 +34,7 @@ namespace AlbeNex.LR.Comm
         IPVEL               = 1 << 13,
         SPEED               = 1 << 14,
 
-        // Streams the gen-6 simulator (046 Simulator6) fills; Az, El and its signal-processing stream names
+        // Streams the gen-6 simulator (Simulator6) fills; Az, El and its signal-processing stream names
         // (EFMOutput range, OFMOutput az, SignalStrength el, CombinedSignalStrength quality) name the streams above.
         Az                     = Azimuth,
         El                     = Elevation,
@@ -47,7 +47,7 @@ namespace AlbeNex.LR.Comm
         EFMOutput              = Range,
         OFMSquared             = 1 << 22,
 
-        // Spellings the gen-10 vibration analysis (043 UI10) uses for the Doppler streams.
+        // Spellings the gen-10 vibration analysis (AlbeNex.LR.UI10) uses for the Doppler streams.
         Displacement           = DopplerDisplacement,
         Velocity               = DopplerVelocity,
         Acceleration           = DopplerAcceleration

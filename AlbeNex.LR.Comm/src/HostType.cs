@@ -37,7 +37,7 @@ namespace AlbeNex.LR.Comm
     
         WarmingUp = 4096,
 
-        // Spellings the simulated host (046 Simulator6) uses: availability, simulated and the
+        // Spellings the simulated host (Simulator6) uses: availability, simulated and the
         // scanner classes (G3 scanners Rz100, G4 Rz600, others Rz6600) are the flags above; the
         // others are flags of their own.
         ACS_FREE = Available,

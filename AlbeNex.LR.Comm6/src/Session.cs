@@ -499,7 +499,7 @@ namespace AlbeNex.LR.Comm6
             }
         }
 
-        #region Licence file (003 License Tools)
+        #region Licence file (AlbeNex.LR.LicenseTKPlugIn)
         // Where the embedded software (firmware 9 on) keeps the gauging-engine licence file,
         // below the embedded directory; read and written over the session's file transfer.
         private const string LicenseFileRemoteName = "/bin/settings/GELicense.key";

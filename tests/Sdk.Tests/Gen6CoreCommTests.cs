@@ -15,7 +15,7 @@ using Xunit;
 namespace Sdk.Tests
 {
     /// <summary>
-    /// Generation-6 configuration files and transaction framing (039 Core6, 034 Comm6).
+    /// Generation-6 configuration files and transaction framing (AlbeNex.LR.Core6, AlbeNex.LR.Comm6).
     /// </summary>
     public class Gen6CoreCommTests
     {
