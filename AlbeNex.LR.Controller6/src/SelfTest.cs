@@ -386,7 +386,7 @@ namespace AlbeNex.LR.Controller6
 					// earlier group cannot release the wait below too early.
 					_linEventProceed.Reset();
 					_controller.StartGroup(_lck);
-					// Issue #1078 switch triage parameter off
+					// switch triage parameter off
 					bool restoreTriageFlag = false;
 					// MeasurementParameterCheck is switched off only for the sampling loop. The
 					// finally block turns it back on, even on an early return.
@@ -412,7 +412,7 @@ namespace AlbeNex.LR.Controller6
 					}
 					finally
 					{
-						// Issue #1078 switch triage parameter back on
+						// switch triage parameter back on
 						if (restoreTriageFlag)
 						{
 							TriageFlag = !TriageFlag;
