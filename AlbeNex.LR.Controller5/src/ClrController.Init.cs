@@ -75,80 +75,80 @@ namespace AlbeNex.LR.Controller5
         /// </summary>
         public event EventHandler<ClrEventArgsTxn<ITxnClrFocusStage>> OnFocusStage
         {
-            add { bk += value; }
-            remove { bk -= value; }
+            add { _getFocusStage += value; }
+            remove { _getFocusStage -= value; }
         }
 
         public event EventHandler<ClrEventArgsTxn<ITxnVersion>> OnVersion
         {
-            add { bl += value; }
-            remove { bl -= value; }
+            add { _getVersion += value; }
+            remove { _getVersion -= value; }
         }
 
         public event EventHandler<ClrEventArgsTxn<ITxnClrSetAmp>> OnSetAmplifier
         {
-            add { bm += value; }
-            remove { bm -= value; }
+            add { _matchTempResult += value; }
+            remove { _matchTempResult -= value; }
         }
 
         public event EventHandler<SNREventArgs> OnSNRUpdate
         {
-            add { bn += value; }
-            remove { bn -= value; }
+            add { _clrsnr += value; }
+            remove { _clrsnr -= value; }
         }
 
         public event EventHandler<ClrEventArgsTxn<ITxnClrGenerateSR>> OnGenerateSRUpdate
         {
-            add { bo += value; }
-            remove { bo -= value; }
+            add { _generateSRUpdate += value; }
+            remove { _generateSRUpdate -= value; }
         }
 
         public event EventHandler<ClrEventArgsTxn<ITxnClrGenerateSR>> OnGenerateSR
         {
-            add { bp += value; }
-            remove { bp -= value; }
+            add { _generateSR += value; }
+            remove { _generateSR -= value; }
         }
 
         public event EventHandler<ClrEventArgs> OnMotionParam
         {
-            add { bq += value; }
-            remove { bq -= value; }
+            add { _motionParam += value; }
+            remove { _motionParam -= value; }
         }
 
         public event EventHandler<ClrEventArgsTxn<ITxnClrMotionData>> OnMotionData
         {
-            add { br += value; }
-            remove { br -= value; }
+            add { _getMotionDataRes += value; }
+            remove { _getMotionDataRes -= value; }
         }
 
         public event EventHandler<ClrEventArgsTxn<ITxnClrMotionFile>> OnMotionFile
         {
-            add { bs += value; }
-            remove { bs -= value; }
+            add { _loadMotionFileSpecRes += value; }
+            remove { _loadMotionFileSpecRes -= value; }
         }
 
         public event EventHandler<ClrEventArgs> OnAFWarningUpdate
         {
-            add { bt += value; }
-            remove { bt -= value; }
+            add { _fullBallFlagEnabled += value; }
+            remove { _fullBallFlagEnabled -= value; }
         }
 
         public event EventHandler<ClrEventArgsTxn<ITxnClrMotionControlVersion>> OnMotionControlVersion
         {
-            add { bu += value; }
-            remove { bu -= value; }
+            add { _getMotionControlVersionRes += value; }
+            remove { _getMotionControlVersionRes -= value; }
         }
 
         public event EventHandler<ClrEventArgs> OnAFLimitsWarningUpdate
         {
-            add { bv += value; }
-            remove { bv -= value; }
+            add { _autoFocusLimitExceeded += value; }
+            remove { _autoFocusLimitExceeded -= value; }
         }
 
         public event EventHandler<GeneralNotificationArgs> OnGeneralNotification
         {
-            add { bw += value; }
-            remove { bw -= value; }
+            add { _generalNotification += value; }
+            remove { _generalNotification -= value; }
         }
 
         public ISession Session

@@ -716,9 +716,9 @@ namespace AlbeNex.LR.Controller5
 		public void FireGeneralNotification(GeneralNotificationLevel level, string message)
 		{
 			// Nothing is raised when no handler is set.
-			if (this.bw != null)
+			if (this._generalNotification != null)
 			{
-				this.bw.Invoke(this, new GeneralNotificationArgs(level, message));
+				this._generalNotification.Invoke(this, new GeneralNotificationArgs(level, message));
 			}
 		}
 
