@@ -400,30 +400,30 @@ namespace AlbeNex.LR.Controller6.Actions
                     // The file holds values in the user's display units. Angles and ranges are
                     // turned into the instrument's internal units before they are stored, the same
                     // as the property editor does through its converters.
-                    double az = DisplayFormat.TheInstance.UserUnitsToAngularUnits((double)Convert.ToDouble(substrs[2]));
-                    double el = DisplayFormat.TheInstance.UserUnitsToAngularUnits((double)Convert.ToDouble(substrs[3]));
-                    double range = DisplayFormat.TheInstance.UserUnitsToLinearUnits((double)Convert.ToDouble(substrs[4]));
+                    double az = DisplayFormat.TheInstance.UserUnitsToAngularUnits(Convert.ToDouble(substrs[2]));
+                    double el = DisplayFormat.TheInstance.UserUnitsToAngularUnits(Convert.ToDouble(substrs[3]));
+                    double range = DisplayFormat.TheInstance.UserUnitsToLinearUnits(Convert.ToDouble(substrs[4]));
                     this._sectCut.PlaneNormal.Az = az;
                     this._sectCut.PlaneNormal.El = el;
                     this._sectCut.PlaneNormal.Range = range;
 
-                    az = DisplayFormat.TheInstance.UserUnitsToAngularUnits((double)Convert.ToDouble(substrs[5]));
-                    el = DisplayFormat.TheInstance.UserUnitsToAngularUnits((double)Convert.ToDouble(substrs[6]));
-                    range = DisplayFormat.TheInstance.UserUnitsToLinearUnits((double)Convert.ToDouble(substrs[7]));
+                    az = DisplayFormat.TheInstance.UserUnitsToAngularUnits(Convert.ToDouble(substrs[5]));
+                    el = DisplayFormat.TheInstance.UserUnitsToAngularUnits(Convert.ToDouble(substrs[6]));
+                    range = DisplayFormat.TheInstance.UserUnitsToLinearUnits(Convert.ToDouble(substrs[7]));
                     this._sectCut.PlanePoint.Az = az;
                     this._sectCut.PlanePoint.El = el;
                     this._sectCut.PlanePoint.Range = range;
 
-                    az = DisplayFormat.TheInstance.UserUnitsToAngularUnits((double)Convert.ToDouble(substrs[8]));
-                    el = DisplayFormat.TheInstance.UserUnitsToAngularUnits((double)Convert.ToDouble(substrs[9]));
-                    range = DisplayFormat.TheInstance.UserUnitsToLinearUnits((double)Convert.ToDouble(substrs[10]));
+                    az = DisplayFormat.TheInstance.UserUnitsToAngularUnits(Convert.ToDouble(substrs[8]));
+                    el = DisplayFormat.TheInstance.UserUnitsToAngularUnits(Convert.ToDouble(substrs[9]));
+                    range = DisplayFormat.TheInstance.UserUnitsToLinearUnits(Convert.ToDouble(substrs[10]));
                     this._sectCut.ScanStart.Az = az;
                     this._sectCut.ScanStart.El = el;
                     this._sectCut.ScanStart.Range = range;
 
-                    az = DisplayFormat.TheInstance.UserUnitsToAngularUnits((double)Convert.ToDouble(substrs[11]));
-                    el = DisplayFormat.TheInstance.UserUnitsToAngularUnits((double)Convert.ToDouble(substrs[12]));
-                    range = DisplayFormat.TheInstance.UserUnitsToLinearUnits((double)Convert.ToDouble(substrs[13]));
+                    az = DisplayFormat.TheInstance.UserUnitsToAngularUnits(Convert.ToDouble(substrs[11]));
+                    el = DisplayFormat.TheInstance.UserUnitsToAngularUnits(Convert.ToDouble(substrs[12]));
+                    range = DisplayFormat.TheInstance.UserUnitsToLinearUnits(Convert.ToDouble(substrs[13]));
                     this._sectCut.ScanEnd.Az = az;
                     this._sectCut.ScanEnd.El = el;
                     this._sectCut.ScanEnd.Range = range;
@@ -437,8 +437,8 @@ namespace AlbeNex.LR.Controller6.Actions
 
                     // Increment and chord height are lengths, so they are converted from user
                     // units and then narrowed to float.
-                    this._sectCut.MoveIncrementDist = (float)DisplayFormat.TheInstance.UserUnitsToLinearUnits((double)Convert.ToDouble(substrs[17]));
-                    this._sectCut.ChordHeightLimit = (float)DisplayFormat.TheInstance.UserUnitsToLinearUnits((double)Convert.ToDouble(substrs[18]));
+                    this._sectCut.MoveIncrementDist = (float)DisplayFormat.TheInstance.UserUnitsToLinearUnits(Convert.ToDouble(substrs[17]));
+                    this._sectCut.ChordHeightLimit = (float)DisplayFormat.TheInstance.UserUnitsToLinearUnits(Convert.ToDouble(substrs[18]));
                     this._sectCut.MaxContigLowQual = (float)Convert.ToDouble(substrs[19]);
                     // Convert.ToInt32 throws on a fractional text, which then lands in the catch
                     // below.
