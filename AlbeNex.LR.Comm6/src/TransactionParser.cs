@@ -38,7 +38,7 @@ namespace AlbeNex.LR.Comm6
 
         public TransactionParser(FirmwareVersion firmwareVersion)
         {
-            _txnBuffer = new byte[144];
+            _txnBuffer = new byte[ClrTransaction.c_nBinarySize];
             _firmwareVersion = firmwareVersion;
         }
 
@@ -65,14 +65,14 @@ namespace AlbeNex.LR.Comm6
             {
                 if (_state == State.ReadingTxn)
                 {
-                    int n = _stm.Read(_txnBuffer, _nBufferPos, 144 - _nBufferPos);
+                    int n = _stm.Read(_txnBuffer, _nBufferPos, ClrTransaction.c_nBinarySize - _nBufferPos);
                     _nBufferPos += n;
 
-                    if (_nBufferPos == 144)
+                    if (_nBufferPos == ClrTransaction.c_nBinarySize)
                     {
                         _bp.Set(_txnBuffer);
-                        _nAuxByteCount = _bp.PeekInt(136); //ClrStandardMod data ANcillaryByteCount
-                        if (_nAuxByteCount < 0 || _nAuxByteCount > int.MaxValue - 144)
+                        _nAuxByteCount = _bp.PeekInt(ClrTransaction.c_nOffsetAuxByteSize); //ClrStandardMod data ANcillaryByteCount
+                        if (_nAuxByteCount < 0 || _nAuxByteCount > int.MaxValue - ClrTransaction.c_nBinarySize)
                         {
                             int nBadCount = _nAuxByteCount;
                             _nBufferPos = 0;
@@ -86,10 +86,10 @@ namespace AlbeNex.LR.Comm6
                         }
                         else
                         {
-                            if (_txnBuffer.Length < _nAuxByteCount + 144)
+                            if (_txnBuffer.Length < _nAuxByteCount + ClrTransaction.c_nBinarySize)
                             {
-                                byte[] arrTemp = new byte[_nAuxByteCount + 144];
-                                Array.Copy(_txnBuffer, arrTemp, 144);
+                                byte[] arrTemp = new byte[_nAuxByteCount + ClrTransaction.c_nBinarySize];
+                                Array.Copy(_txnBuffer, arrTemp, ClrTransaction.c_nBinarySize);
                                 _txnBuffer = arrTemp;
                             }
                             _state = State.ReadingAux;
@@ -98,10 +98,10 @@ namespace AlbeNex.LR.Comm6
                 }
                 if (_state == State.ReadingAux)
                 {
-                    int n = _stm.Read(_txnBuffer, _nBufferPos, _nAuxByteCount + 144 - _nBufferPos);
+                    int n = _stm.Read(_txnBuffer, _nBufferPos, _nAuxByteCount + ClrTransaction.c_nBinarySize - _nBufferPos);
                     _nBufferPos += n;
 
-                    if (_nBufferPos == 144 + _nAuxByteCount)
+                    if (_nBufferPos == ClrTransaction.c_nBinarySize + _nAuxByteCount)
                     {
                         FireTxn();
                         _nBufferPos = 0;
@@ -213,7 +213,7 @@ namespace AlbeNex.LR.Comm6
 
             try
             {
-                int iHResult = _bp.PeekInt(0);
+                int iHResult = _bp.PeekInt(ClrTransaction.c_nOffsetHresult);
                 ClrCode clrCode = ClrTransaction.ClrCodeFromHresult(iHResult);
                 bool bSuccess = ClrTransaction.SuccessFromHresult(iHResult);
 
@@ -468,10 +468,10 @@ namespace AlbeNex.LR.Comm6
                 try
                 {
                     TxnError te = txn as TxnError;
-                    int iHResult = _bp.PeekInt(0);
+                    int iHResult = _bp.PeekInt(ClrTransaction.c_nOffsetHresult);
                     te.Success = ClrTransaction.SuccessFromHresult(iHResult);
                     te.ClrCode = ClrTransaction.ClrCodeFromHresult(iHResult);
-                    te.Id = _bp.PeekInt(4);
+                    te.Id = _bp.PeekInt(ClrTransaction.c_nOffsetTransId);
                 }
                 catch (Exception ex2)
                 {
