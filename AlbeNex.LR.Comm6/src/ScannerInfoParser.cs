@@ -69,7 +69,7 @@ namespace AlbeNex.LR.Comm6
                 // Missing numeric parts default to 0. The GetFeatureValue calls are typed as int,
                 // so a feature typed otherwise in the XML fails the type check and also yields 0.
                 _fwVersion = new FirmwareVersion(
-                    GetFeatureValueEnum("ScannerType", (ScannerType)ScannerType.UNKNOWN),
+                    GetFeatureValueEnum("ScannerType", ScannerType.UNKNOWN),
                     (uint)GetFeatureValue("FirmwareVersion\\Major", 0),
                     (uint)GetFeatureValue("FirmwareVersion\\Minor", 0),
                     (uint)GetFeatureValue("FirmwareVersion\\Revision", 0),

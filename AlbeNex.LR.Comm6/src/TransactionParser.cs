@@ -464,7 +464,7 @@ namespace AlbeNex.LR.Comm6
             }
             catch (Exception ex)
             {
-                txn = new TxnError((ClrError)ClrError.ECR_NET_PARSER_EXCEPTION, "CLR.NET Error Parsing Transaction (check log for details)");
+                txn = new TxnError(ClrError.ECR_NET_PARSER_EXCEPTION, "CLR.NET Error Parsing Transaction (check log for details)");
                 try
                 {
                     TxnError te = txn as TxnError;

@@ -1293,7 +1293,7 @@ namespace AlbeNex.LR.Controller6.Actions
         {
             // Progress messages always carry SuccessNominal. Failures are reported only through
             // EndMCMError.
-            RelativeMCMCalibrationProgressActionData data = new RelativeMCMCalibrationProgressActionData(_sLabel, str, unchecked((ClrError) ClrError.SuccessNominal), @"");
+            RelativeMCMCalibrationProgressActionData data = new RelativeMCMCalibrationProgressActionData(_sLabel, str, ClrError.SuccessNominal, @"");
             FireEventProgress(data);
         }
 
