@@ -17,8 +17,6 @@ namespace AlbeNex.LR.Controller5
         PVIRouting _pviRouting;
         #region Events
 
-        #region Events
-
         /// <summary>
         /// Raised for every device transaction. The typed events below carry only transactions of
         /// one kind each, so a subscriber that needs all traffic listens here.
@@ -42,8 +40,6 @@ namespace AlbeNex.LR.Controller5
         /// </summary>
         public event EventHandler<ClrEventArgsTxn<ITxnClrLinearization>> OnLinearizationUpdate;
         public event EventHandler<ClrEventArgsTxn<ITxnClrLinearization>> OnLinearization;
-        #endregion Events
-
         #endregion Events
 
     }
