@@ -34,7 +34,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Pages
             ViewModel.TabNavigationRequested += OnTabNavigationRequested;
             InitializeComponent();
 
-            var initial = (global::Microsoft.UI.Xaml.Controls.NavigationViewItem?)NavView.MenuItems.OfType<global::Microsoft.UI.Xaml.Controls.NavigationViewItem>()
+            var initial = NavView.MenuItems.OfType<global::Microsoft.UI.Xaml.Controls.NavigationViewItem>()
                 .FirstOrDefault(i => (string)i.Tag == ViewModel.LastSelectedTab)
                 ?? NavView.MenuItems.OfType<global::Microsoft.UI.Xaml.Controls.NavigationViewItem>().First();
 
