@@ -1,9 +1,9 @@
 // Stand-in for Keysight's managed LMK wrapper (namespace Keysight: KeysightLMK and MeasureData),
-// which the generation-6 toolkit's range-calibration lab tools (042) use and which cannot be had
+// which the generation-6 toolkit's range-calibration lab tools (AlbeNex.LR.ToolkitUI6) use and which cannot be had
 // here, together with the laser it drives. Plain C# for net48 (no native driver needed): like the
 // aLsrCalx64 stand-in beside it, the laser reads the travel of the calibration-rail carriage, whose
 // position (mm) the rail stand-in writes to $TMPDIR/albenex-calibration-rail.pos. Distances are in
-// millimetres. Only the members 042 calls are here.
+// millimetres. Only the members AlbeNex.LR.ToolkitUI6 calls are here.
 using System;
 using System.Globalization;
 using System.IO;

@@ -1,5 +1,5 @@
-// Stand-in for the generation-11 LR head's gRPC side: the LrControl service (007's generated LrControlGrpc) and
-// the video-control service (Mv5Video VideoControl), bound with 007's generated method descriptors and messages.
+// Stand-in for the generation-11 LR head's gRPC side: the LrControl service (AlbeNex.LR.Comm11's generated LrControlGrpc) and
+// the video-control service (Mv5Video VideoControl), bound with AlbeNex.LR.Comm11's generated method descriptors and messages.
 using System.Net;
 using System.Reflection;
 using AlbeNex.LR.Comm11.Channels;

@@ -10,7 +10,7 @@ using Xunit;
 namespace Gen11Apps.Tests;
 
 /// <summary>
-/// The Toolkit11 plug-in tools: ToolEnumeratorService loads the 020 and 006 tool providers found
+/// The Toolkit11 plug-in tools: ToolEnumeratorService loads the AlbeNex.LR.ToolkitUI11 and AlbeNex.LR.ToolkitUIInternal11 tool providers found
 /// beside the program and adds their tiles to the tool service; the Tools page shows those the
 /// current user level allows, in its own order.
 /// </summary>
