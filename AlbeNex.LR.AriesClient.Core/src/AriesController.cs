@@ -377,14 +377,12 @@ namespace AlbeNex.LR.AriesClient.Core {
         /// </summary>
         private bool CheckMasterKillAllMotionRequest(ILrLock lck) {
             int nFlags = GetMaster0Flags(lck);
-            var result = _channel.IsFlagSet(nFlags, 10);
-            return result;
+            return _channel.IsFlagSet(nFlags, 10);
         }
 
         private bool CheckAxisKillAllMotionRequest(ILrLock lck) {
             int nFlags = GetAxisQuaternaryFlags(lck);
-            var result = _channel.IsFlagSet(nFlags, 19);
-            return result;
+            return _channel.IsFlagSet(nFlags, 19);
         }
 
         /// <summary>
