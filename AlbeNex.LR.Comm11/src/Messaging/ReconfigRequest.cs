@@ -19,8 +19,7 @@ namespace AlbeNex.LR.Comm11.Messaging
         /// </summary>
         public string ToJson()
         {
-            var data = JsonConvert.SerializeObject(this, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
-            return data;
+            return JsonConvert.SerializeObject(this, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
         }
     }
 }

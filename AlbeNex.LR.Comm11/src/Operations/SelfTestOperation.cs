@@ -548,8 +548,7 @@ namespace AlbeNex.LR.Comm11.Operations
         private static double AnalyzeMirrorOffset(IReadOnlyCollection<ScanPoint> pts)
         {
             if (pts.Count == 0) { return double.NaN; }
-            var avg = pts.Average(p => p.Range);
-            return avg;
+            return pts.Average(p => p.Range);
         }
 
         /// <summary>
@@ -582,8 +581,7 @@ namespace AlbeNex.LR.Comm11.Operations
         private static double AnalyzeMeanQuality(IReadOnlyCollection<ScanPoint> pts)
         {
             if (pts.Count == 0) { return double.NaN; }
-            var meanQuailty = pts.Average(p => p.Quality);
-            return meanQuailty;
+            return pts.Average(p => p.Quality);
         }
         #endregion
         #region Logging

@@ -147,8 +147,7 @@ namespace AlbeNex.LR.Comm11.GE.GeImpl
         /// </summary>
         protected override Feature GetLibFelFeature()
         {
-            var feature = base.GetLibFelFeature();
-            return feature;
+            return base.GetLibFelFeature();
         }
     }
 }
