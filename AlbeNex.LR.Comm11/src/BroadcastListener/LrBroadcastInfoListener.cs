@@ -81,7 +81,7 @@ internal class LrBroadcastInfoListener: IDisposable
                 var bytes = _udp.Receive(ref groupEP);
                 // Datagrams shorter than 180 bytes are ignored and never reach the LrBroadcastInfo
                 // parser.
-                if (bytes.Length >= 180)
+                if (bytes.Length >= LrBroadcastInfo.BinarySize)
                 {
                     var hostInfo = new LrBroadcastInfo(bytes, groupEP.Address);
                     OnlineLrs.Merge(hostInfo);
