@@ -434,7 +434,7 @@ namespace AlbeNex.LR.AriesClient.Core {
             int i = 0;
             for(; i < NUM_REBOOT_RETRIES; i++) {
                 try {
-                    _logger.Info($"After rail reboot, attempt {i}/20 to Connect...");
+                    _logger.Info($"After rail reboot, attempt {i}/{NUM_REBOOT_RETRIES} to Connect...");
                     // Reuses the lock already held; Connect sets up a nested lock on it.
                     if(Connect(address, lck)) {
                         break;
