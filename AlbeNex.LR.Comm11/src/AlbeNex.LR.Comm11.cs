@@ -845,7 +845,7 @@ namespace AlbeNex.LR.Comm11
                     // When a point has a spacing, the next start keeps the previous range, so only
                     // Az and El affect the next travel estimate.
                     startPos = double.IsNaN(trajectory.Points[i].PointSpacing)
-                        ? (AzElRange)currPt
+                        ? currPt
                         : new AzElRange(currPt.Az, currPt.El, startPos.Range); // Just target Az,El points change the end position for traveling at the max velocity
                 }
 

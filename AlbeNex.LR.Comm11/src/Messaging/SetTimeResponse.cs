@@ -42,7 +42,7 @@ namespace AlbeNex.LR.Comm11.Messaging
                 // A missing "Time" parses the empty string. This throws FormatException and the
                 // reply is marked failed.
                 Time = DateTime.Parse(token["Time"]?.Value<string>() ?? "");
-                SinceEpoch = (ulong)(token["SinceEpoch"]?.Value<ulong>() ?? 0);
+                SinceEpoch = token["SinceEpoch"]?.Value<ulong>() ?? 0;
                 Units = token["Units"]?.Value<string>() ?? "";
                 Success = token["Success"]?.Value<bool>() ?? false;
                 if (!Success)

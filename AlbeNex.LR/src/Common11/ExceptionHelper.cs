@@ -14,7 +14,7 @@ namespace AlbeNex.LR.Common11
             // this method (e.g. Log()) below to find out the who
             // called us
             //
-            int skip = Math.Min((int)1, stackTrace.FrameCount);
+            int skip = Math.Min(1, stackTrace.FrameCount);
             StackFrame sf = stackTrace.GetFrame(skip);
 
             if (sf != null)
