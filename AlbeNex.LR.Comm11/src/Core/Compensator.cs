@@ -118,53 +118,53 @@ namespace AlbeNex.LR.Comm11.Core
 		    if ((ValidProperties & InputValues.AllRange) == InputValues.AllRange)
 		    {
                 // 55001 is cleared only when all twenty range inputs are valid.
-                Session.RemoveHealthCode((ToolkitHealthCode)55001);
+                Session.RemoveHealthCode(ToolkitHealthCode.CompensationRangeModelNotAvailable);
             }
 		    else
 		    {
-                Session.AddHealthCode((ToolkitHealthCode)55001);
+                Session.AddHealthCode(ToolkitHealthCode.CompensationRangeModelNotAvailable);
             }
 		    
             // If any environment sensors are currently using fallback values....
 		    if (_sensorUpdateDict.Any(s => s.Value.IsUsingFallback == true))
 		    {
-                Session.AddHealthCode((ToolkitHealthCode)55005);
+                Session.AddHealthCode(ToolkitHealthCode.CompensationUsingFallbackValue);
             }
 		    else
 		    {
-                Session.RemoveHealthCode((ToolkitHealthCode)55005);
+                Session.RemoveHealthCode(ToolkitHealthCode.CompensationUsingFallbackValue);
             }
 
 		    // this is used for a goodness check for the scanner model.  The elevation home offset and the scanner
 		    // model static parameters must be set
 		    if ((ValidProperties & InputValues.AllScannerModel) == InputValues.AllScannerModel)
 		    {
-                Session.RemoveHealthCode((ToolkitHealthCode)55002);
+                Session.RemoveHealthCode(ToolkitHealthCode.CompensationScannerModelNotAvailable);
             }
 		    else
 		    {
-                Session.AddHealthCode((ToolkitHealthCode)55002);
+                Session.AddHealthCode(ToolkitHealthCode.CompensationScannerModelNotAvailable);
             }
             
             // This is used for a goodness check for scanner temperature model.  The head temp sensors must be valid
             // and the scanner model static parameters set.
 		    if ((ValidProperties & InputValues.AllScannerTempModel) == InputValues.AllScannerTempModel)
 		    {
-                Session.RemoveHealthCode((ToolkitHealthCode)55003);
+                Session.RemoveHealthCode(ToolkitHealthCode.CompensationScannerModelTemperatureNotAvailable);
             }
 		    else
 		    {
-                Session.AddHealthCode((ToolkitHealthCode)55003);
+                Session.AddHealthCode(ToolkitHealthCode.CompensationScannerModelTemperatureNotAvailable);
             }
 
 		    // if compensations are disabled we need to add a health code so we can see the platform is not compensating
 		    if (CfgDebugCompensationsDisabled == Compensations.None)
 		    {
-                Session.RemoveHealthCode((ToolkitHealthCode)55004);
+                Session.RemoveHealthCode(ToolkitHealthCode.CompensationDebugFlagsInEffect);
             }
 		    else
 		    {
-                Session.AddHealthCode((ToolkitHealthCode)55004);
+                Session.AddHealthCode(ToolkitHealthCode.CompensationDebugFlagsInEffect);
             }
 		}
 
