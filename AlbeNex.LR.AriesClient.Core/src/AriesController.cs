@@ -203,9 +203,8 @@ namespace AlbeNex.LR.AriesClient.Core {
                 throw (ExceptionHelper.Log(new ArgumentException("Desired move velocity is outside allowable range. Expected between 1 and 200 mm/s."), null,
                     LogLevel.Error));
             }
-            float velocAcc = velocity;
-            _channel.fMoveVEL = velocAcc;
-            _channel.fMoveFVEL = velocAcc;
+            _channel.fMoveVEL = velocity;
+            _channel.fMoveFVEL = velocity;
 
             return true;
         }
