@@ -56,7 +56,7 @@ namespace AlbeNex.LR.Comm11.Core
                 // The handler is attached while the lock is held, so an entry change cannot reach
                 // the handler before the dictionaries are filled.
                 _firmwareRoot.ConfigEntryChanged += FirmwareSettings_OnConfigEntryChanged;
-                foreach (var (key, configNode) in ((IConfigNode)firmwareSettings).Nodes["Sensor Descriptions"].Nodes.Where(c => !c.Value.Inactive))
+                foreach (var (key, configNode) in firmwareSettings.Nodes["Sensor Descriptions"].Nodes.Where(c => !c.Value.Inactive))
                 {
                     // Absent or inactive entries both yield the default, so an inactive "Warning
                     // Threshold" reads as an empty string.
