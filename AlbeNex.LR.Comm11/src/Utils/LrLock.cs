@@ -24,7 +24,7 @@ internal class LockableImpl
     {
         // On failure this returns a lock object with no semaphore, so IsLocked is false and
         // Release does nothing.
-        return _lock.Wait(0) ? new LrLock(_lock) : (ILrLock)new LrLock(null);
+        return _lock.Wait(0) ? new LrLock(_lock) : new LrLock(null);
     }
 
     private class LrLock : ILrLock
