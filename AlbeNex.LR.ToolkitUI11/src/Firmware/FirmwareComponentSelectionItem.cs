@@ -1,58 +1,36 @@
-using System.ComponentModel;
-using System.Formats.Tar;
-using System.Text.Json;
-using System.Text.Json.Serialization;
-using AlbeNex.LR.Comm11;
-using AlbeNex.LR.Comm11.BroadcastListener;
-using AlbeNex.LR.Comm11.ConnectionInterface;
-using AlbeNex.LR.Common11.Companion;
-using AlbeNex.LR.Common11.Help_About;
-using AlbeNex.LR.Common11.Releases;
-using AlbeNex.LR.Common11.Settings;
-using AlbeNex.LR.Common11.Toolkit.Help_About;
-using AlbeNex.LR.Common11.Utils;
-using AlbeNex.LR.ToolkitUI11.Helpers;
-using AlbeNex.LR.ToolkitUI11.Properties;
-using Renci.SshNet;
+using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace AlbeNex.LR.ToolkitUI11.Firmware
 {
-    /// <summary>
-    /// Bindable checkbox item for choosing a firmware component; only IsSelected can change after
-    /// construction.
-    /// </summary>
-    internal class FirmwareComponentSelectionItem : INotifyPropertyChanged
+    internal partial class FirmwareComponentSelectionItem : ObservableObject
     {
-        public event PropertyChangedEventHandler? PropertyChanged;
 
-        public string Label {get;}
-        public string ComponentKey { get;}
-        public bool Enabled { get; }
+        public string Key { get; set; } = string.Empty;
+        public string DisplayName { get; set; } = string.Empty;
+        public VersionDisplay CurrentDisplay { get; set; } = new();
+        public VersionDisplay NewDisplay { get; set; } = new();
+        public string VersionMessage { get; set; } = string.Empty;
+        public bool HasVersionMessage => !string.IsNullOrEmpty(VersionMessage);
+        public string InfoMessage { get; set; } = string.Empty;
+        public bool IsReadOnly { get; set; }
+        public bool IsRollback { get; set; }
+        public bool IsInformational { get; set; }
+        public int EstimatedSeconds { get; set; }
 
-        private bool _isSelected;
-        public bool IsSelected
+        [ObservableProperty]
+        public partial bool IsSelected { get; set; }
+
+        /// <summary>True when the item is a rollback and the user has selected it.</summary>
+        public bool ShowRollbackWarning => IsRollback && IsSelected;
+
+        /// <summary>
+        /// ShowRollbackWarning is computed, so it must be re-announced whenever IsSelected changes
+        /// or the warning never updates.
+        /// </summary>
+        partial void OnIsSelectedChanged(bool value)
         {
-            get => _isSelected;
-            set
-            {
-                // Raises the change event only on an actual change, avoiding needless UI
-                // refreshes.
-                if (_isSelected != value)
-                {
-                    _isSelected = value;
-                    PropertyChanged?.Invoke(this, new(nameof(IsSelected)));
-                }
-            }
+            OnPropertyChanged(nameof(ShowRollbackWarning));
         }
 
-        public FirmwareComponentSelectionItem(string Key, string Label, bool IsEnabled = true, bool InitialValue = true)
-        {
-            this.Label = Label;
-            this.ComponentKey = Key;
-            Enabled = IsEnabled;
-            // Set through the property, but no handler can be attached yet, so no event fires
-            // here.
-            IsSelected = InitialValue;
-        }
     }
 }

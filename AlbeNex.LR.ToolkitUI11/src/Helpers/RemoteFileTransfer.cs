@@ -1,290 +1,261 @@
+using System;
+using System.IO;
 using System.Diagnostics;
-using Microsoft.UI;
-using Microsoft.UI.Dispatching;
-using Microsoft.UI.Xaml;
-using Microsoft.UI.Xaml.Controls;
-using Microsoft.UI.Xaml.Media;
-using AlbeNex.LR.ToolkitUI11.ViewModels;
-using AlbeNex.LR.UI11.Helpers;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
 using Renci.SshNet;
-using Windows.ApplicationModel.DataTransfer;
-using Windows.Storage.Pickers;
-using WinRT.Interop;
-using Credentials = AlbeNex.LR.ToolkitUI11.Firmware.FirmwareManagement.Credentials;
-using File = System.IO.File;
+using Renci.SshNet.Sftp;
+using AlbeNex.LR.ToolkitUI11.Properties;
 
 namespace AlbeNex.LR.ToolkitUI11.Helpers;
 
 /// <summary>
-/// Provides static methods for connecting to remote devices via SSH.NET and transferring files using either SFTP or SCP (over SSH).
-/// All download methods require a remote path that includes the source filename; the local destination is specified separately.
+/// Provides remote file transfer functionality for Prism scanner upgrade process.
 /// </summary>
-public static class RemoteFileTransfer
+internal static class RemoteFileTransfer
 {
-    // -------------------------------------------------------------------------
-    // 1. Connect via SSH.NET
-    // -------------------------------------------------------------------------
+    /// <summary>
+    /// Default timeout for SSH/SFTP operations.
+    /// </summary>
+    private static readonly TimeSpan DefaultCommandTimeout = TimeSpan.FromSeconds(5);
 
     /// <summary>
-    /// Creates and returns an <see cref="SftpClient"/> connection to the specified remote host.
-    /// The caller is responsible for disposing the returned client when finished.
+    /// Parses the embedded key text on every call, so each connection gets a fresh key object.
     /// </summary>
-    /// <param name="host">The hostname or IP address of the remote device.</param>
-    /// <param name="port">The SSH port on the remote device.</param>
-    /// <param name="timeout">The connection timeout. Defaults to 8 seconds.</param>
-    /// <returns>An open, connected <see cref="SftpClient"/> instance ready for use.</returns>
-    public static SftpClient CreateSftpClient(string host, int port = Credentials.SystemSshPort,
-        TimeSpan? timeout = null)
+    private static PrivateKeyFile PrismPrivateKeyFile()
     {
-        // Connect throws on failure, so a returned client is always connected; the caller must
-        // dispose it.
-        var client = new SftpClient(host, port, Credentials.Login, Credentials.Password);
-        // Without a timeout argument a connect attempt gives up after 8 seconds.
-        client.ConnectionInfo.Timeout = timeout ?? TimeSpan.FromSeconds(8);
-        client.BufferSize = 65_536;
+        // Load the embedded SSH private key resource.
+        return new PrivateKeyFile(new MemoryStream(Encoding.UTF8.GetBytes(Resources.prism_private_key)));
+    }
+
+    /// <summary>
+    /// Quotes a value for safe use as a single argument in a POSIX shell command.
+    /// </summary>
+    private static string ShellQuote(string value)
+    {
+        // Wraps in single quotes and turns each inner ' into '\'' so the shell reads one literal
+        // argument. Example: a'b becomes 'a'\''b'. Null becomes ''.
+        return "'" + (value ?? string.Empty).Replace("'", "'\\''") + "'";
+    }
+
+    /// <summary>
+    /// Creates an authenticated <see cref="SftpClient"/> and connects it to the specified address and port.
+    /// </summary>
+    /// <param name="address">IP address or hostname of the Prism device.</param>
+    /// <param name="port">TCP port number for the SSH/SFTP connection.</param>
+    /// <param name="timeout">Timeout for the connection. Defaults to 5 seconds.</param>
+    /// <returns>A connected <see cref="SftpClient"/>. The caller is responsible for disposing it.</returns>
+    public static SftpClient CreateSftpClient(string address, int port, TimeSpan? timeout = null)
+    {
+        // User and key are fixed; Timeout covers connecting. Connect throws on failure, and the
+        // client is not disposed in that case.
+        var connectionInfo = new ConnectionInfo(address, port, "bellerio", new PrivateKeyAuthenticationMethod("bellerio", PrismPrivateKeyFile()))
+        {
+            Timeout = timeout ?? DefaultCommandTimeout,
+        };
+        var client = new SftpClient(connectionInfo);
         client.Connect();
         return client;
     }
 
-    // -------------------------------------------------------------------------
-    // 2. Upload via SFTP
-    // -------------------------------------------------------------------------
+    /// <summary>
+    /// Creates an authenticated <see cref="SshClient"/> and connects it to the specified address and port.
+    /// </summary>
+    /// <param name="address">IP address or hostname of the Prism device.</param>
+    /// <param name="port">TCP port number for the SSH connection.</param>
+    /// <param name="timeout">Timeout for the connection. Defaults to 5 seconds.</param>
+    /// <returns>A connected <see cref="SshClient"/>. The caller is responsible for disposing it.</returns>
+    public static SshClient CreateSshClient(string address, int port, TimeSpan? timeout = null)
+    {
+        // Same setup as the SFTP client.
+        var connectionInfo = new ConnectionInfo(address, port, "bellerio", new PrivateKeyAuthenticationMethod("bellerio", PrismPrivateKeyFile()))
+        {
+            Timeout = timeout ?? DefaultCommandTimeout,
+        };
+        var client = new SshClient(connectionInfo);
+        client.Connect();
+        return client;
+    }
 
     /// <summary>
-    /// Uploads a local file to the remote device using SFTP (SSH File Transfer Protocol).
-    /// Any missing remote parent directories are created automatically.
+    /// Builds a shell command string that changes directory, makes the named shell script executable,
+    /// strips carriage returns from it, and then invokes it.
     /// </summary>
-    /// <param name="client">An open <see cref="SftpClient"/> connection to the remote device.</param>
-    /// <param name="stream">A stream created for the file to be sent.</param>
-    /// <param name="remoteFilePath">The full destination path on the remote device, including the filename.</param>
-    public static async Task UploadFileAsync(SftpClient client, Stream stream, string remoteFilePath)
+    /// <param name="remoteDir">Absolute path to the directory containing the script.</param>
+    /// <param name="scriptFileName">Filename of the script (relative to <paramref name="remoteDir"/>).</param>
+    /// <returns>An &amp;&amp;-joined shell command suitable for passing to <c>SshClient.RunCommand</c>.</returns>
+    public static string BuildRunScriptCommand(string remoteDir, string scriptFileName)
     {
-        // Ensure parent directories exist on the remote side
-        string remoteDir = Path.GetDirectoryName(remoteFilePath)?.Replace("\\", "/") ?? "/";
-        // Runs synchronously on the caller's thread before the upload task starts.
-        EnsureRemoteDirectoryExists(client, remoteDir);
+        var dir = ShellQuote(remoteDir);
+        var script = ShellQuote(scriptFileName);
+        // Each step runs only if the previous one succeeded. sed strips trailing CRs so a script
+        // saved with CRLF endings runs under the shell; ./ makes the shell run it from the current
+        // directory.
+        return $"cd {dir} && chmod +x {script} && sed -i 's/\\r$//' {script} && ./{script}";
+    }
 
+    /// <summary>
+    /// Builds a shell command string that makes the script at <paramref name="scriptFullPath"/> executable,
+    /// strips carriage returns from it, and then invokes it directly (without changing directory).
+    /// </summary>
+    /// <param name="scriptFullPath">Absolute path to the shell script on the remote device.</param>
+    /// <param name="sudo">If <c>true</c>, prepends <c>sudo</c> when running the script.</param>
+    /// <returns>An &amp;&amp;-joined shell command suitable for passing to <c>SshClient.RunCommand</c>.</returns>
+    public static string BuildRunScriptCommand(string scriptFullPath, bool sudo = false)
+    {
+        var script = ShellQuote(scriptFullPath);
+        // Without a cd, the path must be usable as given; sudo applies to running the script only,
+        // not to chmod or sed.
+        return $"chmod +x {script} && sed -i 's/\\r$//' {script} && {(sudo ? "sudo " : String.Empty)}{script}";
+    }
+
+    /// <summary>
+    /// Runs an SSH command on the remote device and returns the exit code, stdout, and stderr.
+    /// </summary>
+    /// <param name="address">IP address or hostname of the Prism device.</param>
+    /// <param name="port">TCP port number for the SSH connection.</param>
+    /// <param name="command">Shell command to execute.</param>
+    /// <param name="timeout">Timeout for the connection. Defaults to 5 seconds.</param>
+    /// <returns>A task result of <c>(exitStatus, stdout, stderr)</c>.</returns>
+    public static async Task<(int ExitStatus, string Result, string Error)> RunCommandRaw(string address, int port, string command, TimeSpan? timeout = null)
+    {
+        try
+        {
+            // Connect and RunCommand block, so both run on the thread pool to keep the caller's
+            // thread free.
+            using var sshClient = await Task.Run(() => CreateSshClient(address, port, timeout));
+            var sshCommand = await Task.Run(() => sshClient.RunCommand(command));
+            // A missing exit status maps to -1, the same as a failure.
+            return (sshCommand.ExitStatus ?? -1, sshCommand.Result, sshCommand.Error);
+        }
+        catch (Exception ex)
+        {
+            // Any exception, whether connecting or running, becomes exit -1 with its message in
+            // Error.
+            return (-1, string.Empty, ex.Message);
+        }
+    }
+
+    /// <summary>
+    /// Runs an SSH command on the remote device and discards stdout.
+    /// </summary>
+    /// <param name="address">IP address or hostname of the Prism device.</param>
+    /// <param name="port">TCP port number for the SSH connection.</param>
+    /// <param name="command">Shell command to execute.</param>
+    /// <param name="timeout">Timeout for the connection. Defaults to 5 seconds.</param>
+    /// <returns>
+    /// A task result of <c>(false, errorMessage)</c> on non-zero exit, or <c>(true, string.Empty)</c> on success.
+    /// </returns>
+    public static async Task<(bool Success, string ErrorMessage)> RunCommand(string address, int port, string command, TimeSpan? timeout = null)
+    {
+        var (exitStatus, _, error) = await RunCommandRaw(address, port, command, timeout);
+        // Non-zero exit returns stderr; a command that fails silently gives an empty message.
+        return exitStatus == 0 ? (true, string.Empty) : (false, error);
+    }
+
+    /// <summary>
+    /// -p succeeds when the folder already exists and creates missing parents.
+    /// </summary>
+    public static Task<(bool Success, string ErrorMessage)> EnsureRemoteFolder(string address, int port, string remoteDir, TimeSpan? timeout = null) =>
+        RunCommand(address, port, "mkdir -p " + ShellQuote(remoteDir), timeout);
+
+    /// <summary>
+    /// Uploads a stream to the remote device via SFTP.
+    /// </summary>
+    /// <param name="client">Connected SFTP client.</param>
+    /// <param name="input">Local stream to upload.</param>
+    /// <param name="remotePath">Absolute destination path on the remote device.</param>
+    /// <returns>A task that completes when the upload finishes.</returns>
+    public static Task UploadFileAsync(SftpClient client, Stream input, string remotePath)
+    {
+        return Task.Run(() => client.UploadFile(input, remotePath));
+    }
+
+    /// <summary>
+    /// Downloads a remote file into a local stream via SFTP.
+    /// </summary>
+    /// <param name="client">Connected SFTP client.</param>
+    /// <param name="remotePath">Absolute path of the source file on the remote device.</param>
+    /// <param name="localStream">Local stream to write the downloaded data into.</param>
+    /// <returns>A task that completes when the download finishes.</returns>
+    public static Task DownloadFileAsync(SftpClient client, string remotePath, Stream localStream)
+    {
+        return Task.Run(() => client.DownloadFile(remotePath, localStream));
+    }
+
+    /// <summary>
+    /// Downloads a remote file via SFTP, reporting byte progress to <paramref name="onProgress"/> at regular intervals.
+    /// The synchronous <see cref="SftpClient.DownloadFile"/> call is offloaded to a thread-pool thread;
+    /// progress is delivered via the library's own download callback.
+    /// </summary>
+    /// <param name="client">Connected SFTP client.</param>
+    /// <param name="remotePath">Absolute path of the source file on the remote device.</param>
+    /// <param name="localStream">Local stream to write the downloaded data into.</param>
+    /// <param name="onProgress">
+    /// Invoked with <c>(bytesReceived, totalBytes)</c> at most once per <paramref name="reportInterval"/>
+    /// on a background thread.
+    /// Callers are responsible for marshalling the call to the appropriate UI dispatcher if needed.
+    /// </param>
+    /// <param name="reportInterval">Minimum time between <paramref name="onProgress"/> invocations.
+    /// Defaults to 250 ms.</param>
+    /// <returns>A task that completes when the download finishes.</returns>
+    public static async Task DownloadFileWithProgressAsync(
+        SftpClient client,
+        string remotePath,
+        Stream localStream,
+        Action<ulong, ulong> onProgress,
+        TimeSpan? reportInterval = null)
+    {
+        // Size is read once before the transfer, so a file that grows while downloading can report
+        // more received than total.
+        var totalBytes = (ulong)client.GetAttributes(remotePath).Size;
+        var interval = reportInterval ?? TimeSpan.FromMilliseconds(250);
+        var intervalTicks = (long)(interval.TotalSeconds * Stopwatch.Frequency);
+        // Starting from now means the first report comes after one full interval, not on the first
+        // chunk.
+        long lastReport = Stopwatch.GetTimestamp();
+
+        // The progress callback is fired on the background thread performing the SFTP transfer.
         await Task.Run(() =>
         {
-            // Rewinds so a stream already read or written is uploaded from its start; the stream
-            // must be seekable.
-            stream.Seek(0, SeekOrigin.Begin);
-            // The true argument allows an existing remote file to be overwritten.
-            client.UploadFile(stream, remoteFilePath, true);
+            client.DownloadFile(remotePath, localStream, received =>
+            {
+                var now = Stopwatch.GetTimestamp();
+                // Fewer ticks than the interval since the last report: skip it. The last chunk may
+                // never be reported.
+                if (now - lastReport < intervalTicks)
+                {
+                    return;
+                }
+
+                lastReport = now;
+                onProgress(received, totalBytes);
+            });
         });
     }
 
     /// <summary>
-    /// Uploads a local file to the remote device using SCP (Secure Copy Protocol over SSH).
-    /// Any missing remote parent directories are created automatically via a remote shell command.
+    /// Lists the contents of a remote directory via SFTP, optionally filtering the results.
     /// </summary>
-    /// <param name="stream">A stream created for the file to be sent.</param>
-    /// <param name="remoteFilePath">The full destination path on the remote device, including the filename.</param>
-    /// <param name="host">The hostname or IP address of the remote device.</param>
-    /// <param name="port">The SSH port on the remote device.</param>
-    public static async Task UploadFileUsingScpAsync(Stream stream, string remoteFilePath, string host, int port = Credentials.SystemSshPort)
+    /// <param name="client">Connected SFTP client.</param>
+    /// <param name="remoteDir">Absolute path of the directory to list.</param>
+    /// <param name="filter">
+    /// Optional predicate applied to each <see cref="ISftpFile"/> entry. If <c>null</c>, all entries are returned.
+    /// </param>
+    /// <returns>A task result containing the filtered array of directory entries.</returns>
+    public static Task<ISftpFile[]> ListDirectoryAsync(SftpClient client, string remoteDir, Func<ISftpFile, bool> filter = null)
     {
-        // GetDirectoryName uses Windows separators, so backslashes are turned back into forward
-        // slashes for the remote path.
-        string remoteDir = Path.GetDirectoryName(remoteFilePath)?.Replace("\\", "/") ?? "/";
+        return Task.Run(() =>
         {
-            // Create the remote directory tree if it doesn't already exist
-            var (success, msg) = await RunCommand(host, port, $"mkdir -p '{remoteDir.Replace("'", "'\\''")}'");
-            // The directory must exist first; SCP does not create parent folders.
-            if (success is false)
-                { throw new IOException($"Failed to create remote directory {remoteDir}: {msg}"); }
-        }
-
-        // A fresh connection is built for the upload, separate from the one used by RunCommand
-        // above.
-        var connInfo = new ConnectionInfo(host, port, Credentials.Login,
-                new PasswordAuthenticationMethod(Credentials.Login, Credentials.Password));
-        try
-        {
-            await Task.Run(() =>
+            var items = client.ListDirectory(remoteDir);
+            if (filter is not null)
             {
-                using var client = new ScpClient(connInfo);
-                client.Connect();
-                client.Upload(stream, remoteFilePath);
-            });
-        }
-        catch (Exception e)
-        {
-            // The message names a coordinates file whatever file is being sent.
-            LogManager.GetLogger().Error($"Exception uploading coordinates file: {e.Message}");
-            throw new IOException($"Error transferring coordinates file to {remoteFilePath}", e);
-        }
-    }
-
-    private static void EnsureRemoteDirectoryExists(SftpClient client, string remotePath)
-    {
-        // Walk each path segment and create any that don't yet exist
-        var segments = remotePath.Split('/', StringSplitOptions.RemoveEmptyEntries);
-        // An absolute path starts from the root; a relative one starts from "." so segments
-        // resolve against the SFTP login directory.
-        string current = remotePath.StartsWith("/") ? "" : ".";
-
-        foreach (var segment in segments)
-        {
-            // For "/tmp/a" this checks "/tmp" then "/tmp/a".
-            current = current == "" ? $"/{segment}" : $"{current}/{segment}";
-            if (!client.Exists(current))
-                client.CreateDirectory(current);
-        }
-    }
-
-    // -------------------------------------------------------------------------
-    // 3. Download via SCP (via command processor)
-    // -------------------------------------------------------------------------
-
-    public static async Task ChangePermissions(string Address, string remoteFilePath, string localFilePath)
-    {
-        // change permissions of the remote file
-        using SshClient connSystem = new SshClient(Address, "UI", "<password>");
-        // Uses its own fixed login, not the shared credentials used elsewhere in this class.
-        await connSystem.ConnectAsync(new CancellationToken());
-
-        using SshCommand cmd = connSystem.RunCommand($"chmod 666 '{remoteFilePath.Replace("'", "'\\''")}'");
-
-        using StreamReader stdOut = new StreamReader(cmd.OutputStream);
-        using StreamReader stdErr = new StreamReader(cmd.ExtendedOutputStream);
-
-        // Stdout is read fully before stderr; both are only traced, so a failing chmod does not
-        // throw.
-        string output = await stdOut.ReadToEndAsync();
-        string errors = await stdErr.ReadToEndAsync();
-
-        Trace.WriteLine($"STDOUT: {output}");
-        {
-            if (!string.IsNullOrEmpty(errors)) Trace.WriteLine($"STDERR done: {errors}");
-        }
-
-        connSystem.Disconnect();
-    }
-
-    /// <summary>
-    /// Downloads a file from the remote device to a local folder using SCP (Secure Copy Protocol over SSH).
-    /// On completion, when <paramref name="openAfterDownload"/> is <c>true</c>, the downloaded file is opened with its
-    /// registered application.
-    /// </summary>
-    /// <param name="host">The hostname or IP address of the remote device.</param>
-    /// <param name="port">The SSH port on the remote device.</param>
-    /// <param name="remoteFilePath">The full path to the file on the remote device, including the filename, read from the remote device.</param>
-    /// <param name="folderToSaveTo">The destination local folder path.</param>
-    /// <param name="filenameDownloadTo">The resulting local filename.</param>
-    /// <param name="openAfterDownload">If <c>true</c>, launches the downloaded file using its associated application after the transfer completes.</param>
-    public static Task DownloadFileUsingScpAsync(string host, int port, string remoteFilePath, string folderToSaveTo,
-            string filenameDownloadTo, bool openAfterDownload)
-    {
-        // Only the task setup is inside this try; exceptions thrown inside Task.Run surface
-        // through the returned task and bypass this catch.
-        var connInfo = new ConnectionInfo(host, port, Credentials.Login,
-                new PasswordAuthenticationMethod(Credentials.Login, Credentials.Password));
-        try
-        {
-            return Task.Run(() =>
-            {
-                using var client = new ScpClient(connInfo);
-                client.Connect();
-                var localFilePath = Path.Combine(folderToSaveTo, filenameDownloadTo);
-                {
-                    // create directory if missing. This should never happen.
-                    EnsureTargetDirectoryExists(folderToSaveTo);
-
-                    // download to the local file
-                    client.Download(remoteFilePath, new FileInfo(localFilePath));
-                }
-
-                // Launching only happens after the download completed without throwing.
-                if (openAfterDownload)
-                {
-                    // open with the registered application
-                    ExecutableHelper.TryLaunch(localFilePath);
-                }
-            });
-        }
-        catch (Exception e)
-        {
-            LogManager.GetLogger().Error($"Exception during file download: {e.Message}");
-            throw new IOException($"Error transferring file to {remoteFilePath}", e);
-        }
-    }
-
-    // -------------------------------------------------------------------------
-    // Shared Helpers
-    // -------------------------------------------------------------------------
-
-    private static void EnsureTargetDirectoryExists(string? directory)
-    {
-        // A null directory passes the first test and Directory.Exists(null) is false, so
-        // CreateDirectory receives null.
-        if (directory != string.Empty && !Directory.Exists(directory))
-            Directory.CreateDirectory(directory!);
-    }
-
-    /// <summary>
-    /// Executes a command string on a Linux/Debian remote host via SSH.
-    /// Returns whether the command succeeded, with its stdout output on success or its exit status on failure.
-    /// </summary>
-    public static async Task<(bool Success, string Message)> RunCommand(string host, int port, string command,
-            TimeSpan? timeout = null)
-    {
-        // Each call opens and closes its own SSH connection.
-        using var client = new SshClient(host, port, Credentials.Login, Credentials.Password);
-        {
-            // The timeout covers connecting and the library's own operation waits, not the command
-            // run time, which is polled below without limit.
-            client.ConnectionInfo.Timeout = timeout ?? TimeSpan.FromSeconds(5);
-            try
-            {
-                await client.ConnectAsync(default);
-
-                using var cmd = client.CreateCommand(command);
-
-                var asyncResult = await Task.Run(() => cmd.BeginExecute());
-
-                // Polling keeps the caller's thread free while a long script runs; there is no
-                // upper bound on the wait.
-                while (!asyncResult.IsCompleted)
-                {
-                    await Task.Delay(200);
-                }
-
-                await Task.Run(() => cmd.EndExecute(asyncResult));
-
-                var shellMsg1 = cmd.Result;
-                var exitStatus1 = cmd.ExitStatus;
-
-                bool success = exitStatus1 == 0;
-
-                // A zero exit status is success with trimmed stdout; otherwise the message is only
-                // the bracketed exit code, e.g. "[2]".
-                return (success, success ? shellMsg1.Trim() : $"[{exitStatus1}]");
+                // Filtering happens on the already fetched listing, so "." and ".." reach the
+                // filter too.
+                items = items.Where(filter);
             }
-            catch (SshOperationTimeoutException)
-            {
-                // All failures are returned as values, so callers must check Success rather than
-                // catch.
-                return (false, "Timeout executing command");
-            }
-            catch (SshException e)
-            {
-                return (false, e.Message);
-            }
-            catch (Exception e)
-            {
-                return (false, $"Unknown exception: {e.Message}");
-            }
-        }
+            return items.ToArray();
+        });
     }
-
-    /// <summary>
-    /// Builds a POSIX shell command that runs a staged script file from within the remote
-    /// staging directory. The <c>cd</c> is required so that any path strings encoded inside
-    /// the script (e.g. CWD-relative defaults) resolve against the staging dir rather than
-    /// whatever CWD the SSH login happened to start in. Script names are project-internal
-    /// so no quote-escaping is needed.
-    /// </summary>
-    public static string BuildRunScriptCommand(string remoteStagingDir, string scriptFileName) =>
-        $"cd {remoteStagingDir} && chmod +x '{scriptFileName}' && '{(scriptFileName.Contains('/') ? "" : "./")}{scriptFileName}'";
 }
