@@ -1,7 +1,7 @@
 // Stand-in for the parts of Microsoft.Xaml.Behaviors.WinUI.Managed (namespace Microsoft.Xaml.Interactivity)
 // that the generation-11 XAML uses: the Interaction.Behaviors attached collection and Behavior<T>.
 // The package is not on the package registry this project builds from. Written from its users
-// (027's ShellPage.xaml and 019's NavigationViewHeaderBehavior); WinUI underneath.
+// (AlbeNex.LR.Toolkit11's ShellPage.xaml and AlbeNex.LR.UI11's NavigationViewHeaderBehavior); WinUI underneath.
 using Microsoft.UI.Xaml;
 
 namespace Microsoft.Xaml.Interactivity
