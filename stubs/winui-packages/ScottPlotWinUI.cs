@@ -1,7 +1,7 @@
 // Stand-in for the ScottPlot.WinUI control (WinUIPlot), which is not on the package registry this project
-using System.Runtime.InteropServices.WindowsRuntime;
 // builds from. It draws its ScottPlot.Plot (ScottPlot 5 core) into an image at the control's size on each
 // Refresh; it has no mouse interaction and no context menu, so its response and menu lists stay empty.
+using System.Runtime.InteropServices.WindowsRuntime;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media.Imaging;
