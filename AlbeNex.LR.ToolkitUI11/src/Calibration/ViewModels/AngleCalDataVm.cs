@@ -180,7 +180,7 @@ namespace AlbeNex.LR.ToolkitUI11.Calibration.ViewModels {
             PageVm.PopupInterface?.OpenPopUp();
             try {
                 PageVm.AddStatusMessage("Performing Self-Test", "AngleCal", LogLevel.Info);
-                ((IConfigNode)((SettingsBase)Controller!.DesktopSettings).Root).Nodes.TryGetValue("Self Test", out IConfigNode? selfTestSettings);
+                Controller!.DesktopSettings.Root.Nodes.TryGetValue("Self Test", out IConfigNode? selfTestSettings);
                 SelfTestOperation op = new SelfTestOperation(Controller);
                 // Any setting that is missing falls back to the literal default. However, if the "Self
                 // Test" node exists but lacks one of these entries, the indexer is used rather than a
@@ -431,8 +431,8 @@ namespace AlbeNex.LR.ToolkitUI11.Calibration.ViewModels {
             InitialScannerModel.CopyFrom(model.InitialScannerModel);
             SolvedScannerModel.CopyFrom(model.SolvedScannerModel);
             SystemInfo = new Dictionary<string, string>(model.SystemInfo);
-            Distance3DResiduals = (double[])Elementwise.Copy(model.Distance3dResiduals);
-            SphericalResiduals = (double[,])Matrix.Copy(model.SphericalResiduals);
+            Distance3DResiduals = Elementwise.Copy(model.Distance3dResiduals);
+            SphericalResiduals = Matrix.Copy(model.SphericalResiduals);
             Results = new Dictionary<string, double>(model.Results);
             // A zero Tc is taken to mean the model was never solved, so a freshly created or
             // unsolved session loads with IsSolvedValid false.
