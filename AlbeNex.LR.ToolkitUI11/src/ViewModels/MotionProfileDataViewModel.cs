@@ -42,7 +42,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
     /// <summary>
     /// This holds the last command kept per axis, for filling zero-velocity zeros across calls.
     /// </summary>
-    private readonly double[] _lastRealCommand = new double[3];
+    private readonly double[] _lastRealCommand = new double[NumAxes];
     /// <summary>
     /// This lock guards every series and the log state. Readers must hold it while iterating.
     /// </summary>
@@ -152,7 +152,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
         lock (LockObj)
         {
             TotalStreamCount = 0;
-            for (var i = 0; i < 3; i++)
+            for (var i = 0; i < NumAxes; i++)
             {
                 Actual[i].Clear();
                 Command[i].Clear();
@@ -526,7 +526,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
                                     Actual[AzAxis].Add(data[i + 14 + 4]);
                                     Actual[ElAxis].Add(data[i + 15 + 4]);
                                     Actual[FsAxis].Add(-data[i + 16 + 4]);
-                                    for (var j = 0; j < 3; j++)
+                                    for (var j = 0; j < NumAxes; j++)
                                     {
                                         // Velocity and drive are not in this record layout. Zeros
                                         // are appended so that every series stays the same length
@@ -567,7 +567,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
                         FilterZeroBlips(Command[FsAxis], Command[FsAxis].Count - dataPointCount, dataPointCount, 10, 5);
                     }
 
-                    for (var i = 0; i < 3; i++)
+                    for (var i = 0; i < NumAxes; i++)
                     {
                         // Only the samples appended by this call are touched. Err is computed from
                         // the raw counts before conversion, so Err stays in counts while Az and El
@@ -594,7 +594,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
                         if (Actual[AzAxis].Count > MaxStreamingBuffer)
                         {
                             originalCount = Math.Max(0, originalCount - (Actual[AzAxis].Count - MaxStreamingBuffer));
-                            for (var i = 0; i < 3; i++)
+                            for (var i = 0; i < NumAxes; i++)
                             {
                                 Actual[i].RemoveRange(0, Actual[i].Count - MaxStreamingBuffer);
                                 Command[i].RemoveRange(0, Command[i].Count - MaxStreamingBuffer);
@@ -820,7 +820,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
     public TimeSpan[] CalcSettlingTimes(Controller controller)
     {
         // The results are indexed Az, El, Fs, matching the axis constants.
-        return Enumerable.Range(0, 3).Select(ax => CalcSettlingTime(controller, (Axis)ax)).ToArray();
+        return Enumerable.Range(0, NumAxes).Select(ax => CalcSettlingTime(controller, (Axis)ax)).ToArray();
     }
 
     /// <summary>
@@ -857,7 +857,7 @@ internal partial class MotionProfileDataViewModel : ObservableObject
     /// </summary>
     public (double, double)[] CalcJitterStats()
     {
-        return Enumerable.Range(0, 3).Select(ax => CalcJitterStats((Axis)ax)).ToArray();
+        return Enumerable.Range(0, NumAxes).Select(ax => CalcJitterStats((Axis)ax)).ToArray();
     }
 
     private (double, double) CalcJitterStats(Axis axis)
