@@ -278,18 +278,18 @@ public sealed partial class MotionProfileDataChartControl : UserControl,
                 // While streaming, only the last 8000 values are plotted, which matches the length
                 // of _x built in PrepXSeries. Angular series are converted to the user's angle
                 // unit before plotting.
-                c = (IsAngularUnit(unit) ? v.TakeLast(Math.Min(v.Count,8000)).AngularToUser() : v.TakeLast(Math.Min(v.Count, 8000))).ToList();
+                c = (IsAngularUnit(unit) ? v.TakeLast(Math.Min(v.Count,MotionProfileDataViewModel.MaxStreamingView)).AngularToUser() : v.TakeLast(Math.Min(v.Count, MotionProfileDataViewModel.MaxStreamingView))).ToList();
             }
             else
             {
-                c = (IsAngularUnit(unit) ? v.TakeLast(Math.Min(v.Count, 40000)).AngularToUser() : v.TakeLast(Math.Min(v.Count, 40000))).ToList();
+                c = (IsAngularUnit(unit) ? v.TakeLast(Math.Min(v.Count, MotionProfileDataViewModel.MaxStreamingBuffer)).AngularToUser() : v.TakeLast(Math.Min(v.Count, MotionProfileDataViewModel.MaxStreamingBuffer))).ToList();
             }
             var sp = Plot.Add.SignalXY(_x, c.ToArray());
             sp.Axes.YAxis = axis;
             sp.LegendText = name+" ("+ units+")";
             // The view starts at the first of the last 8000 X points and runs 100 samples past the
             // newest one. This gives the rolling window while data streams in.
-            int start = Math.Max(0,_x.Length-8000);
+            int start = Math.Max(0,_x.Length-MotionProfileDataViewModel.MaxStreamingView);
             Plot.Axes.SetLimitsX(_x[start], _x.Last() + 100);
            
         }
@@ -323,7 +323,7 @@ public sealed partial class MotionProfileDataChartControl : UserControl,
         // 40000, and never more than the samples held for the first axis. X values are absolute
         // sample indices ending at TotalStreamCount - 1. For example, 10000 samples with
         // TotalStreamCount 10000 in streaming mode give n = 8000 and X from 2000 to 9999.
-        int n = Math.Min(ViewModel!.Actual[0].Count, ViewModel!.IsStreamingModeOn?8000:40000);
+        int n = Math.Min(ViewModel!.Actual[0].Count, ViewModel!.IsStreamingModeOn?MotionProfileDataViewModel.MaxStreamingView:MotionProfileDataViewModel.MaxStreamingBuffer);
         // The array is rebuilt only when its length or first index has moved, so repeated ticks
         // with an unchanged stream reuse it.
         if (_x.Length == n && _x[0].ApproxEq(ViewModel!.TotalStreamCount - n))
