@@ -104,7 +104,7 @@ internal partial class B89ViewVm : ObservableObject
                 // The single-ball view passes on repeatability alone: a ball spacing standard
                 // deviation below 0.001 in the unit of IntraBallDistanceStdDev, which the summary
                 // line scales by 1e6 to show as μm.
-                return _b89Data.IntraBallDistanceStdDev < 0.001;
+                return _b89Data.IntraBallDistanceStdDev < B89DataVm.ThresholdIntraBallDistancesStdDev;
             }
             return MaxAbsViewErrorPercentage <= 0.5;
         }
