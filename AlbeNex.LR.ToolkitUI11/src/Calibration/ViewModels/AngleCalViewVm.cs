@@ -339,7 +339,7 @@ internal partial class AngleCalViewVm: ObservableObject
         Targets.Clear();
         // Nine iterations of the four selected indices give 36 targets in the order pair 1, pair 2
         // per iteration.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Models.AngleCalData.DefaultNumOuterViewTargetRepeats; i++)
         {
             foreach (var targetIdx in outerTargets)
             {
