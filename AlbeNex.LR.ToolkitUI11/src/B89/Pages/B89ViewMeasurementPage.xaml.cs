@@ -57,8 +57,8 @@ namespace AlbeNex.LR.ToolkitUI11.B89.Pages
         {
             try
             {
-                ((DataGrid)GridTb).SelectedItem = item;
-                ((DataGrid)GridTb).ScrollIntoView(item);
+                GridTb.SelectedItem = item;
+                GridTb.ScrollIntoView(item);
             }
             catch (Exception ex)
             {
