@@ -8,7 +8,7 @@ namespace AlbeNex.LR.UI
 {
     /// <summary>
     /// The LR user interface bound to one controller: connecting, the modal dialogs, charts and
-    /// video. Implemented by the generation's ClrUI (044 UI5.ClrUI); created through
+    /// video. Implemented by the generation's ClrUI (AlbeNex.LR.UI5's ClrUI); created through
     /// ClrUIFactory.
     /// </summary>
     internal interface IClrUI

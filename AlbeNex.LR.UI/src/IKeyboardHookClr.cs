@@ -48,7 +48,7 @@ namespace AlbeNex.LR.UI
         VersionInfo = 0x10,
         All = 0x1F,
 
-        // Spellings the gen-6 keyboard hook (045 KeyboardHookClr) uses.
+        // Spellings the gen-6 keyboard hook (AlbeNex.LR.UI6's KeyboardHookClr) uses.
         MoveIncrement = BeamSteering,
         Focus = ActiveFocus,
         About = VersionInfo

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the native video.dll (the LR camera's video capture and overlay library) that the
- * UI's VideoAccess (045 UI6, 044 UI5) and 035's PerformanceLogging P/Invoke. Built as libvideo.so
+ * UI's VideoAccess (AlbeNex.LR.UI6, AlbeNex.LR.UI5) and AlbeNex.LR.Common's PerformanceLogging P/Invoke. Built as libvideo.so
  * (see build.sh); Mono finds it for DllImport("video.dll") in the program's folder.
  *
  * No camera can be captured here, so the stream is blank: it keeps the state the UI sets (device,
