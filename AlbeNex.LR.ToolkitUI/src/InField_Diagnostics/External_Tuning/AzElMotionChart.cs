@@ -114,9 +114,9 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
                 for (int i = 0; i < data.Size; i++)
                 {
                     // Each sample's time is measured from _initialTimeStamp, scaled by
-                    // StreamingSampeRate and multiplied by 1000, so it is on the same scale as the
+                    // StreamingSampleRate and multiplied by 1000, so it is on the same scale as the
                     // MSEC window limits below.
-                    double time = (data.TimeStamp[i] - _initialTimeStamp) / _motionSettings.StreamingSampeRate * 1000;
+                    double time = (data.TimeStamp[i] - _initialTimeStamp) / _motionSettings.StreamingSampleRate * 1000;
                     _timePoints.Add(time);
 
                     chartControl.Series["Act"].Points.AddXY((double)(data.AzEncoderAct[i]), (double)(data.ElEncoderAct[i]));

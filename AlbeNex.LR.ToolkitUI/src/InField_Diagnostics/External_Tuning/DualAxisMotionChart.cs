@@ -199,7 +199,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             for (int i = 0; i < data.Size; i += _motionSettings.DecimationRate)
             {
                 // Convert the units of TimeStamp to milliseconds
-                double relativeTimeStamp = (data.TimeStamp[i] - _initialTimeStamp) / _motionSettings.StreamingSampeRate * 1000;
+                double relativeTimeStamp = (data.TimeStamp[i] - _initialTimeStamp) / _motionSettings.StreamingSampleRate * 1000;
 
                 chartControl.Series["AzAct"].Points.AddXY(relativeTimeStamp, data.AzEncoderAct[i]);
                 chartControl.Series["AzCmd"].Points.AddXY(relativeTimeStamp, data.AzEncoderCmd[i]);

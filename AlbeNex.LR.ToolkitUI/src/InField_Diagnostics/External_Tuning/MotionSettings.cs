@@ -51,7 +51,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
 			_fsVelocity = source.FsVelocity;
 			_azHome = source.AzHome;
 			_elHome = source.ElHome;
-			_streamingSampeRate = source.StreamingSampeRate;
+			_streamingSampleRate = source.StreamingSampleRate;
 			_maxDisplayTimeMSEC = source.MaxDisplayTimeMSEC;
             _multipointDelayMSEC = source.MultipointDelayMSEC;
         }
@@ -118,9 +118,9 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
 		}
 
 		[Category("Streaming"), DisplayName("Embedded Sample Rate"), Description("Embedded sampling rate, Hz."), Browsable(true)]
-		public double StreamingSampeRate
+		public double StreamingSampleRate
 		{
-			get { return _streamingSampeRate; }
+			get { return _streamingSampleRate; }
 		}
 
 		/// <summary>
@@ -225,7 +225,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
 		/// <summary>
 		/// Read-only, with no setter. It changes only through CopySettingsFrom.
 		/// </summary>
-		double _streamingSampeRate = 1.6e8;
+		double _streamingSampleRate = 1.6e8;
         int _decimationRate = 1;
 		int _maxExportTimeMSEC = 5000;
         int _hgAzSettleBand = 14;

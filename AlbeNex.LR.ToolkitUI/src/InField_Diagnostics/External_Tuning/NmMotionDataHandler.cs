@@ -231,11 +231,11 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
       }
 
       long last = samples[samples.Count - 1].d.TimeStamp[samples[samples.Count - 1].i];
-      long span = (long)(motionSettings.MaxExportTimeMSEC / 1000.0 * motionSettings.StreamingSampeRate);
+      long span = (long)(motionSettings.MaxExportTimeMSEC / 1000.0 * motionSettings.StreamingSampleRate);
       using (var writer = new StreamWriter(file))
       {
         writer.WriteLine("# " + G3PlusFileMotionSource.FileTag);
-        writer.WriteLine("# StreamingSampleRate=" + motionSettings.StreamingSampeRate.ToString(CultureInfo.InvariantCulture));
+        writer.WriteLine("# StreamingSampleRate=" + motionSettings.StreamingSampleRate.ToString(CultureInfo.InvariantCulture));
         writer.WriteLine("# TimeStamp,AzRaw1,AzRaw2,AzRaw3,AzRaw4,AzAct,AzCmd,ElRaw1,ElRaw2,ElRaw3,ElRaw4,ElAct,ElCmd,FsRaw,FsAct,FsCmd");
         foreach (var s in samples.Where(s => last - s.d.TimeStamp[s.i] <= span))
         {

@@ -197,7 +197,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             {
                 // Converts sample ticks relative to InitialTimeStamp into milliseconds. For
                 // example, (2500 - 500) / 1000 * 1000 = 2000 ms. The cast stops integer division.
-                double timestamp = (data.TimeStamp[i] - _initialTimeStamp) / (double) _motionSettings.StreamingSampeRate * 1000;
+                double timestamp = (data.TimeStamp[i] - _initialTimeStamp) / (double) _motionSettings.StreamingSampleRate * 1000;
 
                 chartControl.Series["AzAct"].Points.AddXY(timestamp, data.AzEncoderAct[i]);
                 chartControl.Series["AzCmd"].Points.AddXY(timestamp, data.AzEncoderCmd[i]);
