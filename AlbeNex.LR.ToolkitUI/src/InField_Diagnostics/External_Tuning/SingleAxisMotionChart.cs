@@ -338,20 +338,20 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
         /// </summary>
         private void DisplaySettlingTimeInternal()
         {
-            double lastCmdMoveTimeMSCE = 0;
+            double lastCmdMoveTimeMSEC = 0;
             bool chkCmdMove = false;
             // Scans from the newest point backward for the last change in the command value.
             for (int i = chartControl.Series["Cmd"].Points.Count-1; i > 1; i--)
             {
                 if (!chkCmdMove && chartControl.Series["Cmd"].Points[i].YValues[0] != chartControl.Series["Cmd"].Points[i - 1].YValues[0])
                 {
-                    lastCmdMoveTimeMSCE = chartControl.Series["Cmd"].Points[i].XValue;
+                    lastCmdMoveTimeMSEC = chartControl.Series["Cmd"].Points[i].XValue;
                     chkCmdMove = true;
                     break;
                 }
             }
 
-            double lastErrMoveTimeMSCE = 0;
+            double lastErrMoveTimeMSEC = 0;
             bool chkErrMove = !chkCmdMove;  // If the stage did not move no need to evaluate err value threshold
             // The band stays at 1 for any axis not listed below.
             double settlingBand = 1;
@@ -378,7 +378,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
                 {
                     if (!chkErrMove && Math.Abs(chartControl.Series["Err"].Points[i].YValues[0]) > settlingBand)
                     {
-                        lastErrMoveTimeMSCE = chartControl.Series["Err"].Points[i].XValue;
+                        lastErrMoveTimeMSEC = chartControl.Series["Err"].Points[i].XValue;
                         chkErrMove = true;
                         break;
                     }
@@ -389,14 +389,14 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             // Settling time is the last out-of-band error minus the last command change, reported
             // only when positive. Example: command change at 100 ms, last excursion at 145 ms,
             // capture end at 500 ms, FailTimeMSEC 200 gives 355 >= 200, so 45 ms is shown.
-            if (chkCmdMove && chkErrMove && lastErrMoveTimeMSCE - lastCmdMoveTimeMSCE > 0)
+            if (chkCmdMove && chkErrMove && lastErrMoveTimeMSEC - lastCmdMoveTimeMSEC > 0)
             {
                 // An excursion closer to the end of the capture than FailTimeMSEC counts as not
                 // settled.
-                if ((finalTimeMSEC - lastErrMoveTimeMSCE) < _motionSettings.FailTimeMSEC)
+                if ((finalTimeMSEC - lastErrMoveTimeMSEC) < _motionSettings.FailTimeMSEC)
                     chartControl.Titles["Title"].Text += @" " + Resources.SettleTimeDidNotSettle;
                 else
-                    chartControl.Titles["Title"].Text += @" " + String.Format(Resources.SettleTime, lastErrMoveTimeMSCE - lastCmdMoveTimeMSCE);
+                    chartControl.Titles["Title"].Text += @" " + String.Format(Resources.SettleTime, lastErrMoveTimeMSEC - lastCmdMoveTimeMSEC);
             }
             else
                 chartControl.Titles["Title"].Text += " " + Resources.SettleTimeNAorLessThanZero;
