@@ -48,12 +48,12 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
         /// Starts signalled. While it is reset, the range worker blocks after each poll, so no
         /// GetRange calls overlap a measurement run.
         /// </summary>
-        private ManualResetEvent _interferomterActiveEvent = new ManualResetEvent(true);
+        private ManualResetEvent _interferometerActiveEvent = new ManualResetEvent(true);
         private bool _measureRange = true;
         /// <summary>
         /// Set once when the range worker leaves its loop. FormClosing waits on it.
         /// </summary>
-        private AutoResetEvent _interferomterWorkerStopped = new AutoResetEvent(false);
+        private AutoResetEvent _interferometerWorkerStopped = new AutoResetEvent(false);
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label label1;
@@ -199,7 +199,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
                     Thread.Sleep(500);
                     // Blocks here while a measurement is running. Sleeping first keeps the 500 ms
                     // spacing once the worker is released.
-                    _interferomterActiveEvent.WaitOne();
+                    _interferometerActiveEvent.WaitOne();
                 }
                 catch (Exception ex)
                 {
@@ -212,7 +212,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
                 }
             }
             // Lets FormClosing return.
-            _interferomterWorkerStopped.Set();
+            _interferometerWorkerStopped.Set();
         }
 
         private void RangeCalSingleLOStepForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -234,7 +234,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 
             //ensure that range measurement thread is finished
             this.InterferometerUpdatesRunning = true;
-            _interferomterWorkerStopped.WaitOne();
+            _interferometerWorkerStopped.WaitOne();
         }
 
         #endregion
@@ -263,11 +263,11 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
                         // -> the UI updates of the value that would have been updated by this event
                         if (!_interferometerUpdatesActive)
                         {
-                            _interferomterActiveEvent.Reset();
+                            _interferometerActiveEvent.Reset();
                         }
                         else
                         {
-                            _interferomterActiveEvent.Set();
+                            _interferometerActiveEvent.Set();
                         }
                     }
                     txtInterferometerRange.Enabled = _interferometerUpdatesActive;

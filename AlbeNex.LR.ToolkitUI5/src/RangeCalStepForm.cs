@@ -173,10 +173,10 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 			_currentInterferometerRange = args.Settled ? args.Range : double.NaN;
 		}
 
-		ManualResetEvent _interferomterActiveEvent = new ManualResetEvent(true);
+		ManualResetEvent _interferometerActiveEvent = new ManualResetEvent(true);
 
 		private bool _measureRange = true;
-		AutoResetEvent _interferomterWorkerStopped = new AutoResetEvent(false);
+		AutoResetEvent _interferometerWorkerStopped = new AutoResetEvent(false);
 
 		private void MeasureRangeWorker(object state)
 		{
@@ -206,7 +206,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 					// its current reading and takes no interferometer reading until updates
 					// resume.
 					Thread.Sleep(500);
-					_interferomterActiveEvent.WaitOne();
+					_interferometerActiveEvent.WaitOne();
 				}
 				catch (Exception ex)
 				{
@@ -214,7 +214,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 					this.BeginInvoke(new EventHandler<InterferometerEventArgs>(this.OnInterferometerRange), this, new InterferometerEventArgs(double.NaN, false));
 				}
 			}
-			_interferomterWorkerStopped.Set();
+			_interferometerWorkerStopped.Set();
 		}
 
 		private void RangeCalStepForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -234,7 +234,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 			// during measuring would never signal and this wait would hang the UI thread.
 			_measureRange = false;
 			this.InterferometerUpdatesRunning = true;
-			_interferomterWorkerStopped.WaitOne();
+			_interferometerWorkerStopped.WaitOne();
 		}
 
 		private bool _interferometerUpdatesActive = true;
@@ -253,11 +253,11 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 						_interferometerUpdatesActive = value;
 						if (_interferometerUpdatesActive == false)
 						{
-							_interferomterActiveEvent.Reset(); // stop
+							_interferometerActiveEvent.Reset(); // stop
 						}
 						else
 						{
-							_interferomterActiveEvent.Set(); // allow to proceed.
+							_interferometerActiveEvent.Set(); // allow to proceed.
 						}
 					}
 					txtInterferometerRange.Enabled = _interferometerUpdatesActive;

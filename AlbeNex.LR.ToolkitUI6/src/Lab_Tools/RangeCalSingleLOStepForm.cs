@@ -43,7 +43,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         /// Starts signalled so the interferometer worker polls from the outset; a reset makes the
         /// worker block after its next sleep, which pauses polling while a measurement runs.
         /// </summary>
-        private ManualResetEvent _interferomterActiveEvent = new ManualResetEvent(true);
+        private ManualResetEvent _interferometerActiveEvent = new ManualResetEvent(true);
         private bool _measureRange = true;
         /// <summary>
         /// Set once by the interferometer worker as it leaves its loop; FormClosing waits on it so
@@ -186,7 +186,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
                     // Blocks here while InterferometerUpdatesRunning is false, i.e. during a
                     // measurement run.
-                    this._interferomterActiveEvent.WaitOne();
+                    this._interferometerActiveEvent.WaitOne();
                 }
                 catch (Exception x)
                 {
@@ -234,11 +234,11 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
                         if (!this._interferometerUpdatesActive)
                         {
-                            this._interferomterActiveEvent.Reset();
+                            this._interferometerActiveEvent.Reset();
                         }
                         else
                         {
-                            this._interferomterActiveEvent.Set();
+                            this._interferometerActiveEvent.Set();
                         }
                     }
 

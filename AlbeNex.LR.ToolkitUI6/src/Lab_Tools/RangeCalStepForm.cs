@@ -37,9 +37,9 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         private bool _autoStarted;
 
         private bool _interferometerUpdatesActive = true;
-        private ManualResetEvent _interferomterActiveEvent = new ManualResetEvent(true);
+        private ManualResetEvent _interferometerActiveEvent = new ManualResetEvent(true);
         private bool _measureRange = true;
-        private AutoResetEvent _interferomterWorkerStopped = new AutoResetEvent(false);
+        private AutoResetEvent _interferometerWorkerStopped = new AutoResetEvent(false);
         #endregion
 
         #region Designer member variables
@@ -170,7 +170,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         /// <summary>
         /// Background reader: polls the interferometer every 500 ms and sends each reading to the
         /// UI thread. It exits only when _measureRange is false, then signals
-        /// _interferomterWorkerStopped.
+        /// _interferometerWorkerStopped.
         /// </summary>
         private void MeasureRangeWorker(object state)
         {
@@ -196,7 +196,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                     Thread.Sleep(500);
                     // Parks the reader while a measurement runs (SetMeasuring(true) resets the
                     // event). It resumes when updates are switched back on.
-                    _interferomterActiveEvent.WaitOne();
+                    _interferometerActiveEvent.WaitOne();
                 }
                 catch (Exception ex)
                 {
@@ -204,7 +204,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                     BeginInvoke(new EventHandler<InterferometerEventArgs>(OnInterferometerRange), this, new InterferometerEventArgs(double.NaN, false));
                 }
             }
-            _interferomterWorkerStopped.Set();
+            _interferometerWorkerStopped.Set();
         }
 
         private void RangeCalStepForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -226,7 +226,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             InterferometerUpdatesRunning = true;
             // Blocks the UI thread until the worker leaves its loop, so no BeginInvoke from it
             // lands on a closed form.
-            _interferomterWorkerStopped.WaitOne();
+            _interferometerWorkerStopped.WaitOne();
         }
 
         private bool InterferometerUpdatesRunning
@@ -244,11 +244,11 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                         _interferometerUpdatesActive = value;
                         if (_interferometerUpdatesActive)
                         {
-                            _interferomterActiveEvent.Set();
+                            _interferometerActiveEvent.Set();
                         }
                         else
                         {
-                            _interferomterActiveEvent.Reset();
+                            _interferometerActiveEvent.Reset();
                         }
                         
                     }
