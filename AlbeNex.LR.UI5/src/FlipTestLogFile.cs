@@ -68,7 +68,7 @@ namespace AlbeNex.LR.UI5
             {
                 // Declare and initialize variables
                 string linearSuffix = _session.Prefs.DisplayFormat.LinearUnitsSuffix;
-                string angualrSuffix = _session.Prefs.DisplayFormat.AngularUnitsSuffix;
+                string angularSuffix = _session.Prefs.DisplayFormat.AngularUnitsSuffix;
                 string strEntry = "";
 
                 // Write structural items
@@ -109,10 +109,10 @@ namespace AlbeNex.LR.UI5
                     sw.WriteLine("    <td width=\"235\" align=\"center\" bgcolor=\"#000000\"><font face=\"Arial\" color=\"#FFFFFF\">Range{0}</font></td>\n", linearSuffix);
 
                     // Az
-                    sw.WriteLine("    <td width=\"233\" align=\"center\" bgcolor=\"#000000\"><font face=\"Arial\" color=\"#FFFFFF\">Azimuth{0}</font></td>\n", angualrSuffix);
+                    sw.WriteLine("    <td width=\"233\" align=\"center\" bgcolor=\"#000000\"><font face=\"Arial\" color=\"#FFFFFF\">Azimuth{0}</font></td>\n", angularSuffix);
 
                     // El
-                    sw.WriteLine("    <td width=\"229\" align=\"center\" bgcolor=\"#000000\"><font face=\"Arial\" color=\"#FFFFFF\">Elevation{0}</font></td>\n", angualrSuffix);
+                    sw.WriteLine("    <td width=\"229\" align=\"center\" bgcolor=\"#000000\"><font face=\"Arial\" color=\"#FFFFFF\">Elevation{0}</font></td>\n", angularSuffix);
                     sw.WriteLine("  </tr>\n");
 
                     // Write front side

@@ -58,7 +58,7 @@ namespace AlbeNex.LR.UI5
                 string linearSuffix = _session.Prefs.DisplayFormat.LinearUnitsSuffix;
                 // The angular suffix is never used in this table, which holds only linear values
                 // and dB.
-                string angualrSuffix = _session.Prefs.DisplayFormat.AngularUnitsSuffix;
+                string angularSuffix = _session.Prefs.DisplayFormat.AngularUnitsSuffix;
                 string strEntry = "";
 
                 // Write the NODE NAME, DATE, TIME
