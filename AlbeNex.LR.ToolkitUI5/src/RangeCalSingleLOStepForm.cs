@@ -111,7 +111,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
             try
             {
                 // Do not use the ClrController CalSetup() method because it tries to set up for all LOs
-                ISynchronousCallWrapper conn = ((IClrController)base.Controller).SynchronousCallWrapper;
+                ISynchronousCallWrapper conn = base.Controller.SynchronousCallWrapper;
                 
                 ITxnClrMeasure measurement = conn.MeasureSurfaceFullData();
                 // A zero RefArmMixFreq is replaced with the configured reference-arm frequency.
@@ -154,7 +154,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
                 txtInterferometerRange.Text = Properties.Resources.Error;
             else
             {
-                DisplayFormat fmt = ((IClrController)base.Controller).Session.Prefs.DisplayFormat;
+                DisplayFormat fmt = base.Controller.Session.Prefs.DisplayFormat;
                 txtInterferometerRange.Text = fmt.LinearUnitsToUserUnits(args.Range).ToString("F8");
             }
 
@@ -363,7 +363,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 
         private void MeasurementThread(object state)
         {
-            ISynchronousCallWrapper conn = ((IClrController)base.Controller).SynchronousCallWrapper;
+            ISynchronousCallWrapper conn = base.Controller.SynchronousCallWrapper;
             AlbeNex.LR.UI.IProgressForm progress = UI.NewProgressForm(true);
             try
             {
@@ -391,7 +391,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
                     try
                     {
                         // Lock the controller here to preserve the focus
-                        using (ILRLock _Lock = ((IClrController)_controller).LockManager.AcquireLock(TimeSpan.FromSeconds(5)))
+                        using (ILRLock _Lock = _controller.LockManager.AcquireLock(TimeSpan.FromSeconds(5)))
                         {
                             if (_Lock == null)
                             {

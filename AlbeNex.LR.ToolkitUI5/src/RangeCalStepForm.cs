@@ -106,7 +106,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 			this.Cursor = Cursors.AppStarting;
 			try
 			{
-				IClrController ctrl = (IClrController)Controller;
+				IClrController ctrl = Controller;
 				ISynchronousCallWrapper scw = ctrl.SynchronousCallWrapper;
 
 				ITxnClrMeasure m = scw.MeasureSurfaceFullData();
@@ -164,7 +164,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 			}
 			else
 			{
-				DisplayFormat format = ((IClrController)Controller).Session.Prefs.DisplayFormat;
+				DisplayFormat format = Controller.Session.Prefs.DisplayFormat;
 				txtInterferometerRange.Text = format.LinearUnitsToUserUnits(args.Range).ToString("F8");
 			}
 
@@ -311,7 +311,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 
 		private void MeasurementThread(object state)
 		{
-			ISynchronousCallWrapper scw = ((IClrController)this.Controller).SynchronousCallWrapper;
+			ISynchronousCallWrapper scw = this.Controller.SynchronousCallWrapper;
 			IProgressForm progress = this.UI.NewProgressForm(true);
 
 			try
@@ -338,7 +338,7 @@ namespace AlbeNex.LR.ToolkitUI5.Lab_Tools
 					{
 						try
 						{
-							using (ILRLock reservation = ((IClrController)this._controller).LockManager.AcquireLock(TimeSpan.FromSeconds(5)))
+							using (ILRLock reservation = this._controller.LockManager.AcquireLock(TimeSpan.FromSeconds(5)))
 							{
 								if (reservation == null)
 								{

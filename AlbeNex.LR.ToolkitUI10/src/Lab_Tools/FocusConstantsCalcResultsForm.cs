@@ -245,7 +245,7 @@ namespace AlbeNex.LR.ToolkitUI10.Lab_Tools
         private void ThreadApplyFocusConstants( object state )
         {
             // Runs on a thread-pool thread, so no control may be touched here until OnFinished.
-            ISynchronousCallWrapperInternal wrapper = ( (IClrController) Controller ).SynchronousCallWrapper as ISynchronousCallWrapperInternal;
+            ISynchronousCallWrapperInternal wrapper = Controller.SynchronousCallWrapper as ISynchronousCallWrapperInternal;
             Exception ex = null;
 
             try
@@ -335,12 +335,12 @@ namespace AlbeNex.LR.ToolkitUI10.Lab_Tools
         {
             // Disabled at once so the stop request is sent only once per click.
             btnCancel.Enabled = false;
-            ( (IClrController) _controller ).StopAll();
+            _controller.StopAll();
         }
 
         private void FocusConstantsCalcResultsForm_Load( object sender, EventArgs e )
         {
-            ISynchronousCallWrapperInternal wrapper = ( (IClrController) Controller ).SynchronousCallWrapper as ISynchronousCallWrapperInternal;
+            ISynchronousCallWrapperInternal wrapper = Controller.SynchronousCallWrapper as ISynchronousCallWrapperInternal;
 
             try
             {

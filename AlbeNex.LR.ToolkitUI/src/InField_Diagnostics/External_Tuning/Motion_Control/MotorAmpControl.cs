@@ -73,7 +73,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning.Motion_Contro
             {
                 Cursor = Cursors.AppStarting;
                 EnableAllControls(false);
-                ISynchronousCallWrapper scw = ((IClrController)Controller).SynchronousCallWrapper;
+                ISynchronousCallWrapper scw = Controller.SynchronousCallWrapper;
                 // Axes are switched in list order. A failure stops the loop, so earlier axes keep
                 // their new state and later ones are never switched.
                 foreach (AxisType axisType in axisTypes)
