@@ -451,22 +451,22 @@ namespace AlbeNex.LR.UI5
 
                         // "Enable" must be a literal true/false string for bool.TryParse to accept
                         // it.
-                        parsed = bool.TryParse((string)_cfgGeneric["CirclePointingModel", "Enable"], out cpm);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dDX"], styles, ci, out dx);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dZdX"], styles, ci, out zdx);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dThetaX"], styles, ci, out thetax);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dPhiX"], styles, ci, out phix);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dAX"], styles, ci, out ax);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dBX"], styles, ci, out bx);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dCX"], styles, ci, out cx);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dDY"], styles, ci, out dy);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dZdY"], styles, ci, out zdy);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dThetaY"], styles, ci, out thetay);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dPhiY"], styles, ci, out phiy);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dAY"], styles, ci, out ay);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dBY"], styles, ci, out by);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dCY"], styles, ci, out cy);
-                        parsed &= double.TryParse((string)_cfgGeneric["CirclePointingModel", "dRotation"], styles, ci, out rotation);
+                        parsed = bool.TryParse(_cfgGeneric["CirclePointingModel", "Enable"], out cpm);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dDX"], styles, ci, out dx);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dZdX"], styles, ci, out zdx);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dThetaX"], styles, ci, out thetax);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dPhiX"], styles, ci, out phix);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dAX"], styles, ci, out ax);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dBX"], styles, ci, out bx);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dCX"], styles, ci, out cx);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dDY"], styles, ci, out dy);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dZdY"], styles, ci, out zdy);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dThetaY"], styles, ci, out thetay);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dPhiY"], styles, ci, out phiy);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dAY"], styles, ci, out ay);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dBY"], styles, ci, out by);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dCY"], styles, ci, out cy);
+                        parsed &= double.TryParse(_cfgGeneric["CirclePointingModel", "dRotation"], styles, ci, out rotation);
 
                         if (cpm)
                         {

@@ -443,7 +443,7 @@ namespace AlbeNex.LR.UI6
                         treeViewCfgs.SelectedNode.Tag = e.Txn.ConfigData;
                         if (e.Txn.ConfigData != null)
                         {
-                            ICfgGeneric cfg = e.Txn.ConfigData as ICfgGeneric;
+                            ICfgGeneric cfg = e.Txn.ConfigData;
                             // Expert users get read-only properties made editable in the grid.
                             cfg.ForcedNotReadOnly = _bOverrideReadOnly;
                         }

@@ -171,7 +171,7 @@ namespace AlbeNex.LR.UI6
                         }
                         else if ((null != node.CalCtrl) && (null != node.CalCtrl.CalData))
                         {
-                            node.Checked = ((CalData)node.CalCtrl.CalData).IsReadOnly;
+                            node.Checked = node.CalCtrl.CalData.IsReadOnly;
                         }
                     }
                     foreach (CalTreeNode child in node.Nodes)
@@ -503,7 +503,7 @@ namespace AlbeNex.LR.UI6
             // Setting null deactivates the current step. The session's compensations then go back
             // to the value the form was given.
             CurrentControl = null;
-            ((IClrController)_controller).Session.Prefs.Compensations = _initialCompensation;
+            _controller.Session.Prefs.Compensations = _initialCompensation;
         }
 
         #endregion

@@ -58,7 +58,7 @@ namespace AlbeNex.LR.UI6
                 return;
 
             // are we connected to LR?
-            if (!((IClrController)Controller).Session.Connection.Connected)
+            if (!Controller.Session.Connection.Connected)
             {
                 // hack checkbox
                 listViewCharts.CheckBoxes = false;
@@ -91,7 +91,7 @@ namespace AlbeNex.LR.UI6
                 ParentForm.Cursor = Cursors.WaitCursor;
 
                 _setter = new ChartVisibilitySetter();
-                _setter.Load((IClrController)Controller);
+                _setter.Load(Controller);
 
                 // build table of charts
                 listViewCharts.Items.Clear();
@@ -208,7 +208,7 @@ namespace AlbeNex.LR.UI6
             {
                 this.Cursor = Cursors.WaitCursor;
                 // On failure the Apply button keeps its state, so the operator can retry.
-                _setter.Save((IClrController)Controller);
+                _setter.Save(Controller);
                 btnApply.Enabled = _setter.IsDirty;
             }
             catch (Exception ex)

@@ -748,7 +748,7 @@ namespace AlbeNex.LR.UI6
                 _formTracker.Remove(form);
 				// Any result other than Abort counts as success. Being blocked by another modal
 				// dialog also returns false.
-				return (bool)( DialogResult.Abort != result );
+				return DialogResult.Abort != result;
 			}
             else
             {
@@ -1216,7 +1216,7 @@ namespace AlbeNex.LR.UI6
 				MessageBox.Show( string.Format( "Camera has not been started." ) );
 				return;
 			}
-			CameraZoom dlg = new CameraZoom( _controller, ( _video != null ) ? ( _video.CameraModel ) : ( (int)0 ), ( _video != null ) ? ( _video.CameraZoom ) : ( (double)0 ) );
+			CameraZoom dlg = new CameraZoom( _controller, ( _video != null ) ? ( _video.CameraModel ) : ( 0 ), ( _video != null ) ? ( _video.CameraZoom ) : ( 0 ) );
 			dlg.ShowDialog();
 		}
 

@@ -249,8 +249,8 @@ namespace AlbeNex.LR.UI6
             int nCenterY = 0;
             if (!(_imgTick is null))
             {
-                nCenterX = (int) (_imgTick.Width / 2);
-                nCenterY = (int) (_imgTick.Height / 2);
+                nCenterX = _imgTick.Width / 2;
+                nCenterY = _imgTick.Height / 2;
                 gr.DrawImage(_imgTick, new PointF(nR1 - nCenterX, nY - nCenterY + 2));
                 if (!_bSingleLimit)
                 {

@@ -59,7 +59,7 @@ namespace AlbeNex.LR.UI6
 
         private void OnPosition(object sender, ClrEventArgsTxn<ITxnClrPosition> e)
         {
-            if (((ClrEventArgs)e).Success)
+            if (e.Success)
             {
                 // Updates with zero range leave the last known elevation in place.
                 if (e.Txn.Range != 0)

@@ -509,7 +509,7 @@ namespace AlbeNex.LR.UI6
           }
           else
           {
-            _nIDWaiting = ((IClrControllerMV300)_controller).AutoLinearize();
+            _nIDWaiting = _controller.AutoLinearize();
           }
           lblPleaseWait.Visible = true;
 

@@ -205,7 +205,7 @@ namespace AlbeNex.LR.UI6
                             // The plane normal runs from the real first measurement toward the
                             // hint point, so it is only meaningful when the two differ in
                             // position.
-                            AsiUnitVector3D mirror = new AsiUnitVector3D(pA, (AsiPoint3D)_mirrorFirstLocation); //Derive mirror plane from collected estimate points
+                            AsiUnitVector3D mirror = new AsiUnitVector3D(pA, _mirrorFirstLocation); //Derive mirror plane from collected estimate points
                             _cmv.MirrorPlane = new AsiPlane(pAmid, mirror);
                         }
 

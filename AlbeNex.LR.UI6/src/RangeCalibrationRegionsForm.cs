@@ -93,7 +93,7 @@ namespace AlbeNex.LR.UI6
 
 			// Called only to fill info; the returned region and both LO indices are not used.
 			RangeCalHelpers.RangeToLO(measurement, ref rnLO1UsedOut, ref rnLO2UsedOut, _rRefArmLength, _arrLOLengths, info, _nNumLOs);
-			DisplayFormat fmtr = ((IClrController)this.Controller).Session.Prefs.DisplayFormat;
+			DisplayFormat fmtr = this.Controller.Session.Prefs.DisplayFormat;
 			// This is the same base band as RangeToEntry, but it uses this form's decimation
 			// instead of the fixed 96, so decimation 48 doubles it.
 			double fThread = (info.fDecimation / (double)_decimation) * info.fBandWidth / 2;

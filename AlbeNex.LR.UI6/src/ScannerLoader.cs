@@ -250,7 +250,7 @@ namespace AlbeNex.LR.UI6
 							{
 								// The text value is handed to the model's "Scanner Model" indexer
 								// under the mapped property name.
-								_compensationModel["Scanner Model", (RawToProperty(words[0]))] = (string)words[1];
+								_compensationModel["Scanner Model", (RawToProperty(words[0]))] = words[1];
 								paramNum++;
 							}
 						}

@@ -76,7 +76,7 @@ namespace AlbeNex.LR.UI6
             base.OnControllerConnect();
 
             // Hook up the self-test logic
-            _selfTest = new SelfTest((IClrController)_controller);
+            _selfTest = new SelfTest(_controller);
             // A new SelfTest is created on each connect and its status is routed to this form.
             _selfTest.OnStatus += OnStatus;
         }
@@ -269,11 +269,11 @@ namespace AlbeNex.LR.UI6
                 // This is written only when the firmware supports cached advise status.
                 // LastSelfTestTime is read back after being set above, so the ticks sent are the
                 // ones just stored. The ticks go out quoted, the temperature unquoted.
-                ICfgGeneric cfg = ((ISynchronousCallWrapperInternal)((IClrController)_controller).SynchronousCallWrapper).GetConfig(ConfigType.AdviseStatusCached);
-                cfg["Advise Status", "LastSelfTestTime"] = "\"" + ((IClrController)_controller).Session.LastSelfTestTime.Ticks.ToString() + "\"";
-                cfg["Advise Status", "LastSelfTestTemp"] = ((IClrController)_controller).Session.LastSelfTestTemp.ToString();
+                ICfgGeneric cfg = ((ISynchronousCallWrapperInternal)_controller.SynchronousCallWrapper).GetConfig(ConfigType.AdviseStatusCached);
+                cfg["Advise Status", "LastSelfTestTime"] = "\"" + _controller.Session.LastSelfTestTime.Ticks.ToString() + "\"";
+                cfg["Advise Status", "LastSelfTestTemp"] = _controller.Session.LastSelfTestTemp.ToString();
 
-                ((ISynchronousCallWrapperInternal)((IClrController)_controller).SynchronousCallWrapper).SetConfig(cfg);
+                ((ISynchronousCallWrapperInternal)_controller.SynchronousCallWrapper).SetConfig(cfg);
             }
         }
 

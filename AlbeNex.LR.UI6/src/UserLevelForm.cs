@@ -90,18 +90,18 @@ namespace AlbeNex.LR.UI6
             bool success = true;
             if (this.radioNormal.Checked)
             {
-                ((AlbeNex.LR.Controller.IClrController)base.Controller).Session.ChangeUserLevel(AlbeNex.LR.Core.UserLevel.Normal, "");
+                base.Controller.Session.ChangeUserLevel(AlbeNex.LR.Core.UserLevel.Normal, "");
             }
             else if (!this.radioAdvanced.Checked)
             {
                 if (this.radioService.Checked)
                 {
-                    success = ((AlbeNex.LR.Controller.IClrController)base.Controller).Session.ChangeUserLevel(AlbeNex.LR.Core.UserLevel.Service, this.txtPwdService.Text);
+                    success = base.Controller.Session.ChangeUserLevel(AlbeNex.LR.Core.UserLevel.Service, this.txtPwdService.Text);
                 }
             }
             else
             {
-                success = ((AlbeNex.LR.Controller.IClrController)base.Controller).Session.ChangeUserLevel(AlbeNex.LR.Core.UserLevel.Advanced, this.txtPwdAdvanced.Text);
+                success = base.Controller.Session.ChangeUserLevel(AlbeNex.LR.Core.UserLevel.Advanced, this.txtPwdAdvanced.Text);
             }
             // Refreshed before the failure message so the label and menu match the session's level
             // whatever the outcome.
@@ -477,7 +477,7 @@ namespace AlbeNex.LR.UI6
         /// </summary>
         private void UpdateCurrentUserLevelUI()
         {
-            switch (((AlbeNex.LR.Controller.IClrController)base.Controller).Session.CurrentUserLevel)
+            switch (base.Controller.Session.CurrentUserLevel)
             {
                 case AlbeNex.LR.Core.UserLevel.Normal:
                     {
@@ -508,7 +508,7 @@ namespace AlbeNex.LR.UI6
         {
             // Without a controller session both groups are disabled and the password-reset check
             // is skipped.
-            if (base.Controller == null || ((AlbeNex.LR.Controller.IClrController)base.Controller).Session == null)
+            if (base.Controller == null || base.Controller.Session == null)
             {
                 this.lblCurrentLevel.Text = "";
                 this.groupBox1.Enabled = false;

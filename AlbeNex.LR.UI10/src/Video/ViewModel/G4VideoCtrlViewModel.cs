@@ -586,7 +586,7 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
         {
             // Calibration is taken only from a successful, error-free BasePositionNoAlignment
             // configuration with transaction id 0.
-            if (e.Success && e.Txn.ConfigData.ConfigType == ConfigType.BasePositionNoAlignment && e.TransID == 0 && ((ITxn)e.Txn).ClrCode == ClrCode.Err_None)
+            if (e.Success && e.Txn.ConfigData.ConfigType == ConfigType.BasePositionNoAlignment && e.TransID == 0 && e.Txn.ClrCode == ClrCode.Err_None)
             {
                 VideoServices?.Dispatcher?.BeginInvoke((Action<ICfgGeneric>)((ICfgGeneric cfg) =>
                 {
