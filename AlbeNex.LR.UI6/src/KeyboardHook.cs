@@ -156,9 +156,7 @@ namespace AlbeNex.LR.UI6
 		virtual public int OnKeyPress(Keys key, int nRepeat, bool bExtendedKey, bool bAltDown, bool bWasDown, bool bGoingDown)
 		{
 			//by default, just tell windows to proceed as normal
-			int retVal = 0;
-
-			return retVal;
+			return 0;
 		}
 	}
 
