@@ -16,10 +16,7 @@ using AlbeNex.LR.ToolkitUI6.Lab_Tools;
 using AlbeNex.LR.ToolkitUI6.Properties;
 using AlbeNex.LR.UI;
 
-using GWComm = AlbeNex.LR.Comm.ITxnClrEnvironment;
 using ConfigType = AlbeNex.LR.Core.ConfigType;
-
-using ResourceMethod = AlbeNex.LR.ToolkitUI6.SignalProcessingFormMV300;
 
 #endregion
 
@@ -125,7 +122,7 @@ namespace AlbeNex.LR.ToolkitUI10.Lab_Tools
 
         public override ResourceManager GetResources()
         {
-            return new ResourceManager( "AlbeNex.LR.ToolkitUI6.Properties.Resources", typeof( ResourceMethod ).Assembly );
+            return new ResourceManager( "AlbeNex.LR.ToolkitUI6.Properties.Resources", typeof( SignalProcessingFormMV300 ).Assembly );
         }
 
 
@@ -266,7 +263,7 @@ namespace AlbeNex.LR.ToolkitUI10.Lab_Tools
                     double.TryParse( config[ "Focus", "RedFocusConstSlope3" ], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double redSlope3 )
                 )
                 {
-                    GWComm comm = wrapper.GetEnvironment();
+                    ITxnClrEnvironment comm = wrapper.GetEnvironment();
 
                     // Each constant gets tempDelta times its slope added. For example, reference
                     // 20, head 25 and slope 0.01 give -5 * 0.01 = -0.05.
