@@ -193,12 +193,12 @@ namespace Simulator5
 		private void OnUpdate(object state)
 		{
 			_laserRadar.UpdateLinearizationValues();
-			OnLinearizationArgs oA = new OnLinearizationArgs((int)0, 
+			OnLinearizationArgs oA = new OnLinearizationArgs(0, 
 				ClrCode.UpdateLinearizationValues,
 				_laserRadar.CurrentLinearity,
 				_laserRadar.CurrentMaxDevLinearity,
-				(int)0, 
-				(int)0, 
+				0, 
+				0, 
 				string.Empty);
 			_laserRadar_OnUpdateLinearization(null, oA);
 		}
