@@ -328,30 +328,20 @@ namespace Simulator6
             // The resource name must match an embedded script, or the stream is null and reading
             // fails.
             string resourceName = string.Format("Simulator6.Resources.MCMDB_{0}.sqlite.sql", ver);
-            var assembly = System.Reflection.Assembly.GetExecutingAssembly();
-            var resourceNames = assembly.GetManifestResourceNames();
-
-
             using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
             using (StreamReader reader = new StreamReader(stream))
             {
-                var s = reader.ReadToEnd();
-                return s;
+                return reader.ReadToEnd();
             }
         }
 
         public static string GetUpdateSchema(int verFrom, int verTo)
         {
             string resourceName = string.Format("Simulator6.Resources.MCMDB_{0}_to_{1}.sqlite.sql", verFrom, verTo);
-            var assembly = System.Reflection.Assembly.GetExecutingAssembly();
-            var resourceNames = assembly.GetManifestResourceNames();
-
-
             using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
             using (StreamReader reader = new StreamReader(stream))
             {
-                var s = reader.ReadToEnd();
-                return s;
+                return reader.ReadToEnd();
             }
         }
         #region IDisposable Support
