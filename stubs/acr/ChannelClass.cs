@@ -5,7 +5,7 @@
 // at either end of the rail with a kill-all-motion request (which is how homing finds the end).
 // The carriage carries the interferometer's retroreflector: its position (mm) is written to
 // $TMPDIR/albenex-calibration-rail.pos, where the laser stand-in (stubs/keysight) reads it.
-// Only the members the AriesControllers (014, and 042 through ComACRServerLib.Channel) use are here.
+// Only the members the AriesControllers (AlbeNex.LR.AriesClient.Core, and AlbeNex.LR.ToolkitUI6 through ComACRServerLib.Channel) use are here.
 using System;
 using System.Collections;
 using System.Collections.Generic;

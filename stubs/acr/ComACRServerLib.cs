@@ -1,9 +1,9 @@
 // Stand-in for the "ComACRServerLib" interop view of the same Parker ACR COM server
-// (ComACRServerLib.Channel), as the generation-6 toolkit's AriesController (042) drives it: the
+// (ComACRServerLib.Channel), as the generation-6 toolkit's AriesController (AlbeNex.LR.ToolkitUI6) drives it: the
 // channel of ChannelClass.cs beside this file, plus the server's custom status groups. AddACRCustom
 // registers a comma-separated list of P-parameters and returns its message id; while connected, the
 // server polls every group each nStatusWaitRate ms and raises StatusWaiting(id, 0), after which
-// GetStatus(id) returns the group's status words. Only the members 042 calls are here.
+// GetStatus(id) returns the group's status words. Only the members AlbeNex.LR.ToolkitUI6 calls are here.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 #!/usr/bin/python3
 """Stand-in for the LR device's network side (its QNX FTP server and telnet shell).
 
-023 FileTransfer (FtpHelper over FluentFTP, TelnetConnection/TelnetHelper) and 008 LRFirmwareInstall
+AlbeNex.LR.FileTransfer (FtpHelper over FluentFTP, TelnetConnection/TelnetHelper) and LRFirmwareInstall
 talk to the LR over FTP (port 21) and telnet (port 23). This program serves a folder of this machine
 as the LR's file system ("/" of the device) on both:
 

@@ -7,7 +7,7 @@ using Xunit;
 namespace Base.Tests
 {
     /// <summary>
-    /// Firmware versions as Core (022) compares, checks and locates them.
+    /// Firmware versions as Core (AlbeNex.LR.Core) compares, checks and locates them.
     /// </summary>
     public class CoreTests
     {
