@@ -484,7 +484,7 @@ namespace Simulator5
             char[] delimeters = new char[] { ',' };
             CfgGeneric config;
 
-            config = (CfgGeneric)_configMgr.GetConfigObj(ConfigType.StartupParameter);
+            config = _configMgr.GetConfigObj(ConfigType.StartupParameter);
             try
             {
                 // The position is stored as "Range,Az,El". Any failure in this block resets both
@@ -509,7 +509,7 @@ namespace Simulator5
                 _focusLimits[1] = 8;
             }
 
-            config = (CfgGeneric)_configMgr.GetConfigObj(ConfigType.MechDynParameter);
+            config = _configMgr.GetConfigObj(ConfigType.MechDynParameter);
             // these try/catches are being kept separate so that when debugging, one can tell which value(s)
             // are failing to get read from the config
             try
@@ -540,7 +540,7 @@ namespace Simulator5
                 _maxEl = 360;
             }
 
-            config = (CfgGeneric)_configMgr.GetConfigObj(ConfigType.CabinetParameter);
+            config = _configMgr.GetConfigObj(ConfigType.CabinetParameter);
             try
             {
                 _laserIntensity = Int32.Parse(config["Infiber Laser", "Intensity"]);
@@ -553,7 +553,7 @@ namespace Simulator5
                 _intensityLimits[0] = 0;
                 _intensityLimits[1] = 255;
             }
-            config = (CfgGeneric)_configMgr.GetConfigObj(ConfigType.CameraParameter);
+            config = _configMgr.GetConfigObj(ConfigType.CameraParameter);
             try
             {
                 // If the camera model cannot be read, the default type set at declaration is kept.

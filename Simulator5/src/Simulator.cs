@@ -455,7 +455,7 @@ namespace Simulator5
 			set
 			{
 				_laserRadar.Options = value;
-                _updateRate = (int)GetEnumDefaultValue(value.UpdateRateMSEC);
+                _updateRate = GetEnumDefaultValue(value.UpdateRateMSEC);
                 if (_updater != null)
                     _updater.Change(0, _updateRate);
 			}
