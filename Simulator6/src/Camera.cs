@@ -216,7 +216,7 @@ namespace Simulator6
 				int len = (int)str.Length;
 
 				byte[] bytes = new byte[len];
-				str.Read(bytes, 0, (int)len);
+				str.Read(bytes, 0, len);
 				string writePath = Path.Combine(Path.GetTempPath(), "G4Vid.h264");
 				// If the old copy cannot be deleted, for example while it is open, that file's
 				// path is returned and no new copy is written.

@@ -1247,7 +1247,7 @@ namespace Simulator6
         /// </summary>
         public void PerformFanStatusCommand(int id, TxnClrFanStatus txn)
         {
-            ClrCode code = (ClrCode) txn.ClrCode;
+            ClrCode code = txn.ClrCode;
             switch (code)
             {
                 case ClrCode.SET_FAN_STATUS:
@@ -1979,7 +1979,7 @@ namespace Simulator6
             }
 
             // The second point lies one unit from the first along the mirror vector.
-            var ptIn2 = (pt1 + (AsiVector3D)mirVec.ToUnitVector()).ToAzElRange();
+            var ptIn2 = (pt1 + mirVec.ToUnitVector()).ToAzElRange();
 
             // if only one of two azelranges is +/-180 fix orientation
             if (Math.Abs(ptIn2.Az - ptIn1.Az) > Math.PI && Math.Sign(ptIn1.Az) != Math.Sign(ptIn2.Az))
@@ -2121,7 +2121,7 @@ namespace Simulator6
             var synCfg = _configMgr.GetConfigObj(ConfigType.FastMetrology);
             // Delay per point in ms: PointsPerSegment * Stacking, plus LongSegmentTime (in
             // seconds) * 1000. Example: 10 * 4 plus 0.03 s gives 70 ms, slept as 60.
-            var delay = (int)txn.PointsPerSegment * txn.Stacking;
+            var delay = txn.PointsPerSegment * txn.Stacking;
             var ltsDelta = 0.03;
             double.TryParse(synCfg["FastMetrologyTarget", "LongSegmentTime"], out ltsDelta);
             delay += (int)(ltsDelta * 1000);
@@ -2644,7 +2644,7 @@ namespace Simulator6
             double toolballEl = txn.El1;
             double toolballRange = txn.Range1;
 
-            uint defaultSampleSize = (uint)(cfg.HasEntry("Data Collection", "SampleSize")
+            uint defaultSampleSize = (cfg.HasEntry("Data Collection", "SampleSize")
                 ? uint.Parse(cfg["Data Collection", "SampleSize"])
                 : 100);
             // A zero in the request falls back to the config SampleSize, and a zero there falls
@@ -2674,7 +2674,7 @@ namespace Simulator6
             txn.SampleSize = idealSampleSize;
             txn.Success = txn.Success && !_stopRequest;
 
-            uint setupDelay = (uint)(cfg.HasEntry("Data Collection", "SetupDelay")
+            uint setupDelay = (cfg.HasEntry("Data Collection", "SetupDelay")
                 ? uint.Parse(cfg["Data Collection", "SetupDelay"])
                 : 50);
             // The setup delay (in ms, default 50) is slept after the result is computed and before

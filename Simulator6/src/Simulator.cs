@@ -327,8 +327,8 @@ namespace Simulator6
         Id = e.Id,
         CurDeviation = (float)e.CurrentLin,
         CurMaxDeviation = (float)e.CurrentMaxDev,
-        CurInTol = (int)e.InTolCount,
-        CurIteration = (int)e.Iteration,
+        CurInTol = e.InTolCount,
+        CurIteration = e.Iteration,
         Status = e.Status,
         ValidLin = e.Success,
         Success = true
@@ -348,8 +348,8 @@ namespace Simulator6
         ClrCode = ClrCode.LinearityUpdate,
         CurDeviation = (float)e.CurrentLin,
         CurMaxDeviation = (float)e.CurrentMaxDev,
-        CurInTol = (int)e.InTolCount,
-        CurIteration = (int)e.Iteration,
+        CurInTol = e.InTolCount,
+        CurIteration = e.Iteration,
         Status = e.Status,
         ValidLin = true
       };

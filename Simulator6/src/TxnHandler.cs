@@ -291,7 +291,7 @@ namespace Simulator6
                                     "      <Location type=\"Int32\">1</Location>",
                                     "   </Camera>",
                                     "   <Hardware>",
-                                    "      <HardwareFeatures type=\"UInt32\">" + (int)_laserRadar.HardwareFeatures + "</HardwareFeatures>",
+                                    "      <HardwareFeatures type=\"UInt32\">" + _laserRadar.HardwareFeatures + "</HardwareFeatures>",
                                     "      <RgCpldVersion type=\"UInt32\">139</RgCpldVersion>",
                                     "      <McCpldVersion type=\"UInt32\">14</McCpldVersion>",
                                     "   </Hardware>",
