@@ -22,7 +22,7 @@ namespace ComACRServer
             // Interface id of the channel event interface, passed to FindConnectionPoint.
             Guid tmpIID = new Guid(new byte[] { 107, 151, 127, 149, 14, 217, 232, 71, 148, 253, 108, 74, 53, 254, 25, 181 });
             ((IConnectionPointContainer)(m_wkConnectionPointContainer.Target)).FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            m_ConnectionPoint = (IConnectionPoint)tmpConnectionPoint;
+            m_ConnectionPoint = tmpConnectionPoint;
             // A fresh list is made together with the connection point, so the two are null or
             // non-null together.
             m_aEventSinkHelpers = new ArrayList();
@@ -43,7 +43,7 @@ namespace ComACRServer
                 int dwCookie = 0;
                 // Advise runs before the sink is listed, so if it throws, nothing is added and no
                 // cookie is stored.
-                m_ConnectionPoint.Advise((object)(_IChannelEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise((_IChannelEvents)oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_StatusWaitingDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -100,7 +100,7 @@ namespace ComACRServer
                 }
                 _IChannelEvents_SinkHelper oSink = new _IChannelEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((object)(_IChannelEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise((_IChannelEvents)oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_WatchdogTimeoutDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -150,7 +150,7 @@ namespace ComACRServer
                 }
                 _IChannelEvents_SinkHelper oSink = new _IChannelEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((object)(_IChannelEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise((_IChannelEvents)oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_WatchdogReconnectDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -198,7 +198,7 @@ namespace ComACRServer
                 }
                 _IChannelEvents_SinkHelper oSink = new _IChannelEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((object)(_IChannelEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise((_IChannelEvents)oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_DataWaitingDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -246,7 +246,7 @@ namespace ComACRServer
                 }
                 _IChannelEvents_SinkHelper oSink = new _IChannelEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((object)(_IChannelEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise((_IChannelEvents)oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_AlarmEventDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
