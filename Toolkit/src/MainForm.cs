@@ -93,7 +93,7 @@ namespace AlbeNex.LR.Toolkit
         }
 
         // Any model gives the generation-6/10 controller; the LR's own type is read once connected.
-        // (Unknown is no choice: 022 makes None an alias of Unknown, and None gets no controller.)
+        // (Unknown is no choice: AlbeNex.LR.Core makes None an alias of Unknown, and None gets no controller.)
         private const ScannerType ControllerModel = ScannerType.MV450;
 
         internal ToolkitContext Context { get; }

@@ -1,4 +1,4 @@
-// Stand-in for Lextm.SharpSnmpLib (the SNMP library 006's Power Cycle page uses to switch the LR's
+// Stand-in for Lextm.SharpSnmpLib (the SNMP library AlbeNex.LR.ToolkitUIInternal11's Power Cycle page uses to switch the LR's
 // power relay; the package is not served here). Only the members the callers use: a real SNMPv1
 // GetRequest/SetRequest over UDP, BER-encoded as Message{version, community, PDU{request-id,
 // error-status, error-index, varbinds}}, and the agent's GetResponse decoded.

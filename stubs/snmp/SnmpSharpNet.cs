@@ -1,8 +1,8 @@
-// Stand-in for SnmpSharpNet, the SNMP client library the generation-6 toolkit (042
+// Stand-in for SnmpSharpNet, the SNMP client library the generation-6 toolkit (AlbeNex.LR.ToolkitUI6
 // AriesMeasurement.ResetRailPower) uses to power-cycle the calibration rail through an SNMP power
 // relay; the package is not to be had here. Real SNMPv1 over UDP: the PDU is BER-encoded as
 // Message{version, community, SetRequest/GetRequest{request-id, error-status, error-index,
-// varbinds}}, sent, and the agent's GetResponse decoded. Only the members 042 calls are here.
+// varbinds}}, sent, and the agent's GetResponse decoded. Only the members AlbeNex.LR.ToolkitUI6 calls are here.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -10,7 +10,7 @@ namespace Toolkit.Tests
 {
     /// <summary>
     /// External tuning of an NM (G3+) motion controller: a recorded motion file is charted by the
-    /// NM motion worker and exported again (041's worker, data handler, file source and charts).
+    /// NM motion worker and exported again (AlbeNex.LR.ToolkitUI's worker, data handler, file source and charts).
     /// </summary>
     public class ExternalTuningMotionFileTests : IDisposable
     {

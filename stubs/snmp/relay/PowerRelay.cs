@@ -1,5 +1,5 @@
 // Stand-in for the SNMP power relay (a network power switch) that powers the calibration rail's
-// Aries drive; 042 AriesMeasurement.ResetRailPower sets its outlet object
+// Aries drive; AlbeNex.LR.ToolkitUI6 AriesMeasurement.ResetRailPower sets its outlet object
 // 1.3.6.1.4.1.1620.1.1.1.1.0 to 2 ("reboot"). It answers SNMPv1 Get and Set requests for that one
 // object with the community it was started with: a Set to 2 power-cycles the outlet (the state
 // goes 2 for a moment, then back to 1 = on); any other object gets noSuchName.
