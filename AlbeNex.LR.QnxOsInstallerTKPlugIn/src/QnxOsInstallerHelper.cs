@@ -21,8 +21,8 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
         private static readonly ILog _log = LogManager.GetLogger();
 
         private LRFileUtility _lrFileUtility = new LRFileUtility();
-        private TelnetHelper _telnetHelper = new TelnetHelper(100, Convert.ToInt32(1));
-        private int _telnetWaitForCmdPromptRetryLimit = Convert.ToInt32(1);
+        private TelnetHelper _telnetHelper = new TelnetHelper(100, 1);
+        private int _telnetWaitForCmdPromptRetryLimit = 1;
         private int _telnetTimeoutMsec = 100;
 
         private QnxInfo _qnxInfo = null;
