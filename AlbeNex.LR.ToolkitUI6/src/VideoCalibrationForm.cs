@@ -1054,17 +1054,17 @@ namespace AlbeNex.LR.ToolkitUI6
                 // for both. Each ratio keeps numerator and denominator in the same order.
                 delY[p] = Math.Tan(s1.P1.El - s1.P2.El) * s1.Range;
 
-                // Distance per pixel, scaled by 160 (the same value as MX). Continuing the
+                // Distance per pixel, scaled by MX (160). Continuing the
                 // example, a 40 px X separation gives 0.05/40*160 = 0.2. If the two points share
                 // an X (or Y) the division by zero yields infinity or NaN.
-                pixX[p] = delX[p] / (s1.P2.X - s1.P1.X) * 160.0;
-                pixY[p] = delY[p] / (s1.P1.Y - s1.P2.Y) * 120.0;
+                pixX[p] = delX[p] / (s1.P2.X - s1.P1.X) * MX;
+                pixY[p] = delY[p] / (s1.P1.Y - s1.P2.Y) * MY;
 
                 delX[p + nDataSize] = Math.Tan(s2.P2.Az - s2.P1.Az) * s2.Range;
                 delY[p + nDataSize] = Math.Tan(s2.P1.El - s2.P2.El) * s2.Range;
 
-                pixX[p + nDataSize] = delX[p + nDataSize] / (s2.P2.X - s2.P1.X) * 160.0;
-                pixY[p + nDataSize] = delY[p + nDataSize] / (s2.P1.Y - s2.P2.Y) * 120.0;
+                pixX[p + nDataSize] = delX[p + nDataSize] / (s2.P2.X - s2.P1.X) * MX;
+                pixY[p + nDataSize] = delY[p + nDataSize] / (s2.P1.Y - s2.P2.Y) * MY;
             }
 
             // CalcAxisParms fills _parmsX and _parmsY, which the phi fits below read, so it must
@@ -1130,7 +1130,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 // infinite or NaN.
                 dDenX = s1.Range - s2.Range;
                 // Asin returns NaN when |dNumX / dDenX| exceeds 160.
-                datX.Th = Math.Asin(dNumX / dDenX / 160.0);
+                datX.Th = Math.Asin(dNumX / dDenX / MX);
                 if (datX.Th == 0.0)
                 {
                     // A theta of exactly zero is replaced by the smallest normal float so the
@@ -1141,8 +1141,8 @@ namespace AlbeNex.LR.ToolkitUI6
                 double[] num = new double[2];
 
                 // Target Slope
-                num[0] = pPixX[p] * s1.P1.X / 160.0;
-                num[1] = pPixX[ss2] * s2.P1.X / 160.0;
+                num[0] = pPixX[p] * s1.P1.X / MX;
+                num[1] = pPixX[ss2] * s2.P1.X / MX;
                 // The slope term is solved separately from each set and the two results are
                 // averaged.
                 datX.C = (s1.Range - (num[0] / Math.Sin(datX.Th)) + s2.Range - (num[1] / Math.Sin(datX.Th))) / 2.0;
@@ -1166,15 +1166,15 @@ namespace AlbeNex.LR.ToolkitUI6
                 dNumY = pPixY[p] * s1.P1.Y - pPixY[ss2] * s2.P1.Y;
                 // The Y axis reuses the X range difference, because both axes come from the same
                 // pair of views, and scales by 120 in place of 160.
-                datY.Th = Math.Asin(dNumY / dDenX / 120.0);
+                datY.Th = Math.Asin(dNumY / dDenX / MY);
                 if (datY.Th == 0.0)
                 {
                     datY.Th = FLT_MIN;
                 }
 
                 // Target Slope
-                num[0] = pPixY[p] * s1.P1.Y / 120.0;
-                num[1] = pPixY[ss2] * s2.P1.Y / 120.0;
+                num[0] = pPixY[p] * s1.P1.Y / MY;
+                num[1] = pPixY[ss2] * s2.P1.Y / MY;
                 datY.C = (s1.Range - num[0] / Math.Sin(datY.Th) + s2.Range - num[1] / Math.Sin(datY.Th)) / 2.0;
 
                 // Vector Angle
