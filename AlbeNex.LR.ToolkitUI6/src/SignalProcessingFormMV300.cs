@@ -40,11 +40,11 @@ namespace AlbeNex.LR.ToolkitUI6
             try
             {
                 //Get SigProc txn from Controller
-                ((ISynchronousCallWrapperInternal)this._controller.SynchronousCallWrapper).GetSigProc(new TimeSpan?(), (ILRLock)null);
+                ((ISynchronousCallWrapperInternal)this._controller.SynchronousCallWrapper).GetSigProc(new TimeSpan?(), null);
             }
             catch (Exception ex)
             {
-                MessageBox.Show(string.Format(Properties.Resources.ErrorRetrievingSignalProcInfo, (object)ex.Message), Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(string.Format(Properties.Resources.ErrorRetrievingSignalProcInfo, ex.Message), Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 MError.Dismiss(ex);
                 this.Close();
             }
@@ -56,8 +56,8 @@ namespace AlbeNex.LR.ToolkitUI6
             // controls are touched.
             if (this.InvokeRequired)
             {
-                this.BeginInvoke((Delegate)new EventHandler<ClrEventArgsTxn<ITxnClrSigProc>>(this.OnSigProc), new object[2]
-                { sender, (object) e });
+                this.BeginInvoke(new EventHandler<ClrEventArgsTxn<ITxnClrSigProc>>(this.OnSigProc), new object[2]
+                { sender, e });
             }
             else
             {
@@ -73,8 +73,8 @@ namespace AlbeNex.LR.ToolkitUI6
         private void SigProcReceived(ITxnClrSigProc txn)
         {
             this.UpdateTxn(false, txn);
-            this._txnOrig = (ITxnClrSigProc)((Txn)(TxnClrSigProc)txn).Clone();
-            this._txnCur = (ITxnClrSigProc)((Txn)(TxnClrSigProc)txn).Clone();
+            this._txnOrig = (ITxnClrSigProc)((TxnClrSigProc)txn).Clone();
+            this._txnCur = (ITxnClrSigProc)((TxnClrSigProc)txn).Clone();
             this.UpdateTxn(true, this._txnCur);
         }
 
@@ -95,9 +95,9 @@ namespace AlbeNex.LR.ToolkitUI6
             get
             {
                 // Not dirty until the first SigProc reply has set both transactions.
-                if (this._txnCur == null || this._txnOrig == (ITxn)null)
+                if (this._txnCur == null || this._txnOrig == null)
                     return false;
-                return !this._txnCur.IsDataEqual((ITxn)this._txnOrig);
+                return !this._txnCur.IsDataEqual(this._txnOrig);
             }
         }
 
@@ -110,7 +110,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 {
                     // Stacking is 2 raised to the combo index, so index 3 gives 8 and index 8
                     // gives 256.
-                    txn.Stacking = (uint)System.Math.Pow((double)2, (double)this.comboBoxStacking.SelectedIndex);
+                    txn.Stacking = (uint)System.Math.Pow(2, this.comboBoxStacking.SelectedIndex);
                     txn.CalculateVLO = this.chkCaclulateVLO.Checked;
                     txn.PrimarySignal = this.comboBoxPrimarySignal.SelectedIndex == 0 ? SignalType.Signal1 : SignalType.Reference;
                     txn.PrimaryRef = this.comboBoxPrimaryReference.SelectedIndex == 0 ? SignalType.Signal1 : SignalType.Reference;                    
@@ -141,7 +141,7 @@ namespace AlbeNex.LR.ToolkitUI6
 
                     // Log2 truncates, so a stacking of 12 maps to index 3 (8). The result is
                     // clamped to 0..8 to match the nine combo entries.
-                    int index = (int)System.Math.Log((double)txn.Stacking, 2.0);
+                    int index = (int)System.Math.Log(txn.Stacking, 2.0);
                     index = System.Math.Max(0, index);
                     index = System.Math.Min(8, index);
                     this.comboBoxStacking.SelectedIndex = index;
@@ -149,7 +149,7 @@ namespace AlbeNex.LR.ToolkitUI6
             }
             catch (ArgumentOutOfRangeException ex)
             {
-                MessageBox.Show(string.Format(Properties.Resources.ErrorRetrievingSignalProcInfo, (object)ex.Message), Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(string.Format(Properties.Resources.ErrorRetrievingSignalProcInfo, ex.Message), Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 this.Close();
             }
         }
@@ -186,10 +186,10 @@ namespace AlbeNex.LR.ToolkitUI6
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke((Delegate)new EventHandler(this.Connection_OnDisconnect), new object[2]
+                this.BeginInvoke(new EventHandler(this.Connection_OnDisconnect), new object[2]
         {
           sender,
-          (object) e
+          e
         });
             }
             else
@@ -211,16 +211,16 @@ namespace AlbeNex.LR.ToolkitUI6
                 this.UpdateTxn(true, this._txnCur);
                 // A clone carries the Set flag, so _txnCur itself is never marked. The
                 // controller's reply then becomes both the new baseline and the working copy.
-                TxnClrSigProc clone = (TxnClrSigProc)((Txn)(TxnClrSigProc)this._txnCur).Clone();
+                TxnClrSigProc clone = (TxnClrSigProc)((TxnClrSigProc)this._txnCur).Clone();
                 clone.Set = true;
-                ITxnClrSigProc txnOut = ((ISynchronousCallWrapperInternal)this._controller.SynchronousCallWrapper).SetSigProc((ITxnClrSigProc)clone, new TimeSpan?(), (ILRLock)null);
-                this._txnOrig = (ITxnClrSigProc)((Txn)(TxnClrSigProc)txnOut).Clone();
-                this._txnCur = (ITxnClrSigProc)((Txn)(TxnClrSigProc)txnOut).Clone();
+                ITxnClrSigProc txnOut = ((ISynchronousCallWrapperInternal)this._controller.SynchronousCallWrapper).SetSigProc(clone, new TimeSpan?(), null);
+                this._txnOrig = (ITxnClrSigProc)((TxnClrSigProc)txnOut).Clone();
+                this._txnCur = (ITxnClrSigProc)((TxnClrSigProc)txnOut).Clone();
             }
             catch (Exception ex)
             {
                 MError.Dismiss(ex);
-                int num = (int)MessageBox.Show((IWin32Window)this, string.Format(Properties.Resources.ErrorApplyingSigProcInfo, (object)ex.Message));
+                MessageBox.Show(this, string.Format(Properties.Resources.ErrorApplyingSigProcInfo, ex.Message));
             }
         }
 
