@@ -38,7 +38,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             this.Time = DateTime.Now;
             // The location is cloned so that later changes to the caller's object do not move the
             // recorded measurement.
-            this.AERQ = (AzElRangeQuality)((AzElRange)location).Clone();
+            this.AERQ = (AzElRangeQuality)location.Clone();
             this.Radius = radius;
             this.ResultCode = result;
             this.Nominal = nominal;
@@ -47,7 +47,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
 
         public MeasuredTarget(MeasuredTarget other)
         {
-            this.AERQ = (AzElRangeQuality)((AzElRange)other.AERQ).Clone();
+            this.AERQ = (AzElRangeQuality)other.AERQ.Clone();
             this.Radius = other.Radius;
             this.ResultCode = other.ResultCode;
             this.Time = other.Time;

@@ -139,7 +139,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
             return string.Format(CultureInfo.InvariantCulture,
                 "{0}, {1}, {2}, {3}, {4}, {5:F9}, {6:F9}, {7:F9}, {8:F2}, {9:F2}, {10:F2}, {11:F2}, {12:F2}, {13:F6}, {14:F2}, {15:F2}, {16:F2}, {17:F2}, {18:F2}, {19:F2}", 
                 measurement.Time, this.TargetCount[measurement.Nominal.Guid], measurement.Nominal.Name, GetTargetType(measurement), ((int)measurement.ResultCode == -10000) ? "Pass" : "Fail",
-                    ((AzElRange)measurement.AERQ).Az, ((AzElRange)measurement.AERQ).El, ((AzElRange)measurement.AERQ).Range, measurement.AERQ.Quality,
+                    measurement.AERQ.Az, measurement.AERQ.El, measurement.AERQ.Range, measurement.AERQ.Quality,
                     Data.Environment.SensorDataAtTime(ClrEnvironment.ETSHeadAtmosphereTemp, measurement.Time, false),
                     Data.Environment.SensorDataAtTime(ClrEnvironment.AMSAirTemp, measurement.Time, false),
                     Data.Environment.SensorDataAtTime(ClrEnvironment.AMSHumidity, measurement.Time, false),

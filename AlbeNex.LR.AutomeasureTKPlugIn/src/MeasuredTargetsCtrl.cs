@@ -260,9 +260,9 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
                 newDataRow["Target"] = target.Nominal.Name;
                 // The default target type shows as "TB". Any other value shows as "MS".
                 newDataRow["TargetType"] = (target.Nominal.TargetType == default(AutomeasureTargetType)) ? "TB" : "MS"; 
-                newDataRow["Range"] = df.LinearUnitsToUserUnits(((AzElRange)target.AERQ).Range);
-                newDataRow["Az"] = df.AngularUnitsToUserUnits(((AzElRange)target.AERQ).Az);
-                newDataRow["El"] = df.AngularUnitsToUserUnits(((AzElRange)target.AERQ).El);
+                newDataRow["Range"] = df.LinearUnitsToUserUnits(target.AERQ.Range);
+                newDataRow["Az"] = df.AngularUnitsToUserUnits(target.AERQ.Az);
+                newDataRow["El"] = df.AngularUnitsToUserUnits(target.AERQ.El);
                 newDataRow["Quality"] = target.AERQ.Quality;
                 // The stored radius is doubled before unit conversion. A radius of 0.25 gives a
                 // diameter of 0.5.

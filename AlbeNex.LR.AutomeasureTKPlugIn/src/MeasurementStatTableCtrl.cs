@@ -185,19 +185,19 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
 
             if (!this.dataGridView.IsDisposed)
             {
-                (this.dataGridView.Columns["Target"] as DataGridViewColumn).HeaderText =
+                this.dataGridView.Columns["Target"].HeaderText =
                     Resources.Target;
-                (this.dataGridView.Columns["Number"] as DataGridViewColumn).HeaderText =
+                this.dataGridView.Columns["Number"].HeaderText =
                     Resources.Number;
-                (this.dataGridView.Columns["Mean"] as DataGridViewColumn).HeaderText =
+                this.dataGridView.Columns["Mean"].HeaderText =
                     Resources.Mean + unitsSuffix;
-                (this.dataGridView.Columns["StandardDeviation"] as DataGridViewColumn).HeaderText =
+                this.dataGridView.Columns["StandardDeviation"].HeaderText =
                     Resources.StandardDeviation + unitsSuffix;
-                (this.dataGridView.Columns["Min"] as DataGridViewColumn).HeaderText =
+                this.dataGridView.Columns["Min"].HeaderText =
                     Resources.Min + unitsSuffix;
-                (this.dataGridView.Columns["Max"] as DataGridViewColumn).HeaderText =
+                this.dataGridView.Columns["Max"].HeaderText =
                     Resources.Max + unitsSuffix;
-                (this.dataGridView.Columns["Range"] as DataGridViewColumn).HeaderText =
+                this.dataGridView.Columns["Range"].HeaderText =
                     Resources.Range + unitsSuffix;
             }
 

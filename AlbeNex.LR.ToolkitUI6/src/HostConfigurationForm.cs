@@ -505,7 +505,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 // Configure starts enabled only when the typed address differs from the old one.
                 // The |= steps below can add other changes, and the &= steps at the end can veto
                 // them.
-                btnConfigure.Enabled = !((IPAddress)nacIPAddress.IPAddress).Equals(_args.OldIPAddress);
+                btnConfigure.Enabled = !nacIPAddress.IPAddress.Equals(_args.OldIPAddress);
             }
 
             int newNodeNumber;
@@ -530,7 +530,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 else if (nacSubnetMask.IsValidSubnetMask)
                 {
                     // With no set mask, any valid typed mask counts as a change.
-                    btnConfigure.Enabled |= ((_setNetMask == null) || (!((IPAddress)nacSubnetMask.IPAddress).Equals(_setNetMask)));
+                    btnConfigure.Enabled |= ((_setNetMask == null) || (!nacSubnetMask.IPAddress.Equals(_setNetMask)));
                 }
 
                 // Test for enabling network address
@@ -608,7 +608,7 @@ namespace AlbeNex.LR.ToolkitUI6
             this.Cursor = Cursors.WaitCursor;
 
             // Check New IP Address
-            if (nacIPAddress.IsAddressValid && !((IPAddress)nacIPAddress.IPAddress).Equals(_args.OldIPAddress))
+            if (nacIPAddress.IsAddressValid && !nacIPAddress.IPAddress.Equals(_args.OldIPAddress))
             {
                 // The rule result is read once and drives the ending check, the rejection and the
                 // not-preferred prompt below.
@@ -708,7 +708,7 @@ namespace AlbeNex.LR.ToolkitUI6
                 else if (!chkUseDefaultQNXNetMask.Checked)
                 {
                     // Adjust Net Mask
-                    if ((_setNetMask != null && !((IPAddress)nacSubnetMask.IPAddress).Equals(_setNetMask)) || _setNetMask == null)
+                    if ((_setNetMask != null && !nacSubnetMask.IPAddress.Equals(_setNetMask)) || _setNetMask == null)
                     {
                         // Test for Classless Interdomain Routing values
                         _args.NewNetMask = IPAddress.Parse(nacSubnetMask.Address);

@@ -1547,7 +1547,7 @@ namespace AlbeNex.LR.ToolkitUI6
             if (e.TransID == _id)
             {
                 _success = e.Success;
-                _error = e.Error == null ? (ClrError)ClrError.TransactionInit : (ClrError)e.Error.ErrorCode;
+                _error = e.Error == null ? ClrError.TransactionInit : e.Error.ErrorCode;
                 if (_success)
                 {
                     _cameraZoom = e.Txn.CameraZoom;

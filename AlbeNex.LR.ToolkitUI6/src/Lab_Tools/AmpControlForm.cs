@@ -49,13 +49,13 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                 // always re-enables them and restores the cursor, even after an error.
                 EnableAllControls(false);
 
-                ISynchronousCallWrapper sync = ((IClrController)Controller).SynchronousCallWrapper;
+                ISynchronousCallWrapper sync = Controller.SynchronousCallWrapper;
                 // Switching the Range (focus stage) amplifier off gets 15000 ms instead of the
                 // 5000 ms used for every other axis and state, because the focus stage tooltip
                 // says turning it off also latches the stage.
                 TimeSpan timeout = TimeSpan.FromMilliseconds((axisType == AxisType.Range && state == false) ? 15000 : 5000);
                 _log.DebugFormat("Setting amp {0} state to {1}", axisType, state);
-                sync.SetAmplifier(axisType, state, timeout, (ILRLock)null);
+                sync.SetAmplifier(axisType, state, timeout, null);
                 _log.DebugFormat("Set amp {0} state to {1}", axisType, state);
             }
             catch (Exception ex)

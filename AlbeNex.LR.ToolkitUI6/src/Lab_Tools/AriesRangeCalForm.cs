@@ -219,7 +219,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
                 // A controller that is not IClrController fails here, and the catch below closes
                 // the form.
-                ISynchronousCallWrapperMV300 function = ((IClrController)Controller).SynchronousCallWrapper;
+                ISynchronousCallWrapperMV300 function = Controller.SynchronousCallWrapper;
                 // No lock has been received yet at load, so _lrLock is still null here. It arrives
                 // through OnGotLock.
                 function.GetPosition(null, _lrLock);
@@ -309,7 +309,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         /// </summary>
         private void btnSetPosition_Click(object sender, EventArgs e)
         {
-            ((IClrUI)UI).ShowBeamPositionFormModal();
+            UI.ShowBeamPositionFormModal();
         }
 
         /// <summary>
@@ -389,7 +389,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
         /// </summary>
         private void btnOpenFolder_Click(object sender, EventArgs e)
         {
-            string path = LRLogFiles.MeasurementsLogFolder(((IClrUI)UI).Controller.Session.HostName);
+            string path = LRLogFiles.MeasurementsLogFolder(UI.Controller.Session.HostName);
             try
             {
                 System.Diagnostics.Process.Start(path);       
@@ -1282,7 +1282,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                 CalculateFiberLengthG3(1, _prefs.ErrorThreshold * MilsToM);
 
                 ITxnClrEnvironment environment =
-                    ((ISynchronousCallWrapperMV300)Controller.SynchronousCallWrapper).GetEnvironment(null, this._lrLock);
+                    Controller.SynchronousCallWrapper.GetEnvironment(null, this._lrLock);
 
                 // The mirror offset is zeroed before saving so the new lengths are stored without
                 // it.

@@ -219,7 +219,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 		void ThreadApplyFocusConstants(object state)
 		{
 			LaserType which = (LaserType)state;
-			ISynchronousCallWrapperInternal swri = ((IClrController)Controller).SynchronousCallWrapper as ISynchronousCallWrapperInternal;
+			ISynchronousCallWrapperInternal swri = Controller.SynchronousCallWrapper as ISynchronousCallWrapperInternal;
 			Exception failure = null;
 
 			try
@@ -336,14 +336,14 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 		void btnCancel_Click(object sender, EventArgs e)
 		{
 			btnCancel.Enabled = false;
-			((IClrController)_controller).StopAll();
+			_controller.StopAll();
 		}
 
 		void FocusConstantsCalcResultsForm_Load(object sender, EventArgs e)
 		{
 			//fill in existing constants
 
-			ISynchronousCallWrapperInternal swri = ((IClrController)Controller).SynchronousCallWrapper as ISynchronousCallWrapperInternal;
+			ISynchronousCallWrapperInternal swri = Controller.SynchronousCallWrapper as ISynchronousCallWrapperInternal;
 
 			try
 			{

@@ -168,7 +168,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 				// back after SetConfig because the device may refuse the change, and the
 				// comparison then throws.
 				_waveformCfg["Waveform Board","WaveformSource"] = "0";
-				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig(_waveformCfg, null);
 				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 				if(_waveformCfg["Waveform Board","WaveformSource"] != "0") MError.Throw("Failed to set waveform settings");
 				
@@ -189,7 +189,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 				// did. Only the read-back after SetConfig shows the device state.
 				_waveformCfg["Waveform Board","WaveformSource"] = "1";
 				if(_waveformCfg["Waveform Board","WaveformSource"] != "1") MError.Throw("Failed to set waveform settings");
-				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig(_waveformCfg, null);
 				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 				
 				UpdateDisplay();
@@ -283,7 +283,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
                 for (int i = 0; i < _measurements.Count; i++)
                 {
-                    width[i] = (float)(_measurements[i].IRWidth);
+                    width[i] = _measurements[i].IRWidth;
                     range[i] = (float)(_measurements[i].Range);
                 }
 
@@ -545,7 +545,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
 			try
 			{
-				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig(_waveformCfg, null);
 				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 			}
 			catch(Exception ex)
@@ -564,7 +564,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
 			try
 			{
-				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig(_waveformCfg, null);
 				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 			}
 			catch(Exception ex)
@@ -601,7 +601,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 				ITxnClrSigProc txnSigProc = ((ISynchronousCallWrapperInternal)_controller.SynchronousCallWrapper).SetSigProc(sp, null);
 				_sigProcTxn = txnSigProc.Clone() as ITxnClrSigProc;
 			
-				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig(_waveformCfg, null);
 				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 				
 				_initialized = true;
@@ -631,7 +631,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 				ITxnClrSigProc txnSigProc = ((ISynchronousCallWrapperInternal)_controller.SynchronousCallWrapper).SetSigProc(sp, null);
 				_sigProcTxn = txnSigProc.Clone() as ITxnClrSigProc;
 			
-				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig((ICfgGeneric)_waveformCfg, null);
+				((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).SetConfig(_waveformCfg, null);
 				_waveformCfg = ((ISynchronousCallWrapperInternal)Controller.SynchronousCallWrapper).GetConfig(ConfigType.Sys,null);
 				if(_waveformCfg["Waveform Board","WaveformSource"] != "0") MError.Throw("Failed to set waveform settings");
 				// The settings are read back from the device rather than trusted from the request.

@@ -66,7 +66,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
             // Requires the controller to be an IClrController with a session, so range values can
             // be shown in the user's chosen units.
-            var displayFormat = ((AlbeNex.LR.Controller.IClrController)Controller).Session.Prefs.DisplayFormat;
+            var displayFormat = Controller.Session.Prefs.DisplayFormat;
             txtRange.Text = displayFormat.FormatLinearToString(displayFormat.LinearUnitsToUserUnits(dLastRange));
             // Quality is shown in dB with one decimal, for example 23.456 shows as 23.5.
             txtQuality.Text = dLastQuality.ToString("F1");

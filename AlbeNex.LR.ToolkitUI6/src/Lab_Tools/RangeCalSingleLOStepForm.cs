@@ -109,7 +109,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                 // This result is only checked for a zero mix frequency and then dropped; the call
                 // itself is what has to succeed, otherwise the catch closes the dialog as
                 // cancelled.
-                ITxnClrMeasure measure = ((IClrController)this.Controller).SynchronousCallWrapper.MeasureSurfaceFullData(null, null);
+                ITxnClrMeasure measure = this.Controller.SynchronousCallWrapper.MeasureSurfaceFullData(null, null);
                 if (measure.RefArmMixFreq == 0)
                 {
                     ((TxnClrMeasure)measure).RefArmMixFreq = _properties.RefArmFrequency;
@@ -146,7 +146,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             }
             else
             {
-                LRCore.DisplayFormat displayFormat = ((IClrController)this.Controller).Session.Prefs.DisplayFormat;
+                LRCore.DisplayFormat displayFormat = this.Controller.Session.Prefs.DisplayFormat;
                 this.txtInterferometerRange.Text = displayFormat.LinearUnitsToUserUnits(args.Range).ToString("F8");
             }
 
@@ -303,7 +303,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
         private void MeasurementThread(object state)
         {
-            var swc = ((IClrController)this.Controller).SynchronousCallWrapper;
+            var swc = this.Controller.SynchronousCallWrapper;
             IProgressForm progress = this.UI.NewProgressForm(true);
 
             try
@@ -327,7 +327,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                     {
                         // The lock may come back null after five seconds; that is turned into an
                         // error and handled like any other failed measurement.
-                        using (var lockSc = ((IClrController)this._controller).LockManager.AcquireLock(TimeSpan.FromSeconds(5), null))
+                        using (var lockSc = this._controller.LockManager.AcquireLock(TimeSpan.FromSeconds(5), null))
                         {
                             if (lockSc == null)
                             {

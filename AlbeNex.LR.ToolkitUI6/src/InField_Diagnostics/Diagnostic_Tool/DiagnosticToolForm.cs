@@ -273,7 +273,7 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.Diagnostic_Tool
             else if (_working && MeasureingTarget)
             {
                 MeasureingTarget = false;
-                ((IClrController)_controller).StopAll();
+                _controller.StopAll();
             }
             else
             {
