@@ -1,6 +1,6 @@
 // The rest of CalCalc for generation 6: the classification routines, the FSBS/IB fits, the constants,
 // TB_Transform/ResidualPoints and the FFC/FBB minimisers are the generation-5 CalCalc's
-// (AlbeNex.LR.Core5 CalCalc.2/.3/.5/.7 and CalCalc.Minimizers.cs), compiled into both assemblies
+// (AlbeNex.LR.Core5 CalCalc.FrontBackSightFit/.FckibFit/.QuickCompFits/.Transform and CalCalc.Minimizers.cs), compiled into both assemblies
 // (see the project file).
 namespace AlbeNex.LR.Core6
 {
