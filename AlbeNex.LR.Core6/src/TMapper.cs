@@ -1038,126 +1038,126 @@ namespace AlbeNex.LR.Core5
 
                 // This leading space is the prefix ReadEmbParamFile checks for; compare the "
                 // a1_a7" test there. Removing the space breaks detection of the newer format.
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1: {0:F16}", dA1); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1: {0:F16}", dA1); sw.WriteLine(str);
                 // In this file, each _s companion follows its base term directly. This order
                 // differs from the field declaration order and from the XML attribute order.
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_s: {0:F16}", dA1_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_a1: {0:F16}", dA1_a1); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_b1: {0:F16}", dA1_b1); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_a2: {0:F16}", dA1_a2); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_b2: {0:F16}", dA1_b2); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_a2_s: {0:F16}", dA1_a2_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_b2_s: {0:F16}", dA1_b2_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_a3: {0:F16}", dA1_a3); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_b3: {0:F16}", dA1_b3); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_a4: {0:F16}", dA1_a4); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_b4: {0:F16}", dA1_b4); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_a5: {0:F16}", dA1_a5); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_b5: {0:F16}", dA1_b5); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_a6: {0:F16}", dA1_a6); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_b6: {0:F16}", dA1_b6); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_s: {0:F16}", dA1_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_a1: {0:F16}", dA1_a1); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_b1: {0:F16}", dA1_b1); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_a2: {0:F16}", dA1_a2); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_b2: {0:F16}", dA1_b2); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_a2_s: {0:F16}", dA1_a2_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_b2_s: {0:F16}", dA1_b2_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_a3: {0:F16}", dA1_a3); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_b3: {0:F16}", dA1_b3); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_a4: {0:F16}", dA1_a4); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_b4: {0:F16}", dA1_b4); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_a5: {0:F16}", dA1_a5); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_b5: {0:F16}", dA1_b5); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_a6: {0:F16}", dA1_a6); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_b6: {0:F16}", dA1_b6); sw.WriteLine(str);
                 // The order-7 to order-9 lines for this group come straight after a1_b6. A reader
                 // that finds something other than " a1_a7" at this position treats the file as the
                 // older layout.
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_a7: {0:F16}", dA1_a7); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_b7: {0:F16}", dA1_b7); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_a8: {0:F16}", dA1_a8); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_b8: {0:F16}", dA1_b8); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_a9: {0:F16}", dA1_a9); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a1_b9: {0:F16}", dA1_b9); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a2: {0:F16}", dA2); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a2_s: {0:F16}", dA2_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a2_a3: {0:F16}", dA2_a3); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a2_b3: {0:F16}", dA2_b3); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a2_a5: {0:F16}", dA2_a5); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a2_b5: {0:F16}", dA2_b5); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_a7: {0:F16}", dA1_a7); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_b7: {0:F16}", dA1_b7); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_a8: {0:F16}", dA1_a8); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_b8: {0:F16}", dA1_b8); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_a9: {0:F16}", dA1_a9); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a1_b9: {0:F16}", dA1_b9); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a2: {0:F16}", dA2); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a2_s: {0:F16}", dA2_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a2_a3: {0:F16}", dA2_a3); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a2_b3: {0:F16}", dA2_b3); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a2_a5: {0:F16}", dA2_a5); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a2_b5: {0:F16}", dA2_b5); sw.WriteLine(str);
                 // Orders 7 and 9 for the a2 group come straight after a2_b5. The reader skips
                 // these lines for older files.
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a2_a7: {0:F16}", dA2_a7); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a2_b7: {0:F16}", dA2_b7); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a2_a9: {0:F16}", dA2_a9); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a2_b9: {0:F16}", dA2_b9); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3: {0:F16}", dA3); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_s: {0:F16}", dA3_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_a1: {0:F16}", dA3_a1); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_b1: {0:F16}", dA3_b1); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_a2: {0:F16}", dA3_a2); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_b2: {0:F16}", dA3_b2); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_a2_s: {0:F16}", dA3_a2_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_b2_s: {0:F16}", dA3_b2_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_a3: {0:F16}", dA3_a3); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_b3: {0:F16}", dA3_b3); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_a4: {0:F16}", dA3_a4); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_b4: {0:F16}", dA3_b4); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_a5: {0:F16}", dA3_a5); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_b5: {0:F16}", dA3_b5); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_a6: {0:F16}", dA3_a6); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_b6: {0:F16}", dA3_b6); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a2_a7: {0:F16}", dA2_a7); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a2_b7: {0:F16}", dA2_b7); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a2_a9: {0:F16}", dA2_a9); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a2_b9: {0:F16}", dA2_b9); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3: {0:F16}", dA3); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_s: {0:F16}", dA3_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_a1: {0:F16}", dA3_a1); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_b1: {0:F16}", dA3_b1); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_a2: {0:F16}", dA3_a2); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_b2: {0:F16}", dA3_b2); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_a2_s: {0:F16}", dA3_a2_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_b2_s: {0:F16}", dA3_b2_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_a3: {0:F16}", dA3_a3); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_b3: {0:F16}", dA3_b3); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_a4: {0:F16}", dA3_a4); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_b4: {0:F16}", dA3_b4); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_a5: {0:F16}", dA3_a5); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_b5: {0:F16}", dA3_b5); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_a6: {0:F16}", dA3_a6); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_b6: {0:F16}", dA3_b6); sw.WriteLine(str);
                 // Orders 7 to 9 for the a3 group come straight after a3_b6.
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_a7: {0:F16}", dA3_a7); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_b7: {0:F16}", dA3_b7); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_a8: {0:F16}", dA3_a8); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_b8: {0:F16}", dA3_b8); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_a9: {0:F16}", dA3_a9); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a3_b9: {0:F16}", dA3_b9); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " ax: {0:F16}", dAx); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " ay: {0:F16}", dAy); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " ax_s: {0:F16}", dAx_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " ay_s: {0:F16}", dAy_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " d1: {0:F16}", dD1); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " d2: {0:F16}", dD2); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " d2_s: {0:F16}", dD2_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " d2_a1: {0:F16}", dD2_a1); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " d2_b1: {0:F16}", dD2_b1); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " x0: {0:F16}", dX0); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " y0: {0:F16}", dY0); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_AzC: {0:F16}", dAz_AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_AzS: {0:F16}", dAz_AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_AzC_s: {0:F16}", dAz_AzC_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_AzS_s: {0:F16}", dAz_AzS_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_2AzC: {0:F16}", dAz_2AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_2AzS: {0:F16}", dAz_2AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_3AzC: {0:F16}", dAz_3AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_3AzS: {0:F16}", dAz_3AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_4AzC: {0:F16}", dAz_4AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_4AzS: {0:F16}", dAz_4AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_5AzC: {0:F16}", dAz_5AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_5AzS: {0:F16}", dAz_5AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_6AzC: {0:F16}", dAz_6AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_6AzS: {0:F16}", dAz_6AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_a7: {0:F16}", dA3_a7); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_b7: {0:F16}", dA3_b7); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_a8: {0:F16}", dA3_a8); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_b8: {0:F16}", dA3_b8); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_a9: {0:F16}", dA3_a9); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a3_b9: {0:F16}", dA3_b9); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " ax: {0:F16}", dAx); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " ay: {0:F16}", dAy); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " ax_s: {0:F16}", dAx_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " ay_s: {0:F16}", dAy_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " d1: {0:F16}", dD1); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " d2: {0:F16}", dD2); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " d2_s: {0:F16}", dD2_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " d2_a1: {0:F16}", dD2_a1); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " d2_b1: {0:F16}", dD2_b1); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " x0: {0:F16}", dX0); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " y0: {0:F16}", dY0); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_AzC: {0:F16}", dAz_AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_AzS: {0:F16}", dAz_AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_AzC_s: {0:F16}", dAz_AzC_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_AzS_s: {0:F16}", dAz_AzS_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_2AzC: {0:F16}", dAz_2AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_2AzS: {0:F16}", dAz_2AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_3AzC: {0:F16}", dAz_3AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_3AzS: {0:F16}", dAz_3AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_4AzC: {0:F16}", dAz_4AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_4AzS: {0:F16}", dAz_4AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_5AzC: {0:F16}", dAz_5AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_5AzS: {0:F16}", dAz_5AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_6AzC: {0:F16}", dAz_6AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_6AzS: {0:F16}", dAz_6AzS); sw.WriteLine(str);
                 // Orders 7 to 9 for the azimuth group come straight after Az_6AzS.
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_7AzC: {0:F16}", dAz_7AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_7AzS: {0:F16}", dAz_7AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_8AzC: {0:F16}", dAz_8AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_8AzS: {0:F16}", dAz_8AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_9AzC: {0:F16}", dAz_9AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Az_9AzS: {0:F16}", dAz_9AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_2AzC: {0:F16}", dEl_2AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_2AzS: {0:F16}", dEl_2AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_2AzC_s: {0:F16}", dEl_2AzC_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_2AzS_s: {0:F16}", dEl_2AzS_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_4AzC: {0:F16}", dEl_4AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_4AzS: {0:F16}", dEl_4AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_6AzC: {0:F16}", dEl_6AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_6AzS: {0:F16}", dEl_6AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_7AzC: {0:F16}", dAz_7AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_7AzS: {0:F16}", dAz_7AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_8AzC: {0:F16}", dAz_8AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_8AzS: {0:F16}", dAz_8AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_9AzC: {0:F16}", dAz_9AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Az_9AzS: {0:F16}", dAz_9AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_2AzC: {0:F16}", dEl_2AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_2AzS: {0:F16}", dEl_2AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_2AzC_s: {0:F16}", dEl_2AzC_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_2AzS_s: {0:F16}", dEl_2AzS_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_4AzC: {0:F16}", dEl_4AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_4AzS: {0:F16}", dEl_4AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_6AzC: {0:F16}", dEl_6AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_6AzS: {0:F16}", dEl_6AzS); sw.WriteLine(str);
                 // Order 8 for the elevation group comes straight after El_6AzS.
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_8AzC: {0:F16}", dEl_8AzC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_8AzS: {0:F16}", dEl_8AzS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_ElS: {0:F16}", dEl_ElS); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_ElC: {0:F16}", dEl_ElC); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_ElS_s: {0:F16}", dEl_ElS_s); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " El_ElC_s: {0:F16}", dEl_ElC_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_8AzC: {0:F16}", dEl_8AzC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_8AzS: {0:F16}", dEl_8AzS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_ElS: {0:F16}", dEl_ElS); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_ElC: {0:F16}", dEl_ElC); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_ElS_s: {0:F16}", dEl_ElS_s); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " El_ElC_s: {0:F16}", dEl_ElC_s); sw.WriteLine(str);
                 // In the file, a_plus comes before b_plus, which is the reverse of the XML order.
                 // The reader follows the file order.
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a_plus: {0:F16}", dA_plus); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " b_plus: {0:F16}", dB_plus); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " d_plus: {0:F16}", dD_plus); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " a_minus: {0:F16}", dA_minus); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " b_minus: {0:F16}", dB_minus); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " c_minus: {0:F16}", dC_minus); sw.WriteLine(str);
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " d_minus: {0:F16}", dD_minus); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a_plus: {0:F16}", dA_plus); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " b_plus: {0:F16}", dB_plus); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " d_plus: {0:F16}", dD_plus); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " a_minus: {0:F16}", dA_minus); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " b_minus: {0:F16}", dB_minus); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " c_minus: {0:F16}", dC_minus); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " d_minus: {0:F16}", dD_minus); sw.WriteLine(str);
                 // Tc is the last line. The reader expects nothing after it.
-                str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, " Tc: {0:F16}", dTc); sw.WriteLine(str);
+                str = string.Format(CultureInfo.InvariantCulture, " Tc: {0:F16}", dTc); sw.WriteLine(str);
 
                 // -------------
                 // Close File
@@ -1198,37 +1198,37 @@ namespace AlbeNex.LR.Core5
                     // leading space there, and invariant culture matches the '.' written by
                     // WriteEmbParamFile. A line with no colon gives IndexOf = -1, so the whole
                     // line is parsed and fails unless it is a bare number.
-                    dA1 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_a1 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_a1 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_b1 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_b1 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_a2 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_a2 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_b2 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_b2 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_a2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_a2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_b2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_b2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_a3 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_a3 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_b3 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_b3 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_a4 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_a4 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_b4 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_b4 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_a5 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_a5 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_b5 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_b5 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_a6 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_a6 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA1_b6 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA1_b6 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
                     // This line tells the two layouts apart. Newer files have " a1_a7" here. Older
                     // files already have the a2 line at this position. Only this first group is
@@ -1238,17 +1238,17 @@ namespace AlbeNex.LR.Core5
                     {
                         // Newer layout: six lines, a7 to b9. The final ReadLine leaves the a2 line
                         // in "line", so both branches reach the a2 parse holding the same line.
-                        dA1_a7 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA1_a7 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA1_b7 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA1_b7 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA1_a8 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA1_a8 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA1_b8 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA1_b8 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA1_a9 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA1_a9 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA1_b9 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA1_b9 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
                     }
                     else
@@ -1259,80 +1259,80 @@ namespace AlbeNex.LR.Core5
                     }
                     // Parses the line left in place by either branch above. No ReadLine is needed
                     // here.
-                    dA2 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA2 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA2_a3 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA2_a3 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA2_b3 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA2_b3 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA2_a5 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA2_a5 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA2_b5 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA2_b5 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     // Unlike the a1 group, this block reads before each parse. That is why the a3
                     // ReadLine below sits outside both branches.
                     if(b7)
                     {
                         line = sr.ReadLine();
-                        dA2_a7 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA2_a7 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA2_b7 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA2_b7 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA2_a9 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA2_a9 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA2_b9 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA2_b9 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     }
                     else
                         dA2_a7 = dA2_b7 = dA2_a9 = dA2_b9 = 0;
 
                     // Needed in both layouts, because neither branch above leaves a pending line.
                     line = sr.ReadLine();
-                    dA3 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_a1 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_a1 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_b1 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_b1 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_a2 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_a2 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_b2 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_b2 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_a2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_a2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_b2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_b2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_a3 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_a3 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_b3 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_b3 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_a4 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_a4 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_b4 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_b4 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_a5 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_a5 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_b5 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_b5 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_a6 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_a6 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA3_b6 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA3_b6 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     if(b7)
                     {
                         line = sr.ReadLine();
-                        dA3_a7 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA3_a7 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA3_b7 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA3_b7 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA3_a8 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA3_a8 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA3_b8 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA3_b8 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA3_a9 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA3_a9 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dA3_b9 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dA3_b9 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     }
                     else
                         dA3_a7 = dA3_b7 = dA3_a8 = dA3_b8 = dA3_a9 = dA3_b9 = 0;
@@ -1340,136 +1340,136 @@ namespace AlbeNex.LR.Core5
                     // The ax, ay, ax_s, ay_s order matches the writer, not the field order, where
                     // dAy_s is declared before dAx_s.
                     line = sr.ReadLine();
-                    dAx = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAx = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAy = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAy = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAx_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAx_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAy_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAy_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dD1 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dD1 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dD2 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dD2 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dD2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dD2_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dD2_a1 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dD2_a1 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dD2_b1 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dD2_b1 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dX0 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dX0 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dY0 = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dY0 = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_AzC_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_AzC_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_AzS_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_AzS_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_2AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_2AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_2AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_2AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_3AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_3AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_3AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_3AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_4AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_4AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_4AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_4AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_5AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_5AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_5AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_5AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_6AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_6AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dAz_6AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dAz_6AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     // The same flag from the a1 test decides this block. A file that has the a1
                     // newer lines but not these would read the wrong lines into every later field.
                     if(b7)
                     {
                         line = sr.ReadLine();
-                        dAz_7AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dAz_7AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dAz_7AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dAz_7AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dAz_8AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dAz_8AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dAz_8AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dAz_8AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dAz_9AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dAz_9AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dAz_9AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dAz_9AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     }
                     else
                         dAz_7AzC = dAz_7AzS = dAz_8AzC = dAz_8AzS = dAz_9AzC = dAz_9AzS = 0;
 
                     line = sr.ReadLine();
-                    dEl_2AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_2AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dEl_2AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_2AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dEl_2AzC_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_2AzC_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dEl_2AzS_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_2AzS_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dEl_4AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_4AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dEl_4AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_4AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dEl_6AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_6AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dEl_6AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_6AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
 
                     // Only order 8 exists for the elevation group, so the newer layout adds just
                     // two lines here.
                     if(b7)
                     {
                         line = sr.ReadLine();
-                        dEl_8AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dEl_8AzC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                         line = sr.ReadLine();
-                        dEl_8AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                        dEl_8AzS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     }
                     else
                         dEl_8AzC = dEl_8AzS = 0;
 
                     line = sr.ReadLine();
-                    dEl_ElS = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_ElS = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
 
                     // dEl_ElC, dEl_ElS_s and dEl_ElC_s are read in every layout. Only the harmonic
                     // orders above depend on b7.
                     line = sr.ReadLine();
-                    dEl_ElC = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_ElC = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
 
                     line = sr.ReadLine();
-                    dEl_ElS_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_ElS_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
 
                     line = sr.ReadLine();
-                    dEl_ElC_s = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dEl_ElC_s = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
 
                     // The file holds a_plus before b_plus, so the reads follow that order even
                     // though the fields are declared B first.
                     line = sr.ReadLine();
-                    dA_plus = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA_plus = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dB_plus = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dB_plus = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dD_plus = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dD_plus = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dA_minus = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dA_minus = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dB_minus = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dB_minus = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dC_minus = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dC_minus = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dD_minus = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dD_minus = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
                     line = sr.ReadLine();
-                    dTc = double.Parse(line.Substring(line.IndexOf(':') + 1), (IFormatProvider)CultureInfo.InvariantCulture);
+                    dTc = double.Parse(line.Substring(line.IndexOf(':') + 1), CultureInfo.InvariantCulture);
 
                     // The using block would also close the reader, so this explicit Close is
                     // harmless to repeat.
