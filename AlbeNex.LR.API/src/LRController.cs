@@ -332,7 +332,7 @@ namespace AlbeNex.LR.API
 
         private void IController_OnCameraAutoFocusEnabled(object sender, ClrEventArgsTxn<ITxnClrCameraAutoFocus> e)
         {
-            FireBoolEvent(OnCameraAutoFocusEnabled, (bool)e.Txn.AutoFocusEnabled, e);
+            FireBoolEvent(OnCameraAutoFocusEnabled, e.Txn.AutoFocusEnabled, e);
         }
 
         private void IController_OnRedLaserIntensity(object sender, ClrEventArgsTxn<ITxnLaserIntensity> e)
@@ -340,7 +340,7 @@ namespace AlbeNex.LR.API
             var temp = OnRedLaserIntensity;
             if (temp != null)
             {
-                LRIntEventArgs temp2 = new LRIntEventArgs((int)e.Txn.Intensity, e.Txn.Id, e.Success,
+                LRIntEventArgs temp2 = new LRIntEventArgs(e.Txn.Intensity, e.Txn.Id, e.Success,
                     e.Error.ErrorCode.ToAPI());
                 temp(this, temp2);
             }
@@ -348,7 +348,7 @@ namespace AlbeNex.LR.API
 
         private void IController_OnEnableRedLaserFocus(object sender, ClrEventArgsTxn<ITxnClrEnableRedLaserFocus> e)
         {
-            FireBoolEvent(OnEnableRedLaserFocus, (bool)e.Txn.Enable, e);
+            FireBoolEvent(OnEnableRedLaserFocus, e.Txn.Enable, e);
         }
 
         private void IController_OnFocusLimits(object sender, ClrEventArgsTxn<ITxnClrFocusLimits> e)

@@ -167,7 +167,7 @@ namespace AlbeNex.LR.Common
         {
           // The "as" cast yields null for a non-string value, so .Length throws, and the catch
           // below keeps nStrLen at 0.
-          nStrLen = ((string)(oValue as string)).Length;
+          nStrLen = (oValue as string).Length;
         }
       }
       catch (Exception)
