@@ -775,7 +775,7 @@ namespace AlbeNex.LR.Core5
                             if (retValue != 0)
                                 retValue = 1;
 
-                            if (spread > 4.0)
+                            if (spread > DROUTH)
                             {
                                 if (Math.Abs(dd) < dd2)
                                 {

@@ -561,7 +561,7 @@ namespace AlbeNex.LR.Core6 {
 							// Once a qualifying pair has set nRet to 0, a later close pair does
 							// not raise it back to 1.
 							if(nRet != 0 )  nRet = 1; // device have at least one measurement with the angular difference less then tolerance
-							if( dd > 4 && Math.Abs(dAngle) < dMin )
+							if( dd > DROUTH && Math.Abs(dAngle) < dMin )
 							{
 								nRet = 0;
 								dMin = Math.Abs(dAngle);
