@@ -761,7 +761,7 @@ namespace AlbeNex.LR.Core6
 
         // The widths of 24 match c_nMinCfgEntryWidth. Longer names or values push the columns
         // right and are not cut.
-        _sbOut.AppendFormat("{0,-24} {1,-24} {2}\n",
+        _sbOut.AppendFormat("{0,-" + c_nMinCfgEntryWidth + "} {1,-" + c_nMinCfgEntryWidth + "} {2}\n",
         strEntry, strValue, strCmt);
     }
 
