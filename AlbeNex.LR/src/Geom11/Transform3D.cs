@@ -407,7 +407,7 @@ internal readonly struct Transform3D : IEquatable<Transform3D>
         builder.Append("Translation = ");
         builder.Append(Translation.ToString());
         builder.Append(", Matrix = ");
-        builder.Append((object)Matrix);
+        builder.Append(Matrix);
         builder.Append(", Inverse = ");
         builder.Append(Inverse.ToString());
         builder.Append(", RotationOnly = ");

@@ -53,11 +53,11 @@ namespace AlbeNex.LR.Common11.Geom
             bw.Write(Encoding.ASCII.GetBytes("PSLF"));
             // A literal 1 is written whatever the Version property holds, because Read accepts
             // only version 1.
-            bw.Write((Int32)1); // version
+            bw.Write(1); // version
             byte[] bytes = Encoding.ASCII.GetBytes(Comment);
             // Byte 127 is forced to zero so a long comment still ends in a NUL within the 128-byte
             // field.
-            if (bytes.Length > 127) bytes[127] = (byte)0;
+            if (bytes.Length > 127) bytes[127] = 0;
             for (int i = 0; i < 128; i++)
                 bw.Write(((i >= bytes.Length) ? (byte)0 : bytes[i]));
             bw.Write(Passes.Count);
