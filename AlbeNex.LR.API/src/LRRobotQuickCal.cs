@@ -90,7 +90,7 @@ namespace AlbeNex.LR.API
                 {
                     matrix = transform.Value.ToInternalTransform();
                 }
-                await _context.MeasureRobotQuickCalViewAsync(matrix, (Comm.ILRLock)null);
+                await _context.MeasureRobotQuickCalViewAsync(matrix, null);
             }
             catch (Exception e)
             {
@@ -142,7 +142,7 @@ namespace AlbeNex.LR.API
                     _context.GetRobotQuickCalConfidenceValue();
                     _computed = true;
                 }
-                _context.ApplyRobotQuickCalParameters((Comm.ILRLock)null);
+                _context.ApplyRobotQuickCalParameters(null);
                 // The method returns true on success and otherwise throws, so it never returns
                 // false.
                 _applied = true;

@@ -170,7 +170,7 @@ namespace AlbeNex.LR.API
 
             // Grouping needs the MV300 controller interface. Any other controller gets
             // GROUPS_NOT_SUPPORTED_ON_MV200 in every slot.
-            IClrControllerMV300 mv300Controller = Controller.IController as IClrControllerMV300;
+            IClrControllerMV300 mv300Controller = Controller.IController;
             if (mv300Controller == null)
             {
                 // No Group support on MV200 hardware. Return errors for all trackers
