@@ -15,7 +15,7 @@ class TelemetryDataBuilder
     {
         // Write dummy payload size for now. Will be filled in at GetBytes.
         _bw = new(_buffer);
-        _bw.Write((Int32)0);
+        _bw.Write(0);
         // The name byte count is written as one byte, so a name must be at most 255 UTF-8 bytes.
         _bw.Write((byte)Encoding.UTF8.GetByteCount(nodeName));
         _bw.Write((byte)0);
