@@ -148,7 +148,7 @@ namespace AlbeNex.LR.Comm6
             }
 
             IPEndPoint ep = new IPEndPoint(IPAddress.Any, 0);
-            EndPoint ipep = (EndPoint)ep;
+            EndPoint ipep = ep;
             // Buffer is 4 bytes larger than one record; datagrams of at least one record size are
             // accepted and only the first 180 bytes are decoded.
             byte[] bytesRx = new Byte[ClrHost.c_nBinarySize + 4];

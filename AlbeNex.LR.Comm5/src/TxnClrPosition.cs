@@ -60,7 +60,7 @@ namespace AlbeNex.LR.Comm5
 			_rRange = _rAz = _rEl = 0.0;
 			_rSpeed = _rTol = 0.0;
 			_bWrap = _bQuiet = _bInhibitLens = false;
-			_compensation = (Compensation)0;
+			_compensation = 0;
 			_enbaleAuxData = false;
 		}
 
