@@ -58,7 +58,7 @@ namespace AlbeNex.LR.Comm6
 			{
 				// The two values arrive in separate configuration types and can come in any order;
 				// Initialized is true only once both have been set.
-				switch ((ConfigType)cfg.ConfigData.ConfigType)
+				switch (cfg.ConfigData.ConfigType)
 				{
 				case ConfigType.SpecifyLaserMix:
 					_referenceLength = ParseReferenceLength(cfg.ConfigData["Hardware", "FiberLengths"]); ;

@@ -360,7 +360,7 @@ namespace AlbeNex.LR.Comm6
             // ENV_EXTPROBE_RANGE_MIN.
             if (nWhich < 0 || nWhich > 7)
                 return double.NaN;
-            return GetEnvironmentValue((ClrEnvironment)(ClrEnvironment.ENV_EXTPROBE_RANGE_MIN + nWhich));
+            return GetEnvironmentValue(ClrEnvironment.ENV_EXTPROBE_RANGE_MIN + nWhich);
         }
         #endregion
 
@@ -450,7 +450,7 @@ namespace AlbeNex.LR.Comm6
                 {
                     // Absent probes on the source come back as NaN and therefore clear the value
                     // here.
-                    SetEnvironmentValue(envMetric, fromProbes.ExtProbeValue((int)(envMetric - ClrEnvironment.ENV_EXTPROBE_RANGE_MIN)));
+                    SetEnvironmentValue(envMetric, fromProbes.ExtProbeValue(envMetric - ClrEnvironment.ENV_EXTPROBE_RANGE_MIN));
                 }
             }
         }
