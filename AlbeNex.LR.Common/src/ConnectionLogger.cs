@@ -39,7 +39,7 @@ namespace AlbeNex.LR.Common
 
             // The cast requires the passed logger to also be an ILoggerWrapper; its name is kept
             // so each call can fetch the logger for the current session.
-            LoggerName = ((ILoggerWrapper)logger).Logger.Name;
+            LoggerName = logger.Logger.Name;
         }
         #endregion
 
