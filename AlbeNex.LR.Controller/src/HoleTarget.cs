@@ -224,7 +224,7 @@ namespace AlbeNex.LR.Controller
             // Geometry goes out only when the code is OK and the quality reaches _holeQuality.
             // Each enabled output (circle, centre point, vector) is sent as its own progress
             // event, always before the finished event.
-            if ((ClrError)data.ErrorCode == ClrError.ASI_OK && data.Quality >= _holeQuality)
+            if (data.ErrorCode == ClrError.ASI_OK && data.Quality >= _holeQuality)
             {
 
                 if (_circle)
@@ -269,17 +269,17 @@ namespace AlbeNex.LR.Controller
                 }
             }
 
-            int error = (ClrError)data.ErrorCode == ClrError.ASI_OK ? 0 : (int)data.ErrorCode;
+            int error = data.ErrorCode == ClrError.ASI_OK ? 0 : (int)data.ErrorCode;
 
 
             // The action's own text is kept only for a non-OK code with a non-empty string.
             // Otherwise EndMeasHole looks the text up from the code.
-            string str = ((ClrError)data.ErrorCode != ClrError.ASI_OK && data.ErrorString != null && data.ErrorString.Length > 0)
+            string str = (data.ErrorCode != ClrError.ASI_OK && data.ErrorString != null && data.ErrorString.Length > 0)
                 ? data.ErrorString : null;
 
             // A scan that reports OK but scores below the HoleQualityThreshold setting becomes
             // error -1 with the quality message. No geometry was sent for it above.
-            if ((ClrError)data.ErrorCode == ClrError.ASI_OK && data.Quality < _holeQuality)
+            if (data.ErrorCode == ClrError.ASI_OK && data.Quality < _holeQuality)
             {
                 error = -1;
                 str = Resources.HoleFailedQuality;
@@ -300,7 +300,7 @@ namespace AlbeNex.LR.Controller
                 TargetOutputGeometry tpd = new TargetOutputGeometry();
 
                 // Zero maps to ASI_OK; any other value is passed through as the error code.
-                tpd.Error = n != 0 ? (ClrError)n : (ClrError)0;
+                tpd.Error = n != 0 ? (ClrError)n : 0;
 
                 if (str == null)
                 {

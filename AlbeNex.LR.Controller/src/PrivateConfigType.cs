@@ -8,6 +8,6 @@ namespace AlbeNex.LR.Controller
     /// </summary>
     internal enum PrivateConfigType
     {
-        Compensation = (int)ConfigType.CFG_COMPENSATION,
+        Compensation = ConfigType.CFG_COMPENSATION,
     }
 }
