@@ -712,7 +712,7 @@ namespace AlbeNex.LR.Controller5.Actions
 			// apply edge rejection here.  Chamfer, reject points still on surface
 			System.IO.StreamWriter file = new System.IO.StreamWriter(strFileName, false, System.Text.Encoding.ASCII);
 			AsiPlane cPlane = new AsiPlane(edge.Center, edge.Normal);
-			AsiCircle cCircle = new AsiCircle(edge.Center, (AsiVector3D)edge.Normal, edge.Radius);
+			AsiCircle cCircle = new AsiCircle(edge.Center, edge.Normal, edge.Radius);
 			AsiLine cLine = new AsiLine(edge.Center, edge.Normal);
 			points.Clear();
 			// Points within 0.75 R of the axis are taken to be inside the bore, away from the
@@ -743,7 +743,7 @@ namespace AlbeNex.LR.Controller5.Actions
 				}
 				else
 				{
-					lhat = new AsiVector3D((AsiVector3D)cPlane.Vector);
+					lhat = new AsiVector3D(cPlane.Vector);
 				}
 				lhat.UnitizeThis();
 				// angleCompare is compared against a cosine. Points whose normal agrees too
@@ -853,7 +853,7 @@ namespace AlbeNex.LR.Controller5.Actions
 					// neighbors grows. For example, spacing 0.01 gives maxScan 0.0101, and with cf
 					// = 0.5 it becomes 0.0202. When the normal is exactly perpendicular to the line
 					// of sight, cf is 0 and no division is made.
-					double cf = Math.Abs(((AsiVector3D)_guess.Normal).Dot((AsiVector3D)new AsiUnitVector3D(new AsiPoint3D(0.0, 0.0, 0.0), _guess.Center)));
+					double cf = Math.Abs(_guess.Normal.Dot(new AsiUnitVector3D(new AsiPoint3D(0.0, 0.0, 0.0), _guess.Center)));
 					double maxScan = _rPointSpacing * 1.01;
 					if (cf > 0.0)
 						maxScan /= cf;
@@ -1085,7 +1085,7 @@ namespace AlbeNex.LR.Controller5.Actions
 			for (int m = 0; m < _nLineCount; m++)
 			{
 				double N2 = 0.0;
-				double e = (double)((double)m * interval);
+				double e = (double)(m * interval);
 				AsiPoint3D point = new AsiPoint3D(N2, e, 0.0);
 				point = transform.Multiply(point);
 				points.Add(point);
@@ -1100,11 +1100,11 @@ namespace AlbeNex.LR.Controller5.Actions
 					{
 						// Each inner line starts n·dist earlier and ends n·dist later. The
 						// staggered starts place its samples between those of the main line.
-						N2 = (double)((double)n * -dist);
+						N2 = (double)(n * -dist);
 						point = new AsiPoint3D(N2, e, 0.0);
 						point = transform.Multiply(point);
 						points.Add(point);
-						N2 = (distance * 2.0) + (double)((double)n * dist);
+						N2 = (distance * 2.0) + (double)(n * dist);
 						point = new AsiPoint3D(N2, e, 0.0);
 						point = transform.Multiply(point);
 						points.Add(point);

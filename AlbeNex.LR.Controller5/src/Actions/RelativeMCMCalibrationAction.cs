@@ -573,7 +573,7 @@ namespace AlbeNex.LR.Controller5.Actions
 							tm.FromCfgCompensation(_cfgCompensationParms);
 
 							Core.ICalDriveFileMeasurement dfm = new CalDriveFileMeasurement(  pt.UnComp);
-							dfm.Calibrate(true, tm as AlbeNex.LR.Core.ITMapper);
+							dfm.Calibrate(true, tm);
 							AsiPoint3D finalPt = dfm.Point;
 
 							int view = pt.ViewIndex;
@@ -777,12 +777,12 @@ namespace AlbeNex.LR.Controller5.Actions
 					Core.ICalDriveFileMeasurement dfm = new CalDriveFileMeasurement(  controlPt.UnComp);
 					// Each control point is calibrated twice, once with the new solution and once
 					// with the compensation in use. This allows the two to be compared.
-					dfm.Calibrate(true, tmComputed as AlbeNex.LR.Core.ITMapper);
+					dfm.Calibrate(true, tmComputed);
 					AsiPoint3D measPt = dfm.Point;
 
 					// calibrate with the last compensation
 					dfm = new AlbeNex.LR.Core5.CalDriveFileMeasurement(  controlPt.UnComp);
-					dfm.Calibrate(true, tmOriginal as AlbeNex.LR.Core.ITMapper);
+					dfm.Calibrate(true, tmOriginal);
 					AsiPoint3D measPtLast = dfm.Point;
 
 					// get the other pts cog
@@ -831,11 +831,11 @@ namespace AlbeNex.LR.Controller5.Actions
 							FFSOriginal.Add(measPtLast);
 
 							Core.ICalDriveFileMeasurement pt = new CalDriveFileMeasurement(  partner);
-							pt.Calibrate(true, tmComputed as AlbeNex.LR.Core.ITMapper);
+							pt.Calibrate(true, tmComputed);
 							FBSComputed.Add(pt.Point);
 
 							pt = new CalDriveFileMeasurement(  partner);
-							pt.Calibrate(true, tmOriginal as AlbeNex.LR.Core.ITMapper);
+							pt.Calibrate(true, tmOriginal);
 							FBSOriginal.Add(pt.Point);
 						}
 					}
