@@ -838,7 +838,7 @@ namespace AlbeNex.LR.Controller6
                 _done.Reset();
                 // Explicit cast: a controller that does not implement IClrControllerMV300 throws
                 // InvalidCastException here, before any request is sent.
-                lock (ReplyGate) _idActive = ((IClrControllerMV300)_controller).MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El,
+                lock (ReplyGate) _idActive = _controller.MeasureSurfacePointEnhanced(nominalLocation.Range, nominalLocation.Az, nominalLocation.El,
                     boxDimension, stacking, numPoints, qualityThreshold, lockLR);
                 if (_idActive < 0)
                 {
@@ -1224,7 +1224,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // Explicit cast to IClrControllerMV300, which throws InvalidCastException for
                 // other controllers. Each point is passed as range, az, el.
-                lock (ReplyGate) _idActive = ((IClrControllerMV300)_controller).MeasurePVI(vec.Point.Range, vec.Point.Az, vec.Point.El,
+                lock (ReplyGate) _idActive = _controller.MeasurePVI(vec.Point.Range, vec.Point.Az, vec.Point.El,
                             vec.Point2.Range, vec.Point2.Az, vec.Point2.El,
                             rBoxDimension, nStacking, nNumScanPts, rQualityThreshold, lockLR);
                 if (_idActive < 0)
@@ -1280,13 +1280,13 @@ namespace AlbeNex.LR.Controller6
                 throw ExceptionHelper.Log(new MException(null, MError.Token.error, ClrError.CONTROLLER_BUSY), null, LogLevel.Error);
             }
             _compensatedResult = compensated;
-            ((IClrControllerMV300)_controller).OnMeasuredSphereFit += OnMeasuredSphereFit;
+            _controller.OnMeasuredSphereFit += OnMeasuredSphereFit;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
                 // The same IClrControllerMV300 cast as the handler subscription above. The sphere
                 // fit is sent only to controllers of that interface.
-                lock (ReplyGate) _idActive = ((IClrControllerMV300)_controller).MeasureSphereFit(nomCenterPoint, radius, stacking, qualityThreshold, lockLR);
+                lock (ReplyGate) _idActive = _controller.MeasureSphereFit(nomCenterPoint, radius, stacking, qualityThreshold, lockLR);
                 if (_idActive < 0)
                 {
                     throw ExceptionHelper.Log(new MException("MeasureSphereFitCallFailed", MError.Token.error, _idActive, MError.Token.errorstr,
@@ -1309,7 +1309,7 @@ namespace AlbeNex.LR.Controller6
             }
             finally
             {
-                ((IClrControllerMV300)_controller).OnMeasuredSphereFit -= OnMeasuredSphereFit;
+                _controller.OnMeasuredSphereFit -= OnMeasuredSphereFit;
                 _controller.Session.Connection.OnDisconnect -= OnDisconnect;
                 _idActive = -1;
             }
@@ -1622,7 +1622,7 @@ namespace AlbeNex.LR.Controller6
             {
                 // Explicit cast to IClrControllerMV300. The reply arrives through OnEnvironment,
                 // so a successful override also replaces _environment.
-                lock (ReplyGate) _idActive = ((IClrControllerMV300)_controller).SetHygroClipOverride(temperature, humidity, lockLR);
+                lock (ReplyGate) _idActive = _controller.SetHygroClipOverride(temperature, humidity, lockLR);
                 if (_idActive < 0)
                 {
                     MError.Throw("SetHygroClipOverrideCallFailed", MError.Token.error, (ClrError)_idActive);
@@ -2458,7 +2458,7 @@ namespace AlbeNex.LR.Controller6
 
         private void Action_OnLoadCalibFileActionComplete(object sender, ActionDataEventArgs e)
         {
-            _error = (ClrError)e.Data.ErrorCode;
+            _error = e.Data.ErrorCode;
             _errorMessage = e.Data.ErrorString;
             // Success means the action reported AOK.
             _success = (int)_error == (int)ClrError.AOK;

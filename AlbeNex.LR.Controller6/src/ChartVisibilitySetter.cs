@@ -67,7 +67,7 @@ namespace AlbeNex.LR.Controller6
             // AcquireLock yields null when the one-second wait runs out, and that case is reported
             // as ControllerBusy. The lock is released when the using block ends, after the inner
             // Load or Save has finished with it.
-            using (var lck = controller.LockManager.AcquireLock(TimeSpan.FromSeconds(1), (string)null))
+            using (var lck = controller.LockManager.AcquireLock(TimeSpan.FromSeconds(1), null))
             {
                 if (lck != null)
                     Load(controller, true, lck);
@@ -166,7 +166,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         public void Save(IClrController controller)
         {
-            using (var lck = controller.LockManager.AcquireLock(TimeSpan.FromSeconds(1), (string)null))
+            using (var lck = controller.LockManager.AcquireLock(TimeSpan.FromSeconds(1), null))
             {
                 if (lck != null)
                     Save(controller, lck);

@@ -33,7 +33,7 @@ namespace AlbeNex.LR.Controller6
         /// Transaction id of the request in flight. Callbacks ignore events whose TransID differs;
         /// a negative value returned by a request call is an error code.
         /// </summary>
-        private int _id = (int)-1;
+        private int _id = -1;
         private bool _userCancel = true;
         private bool _continue = true;
         private CfgGeneric _cfg = null;

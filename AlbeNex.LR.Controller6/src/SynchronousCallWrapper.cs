@@ -137,7 +137,7 @@ namespace AlbeNex.LR.Controller6
         {
             // A second call on the same instance is refused while one is pending. This is needed
             // because all calls share _done, _success and _error.
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             // The handler is subscribed before the command is sent, so a reply that arrives
             // immediately is not lost.
             _controller.OnConfiguration += new EventHandler<Controller.ClrEventArgsTxn<ITxnClrConfiguration>>(_controller_OnConfiguration);
@@ -181,7 +181,7 @@ namespace AlbeNex.LR.Controller6
 
         public void SetConfig(Core.ICfgGeneric cfg, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnConfiguration += new EventHandler<Controller.ClrEventArgsTxn<ITxnClrConfiguration>>(_controller_OnConfiguration);
              _controller.Session.Connection.OnDisconnect += OnDisconnect;                
             try
@@ -232,7 +232,7 @@ namespace AlbeNex.LR.Controller6
 
         public List<Core.ConfigType> GetConfigIDs(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             // The list is cleared before the call, so a failure or timeout cannot hand back ids
             // from an earlier call.
             _cfgIDs.Clear();
@@ -342,7 +342,7 @@ namespace AlbeNex.LR.Controller6
 
         public MathLib.AzElRange GetPosition(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnPosition += new EventHandler<Controller.ClrEventArgsTxn<ITxnClrPosition>>(_controller_OnPosition);
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -371,7 +371,7 @@ namespace AlbeNex.LR.Controller6
 
         public MathLib.AzElRange SetPosition(MathLib.AzElRange aer, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnPosition += new EventHandler<Controller.ClrEventArgsTxn<ITxnClrPosition>>(_controller_OnPosition);
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -406,7 +406,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         public void MoveTo(double rAz, double rEl, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnPosition += new EventHandler<Controller.ClrEventArgsTxn<ITxnClrPosition>>(_controller_OnPosition);
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -459,7 +459,7 @@ namespace AlbeNex.LR.Controller6
 
         public int GetFocusStage(out int min, out int max, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             // C# requires out parameters to be assigned on every path that returns. This includes
             // the fallback return of -1, while the success path overwrites them with the reply's
             // limits.
@@ -497,7 +497,7 @@ namespace AlbeNex.LR.Controller6
 
         public int SetFocusStage(int focusValue, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnFocusStage += _controller_OnFocusStage;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -531,7 +531,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         public int SetActiveFocus(LaserType laserType, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
 
             //Build the callback listener
             _controller.OnActiveFocus += _controller_OnFocusStage;
@@ -578,7 +578,7 @@ namespace AlbeNex.LR.Controller6
 
         public Core.LaserType GetActiveFocus(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnActiveFocus += _controller_OnFocusStage;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -642,7 +642,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         private AzElRangeQuality MeasureToolingBall(double radius, bool findFocus, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnMeasuredToolingBall += new EventHandler<Controller.ClrEventArgsTxn<ITxnClrMeasure>>(_controller_OnMeasuredToolingBall);
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -729,7 +729,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         private ITxnClrMeasure MeasureSurface(TargetType targType, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnMeasuredSurface += new EventHandler<Controller.ClrEventArgsTxn<ITxnClrMeasure>>(_controller_OnMeasuredSurface);
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -774,7 +774,7 @@ namespace AlbeNex.LR.Controller6
 
         public AzElRangeVectorQuality MeasureSurfacePointEnhanced(MathLib.AzElRange nominalLocation, double boxDimension, int stacking, int numPoints, double qualityThreshold = 0, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             // A separate handler is subscribed to the OnMeasuredSurface event so the reply fills
             // _measurementVector instead of _measurement. Each handler acts only on its own
             // _idActive match.
@@ -832,7 +832,7 @@ namespace AlbeNex.LR.Controller6
 
         public AzElRangeQuality MeasureReferenceArm(ILRLock lockLR)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnMeasuredReferenceArm += new EventHandler<Controller.ClrEventArgsTxn<ITxnClrMeasure>>(OnMeasuredReferenceArm);
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -868,7 +868,7 @@ namespace AlbeNex.LR.Controller6
 
         public List<AzElRangeQuality> MeasureReferenceArmGroup(int count, ILRLock lockLR)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
 
             // A separate handler is subscribed to the same OnMeasuredReferenceArm event that
             // MeasureReferenceArm uses. The two methods never subscribe at the same time, because
@@ -987,7 +987,7 @@ namespace AlbeNex.LR.Controller6
 
         public AzElRangeQuality MeasureEdgeSearch(MathLib.AzElRange start, MathLib.AzElRange end, double tolerance, double clearanceZone, int stacking, int maxIterations, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
 
             _controller.OnMeasuredEdgeSearch += new EventHandler<Controller.ClrEventArgsTxn<ITxnClrMeasure>>(_controller_OnMeasuredEdgeSearch);
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
@@ -1034,7 +1034,7 @@ namespace AlbeNex.LR.Controller6
 
         public AzElRangeQuality MeasureRetroReflector(double radius, bool isSpherical, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
 
             _controller.OnMeasuredRetroreflector += _controller_OnMeasuredRetroReflector;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
@@ -1091,7 +1091,7 @@ namespace AlbeNex.LR.Controller6
 
         public ITxnClrMeasure MeasureMirror(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnMeasuredMirror += _controller_OnMeasuredMirror;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1141,7 +1141,7 @@ namespace AlbeNex.LR.Controller6
 
         public AzElRangeVectorQuality MeasurePVI(Core.AzElRangeVector vec, double rBoxDimension, int nStacking, int nNumScanPts, double rQualityThreshold, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnMeasuredPVI += _controller_OnMeasuredPVI;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1191,7 +1191,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         public AzElRangeQuality MeasureSphereFit(MathLib.AzElRange nomCenterPoint, ref double radius, int stacking = 0, double qualityThreshold = 0.0000, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnMeasuredSphereFit += OnMeasuredSphereFit;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1241,7 +1241,7 @@ namespace AlbeNex.LR.Controller6
 
         public FrameQuality MeasureTrihedral(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnMeasuredTrihedral += _controller_OnMeasuredTrihedral;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1289,7 +1289,7 @@ namespace AlbeNex.LR.Controller6
 
         public AzElRangeQuality MeasureToolingBallDefocus(MathLib.AzElRange loc, double rangeOffset, uint sampleSize = 0, List<AzElRangeQuality> data = null, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnMeasuredToolingBallDefocus += OnMeasuredToolingBallDefocus;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1345,7 +1345,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         public ITxnClrScannerInfo GetScannerInfo(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnScannerInfo += _controller_OnScannerInfo;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1388,7 +1388,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         public void SetAmplifier(AxisType axis, bool on, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnSetAmplifier += new EventHandler<Controller.ClrEventArgsTxn<Comm.ITxnClrSetAmp>>(_controller_OnSetAmplifier);
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1426,7 +1426,7 @@ namespace AlbeNex.LR.Controller6
 
         public Comm.ITxnClrEnvironment GetEnvironment(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
 
             // If firmware is older than RevB, get scanner id to set up sigProc class.
             if (_controller.Session.FirmwareVersion.Major < 8)
@@ -1466,7 +1466,7 @@ namespace AlbeNex.LR.Controller6
 
         public Comm.ITxnClrExtProbes GetExtProbes(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnExtProbes += _controller_OnExtProbes;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1510,7 +1510,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         public void SetHygroClipOverride(double temperature, double humidity, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnSetHygroClipOverride += _controller_OnHygroclipOverride;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1564,7 +1564,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         public Comm.ITxnClrSigProc GetSigProc(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnSigProc += _controller_OnSigProc;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1593,7 +1593,7 @@ namespace AlbeNex.LR.Controller6
 
         public Comm.ITxnClrSigProc SetSigProc(Comm.ITxnClrSigProc sigProc, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnSigProc += _controller_OnSigProc;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1633,7 +1633,7 @@ namespace AlbeNex.LR.Controller6
 
         public double[] GetFocusLimits(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnFocusLimits += _controller_OnFocusLimits;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1664,7 +1664,7 @@ namespace AlbeNex.LR.Controller6
 
         public double[] SetFocusLimits(double min, double max, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnFocusLimits += _controller_OnFocusLimits;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1708,7 +1708,7 @@ namespace AlbeNex.LR.Controller6
         /// </summary>
         public int GetRedLaserIntensity(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnRedLaserIntensity += _controller_OnRedLaserIntensity;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1738,7 +1738,7 @@ namespace AlbeNex.LR.Controller6
 
         public void SetRedLaserIntensity(int intensity, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnRedLaserIntensity += _controller_OnRedLaserIntensity;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1778,7 +1778,7 @@ namespace AlbeNex.LR.Controller6
 
         public void EnableRedLaserFocus(bool enable, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnEnableRedLaserFocus += _controller_OnEnableRedLaserFocus;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1817,7 +1817,7 @@ namespace AlbeNex.LR.Controller6
 
         public MathLib.AzElRange AutoFocus(TimeSpan? timeout = null, Comm.ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnPosition += _controller_OnPosition;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1847,7 +1847,7 @@ namespace AlbeNex.LR.Controller6
 
         public double GetCameraFocus(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnCameraFocus += _controller_OnCameraFocus;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1877,7 +1877,7 @@ namespace AlbeNex.LR.Controller6
 
         public void SetCameraFocus(double cameraFocus, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnCameraFocus += _controller_OnCameraFocus;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -1924,7 +1924,7 @@ namespace AlbeNex.LR.Controller6
 
         public void SetCameraAutoFocusEnabled(bool enabled, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             _controller.OnCameraAutoFocusEnable += _controller_OnCameraAutoFocus;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
@@ -2010,7 +2010,7 @@ namespace AlbeNex.LR.Controller6
 
         public void HomeScanner(TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             // The longer default applies only when the caller passes no timeout. GetTimeoutForCall
             // prefers an explicit value. Writing the field directly skips the busy check in the
             // Timeout setter. The previous value is restored in the finally block on every exit
@@ -2055,7 +2055,7 @@ namespace AlbeNex.LR.Controller6
 
         public void HomeAxis(AxisType axis, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             TimeSpan prevTimeout = _timeout;
             _timeout = TimeSpan.FromMilliseconds(180000);   //3 minute timeout
             _controller.OnHomedAxis += OnHomedAxis;
@@ -2096,7 +2096,7 @@ namespace AlbeNex.LR.Controller6
 
         public uint ReadHeadSeparation(AxisType axis, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
             // As in HomeScanner, the 60 second default applies only when timeout is null, and it
             // is restored in the finally block.
             TimeSpan prevTimeout = _timeout;
@@ -2154,7 +2154,7 @@ namespace AlbeNex.LR.Controller6
 
         public string[] SendJson(string json, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
 
             _controller.OnClrJson += _controller_OnClrJson;
             // The final reply and the interim update replies come through different events. Both
@@ -2222,7 +2222,7 @@ namespace AlbeNex.LR.Controller6
 
         public JsonCommand SendMCMDBCommand(JsonCommand command, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
 
             _controller.OnMCMDBCommand += _controller_OnMCMDBCommand;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
@@ -2285,7 +2285,7 @@ namespace AlbeNex.LR.Controller6
 
         public string SendCameraJson(string json, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
 
             _controller.OnClrCameraJson += _controller_OnClrCameraJson;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
@@ -2334,7 +2334,7 @@ namespace AlbeNex.LR.Controller6
 
         public ITxnClrFanStatus GetFanStatus(SystemFan which = (SystemFan)0xffff, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
 
             _controller.OnClrFanStatus += _controller_OnFanStatus;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
@@ -2367,7 +2367,7 @@ namespace AlbeNex.LR.Controller6
 
         public ITxnClrFanStatus SetFanStatus(SystemFan which, SystemFan desiredStatus, TimeSpan? timeout = null, ILRLock lockLR = null)
         {
-            if (_idActive != -1) MError.Throw((string)null, "error", ClrError.ControllerBusy);
+            if (_idActive != -1) MError.Throw(null, "error", ClrError.ControllerBusy);
 
             _controller.OnClrFanStatus += _controller_OnFanStatus;
             _controller.Session.Connection.OnDisconnect += OnDisconnect;

@@ -406,7 +406,7 @@ namespace AlbeNex.LR.Controller6.Actions
                 // and normal are scanned unchanged.
                 if (_findHolePoints.Count > 2)
                 {
-                    AsiPlane plane = AsiPlane.LSQ(_findHolePoints) as AsiPlane;
+                    AsiPlane plane = AsiPlane.LSQ(_findHolePoints);
                     if (plane != null)
                     {
                         // Flips the fitted normal to agree with the design normal, since a plane
@@ -547,7 +547,7 @@ namespace AlbeNex.LR.Controller6.Actions
                 this.Label,
                 0,
                 points,
-                (ClrError)e.Error.ErrorCode,
+                e.Error.ErrorCode,
                 e.Error.ErrorString);
 
             this.FireEventProgress(progressEvent);

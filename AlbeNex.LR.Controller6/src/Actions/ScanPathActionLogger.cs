@@ -113,10 +113,10 @@ namespace AlbeNex.LR.Controller6.Actions
                 // and not counted.
                 var valAzElRQ = (AzElRangeQuality) prms[0];
                 var index = (int) prms[1];
-                var pt = ((AzElRange) valAzElRQ).ToAsiPoint3D();
+                var pt = valAzElRQ.ToAsiPoint3D();
 
                 _dataPoints.AppendFormat(CultureInfo.InvariantCulture, "{0,24:R}\t{1,24:R}\t{2,24:R}\t{3,24:R}\t{4,24:R}\t{5,24:R}\t{6,24:R}\t{7,5}\r\n",
-                    ((AzElRange) valAzElRQ).Az, ((AzElRange) valAzElRQ).El, ((AzElRange) valAzElRQ).Range, valAzElRQ.Quality, pt.X, pt.Y, pt.Z, index);
+                    valAzElRQ.Az, valAzElRQ.El, valAzElRQ.Range, valAzElRQ.Quality, pt.X, pt.Y, pt.Z, index);
 
                 // Counted only after the row has been added.
                 _pointCount++;

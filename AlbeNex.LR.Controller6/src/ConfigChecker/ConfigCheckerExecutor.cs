@@ -513,7 +513,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
                 for (int i = 0; i < filenames.Count; i++)
                 {
                     string filename = filenames[i];
-                    int percent = (int)(i * 50 / filenames.Count);
+                    int percent = i * 50 / filenames.Count;
                     try
                     {
                         using (StreamReader sr = new StreamReader(filename))
@@ -1072,7 +1072,7 @@ namespace AlbeNex.LR.Controller6.ConfigChecker
         private void CabExtractClose(object sender, ExtractCloseHandlerEventArgs args)
         {
             // For example, with 4 archived files the third one reports 2 * 50 / 4 = 25.
-            int percent = (int)(_cabinetCurrentFile++ * 50 / _cabinetFileCount);
+            int percent = _cabinetCurrentFile++ * 50 / _cabinetFileCount;
             try
             {
                 using (StreamReader sr = new StreamReader(args.FileName))

@@ -407,7 +407,7 @@ namespace AlbeNex.LR.Controller5.ConfigChecker
 					return false;
 				}
 
-                ICfgGeneric cfg = (ICfgGeneric)context.LRConfigs[this.ConfigFile];
+                ICfgGeneric cfg = context.LRConfigs[this.ConfigFile];
                 // The config is cached on the rule. Recheck, CurrentValue, the unit conversions
                 // and Fix all read this field, so Check must run before them. Until it does,
                 // CurrentValue shows "<??>".
