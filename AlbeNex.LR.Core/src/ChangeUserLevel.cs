@@ -372,7 +372,7 @@ namespace AlbeNex.LR.Core
 		private static string s_strPasswordRegistrySuffix = "_Pwd";
 
 		// Represents HKEY_LOCAL_MACHINE (0x80000002).
-		private static UIntPtr HKEY_LOCAL_MACHINE = new UIntPtr((uint)0x80000002);
+		private static UIntPtr HKEY_LOCAL_MACHINE = new UIntPtr(0x80000002);
 
 		#endregion Private Static Variables
 

@@ -695,69 +695,69 @@ namespace AlbeNex.LR.Core
         /// example, CFG_TARGET_SURFACE and TGT_SURFACE are both 22.
         /// </summary>
         [Description("Surface")]
-        CFG_TARGET_SURFACE = (int)TargetType.TGT_SURFACE,
+        CFG_TARGET_SURFACE = TargetType.TGT_SURFACE,
         [Description("Toolingball")]
-        CFG_TARGET_TOOLINGBALL = (int)TargetType.TGT_TOOLING_BALL_SHINY,
+        CFG_TARGET_TOOLINGBALL = TargetType.TGT_TOOLING_BALL_SHINY,
         [Description("Retroreflective")]
-        CFG_TARGET_RETROREFLECTOR = (int)TargetType.TGT_RETROREFLECTOR,
+        CFG_TARGET_RETROREFLECTOR = TargetType.TGT_RETROREFLECTOR,
         [Description("Metrology")]
-        CFG_TARGET_METROLOGY = (int)TargetType.TGT_METROLOGY,
+        CFG_TARGET_METROLOGY = TargetType.TGT_METROLOGY,
         [Description("pseudovision")]
-        CFG_TARGET_PSEUDOVISION = (int)TargetType.TGT_PSEUDOVISION,
+        CFG_TARGET_PSEUDOVISION = TargetType.TGT_PSEUDOVISION,
         [Description("Trihedral")]
-        CFG_TRIHEDRAL_110 = (int)TargetType.TGT_TRIHEDRAL_110,
+        CFG_TRIHEDRAL_110 = TargetType.TGT_TRIHEDRAL_110,
         [Description("Mirror")]
-        CFG_MINUS_90_EL_MIRROR = (int)TargetType.TGT_MINUS_90_EL_MIRROR,
+        CFG_MINUS_90_EL_MIRROR = TargetType.TGT_MINUS_90_EL_MIRROR,
         [Description("Reference")]
-        CFG_REFERENCE_ARM = (int)TargetType.TGT_REFERENCE_ARM,
+        CFG_REFERENCE_ARM = TargetType.TGT_REFERENCE_ARM,
         [Description("OtherLO")]
-        CFG_SURFACE_OTHER_LO = (int)TargetType.TGT_SURFACE_OTHER_LO,
+        CFG_SURFACE_OTHER_LO = TargetType.TGT_SURFACE_OTHER_LO,
         [Description("SurfacepatchTarget")]
-        CFG_SURFACE_PATCH = (int)TargetType.TGT_SURFACE_PATCH,
+        CFG_SURFACE_PATCH = TargetType.TGT_SURFACE_PATCH,
         [Description("SVI")]
-        CFG_SURFACE_VECTOR_INTERSECTION = (int)TargetType.TGT_SURFACE_VECTOR_INTERSECTION,
+        CFG_SURFACE_VECTOR_INTERSECTION = TargetType.TGT_SURFACE_VECTOR_INTERSECTION,
 
         [Description("edge")]
-        CFG_FIND_EDGE = (int)TargetType.TGT_FIND_EDGE,
+        CFG_FIND_EDGE = TargetType.TGT_FIND_EDGE,
         [Description("hole")]
-        CFG_HOLE = (int)TargetType.TGT_HOLE,
+        CFG_HOLE = TargetType.TGT_HOLE,
         [Description("qsf")]
-        CFG_SURFACE_ENHANCED = (int)TargetType.TGT_SURFACE_ENHANCED,
+        CFG_SURFACE_ENHANCED = TargetType.TGT_SURFACE_ENHANCED,
         [Description("Stare")]
-        CFG_SURFACE_STARE = (int)TargetType.TGT_SURFACE_STARE,
+        CFG_SURFACE_STARE = TargetType.TGT_SURFACE_STARE,
         /// <summary>
         /// The names cross over here. CFG_SPIRAL maps to TGT_SPIRALSCAN (303), and CFG_SPIRAL_MOVE
         /// further down maps to TGT_SPIRAL (311).
         /// </summary>
         [Description("Spiral Scan")]
-        CFG_SPIRAL = (int)TargetType.TGT_SPIRALSCAN,
+        CFG_SPIRAL = TargetType.TGT_SPIRALSCAN,
         [Description("Section Cut")]
-        CFG_SECTION_CUT = (int)TargetType.TGT_SECTION_CUT,
+        CFG_SECTION_CUT = TargetType.TGT_SECTION_CUT,
         [Description("Surfaceff")]
-        CFG_SURFACE_FIND_FOCUS = (int)TargetType.TGT_SURFACE_FIND_FOCUS,
+        CFG_SURFACE_FIND_FOCUS = TargetType.TGT_SURFACE_FIND_FOCUS,
         [Description("edgesearch")]
-        CFG_EDGE_SEARCH = (int)TargetType.TGT_EDGE_SEARCH,
+        CFG_EDGE_SEARCH = TargetType.TGT_EDGE_SEARCH,
         [Description("ToolingballFF")]
-        CFG_TB_FIND_FOCUS = (int)TargetType.TGT_TB_FIND_FOCUS,
+        CFG_TB_FIND_FOCUS = TargetType.TGT_TB_FIND_FOCUS,
         [Description("Tooling Ball (Defocused)")]
-        CFG_TB_DEFOCUS = (int)TargetType.TGT_TB_DEFOCUS,
-        CFG_GAP = (int)TargetType.TGT_GAP,
+        CFG_TB_DEFOCUS = TargetType.TGT_TB_DEFOCUS,
+        CFG_GAP = TargetType.TGT_GAP,
         [Description("wscan")]
-        CFG_WSCAN = (int)TargetType.TGT_WSCAN,
+        CFG_WSCAN = TargetType.TGT_WSCAN,
         [Description("Tape")]
-        CFG_TAPE = (int)TargetType.TGT_TAPE,
+        CFG_TAPE = TargetType.TGT_TAPE,
         [Description("Track")]
-        CFG_TRACK = (int)TargetType.TGT_TRACK,
+        CFG_TRACK = TargetType.TGT_TRACK,
         [Description("Scanlines")]
-        CFG_SCANLINES = (int)TargetType.TGT_SCANLINES,
+        CFG_SCANLINES = TargetType.TGT_SCANLINES,
         [Description("Spiral Move")]
-        CFG_SPIRAL_MOVE = (int)TargetType.TGT_SPIRAL,
+        CFG_SPIRAL_MOVE = TargetType.TGT_SPIRAL,
         [Description("fastmetrology")]
-        CFG_FAST_METROLOGY = (int)TargetType.TGT_FAST_METROLOGY,
+        CFG_FAST_METROLOGY = TargetType.TGT_FAST_METROLOGY,
         [Description("PVI")]
-        CFG_PLANE_VECTOR_INTERSECTION = (int)TargetType.TGT_PLANE_VECTOR_INTERSECTION,
+        CFG_PLANE_VECTOR_INTERSECTION = TargetType.TGT_PLANE_VECTOR_INTERSECTION,
         [Description("Sphere Fit")]
-        CFG_SPHERE_FIT = (int)TargetType.TGT_SPHERE_FIT,
+        CFG_SPHERE_FIT = TargetType.TGT_SPHERE_FIT,
 
         // Spellings the other parts use for these values: each name either names one of the
         // values above (same meaning) or a value of its own.
