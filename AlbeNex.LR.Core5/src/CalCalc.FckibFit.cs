@@ -52,7 +52,7 @@ namespace AlbeNex.LR.Core5
                     MeasurementC2 = new CalDriveFileMeasurement(pVec[nCountBalls * pCompOut.m_nEndOnView + h]);
                     MeasurementC2.Calibrate(MapIn);
 
-                    dKIB[nElm++] = ((GeomBase)MeasurementC1.Point).Distance(MeasurementC2.Point);
+                    dKIB[nElm++] = MeasurementC1.Point.Distance(MeasurementC2.Point);
                 }
             }
 

@@ -282,7 +282,7 @@ namespace AlbeNex.LR.Core5
                     dEl_diff = f_calpoint.El - b_calpoint.El;
                     sumEl_diff += dEl_diff * dEl_diff;
 
-                    ((GeomBase)f_calpoint.Point).Distance(b_calpoint.Point);
+                    f_calpoint.Point.Distance(b_calpoint.Point);
 
                     if (Math.Abs(dEl_diff) > dMaxReadingErr)
                     {
