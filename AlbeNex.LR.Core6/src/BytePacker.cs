@@ -45,7 +45,7 @@ namespace AlbeNex.LR.Core6
                 if ((_nCur + qty) > _nLen)
                 { throw (new IndexOutOfRangeException()); }
                 for (int i = 0; i < qty; i++)
-                { _pByteArr[_nCur++] = (byte)0; }
+                { _pByteArr[_nCur++] = 0; }
             }
         }
 
@@ -78,7 +78,7 @@ namespace AlbeNex.LR.Core6
                     }
                     else
                     {
-                        _pByteArr[_nCur++] = (byte)0;
+                        _pByteArr[_nCur++] = 0;
                     }
                 }
             }
@@ -102,7 +102,7 @@ namespace AlbeNex.LR.Core6
                     }
                     else
                     {
-                        _pByteArr[_nCur++] = (byte)0;
+                        _pByteArr[_nCur++] = 0;
                     }
                 }
             }

@@ -131,8 +131,8 @@ namespace AlbeNex.LR.Core6
                     // Uses m_nEndOnView as set by AcceptFlyingAllViews; when acceptance failed
                     // early it can be -100 or stale, but nCount is then nonzero and the result is
                     // not used.
-                    if ((i >= (int)(nCountBallsFBB * pCompOut.m_nEndOnView)) &&
-                            (i < (int)(nCountBallsFBB * (pCompOut.m_nEndOnView + 1))))
+                    if ((i >= nCountBallsFBB * pCompOut.m_nEndOnView) &&
+                            (i < nCountBallsFBB * (pCompOut.m_nEndOnView + 1)))
                         vIB[i].Confidence = 50;
                 }
             }
@@ -210,8 +210,8 @@ namespace AlbeNex.LR.Core6
                         ClassifyFSBS(pVecFBB, ref vFBBFSBS6, ref vIB, true);
                         for (i = 0; i < vFBBFSBS6.Length; i++)
                         {
-                            if ((i >= (int)(nCountBallsFBB * pCompOut.m_nEndOnView)) &&
-                                    (i < (int)(nCountBallsFBB * (pCompOut.m_nEndOnView + 1))))
+                            if ((i >= nCountBallsFBB * pCompOut.m_nEndOnView) &&
+                                    (i < nCountBallsFBB * (pCompOut.m_nEndOnView + 1)))
                                 vIB[i].Confidence = 50;
                         }
                     }
