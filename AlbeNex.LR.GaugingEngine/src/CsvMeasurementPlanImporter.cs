@@ -575,7 +575,7 @@ namespace AlbeNex.LR.GaugingEngine
                 foreach (var kvp in typeof(CsvMeasurementPlanImporter).Assembly
                     .GetTypes().Where(t => t.GetCustomAttributes(typeof(GEAPITargetAttribute), false).Length > 0)
                     .Select(t => new KeyValuePair<string, Type>
-                        (((GEAPITargetAttribute)(t.GetCustomAttributes(typeof(GEAPITargetAttribute), false).Cast<GEAPITargetAttribute>().First())).APIName, t)))
+                        (t.GetCustomAttributes(typeof(GEAPITargetAttribute), false).Cast<GEAPITargetAttribute>().First().APIName, t)))
                 {
                     s_libFelTargetMap.Add(kvp.Key, kvp.Value);
                 }

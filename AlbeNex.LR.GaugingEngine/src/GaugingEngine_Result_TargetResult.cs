@@ -133,7 +133,7 @@ namespace AlbeNex.LR.GaugingEngine
                     {
                         // Assigning null clears the existing reference in place instead of
                         // replacing the object, so PoseResult never becomes null.
-                        _poseResult.Assign((PoseResult)null);
+                        _poseResult.Assign(null);
                     }
                     else
                     {

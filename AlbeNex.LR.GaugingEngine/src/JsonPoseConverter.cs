@@ -20,7 +20,7 @@ namespace AlbeNex.LR.GaugingEngine
             var measPlan = ToObject<RefOrId<MeasurementPlan>>(jObj["MeasurementPlan"], serializer, () => new MeasurementPlan());
 
             var lrName = ToObject(jObj["LRName"], serializer, () =>(string)null);
-            var lrGuid= ToObject(jObj["LRGuid"], serializer, () => (Guid)Guid.Empty);
+            var lrGuid= ToObject(jObj["LRGuid"], serializer, () => Guid.Empty);
 
             // Defaults: at least 3 alignment targets, deviation 0.001, and 0 as the minimum number
             // of target points.

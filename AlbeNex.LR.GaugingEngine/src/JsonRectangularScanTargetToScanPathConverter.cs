@@ -35,7 +35,7 @@ namespace AlbeNex.LR.GaugingEngine
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            var scanPathTarget = ((ITarget)(RectangularAreaScanTarget)value).ToScanPathTarget(true, true);
+            var scanPathTarget = ((RectangularAreaScanTarget)value).ToScanPathTarget(true, true);
             serializer.Serialize(writer, scanPathTarget);
         }
     }

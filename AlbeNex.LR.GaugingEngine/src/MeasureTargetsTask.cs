@@ -129,7 +129,7 @@ namespace AlbeNex.LR.GaugingEngine
             var validTargets = new List<TargetResult>();
             foreach (var target in this.Targets)
             {
-                if (target.Target == (RefOrId<ITarget>)null
+                if (target.Target == null
                     || !target.Target.HasRef)
                 {
                     SetTargetResultError(target, "Target not specified", true);
@@ -263,7 +263,7 @@ namespace AlbeNex.LR.GaugingEngine
             {
                 // Matched by target Guid. When no entry matches, the pose gets an error and null
                 // is returned.
-                res = Targets.FirstOrDefault(x => x.Target != (RefOrId<ITarget>)null && x.Target.Guid == tr.Target.Guid);
+                res = Targets.FirstOrDefault(x => x.Target != null && x.Target.Guid == tr.Target.Guid);
                 if (res == null)
                 {
                     string err = string.Format("Could not find target result to assign to. (Target.Name={0})", tr.Target.Guid);

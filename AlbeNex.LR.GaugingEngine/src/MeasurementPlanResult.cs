@@ -16,7 +16,7 @@ namespace AlbeNex.LR.GaugingEngine
         /// <summary>
         /// Default constructor - for json deserialization
         /// </summary>
-        public MeasurementPlanResult() : this((MeasurementPlan)null) { }
+        public MeasurementPlanResult() : this(null) { }
 
         /// <summary>
         /// Constructs a <see cref="MeasurementPlanResult">MeasurementPlanResult</see>

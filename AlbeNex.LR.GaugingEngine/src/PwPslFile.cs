@@ -183,7 +183,7 @@ namespace AlbeNex.LR.GaugingEngine
                 foreach (var scanLine in pass.ScanLines)
                 {
                     avgIJK += scanLine.Ijk;
-                    allPoints.Points.AddRange(scanLine.Points.Select(pt => (AlbeNex.LR.API.Point3D)pt));
+                    allPoints.Points.AddRange(scanLine.Points.Select(pt => pt));
                 }
             }
 
@@ -251,7 +251,7 @@ namespace AlbeNex.LR.GaugingEngine
                 foreach (var scanLine in ScanLines)
                 {
                     avgIJK += scanLine.Ijk;
-                    allPoints.Points.AddRange(scanLine.Points.Select(pt => (AlbeNex.LR.API.Point3D)pt));
+                    allPoints.Points.AddRange(scanLine.Points.Select(pt => pt));
                 }
 
                 allPoints.Ijk = avgIJK.Unit();

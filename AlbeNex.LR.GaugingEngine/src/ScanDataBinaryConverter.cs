@@ -384,7 +384,7 @@ namespace AlbeNex.LR.GaugingEngine
                     byte rawFmt = r.ReadByte();
                     // The top bit is masked off to get the format; e.g. a raw byte of 0x85 gives
                     // format 5 and coordinate-system hint 1.
-                    optionsUsed.Format = (ScanDataBinaryFormat)(rawFmt & (~((byte)0x01 << 7)));
+                    optionsUsed.Format = (ScanDataBinaryFormat)(rawFmt & (~(0x01 << 7)));
                     ScanData.CoordSysHint csh = (ScanData.CoordSysHint)(rawFmt >> 7);
                     byte purpose = r.ReadByte();
                     // Extra bytes beyond the known record length are padding; a record shorter
@@ -561,22 +561,22 @@ namespace AlbeNex.LR.GaugingEngine
         /// </summary>
         public static IReadOnlyDictionary<ScanDataBinaryFormat, ushort> FormatToRecordLength = new Dictionary<ScanDataBinaryFormat, ushort>()
         {
-            {ScanDataBinaryFormat.Undefined, (ushort)0 },
-            {ScanDataBinaryFormat.A8E8R8Q4I1F1, (ushort)(3*8 + 4 + 1 + 1) },
-            {ScanDataBinaryFormat.A8E8R8Q4I2F1, (ushort)(3*8 + 4 + 2 + 1) },
-            {ScanDataBinaryFormat.A8E8R8Q8I1F1, (ushort)(4*8 + 1 + 1) },
-            {ScanDataBinaryFormat.A8E8R8Q8I2F1, (ushort)(4*8 + 2 + 1) },
-            {ScanDataBinaryFormat.A4E4R4Q2I1F1, (ushort)(3*4 + 2 + 1 + 1) },
-            {ScanDataBinaryFormat.A4E4R4Q2I2F1, (ushort)(3*4 + 2 + 2 + 1) },
+            {ScanDataBinaryFormat.Undefined, 0 },
+            {ScanDataBinaryFormat.A8E8R8Q4I1F1, 3*8 + 4 + 1 + 1 },
+            {ScanDataBinaryFormat.A8E8R8Q4I2F1, 3*8 + 4 + 2 + 1 },
+            {ScanDataBinaryFormat.A8E8R8Q8I1F1, 4*8 + 1 + 1 },
+            {ScanDataBinaryFormat.A8E8R8Q8I2F1, 4*8 + 2 + 1 },
+            {ScanDataBinaryFormat.A4E4R4Q2I1F1, 3*4 + 2 + 1 + 1 },
+            {ScanDataBinaryFormat.A4E4R4Q2I2F1, 3*4 + 2 + 2 + 1 },
 
-            {ScanDataBinaryFormat.X8Y8Z8Q4I1F1, (ushort)(3*8 + 4 + 1 + 1) },
-            {ScanDataBinaryFormat.X8Y8Z8Q4I2F1, (ushort)(3*8 + 4 + 2 + 1) },
-            {ScanDataBinaryFormat.X8Y8Z8Q8I1F1, (ushort)(4*8 + 1 + 1) },
-            {ScanDataBinaryFormat.X8Y8Z8Q8I2F1, (ushort)(4*8 + 2 + 1) },
-            {ScanDataBinaryFormat.X4Y4Z4Q2I1F1, (ushort)(3*4 + 2 + 1 + 1) },
-            {ScanDataBinaryFormat.X4Y4Z4Q2I2F1, (ushort)(3*4 + 2 + 2 + 1) },
+            {ScanDataBinaryFormat.X8Y8Z8Q4I1F1, 3*8 + 4 + 1 + 1 },
+            {ScanDataBinaryFormat.X8Y8Z8Q4I2F1, 3*8 + 4 + 2 + 1 },
+            {ScanDataBinaryFormat.X8Y8Z8Q8I1F1, 4*8 + 1 + 1 },
+            {ScanDataBinaryFormat.X8Y8Z8Q8I2F1, 4*8 + 2 + 1 },
+            {ScanDataBinaryFormat.X4Y4Z4Q2I1F1, 3*4 + 2 + 1 + 1 },
+            {ScanDataBinaryFormat.X4Y4Z4Q2I2F1, 3*4 + 2 + 2 + 1 },
 
-            {ScanDataBinaryFormat.A8E8R8Q8I4F0, (ushort)(4*8 + 4) },
+            {ScanDataBinaryFormat.A8E8R8Q8I4F0, 4*8 + 4 },
         };
     }
 }

@@ -26,12 +26,12 @@ namespace AlbeNex.LR.GaugingEngine
         {
             _serializer = serializer;
             // Walking backwards keeps the remaining indices valid while items are removed.
-            for (int i = ((Collection<JsonConverter>)serializer.Converters).Count - 1; i >= 0; i--)
+            for (int i = serializer.Converters.Count - 1; i >= 0; i--)
             {
                 if (((Collection<JsonConverter>)serializer.Converters)[i].CanConvert(obj.GetType()))
                 {
                     _suspended.Add(new Tuple<JsonConverter, int>(((Collection<JsonConverter>)serializer.Converters)[i], i));
-                    ((Collection<JsonConverter>)serializer.Converters).RemoveAt(i);
+                    serializer.Converters.RemoveAt(i);
                 }
             }
         }
@@ -43,7 +43,7 @@ namespace AlbeNex.LR.GaugingEngine
             _suspended.Reverse();
             foreach (var conv in _suspended)
             {
-                ((Collection<JsonConverter>)_serializer.Converters).Insert(conv.Item2, conv.Item1);
+                _serializer.Converters.Insert(conv.Item2, conv.Item1);
             }
         }
     }
