@@ -308,12 +308,12 @@ namespace AlbeNex.LR.KeysightClient.Core
         /// Equals the initial value of _pCalSlot and _compSlot, so a slot still equal to this means
         /// no board of that type was found.
         /// </summary>
-        private const int InvalidSlotValue = (int)ushort.MaxValue;
+        private const int InvalidSlotValue = ushort.MaxValue;
         /// <summary>
         /// Returned as an nint from InitializeUsbBox. Connect detects failure by comparing the
         /// handle with ushort.MaxValue, the same number, so the two must stay equal.
         /// </summary>
-        private const int InvalidHandleValue = (int)ushort.MaxValue;
+        private const int InvalidHandleValue = ushort.MaxValue;
         /// <summary>
         /// Symbol which represent CAL port. Only CAL port is connected.
         /// </summary>
