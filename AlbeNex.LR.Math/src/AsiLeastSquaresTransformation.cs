@@ -468,7 +468,7 @@ namespace AlbeNex.LR.MathLib
         }
             if (count > 0)
             {
-                tGuess /= (double)count;
+                tGuess /= count;
                 x[0] = tGuess.X;
                 x[1] = tGuess.Y;
                 x[2] = tGuess.Z;
