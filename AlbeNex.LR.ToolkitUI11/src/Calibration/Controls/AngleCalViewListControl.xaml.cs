@@ -34,7 +34,7 @@ namespace AlbeNex.LR.ToolkitUI11.Calibration.Controls
             // stays where it is.
             if(e.NewValue is not null)
             {
-                ((global::Microsoft.UI.Xaml.Controls.ListViewBase)(((global::AlbeNex.LR.ToolkitUI11.Calibration.Controls.AngleCalViewListControl)d).ListViewViews)).ScrollIntoView(e.NewValue);
+                ((AngleCalViewListControl)d).ListViewViews.ScrollIntoView(e.NewValue);
             }
         }
 
