@@ -627,7 +627,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			//
 			// txtIR_RMS
 			//
-			this.txtIR_RMS.BackColor = Color.FromArgb(((int)(((byte)(128)))), ((int)(((byte)(255)))), ((int)(((byte)(128)))));
+			this.txtIR_RMS.BackColor = Color.FromArgb(((byte)(128)), ((byte)(255)), ((byte)(128)));
 			this.txtIR_RMS.Location = new Point(41, 112);
 			this.txtIR_RMS.Name = "txtIR_RMS";
 			this.txtIR_RMS.ReadOnly = true;
@@ -758,9 +758,9 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			//
 			// tabControl1
 			//
-			this.tabControl1.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom)
-						| AnchorStyles.Left)
-						| AnchorStyles.Right)));
+			this.tabControl1.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom)
+                        | AnchorStyles.Left)
+                        | AnchorStyles.Right);
 			this.tabControl1.Controls.Add(this.tabPageSummary);
 			this.tabControl1.Controls.Add(this.tabPageIRPlots);
 			this.tabControl1.Controls.Add(this.tabPageRedPlots);
@@ -892,7 +892,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			//
 			// txtRed_RMS
 			//
-			this.txtRed_RMS.BackColor = Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(128)))));
+			this.txtRed_RMS.BackColor = Color.FromArgb(((byte)(255)), ((byte)(255)), ((byte)(128)));
 			this.txtRed_RMS.Location = new Point(41, 112);
 			this.txtRed_RMS.Name = "txtRed_RMS";
 			this.txtRed_RMS.ReadOnly = true;
@@ -1071,7 +1071,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			//
 			// btnClose
 			//
-			this.btnClose.Anchor = ((AnchorStyles)((AnchorStyles.Bottom)));
+			this.btnClose.Anchor = (AnchorStyles.Bottom);
 			this.btnClose.DialogResult = DialogResult.Cancel;
 			this.btnClose.Location = new Point(277, 278);
 			this.btnClose.Name = "btnClose";
@@ -1083,7 +1083,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			//
 			// btnCancel
 			//
-			this.btnCancel.Anchor = ((AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Right)));
+			this.btnCancel.Anchor = (AnchorStyles.Bottom | AnchorStyles.Right);
 			this.btnCancel.Location = new Point(538, 278);
 			this.btnCancel.Name = "btnCancel";
 			this.btnCancel.Size = new Size(75, 23);
@@ -1095,7 +1095,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			//
 			// pictureBoxLegendIR
 			//
-			this.pictureBoxLegendIR.Anchor = ((AnchorStyles)((AnchorStyles.Bottom)));
+			this.pictureBoxLegendIR.Anchor = (AnchorStyles.Bottom);
 			this.pictureBoxLegendIR.Location = new Point(414, 271);
 			this.pictureBoxLegendIR.Name = "pictureBoxLegendIR";
 			this.pictureBoxLegendIR.Size = new Size(100, 39);

@@ -869,9 +869,9 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			// 
 			// groupBoxMeasurements
 			// 
-			this.groupBoxMeasurements.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
-				| System.Windows.Forms.AnchorStyles.Left)
-				| System.Windows.Forms.AnchorStyles.Right)));
+			this.groupBoxMeasurements.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                | System.Windows.Forms.AnchorStyles.Left)
+                | System.Windows.Forms.AnchorStyles.Right);
 			this.groupBoxMeasurements.Controls.Add(this.tabControl1);
 			this.groupBoxMeasurements.Controls.Add(this.stoplightLEDCtrl);
 			this.groupBoxMeasurements.Controls.Add(this.btnMeasure);
@@ -891,9 +891,9 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			// 
 			// tabControl1
 			// 
-			this.tabControl1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
-				| System.Windows.Forms.AnchorStyles.Left)
-				| System.Windows.Forms.AnchorStyles.Right)));
+			this.tabControl1.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                | System.Windows.Forms.AnchorStyles.Left)
+                | System.Windows.Forms.AnchorStyles.Right);
 			this.tabControl1.Controls.Add(this.tabPageMeasurements);
 			this.tabControl1.Controls.Add(this.tabPagePlot);
 			this.tabControl1.Location = new System.Drawing.Point(109, 19);
@@ -1059,8 +1059,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			// 
 			// groupBox3
 			// 
-			this.groupBox3.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-				| System.Windows.Forms.AnchorStyles.Right)));
+			this.groupBox3.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                | System.Windows.Forms.AnchorStyles.Right);
 			this.groupBox3.Controls.Add(this.txtFocusStagePosition);
 			this.groupBox3.Controls.Add(this.label14);
 			this.groupBox3.Controls.Add(this.txtFocusStageIncrement);
@@ -1109,8 +1109,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			// 
 			// btnCalculate
 			// 
-			this.btnCalculate.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
-				| System.Windows.Forms.AnchorStyles.Right)));
+			this.btnCalculate.Anchor = ((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
+                | System.Windows.Forms.AnchorStyles.Right);
 			this.btnCalculate.Location = new System.Drawing.Point(12, 347);
 			this.btnCalculate.Name = "btnCalculate";
 			this.btnCalculate.Size = new System.Drawing.Size(351, 32);
@@ -1122,7 +1122,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			// 
 			// btnClose
 			// 
-			this.btnClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.btnClose.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
 			this.btnClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.btnClose.Location = new System.Drawing.Point(288, 385);
 			this.btnClose.Name = "btnClose";
@@ -1208,7 +1208,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			// 
 			// label1
 			// 
-			this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.label1.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
 			this.label1.AutoSize = true;
 			this.label1.Location = new System.Drawing.Point(13, 390);
 			this.label1.Name = "label1";
@@ -1218,8 +1218,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 			// 
 			// lblLogFile
 			// 
-			this.lblLogFile.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
-				| System.Windows.Forms.AnchorStyles.Right)));
+			this.lblLogFile.Anchor = ((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
+                | System.Windows.Forms.AnchorStyles.Right);
 			this.lblLogFile.Location = new System.Drawing.Point(65, 390);
 			this.lblLogFile.Name = "lblLogFile";
 			this.lblLogFile.Size = new System.Drawing.Size(218, 13);
