@@ -269,7 +269,7 @@ internal partial class RobotTestReport(
     ballMeasurements.Select(m => m.HasValue ? new Vector3D((AzElRange)m.Value) : (Vector3D?)null).ToArray();
 
   private static double?[] GetBallRanges(Geom11.AzElRangeQuality?[] ballMeasurements) =>
-    ballMeasurements.Select(m => (double?)(m?.Range)).ToArray();
+    ballMeasurements.Select(m => (m?.Range)).ToArray();
 
   private static double?[] GetSegmentDistances(Vector3D?[] ballPositions)
   {
@@ -647,7 +647,7 @@ internal partial class RobotTestReport(
     var end0   = analysis.BallRanges[end + 1];
     // Either ball missing a range drops the pair, which keeps the plot points consistent with the
     // deviations that can be ranged.
-    return start0 is not null && end0 is not null ? (start0.Value + end0.Value) / 2.0 : (double?)null;
+    return start0 is not null && end0 is not null ? (start0.Value + end0.Value) / 2.0 : null;
   }
 
   /// <summary>Shared comparison-point extraction: every valid (end, start) pair with both a

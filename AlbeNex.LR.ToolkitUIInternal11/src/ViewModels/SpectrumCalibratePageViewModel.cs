@@ -292,7 +292,7 @@ internal partial class SpectrumCalibratePageViewModel : ControllerViewModel, INa
     /// </summary>
     private static double GetJsonValue(JObject j, string key)
     {
-        return (double)(JToken)(j.Descendants().OfType<JProperty>().FirstOrDefault((JProperty x) => x.Name == key)
+        return (double)(j.Descendants().OfType<JProperty>().FirstOrDefault((JProperty x) => x.Name == key)
             ?.Value["value"] ?? double.NaN);
     }
 

@@ -270,7 +270,7 @@ internal partial class TrihedralStudyPageViewModel : ControllerViewModel, INavig
         File.AppendAllText(resultsFilename, string.Format(CultureInfo.InvariantCulture, "Tri{0},{1:R},{2},{3},{4},{5}\n",
             i,
             radius,
-            ((IAsArray<double>)aerNom).ToCsv("R"),
+            aerNom.ToCsv("R"),
             transform.ToString("R", ","),
             quality,
             error == string.Empty ? "Success" : error));

@@ -164,12 +164,12 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Operations
                     if (!controllerLock.IsLocked)
                         throw new Exception("LR is busy.");
 
-                    using (var keysightLock = ((ILockable)_interferometer).TryLock())
+                    using (var keysightLock = _interferometer.TryLock())
                     {
                         if (!keysightLock.IsLocked)
                             throw new Exception("The interferometer is busy.");
 
-                        using (var ariesLock = ((ILockable)_rail).TryLock())
+                        using (var ariesLock = _rail.TryLock())
                         {
                             if (!ariesLock.IsLocked)
                                 throw new Exception("The rail is busy.");
@@ -301,7 +301,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Operations
                                         var tr = Controller.IsSimulator ?
                                             new TrajectoryRequestBuilder(double.NaN, double.NaN, (measurementData.NominalRange / normalizationCoefficient) + 0.6)
                                                 .Pause(TimeSpan.FromSeconds(2)).ToTrajectoryRequest() : //spline fit requires a little extra coverage, when passing in a fixed range.
-                                            new TrajectoryRequestBuilder(double.NaN, double.NaN, (double)_status.FocusStagePosition)
+                                            new TrajectoryRequestBuilder(double.NaN, double.NaN, _status.FocusStagePosition)
                                                 .SetRangeInCountsFlag()
                                                 .Pause(TimeSpan.FromSeconds(2)).ToTrajectoryRequest();
                                         var options = new ScanPathAsyncOptions

@@ -109,7 +109,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
         /// pass/fail coloring.
         /// </summary>
         private void AddSummaryResults() {
-            static double? ToUrad(double? asec) => asec.HasValue ? Angle.ArcsecToUrad(asec.Value) : (double?)null;
+            static double? ToUrad(double? asec) => asec.HasValue ? Angle.ArcsecToUrad(asec.Value) : null;
             var rows = new List<string[]>();
             var colors = new Dictionary<Tuple<int, int>, Color>();
             // Adds a summary row. With no value the Result cell reads Incomplete in warn color.
@@ -147,8 +147,8 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
             double toleranceDeg = _config.Homing.ReadHeadSepToleranceDeg;
             // Error is the distance from the ideal 180° head separation. For example, 179.97°
             // gives 0.03°. It uses the same tolerance and test as the Homing table coloring.
-            AddRow("Azimuth Read Head Separation Error", "deg", toleranceDeg, _session.Homing?.AzReadHeadSepDeg is double az ? Math.Abs(az - 180.0) : (double?)null);
-            AddRow("Elevation Read Head Separation Error", "deg", toleranceDeg, _session.Homing?.ElReadHeadSepDeg is double el ? Math.Abs(el - 180.0) : (double?)null);
+            AddRow("Azimuth Read Head Separation Error", "deg", toleranceDeg, _session.Homing?.AzReadHeadSepDeg is double az ? Math.Abs(az - 180.0) : null);
+            AddRow("Elevation Read Head Separation Error", "deg", toleranceDeg, _session.Homing?.ElReadHeadSepDeg is double el ? Math.Abs(el - 180.0) : null);
             AddRow("Alpha 3", "mdeg", _config.Alpha3.SpecMdeg, _session.Alpha3?.Alpha3Mdeg);
             // |A1-A3| in mdeg from the latest spread: the larger of the X and Y ranges, halved,
             // then arcsec to deg (/3600) and to mdeg (*1000). For example, X range 36 asec and Y
@@ -156,8 +156,8 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
             // shows Incomplete. The same formula is used in AddA1A3Results and the two must stay
             // in step.
             double? a1a3config = _session.A1A3SnapshotSpreads.Count > 0
-                ? (_session.A1A3SnapshotSpreads[^1] is var s ? Math.Max(s.XRangeAsec, s.YRangeAsec) / 2.0 / 3600.0 * 1000.0 : (double?)null)
-                : (double?)null;
+                ? (_session.A1A3SnapshotSpreads[^1] is var s ? Math.Max(s.XRangeAsec, s.YRangeAsec) / 2.0 / 3600.0 * 1000.0 : null)
+                : null;
             AddRow("|Alpha 1 – Alpha 3|", "mdeg", _config.Alpha3.A1A3SpecMdeg, a1a3config);
             (string Config, string Label)[] backlash = new[] {
                 ("Backlash 1 - Azimuth Small", "Azimuth Small Motion Backlash"),
@@ -201,8 +201,8 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
                 // A direction that is missing or whose travel was out of tolerance is not
                 // compared, and its rows show Incomplete rather than Fail.
                 bool directionCompared = d != null && !d.TravelOutOfTolerance;
-                AddRow($"Wobble Peak to Peak Residual ({direction})", "urad", Angle.ArcsecToUrad(_config.Wobble.MaxResidualSpecArcsec), directionCompared ? ToUrad(d!.MaxResidualOrder9Asec) : (double?)null);
-                AddRow($"Wobble Std Residual ({direction})", "urad", Angle.ArcsecToUrad(_config.Wobble.StdResidualSpecArcsec), directionCompared ? ToUrad(d!.StdResidualOrder9Asec) : (double?)null);
+                AddRow($"Wobble Peak to Peak Residual ({direction})", "urad", Angle.ArcsecToUrad(_config.Wobble.MaxResidualSpecArcsec), directionCompared ? ToUrad(d!.MaxResidualOrder9Asec) : null);
+                AddRow($"Wobble Std Residual ({direction})", "urad", Angle.ArcsecToUrad(_config.Wobble.StdResidualSpecArcsec), directionCompared ? ToUrad(d!.StdResidualOrder9Asec) : null);
             }
             // Every branch above always adds rows, so this fallback only applies if those fixed
             // lists become empty.
@@ -573,7 +573,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Reports {
                 // repeatability cells stay uncolored.
                 double? specArcsec = sub.TestName == "Home Repeatability" ? _config.Repeatability.HomeRepeat.SpecArcsec
                     : sub.TestName == "Random Repeatability" ? _config.Repeatability.RandomRepeat.SpecArcsec
-                    : (double?)null;
+                    : null;
                 var colors = new Dictionary<Tuple<int, int>, Color>();
                 var rows = new List<string[]>();
                 rows.Add(new[] { "Motion Axis", sub.MotionType.ToString() });

@@ -231,7 +231,7 @@ internal partial class BacklashTestsPageViewModel : ControllerViewModel, INaviga
             // Progress split between dwell and read is proportional to their durations. Example:
             // dwell 10 s and read 5 s give dwellFrac 0.667, so the forward dwell ends at 33.3% and
             // the forward read at 50%. If both times are zero, total is zero and dwellFrac is NaN.
-            double dwellFrac  = (double)Options.DwellTimeSec / total;
+            double dwellFrac  = Options.DwellTimeSec / total;
 
             // --------------------------------------------------------
             // Iteration loop: move forward, dwell, read; move reverse, dwell, read
@@ -406,10 +406,10 @@ internal partial class BacklashTestsPageViewModel : ControllerViewModel, INaviga
 
             // These values stay null when the scan never returned any head positions, so the
             // session can tell "not measured" apart from zero.
-            double? azMeanArcsec = azErrList.Count > 0 ? azErrList.Average() : (double?)null;
-            double? elMeanArcsec = elErrList.Count > 0 ? elErrList.Average() : (double?)null;
-            double? systemStabilityAzAsec = azJitterList.Count > 0 ? azJitterList.Average() : (double?)null;
-            double? systemStabilityElAsec = elJitterList.Count > 0 ? elJitterList.Average() : (double?)null;
+            double? azMeanArcsec = azErrList.Count > 0 ? azErrList.Average() : null;
+            double? elMeanArcsec = elErrList.Count > 0 ? elErrList.Average() : null;
+            double? systemStabilityAzAsec = azJitterList.Count > 0 ? azJitterList.Average() : null;
+            double? systemStabilityElAsec = elJitterList.Count > 0 ? elJitterList.Average() : null;
 
             RecordSubTestResult(test.TestName, test.MotionType, test.Iterations, test.Movement,
                 xAvgDiffArcsec, yAvgDiffArcsec, xStdArcsec, yStdArcsec,

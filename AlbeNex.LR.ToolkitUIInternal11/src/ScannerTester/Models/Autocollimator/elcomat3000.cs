@@ -243,15 +243,15 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models.Autocollimator
                 try
                 {
                     // X field
-                    if (_serialPort?.ReadByte() != (int)'3')
+                    if (_serialPort?.ReadByte() != '3')
                         continue;
                     if (_serialPort?.ReadByte() != MaxFieldLength)
                         continue;
-                    if (_serialPort?.ReadByte() != (int)'0')
+                    if (_serialPort?.ReadByte() != '0')
                         continue;
-                    if (_serialPort?.ReadByte() != (int)'0')
+                    if (_serialPort?.ReadByte() != '0')
                         continue;
-                    if (_serialPort?.ReadByte() != (int)'3')
+                    if (_serialPort?.ReadByte() != '3')
                         continue;
                     if (_serialPort?.ReadByte() != MaxFieldLength)
                         continue;
