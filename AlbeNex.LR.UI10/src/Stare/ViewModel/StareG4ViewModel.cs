@@ -317,7 +317,7 @@ namespace AlbeNex.LR.UI10.Stare.ViewModel
           {
             // StopLogging is posted to the dispatcher because IsLogging raises property changes
             // that the UI binds to.
-            PlotSink?.Dispatcher?.BeginInvoke((Action)StopLogging);
+            PlotSink?.Dispatcher?.BeginInvoke(StopLogging);
           }
         }
 
@@ -425,7 +425,7 @@ namespace AlbeNex.LR.UI10.Stare.ViewModel
             _lastLogStatusMessage = value;
             // The change notice is posted to the dispatcher because this setter is also called
             // from the data thread.
-            PlotSink?.Dispatcher?.BeginInvoke((Action)(() => RaisePropertyChanged(nameof(LastLogStatusMessage))));
+            PlotSink?.Dispatcher?.BeginInvoke(() => RaisePropertyChanged(nameof(LastLogStatusMessage)));
           }
         }
       }

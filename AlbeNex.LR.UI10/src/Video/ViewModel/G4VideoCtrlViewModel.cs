@@ -540,7 +540,7 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
                 // Az, El and Range are passed in as arguments, but the body reads e.Txn again for
                 // the properties. Only the azimuth sent to the video services uses the captured
                 // argument.
-                VideoServices?.Dispatcher?.BeginInvoke((Action<double, double, double>)((double az, double el, double range) =>
+                VideoServices?.Dispatcher?.BeginInvoke((double az, double el, double range) =>
                 {
                     CurrentAzimuth = e.Txn.Az;
                     CurrentEl = e.Txn.El;
@@ -556,7 +556,7 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
                     {
                         VideoServices.SetCurrentAzimuth(az);
                     }
-                }), e.Txn.Az, e.Txn.El, e.Txn.Range);
+                }, e.Txn.Az, e.Txn.El, e.Txn.Range);
             }
         }
 
@@ -588,7 +588,7 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
             // configuration with transaction id 0.
             if (e.Success && e.Txn.ConfigData.ConfigType == ConfigType.BasePositionNoAlignment && e.TransID == 0 && e.Txn.ClrCode == ClrCode.Err_None)
             {
-                VideoServices?.Dispatcher?.BeginInvoke((Action<ICfgGeneric>)((ICfgGeneric cfg) =>
+                VideoServices?.Dispatcher?.BeginInvoke((ICfgGeneric cfg) =>
                 {
                     try
                     {
@@ -636,7 +636,7 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
                         ExceptionHelper.Dismiss(ex, "Error reading camera cal parameters for SET_CONFIG message.");
                         _log.Error("Error reading camera cal parameters for SET_CONFIG message. " + ex.Message);
                     }
-                }), e.Txn.ConfigData);
+                }, e.Txn.ConfigData);
             }
         }
 
@@ -1476,7 +1476,7 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
                 // The virtual laser uses the crosshair colour, with its alpha capped by
                 // VirtualLaserAlpha. For example, opaque red (A=255) with an alpha of 0.5 gives
                 // A=127.
-                double a = (double)c.A / 255.0;
+                double a = c.A / 255.0;
                 a = Math.Min(VirtualLaserAlpha, a);
                 c.A = (byte)(a * 255.0);
                 return c;
