@@ -245,19 +245,19 @@ namespace AlbeNex.LR.UI11.ViewModels
                 // Arrays are compared as text split the same way as the setter does, element by
                 // element and in order.
                 if( ValueType == typeof( string ) )
-                    return ( ( (string)value ).Split( ArrayValueDelimiter, StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries ) as string[]
+                    return ( ( (string)value ).Split( ArrayValueDelimiter, StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries )
                         ?? throw new ArgumentException( "The entered value is not able to be compared." ) ).SequenceEqual( _configEntry.GetValues<string>().ToArray() );
 
                 else if( ValueType == typeof( int ) )
-                    return ( ( (string)value ).Split( ArrayValueDelimiter, StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries ).Select( int.Parse ).ToArray() as int[]
+                    return ( ( (string)value ).Split( ArrayValueDelimiter, StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries ).Select( int.Parse ).ToArray()
                         ?? throw new ArgumentException( "The entered value is not able to be compared." ) ).SequenceEqual( _configEntry.GetValues<int>().ToArray() );
 
                 else if( ValueType == typeof( double ) )
-                    return ( ( (string)value ).Split( ArrayValueDelimiter, StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries ).Select( double.Parse ).ToArray() as double[]
+                    return ( ( (string)value ).Split( ArrayValueDelimiter, StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries ).Select( double.Parse ).ToArray()
                         ?? throw new ArgumentException( "The entered value is not able to be compared." ) ).SequenceEqual( _configEntry.GetValues<double>().ToArray() );
 
                 else if( ValueType == typeof( bool ) )
-                    return ( ( (string)value ).Split( ArrayValueDelimiter, StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries ).Select( bool.Parse ).ToArray() as bool[]
+                    return ( ( (string)value ).Split( ArrayValueDelimiter, StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries ).Select( bool.Parse ).ToArray()
                         ?? throw new ArgumentException( "The entered value is not able to be compared." ) ).SequenceEqual( _configEntry.GetValues<bool>().ToArray() );
             }
             // Reached only for a value type other than string, int, double or bool; such entries

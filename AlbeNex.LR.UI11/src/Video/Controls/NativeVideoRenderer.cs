@@ -237,7 +237,7 @@ internal sealed class NativeVideoRenderer : IDisposable
         // The reported count includes the trailing null byte, so one is dropped; clamping to the
         // buffer length and to zero keeps the slice in range if native code reports more than fits
         // or nothing at all.
-        var usedBytes = (int)Math.Max(0L, (long)Math.Min(copiedBytes, (uint)buffer.Length) - 1L);
+        var usedBytes = (int)Math.Max(0L, Math.Min(copiedBytes, (uint)buffer.Length) - 1L);
         return Encoding.UTF8.GetString(buffer, 0, usedBytes);
     }
 

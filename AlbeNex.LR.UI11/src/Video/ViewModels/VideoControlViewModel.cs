@@ -317,9 +317,9 @@ namespace AlbeNex.LR.UI11.Video.ViewModels
                 // The controller receives the same coefficients, narrowed to float, so the
                 // crosshair it holds always matches CrosshairCenterCoefficients.
                 Controller.CrosshairCoefficients = new VideoCrosshairCoefficients(
-                    (float)cal.C.X, (float)cal.C.Y,
-                    (float)cal.A.X, (float)cal.A.Y,
-                    (float)cal.B.X, (float)cal.B.Y);
+                    cal.C.X, cal.C.Y,
+                    cal.A.X, cal.A.Y,
+                    cal.B.X, cal.B.Y);
             }
 
             AzimuthOffset = offset;
