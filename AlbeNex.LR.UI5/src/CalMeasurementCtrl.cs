@@ -963,7 +963,7 @@ namespace AlbeNex.LR.UI5
             // 
             // checkBoxMirror
             // 
-            this.checkBoxMirror.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.checkBoxMirror.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.checkBoxMirror.AutoSize = true;
             this.checkBoxMirror.Location = new System.Drawing.Point(722, 55);
             this.checkBoxMirror.Margin = new System.Windows.Forms.Padding(4);
@@ -976,9 +976,9 @@ namespace AlbeNex.LR.UI5
             // 
             // listViewTargets
             // 
-            this.listViewTargets.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.listViewTargets.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Left)
-            | System.Windows.Forms.AnchorStyles.Right)));
+            | System.Windows.Forms.AnchorStyles.Right);
             this.listViewTargets.CheckBoxes = true;
             this.listViewTargets.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.columnHeader3,
@@ -1012,8 +1012,8 @@ namespace AlbeNex.LR.UI5
             // 
             // lblViewInstructions
             // 
-            this.lblViewInstructions.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.lblViewInstructions.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.lblViewInstructions.Location = new System.Drawing.Point(12, 20);
             this.lblViewInstructions.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
             this.lblViewInstructions.Name = "lblViewInstructions";
@@ -1078,9 +1078,9 @@ namespace AlbeNex.LR.UI5
             // 
             // listViewLog
             // 
-            this.listViewLog.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.listViewLog.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Left)
-            | System.Windows.Forms.AnchorStyles.Right)));
+            | System.Windows.Forms.AnchorStyles.Right);
             this.listViewLog.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.columnHeader1,
             this.columnHeader2});

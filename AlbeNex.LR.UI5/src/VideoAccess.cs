@@ -421,7 +421,7 @@ namespace AlbeNex.LR.UI5
                     // an earlier value. TryParse writes 0 on failure, and that 0 is what remains.
                     _cameraModel = -1;
 
-                    if (int.TryParse(_cfgGeneric[(string)null, "CameraModel"], out _cameraModel))
+                    if (int.TryParse(_cfgGeneric[null, "CameraModel"], out _cameraModel))
                     {
                         if (_cameraModel == 1)
                         {
