@@ -110,7 +110,7 @@ namespace AlbeNex.LR.UI6
         public new DialogResult ShowDialog()
         {
             // The cast picks the IWin32Window overload. An uncast null call would not reach it.
-            return ShowDialog((IWin32Window)null);
+            return ShowDialog(null);
         }
 
         /// <summary>

@@ -103,7 +103,7 @@ namespace AlbeNex.LR.UI6
                     }
                 }
             }
-            if ((object)Mapper == null)
+            if (Mapper == null)
             {
                 Mapper = new TMapper();
             }

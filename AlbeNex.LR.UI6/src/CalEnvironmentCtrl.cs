@@ -371,9 +371,9 @@ namespace AlbeNex.LR.UI6
             // 
             // listViewEnv
             // 
-            this.listViewEnv.Anchor = ((AnchorStyles) ((((AnchorStyles.Top | AnchorStyles.Bottom)
+            this.listViewEnv.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom)
                         | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+                        | AnchorStyles.Right);
             this.listViewEnv.Columns.AddRange(new ColumnHeader[] {
             this.columnHeader1,
             this.columnHeader2,
@@ -423,7 +423,7 @@ namespace AlbeNex.LR.UI6
             // 
             // label2
             // 
-            this.label2.Anchor = ((AnchorStyles) ((AnchorStyles.Bottom | AnchorStyles.Left)));
+            this.label2.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
             this.label2.AutoSize = true;
             this.label2.Location = new Point(10, 256);
             this.label2.Margin = new Padding(2, 0, 2, 0);

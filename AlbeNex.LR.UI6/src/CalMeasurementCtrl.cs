@@ -881,7 +881,7 @@ namespace AlbeNex.LR.UI6
             // 
             // checkBoxMirror
             // 
-            this.checkBoxMirror.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.checkBoxMirror.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.checkBoxMirror.AutoSize = true;
             this.checkBoxMirror.Location = new System.Drawing.Point(413, 36);
             this.checkBoxMirror.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
@@ -894,9 +894,9 @@ namespace AlbeNex.LR.UI6
             // 
             // listViewTargets
             // 
-            this.listViewTargets.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.listViewTargets.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+                        | System.Windows.Forms.AnchorStyles.Right);
             this.listViewTargets.CheckBoxes = true;
             this.listViewTargets.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.columnHeader3,
@@ -930,8 +930,8 @@ namespace AlbeNex.LR.UI6
             // 
             // lblViewInstructions
             // 
-            this.lblViewInstructions.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.lblViewInstructions.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right);
             this.lblViewInstructions.Location = new System.Drawing.Point(7, 13);
             this.lblViewInstructions.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
             this.lblViewInstructions.Name = "lblViewInstructions";
@@ -996,9 +996,9 @@ namespace AlbeNex.LR.UI6
             // 
             // listViewLog
             // 
-            this.listViewLog.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.listViewLog.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+                        | System.Windows.Forms.AnchorStyles.Right);
             this.listViewLog.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.columnHeader1,
             this.columnHeader2});

@@ -849,7 +849,7 @@ namespace AlbeNex.LR.UI6
             // 
             // groupBox1
             // 
-            this.groupBox1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.groupBox1.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
             this.groupBox1.Controls.Add(this.radioButtonB89);
             this.groupBox1.Controls.Add(this.labelViews);
             this.groupBox1.Controls.Add(this.numericUpDownNbViews);
@@ -964,7 +964,7 @@ namespace AlbeNex.LR.UI6
             // 
             // groupBox2
             // 
-            this.groupBox2.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.groupBox2.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
             this.groupBox2.Controls.Add(this.btnSelDriveFile);
             this.groupBox2.Controls.Add(this.txtDriveFile);
             this.groupBox2.Location = new System.Drawing.Point(4, 161);
@@ -978,7 +978,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnSelDriveFile
             // 
-            this.btnSelDriveFile.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnSelDriveFile.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.btnSelDriveFile.Location = new System.Drawing.Point(528, 22);
             this.btnSelDriveFile.Margin = new System.Windows.Forms.Padding(4);
             this.btnSelDriveFile.Name = "btnSelDriveFile";
@@ -990,7 +990,7 @@ namespace AlbeNex.LR.UI6
             // 
             // txtDriveFile
             // 
-            this.txtDriveFile.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.txtDriveFile.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
             this.txtDriveFile.Location = new System.Drawing.Point(9, 25);
             this.txtDriveFile.Margin = new System.Windows.Forms.Padding(4);
             this.txtDriveFile.Name = "txtDriveFile";
@@ -999,7 +999,7 @@ namespace AlbeNex.LR.UI6
             // 
             // groupBox3
             // 
-            this.groupBox3.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.groupBox3.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
             this.groupBox3.Controls.Add(this.txtScannerName);
             this.groupBox3.Controls.Add(this.txtOperatorName);
             this.groupBox3.Controls.Add(this.label3);
@@ -1056,7 +1056,7 @@ namespace AlbeNex.LR.UI6
             // 
             // groupBox4
             // 
-            this.groupBox4.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.groupBox4.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
             this.groupBox4.Controls.Add(this.btnSelDir);
             this.groupBox4.Controls.Add(this.txtOutputDir);
             this.groupBox4.Location = new System.Drawing.Point(4, 406);
@@ -1070,7 +1070,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnSelDir
             // 
-            this.btnSelDir.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnSelDir.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.btnSelDir.Location = new System.Drawing.Point(528, 20);
             this.btnSelDir.Margin = new System.Windows.Forms.Padding(4);
             this.btnSelDir.Name = "btnSelDir";
@@ -1082,7 +1082,7 @@ namespace AlbeNex.LR.UI6
             // 
             // txtOutputDir
             // 
-            this.txtOutputDir.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.txtOutputDir.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
             this.txtOutputDir.Location = new System.Drawing.Point(9, 22);
             this.txtOutputDir.Margin = new System.Windows.Forms.Padding(4);
             this.txtOutputDir.Name = "txtOutputDir";
@@ -1091,7 +1091,7 @@ namespace AlbeNex.LR.UI6
             // 
             // groupBoxFBBDriveFile
             // 
-            this.groupBoxFBBDriveFile.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.groupBoxFBBDriveFile.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
             this.groupBoxFBBDriveFile.Controls.Add(this.btnSelFBBDriveFile);
             this.groupBoxFBBDriveFile.Controls.Add(this.txtFBBDriveFile);
             this.groupBoxFBBDriveFile.Location = new System.Drawing.Point(4, 229);
@@ -1105,7 +1105,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnSelFBBDriveFile
             // 
-            this.btnSelFBBDriveFile.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnSelFBBDriveFile.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.btnSelFBBDriveFile.Location = new System.Drawing.Point(528, 22);
             this.btnSelFBBDriveFile.Margin = new System.Windows.Forms.Padding(4);
             this.btnSelFBBDriveFile.Name = "btnSelFBBDriveFile";
@@ -1117,7 +1117,7 @@ namespace AlbeNex.LR.UI6
             // 
             // txtFBBDriveFile
             // 
-            this.txtFBBDriveFile.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.txtFBBDriveFile.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
             this.txtFBBDriveFile.Location = new System.Drawing.Point(9, 25);
             this.txtFBBDriveFile.Margin = new System.Windows.Forms.Padding(4);
             this.txtFBBDriveFile.Name = "txtFBBDriveFile";

@@ -250,8 +250,8 @@ namespace AlbeNex.LR.UI6
             // 
             // txtCustomRuleFile
             // 
-            this.txtCustomRuleFile.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.txtCustomRuleFile.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.txtCustomRuleFile.Location = new System.Drawing.Point(39, 65);
             this.txtCustomRuleFile.Name = "txtCustomRuleFile";
             this.txtCustomRuleFile.Size = new System.Drawing.Size(235, 20);
@@ -259,7 +259,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnChooseCustomRuleFile
             // 
-            this.btnChooseCustomRuleFile.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnChooseCustomRuleFile.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.btnChooseCustomRuleFile.Location = new System.Drawing.Point(280, 62);
             this.btnChooseCustomRuleFile.Name = "btnChooseCustomRuleFile";
             this.btnChooseCustomRuleFile.Size = new System.Drawing.Size(24, 23);
@@ -270,8 +270,8 @@ namespace AlbeNex.LR.UI6
             // 
             // groupBoxRuleFile
             // 
-            this.groupBoxRuleFile.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.groupBoxRuleFile.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.groupBoxRuleFile.Controls.Add(this.radioDefaultRules);
             this.groupBoxRuleFile.Controls.Add(this.btnChooseCustomRuleFile);
             this.groupBoxRuleFile.Controls.Add(this.radioCustomRuleFile);
@@ -297,8 +297,8 @@ namespace AlbeNex.LR.UI6
             // 
             // groupBoxBaseline
             // 
-            this.groupBoxBaseline.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.groupBoxBaseline.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.groupBoxBaseline.Controls.Add(this.radioBaselineCabinet);
             this.groupBoxBaseline.Controls.Add(this.radioBaselineFolder);
             this.groupBoxBaseline.Controls.Add(this.btnChooseBaselineCabinet);
@@ -337,7 +337,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnChooseBaselineCabinet
             // 
-            this.btnChooseBaselineCabinet.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnChooseBaselineCabinet.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.btnChooseBaselineCabinet.Location = new System.Drawing.Point(280, 97);
             this.btnChooseBaselineCabinet.Name = "btnChooseBaselineCabinet";
             this.btnChooseBaselineCabinet.Size = new System.Drawing.Size(24, 23);
@@ -348,8 +348,8 @@ namespace AlbeNex.LR.UI6
             // 
             // txtBaselineCabinet
             // 
-            this.txtBaselineCabinet.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.txtBaselineCabinet.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.txtBaselineCabinet.Location = new System.Drawing.Point(39, 99);
             this.txtBaselineCabinet.Name = "txtBaselineCabinet";
             this.txtBaselineCabinet.Size = new System.Drawing.Size(235, 20);
@@ -357,7 +357,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnChooseBaselineFolder
             // 
-            this.btnChooseBaselineFolder.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnChooseBaselineFolder.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.btnChooseBaselineFolder.Location = new System.Drawing.Point(280, 46);
             this.btnChooseBaselineFolder.Name = "btnChooseBaselineFolder";
             this.btnChooseBaselineFolder.Size = new System.Drawing.Size(24, 23);
@@ -368,8 +368,8 @@ namespace AlbeNex.LR.UI6
             // 
             // txtBaselineFolder
             // 
-            this.txtBaselineFolder.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.txtBaselineFolder.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.txtBaselineFolder.Location = new System.Drawing.Point(39, 49);
             this.txtBaselineFolder.Name = "txtBaselineFolder";
             this.txtBaselineFolder.Size = new System.Drawing.Size(235, 20);

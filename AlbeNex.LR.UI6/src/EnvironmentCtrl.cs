@@ -71,13 +71,13 @@ namespace AlbeNex.LR.UI6
                 // On G4Plus scanners these seven sensors are always hidden. On other models they
                 // need Advanced level and a non-NaN value. This replaces the plain Advanced check
                 // from the static table for those keys.
-                _visibilityPredicates[ClrEnvironment.CAPS_RECEIVER_ACT] = IsApdis ? (EnvSensorVisibilityPredicate)new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
-                _visibilityPredicates[ClrEnvironment.CAPS_SEISMIC_SENS_ACT] = IsApdis ? (EnvSensorVisibilityPredicate)new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
-                _visibilityPredicates[ClrEnvironment.CAPS_HEIGHT_SENS_ACT] = IsApdis ? (EnvSensorVisibilityPredicate)new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
-                _visibilityPredicates[ClrEnvironment.CAPS_MARBLE_SENS_ACT] = IsApdis ? (EnvSensorVisibilityPredicate)new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
-                _visibilityPredicates[ClrEnvironment.CAPS_STEEL_SENS_ACT] = IsApdis ? (EnvSensorVisibilityPredicate)new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
-                _visibilityPredicates[ClrEnvironment.CAPS_SCALE_EX_AXIS_X_ACT] = IsApdis ? (EnvSensorVisibilityPredicate)new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
-                _visibilityPredicates[ClrEnvironment.MARBLE_WATER_TEMP] = IsApdis ? (EnvSensorVisibilityPredicate)new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
+                _visibilityPredicates[ClrEnvironment.CAPS_RECEIVER_ACT] = IsApdis ? new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
+                _visibilityPredicates[ClrEnvironment.CAPS_SEISMIC_SENS_ACT] = IsApdis ? new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
+                _visibilityPredicates[ClrEnvironment.CAPS_HEIGHT_SENS_ACT] = IsApdis ? new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
+                _visibilityPredicates[ClrEnvironment.CAPS_MARBLE_SENS_ACT] = IsApdis ? new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
+                _visibilityPredicates[ClrEnvironment.CAPS_STEEL_SENS_ACT] = IsApdis ? new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
+                _visibilityPredicates[ClrEnvironment.CAPS_SCALE_EX_AXIS_X_ACT] = IsApdis ? new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
+                _visibilityPredicates[ClrEnvironment.MARBLE_WATER_TEMP] = IsApdis ? new EnvSensorVisibilityStatic(false) : new EnvSensorVisibilityPriviledgedAndNotNaN(UserLevel.Advanced);
 
                 // Fills the list at once from the session's latest reading instead of waiting for
                 // the next environment event.

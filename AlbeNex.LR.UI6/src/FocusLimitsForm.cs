@@ -997,8 +997,8 @@ namespace AlbeNex.LR.UI6
             // 
             // focusLimitsCtrl
             // 
-            this.focusLimitsCtrl.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.focusLimitsCtrl.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.focusLimitsCtrl.Limit1 = 5D;
             this.focusLimitsCtrl.Limit2 = 6.5D;
             this.focusLimitsCtrl.Location = new System.Drawing.Point(16, 29);

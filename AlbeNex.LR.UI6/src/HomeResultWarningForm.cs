@@ -158,7 +158,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnConnect
             // 
-            this.btnConnect.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnConnect.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
             this.btnConnect.Location = new System.Drawing.Point(165, 217);
             this.btnConnect.Name = "btnConnect";
             this.btnConnect.Size = new System.Drawing.Size(75, 23);
@@ -169,7 +169,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnDisconnect
             // 
-            this.btnDisconnect.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnDisconnect.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
             this.btnDisconnect.Location = new System.Drawing.Point(327, 217);
             this.btnDisconnect.Name = "btnDisconnect";
             this.btnDisconnect.Size = new System.Drawing.Size(75, 23);
@@ -180,7 +180,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnRetryHome
             // 
-            this.btnRetryHome.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnRetryHome.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
             this.btnRetryHome.Location = new System.Drawing.Point(246, 217);
             this.btnRetryHome.Name = "btnRetryHome";
             this.btnRetryHome.Size = new System.Drawing.Size(75, 23);

@@ -365,7 +365,7 @@ namespace AlbeNex.LR.UI6
             // 
             // radioBtnByHostIP
             // 
-            this.radioBtnByHostIP.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.radioBtnByHostIP.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
             this.radioBtnByHostIP.AutoSize = true;
             this.radioBtnByHostIP.Location = new System.Drawing.Point(13, 246);
             this.radioBtnByHostIP.Name = "radioBtnByHostIP";
@@ -377,7 +377,7 @@ namespace AlbeNex.LR.UI6
             // 
             // label1
             // 
-            this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.label1.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(162, 272);
             this.label1.Name = "label1";
@@ -387,7 +387,7 @@ namespace AlbeNex.LR.UI6
             // 
             // txtHostPort
             // 
-            this.txtHostPort.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.txtHostPort.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
             this.txtHostPort.Location = new System.Drawing.Point(199, 268);
             this.txtHostPort.Name = "txtHostPort";
             this.txtHostPort.Size = new System.Drawing.Size(50, 20);
@@ -396,7 +396,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnConnect
             // 
-            this.btnConnect.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom));
+            this.btnConnect.Anchor = AnchorStyles.Bottom;
             this.btnConnect.Location = new System.Drawing.Point(147, 316);
             this.btnConnect.Name = "btnConnect";
             this.btnConnect.Size = new System.Drawing.Size(80, 22);
@@ -407,7 +407,7 @@ namespace AlbeNex.LR.UI6
             // 
             // btnCancel
             // 
-            this.btnCancel.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom));
+            this.btnCancel.Anchor = AnchorStyles.Bottom;
             this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.btnCancel.Location = new System.Drawing.Point(256, 316);
             this.btnCancel.Name = "btnCancel";
@@ -427,9 +427,9 @@ namespace AlbeNex.LR.UI6
             // 
             // hostsCtrl
             // 
-            this.hostsCtrl.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
-                        | System.Windows.Forms.AnchorStyles.Left) 
-                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.hostsCtrl.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                        | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right);
             this.hostsCtrl.Listener = null;
             this.hostsCtrl.Location = new System.Drawing.Point(30, 66);
             this.hostsCtrl.Margin = new System.Windows.Forms.Padding(4);
@@ -443,7 +443,7 @@ namespace AlbeNex.LR.UI6
             // 
             this.nacIPAddress.Address = "";
             this.nacIPAddress.AddressType = AlbeNex.LR.UI.AddressType.IP_Address;
-            this.nacIPAddress.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.nacIPAddress.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
             this.nacIPAddress.Location = new System.Drawing.Point(199, 247);
             this.nacIPAddress.Margin = new System.Windows.Forms.Padding(4, 6, 4, 6);
             this.nacIPAddress.Name = "nacIPAddress";
