@@ -43,7 +43,7 @@ namespace ComACRServer
                 int dwCookie = 0;
                 // Advise runs before the sink is listed, so if it throws, nothing is added and no
                 // cookie is stored.
-                m_ConnectionPoint.Advise((_IChannelEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise(oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_StatusWaitingDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -100,7 +100,7 @@ namespace ComACRServer
                 }
                 _IChannelEvents_SinkHelper oSink = new _IChannelEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((_IChannelEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise(oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_WatchdogTimeoutDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -150,7 +150,7 @@ namespace ComACRServer
                 }
                 _IChannelEvents_SinkHelper oSink = new _IChannelEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((_IChannelEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise(oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_WatchdogReconnectDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -198,7 +198,7 @@ namespace ComACRServer
                 }
                 _IChannelEvents_SinkHelper oSink = new _IChannelEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((_IChannelEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise(oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_DataWaitingDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -246,7 +246,7 @@ namespace ComACRServer
                 }
                 _IChannelEvents_SinkHelper oSink = new _IChannelEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((_IChannelEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise(oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_AlarmEventDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);

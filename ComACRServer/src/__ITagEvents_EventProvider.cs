@@ -40,7 +40,7 @@ namespace ComACRServer
                 int dwCookie = 0;
                 // Advise runs before the sink is listed, so a failing Advise leaves the list
                 // unchanged.
-                m_ConnectionPoint.Advise((_ITagEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise(oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_DataChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -95,7 +95,7 @@ namespace ComACRServer
                 }
                 _ITagEvents_SinkHelper oSink = new _ITagEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((_ITagEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise(oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_WriteCompleteDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -143,7 +143,7 @@ namespace ComACRServer
                 }
                 _ITagEvents_SinkHelper oSink = new _ITagEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((_ITagEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise(oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_DeviceOnlineDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
@@ -191,7 +191,7 @@ namespace ComACRServer
                 }
                 _ITagEvents_SinkHelper oSink = new _ITagEvents_SinkHelper();
                 int dwCookie = 0;
-                m_ConnectionPoint.Advise((_ITagEvents)oSink, out dwCookie);
+                m_ConnectionPoint.Advise(oSink, out dwCookie);
                 oSink.m_dwCookie = dwCookie;
                 oSink.m_TagsCompleteDelegate = handler;
                 m_aEventSinkHelpers.Add(oSink);
