@@ -81,11 +81,11 @@ namespace HostSim
             string line = string.Format("{0:HH:mm:ss.fff} {1} {2} id {3} {4}", e.TimeStamp, e.Direction, e.Code, e.TransID, e.Success ? "" : "failed");
             // Transactions before the window exists (or after it is gone) are not listed.
             if (!IsHandleCreated || IsDisposed) return;
-            BeginInvoke((Action)(() =>
+            BeginInvoke(() =>
             {
                 _lstTransactions.Items.Add(line);
                 _lstTransactions.TopIndex = _lstTransactions.Items.Count - 1;
-            }));
+            });
         }
 
         /// <summary>
