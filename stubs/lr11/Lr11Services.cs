@@ -77,29 +77,29 @@ internal class LrControlService(Lr11Device device)
     {
         var t = typeof(LrControl);
         binder.AddMethod(Lr11Server.Generated<ConnectionMessage, ConnectionMessage>(t, nameof(StreamConnectionKeepAlive)),
-            s == null ? null : (DuplexStreamingServerMethod<ConnectionMessage, ConnectionMessage>)s.StreamConnectionKeepAlive);
+            s == null ? null : s.StreamConnectionKeepAlive);
         binder.AddMethod(Lr11Server.Generated<TrajectoryRequest, TrajectoryData>(t, nameof(ExecuteTrajectory)),
-            s == null ? null : (ServerStreamingServerMethod<TrajectoryRequest, TrajectoryData>)s.ExecuteTrajectory);
+            s == null ? null : s.ExecuteTrajectory);
         binder.AddMethod(Lr11Server.Generated<CommandRequest, CommandResponse>(t, nameof(ExecuteCommand)),
-            s == null ? null : (UnaryServerMethod<CommandRequest, CommandResponse>)s.ExecuteCommand);
+            s == null ? null : s.ExecuteCommand);
         binder.AddMethod(Lr11Server.Generated<StreamCurrentPositionRequest, CurrentPosition>(t, nameof(StreamCurrentPosition)),
-            s == null ? null : (ServerStreamingServerMethod<StreamCurrentPositionRequest, CurrentPosition>)s.StreamCurrentPosition);
+            s == null ? null : s.StreamCurrentPosition);
         binder.AddMethod(Lr11Server.Generated<StreamCurrentPmaRequest, CurrentPma>(t, nameof(StreamCurrentPma)),
-            s == null ? null : (ServerStreamingServerMethod<StreamCurrentPmaRequest, CurrentPma>)s.StreamCurrentPma);
+            s == null ? null : s.StreamCurrentPma);
         binder.AddMethod(Lr11Server.Generated<Position, EmptyMessage>(t, nameof(SetPosition)),
-            s == null ? null : (UnaryServerMethod<Position, EmptyMessage>)s.SetPosition);
+            s == null ? null : s.SetPosition);
         binder.AddMethod(Lr11Server.Generated<PositionDelta, EmptyMessage>(t, nameof(SetPositionDelta)),
-            s == null ? null : (UnaryServerMethod<PositionDelta, EmptyMessage>)s.SetPositionDelta);
+            s == null ? null : s.SetPositionDelta);
         binder.AddMethod(Lr11Server.Generated<EmptyMessage, HealthCodeDescriptions>(t, nameof(GetHealthCodeDescriptions)),
-            s == null ? null : (UnaryServerMethod<EmptyMessage, HealthCodeDescriptions>)s.GetHealthCodeDescriptions);
+            s == null ? null : s.GetHealthCodeDescriptions);
         binder.AddMethod(Lr11Server.Generated<StreamHealthStatusRequest, HealthCodeData>(t, nameof(StreamHealthStatus)),
-            s == null ? null : (ServerStreamingServerMethod<StreamHealthStatusRequest, HealthCodeData>)s.StreamHealthStatus);
+            s == null ? null : s.StreamHealthStatus);
         binder.AddMethod(Lr11Server.Generated<StreamEnvironmentRequest, EnvironmentData>(t, nameof(StreamEnvironment)),
-            s == null ? null : (ServerStreamingServerMethod<StreamEnvironmentRequest, EnvironmentData>)s.StreamEnvironment);
+            s == null ? null : s.StreamEnvironment);
         binder.AddMethod(Lr11Server.Generated<EmptyMessage, EnvironmentData>(t, nameof(GetEnvironment)),
-            s == null ? null : (UnaryServerMethod<EmptyMessage, EnvironmentData>)s.GetEnvironment);
+            s == null ? null : s.GetEnvironment);
         binder.AddMethod(Lr11Server.Generated<StreamTelemetryRequest, TelemetryData>(t, nameof(StreamTelemetry)),
-            s == null ? null : (ServerStreamingServerMethod<StreamTelemetryRequest, TelemetryData>)s.StreamTelemetry);
+            s == null ? null : s.StreamTelemetry);
     }
 
     /// <summary>
@@ -299,9 +299,9 @@ internal class VideoControlStandIn
     {
         var t = typeof(VideoControl);
         binder.AddMethod(Lr11Server.Generated<SubscribeRequest, StatusResponse>(t, nameof(Subscribe)),
-            s == null ? null : (ServerStreamingServerMethod<SubscribeRequest, StatusResponse>)s.Subscribe);
+            s == null ? null : s.Subscribe);
         binder.AddMethod(Lr11Server.Generated<CaptureSnapshotRequest, CaptureSnapshotResponse>(t, nameof(CaptureSnapshot)),
-            s == null ? null : (UnaryServerMethod<CaptureSnapshotRequest, CaptureSnapshotResponse>)s.CaptureSnapshot);
+            s == null ? null : s.CaptureSnapshot);
     }
 
     public virtual Task Subscribe(SubscribeRequest request, IServerStreamWriter<StatusResponse> replies, ServerCallContext context)

@@ -92,7 +92,7 @@ namespace RailStandIn
             int read = stream.Read(buffer, 0, buffer.Length);
             if (read == 0)
                 return null;
-            return int.TryParse(Encoding.ASCII.GetString(buffer, 0, read).Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : (int?)null;
+            return int.TryParse(Encoding.ASCII.GetString(buffer, 0, read).Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : null;
         }
 
         public static int Main(string[] args)

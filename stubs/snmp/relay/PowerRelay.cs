@@ -83,7 +83,7 @@ namespace PowerRelayStandIn
                             }
                         }
 
-                        response.VbList.Add(vb.Oid, vb.Oid.ToString() == OutletOid ? (AsnType)new Integer32(outlet) : new Null());
+                        response.VbList.Add(vb.Oid, vb.Oid.ToString() == OutletOid ? new Integer32(outlet) : new Null());
                     }
 
                     var bytes = new SnmpV1Packet { Version = request.Version, Community = request.Community, Pdu = response }.Encode();
