@@ -28,7 +28,7 @@ internal class FakeKeepAliveHead
         var marshaller = Marshallers.Create(m => m.ToByteArray(), ConnectionMessage.Parser.ParseFrom);
         var method = new Method<ConnectionMessage, ConnectionMessage>(MethodType.DuplexStreaming,
             LrControl.Descriptor.FullName, "StreamConnectionKeepAlive", marshaller, marshaller);
-        binder.AddMethod(method, head == null ? null : (DuplexStreamingServerMethod<ConnectionMessage, ConnectionMessage>)head.StreamConnectionKeepAlive);
+        binder.AddMethod(method, head == null ? null : head.StreamConnectionKeepAlive);
     }
 
     public virtual async Task StreamConnectionKeepAlive(IAsyncStreamReader<ConnectionMessage> requests, IServerStreamWriter<ConnectionMessage> replies, ServerCallContext context)
