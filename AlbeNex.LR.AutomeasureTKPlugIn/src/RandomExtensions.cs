@@ -27,10 +27,7 @@ namespace AlbeNex.LR.AutomeasureTKPlugIn
       var randStdNormal = Math.Sqrt(-2.0 * Math.Log(u1)) *
                            Math.Sin(2.0 * Math.PI * u2);
 
-      var randNormal =
-                   mu + sigma * randStdNormal;
-
-      return randNormal;
+      return mu + sigma * randStdNormal;
     }
 
     /// <summary>

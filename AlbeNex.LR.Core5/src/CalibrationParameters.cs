@@ -253,9 +253,7 @@ namespace AlbeNex.LR.Core5
             lUnC.Calibrate(_modifiedConfig);
             // Applies the corrected view pose, which maps the calibrated point out
             // of that view's frame.
-            AsiPoint3D lC = matrix.Multiply(lUnC.Point);
-
-            return lC;
+            return matrix.Multiply(lUnC.Point);
         }
 
         /// <summary>
@@ -268,9 +266,7 @@ namespace AlbeNex.LR.Core5
             AsiTransformationMatrix matrix = new AsiTransformationMatrix();
             LoadConfigWithDeltas(view, _modifiedConfig, matrix);
             // Returns a clone, so the caller cannot change the local matrix through it.
-            AsiPoint3D compensatedPoint = matrix.Origin.Clone() as AsiPoint3D;
-
-            return compensatedPoint;
+            return matrix.Origin.Clone() as AsiPoint3D;
         }
 
         public int ViewCount

@@ -731,8 +731,7 @@ namespace AlbeNex.LR.Core5 {
 			public override object GetValue(object component) {
 				string val = (string)Entry.StandardizedValue;
 				try {
-					object res = Convert.ChangeType(val, Entry.Typ, CultureInfo.InvariantCulture);
-					return res;
+					return Convert.ChangeType(val, Entry.Typ, CultureInfo.InvariantCulture);
 				}
 				catch {
 					Entry.ReadOnly = true;

@@ -160,8 +160,7 @@ namespace AlbeNex.LR.Core5
 				string temp = this["Step Response", "StepResponse"];
 				// Strips the quote pair added by the setter; for a stored "\"abc\"" this returns
 				// "abc". The value itself is not escaped, so an embedded quote is written as is.
-				string returnValue = temp.Substring(1, temp.Length - 2);
-				return returnValue;
+				return temp.Substring(1, temp.Length - 2);
 			}
 			set { this["Step Response", "StepResponse"] = "\"" + value + "\""; }
 		}

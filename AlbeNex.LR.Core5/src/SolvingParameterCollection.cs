@@ -48,8 +48,7 @@ namespace AlbeNex.LR.Core5 {
 		/// </summary>
 		public SolvingParameter this[int index, string paramName] {
 			get {
-				SolvingParameter sp = (SolvingParameter)List[index];
-				return sp;
+				return (SolvingParameter)List[index];
 			}
 		}
 

@@ -69,8 +69,7 @@ namespace AlbeNex.LR.MathLib
             double rRange = rMax - rMin;
             // NextDouble lies in [0, 1), so the result lies in [rMin, rMax). For example, 2 to 6
             // with a base of 0.25 gives 3.
-            double rRandVal = rMin + rRandBase * rRange;
-            return rRandVal;
+            return rMin + rRandBase * rRange;
         }
 
         /// <summary>

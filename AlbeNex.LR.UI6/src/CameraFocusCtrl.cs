@@ -324,8 +324,7 @@ namespace AlbeNex.LR.UI6
 
             double val = LogToLinPercent((double)x / (this.Width - (c_nMargin * 2))) * (MaxExtent - MinExtent) + MinExtent;
             // Math.Floor rounds toward negative infinity, so negative values step away from zero.
-            double rounded = Math.Floor((val / _rResolution)) * _rResolution;
-            return rounded;
+            return Math.Floor((val / _rResolution)) * _rResolution;
         }
 
         /// <summary>

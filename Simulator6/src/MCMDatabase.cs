@@ -319,8 +319,7 @@ namespace Simulator6
             get
             {
                 string baseFolder = SystemSettingsHandler.InternalSettingsFolder;
-                string path = Path.Combine(baseFolder, "MCMDB.db");
-                return path;
+                return Path.Combine(baseFolder, "MCMDB.db");
             }
         }
         public static string GetSchema(int ver = 1)

@@ -573,9 +573,7 @@ namespace AlbeNex.LR.Comm11.Operations
 
             var vals = pts.Select(p => p.Range).ToList();
             var avg = vals.Average();
-            var stdDev = Math.Sqrt(vals.Sum(val => Math.Pow((val - avg), 2.0) / (pts.Count - 1)));
-
-            return stdDev;
+            return Math.Sqrt(vals.Sum(val => Math.Pow((val - avg), 2.0) / (pts.Count - 1)));
         }
 
         private static double AnalyzeMeanQuality(IReadOnlyCollection<ScanPoint> pts)

@@ -454,9 +454,7 @@ namespace AlbeNex.LR.ToolkitUI11.AutoMeasure.Models
                     }
                 }
             }
-            var result = new Transform3D(new Vector3D(trans), rot);
-
-            return result;
+            return new Transform3D(new Vector3D(trans), rot);
         }
 
     }
