@@ -759,7 +759,7 @@ namespace AlbeNex.LR.Core6
         strCmt = "// " + strComment;
         }
 
-        // The widths of 24 match c_nMinCfgEntryWidth. Longer names or values push the columns
+        // Names and values are padded to c_nMinCfgEntryWidth. Longer ones push the columns
         // right and are not cut.
         _sbOut.AppendFormat("{0,-" + c_nMinCfgEntryWidth + "} {1,-" + c_nMinCfgEntryWidth + "} {2}\n",
         strEntry, strValue, strCmt);
