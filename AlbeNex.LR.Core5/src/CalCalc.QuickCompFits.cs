@@ -78,7 +78,7 @@ namespace AlbeNex.LR.Core5
 			}
 			else
 			{
-				tMapperLocal.dD1 = dAvgDr_fb / nUsedCnt;
+				tMapperLocal.dD1 = dAvgDr_fb / (double)nUsedCnt;
 				// The angle constants are cleared so the second pass calibrates with only the new
 				// dD1. The fit then yields whole values, not corrections on top of old ones.
 				tMapperLocal.dA1 = 0;
@@ -230,9 +230,9 @@ namespace AlbeNex.LR.Core5
 					}
 				}
 				// These are sample deviations, using n - 1.
-				pCompOut.m_dStdR_fb = Math.Sqrt(dStdR / (nUsedCnt1 - 1));
-				pCompOut.m_dStdAz_fb = R2D * Math.Sqrt(dStdAz / (nUsedCnt1 - 1));
-				pCompOut.m_dStdEl_fb = R2D * Math.Sqrt(dStdEl / (nUsedCnt1 - 1));
+				pCompOut.m_dStdR_fb = Math.Sqrt(dStdR / (double)(nUsedCnt1 - 1));
+				pCompOut.m_dStdAz_fb = R2D * Math.Sqrt(dStdAz / (double)(nUsedCnt1 - 1));
+				pCompOut.m_dStdEl_fb = R2D * Math.Sqrt(dStdEl / (double)(nUsedCnt1 - 1));
 				// This applies only outside classify mode. Setting confidence to 50 removes the
 				// worst pair from every later "> 50" test.
 				if (nFlagClassify == 0 && (pCompOut.m_dStdR_fb > 1.27E-05 || pCompOut.m_dStdAz_fb > R2D * DANTH / 2 || pCompOut.m_dStdEl_fb > R2D * DANTH / 2))
@@ -554,10 +554,10 @@ namespace AlbeNex.LR.Core5
 					ith++;
 				}
 			}
-			pCompOut.m_dStdaxay = Math.Sqrt(dStdc / (nUsedCnt1 - 1));
+			pCompOut.m_dStdaxay = Math.Sqrt(dStdc / (double)(nUsedCnt1 - 1));
 			// A downgrade happens only if more than 70% of the possible readings were used. For
 			// example, 10 pairs with 4 views need more than 28. It adds 21 to any earlier code.
-			if (nFlagClassify == 0 && nUsedCnt1 > (int)(0.7 * nIB * nCountViews) && pCompOut.m_dStdaxay > 1.27E-05)
+			if (nFlagClassify == 0 && nUsedCnt1 > (int)(0.7 * (double)nIB * (double)nCountViews) && pCompOut.m_dStdaxay > 1.27E-05)
 			{
 				pVecIn[iTheWorstOne].Confidence = 50;
 				pVecIn[iTheWorstOne1].Confidence = 50;
@@ -689,7 +689,7 @@ namespace AlbeNex.LR.Core5
 			{
 				sum += dArray[ii];
 			}
-			return sum / (nNf - nNi);
+			return sum / (double)(nNf - nNi);
 		}
 
 		private static double AverageProduct(double[] dArray1, double[] dArray2, int nNi, int nNf)
@@ -699,7 +699,7 @@ namespace AlbeNex.LR.Core5
 			{
 				sum += dArray1[ii] * dArray2[ii];
 			}
-			return sum / (nNf - nNi);
+			return sum / (double)(nNf - nNi);
 		}
 	}
 }

@@ -530,7 +530,7 @@ namespace AlbeNex.LR.Core5
                 dSumX += pdArray[i];
             }
 
-            dSumX /= nCount;
+            dSumX /= (double)nCount;
             double dVal;
             // The start value of -1000 only ensures the first absolute deviation replaces it.
             double dMax = -1000;
@@ -546,7 +546,7 @@ namespace AlbeNex.LR.Core5
                 }
             }
 
-            b = Math.Sqrt(Math.Abs(b / (nCount - 1)));
+            b = Math.Sqrt(Math.Abs(b / (double)(nCount - 1)));
             pdArrayMean = dSumX;
             pdArrayStd = b;
 

@@ -109,7 +109,7 @@ namespace AlbeNex.LR.Core5
             }
             // With both flags false or no matching points, divisor stays zero and the average is a
             // division by zero rather than an empty result.
-            average /= divisor;
+            average /= (double)divisor;
             return average;
         }
 
@@ -141,7 +141,7 @@ namespace AlbeNex.LR.Core5
                     divisor++;
                 }
             }
-            average /= divisor;
+            average /= (double)divisor;
             return average;
         }
 
@@ -182,8 +182,8 @@ namespace AlbeNex.LR.Core5
                 nominalAverage += _unCompData[k].PointNom;
                 compensatedAverage += P1;
             }
-            nominalAverage /= _unCompData.Count;
-            compensatedAverage /= _unCompData.Count;
+            nominalAverage /= (double)_unCompData.Count;
+            compensatedAverage /= (double)_unCompData.Count;
             // Example: compensated point 10.002 from its COG and nominal point 10.000 from its COG
             // gives a distError of 0.002; a pure shift of all points leaves it at zero.
             distError = compensatedAverage.Distance(ptUnCompensated) - nominalAverage.Distance(_unCompData[_uncompIndex].PointNom);

@@ -349,7 +349,7 @@ namespace AlbeNex.LR.Core5
                 }
             }
             //-- Calculate confidence factor
-            confidence = (passed / (passed + ((Double)failed))) * 100.0;
+            confidence = (((Double)passed) / (((Double)passed) + ((Double)failed))) * 100.0;
             return confidence;
         }
     }

@@ -534,7 +534,7 @@ namespace AlbeNex.LR.Core5
             }
             // Returns the percentage of point pairs within the expected error. For example, 9 of
             // 12 gives 75. Empty collections give 0/0, which is NaN.
-            dPercentConfidence = nbDeclared / (double)(nbDeclared + nbConfPt) * 100.0;
+            dPercentConfidence = (double)nbDeclared / (double)(nbDeclared + nbConfPt) * 100.0;
             return dPercentConfidence;
         }
 
@@ -568,7 +568,7 @@ namespace AlbeNex.LR.Core5
                     nbConfPt++;
                 }
             }
-            dPercentConfidence = nbDeclared / (double)(nbDeclared + nbConfPt) * 100.0;
+            dPercentConfidence = (double)nbDeclared / (double)(nbDeclared + nbConfPt) * 100.0;
             return dPercentConfidence;
 
         }

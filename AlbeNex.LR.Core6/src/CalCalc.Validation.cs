@@ -382,7 +382,7 @@ namespace AlbeNex.LR.Core6 {
 
 			for(int i = 0; i < nCount; i++ )
 				dWeightSum += pdArray[i];
-			dWeightSum /= nCount;
+			dWeightSum /= (double)nCount;
 
 			for(int i = 0; i < nCount; i++ )
 			{
@@ -394,7 +394,7 @@ namespace AlbeNex.LR.Core6 {
 					pnOut = i;
 				}
 			}
-			dWeight = Math.Sqrt(Math.Abs(dWeight/ (nCount - 1)));
+			dWeight = Math.Sqrt(Math.Abs(dWeight/(double)(nCount-1)));
 
 			pdArrayMean = dWeightSum;
 			pdArrayStd = dWeight;
@@ -614,7 +614,7 @@ namespace AlbeNex.LR.Core6 {
 						if( dAngle < 0.17455  && dAngle1 < 0.17455 && dd > 3 ) // 10 degree in rad
 						{
 							// check range
-							double dRange = 0.5*(pVec[i].El + (1 - 2 * nFlagEFC_FFC) * pVec[j].El);
+							double dRange = 0.5*(pVec[i].El + (double)(1 - 2*nFlagEFC_FFC)*pVec[j].El);
 							if(nFlagEFC_FFC == 1 && dRange > 0.0 ) // EFC should have negative DRange
 								dRange *= -1.0;
 

@@ -80,7 +80,7 @@ namespace AlbeNex.LR.Core6
             }
             // If no measurement matches the front/back flags, numInCog stays zero and the division
             // gives non-finite coordinates.
-            cog /= numInCog;
+            cog /= (double)numInCog;
 
             return cog;
         }
@@ -109,7 +109,7 @@ namespace AlbeNex.LR.Core6
             }
             // The same zero-count rule applies as in GetCogNominal. Only the selected measurements
             // go through compensation.
-            cog /= numInCog;
+            cog /= (double)numInCog;
 
             return cog;
         }
@@ -142,8 +142,8 @@ namespace AlbeNex.LR.Core6
 
             // An empty measurement list divides by zero here, and indexing by _uncompIndex below
             // needs that index in range.
-            cogNominal /= _unCompData.Count;
-            cogActual /= _unCompData.Count;
+            cogNominal /= (double)_unCompData.Count;
+            cogActual /= (double)_unCompData.Count;
 
             // Distance from the group centre to this point, compensated minus nominal. For
             // example, a compensated distance of 10.0003 against a nominal 10.0000 gives +0.0003.

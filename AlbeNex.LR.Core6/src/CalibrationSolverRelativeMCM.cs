@@ -492,7 +492,7 @@ namespace AlbeNex.LR.Core6
             // The result is a percentage from 0 to 100. An empty input gives 0/0, which is NaN.
             // The nominal and measured collections are indexed by cogNominal.Count and must be at
             // least that long.
-            return pointInSuccess / (double)(pointInSuccess + pointInError) * 100.0;
+            return (double)pointInSuccess / (double)(pointInSuccess + pointInError) * 100.0;
         }
 
         /// <summary>
@@ -521,7 +521,7 @@ namespace AlbeNex.LR.Core6
                     pointInError++;
                 }
             }
-            return pointInSuccess / (double)(pointInSuccess + pointInError) * 100.0;
+            return (double)pointInSuccess / (double)(pointInSuccess + pointInError) * 100.0;
         }
     }
 

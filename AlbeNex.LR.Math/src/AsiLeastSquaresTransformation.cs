@@ -468,7 +468,7 @@ namespace AlbeNex.LR.MathLib
         }
             if (count > 0)
             {
-                tGuess /= count;
+                tGuess /= (double)count;
                 x[0] = tGuess.X;
                 x[1] = tGuess.Y;
                 x[2] = tGuess.Z;

@@ -165,7 +165,7 @@ namespace AlbeNex.LR.MathLib
 				radius+= cen.Distance(pt);
 			}
 
-			radius/= pts.Count;
+			radius/= (double)pts.Count;
 
 			// OK now iterate on further to an optimal least-square sphere fit
 			// since this is a non-linear least-squares problem we are using the

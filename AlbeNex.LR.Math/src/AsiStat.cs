@@ -112,10 +112,10 @@ namespace AlbeNex.LR.MathLib
 			// it and the count becomes 3.
 			if (factor != 0.0 && _nCount > 0)
 			{
-				double newCount = _nCount / (double)((int)(_nCount / factor));
+				double newCount = (double)_nCount / (double)((int)(_nCount / factor));
 
 				// If the factor is 1 or less, newCount is not below the count and nothing changes.
-				if (newCount < _nCount)
+				if (newCount < (double)_nCount)
 				{
 					_sum/=newCount;
 					_ssq/=newCount;

@@ -45,7 +45,7 @@ namespace AlbeNex.LR.MathLib
             QueryPerformanceCounter(ref pt);
             // Ticks divided by ticks per second gives seconds: 5,000,000 ticks at 10,000,000 Hz is
             // 0.5 s.
-            return (pt - _nStart) / (double)_nFreq;
+            return (double)(pt - _nStart) / (double)_nFreq;
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace AlbeNex.LR.MathLib
 
             long pt = 0;
             QueryPerformanceCounter(ref pt);
-            return (pt - _nStart) / (double)_nFreq;
+            return (double)(pt - _nStart) / (double)_nFreq;
         }
     }
 }

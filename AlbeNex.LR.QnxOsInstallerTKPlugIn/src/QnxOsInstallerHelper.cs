@@ -387,7 +387,7 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
         /// </summary>
         private int ProgressCalc(int completed, int total)
         {
-            return (int)((completed / (double)total) * 100.0);
+            return (int)(((double)completed / (double)total) * 100.0);
         }
 
         private bool ConvertNetCfg()
@@ -809,7 +809,7 @@ namespace AlbeNex.LR.QnxOsInstallerTKPlugIn
                 // Progress is reported before each removal and rounded by adding 0.5. For example,
                 // 3 of 8 done gives 37.5 + 0.5, which is 38. The value starts at 0 and stays below
                 // 100 within this loop.
-                OnTransferProgress?.Invoke(this, new TransferProgressArgs((int)(count * 100.0 / removeDirs.Count + 0.5), "Removing " + s + " ..."));
+                OnTransferProgress?.Invoke(this, new TransferProgressArgs((int)((double)count * 100.0 / removeDirs.Count + 0.5), "Removing " + s + " ..."));
                 _telnetHelper.RemoveRecursive(s, out error);
                 if (!string.IsNullOrEmpty(error))
                 {

@@ -493,7 +493,7 @@ namespace AlbeNex.LR.ToolkitUI6
         {
             // Truncates toward zero. For example, 50 of 200 gives 25, and 199 of 200 gives 99.
             // Callers only pass a total greater than zero.
-            return (int)((completed / (double)total) * 100);
+            return (int)(((double)completed / (double)total) * 100);
         }
 
         private void OnBackupRestoreTransferProgress(object sender, LRCabProgressEventArgs e)

@@ -490,7 +490,7 @@ namespace AlbeNex.LR.UI
         {
           if (cidr > 0)
           {
-            byte ipbyte = (byte)Math.Pow(2, y);
+            byte ipbyte = (byte)Math.Pow((double)2, y);
             ret[i] += ipbyte;
             cidr--;
           }
@@ -520,7 +520,7 @@ namespace AlbeNex.LR.UI
         {
           if (remain > 0)
             cidr++;
-          remain -= (int)Math.Pow(2, i);
+          remain -= (int)Math.Pow((double)2, i);
         }
       }
 

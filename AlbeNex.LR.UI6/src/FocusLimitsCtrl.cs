@@ -233,7 +233,7 @@ namespace AlbeNex.LR.UI6
             gr.DrawLine(_pnLight, new Point(c_nMargin, nY + 1), new Point(Width - c_nMargin, nY + 1));
             gr.DrawLine(_pnRegular, new Point(c_nMargin, nY + 2), new Point(Width - c_nMargin, nY + 2));
             gr.DrawLine(_pnWhite, new Point(c_nMargin, nY + 3), new Point(Width - c_nMargin, nY + 3));
-            float fSpacing = (Width - 24) / (float)(NumTicks - 1);
+            float fSpacing = (float)(Width - 24) / (float)(NumTicks - 1);
             for (int i = 0; i < NumTicks; i++)
             {
                 float r = 10.0f + (i * fSpacing);
@@ -356,7 +356,7 @@ namespace AlbeNex.LR.UI6
 
             // With Width 384, MinExtent 0 and MaxExtent 20, x = 192 gives (192 - 12) / 360 = 0.5,
             // which is 10.0.
-            double rScale = (x - c_nMargin) / (double)(Width - 24);
+            double rScale = (double)(x - c_nMargin) / (double)(Width - 24);
             double rUnroundedValue = (MaxExtent - MinExtent) * rScale + MinExtent;
             // Floor always rounds down, so 7.456 becomes 7.45.
             return System.Math.Floor(rUnroundedValue / _rResolution) * _rResolution;

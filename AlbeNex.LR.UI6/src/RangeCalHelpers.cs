@@ -226,7 +226,7 @@ namespace AlbeNex.LR.UI6
         {
             // Base band in range units. Example: with fDecimation equal to nDecimation, fBandWidth
             // 0.25, fRefLen 2 and fRefMix 1 it is 0.25 / 2 * 2 = 0.25.
-            float fBaseBand = pInfo.fDecimation / nDecimation * pInfo.fBandWidth / 2;
+            float fBaseBand = pInfo.fDecimation / (float)nDecimation * pInfo.fBandWidth / 2;
             // This is the same fRefLen / fRefMix scale SetupAFTableVar applies to the exclusion
             // frequency, so the correction and fMaxRange share units.
             fBaseBand *= pInfo.fRefLen / pInfo.fRefMix;
@@ -240,14 +240,14 @@ namespace AlbeNex.LR.UI6
             // entry. An nRegionCheck of -1, 0 or 1 lowers, keeps or raises the range by one base
             // band before comparing. For example, range 10 with base band 0.25 and check 1 is
             // compared as 10.25.
-            float fNewRange = fRange + pInfo.AFTable[i].nRegionCheck * fBaseBand;
+            float fNewRange = fRange + (float)pInfo.AFTable[i].nRegionCheck * fBaseBand;
             // Entries are tried in order and the first whose corrected range does not exceed its
             // fMaxRange wins. A later entry is reached only when every earlier one rejected the
             // range.
             while (i < pInfo.nNumAFEntry && fNewRange > pInfo.AFTable[i].fMaxRange)
             {
                 i++;
-                fNewRange = fRange + pInfo.AFTable[i].nRegionCheck * fBaseBand;
+                fNewRange = fRange + (float)pInfo.AFTable[i].nRegionCheck * fBaseBand;
             }
 
             // The range exceeded every entry's limit.

@@ -580,7 +580,7 @@ namespace AlbeNex.LR.Comm11.DataTypes
             // diameter.
             int numPoints = 2 * numberOfScanLines;
             Vector3D initialDir = tangent.Scale(boxScanDimension / 2.0);
-            double angleStep = Math.PI / numberOfScanLines;
+            double angleStep = Math.PI / (double)numberOfScanLines;
             double angle = 0.0;
             double sign = 1.0;
             List<Vector3D> points = new List<Vector3D>();
@@ -626,7 +626,7 @@ namespace AlbeNex.LR.Comm11.DataTypes
             }
             // numberOfScanLines lines need numberOfScanLines+1 points, starting at cornerB.
             int numPoints = numberOfScanLines + 1;
-            double lineSpacing = boxScanDimension / numberOfScanLines;
+            double lineSpacing = boxScanDimension / (double)numberOfScanLines;
             List<AzElRangeSpacing> scanPoints = new List<AzElRangeSpacing>(1)
             {
                 new AzElRangeSpacing(cornerB.ToAzElRange(), 0.0)
@@ -695,7 +695,7 @@ namespace AlbeNex.LR.Comm11.DataTypes
             // Each spoke yields one measurement segment, or two when a clearance zone is used:
             //   Basic: [center+outer, center-outer]
             //   Clearance zone: [center+outer, center+gapOffset] | [center-gapOffset, center-outer]
-            double angleStep = Math.PI / numberOfScanLines;
+            double angleStep = Math.PI / (double)numberOfScanLines;
             // The spokes start at -90 degrees and step backwards by pi/numberOfScanLines, so
             // together they cover a half turn. Each spoke crosses the full diameter, so the whole
             // star is covered.

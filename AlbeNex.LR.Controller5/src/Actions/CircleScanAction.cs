@@ -1085,7 +1085,7 @@ namespace AlbeNex.LR.Controller5.Actions
 			for (int m = 0; m < _nLineCount; m++)
 			{
 				double N2 = 0.0;
-				double e = (double)(m * interval);
+				double e = (double)m * interval;
 				AsiPoint3D point = new AsiPoint3D(N2, e, 0.0);
 				point = transform.Multiply(point);
 				points.Add(point);
@@ -1100,11 +1100,11 @@ namespace AlbeNex.LR.Controller5.Actions
 					{
 						// Each inner line starts n·dist earlier and ends n·dist later. The
 						// staggered starts place its samples between those of the main line.
-						N2 = (double)(n * -dist);
+						N2 = (double)n * -dist;
 						point = new AsiPoint3D(N2, e, 0.0);
 						point = transform.Multiply(point);
 						points.Add(point);
-						N2 = (distance * 2.0) + (double)(n * dist);
+						N2 = (distance * 2.0) + (double)n * dist;
 						point = new AsiPoint3D(N2, e, 0.0);
 						point = transform.Multiply(point);
 						points.Add(point);

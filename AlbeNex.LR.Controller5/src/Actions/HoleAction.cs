@@ -633,7 +633,7 @@ namespace AlbeNex.LR.Controller5.Actions
             // measurement, not this grid.
             int numScanLines = 10;
             if (numScanLines > 1)
-                yStep = (halfSize * 2) / (numScanLines - 1);
+                yStep = (halfSize * 2) / ((double)(numScanLines - 1));
 
             // The grid starts at the square corner, offset by half the size along both in-plane
             // axes, so local coordinates (0..2*halfSize, 0..2*halfSize) cover the square.

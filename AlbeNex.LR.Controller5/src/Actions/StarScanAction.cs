@@ -450,8 +450,8 @@ namespace AlbeNex.LR.Controller5.Actions
             {
                 // Example: with 4 lines and R = 10 the angles are 0, 45, 90 and 135 degrees, and
                 // line 1 starts at (7.07, 7.07).
-                double x = Math.Cos(i * angleBetweenLines) * _rR;
-                double y = Math.Sin(i * angleBetweenLines) * _rR;
+                double x = Math.Cos((double)i * angleBetweenLines) * _rR;
+                double y = Math.Sin((double)i * angleBetweenLines) * _rR;
                 AsiPoint3D pt = new AsiPoint3D(x, y, 0.0);
                 pt = tfcs2ms.Multiply(pt);
                 UserScanLine azElRange = new UserScanLine();

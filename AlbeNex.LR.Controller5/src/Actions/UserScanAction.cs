@@ -769,7 +769,7 @@ namespace AlbeNex.LR.Controller5.Actions
             int numPoints = (int)Math.Ceiling(boxDiagonal / pointSpacing);
             // Example: 4 points at a DataRate of 100 take 0.04 s. A theta of 0.02 rad then gives a
             // ScanRate of 0.5.
-            double measTime = numPoints / xscan.DataRate;
+            double measTime = (double)numPoints / xscan.DataRate;
 
             // resulting theoritical rotational velocity needed to reach for being in the position to measure
             xscan.ScanRate = theta / measTime;

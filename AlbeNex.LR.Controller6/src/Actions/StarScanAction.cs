@@ -337,7 +337,7 @@ namespace AlbeNex.LR.Controller6.Actions
             mat.SetTransform(new AsiPoint3D(_rX, _rY, _rZ), xVector, yVector);
 
             //create a star scan a line at a time along the star planes X axis
-            double angularStep = Math.PI / _nLineCount;
+            double angularStep = Math.PI / (double)_nLineCount;
             //we always start at 0.0 since the star line is based off the star plane
             AsiPoint3D starLinePt = new AsiPoint3D();
             // The sign is flipped once per line, so consecutive lines run in opposite directions
@@ -349,8 +349,8 @@ namespace AlbeNex.LR.Controller6.Actions
             // points.
             for (int i = 0; i < _nLineCount; i++)
             {
-                double x = Math.Cos(i * angularStep) * _rR;
-                double y = Math.Sin(i * angularStep) * _rR;
+                double x = Math.Cos((double)i * angularStep) * _rR;
+                double y = Math.Sin((double)i * angularStep) * _rR;
 
                 //point from measured star center to edge of star (otherside)
                 starLinePt.XYZ(x * pmFlip, y * pmFlip, 0.0);

@@ -978,8 +978,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                                  1 /* linear */);
 
                 // calculate Hz to m conversion using average of LO1 and LO2
-                _properties.HzPerMeter = (nMeasurementsLO1 * Math.Abs(vecLinearCoefLO1[1]) +
-                                          nMeasurementsLO2 * Math.Abs(vecLinearCoefLO2[1])) / (nMeasurementsLO1 + nMeasurementsLO2);
+                _properties.HzPerMeter = ((double)nMeasurementsLO1 * Math.Abs(vecLinearCoefLO1[1]) +
+                                          (double)nMeasurementsLO2 * Math.Abs(vecLinearCoefLO2[1])) / (double)(nMeasurementsLO1 + nMeasurementsLO2);
                 // The reference-arm length follows from the mix frequency measured at the mirror
                 // divided by the fitted scale. For example, 2.008e6 Hz at 1004 Hz/m gives 2000 m.
                 _properties.RefArmLength = _state.RefArmMixFreq / _properties.HzPerMeter;
@@ -1138,7 +1138,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                                  1 /* linear */);
 
                 // calculate Hz to m conversion using LO1
-                _properties.HzPerMeter = (nMeasurementsLO1 * Math.Abs(vecLinearCoefLO1[1])) / nMeasurementsLO1;
+                _properties.HzPerMeter = ((double)nMeasurementsLO1 * Math.Abs(vecLinearCoefLO1[1])) / (double)(nMeasurementsLO1);
                 _properties.RefArmLength = _state.RefArmMixFreq / _properties.HzPerMeter;
                 _properties.SetLOLength(LONum.ELO1, _state.MirrorFrequencyMeasurements.Mean / _properties.HzPerMeter);
 

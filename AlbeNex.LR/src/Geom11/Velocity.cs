@@ -8,7 +8,7 @@ namespace AlbeNex.LR.Geom11
         {
             // Fixed point with 8 fractional bits: 384 counts / 256 gives 1.5, and the range is
             // -128 to about 127.996.
-            return (cnt / 256.0);
+            return (((double)cnt) / 256.0);
         }
 
         public static double FixedToVel(Int32 cnt)
@@ -17,7 +17,7 @@ namespace AlbeNex.LR.Geom11
             // -128.0.
             Int16 _cnt = (Int16)cnt;
 
-            return (_cnt / 256.0);
+            return (((double)_cnt) / 256.0);
         }
 
     }

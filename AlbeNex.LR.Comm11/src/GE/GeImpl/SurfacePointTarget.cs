@@ -63,7 +63,7 @@ internal class SurfacePointTarget : ITarget
         hint.Values.Add("CenterAz", aer.Az);
         hint.Values.Add("CenterEl", aer.El);
         hint.Values.Add("CenterRange", aer.Range);
-        hint.Values.Add("NumberOfPoints", NumberOfPoints);
+        hint.Values.Add("NumberOfPoints", (double) NumberOfPoints);
         hint.Values.Add("SettleTime", SettleTime);
         
         return hint;

@@ -78,8 +78,8 @@ internal class SviTarget : ITarget
         hint.Values.Add("NormalI", NominalNormal.I);
         hint.Values.Add("NormalJ", NominalNormal.J);
         hint.Values.Add("NormalK", NominalNormal.K);
-        hint.Values.Add("NumberOfLines", NumberOfScanLines);
-        hint.Values.Add("NumberOfPoints", NumberOfPoints);
+        hint.Values.Add("NumberOfLines", (double) NumberOfScanLines);
+        hint.Values.Add("NumberOfPoints", (double) NumberOfPoints);
         
         return hint;
     }

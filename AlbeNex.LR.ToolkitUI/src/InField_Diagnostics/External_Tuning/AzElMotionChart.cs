@@ -119,8 +119,8 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
                     double time = (data.TimeStamp[i] - _initialTimeStamp) / _motionSettings.StreamingSampleRate * 1000;
                     _timePoints.Add(time);
 
-                    chartControl.Series["Act"].Points.AddXY(data.AzEncoderAct[i], data.ElEncoderAct[i]);
-                    chartControl.Series["Cmd"].Points.AddXY(data.AzEncoderCmd[i], data.ElEncoderCmd[i]);
+                    chartControl.Series["Act"].Points.AddXY((double)(data.AzEncoderAct[i]), (double)(data.ElEncoderAct[i]));
+                    chartControl.Series["Cmd"].Points.AddXY((double)(data.AzEncoderCmd[i]), (double)(data.ElEncoderCmd[i]));
 
                     // _timePoints and both series are added to and removed from together, so index
                     // 0 always refers to the same sample in all three lists.

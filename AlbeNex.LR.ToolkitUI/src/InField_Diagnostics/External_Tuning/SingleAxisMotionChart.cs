@@ -213,7 +213,7 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             {
                 // Timestamps are taken relative to _initialTimeStamp. Example: a difference of
                 // 2500 at a streaming rate of 10000 gives 250 ms.
-                double x = (data.TimeStamp[i] - _initialTimeStamp) / _motionSettings.StreamingSampleRate * 1000.0;    // Convert to msec
+                double x = (double)(data.TimeStamp[i] - _initialTimeStamp) / _motionSettings.StreamingSampleRate * 1000.0;    // Convert to msec
                 // For any other option value, no points are added for this sample.
                 switch (_motionSettings.NmMotionChart)
                 {

@@ -734,14 +734,14 @@ namespace AlbeNex.LR.ToolkitUI6.InField_Diagnostics.External_Tuning
 
                 // This is the time per sample in milliseconds. Example: a SampleRate of 2000 Hz
                 // gives 0.5 ms per sample.
-                double tscale = (1 / (double)_motionDataCollector.SampleRate) * 1000; //Sample rate is in Hz, converted to msec
+                double tscale = ((double)1 / (double)_motionDataCollector.SampleRate) * 1000; //Sample rate is in Hz, converted to msec
                 String units = Resources.msec;
                 double pscale;
                 String pUnits = "";
                 //Degree is Scaled, Focus Stage is not
                 if (_motionDataCollector.Results.Axis == AxisType.FocusStage)
                 {
-                    pscale = 1;
+                    pscale = (double)1;
                     pUnits = Resources.counts;
                 }
                 else

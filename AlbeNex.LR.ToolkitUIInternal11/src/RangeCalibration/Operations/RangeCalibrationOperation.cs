@@ -301,7 +301,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.RangeCalibration.Operations
                                         var tr = Controller.IsSimulator ?
                                             new TrajectoryRequestBuilder(double.NaN, double.NaN, (measurementData.NominalRange / normalizationCoefficient) + 0.6)
                                                 .Pause(TimeSpan.FromSeconds(2)).ToTrajectoryRequest() : //spline fit requires a little extra coverage, when passing in a fixed range.
-                                            new TrajectoryRequestBuilder(double.NaN, double.NaN, _status.FocusStagePosition)
+                                            new TrajectoryRequestBuilder(double.NaN, double.NaN, (double)_status.FocusStagePosition)
                                                 .SetRangeInCountsFlag()
                                                 .Pause(TimeSpan.FromSeconds(2)).ToTrajectoryRequest();
                                         var options = new ScanPathAsyncOptions

@@ -231,7 +231,7 @@ internal partial class BacklashTestsPageViewModel : ControllerViewModel, INaviga
             // Progress split between dwell and read is proportional to their durations. Example:
             // dwell 10 s and read 5 s give dwellFrac 0.667, so the forward dwell ends at 33.3% and
             // the forward read at 50%. If both times are zero, total is zero and dwellFrac is NaN.
-            double dwellFrac  = Options.DwellTimeSec / total;
+            double dwellFrac  = (double)Options.DwellTimeSec / total;
 
             // --------------------------------------------------------
             // Iteration loop: move forward, dwell, read; move reverse, dwell, read

@@ -797,13 +797,13 @@ namespace AlbeNex.LR.UI10.VibrationAnalysis.ViewModel
             {
                 double[] accels = _timeData.ToArray();
                 times = new double[accels.Length];
-                double len = accels.Length;
+                double len = (double)accels.Length;
                 Parallel.For(0, times.Length, i =>
                 {
                     // Times run from −TimeScale at the oldest sample up to just below 0 at the
                     // newest. For example, with 4 samples and a scale of 1 they are −1, −0.75,
                     // −0.5 and −0.25.
-                    times[i] = -TimeScale * (1.0 - i / len);
+                    times[i] = -TimeScale * (1.0 - (double)i / len);
                 });
                 return new Tuple<double[], double[]>(times, accels);
             }

@@ -599,7 +599,7 @@ namespace AlbeNex.LR.UI10.Video.View
                     // Example: 30 intervals summing to 1000 ms give 30 / 1000 * 1000 = 30 fps.
                     // _tickSum is zero only if every interval in the window was 0 ms, which makes
                     // this infinity rather than an exception.
-                    double fps = Math.Min(_totalFrameCount, FPS_WINDOW_SIZE) / (double)_tickSum * 1000.0;
+                    double fps = (double)Math.Min(_totalFrameCount, FPS_WINDOW_SIZE) / (double)_tickSum * 1000.0;
                     RenderingFramesPerSecond = fps;
                     UpdateStatsString();
                 }

@@ -1476,7 +1476,7 @@ namespace AlbeNex.LR.UI10.Video.ViewModel
                 // The virtual laser uses the crosshair colour, with its alpha capped by
                 // VirtualLaserAlpha. For example, opaque red (A=255) with an alpha of 0.5 gives
                 // A=127.
-                double a = c.A / 255.0;
+                double a = (double)c.A / 255.0;
                 a = Math.Min(VirtualLaserAlpha, a);
                 c.A = (byte)(a * 255.0);
                 return c;

@@ -142,7 +142,7 @@ namespace AlbeNex.LR.LibFel
         /// </summary>
         public bool SetRawData(IEnumerable<AzElRangeQualityIndex> points, out IEnumerable<AzElRangeSpacing> nextDrivePoints)
         {
-            var done = Native.SetRawData(points.Select(p => new[] { p.Az, p.El, p.Range, p.Quality, p.Index }), out var next);
+            var done = Native.SetRawData(points.Select(p => new[] { p.Az, p.El, p.Range, p.Quality, (double)p.Index }), out var next);
             nextDrivePoints = next.Select(ToSpacing).ToList();
             return done;
         }
