@@ -53,7 +53,7 @@ internal partial class McmPageViewModel : ControllerViewModel, INavigationAware
 
         try
         {
-            ScannerModelMcmDelta newDelta = new();
+            ScannerModelMcmDelta newDelta = Controller.Compensator.ScannerModelParams.McmDelta ?? new();
             FileIO.Save(path, newDelta);
             jq.PopupNotification("MCM Saved", "MCM successfully saved.");
         }

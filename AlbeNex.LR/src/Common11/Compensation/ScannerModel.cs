@@ -402,6 +402,8 @@ internal class ScannerModel
             prop.SetValue(this, 0.0);
     }
 
+    public ScannerModelMcmDelta? McmDelta => _mcmDelta;
+
     public void ActivateMcm(ScannerModelMcmDelta deltas)
     {
         _mcmDelta = new ScannerModelMcmDelta();
