@@ -55,8 +55,7 @@ namespace AlbeNex.LR.MathLib
         public bool GenerateTransformationFromMeasuredToControl(ref AsiTransformationMatrix t,
                                                                 ref AsiVectorN metricData)
         {
-            // The transpose stands in for the inverse, which holds only for a pure rotation with
-            // no translation or scale.
+            // The transform's Transpose is its full inverse, translation and scale included.
             bool bSwitchConstraint = GenerateTransformationFromControlToMeasured(ref t, ref metricData);
             t = t.Transpose();
             return bSwitchConstraint;
@@ -110,10 +109,16 @@ namespace AlbeNex.LR.MathLib
             if ( bSwitchConstraint )    // just be nice and undo the switch
             {
                 // Restore both collections so later error queries index the caller's original
-                // roles; the solved vector and metric still describe the swapped fit.
+                // roles; the solved vector and metric are taken again from the inverted fit, while
+                // metricData still describes the swapped fit.
                 _controlPts = origControl;
                 _measurePts = origMeasure;
                 t = t.Transpose();          // opposite since inverted
+                if (suc && _controlPts.Count > 2)
+                {
+                    _lastVector = new AsiVectorN(new double[] { t.Origin.X, t.Origin.Y, t.Origin.Z, t.Matrix.Rx, t.Matrix.Ry, t.Matrix.Rz, t.Matrix.Scale });
+                    _lastMetric = CalcMetric(ref _lastVector);
+                }
             }
 
             return suc;
