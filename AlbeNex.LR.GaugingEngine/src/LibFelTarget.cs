@@ -22,8 +22,9 @@ namespace AlbeNex.LR.GaugingEngine
         public new Dictionary<string, object> MeasurementSettings { get => base.MeasurementSettings; }
 
         /// <summary>
-        /// Does nothing except reject calls on a frozen target.
+        /// Fills the settings from the feature's descriptor like the typed targets; a feature with
+        /// no type (as read from JSON) has no descriptor, so only a frozen target is rejected.
         /// </summary>
-        protected override void InitFromLibFel() { this.ThrowIfFrozen(); }
+        protected override void InitFromLibFel() { if (Feature.FeatureType != null) base.InitFromLibFel(); else this.ThrowIfFrozen(); }
     }
 }
