@@ -131,8 +131,8 @@ namespace AlbeNex.LR.GaugingEngine
                 }
                 else
                 {
-                    // Columns 8 to 10 are read without the offset, and a non-numeric cell gives 0
-                    // for that component.
+                    // Columns 8 to 10 are read without the offset, and a missing or non-numeric
+                    // cell gives 0 for that component.
                     var tsvFileGroupsNominal =
                         from line in System.IO.File.ReadLines(filename)
                         select new { raw = line, entries = line.Split(',') } into a
@@ -142,9 +142,9 @@ namespace AlbeNex.LR.GaugingEngine
                             Name = a.entries[alignment_offset + Convert.ToInt32(0)],
                             Property = a.entries[alignment_offset + Convert.ToInt32(1)],
                             Value = Double.Parse(a.entries[alignment_offset + Convert.ToInt32(2)]) / 1000.0,
-                            I = (Double.TryParse(a.entries[8], out tst)) ? Double.Parse(a.entries[8]) / 1000.0 : 0.0,
-                            J = (Double.TryParse(a.entries[9], out tst)) ? Double.Parse(a.entries[9]) / 1000.0 : 0.0,
-                            K = (Double.TryParse(a.entries[10], out tst)) ? Double.Parse(a.entries[10]) / 1000.0 : 0.0,
+                            I = (a.entries.Length > 8 && Double.TryParse(a.entries[8], out tst)) ? Double.Parse(a.entries[8]) / 1000.0 : 0.0,
+                            J = (a.entries.Length > 9 && Double.TryParse(a.entries[9], out tst)) ? Double.Parse(a.entries[9]) / 1000.0 : 0.0,
+                            K = (a.entries.Length > 10 && Double.TryParse(a.entries[10], out tst)) ? Double.Parse(a.entries[10]) / 1000.0 : 0.0,
                         } by a.entries[alignment_offset + Convert.ToInt32(0)] into g
                         select g;
 
