@@ -53,6 +53,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models.Autocollimator
                 IsBackground = true,
                 Name = "AutocollimatorSimulator"
             };
+            _stopReading = false;
             _readingThread.Start();
 
             return true;
@@ -74,7 +75,6 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models.Autocollimator
             // Time restarts at zero on each StartStreaming, so the first reading is always (0.5,
             // 0).
             _streamStart = DateTime.Now;
-            _stopReading = false;
             while (!_stopReading)
             {
                 var now = DateTime.Now;

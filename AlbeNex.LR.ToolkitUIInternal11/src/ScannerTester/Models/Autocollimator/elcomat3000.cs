@@ -98,6 +98,7 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models.Autocollimator
                 Name = "Elcomat3000Communication"
             };
 
+            _stopReading = false;
             _readingThread.Start();
             Log.Info("Elcomat3000 streaming started");
             return true;
@@ -232,7 +233,6 @@ namespace AlbeNex.LR.ToolkitUIInternal11.ScannerTester.Models.Autocollimator
                 }
             }
 
-            _stopReading = false;
             _consecutiveTimeouts = 0;
             _noDataWarningFired = false;
 
