@@ -76,10 +76,10 @@ namespace Simulator6
 
 		public void AddTaskToList(byte[] task)
 		{
-			// The byte peeker is shared with the worker thread and is not guarded here. It is only
-			// used to read the result code for logging.
-			_bp.Set(task);
-			ClrCode ccode = ClrTransaction.ClrCodeFromHresult(_bp.PeekInt(0));
+			// A peeker of its own reads the result code for logging; the worker's peeker is left
+			// on the request it is processing.
+			BytePeeker bp = new BytePeeker(task);
+			ClrCode ccode = ClrTransaction.ClrCodeFromHresult(bp.PeekInt(0));
 			_log.InfoFormat("AddTaskToList( code: {0} )", new object[] { ccode });
 			lock(_taskListLock)
 			{
@@ -95,8 +95,8 @@ namespace Simulator6
 			{
 				foreach (byte[] task in tasks)
 				{
-					_bp.Set(task);
-					ccode = ClrTransaction.ClrCodeFromHresult(_bp.PeekInt(0));
+					BytePeeker bp = new BytePeeker(task);
+					ccode = ClrTransaction.ClrCodeFromHresult(bp.PeekInt(0));
 					_log.InfoFormat("AddTaskToList( code: {0} )", new object[] { ccode });
 					_taskList.Add(task);
 				}
@@ -110,8 +110,8 @@ namespace Simulator6
 
 		public void InsertTaskToList(byte[] task)
 		{
-			_bp.Set(task);
-			ClrCode ccode = ClrTransaction.ClrCodeFromHresult(_bp.PeekInt(0));
+			BytePeeker bp = new BytePeeker(task);
+			ClrCode ccode = ClrTransaction.ClrCodeFromHresult(bp.PeekInt(0));
 			_log.InfoFormat("InsertTaskToList( code: {0} )", new object[] { ccode });
 			lock(_taskListLock)
 			{
@@ -1007,8 +1007,8 @@ namespace Simulator6
 					if (task is byte[])
 					{
 						byte[] txnBuffer = (byte[])task;
-						_bp.Set(txnBuffer);
-						int txnId	= _bp.PeekInt(4);
+						BytePeeker bp = new BytePeeker(txnBuffer);
+						int txnId	= bp.PeekInt(4);
 						if (txnId == ID)
 						{
 							_taskList.Remove(txnBuffer);
