@@ -2702,6 +2702,9 @@ namespace AlbeNex.LR.Controller6
             _controller.Session.Connection.OnDisconnect += OnDisconnect;
             try
             {
+                // A new JsonCommand is created before sending so that the catch in the handler
+                // always has an object of this call to write Error and Success into.
+                _responseMCMDBCommand = new Comm.JsonCommand();
                 lock (ReplyGate) _idActive = _controller.SendMCMDBCommand(command, lockLR);
                 if (_idActive < 0)
                 {
