@@ -532,6 +532,10 @@ namespace AlbeNex.LR.Controller6
             }
             else if (_timedOut || _err != AlbeNex.LR.Core.ClrError.ERR_UNKNOWN)
             {
+                // A timeout records no message of its own, and the results read as successful
+                // while ErrorMessage is empty.
+                if (_timedOut && _errorMessage == null)
+                    _errorMessage = Resources.TIMEOUT;
                 FireStatus(Resources.FinishedFailed);
             }
             else
