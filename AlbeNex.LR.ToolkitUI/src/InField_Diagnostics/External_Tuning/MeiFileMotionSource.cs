@@ -269,10 +269,10 @@ namespace AlbeNex.LR.ToolkitUI.InField_Diagnostics.External_Tuning
             {
               for (int i = 0; i < commandPosition.Count; i++)
               {
-                // Azimuth multiplies by CountsToDegree rather than dividing as elevation does; the
-                // Fs axis is left in raw counts.
-                commandPosition[i] = (commandPosition[i] * _motionSettings.CountsToDegree) - (_motionSettings.AzHome * (180 / System.Math.PI));
-                encoderPosition[i] = (encoderPosition[i] * _motionSettings.CountsToDegree) - (_motionSettings.AzHome * (180 / System.Math.PI));
+                // Azimuth counts are divided by CountsToDegree as elevation's are, without the
+                // doubling and negation; the Fs axis is left in raw counts.
+                commandPosition[i] = (commandPosition[i] / _motionSettings.CountsToDegree) - (_motionSettings.AzHome * (180 / System.Math.PI));
+                encoderPosition[i] = (encoderPosition[i] / _motionSettings.CountsToDegree) - (_motionSettings.AzHome * (180 / System.Math.PI));
               }
             }
           }
