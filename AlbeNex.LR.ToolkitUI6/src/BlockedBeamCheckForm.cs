@@ -411,6 +411,9 @@ namespace AlbeNex.LR.ToolkitUI6
 
         private double GetQuality()
         {
+            // Each stare's quality is the mean of its own samples only.
+            _stat.Reset();
+
             // Handlers are attached before MeasureStare starts, so no early stare data is missed.
             // They are detached on both the failure path and the normal path.
             Controller.OnStareScanData += OnStareScanData;

@@ -130,6 +130,11 @@ namespace Toolkit.Tests
         public void BlockedBeamCheckCompletesAndWritesItsResults()
         {
             Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+            // stares at the device's pace, not flooded, and the samples of the last one up to its end
+            _simulator.Options.NoDelay = false;
+            int samples = 0, lastStare = 0;
+            _main.Context.Controller.OnStareScanData += (s, e) => samples += e.Txn != null ? e.Txn.ScanData.Length : 1;
+            _main.Context.Controller.OnMeasuredStare += (s, e) => { lastStare = samples; samples = 0; };
             BlockedBeamCheckForm form = null;
             string[] status = null;
             var until = DateTime.Now.AddSeconds(60);
@@ -168,6 +173,8 @@ namespace Toolkit.Tests
                 Assert.All(check.Descendants("qual"), q => Assert.InRange(double.Parse(q.Value, System.Globalization.CultureInfo.InvariantCulture), 90, 100));
                 Assert.Equal("True", check.Descendants("failed").Single().Value);
                 Assert.Contains(status, l => l.StartsWith("Fail: At least one return point"));
+                // the last quality is the mean of the last stare's samples, not of both stares' (about twice as many)
+                Assert.InRange(Field<AlbeNex.LR.MathLib.AsiStat>(form, "_stat").Count, 1, lastStare * 3 / 2);
             }
             finally
             {
