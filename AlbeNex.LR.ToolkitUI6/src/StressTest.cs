@@ -141,13 +141,13 @@ namespace AlbeNex.LR.ToolkitUI6
 				MError.Dismiss("Error occurred in stress test worker thread", e);
 			}
 
+			// Set to Stopped before the return move is sent, so the handler of the move's reply (MOVE) signals
+			// _eventStopped and releases Stop() instead of advancing, however soon the reply comes.
+			_state = State.Stopped;
+
 			// Runs after any exit, including an exception, so the instrument always goes back to
 			// the reference position.
 			RestoreSurfMeasPos();
-
-			// Set to Stopped before the return move completes, so the handler of the move's reply (MOVE) signals
-			// _eventStopped and releases Stop() instead of advancing.
-			_state = State.Stopped;
 
 			if(UpdateStats != null)
 			{
