@@ -68,6 +68,11 @@ namespace AlbeNex.LR.ToolkitUI6
 			return false;
 		}
 
+		/// <summary>
+		/// Held while a request is sent and its id stored in _nIDWaiting, so its reply is handled only once the id is known.
+		/// </summary>
+		private object ReplyGate { get { return ((ClrController)_controller).ReplyGate; } }
+
 		public bool Running { 
 			get { return _thread != null; }
 		}
@@ -98,7 +103,7 @@ namespace AlbeNex.LR.ToolkitUI6
 					
 				// The first GetPosition's reply (GET_POSITION) stores the reference
 				// position in _aerNominal before any random move.
-				_nIDWaiting = _controller.GetPosition();
+				lock (ReplyGate) _nIDWaiting = _controller.GetPosition();
 
 				_log.DebugFormat(@"GetPosition returned (_nIDWaiting={0})", _nIDWaiting);
 
@@ -203,7 +208,7 @@ namespace AlbeNex.LR.ToolkitUI6
 
             _log.DebugFormat(@"MoveTo: Moving to random location (az={0:F6},el={1:F6},r={2:F6})", az, el, range);
 
-			_nIDWaiting = _controller.SetPosition(range, az, el);
+			lock (ReplyGate) _nIDWaiting = _controller.SetPosition(range, az, el);
 
 			_log.DebugFormat(@"MoveTo called(_nIDWaiting={0})", _nIDWaiting);
 			return true;
@@ -212,7 +217,7 @@ namespace AlbeNex.LR.ToolkitUI6
 		{
 			_log.DebugFormat(@"RestoreSurfMeasPos: Moving to location (az={0:F6},el={1:F6},r={2:F6})", _aerNominal.Az, _aerNominal.El, _aerNominal.Range);
 
-			_nIDWaiting = _controller.SetPosition(_aerNominal.Range, _aerNominal.Az, _aerNominal.El);
+			lock (ReplyGate) _nIDWaiting = _controller.SetPosition(_aerNominal.Range, _aerNominal.Az, _aerNominal.El);
 			_log.DebugFormat(@"RestoreSurfMeasPos called (_nIDWaiting={0})", _nIDWaiting);
 			return true;
 		}
@@ -226,17 +231,17 @@ namespace AlbeNex.LR.ToolkitUI6
 			switch (_sTargetType)
 			{
 				case "Surface":
-					_nIDWaiting = _controller.MeasureSurface();						
+					lock (ReplyGate) _nIDWaiting = _controller.MeasureSurface();						
 					break;
 				case "Tooling Ball":
-					_nIDWaiting = _controller.MeasureToolingBall(_controller.Session.Prefs.DefaultToolingBallRadius);
+					lock (ReplyGate) _nIDWaiting = _controller.MeasureToolingBall(_controller.Session.Prefs.DefaultToolingBallRadius);
 					break;
 				case "Mirror":
-					_nIDWaiting = _controller.MeasureMirror();
+					lock (ReplyGate) _nIDWaiting = _controller.MeasureMirror();
 					break;
 				// Any unknown target type falls back to a surface measurement.
 				default:
-					_nIDWaiting = _controller.MeasureSurface();						
+					lock (ReplyGate) _nIDWaiting = _controller.MeasureSurface();						
 					break;
 			}
 
