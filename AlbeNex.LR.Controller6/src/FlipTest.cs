@@ -483,6 +483,7 @@ namespace AlbeNex.LR.Controller6
                     {
                         _errorMessage = string.Format("{0} Code: {1}", Resources.UnableToSetElHomeOffset, AlbeNex.LR.Controller.ErrorLookup.ErrorToString(e.Error.ErrorCode));
                     }
+                    _err = e.Error.ErrorCode;
                     FireStatus(_errorMessage);
                     _continue = false;
                 }
