@@ -133,7 +133,7 @@ namespace AlbeNex.LR.MathLib
                 t = new AsiTransformationMatrix();      // results in identity transform matrix
                 return true;
             }
-            // One point fixes only a translation, taken as control minus measured; no rotation can
+            // One point fixes only a translation, taken as measured minus control; no rotation can
             // be recovered.
             if ( _controlPts.Count == 1 )           // super-simple, treat it as a place and point algo
             {
