@@ -116,7 +116,12 @@ namespace AlbeNex.LR.MathLib
                 t = t.Transpose();          // opposite since inverted
                 if (suc && _controlPts.Count > 2)
                 {
-                    _lastVector = new AsiVectorN(new double[] { t.Origin.X, t.Origin.Y, t.Origin.Z, t.Matrix.Rx, t.Matrix.Ry, t.Matrix.Rz, t.Matrix.Scale });
+                    _lastVector[0] = t.Origin.X; _lastVector[1] = t.Origin.Y; _lastVector[2] = t.Origin.Z;
+                    _lastVector[3] = t.Matrix.Rx; _lastVector[4] = t.Matrix.Ry; _lastVector[5] = t.Matrix.Rz;
+                    if (_bFitWithScale)
+                    {
+                        _lastVector[6] = t.Matrix.Scale;
+                    }
                     _lastMetric = CalcMetric(ref _lastVector);
                 }
             }
