@@ -53,8 +53,8 @@ internal partial class McmPageViewModel : ControllerViewModel, INavigationAware
 
         try
         {
-            ScannerModelMcmDelta newDelta = Controller.Compensator.ScannerModelParams.McmDelta ?? new();
-            FileIO.Save(path, newDelta);
+            ScannerModelMcmDelta delta = Controller.Compensator.ScannerModelParams.McmDelta ?? new();
+            FileIO.Save(path, delta);
             jq.PopupNotification("MCM Saved", "MCM successfully saved.");
         }
         catch (Exception e)
