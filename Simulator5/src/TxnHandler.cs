@@ -97,9 +97,12 @@ namespace Simulator5
             {
                 byte[] txnBuffer;
                 // Taking the head and removing it happen under the lock, so RemoveTxnID can never
-                // drop a buffer that is already being handled.
+                // drop a buffer that is already being handled. The count is read again there:
+                // RemoveTxnID or another worker may have emptied the list since the check above.
                 lock ( _taskListLock )
                 {
+                    if ( _taskList.Count == 0 )
+                        break;
                     txnBuffer = _taskList[0];
                     _taskList.RemoveAt( 0 );
                     _bp.Set( txnBuffer );
