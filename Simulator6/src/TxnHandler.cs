@@ -132,8 +132,8 @@ namespace Simulator6
 			// stay unprocessed.
 			while (WaitHandle.WaitAny(handles) == 0)
 			{
-				// The count is read outside the lock. The lock below only guards the removal, and
-				// this thread is the only one that removes from the front.
+				// The count is read outside the lock, and again under it: ClearTaskList and
+				// RemoveTxnID may empty the list in between.
 				while (_taskList.Count > 0)
 				{
 					// Set back to signalled only after a whole batch is drained, so
@@ -143,6 +143,8 @@ namespace Simulator6
 					byte[] task = null;
 					lock(_taskListLock)
 					{
+						if (_taskList.Count == 0)
+							break;
 						task = _taskList[0];
 						_bp.Set(task);
 						_taskList.RemoveAt(0);

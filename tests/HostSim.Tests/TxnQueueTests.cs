@@ -1,4 +1,6 @@
+using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Comm6;
 using AlbeNex.LR.Core;
@@ -29,6 +31,21 @@ namespace HostSim.Tests
                 Assert.True(result.Success);
                 Assert.InRange(result.Quality, 50, 75);
             }
+        }
+
+        [Fact]
+        public void Worker_KeepsRunning_WhenTheQueueIsClearedBeforeItTakesARequest()
+        {
+            var handler = new Simulator6.TxnHandler(null, null);
+            object queueLock = typeof(Simulator6.TxnHandler).GetField("_taskListLock", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            lock (queueLock)
+            {
+                handler.AddTaskToList(new ClrTransaction(new TxnUnknown(ClrCode.PING) { Id = 1 }).ToBytes());
+                Thread.Sleep(500); // the worker has seen the request and waits for the queue
+                handler.ClearTaskList();
+            }
+            Assert.True(Task.Run(() => handler.WaitForTaskListEmpty()).Wait(5000));
+            handler.Shutdown();
         }
     }
 }
