@@ -685,6 +685,15 @@ namespace Simulator5
             }
             catch
             {
+                // A request that fails here is still answered, as an unknown code is, with its code
+                // and ID, so the client does not wait for it.
+                _laserRadar.CurrentTxnID = -1;
+                TxnUnknown txnFailed = new TxnUnknown( ClrTransaction.ClrCodeFromHresult( _bp.PeekInt( 0 ) ) );
+                txnFailed.Id = _bp.PeekInt( 4 );
+                if ( OnSendResponse != null )
+                {
+                    OnSendResponse( this, new SendResponseArgs( new ClrTransaction( txnFailed ) ) );
+                }
             }
         }
 

@@ -194,7 +194,7 @@ namespace Simulator6
 
 		/// <summary>
 		/// Decodes one request and sends exactly one reply through OnSendResponse, unless the case
-		/// hands the reply off to the laser radar. Any exception is swallowed, so no reply is sent
+		/// hands the reply off to the laser radar. A request that throws is answered as failed,
 		/// and the worker keeps running.
 		/// </summary>
 		private void ProcessTransaction(byte[] txnBuffer)
@@ -607,8 +607,8 @@ namespace Simulator6
 					{									
 						ConfigType cfgtype = (ConfigType)_bp.PeekEnum(8);
 						// The cast gives null if the stored object is not a CfgGeneric, and
-						// FromString would then throw into the swallowing catch. The reply carries
-						// no id.
+						// FromString would then throw into the catch, which answers the request as
+						// failed. The reply carries no id.
 						CfgGeneric cfgGeneric = _laserRadar.GetConfigObj(cfgtype) as CfgGeneric;
 						ITxn tx				= new TxnClrConfiguration(_laserRadar.FirmwareVersion);
 						new ClrTransaction(tx, txnBuffer);	
@@ -989,7 +989,14 @@ namespace Simulator6
 			}
 			catch
 			{
-				// Noop
+				// A request that fails here is still answered, with its code and id and a failed
+				// status, so the host does not wait for it.
+				TxnUnknown txnFailed	= new TxnUnknown(ClrTransaction.ClrCodeFromHresult(_bp.PeekInt(0)));
+				txnFailed.Id			= _bp.PeekInt(4);
+				ClrTransaction txnRet	= new ClrTransaction(txnFailed);
+				txnRet.Success			= false;
+				_laserRadar.CurrentTxnID = -1;
+				if (OnSendResponse != null) OnSendResponse(this, new SendResponseArgs(txnRet));
 			}
 		}
 		#endregion

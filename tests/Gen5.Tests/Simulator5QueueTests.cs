@@ -31,5 +31,23 @@ namespace Gen5.Tests
             handler.StopProcessingTaskList();
             Assert.True(handler.TaskListEmpty);
         }
+
+        [Fact]
+        public void RequestThatFailsIsStillAnswered()
+        {
+            var laserRadar = new Simulator5.LaserRadar();
+            var handler = new Simulator5.TxnHandler(laserRadar);
+            ClrTransaction reply = null;
+            var answered = new ManualResetEvent(false);
+            handler.OnSendResponse += (s, e) => { reply = e.ClrTxn; answered.Set(); };
+            // The simulated device has no definition of the Application configuration.
+            handler.AddTaskToList(Bytes(new TxnClrConfiguration(ConfigType.Application) { ClrCode = ClrCode.ConfigurationGet, Id = 5 }));
+            handler.StartProcessingTaskList();
+
+            Assert.True(answered.WaitOne(5000));
+            Assert.Equal(5, reply.TransID);
+            Assert.Equal(-1, laserRadar.CurrentTxnID);
+            handler.StopProcessingTaskList();
+        }
     }
 }

@@ -37,6 +37,15 @@ namespace HostSim.Tests
         }
 
         [Fact]
+        public void GetConfiguration_OfATypeTheDeviceLacks_IsAnsweredAsFailed()
+        {
+            var reply = _client.Request(new TxnClrConfiguration(ConfigType.ScannerMotionControl) { ClrCode = ClrCode.GET_CONFIGURATION });
+
+            Assert.NotNull(reply);
+            Assert.False(reply.Success);
+        }
+
+        [Fact]
         public void MoveThenGetPosition_ReportsTheNewPosition()
         {
             var move = new TxnClrPosition(ClrCode.MOVE);
