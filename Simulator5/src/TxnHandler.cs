@@ -105,13 +105,13 @@ namespace Simulator5
                         break;
                     txnBuffer = _taskList[0];
                     _taskList.RemoveAt( 0 );
-                    _bp.Set( txnBuffer );
                 }
 
                 // Workers started by earlier calls may still run; they take turns, since the
                 // transaction is read through the shared peeker.
                 lock ( _processLock )
                 {
+                    _bp.Set( txnBuffer );
                     ProcessTransaction( txnBuffer );
                 }
             }

@@ -49,5 +49,25 @@ namespace Gen5.Tests
             Assert.Equal(-1, laserRadar.CurrentTxnID);
             handler.StopProcessingTaskList();
         }
+
+        [Fact]
+        public void RetroReflectorIsMeasuredWhenARequestArrivesDuringItsMove()
+        {
+            var laserRadar = new Simulator5.LaserRadar();
+            var handler = new Simulator5.TxnHandler(laserRadar);
+            AlbeNex.LR.Comm.ITxn measured = null;
+            var done = new ManualResetEvent(false);
+            laserRadar.OnMeasureComplete += (s, e) => { measured = e.Txn; done.Set(); };
+            // The move to the first point takes a second; the second request arrives in it.
+            handler.AddTaskToList(Bytes(new TxnClrMeasureRetroReflector { ClrCode = ClrCode.SetTargetType, TargetType = TargetType.RetroReflector, Id = 1, Range1 = 2.5, Az1 = 1.5, El1 = 0.05 }));
+            handler.StartProcessingTaskList();
+            Thread.Sleep(300);
+            handler.AddTaskToList(Bytes(new TxnUnknown(ClrCode.EnableLaserScanGet) { Id = 2 }));
+            handler.StartProcessingTaskList();
+
+            Assert.True(done.WaitOne(10000));
+            Assert.Equal(1, measured.Id);
+            handler.StopProcessingTaskList();
+        }
     }
 }
