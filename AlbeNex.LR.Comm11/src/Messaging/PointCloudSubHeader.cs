@@ -99,18 +99,17 @@ ref struct PointCloudSubHeader
 
     public readonly UInt16 RangeScale
     {
-        // Spans bytes 29-30 and keeps 11 bits, 0 to 2047; the write clears the upper five bits of
+        // Spans bytes 29-30 and keeps 11 bits, 0 to 2047; the write keeps the upper five bits of
         // byte 30.
         get => (UInt16)(BinaryPrimitives.ReadUInt16LittleEndian(Buffer.Slice(29, 2)) & 0x7ff);
-        set => BinaryPrimitives.WriteUInt16LittleEndian(Buffer.Slice(29, 2), (UInt16)(value & 0x7ff));
+        set => BinaryPrimitives.WriteUInt16LittleEndian(Buffer.Slice(29, 2), (UInt16)((BinaryPrimitives.ReadUInt16LittleEndian(Buffer.Slice(29, 2)) & ~0x7ff) | (value & 0x7ff)));
     }
 
     public readonly bool ScanPathFlag
     {
-        get => (Buffer[30] & 0b0000_0100) != 0;
-        // Bit 2 of byte 30 is also inside the RangeScale word, so ScanPathFlag reads as RangeScale
-        // bit 10.
-        set => Buffer[30] = value ? (byte)(Buffer[30] | 0b0000_0100) : (byte)(Buffer[30] & ~0b0000_0100);
+        get => (Buffer[30] & 0b0000_1000) != 0;
+        // Bit 3 of byte 30, the first bit above the RangeScale bits.
+        set => Buffer[30] = value ? (byte)(Buffer[30] | 0b0000_1000) : (byte)(Buffer[30] & ~0b0000_1000);
     }
 
     public Int32 FocusStage
