@@ -69,12 +69,13 @@ namespace AlbeNex.LR.Comm
 
 		public void SetConnected(bool connected)
 		{
-			// Any change of connection state force-releases the held lock and clears the queue.
-			// Queued waiters wake and fail.
+			// Any change of connection state clears the queue and force-releases the held lock.
+			// Queued waiters wake and fail; the queue is cleared first so that the release hands
+			// the lock to none of them.
 			if (_lockCur != null)
 			{
-				_lockCur.ForceRelease();
 				this.Reset();
+				_lockCur.ForceRelease();
 			}
 
 			if (connected)

@@ -67,6 +67,24 @@ namespace Gen5.Tests
         }
 
         /// <summary>
+        /// A connection change while a lock is held releases it to none of the queued callers.
+        /// </summary>
+        [Fact]
+        public void ConnectionChangeGivesTheHeldLockToNoQueuedCaller()
+        {
+            LockManager manager = new LockManager();
+            manager.SetConnected(true);
+            Assert.NotNull(manager.AcquireLock(TimeSpan.Zero, LRLock.LRLockType.ManualRelease));
+            ILRLock queued = null;
+            Thread waiter = new Thread(() => queued = manager.AcquireLock(TimeSpan.FromSeconds(5), LRLock.LRLockType.ManualRelease));
+            waiter.Start();
+            Thread.Sleep(500);
+            manager.SetConnected(false);
+            waiter.Join();
+            Assert.Null(queued);
+        }
+
+        /// <summary>
         /// A drive file saved with a non-identity transform loads back with that transform, so its
         /// file-frame coordinates map to the same instrument positions.
         /// </summary>
