@@ -801,7 +801,8 @@ namespace AlbeNex.LR.Comm5
 
                         // A transaction that never left the host would otherwise stay in the
                         // active list and keep the lock busy.
-                        lck.RemoveTransactionID(txn.Id);
+                        if (lck != null)
+                            lck.RemoveTransactionID(txn.Id);
 
                         return (int)err;
                     }

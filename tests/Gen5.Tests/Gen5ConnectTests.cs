@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using AlbeNex.LR.Comm;
 using AlbeNex.LR.Comm5;
@@ -67,6 +68,23 @@ namespace Gen5.Tests
         }
 
         /// <summary>
+        /// A stop needs no lock; when its send fails, the send's error is returned.
+        /// </summary>
+        [Fact]
+        public void StopSentWithNoLockReturnsTheSendError()
+        {
+            Server server = new Server(new ServerStartupParameters());
+            Assert.True(server.InitializeServer());
+            using (Simulator5.Simulator sim = new Simulator5.Simulator(server))
+            {
+                sim.Options = new SimulatorOptions { NoDelay = true };
+                Session session = StartedSession(server);
+                ((Socket)typeof(Connection).GetField("_sockSnd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(session.Connection)).Close();
+                Assert.Equal((int)ClrError.SocketClosed, session.ForceStop());
+            }
+        }
+
+        /// <summary>
         /// A connection change while a lock is held releases it to none of the queued callers.
         /// </summary>
         [Fact]
@@ -82,6 +100,16 @@ namespace Gen5.Tests
             manager.SetConnected(false);
             waiter.Join();
             Assert.Null(queued);
+        }
+
+        private static Session StartedSession(Server server)
+        {
+            Session session = new Session();
+            ManualResetEvent started = new ManualResetEvent(false);
+            session.Connection.OnConnect += (s, e) => started.Set();
+            ((Connection)session.Connection).BeginConnect(new IPEndPoint(IPAddress.Loopback, server.Port), "localhost", 10000);
+            Assert.True(started.WaitOne(30000));
+            return session;
         }
 
         /// <summary>
