@@ -147,6 +147,18 @@ namespace AlbeNex.LR.Comm5
                 // in by the replies.
                 using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(1), LRLock.LRLockType.ManualRelease))
                 {
+                    if (lck == null)
+                    {
+                        _log.Error("Unable to acquire lock after connection.");
+
+                        _connection.Disconnect();
+                        if (OnMessageBoxEvent != null)
+                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
+                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
+                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
+
+                        return;
+                    }
                     TxnUnknown txn1 = new TxnUnknown(ClrCode.SessionReset);
                     SendTxn(txn1);
 
@@ -179,8 +191,7 @@ namespace AlbeNex.LR.Comm5
                 #region Retrieve scanner state
                 using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(5), LRLock.LRLockType.ManualRelease))
                 {
-                    // Unlike the first block, a null lock is handled here. A 5 s wait with no lock
-                    // aborts the connection.
+                    // As in the first block, a wait that ends with no lock aborts the connection.
                     if (lck == null)
                     {
                         //something very wrong..
@@ -268,6 +279,18 @@ namespace AlbeNex.LR.Comm5
                 // types are delivered. Red is sent last, so it ends as the active type.
                 using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(5), LRLock.LRLockType.ManualRelease))
                 {
+                    if (lck == null)
+                    {
+                        _log.Error("Unable to acquire lock to force the active laser type to IR.");
+
+                        _connection.Disconnect();
+                        if (OnMessageBoxEvent != null)
+                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
+                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
+                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
+
+                        return;
+                    }
                     TxnClrFocusStage ts = new TxnClrFocusStage(ClrCode.LaserScanner);
                     ts.LaserType = LaserType.IR;
                     SendTxn(ts);
@@ -288,6 +311,18 @@ namespace AlbeNex.LR.Comm5
 
                 using (ILRLock lck = _lockManager.AcquireLock(TimeSpan.FromSeconds(5), LRLock.LRLockType.ManualRelease))
                 {
+                    if (lck == null)
+                    {
+                        _log.Error("Unable to acquire lock to force the active laser type to Red.");
+
+                        _connection.Disconnect();
+                        if (OnMessageBoxEvent != null)
+                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
+                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
+                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
+
+                        return;
+                    }
                     TxnClrFocusStage ts2 = new TxnClrFocusStage(ClrCode.LaserScanner);
                     ts2.LaserType = LaserType.Red;
                     SendTxn(ts2);

@@ -85,6 +85,28 @@ namespace Gen5.Tests
         }
 
         /// <summary>
+        /// When the start-up exchange cannot get the session's lock, the connection is dropped and
+        /// the user told, as for a timeout.
+        /// </summary>
+        [Fact]
+        public void StartupThatCannotLockTheSessionDisconnectsAndTellsTheUser()
+        {
+            Server server = new Server(new ServerStartupParameters());
+            Assert.True(server.InitializeServer());
+            using (Simulator5.Simulator sim = new Simulator5.Simulator(server))
+            {
+                sim.Options = new SimulatorOptions { NoDelay = true };
+                Session session = StartedSession(server);
+                string message = null;
+                session.OnMessageBoxEvent += (s, e) => message = e.Message;
+                Assert.NotNull(session.LockManager.AcquireLock(TimeSpan.Zero, LRLock.LRLockType.ManualRelease));
+                typeof(Session).GetMethod("OnInternalConnectWorker", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(session, new object[] { null });
+                Assert.Equal(AlbeNex.LR.Comm5.Properties.Resources.TimeoutConnecting, message);
+                Assert.False(session.Connection.Connected);
+            }
+        }
+
+        /// <summary>
         /// A connection change while a lock is held releases it to none of the queued callers.
         /// </summary>
         [Fact]
