@@ -117,6 +117,25 @@ public class Lr11ControllerTests
     }
 
     [Fact]
+    public async Task StopEndsARunningScanAndLeavesTheControllerReady()
+    {
+        var device = NewDevice();
+        await WithConnected(device, async controller =>
+        {
+            controller.Stop(); // nothing runs, so nothing changes
+            Assert.Equal(DeviceState.Ready, controller.State);
+
+            var scan = controller.ScanPathAsync(new TrajectoryRequestBuilder(0.1, 0.2, 5.0).Pause(10.0).ToTrajectoryRequest());
+            Assert.Equal(DeviceState.Busy, controller.State);
+            controller.Stop();
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => scan);
+            Assert.Equal(DeviceState.Ready, controller.State);
+            await controller.SetPositionAsync(0.1, 0.2, 5.0);
+            return 0;
+        });
+    }
+
+    [Fact]
     public async Task EnvironmentIsReadAndStreamed()
     {
         var device = NewDevice();

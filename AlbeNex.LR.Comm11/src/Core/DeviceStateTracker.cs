@@ -39,8 +39,8 @@ namespace AlbeNex.LR.Comm11.Core
 
         /// <summary>
         /// Every state reached must be a key here, or the lookup throws KeyNotFoundException
-        /// instead of StateTransitionException. Stopping has no move back to Ready; it must go
-        /// through Error or Disconnected.
+        /// instead of StateTransitionException. A stop starts from Busy, and the stopped command
+        /// moves Stopping back to Ready.
         /// </summary>
         private static readonly Dictionary<DeviceState, HashSet<DeviceState>> AllowableTransitions = new()
         {
@@ -70,7 +70,6 @@ namespace AlbeNex.LR.Comm11.Core
                 DeviceState.Scanning, 
                 DeviceState.Error,
                 DeviceState.Disconnected,
-                DeviceState.Stopping,
             } },
             { DeviceState.Scanning, new HashSet<DeviceState>()
             {
@@ -82,11 +81,13 @@ namespace AlbeNex.LR.Comm11.Core
             { DeviceState.Busy, new HashSet<DeviceState>()
             {
                 DeviceState.Ready,
+                DeviceState.Stopping,
                 DeviceState.Error,
                 DeviceState.Disconnected,
             } },
             { DeviceState.Stopping, new HashSet<DeviceState>()
             {
+                DeviceState.Ready,
                 DeviceState.Error,
                 DeviceState.Disconnected,
             } },
