@@ -345,6 +345,30 @@ namespace Sdk.Tests
         }
 
         [Fact]
+        public void Line_scan_refused_before_its_group_starts_reports_no_points()
+        {
+            // Not connected, so each scan (generation 6's and 5's) is refused before any line is sent.
+            LRController lr = LRControllerFactory.Create(ScannerType.MV450);
+            try
+            {
+                foreach (AlbeNex.LR.Controller.Actions.IAction scan in new AlbeNex.LR.Controller.Actions.IAction[] {
+                    new AlbeNex.LR.Controller6.Actions.LineScanAction(), new AlbeNex.LR.Controller5.Actions.LineScanAction(),
+                    new AlbeNex.LR.Controller5.Actions.StarScanAction() })
+                {
+                    AlbeNex.LR.Controller.Actions.ScanActionData done = null;
+                    scan.OnActionComplete += (s, e) => done = (AlbeNex.LR.Controller.Actions.ScanActionData)e.Data;
+                    scan.Execute(lr.IController);
+                    Assert.NotEqual(AlbeNex.LR.Core.ClrError.Ok, done.ErrorCode);
+                    Assert.Empty(done.ScanData);
+                }
+            }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
+        }
+
+        [Fact]
         public async Task Vision_scan_of_a_circle_returns_its_points()
         {
             LRController lr = _device.Connect();

@@ -161,6 +161,8 @@ namespace AlbeNex.LR.Controller5.Actions
 		override public void Execute(IClrController controller)
 		{
 			_controller = controller;
+			// Each Execute starts with an empty list, so a refused group reports no points.
+			_actionPoints = new MList<AzElRangeQuality>();
 			_tid = controller.StartGroup();
 			//
 			// Add our required event handlers
@@ -170,9 +172,6 @@ namespace AlbeNex.LR.Controller5.Actions
 			controller.OnGroupDone += new EventHandler<ClrEventArgs>(controller_OnGroupDone);
 			if (_tid > 0)
 			{
-				// Accumulated points exist only once a group has started. Each Execute starts with
-				// an empty list.
-				_actionPoints = new MList<AzElRangeQuality>();
 				MList<UserScanLine> lst = this.CalcScanLines();
 				foreach (UserScanLine usl in lst)
 				{

@@ -233,6 +233,8 @@ namespace AlbeNex.LR.Controller5.Actions
         {
             // register for the events
             _controller = controller;
+            // Each Execute starts with an empty list, so a refused group reports no points.
+            _actionPoints = new MList<AzElRangeQuality>();
             // Handlers are attached before the group is started so that no event raised during it
             // is lost.
             controller.OnScanDone += new EventHandler<ClrEventArgs>(controller_OnScanDone);
@@ -245,7 +247,6 @@ namespace AlbeNex.LR.Controller5.Actions
             _tid = controller.StartGroup();
             if (_tid > 0)
             {
-                _actionPoints = new MList<AzElRangeQuality>();
                 _progressPoints = new MList<AzElRangeQuality>();
 
                 _scanLine = 0;
@@ -275,8 +276,6 @@ namespace AlbeNex.LR.Controller5.Actions
                 controller.OnScanData -= new EventHandler<ClrEventArgsTxn<ITxnClrScanData>>(controller_OnMeasuredUserScan);
                 controller.OnGroupDone -= new EventHandler<ClrEventArgs>(controller_OnGroupDone);
                 controller.OnStop -= new EventHandler<ClrEventArgs>(controller_OnStop);
-                // The list is null here when StartGroup failed, because it is only created after a
-                // successful start.
                 ClrError code = (ClrError)_tid;
                 ScanActionData eventData = new ScanActionData(Label, 0, _actionPoints, code, ErrorLookup.ErrorToString(code));
                 FireEventDone(eventData);

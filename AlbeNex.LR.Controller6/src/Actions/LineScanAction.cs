@@ -129,6 +129,9 @@ namespace AlbeNex.LR.Controller6.Actions
         public override void Execute(IClrController controller)
         {
             _controller = controller;
+            // A fresh list per run, so points from an earlier Execute are not reported again, and
+            // a refused run reports none.
+            _actionPoints = new MList<AzElRangeQuality>();
             // When neither condition holds, nothing is sent and the fixed error code below is
             // reported through the same error path.
             if (_controller.Session.CurrentUserLevel == UserLevel.MSL || _controller.Session.LinearityInThreshold)
@@ -141,9 +144,6 @@ namespace AlbeNex.LR.Controller6.Actions
                 controller.OnGroupDone += new EventHandler<ClrEventArgs>(controller_OnGroupDone);
                 if (_tid > 0)
                 {
-                    // A fresh list per run, so points from an earlier Execute are not reported
-                    // again.
-                    _actionPoints = new MList<AzElRangeQuality>();
                     MList<UserScanLine> lines = CalcScanLines();
                     foreach (UserScanLine scanline in lines)
                     {
