@@ -111,12 +111,18 @@ namespace AlbeNex.LR.Controller6
                 { FlipTestResultsState.SetElHome, SetElHomeOffset }
             };
 
-            // Runs begin at MovingToTarget. The flags are reset here so values left by an earlier
-            // run do not end this one.
+            // Runs begin at MovingToTarget. The flags, the error, the measurements and a signal left
+            // by a step that ended the run are reset here so an earlier run does not end or feed
+            // this one.
             _state = FlipTestResultsState.MovingToTarget;
             _continue = true;
             _timedOut = false;
             _userCancel = false;
+            _err = AlbeNex.LR.Core.ClrError.ERR_UNKNOWN;
+            _frontMeasurement = null;
+            _backMeasurement = null;
+            _frontBackDifference = null;
+            _eventProceed.Reset();
 
             try
             {

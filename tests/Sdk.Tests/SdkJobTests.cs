@@ -345,6 +345,47 @@ namespace Sdk.Tests
         }
 
         [Fact]
+        public async Task Flip_test_run_again_after_a_failed_run_reports_its_own_result()
+        {
+            LRController lr = _device.Connect();
+            try
+            {
+                await lr.MovePositionAsync(new AzElRange(-0.3, 0.2, 4.0), Timeout);
+                var flip = new AlbeNex.LR.Controller6.FlipTest(lr.IController, new AlbeNex.LR.MathLib.AzElRange(0.1, 0.05, 3.0), 0.0127, false);
+                string final = null;
+                flip.OnStatus += (s, e) => final = e.Results.StatusMessage;
+                // The first run's front tooling ball fails; the second run measures both.
+                using (new HostSim.Tests.HostSimSetting("NextToolingBallQuality", "3"))
+                {
+                    Assert.True(flip.Run());
+                    Assert.True(SpinWait.SpinUntil(() => !flip.Running, TimeSpan.FromSeconds(120)));
+                }
+                Assert.Equal(AlbeNex.LR.Controller6.Properties.Resources.FinishedFailed, final);
+                Assert.True(flip.Run());
+                Assert.True(SpinWait.SpinUntil(() => !flip.Running, TimeSpan.FromSeconds(120)));
+                Assert.Equal(AlbeNex.LR.Controller6.Properties.Resources.FinishedSuccess, final);
+
+                // A third run whose back tooling ball fails must not set the elevation home from the
+                // second run's back measurement.
+                bool elHomeRead = false;
+                flip.OnStatus += (s, e) =>
+                {
+                    if (e.Results.CurrentState == AlbeNex.LR.Controller.FlipTestResultsState.MeasuringFront && e.Results.StatusMessage == AlbeNex.LR.Controller6.Properties.Resources.MeasuredToolingBall)
+                        AlbeNex.LR.HostSimRemoteControl.HostSimRegistry.SetRegValueStr("NextToolingBallQuality", "3");
+                    elHomeRead |= e.Results.StatusMessage == AlbeNex.LR.Controller6.Properties.Resources.ReceivedElHomeOffset;
+                };
+                Assert.True(flip.Run());
+                Assert.True(SpinWait.SpinUntil(() => !flip.Running, TimeSpan.FromSeconds(120)));
+                Assert.Equal(AlbeNex.LR.Controller6.Properties.Resources.FinishedFailed, final);
+                Assert.False(elHomeRead);
+            }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
+        }
+
+        [Fact]
         public void Line_scan_refused_before_its_group_starts_reports_no_points()
         {
             // Not connected, so each scan (generation 6's and 5's) is refused before any line is sent.
