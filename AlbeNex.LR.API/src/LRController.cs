@@ -1073,7 +1073,7 @@ namespace AlbeNex.LR.API
 
                 using (MeasurePVIGroupHelper helper = new MeasurePVIGroupHelper(this))
                 {
-                    return await helper.MeasurePVIAsync(noms.ToArray(), boxDimension, stacking, numScanPoints, qualityThreshold, null);
+                    return await helper.MeasurePVIAsync(noms.ToArray(), boxDimension, stacking, numScanPoints, qualityThreshold, timeout);
                 }
             }
             catch (Exception ex)
@@ -1093,7 +1093,7 @@ namespace AlbeNex.LR.API
 
                 using (MeasurePVIGroupHelper helper = new MeasurePVIGroupHelper(this))
                 {
-                    await helper.MeasurePVIAsync(progress, noms.ToArray(), boxDimension, stacking, numScanPoints, qualityThreshold, null);
+                    await helper.MeasurePVIAsync(progress, noms.ToArray(), boxDimension, stacking, numScanPoints, qualityThreshold, timeout);
                 }
             }
             catch (Exception ex)

@@ -410,6 +410,27 @@ namespace Sdk.Tests
         }
 
         [Fact]
+        public async Task Grouped_intersection_measurement_ends_at_its_timeout()
+        {
+            LRController lr = _device.Connect();
+            try
+            {
+                // HostSim takes 100 ms for each intersection, so ten of them outlast the timeout.
+                var nominal = new AzElRangeVector(new AzElRange(0.1, 0.05, 3.0), new AzElRange(0.1, 0.05, 2.0));
+                var nominals = Enumerable.Repeat(nominal, 10);
+                var groupDone = new TaskCompletionSource<bool>();
+                lr.IController.OnGroupDone += (s, e) => groupDone.TrySetResult(true);
+                await Assert.ThrowsAnyAsync<TimeoutException>(() => lr.MeasureSVIntersectionAsync(nominals, 0.001, 4, 25, 0.0, TimeSpan.FromMilliseconds(100)));
+                // The device still ends the group; the next test finds it idle.
+                await WithTimeout(groupDone.Task);
+            }
+            finally
+            {
+                HostSimDevice.Release(lr);
+            }
+        }
+
+        [Fact]
         public async Task Vision_scan_of_a_circle_returns_its_points()
         {
             LRController lr = _device.Connect();
