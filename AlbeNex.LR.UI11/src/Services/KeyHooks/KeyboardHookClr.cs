@@ -31,7 +31,7 @@ internal class KeyboardHookClr : KeyboardHook, IKeyboardHookClr
     /// 0 means follow the focused controller; once set to 1 it never returns to 0 here.
     /// </summary>
     private int _hasExplicitTarget;
-    private readonly double _currentEl;
+    private double _currentEl;
     /// <summary>
     /// Virtual-key codes for the main-keyboard minus and equals keys, handled like the keypad keys.
     /// </summary>
@@ -297,6 +297,7 @@ internal class KeyboardHookClr : KeyboardHook, IKeyboardHookClr
 
         // If in the 3rd or 4th quadrant the axis is flipped --
         // invert horizontal arrow keys.
+        _currentEl = this.ActiveController?.CurrentPosition.El ?? 0.0;
         if (_currentEl < -(Math.PI / 2.0))
         {
             deltaAzRad = -deltaAzRad;
