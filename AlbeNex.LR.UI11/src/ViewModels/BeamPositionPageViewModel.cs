@@ -90,9 +90,8 @@ internal partial class BeamPositionPageViewModel : ControllerViewModel, INavigat
 
         CurrentFocusedRange = Controller.CurrentFocusedRange;
 
-        // Uses a strict greater-than, whereas OnUserLevelChanged uses greater-or-equal, so an
-        // Advanced user sees the button only after a level change.
-        BacksightButtonVisible = (Context.Instance.CurrentUserLevel > UserLevel.Service);
+        // Same test as OnUserLevelChanged: Service users and above see the button.
+        BacksightButtonVisible = (Context.Instance.CurrentUserLevel >= UserLevel.Service);
     }
 
     #endregion
