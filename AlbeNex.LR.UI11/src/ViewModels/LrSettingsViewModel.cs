@@ -180,16 +180,23 @@ internal partial class LrSettingsViewModel : ControllerViewModel, INavigationAwa
     {
         ConfigNodeVM previous = SelectedNode;
 
+        // The selected node's entries are unhooked around the refresh and hooked again after it,
+        // so entries it gains or loses with the new level gain or lose the handler too.
+        OnSelectedNodeChanging(null);
         foreach (var rootVm in RootNodesVM)
         {
             rootVm.RefreshChildren();
         }
 
         // Reselection runs only when the old node object is gone, so a surviving selection keeps
-        // its entries and handlers.
+        // its entries.
         if (previous is not null && !IsInTree(previous))
         {
             SelectedNode = FindNodeByPathOrAncestor(previous.ConfigNode.Path);
+        }
+        else
+        {
+            OnSelectedNodeChanged(previous);
         }
     }
 
