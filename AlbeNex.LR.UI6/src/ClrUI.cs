@@ -1869,19 +1869,30 @@ namespace AlbeNex.LR.UI6
                 }
             }
 
-            // The latest firmware binary for ScannerType.RBE1 with argument 5 is written to a
-            // fresh temp file, because InstallProgressForm takes a path and not a stream.
-            Stream firmwareStream = FirmwareVersion.GetFirmwareBinary(FirmwareVersion.LatestFirmwareVersion(ScannerType.RBE1, 5));
+            // The latest firmware binary for the connected scanner's type and the required major
+            // version is written to a fresh temp file, because InstallProgressForm takes a path
+            // and not a stream.
             string firmwarePath = System.IO.Path.GetTempFileName();
-            Stream fileStream = System.IO.File.Open(firmwarePath, System.IO.FileMode.Create);
-            CopyStream(firmwareStream, fileStream);
-            fileStream.Close();
+            bool firmwareWritten = false;
+            try
+            {
+                Stream firmwareStream = FirmwareVersion.GetFirmwareBinary(FirmwareVersion.LatestFirmwareVersion(_controller.Session.ScannerType, e.VersionRequired.Major));
+                Stream fileStream = System.IO.File.Open(firmwarePath, System.IO.FileMode.Create);
+                firmwareWritten = CopyStream(firmwareStream, fileStream);
+                fileStream.Close();
+            }
+            catch (Exception ex)
+            {
+                firmwareWritten = false;
+                MError.Dismiss(ex);
+            }
 
             _installArgs = new InstallArgs(firmwarePath, _controller.Session.Host.IPAddr);
 
-            // A result of 1 (OK) from InstallProgressForm means the install finished. Otherwise
-            // the user chooses between Ignore (Yes) and Abort.
-            if (1 != (int)SendMessage(_parentWindowHandle, WM_ShowDialog, new IntPtr((int)FormToShowOnUIThread.InstallProgress), IntPtr.Zero))
+            // A result of 1 (OK) from InstallProgressForm means the install finished; a firmware
+            // file that could not be written is not installed. Otherwise the user chooses between
+            // Ignore (Yes) and Abort.
+            if (!firmwareWritten || 1 != (int)SendMessage(_parentWindowHandle, WM_ShowDialog, new IntPtr((int)FormToShowOnUIThread.InstallProgress), IntPtr.Zero))
             {
                 _messageBoxArgs = new MessageBoxEventArgs(AlbeNex.LR.UI6.Properties.Resources.InstallErrorMsg,
                     AlbeNex.LR.UI6.Properties.Resources.InstallError, MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
@@ -1956,10 +1967,10 @@ namespace AlbeNex.LR.UI6
         }
 
         /// <summary>
-        /// Copies in 32 KiB blocks until Read returns 0. Any exception ends the copy without being
-        /// reported, leaving whatever was already written.
+        /// Copies in 32 KiB blocks until Read returns 0. Any exception ends the copy and gives
+        /// false, leaving whatever was already written.
         /// </summary>
-        private void CopyStream(Stream input, Stream output)
+        private bool CopyStream(Stream input, Stream output)
         {
             try
             {
@@ -1969,13 +1980,14 @@ namespace AlbeNex.LR.UI6
                     int read = input.Read(buffer, 0, buffer.Length);
                     if (read <= 0)
                     {
-                        return;
+                        return true;
                     }
                     output.Write(buffer, 0, read);
                 }
             }
             catch
             {
+                return false;
             }
         }
 

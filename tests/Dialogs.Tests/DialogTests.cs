@@ -311,6 +311,25 @@ namespace Dialogs.Tests
         }
 
         [Fact]
+        public void FirmwareUpdateWhoseFirmwareCannotBeWrittenIsNotInstalled()
+        {
+            // the prompts are closed unanswered (not No): update, then go on without the backup that no FTP side
+            // answers; no firmware cab is embedded in this build, so the firmware file cannot be written
+            var args = new AlbeNex.LR.Comm.FWCompatibilityErrorArgs(new FirmwareVersion(ScannerType.MV430, 8, 0, 0, FirmwareReleaseType.Release),
+                new FirmwareVersion(ScannerType.MV430, 8, 1, 0, FirmwareReleaseType.Release));
+            var messages = new System.Collections.Generic.List<string>();
+            bool installShown;
+            using (Dialog.DismissMessageBoxes(messages))
+            {
+                installShown = Dialog.Inspect<InstallProgressForm>(() => typeof(ClrUI).GetMethod("OnFWCompatibilityError",
+                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(_dev.UI, new object[] { _dev.Controller.Session, args }), f => true);
+            }
+            Assert.False(installShown);
+            Assert.Equal(DialogResult.Abort, args.Result);
+            Assert.Contains(messages, m => m.EndsWith(AlbeNex.LR.UI6.Properties.Resources.InstallError));
+        }
+
+        [Fact]
         public void LinearizationDialogGivesTheDeviceLinearity()
         {
             double linearity = _dev.UI.ShowLinearizationFormModal(true);
