@@ -514,18 +514,27 @@ namespace AlbeNex.LR.UI10.Video.View
                 {
                     // Lock, SetBackBuffer, Render, AddDirtyRect and Unlock must stay in this
                     // order; D3DImage only accepts SetBackBuffer and dirty rects while it is
-                    // locked. An exception from Render leaves the image locked.
+                    // locked. A failed Render is logged, its pass adds no dirty rect, and the
+                    // image is unlocked either way.
                     d3dimg.Lock();
+                    try
+                    {
+                        // The last argument lets WPF use a software copy of the surface when
+                        // software rendering is on.
+                        d3dimg.SetBackBuffer(D3DResourceType.IDirect3DSurface9, backbuffer, _softwareFallbackMode);
 
-                    // The last argument lets WPF use a software copy of the surface when software
-                    // rendering is on.
-                    d3dimg.SetBackBuffer(D3DResourceType.IDirect3DSurface9, backbuffer, _softwareFallbackMode);
+                        HRESULT.Check(Video10Dll.Render());
 
-                    HRESULT.Check(Video10Dll.Render());
-
-                    d3dimg.AddDirtyRect(new Int32Rect(0, 0, d3dimg.PixelWidth, d3dimg.PixelHeight));
-
-                    d3dimg.Unlock();
+                        d3dimg.AddDirtyRect(new Int32Rect(0, 0, d3dimg.PixelWidth, d3dimg.PixelHeight));
+                    }
+                    catch (Exception ex)
+                    {
+                        ex.Dismiss("Error rendering video frame", LogLevel.Warn);
+                    }
+                    finally
+                    {
+                        d3dimg.Unlock();
+                    }
 
                     _lastRender = re.RenderingTime;
                 }
