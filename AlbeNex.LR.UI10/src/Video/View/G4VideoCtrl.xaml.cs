@@ -691,9 +691,9 @@ namespace AlbeNex.LR.UI10.Video.View
                 // A new delegate over the same method and instance compares equal, so this removal
                 // does unsubscribe.
                 System.Windows.Media.CompositionTarget.Rendering -= new System.EventHandler(CompositionTarget_Rendering);
-                // _adapterTimer is null if the constructor failed, in which case this line throws.
-                _adapterTimer.Stop();
-                _sizeTimer.Stop();
+                // The timers are null if the constructor failed.
+                _adapterTimer?.Stop();
+                _sizeTimer?.Stop();
                 Video10Dll.DestroyClient();
                 Video10Dll.DestroyD3D();
                 _unloaded = true;
