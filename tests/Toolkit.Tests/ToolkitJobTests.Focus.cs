@@ -94,6 +94,68 @@ namespace Toolkit.Tests
         }
 
         [Fact]
+        public void OIFocusConstantsImportOfATruncatedFileKeepsTheMeasurements()
+        {
+            Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));
+            string file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file, "<test><information><operator>a</operator><scanner>b</scanner><date>2020-01-01T00:00:00</date></information>" +
+                "<data><measurement><range>5.0</range><ir_width>40</ir_width><ir_stage>1</ir_stage><red_stage>2</red_stage></measurement><measurement><range>6.0</range><ir_wi");
+            var messages = new System.Collections.Generic.List<string>();
+            string row = null, saved = null;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    See(f);
+                    if (f is OIFocusConstantsForm oi && row == null)
+                    {
+                        timer.Stop();
+                        row = "";
+                        Field<ToolStripMenuItem>(oi, "initializeToolStripMenuItem").PerformClick();
+                        Field<Button>(oi, "btnSaveStageIR").PerformClick();
+                        Field<Button>(oi, "btnSaveStageRed").PerformClick();
+                        Field<TextBox>(oi, "txtRange").Text = "2.0";
+                        Field<TextBox>(oi, "txtWidthIR").Text = "50";
+                        Field<Button>(oi, "btnAddMeasurement").PerformClick();
+                        timer.Start();
+                        oi.BeginInvoke(new Action(() =>
+                        {
+                            Field<ToolStripMenuItem>(oi, "loadDataFileToolStripMenuItem").PerformClick();
+                            row = Field<ListView>(oi, "listViewMeasurements").Items[0].Text;
+                            saved = System.IO.File.ReadAllText(Field<string>(oi, "_dataFile"));
+                            Field<Button>(oi, "btnClose").PerformClick();
+                        }));
+                    }
+                    else if (f.Modal && f.GetType().Name == "DialogForm")
+                    {
+                        // the open-file dialog: type the file's name and press Open
+                        var dialog = f.GetType().GetField("owner", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
+                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog)).Text = file;
+                        ((Button)typeof(FileDialog).GetField("openSaveButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog)).PerformClick();
+                    }
+                    else if (f.Modal && f.GetType().Name == "MessageBoxForm")
+                    {
+                        // Import: keep the current data file (No); Error: OK; closing: restore (Yes)
+                        messages.Add(f.Text);
+                        string answer = f.Text == "Import" ? "No" : f.Text == "Error" ? "OK" : "Yes";
+                        Controls(f).OfType<Button>().First(b => b.Text == answer).PerformClick();
+                    }
+                }
+            };
+            using (timer)
+            {
+                timer.Start();
+                _main.Context.ToolkitUI.ShowOIFocusConstantsForm();
+            }
+
+            Assert.Equal(new[] { "Import", "Error", "Warning" }, messages);
+            Assert.Equal("2.000000", row);
+            Assert.Contains("<range>2.000000</range>", saved);
+            Assert.DoesNotContain("5.000000", saved);
+        }
+
+        [Fact]
         public void FocusStageMovesAndStepsTheStage()
         {
             Assert.True(_main.Connect("127.0.0.1", _server.Port, 10000));

@@ -162,8 +162,8 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
 
         public void ReadXML(XmlReader xr)
         {
-            // Any read error is swallowed, keeping the measurements read before it. Child elements
-            // must come in the order read below, and the meas attribute is not read.
+            // A read error goes on to the caller, which then keeps its own measurements. Child
+            // elements must come in the order read below, and the meas attribute is not read.
             this.Clear();
             try
             {
@@ -181,6 +181,7 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             }
             catch
             {
+                throw;
             }
         }
 

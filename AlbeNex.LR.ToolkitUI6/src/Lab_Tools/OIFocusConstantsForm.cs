@@ -406,12 +406,13 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             settings.IgnoreWhitespace = true;
             XmlReader xmlReader = XmlReader.Create(openFileDialog.FileName, settings);
 
+            OIFocusConstantsInformation information = new OIFocusConstantsInformation();
             OIFocusConstantMeasurementList measurements = new OIFocusConstantMeasurementList();
             try
             {
                 xmlReader.ReadStartElement("test");
 
-                _information.ReadXML(xmlReader);
+                information.ReadXML(xmlReader);
                 measurements.ReadXML(xmlReader);
 
                 xmlReader.ReadEndElement();
@@ -420,15 +421,16 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
             catch (Exception ex)
             {
                 MessageBox.Show(this, "Error Reading File: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                measurements = null;
             }
 
-            // measurements is created before the try and is never null, so this branch always
-            // runs. If reading fails, whatever was parsed so far replaces the current list and is
-            // written to the chosen data file. The reader is also left open.
+            // measurements is null only when reading failed; the current information, list and data
+            // file are then kept. The reader is left open after a failure.
             if (measurements != null)
             {
                 _dataFile = dataFileToUse;
                 txtFile.Text = _dataFile.ToString();
+                _information = information;
                 _measurements = measurements;
 
                 // UpdateDisplay runs before UpdateDataObjects here, so the Solve and Clear enable
