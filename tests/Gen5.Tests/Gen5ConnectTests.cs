@@ -79,8 +79,14 @@ namespace Gen5.Tests
             {
                 sim.Options = new SimulatorOptions { NoDelay = true };
                 Session session = StartedSession(server);
-                ((Socket)typeof(Connection).GetField("_sockSnd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(session.Connection)).Close();
-                Assert.Equal((int)ClrError.SocketClosed, session.ForceStop());
+                // An unconnected socket in the send socket's place fails the send, and the device sees
+                // no close that could drop the connection first.
+                FieldInfo snd = typeof(Connection).GetField("_sockSnd", BindingFlags.NonPublic | BindingFlags.Instance);
+                using ((Socket)snd.GetValue(session.Connection))
+                {
+                    snd.SetValue(session.Connection, new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp));
+                    Assert.Equal((int)ClrError.SocketClosed, session.ForceStop());
+                }
             }
         }
 
