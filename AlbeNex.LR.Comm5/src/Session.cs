@@ -123,6 +123,21 @@ namespace AlbeNex.LR.Comm5
         #region Connecting
 
         /// <summary>
+        /// Ends a start-up step that got no lock or no replies in time: logs why, drops the
+        /// connection and tells the user of the timeout.
+        /// </summary>
+        private void AbortConnect(string reason)
+        {
+            _log.Error(reason);
+
+            _connection.Disconnect();
+            if (OnMessageBoxEvent != null)
+                OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
+                    Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
+                MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
+        }
+
+        /// <summary>
         /// Connecting
         /// </summary>
         private void OnInternalConnectWorker(object state)
@@ -149,14 +164,7 @@ namespace AlbeNex.LR.Comm5
                 {
                     if (lck == null)
                     {
-                        _log.Error("Unable to acquire lock after connection.");
-
-                        _connection.Disconnect();
-                        if (OnMessageBoxEvent != null)
-                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
-                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
-                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
-
+                        AbortConnect("Unable to acquire lock after connection.");
                         return;
                     }
                     TxnUnknown txn1 = new TxnUnknown(ClrCode.SessionReset);
@@ -175,14 +183,7 @@ namespace AlbeNex.LR.Comm5
                     if (!lck.ReleaseAndWait(TimeSpan.FromSeconds(5)))
                     {
                         //timed out
-                        _log.Error("Timeout after connection while retrieving scanner type and FW version.");
-
-                        _connection.Disconnect();
-                        if (OnMessageBoxEvent != null)
-                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
-                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
-                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
-
+                        AbortConnect("Timeout after connection while retrieving scanner type and FW version.");
                         return;
                     }
                 }
@@ -195,14 +196,7 @@ namespace AlbeNex.LR.Comm5
                     if (lck == null)
                     {
                         //something very wrong..
-                        _log.Error("Unable to acquire lock during post-connection transactions.");
-
-                        _connection.Disconnect();
-                        if (OnMessageBoxEvent != null)
-                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
-                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
-                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
-
+                        AbortConnect("Unable to acquire lock during post-connection transactions.");
                         return;
                     }
                     // The version check runs before any state is requested. Declining a version
@@ -255,14 +249,7 @@ namespace AlbeNex.LR.Comm5
                     if (!lck.ReleaseAndWait(TimeSpan.FromSeconds(15)))
                     {
                         //timed out
-                        _log.Error("Timeout after connection while retrieving scanner state.");
-
-                        _connection.Disconnect();
-                        if (OnMessageBoxEvent != null)
-                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
-                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
-                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
-
+                        AbortConnect("Timeout after connection while retrieving scanner state.");
                         return;
                     }
                 }
@@ -281,14 +268,7 @@ namespace AlbeNex.LR.Comm5
                 {
                     if (lck == null)
                     {
-                        _log.Error("Unable to acquire lock to force the active laser type to IR.");
-
-                        _connection.Disconnect();
-                        if (OnMessageBoxEvent != null)
-                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
-                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
-                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
-
+                        AbortConnect("Unable to acquire lock to force the active laser type to IR.");
                         return;
                     }
                     TxnClrFocusStage ts = new TxnClrFocusStage(ClrCode.LaserScanner);
@@ -297,14 +277,7 @@ namespace AlbeNex.LR.Comm5
 
                     if (!lck.ReleaseAndWait(TimeSpan.FromSeconds(5)))
                     {
-                        _log.Error("Timeout forcing the active laser type to IR.");
-
-                        _connection.Disconnect();
-                        if (OnMessageBoxEvent != null)
-                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
-                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
-                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
-
+                        AbortConnect("Timeout forcing the active laser type to IR.");
                         return;
                     }
                 }
@@ -313,14 +286,7 @@ namespace AlbeNex.LR.Comm5
                 {
                     if (lck == null)
                     {
-                        _log.Error("Unable to acquire lock to force the active laser type to Red.");
-
-                        _connection.Disconnect();
-                        if (OnMessageBoxEvent != null)
-                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
-                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
-                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
-
+                        AbortConnect("Unable to acquire lock to force the active laser type to Red.");
                         return;
                     }
                     TxnClrFocusStage ts2 = new TxnClrFocusStage(ClrCode.LaserScanner);
@@ -329,14 +295,7 @@ namespace AlbeNex.LR.Comm5
 
                     if (!lck.ReleaseAndWait(TimeSpan.FromSeconds(5)))
                     {
-                        _log.Error("Timeout forcing the active laser type to Red.");
-
-                        _connection.Disconnect();
-                        if (OnMessageBoxEvent != null)
-                            OnMessageBoxEvent(this, new MessageBoxEventArgs(Comm5.Properties.Resources.TimeoutConnecting,
-                                Comm5.Properties.Resources.TimeoutOccurred, MessageBoxButtons.OK,
-                            MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1));
-
+                        AbortConnect("Timeout forcing the active laser type to Red.");
                         return;
                     }
                 }
