@@ -84,6 +84,8 @@ namespace Simulator6
 			lock(_taskListLock)
 			{
 				_taskList.Add(task);
+				// A wait for the queue to drain must not pass on the last batch's signal.
+				_taskListEmpty.Reset();
 			}
 			_taskListAddedEvent.Set();
 		}
@@ -987,10 +989,11 @@ namespace Simulator6
 						this._simulator.DisconnectServer();
 				}
 			}
-			catch
+			catch (Exception e)
 			{
-				// A request that fails here is still answered, with its code and id and a failed
-				// status, so the host does not wait for it.
+				// A request that fails here is logged and still answered, with its code and id and
+				// a failed status, so the host does not wait for it.
+				_log.Error("ProcessTransaction failed", e);
 				TxnUnknown txnFailed	= new TxnUnknown(ClrTransaction.ClrCodeFromHresult(_bp.PeekInt(0)));
 				txnFailed.Id			= _bp.PeekInt(4);
 				ClrTransaction txnRet	= new ClrTransaction(txnFailed);

@@ -47,5 +47,14 @@ namespace HostSim.Tests
             Assert.True(Task.Run(() => handler.WaitForTaskListEmpty()).Wait(5000));
             handler.Shutdown();
         }
+
+        [Fact]
+        public void WaitForTheQueueToDrain_Blocks_WhileAQueuedRequestIsUnprocessed()
+        {
+            var handler = new Simulator6.TxnHandler(null, null);
+            handler.Shutdown(); // no worker takes the request
+            handler.AddTaskToList(new ClrTransaction(new TxnUnknown(ClrCode.PING) { Id = 1 }).ToBytes());
+            Assert.False(Task.Run(() => handler.WaitForTaskListEmpty()).Wait(500));
+        }
     }
 }
