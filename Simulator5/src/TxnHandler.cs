@@ -683,10 +683,11 @@ namespace Simulator5
                     OnSendResponse( this, new SendResponseArgs( response ) );
                 }
             }
-            catch
+            catch ( Exception e )
             {
-                // A request that fails here is still answered, as an unknown code is, with its code
-                // and ID, so the client does not wait for it.
+                // A request that fails here is logged and still answered, as an unknown code is,
+                // with its code and ID, so the client does not wait for it.
+                _log.Error( "ProcessTransaction failed", e );
                 _laserRadar.CurrentTxnID = -1;
                 TxnUnknown txnFailed = new TxnUnknown( ClrTransaction.ClrCodeFromHresult( _bp.PeekInt( 0 ) ) );
                 txnFailed.Id = _bp.PeekInt( 4 );
