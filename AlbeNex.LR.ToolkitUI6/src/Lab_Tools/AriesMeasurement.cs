@@ -989,8 +989,11 @@ namespace AlbeNex.LR.ToolkitUI6.Lab_Tools
                     StatusLabelChanged?.Invoke("Range Calibration in progress....");
                     string result = string.Empty;
                     // The calibration handler runs on every call, keyed by the date part of the
-                    // active log name. Its boolean result is not checked.
-                    CalibrationCalled?.Invoke(ActiveDateTime, out result);
+                    // active log name. A false result ends the run as a failed calibration.
+                    if (CalibrationCalled?.Invoke(ActiveDateTime, out result) == false)
+                    {
+                        throw new InvalidDataException("Range calibration did not complete.");
+                    }
 
                     // The "succeeded" message and the results are shown only on the final call.
                     // Intermediate calls just reset the handler's state.
