@@ -1346,9 +1346,10 @@ namespace AlbeNex.LR.FileTransfer
 					System.IO.File.Delete(tmpPath);
 				}
 			}
-			catch
+			catch (Exception e)
 			{
-
+				// The backup goes on without the network info; the failure is logged.
+				MError.Dismiss("Unable to copy the network info", e);
 			}
 			finally
 			{
