@@ -115,7 +115,7 @@ namespace AlbeNex.LR.FileTransfer
         {
             if (_telnetConnection.IsConnected)
             {
-                var command = "rm -R " + file;
+                var command = "rm -R '" + file.Replace("'", "'\\''") + "'";
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
@@ -196,7 +196,7 @@ namespace AlbeNex.LR.FileTransfer
         {
             if (_telnetConnection.IsConnected)
             {
-                var command = "du -sk " + dir;
+                var command = "du -sk '" + dir.Replace("'", "'\\''") + "'";
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();

@@ -70,5 +70,34 @@ namespace PlugIns.Tests
                 Directory.Delete(fs, true);
             }
         }
+
+        /// <summary>
+        /// The old OS files are sized and removed through the LR's shell, one name each: a name
+        /// with a space is not taken as two.
+        /// </summary>
+        [Fact]
+        public void OldOsFileWithASpaceIsSizedAndRemovedAlone()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "qnxfs_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "fs/old"));
+            Directory.CreateDirectory(Path.Combine(root, "fs/old os"));
+            File.WriteAllBytes(Path.Combine(root, "fs/old os/image"), new byte[200 * 1024]);
+            try
+            {
+                using (new LrDeviceStandIn(root, "6.6.0"))
+                {
+                    var telnet = new AlbeNex.LR.FileTransfer.TelnetHelper(100, 1);
+                    Assert.True(telnet.Connect("127.0.0.1"));
+                    Assert.True(telnet.DiskUsage("/fs/old os", out string error) >= 200, error);
+                    Assert.True(telnet.RemoveRecursive("/fs/old os", out error), error);
+                }
+                Assert.False(Directory.Exists(Path.Combine(root, "fs/old os")));
+                Assert.True(Directory.Exists(Path.Combine(root, "fs/old")));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
     }
 }
