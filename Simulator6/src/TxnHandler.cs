@@ -57,7 +57,8 @@ namespace Simulator6
 		}
 
 		/// <summary>
-		/// Blocks until the worker thread exits. Requests still queued are left in the list.
+		/// Blocks until the worker thread exits. As after a host's STOP, a request that runs until
+		/// stopped (a stream or a stare) ends, and requests still queued are answered as failed.
 		/// </summary>
 		public void Shutdown()
 		{
@@ -66,6 +67,8 @@ namespace Simulator6
 			if (worker != null)
 			{
 				// Stop the task list thread
+				_stopTaskListProcessing = true;
+				SetStopFlag();
 				_taskListShutdownEvent.Set();
 				worker.Join();
 				_processTaskListThread = null;

@@ -36,7 +36,7 @@ namespace HostSim.Tests
         [Fact]
         public void Worker_KeepsRunning_WhenTheQueueIsClearedBeforeItTakesARequest()
         {
-            var handler = new Simulator6.TxnHandler(null, null);
+            var handler = new Simulator6.TxnHandler(new Simulator6.LaserRadar(ScannerType.MV430, 6, 0, "lr"), null);
             object queueLock = typeof(Simulator6.TxnHandler).GetField("_taskListLock", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             lock (queueLock)
             {
@@ -51,10 +51,19 @@ namespace HostSim.Tests
         [Fact]
         public void WaitForTheQueueToDrain_Blocks_WhileAQueuedRequestIsUnprocessed()
         {
-            var handler = new Simulator6.TxnHandler(null, null);
+            var handler = new Simulator6.TxnHandler(new Simulator6.LaserRadar(ScannerType.MV430, 6, 0, "lr"), null);
             handler.Shutdown(); // no worker takes the request
             handler.AddTaskToList(new ClrTransaction(new TxnUnknown(ClrCode.PING) { Id = 1 }).ToBytes());
             Assert.False(Task.Run(() => handler.WaitForTaskListEmpty()).Wait(500));
+        }
+
+        [Fact]
+        public void Dispose_Returns_WhileADopplerStreamRuns()
+        {
+            var device = new SimulatorFixture();
+            device.Client.Send(new TxnClrMeasureDopplerAcceleration(256) { Id = 1 });
+            Thread.Sleep(500); // the stream runs until stopped
+            Assert.True(Task.Run(() => device.Dispose()).Wait(10000));
         }
     }
 }
