@@ -243,9 +243,8 @@ namespace AlbeNex.LR.FileTransfer
                     response += _telnetConnection.Read(false, false);
                     lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
                 }
-                // Only a single-line "cp:" message counts as failure. Several error lines are
-                // reported as success.
-                if (lines.Count == 3 && lines[1].Contains("cp:"))
+                // A "cp:" message after the echo is a failure, reported by its first line.
+                if (lines.Count >= 3 && lines[1].Contains("cp:"))
                 {
                     error = lines[1];
                     return false;

@@ -72,16 +72,22 @@ namespace PlugIns.Tests
         }
 
         /// <summary>
-        /// The old OS files are sized and removed through the LR's shell, one name each: a name
-        /// with a space is not taken as two.
+        /// The installer sizes and removes the old OS files through the LR's shell, one name each:
+        /// a name with a space is not taken as two. It removes a copy's source only when the copy
+        /// succeeds, so a copy that fails is reported, whatever its count of messages.
         /// </summary>
         [Fact]
-        public void OldOsFileWithASpaceIsSizedAndRemovedAlone()
+        public void ShellCommandsTakeANameWithASpaceAsOneAndReportAFailedCopy()
         {
             string root = Path.Combine(Path.GetTempPath(), "qnxfs_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(root, "fs/old"));
+            Directory.CreateDirectory(Path.Combine(root, "fs/settings"));
             Directory.CreateDirectory(Path.Combine(root, "fs/old os"));
             File.WriteAllBytes(Path.Combine(root, "fs/old os/image"), new byte[200 * 1024]);
+            foreach (string name in new[] { "a.cfg", "b.cfg" })
+            {
+                File.WriteAllText(Path.Combine(root, "fs/settings", name), "s");
+                Directory.CreateDirectory(Path.Combine(root, "fs/old/settings", name));
+            }
             try
             {
                 using (new LrDeviceStandIn(root, "6.6.0"))
@@ -90,6 +96,9 @@ namespace PlugIns.Tests
                     Assert.True(telnet.Connect("127.0.0.1"));
                     Assert.True(telnet.DiskUsage("/fs/old os", out string error) >= 200, error);
                     Assert.True(telnet.RemoveRecursive("/fs/old os", out error), error);
+                    // a copy that fails on more than one file is a failure, so its source is kept
+                    Assert.False(telnet.CopyRecursive("/fs/settings/", "/fs/old", out error));
+                    Assert.Contains("cp:", error);
                 }
                 Assert.False(Directory.Exists(Path.Combine(root, "fs/old os")));
                 Assert.True(Directory.Exists(Path.Combine(root, "fs/old")));
