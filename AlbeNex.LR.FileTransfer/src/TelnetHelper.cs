@@ -56,6 +56,14 @@ namespace AlbeNex.LR.FileTransfer
         public bool IsConnected => _telnetConnection.IsConnected;
 
         /// <summary>
+        /// One shell word: the value in single quotes, each quote in it written as '\''.
+        /// </summary>
+        private static string ShellQuote(string value)
+        {
+            return "'" + value.Replace("'", "'\\''") + "'";
+        }
+
+        /// <summary>
         /// Returns entry names with "." and ".." removed. On failure it returns an empty list and
         /// sets error, so callers must check error to tell an empty directory from a failed
         /// listing.
@@ -115,7 +123,7 @@ namespace AlbeNex.LR.FileTransfer
         {
             if (_telnetConnection.IsConnected)
             {
-                var command = "rm -R '" + file.Replace("'", "'\\''") + "'";
+                var command = "rm -R " + ShellQuote(file);
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
@@ -196,7 +204,7 @@ namespace AlbeNex.LR.FileTransfer
         {
             if (_telnetConnection.IsConnected)
             {
-                var command = "du -sk '" + dir.Replace("'", "'\\''") + "'";
+                var command = "du -sk " + ShellQuote(dir);
                 _telnetConnection.WriteLine(command);
                 var response = _telnetConnection.Read(false, false);
                 var lines = response.Replace("\0", "").Split('\r', '\n').Where(x => x != string.Empty).ToList();
