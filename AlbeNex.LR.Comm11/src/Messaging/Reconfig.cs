@@ -27,7 +27,9 @@ internal enum ReconfigMessageType : byte
     ManifestResponse = 1,   //!< Response that provides the data as formatted by the LR
     ChangeRequest = 2,   //!< Request that the LR changes a setting
     ChangeApproved = 3,   //!< Response that the LR did the change
-    ChangeIgnored = 4    //!< Response that the LR ignored the change
+    ChangeIgnored = 4,   //!< Response that the LR ignored the change
+    TriggerScan = 0xFE,  //!< No response: a fire-and-forget request was sent (not a device number)
+    Unknown = 0xFF       //!< No response has been read yet (not a device number)
 }
 
 /// <summary>
